@@ -1,0 +1,5 @@
+namespace SelvoLio.Controls;
+
+public partial class ProductPageHolderGridView : ContentView
+{
+}

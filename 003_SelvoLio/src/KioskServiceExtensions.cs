@@ -1,0 +1,15 @@
+using SelvoLio.Platforms.Windows.Services.Kiosk;
+using SelvoLio.Services.Kiosk;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace SelvoLio;
+
+public static class KioskServiceExtensions
+{
+  public static IServiceCollection AddKioskModeService(this IServiceCollection services)
+  {
+    // Singleton: every resolution shares one Windows kiosk-mode instance for the app's lifetime.
+    services.AddSingleton<IKioskModeService, WindowsKioskModeService>();
+    return services;
+  }
+}

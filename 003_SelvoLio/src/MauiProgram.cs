@@ -1,0 +1,241 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Microsoft.Maui.Handlers;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using CommunityToolkit.Maui;
+using SelvoLio.Services;
+using Brimera.ApplicationObjects;
+using Brimera.TechnicalServices;
+using Brimera.Objects.Services.Extensions;
+using Brimera.Objects.Services.BusinessServices;
+using SelvoLio.BusinessServices;
+using SelvoLio.ViewModels;
+using SelvoLio.TechnicalServices;
+using SelvoLio.Views;
+using SelvoLio.Views.PosHost;
+using Brimera.Infrastructure.Logging;
+using Brimera.Objects.ApiClient.Logger.Services;
+using Brimera.Objects.Permissions;
+using Brimera.Objects.Services.ApiServices;
+using RenriLia.Plus.ApiClient.Services;
+using Windows.System;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Input;
+using Microsoft.UI.Xaml.Controls;
+using Brimera.DalmevoWebComponents.BackOffice;
+using Brimera.DalmevoWebComponents.BackOffice.Shell;
+using Brimera.DalmevoWebComponents.BackOffice.Stats;
+using Brimera.DalmevoWebComponents.Agent.Http;
+using SelvoLio.Views.BlazorHybrid.Agent;
+using Plugin.Maui.Audio;
+using Brimera.ZalneRex.Agent.Contracts;
+using Brimera.DalmevoWebComponents.Agent.Services;
+using Microsoft.AspNetCore.Components.WebView.Maui;
+using MudBlazor.Services;
+
+namespace SelvoLio;
+
+public static class MauiProgram
+{
+    /// <summary>
+    /// Returns the first IPv4 address of the host, in the order DNS lists them; IPv6 entries are
+    /// skipped. On a machine with several adapters this may not be the one facing the kiosk
+    /// network. DNS errors propagate to the caller.
+    /// </summary>
+    private static string GetLocalIpAddress()
+    {
+        foreach (var address in Dns.GetHostEntry(Dns.GetHostName()).AddressList)
+        {
+            if (address.AddressFamily == AddressFamily.InterNetwork)
+            {
+                return address.ToString();
+            }
+        }
+        // Reached when the host has no IPv4 address; loopback keeps the result a usable address
+        // string rather than empty.
+        return "127.0.0.1";
+    }
+
+    /// <summary>
+    /// Same rule as GetLocalIpAddress, but any failure in the lookup is swallowed and yields the
+    /// loopback address, so callers never see an exception.
+    /// </summary>
+    private static async Task<string> GetLocalIpAddressAsync()
+    {
+        try
+        {
+            foreach (var address in (await Dns.GetHostEntryAsync(Dns.GetHostName())).AddressList)
+            {
+                if (address.AddressFamily == AddressFamily.InterNetwork)
+                {
+                    return address.ToString();
+                }
+            }
+        }
+        catch (Exception)
+        {
+            // ignored
+        }
+        return "127.0.0.1";
+    }
+
+    /// <summary>
+    /// All technical services are singletons, so each holds one shared state for the app lifetime;
+    /// the sales queues and lock service rely on that to serialize work across screens.
+    /// </summary>
+    private static void RegisterTechnicalServices(in IServiceCollection services)
+    {
+        services.AddSingleton<ICommonSettingsService, CommonSettingsService>();
+        services.AddSingleton<ISuperSettingsService, SuperSettingsService>();
+        services.AddSingleton<ISuperSecureSettingsService, SuperSecureSettingsService>();
+        services.AddSingleton<DevModeActivationService>();
+        services.AddSingleton<IThemeService, ThemeService>();
+        services.AddSingleton<IInactivityTimeoutService, InactivityTimeoutService>();
+        services.AddSingleton<IKioskInactivityTimeoutService, KioskInactivityTimeoutService>();
+        services.AddSingleton<IImageJobService, SelvoLio.Services.ImageJobService>();
+        services.AddSingleton<SelvoLio.Services.Kiosk.KioskScheduledRefreshService>();
+        services.AddSingleton<IMessagePollingService, MessagePollingService>();
+        // The factory runs on first resolution, not at registration, so the version lookup happens
+        // the first time UpdateManager is requested.
+        services.AddSingleton<UpdateManager>(sp =>
+        {
+            const string versionUrl = "https://updates.example/setup/downloads/kiosk/version.json";
+
+            Version currentVersion;
+            try { currentVersion = Version.Parse(Microsoft.Maui.ApplicationModel.AppInfo.VersionString); }
+            catch { currentVersion = new Version(1, 0, 0, 0); }
+
+            string inno_appId = "RenriLia_Kiosk";
+            return new UpdateManager(versionUrl, currentVersion, inno_appId);
+        });
+        services.AddSingleton<IApiRequestProvider, ApiRequestProvider>();
+        services.AddSingleton<IPosRequestProvider, PosRequestProvider>();
+        services.AddSingleton<HubRequestProvider>();
+        services.AddSingleton<HubPairingService>();
+        services.AddSingleton<Brimera.Objects.ApiClient.HubPairing.PeltarixPairingWatch>();
+        services.AddSingleton<PeltarixActivationService>();
+        services.AddSingleton<DevicePairingService>();
+        services.AddSingleton<SalesDocumentStore>();
+        services.AddSingleton<HubSalesQueue>();
+        services.AddSingleton<PosSalesQueue>();
+        services.AddSingleton<AbandonTraceQueue>();
+        services.AddSingleton<SalesLockService>();
+        services.AddSingleton<IBiometryService, BiometryService>();
+        services.AddSingleton<IDialogService, DialogService>();
+        services.AddSingleton<IHardwareService, HardwareService>();
+        services.AddSingleton<IPrinterService, PrinterService>();
+        services.AddSingleton<IUniversalRequestProvider, UniversalRequestProvider>();
+        services.AddSingleton<IQnABotRequestProvider, QnABotRequestProvider>();
+        services.AddSingleton<MessageProcessor>();
+        services.AddSingleton<ConfigChangeTracker>();
+        services.AddSingleton<ConfigSnapshotStore>();
+        services.AddKioskModeService();
+    }
+
+    private static void RegisterBusinessServices(in IServiceCollection services)
+    {
+        services.AddSingleton<ISettingsService, SettingsService>();
+        services.AddSingleton<INetworkInfoService, NetworkInfoService>();
+        services.AddSingleton<ServerAddressStore>();
+        services.AddSingleton<INetworkDiagnosticService, NetworkDiagnosticService>();
+        services.AddSingleton<INetworkRecoveryService, NetworkRecoveryService>();
+        services.AddSingleton<IDeviceMetricsService, DeviceMetricsService>();
+        services.AddSingleton<ISecureSettingsService, SecureSettingsService>();
+        services.AddSingleton<IBlueToothPrinterService, BlueToothPrinterService>();
+        services.AddSingleton<IScreenInfoService, ScreenInfoService>();
+        services.AddSingleton<MachineService>();
+        services.AddSingleton<PadDialogHost>();
+        services.AddSingleton<CommonDialogService>();
+        services.AddSingleton<ViewModelService>();
+        services.AddSingleton<PdfServiceForTimeTrackingManager>();
+        services.AddBusinessServicesSingleton();
+        services.AddSingleton<CashFundApiService>();
+        services.AddSingleton<IApiRequestUser, MauiApiRequestUser>();
+    }
+
+    private static void RegisterViewsAndViewModels(in IServiceCollection services)
+    {
+        // TabBar main - interface unique shell (discovery pattern)
+        services.AddSingleton<MainView, MainViewModel>();
+        services.AddSingleton<PosHostView>();
+
+        // Routes (navigation vers pages sans onglet)
+        services.AddTransientWithShellRoute<SettingsView, SettingsViewModel>("SettingsView");
+        services.AddTransientWithShellRoute<WebViewView, WebViewViewModel>("WebViewView");
+        services.AddTransientWithShellRoute<AccountSettingsView, AccountSettingsViewModel>("AccountSettingsView");
+        services.AddTransientWithShellRoute<AboutSettingsView, AboutSettingsViewModel>("AboutSettingsView");
+        services.AddTransientWithShellRoute<SecuritySettingsView, SecuritySettingsViewModel>("SecuritySettingsView");
+        services.AddTransientWithShellRoute<PrintersSettingsView, PrintersSettingsViewModel>("PrintersSettingsView");
+        services.AddTransientWithShellRoute<PadConfigSettingsView, PadConfigSettingsViewModel>("PadConfigSettingsView");
+        services.AddTransientWithShellRoute<HubPairingView, HubPairingViewModel>("HubPairingView");
+        services.AddTransientWithShellRoute<TimeTrackerConfigSettingsView, TimeTrackerConfigSettingsViewModel>("TimeTrackerConfigSettingsView");
+        services.AddTransientWithShellRoute<TimeTrackerConfigHomeView, TimeTrackerConfigHomeViewModel>("TimeTrackerConfigHomeView");
+        services.AddTransientWithShellRoute<SysAdminSettingsView, SysAdminSettingsViewModel>("SysAdminSettingsView");
+        // Kiosk screens are registered here in the middle of the route list; KioskHomeView itself
+        // is registered further down with its route.
+        RegisterKioskViewsAndViewModels(services);
+        services.AddTransientWithShellRoute<TechnicalLogsView, TechnicalLogsViewModel>("TechnicalLogsView");
+        services.AddTransientWithShellRoute<LaunchView, LaunchViewModel>("LaunchView");
+        services.AddTransientWithShellRoute<DeviceInfoView, DeviceInfoViewModel>("DeviceInfoView");
+        services.AddTransientWithShellRoute<DeviceDiagnosticsView, DeviceDiagnosticsViewModel>("DeviceDiagnosticsView");
+        services.AddTransientWithShellRoute<TpeTechAdminView, TpeTechAdminViewModel>("TpeTechAdminView");
+        services.AddTransientWithShellRoute<DevelopperView, DevelopperViewModel>("DevelopperView");
+        services.AddTransientWithShellRoute<SettingsHomeView, SettingsHomeViewModel>("SettingsHomeView");
+        services.AddTransientWithShellRoute<CashCounterWithoutScanView, CashCounterWithoutScanViewModel>("CashCounterWithoutScanView");
+        services.AddTransientWithShellRoute<CashCounterView, CashCounterViewModel>("CashCounterView");
+        services.AddTransientWithShellRoute<TimeTrackingUserLoginView, TimeTrackingUserLoginViewModel>("TimeTrackingUserLoginView");
+        services.AddTransientWithShellRoute<TimeTrackingUserHomeView, TimeTrackingUserHomeViewModel>("TimeTrackingUserHomeView");
+        services.AddTransientWithShellRoute<ScanCounterView, ScanCounterViewModel>("ScanCounterView");
+        services.AddTransientWithShellRoute<ProductMenuImportView, ProductMenuImportViewModel>("ProductMenuImportView");
+        // These two view models are singletons without a route, so order state held in them
+        // survives navigation between pages.
+        services.AddSingleton<PosOrderViewModel>();
+        services.AddSingleton<PendingSalesOrdersViewModel>();
+        services.AddTransientWithShellRoute<SupportHomeView, SupportHomeViewModel>("SupportHomeView");
+        services.AddTransientWithShellRoute<BOGroupHomeView, BOGroupHomeViewModel>("BOGroupHomeView");
+        services.AddTransientWithShellRoute<BOGroupLaunchView, BOGroupLaunchViewModel>("BOGroupLaunchView");
+        services.AddTransientWithShellRoute<KioskHomeView, KioskHomeViewModel>("KioskHomeView");
+        services.AddSingleton<Views.BlazorShared.BlazorHostSession>();
+        services.AddSingleton<BlazorHybridView>();
+        services.AddSingleton<BlazorHybridViewViewModel>();
+
+        // Agent caisse embarqué
+        services.AddSingleton<AgentSession>();
+        // These three forwards resolve to the same AgentSession instance, so state set through one
+        // contract is visible through the others. Registering them as their own singletons would
+        // create separate sessions.
+        services.AddSingleton<Brimera.ZalneRex.Agent.Contracts.IPosSession>(sp => sp.GetRequiredService<AgentSession>());
+        services.AddSingleton<Brimera.ZalneRex.Agent.Contracts.IAgentHost>(sp => sp.GetRequiredService<AgentSession>());
+        services.AddSingleton<Brimera.DalmevoWebComponents.Agent.Http.IAgentAccess>(sp => sp.GetRequiredService<AgentSession>());
+        services.AddSingleton<IAgentNetwork, MauiAgentNetwork>();
+        // The false argument is passed straight to the agent HTTP client setup; its meaning lies
+        // in that extension.
+        services.AddAgentHttpClients(false);
+        services.AddAgentComponents();
+
+        // Voix dans l’Agent caisse.
+        services.AddSingleton<IVoiceSession, Views.BlazorHybrid.Agent.NoVoiceSession>();
+        services.AddSingleton<Brimera.ZalneRex.Agent.Contracts.ISpeechRecognizer, Views.BlazorHybrid.Agent.NoSpeechRecognizer>();
+        services.AddSingleton<Brimera.ZalneRex.Agent.Contracts.ISpeechSynthesizer, Views.BlazorHybrid.Agent.MauiSpeechSynthesizer>();
+
+        // Document sources backed by API
+        services.AddTransient<Views.BlazorShared.ApiReferentialSource>();
+        services.AddTransient<Views.BlazorShared.ApiSystemSource>();
+        services.AddTransient<Views.BlazorShared.ApiProductFormSource>();
+    }
+
+    private static void RegisterKioskViewsAndViewModels(IServiceCollection services)
+    {
+        services.AddSingleton<SelvoLio.Views.KioskBlazor.Theming.KioskBlazorImageService>();
+        services.AddSingleton<SelvoLio.Views.KioskBlazor.State.KioskBlazorSession>();
+        // Transient: each navigation to the kiosk Blazor view builds a fresh view and view model,
+        // while the image service and session above are shared and keep state across them.
+        services.AddTransient<KioskBlazorView>();
+        services.AddTransient<KioskBlazorViewModel>();
+        // KioskHomeView + KioskHomeViewModel enregistrés dans RegisterViewsAndViewModels (route navigation)
+    }
+}

@@ -1,0 +1,53 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Shapes;
+
+namespace SelvoLio.Resources.Styles
+{
+	public partial class StylesDictionary
+	{
+		private sealed partial class gr
+		{
+			internal object jsq()
+			{
+				var borderStyle = new Style(typeof(Border));
+
+				borderStyle.Setters.Add(new Setter
+				{
+					Property = Border.StrokeProperty,
+					Value = new AppThemeBinding
+					{
+						Light = FindStaticResource("Gray200"),
+						Dark = FindStaticResource("Gray200")
+					}
+				});
+				borderStyle.Setters.Add(new Setter
+				{
+					Property = Border.StrokeShapeProperty,
+					Value = new RoundRectangle { CornerRadius = new global::Microsoft.Maui.CornerRadius(8) }
+				});
+				borderStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new global::Microsoft.Maui.Thickness(0) });
+				borderStyle.Setters.Add(new Setter { Property = Border.StrokeThicknessProperty, Value = 1d });
+				borderStyle.Setters.Add(new Setter
+				{
+					Property = VisualElement.BackgroundColorProperty,
+					Value = new AppThemeBinding
+					{
+						Light = FindStaticResource("White"),
+						Dark = FindStaticResource("Gray900")
+					}
+				});
+
+				return borderStyle;
+			}
+
+			private object FindStaticResource(string key)
+			{
+				if (jsk.TryGetValue(key, out var value))
+					return value;
+				if (Application.Current?.Resources.TryGetValue(key, out value) == true)
+					return value;
+				throw new global::Microsoft.Maui.Controls.Xaml.XamlParseException($"StaticResource not found for key {key}");
+			}
+		}
+	}
+}

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+using Microsoft.Maui.Graphics;
+
+namespace SelvoLio.Resources.Styles
+{
+	public partial class StylesDictionary
+	{
+		private Style CreateLabelStyle()
+		{
+			// Has no key here, so it serves as the default for every label that takes it.
+			var style = new Style(typeof(Label));
+
+			style.Setters.Add(new Setter
+			{
+				Property = Label.TextColorProperty,
+				Value = CreateThemeColorBinding("Gray900", "White")
+			});
+			style.Setters.Add(new Setter
+			{
+				Property = Label.FontFamilyProperty,
+				Value = FindStaticResource("DefaultFontFamily")
+			});
+			style.Setters.Add(new Setter
+			{
+				Property = Label.PaddingProperty,
+				Value = new Thickness(0d)
+			});
+			style.Setters.Add(new Setter
+			{
+				Property = View.MarginProperty,
+				Value = new Thickness(0d)
+			});
+			style.Setters.Add(new Setter
+			{
+				Property = Label.FontSizeProperty,
+				Value = FindStaticResource("FontSizeNormal")
+			});
+
+			// An empty Normal state is still needed: when the label leaves Disabled, the visual
+			// state manager reverts to it, dropping the disabled colour and restoring the style's
+			// own setter.
+			var normalState = new VisualState { Name = "Normal" };
+
+			var disabledState = new VisualState { Name = "Disabled" };
+			disabledState.Setters.Add(new Setter
+			{
+				Property = Label.TextColorProperty,
+				Value = CreateThemeColorBinding("Gray300", "Gray600")
+			});
+
+			var commonStates = new VisualStateGroup { Name = "CommonStates" };
+			commonStates.States.Add(normalState);
+			commonStates.States.Add(disabledState);
+
+			style.Setters.Add(new Setter
+			{
+				Property = VisualStateManager.VisualStateGroupsProperty,
+				Value = new VisualStateGroupList { commonStates }
+			});
+
+			return style;
+		}
+
+		private BindingBase CreateThemeColorBinding(string lightKey, string darkKey)
+		{
+			var extension = new AppThemeBindingExtension
+			{
+				Light = FindStaticResource(lightKey),
+				Dark = FindStaticResource(darkKey)
+			};
+			// The extension is asked for its binding directly, with no service provider, so the
+			// light or dark colour follows theme changes at run time.
+			return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+		}
+
+		/// <summary>
+		/// This dictionary is searched before the application resources, so a local key wins; a key
+		/// found in neither throws rather than leaving a setter empty.
+		/// </summary>
+		private object FindStaticResource(string key)
+		{
+			if (TryGetValue(key, out var value))
+			{
+				return value;
+			}
+			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+			{
+				return value;
+			}
+			throw new KeyNotFoundException("StaticResource not found for key " + key);
+		}
+	}
+}

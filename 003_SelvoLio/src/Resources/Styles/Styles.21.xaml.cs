@@ -1,0 +1,80 @@
+namespace SelvoLio.Resources.Styles
+{
+    public partial class StylesDictionary
+    {
+        private global::Microsoft.Maui.Controls.Style CreateFieldLabelStyle()
+        {
+            global::Microsoft.Maui.Controls.Style style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Label));
+            style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+            {
+                Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty,
+                Value = FindStyleResource("DefaultFontFamily")
+            });
+            style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+            {
+                Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty,
+                Value = FindStyleResource("FontSizeNormal")
+            });
+            style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+            {
+                Property = global::Microsoft.Maui.Controls.Label.HorizontalTextAlignmentProperty,
+                Value = global::Microsoft.Maui.TextAlignment.Start
+            });
+            style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+            {
+                Property = global::Microsoft.Maui.Controls.View.VerticalOptionsProperty,
+                Value = global::Microsoft.Maui.Controls.LayoutOptions.End
+            });
+            style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+            {
+                Property = global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty,
+                Value = global::Microsoft.Maui.Controls.LayoutOptions.Start
+            });
+            // A zero margin keeps the label flush with the field it names.
+            style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+            {
+                Property = global::Microsoft.Maui.Controls.View.MarginProperty,
+                Value = new global::Microsoft.Maui.Thickness(0, 0, 0, 0)
+            });
+            return style;
+        }
+
+        private global::Microsoft.Maui.Controls.Style CreateSmallFieldLabelStyle()
+        {
+            global::Microsoft.Maui.Controls.Style style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Label));
+            // Resolved once, when this style is built, so "LabelFieldStyle" must already be
+            // registered; a missing key throws and a non-Style value fails the cast.
+            style.BasedOn = (global::Microsoft.Maui.Controls.Style)FindStyleResource("LabelFieldStyle");
+            // Only the font size is overridden; family, alignment, placement and zero margin come
+            // from the base style.
+            style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+            {
+                Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty,
+                Value = FindStyleResource("FontSizeSmall")
+            });
+            return style;
+        }
+
+        /// <summary>
+        /// Looks in this dictionary first, then in the application's resources, so a local key
+        /// hides an app-level key of the same name.
+        /// </summary>
+        private object FindStyleResource(string key)
+        {
+            if (TryGetValue(key, out object value))
+            {
+                return value;
+            }
+            global::Microsoft.Maui.Controls.Application application = global::Microsoft.Maui.Controls.Application.Current;
+            // Application.Current can be null before the app starts, in which case only local keys
+            // resolve.
+            if (application != null && application.Resources.TryGetValue(key, out value))
+            {
+                return value;
+            }
+            // Throws rather than returning null, so a missing key fails when the style is built
+            // and not later at render time.
+            throw new global::System.Collections.Generic.KeyNotFoundException("StaticResource not found for key " + key);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+
+namespace SelvoLio.Resources.Styles
+{
+    public partial class StylesDictionary
+    {
+        private sealed partial class gr
+        {
+            internal object jvv()
+            {
+                var buttonStyle = new Style(typeof(Button));
+                // Phones get 44 and every other idiom 48.
+                buttonStyle.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = new OnIdiom<double> { Default = 48d, Phone = 44d } });
+                buttonStyle.Setters.Add(new Setter { Property = Button.CornerRadiusProperty, Value = 10 });
+                buttonStyle.Setters.Add(new Setter { Property = Button.PaddingProperty, Value = new Thickness(8d, 0d) });
+                buttonStyle.Setters.Add(new Setter { Property = Button.BorderWidthProperty, Value = 1d });
+                buttonStyle.Setters.Add(new Setter { Property = Button.LineBreakModeProperty, Value = LineBreakMode.TailTruncation });
+                // These bindings re-resolve when the app theme switches, so buttons follow light
+                // or dark without rebuilding the style.
+                buttonStyle.Setters.Add(new Setter { Property = Button.BorderColorProperty, Value = new AppThemeBinding { Light = FindResource("Gray200"), Dark = FindResource("Gray700") } });
+                buttonStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = FindResource("Gray025"), Dark = FindResource("Gray750") } });
+                buttonStyle.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = FindResource("Gray900"), Dark = FindResource("White") } });
+                // Read once here, so later changes to FontSizeNormal do not reach this style.
+                buttonStyle.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = FindResource("FontSizeNormal") });
+                return buttonStyle;
+            }
+
+            /// <summary>
+            /// Looks in the owning dictionary first, then the application resources, so a key
+            /// defined in both resolves to the dictionary's value.
+            /// </summary>
+            private object FindResource(string key)
+            {
+                if (__root != null && __root.TryGetValue(key, out var value))
+                    return value;
+                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+                    return value;
+                // A missing key fails at style build time instead of leaving the setter with a
+                // null value.
+                throw new KeyNotFoundException($"StaticResource not found for key {key}");
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+namespace SelvoLio.Resources.Styles
+{
+    public partial class StylesDictionary: global::Microsoft.Maui.Controls.ResourceDictionary
+    {
+        private
+            #nullable disable
+            sealed partial class gr
+            {
+                /// <summary>
+                /// Looks up a key in this dictionary's root first, then in the running
+                /// application's resources, so a local entry shadows an app-wide one. It throws
+                /// KeyNotFoundException when neither has the key, and also when there is no current
+                /// application.
+                /// </summary>
+                private object FindStaticResource(string key)
+                {
+                    if(this.__root!=null && this.__root.TryGetValue(key, out var value)){
+                        return value;
+                    }
+                    // Application.Current can be null before the app starts; in that case the
+                    // app-wide lookup is skipped and the method throws.
+                    var application=global::Microsoft.Maui.Controls.Application.Current;
+                    if(application!=null && application.Resources.TryGetValue(key, out value)){
+                        return value;
+                    }
+                    throw new global::System.Collections.Generic.KeyNotFoundException("StaticResource not found for key " + key);
+                }
+
+                internal object CreateImageButtonStyle()
+                {
+                    var style=new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.ImageButton));
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,Value = global::Microsoft.Maui.Graphics.Colors.Transparent});
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.ImageButton.CornerRadiusProperty,Value = (int)8});
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.ImageButton.BorderWidthProperty,Value = (double)0});
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.ImageButton.PaddingProperty,Value = new global::Microsoft.Maui.Thickness((double)0)});
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.View.MarginProperty,Value = new global::Microsoft.Maui.Thickness((double)0)});
+
+                    var commonStates=new global::Microsoft.Maui.Controls.VisualStateGroup{Name = "CommonStates"};
+
+                    // Normal has no setters and falls back to the style's transparent background.
+                    // It is kept in the group so leaving Disabled or Pressed resets the setters
+                    // those states applied.
+                    var normalState=new global::Microsoft.Maui.Controls.VisualState{Name = "Normal"};
+                    commonStates.States.Add(normalState);
+
+                    var disabledState=new global::Microsoft.Maui.Controls.VisualState{Name = "Disabled"};
+                    // Both theme colours are resolved now, when the style is built, so a missing
+                    // Gray200 or Gray600 key throws here. The AppThemeBinding then chooses between
+                    // the two values whenever the theme changes.
+                    var disabledBackground=new global::Microsoft.Maui.Controls.AppThemeBinding{Light = FindStaticResource("Gray200"), Dark = FindStaticResource("Gray600")};
+                    disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,Value = disabledBackground});
+                    commonStates.States.Add(disabledState);
+
+                    var pressedState=new global::Microsoft.Maui.Controls.VisualState{Name = "Pressed"};
+                    // Both branches point at the same Ripple resource, so pressed buttons look the
+                    // same in light and dark themes.
+                    var pressedBackground=new global::Microsoft.Maui.Controls.AppThemeBinding{Light = FindStaticResource("Ripple"), Dark = FindStaticResource("Ripple")};
+                    pressedState.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,Value = pressedBackground});
+                    commonStates.States.Add(pressedState);
+
+                    var stateGroups=new global::Microsoft.Maui.Controls.VisualStateGroupList();
+                    stateGroups.Add(commonStates);
+                    // The state groups are set through the style, so every ImageButton using this
+                    // style gets its own Disabled and Pressed behaviour with no per-control
+                    // markup.
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualStateManager.VisualStateGroupsProperty,Value = stateGroups});
+                    return (object)style;
+                }
+
+                internal object CreateSquareLabelButtonStyle()
+                {
+                    var style=new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Button));
+                    // LabelButtonStyle must already be resolvable when this runs; otherwise the
+                    // lookup throws. A non-Style value under that key makes the cast throw
+                    // instead.
+                    style.BasedOn=(global::Microsoft.Maui.Controls.Style)FindStaticResource("LabelButtonStyle");
+                    // The 45 by 45 size and zero margin are set here after BasedOn, so they
+                    // replace any size or margin coming from LabelButtonStyle.
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.WidthRequestProperty,Value = (double)45});
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.HeightRequestProperty,Value = (double)45});
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.View.MarginProperty,Value = new global::Microsoft.Maui.Thickness((double)0,(double)0,(double)0,(double)0)});
+                    return (object)style;
+                }
+            }
+    }
+}

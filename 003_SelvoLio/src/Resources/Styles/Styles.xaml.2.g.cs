@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
+
+namespace SelvoLio.Resources.Styles {
+    public partial class StylesDictionary {
+
+        private sealed partial class gr {
+
+            internal object CreateLabelStyle() {
+                var style = new Style(typeof(Label));
+                style.Setters.Add(new Setter {
+                    Property = Label.FontSizeProperty,
+                    Value = FindStaticResource("FontSizeNormal"),
+                });
+                style.Setters.Add(new Setter {
+                    Property = Label.TextColorProperty,
+                    Value = new AppThemeBinding {
+                        Light = FindStaticResource("Gray500"),
+                        Dark = FindStaticResource("Gray300"),
+                    },
+                });
+                return style;
+            }
+
+            internal object CreateTruncatedLabelStyle() {
+                var defaultFontSize = FindStaticResource("FontSizeMedium");
+                var phoneFontSize = FindStaticResource("FontSizeNormal");
+
+                var style = new Style(typeof(Label));
+                style.Setters.Add(new Setter {
+                    Property = Label.FontSizeProperty,
+                    Value = DeviceInfo.Idiom == DeviceIdiom.Phone ? phoneFontSize : defaultFontSize,
+                });
+                style.Setters.Add(new Setter {
+                    Property = Label.LineBreakModeProperty,
+                    Value = LineBreakMode.TailTruncation,
+                });
+                style.Setters.Add(new Setter {
+                    Property = View.VerticalOptionsProperty,
+                    Value = LayoutOptions.Center,
+                });
+                return style;
+            }
+
+            private object FindStaticResource(string key) {
+                if (__root != null && __root.TryGetValue(key, out var value))
+                    return value;
+                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+                    return value;
+                throw new KeyNotFoundException($"StaticResource not found for key {key}");
+            }
+        }
+    }
+}

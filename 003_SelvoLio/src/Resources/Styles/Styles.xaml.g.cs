@@ -1,0 +1,48 @@
+namespace SelvoLio.Resources.Styles {
+    using System.Collections.Generic;
+    using Microsoft.Maui.Controls;
+
+    public partial class StylesDictionary : Microsoft.Maui.Controls.ResourceDictionary {
+
+        private sealed partial class gr {
+
+            internal Microsoft.Maui.Controls.Style CreateTabbedPageStyle() {
+                Microsoft.Maui.Controls.Style style = new Microsoft.Maui.Controls.Style(typeof(Microsoft.Maui.Controls.TabbedPage));
+                style.Setters.Add(new Microsoft.Maui.Controls.Setter {
+                    Property = Microsoft.Maui.Controls.TabbedPage.BarBackgroundColorProperty,
+                    Value = CreateThemeBinding("White", "Gray950")
+                });
+                style.Setters.Add(new Microsoft.Maui.Controls.Setter {
+                    Property = Microsoft.Maui.Controls.TabbedPage.BarTextColorProperty,
+                    Value = CreateThemeBinding("Primary", "White")
+                });
+                style.Setters.Add(new Microsoft.Maui.Controls.Setter {
+                    Property = Microsoft.Maui.Controls.TabbedPage.UnselectedTabColorProperty,
+                    Value = CreateThemeBinding("Gray200", "Gray950")
+                });
+                style.Setters.Add(new Microsoft.Maui.Controls.Setter {
+                    Property = Microsoft.Maui.Controls.TabbedPage.SelectedTabColorProperty,
+                    Value = CreateThemeBinding("Gray950", "Gray200")
+                });
+                return style;
+            }
+
+            private Microsoft.Maui.Controls.AppThemeBinding CreateThemeBinding(string lightKey, string darkKey) {
+                return new Microsoft.Maui.Controls.AppThemeBinding {
+                    Light = FindResource(lightKey),
+                    Dark = FindResource(darkKey)
+                };
+            }
+
+            private object FindResource(string key) {
+                if (jsk != null && jsk.TryGetValue(key, out object value)) {
+                    return value;
+                }
+                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value)) {
+                    return value;
+                }
+                throw new KeyNotFoundException($"StaticResource not found for key {key}");
+            }
+        }
+    }
+}

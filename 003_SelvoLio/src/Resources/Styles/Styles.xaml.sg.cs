@@ -1,0 +1,49 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
+
+namespace SelvoLio.Resources.Styles
+{
+	public partial class StylesDictionary
+	{
+		private sealed partial class gr
+		{
+			internal object juf()
+			{
+				global::Microsoft.Maui.Controls.Style __st = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Label));
+				__st.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+				{
+					Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty,
+					Value = FindResource("DefaultFontFamily")
+				});
+				// Phones get the medium size and every other idiom the large one; the idiom is
+				// read once, when the style is built, so the choice stays fixed for that style.
+				object __fontSize = DeviceInfo.Idiom == DeviceIdiom.Phone
+					? FindResource("FontSizeMedium")
+					: FindResource("FontSizeLarge");
+				__st.Setters.Add(new global::Microsoft.Maui.Controls.Setter
+				{
+					Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty,
+					Value = __fontSize
+				});
+				return __st;
+			}
+
+			private object FindResource(string key)
+			{
+				// The local dictionary wins over the application-wide resources, so a key defined
+				// in both takes the local value.
+				if (__root != null && __root.TryGetValue(key, out object value))
+				{
+					return value;
+				}
+				if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+				{
+					return value;
+				}
+				// A missing key fails the whole style build rather than leaving a setter without a
+				// value.
+				throw new global::System.InvalidOperationException("StaticResource not found for key " + key);
+			}
+		}
+	}
+}

@@ -1,0 +1,72 @@
+using System.Runtime.InteropServices;
+
+namespace SelvoLio.Services;
+
+/// <summary>
+/// Imports P/Invoke du <c>NepPosDLL64</c>, liés via Source Generator
+/// (<see cref="LibraryImportAttribute"/>).
+/// </summary>
+internal static partial class NepPosInterop
+{
+    /// <summary>
+    /// The name has no extension, so the runtime applies the platform prefix and suffix when
+    /// loading the library.
+    /// </summary>
+    private const string LibName = "NepPosDLL64";
+
+    // === FONCTIONS DE BASE ===
+
+    [LibraryImport(LibName)]
+    internal static partial int CloseNepLib();
+
+    [LibraryImport(LibName)]
+    internal static partial int GetEftComNumber();
+
+    /// <summary>
+    /// Zero is returned on failure; NepMessage checks for it and throws.
+    /// </summary>
+    [LibraryImport(LibName)]
+    internal static partial nint CreateNepMessage();
+
+    /// <summary>
+    /// The returned pointer is read as UTF-8 by PtrToString, and zero marks the end of the field
+    /// list.
+    /// </summary>
+    [LibraryImport(LibName)]
+    internal static partial nint GetNepFieldNameAt(nint message, int index);
+
+    [LibraryImport(LibName)]
+    internal static partial int FreeNepMessage(nint message);
+
+    [LibraryImport(LibName)]
+    internal static partial int SendNepMessage(nint message);
+
+    /// <summary>
+    /// Return is below zero on error, zero on timeout and above zero when a message arrived.
+    /// </summary>
+    [LibraryImport(LibName)]
+    internal static partial int ReceiveNepMessage(nint message, int timeoutMs);
+
+    // === 3 FONCTIONS LOG CONFIG NON-VARIADIC ===
+
+    [LibraryImport(LibName, EntryPoint = "setLogLevel")]
+    internal static partial int SetLogLevel(int logLevel);
+
+    /// <summary>
+    /// The size and count are passed unsigned, so negative values cannot reach the native side.
+    /// </summary>
+    [LibraryImport(LibName, EntryPoint = "setLogFileSize")]
+    internal static partial int SetLogFileSize(uint fileSize);
+
+    [LibraryImport(LibName, EntryPoint = "setLogFileCount")]
+    internal static partial int SetLogFileCount(uint fileCount);
+
+    /// <summary>Le bool est transmis au natif sous forme de char (1 si logToStdout, sinon 0).</summary>
+    [LibraryImport(LibName, EntryPoint = "setLogToStdout")]
+    internal static partial int SetLogToStdout([MarshalAs(UnmanagedType.I1)] bool logToStdout);
+
+    // === UTILITAIRES MANAGÉS (non-exportés par .so/.dll) ===
+
+    internal static string? PtrToString(nint ptr)
+        => ptr == IntPtr.Zero ? null : Marshal.PtrToStringUTF8(ptr);
+}

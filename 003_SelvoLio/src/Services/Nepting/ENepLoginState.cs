@@ -1,0 +1,15 @@
+namespace SelvoLio.Services.Nepting;
+
+public enum ENepLoginState
+{
+    NotInitialized,
+    Initializing,
+    InitFailed,
+    Initialized,
+    LoggingIn,
+    LoggedIn,
+    LoginFailed,
+    LoggingOut,
+    LoggedOut,
+    LogoutFailed,
+}

@@ -1,0 +1,9 @@
+namespace SelvoLio.ViewModels;
+
+public enum EKioskSalesOrderDetailAddFailureReason
+{
+    None,
+    ProductUnavailable,
+    StockInsufficient,
+    ProductNotFound
+}

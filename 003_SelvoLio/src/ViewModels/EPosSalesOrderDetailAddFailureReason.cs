@@ -1,0 +1,9 @@
+namespace SelvoLio.ViewModels;
+
+public enum EPosSalesOrderDetailAddFailureReason
+{
+    None,
+    ProductUnavailable,
+    StockInsufficient,
+    ProductNotFound
+}

@@ -1,0 +1,8 @@
+namespace SelvoLio.ViewModels;
+
+public enum EServerLink
+{
+    Checking,
+    Connected,
+    Unreachable
+}

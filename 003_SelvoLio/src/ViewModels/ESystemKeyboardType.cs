@@ -1,0 +1,10 @@
+namespace SelvoLio.ViewModels
+{
+    public enum ESystemKeyboardType
+    {
+        Text,
+        Phone,
+        Mail,
+        Numeric
+    }
+}

@@ -1,0 +1,10 @@
+namespace SelvoLio.ViewModels;
+
+public enum MessageBoxType
+{
+    Info,
+    Confirm,
+    Warning,
+    Error,
+    Success
+}

@@ -1,0 +1,25 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using WinRT;
+using WinRT.Interop;
+
+namespace SelvoLio.ViewModels {
+    public partial class SelectableItem : ObservableObject {
+        [ObservableProperty]
+        private string? _Value;
+
+        [ObservableProperty]
+        private string _Name;
+
+        [ObservableProperty]
+        private object? _Tag;
+
+        [ObservableProperty]
+        private bool _IsSelected;
+
+        [ObservableProperty]
+        private string? _ImageSource;
+
+        [ObservableProperty]
+        private string? _AdditionalInfo;
+    }
+}

@@ -1,0 +1,43 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Microsoft.Maui.Controls;
+using SelvoLio.Views;
+
+namespace SelvoLio.ViewModels;
+
+/// <summary>
+/// Navigation parameter for the web page viewer, passed in under the "WebViewUrl" query key.
+/// </summary>
+public class WebViewUrl
+{
+    public string Url { get; set; } = string.Empty;
+
+    public string UserAgent { get; set; } = string.Empty;
+
+    public string Title { get; set; } = string.Empty;
+
+    /// <summary>
+    /// Defaults to the root path "/".
+    /// </summary>
+    public string GoBackwardTriggerPage { get; set; } = "/";
+
+    public bool HideNavigationBar { get; set; }
+}
+
+[QueryProperty(nameof(WebViewUrl), "WebViewUrl")]
+public partial class WebViewViewModel : BaseBusinessPageViewModel
+{
+    [ObservableProperty]
+    private WebViewUrl _webViewUrl;
+
+    public WebViewViewModel(ViewModelService viewModelService)
+        : base(viewModelService)
+    {
+    }
+
+    [RelayCommand]
+    private async Task GoBackward()
+    {
+        await ViewModelService.GoBackwardAsync();
+    }
+}

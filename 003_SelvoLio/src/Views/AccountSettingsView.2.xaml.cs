@@ -1,0 +1,70 @@
+using SelvoLio.ViewModels;
+using Microsoft.Maui.Controls;
+
+#nullable enable
+namespace SelvoLio.Views
+{
+    public partial class AccountSettingsView : ContentPage
+    {
+        /// <summary>
+        /// Binding.Create with a static lambda gives a typed, compiled binding, so renaming a view
+        /// model member breaks the build rather than failing silently at runtime. The lambda must
+        /// stay a plain member access for the path to be derived from it.
+        /// </summary>
+        internal static BindingBase ValidCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.ValidCommand);
+
+        /// <summary>
+        /// Each call returns a new binding object; a BindingBase should not be shared between
+        /// targets, so call this once per control.
+        /// </summary>
+        internal static BindingBase IsViewModelNameVisibleBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.IsViewModelNameVisible);
+
+        internal static BindingBase ViewModelNameBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.ViewModelName);
+
+        internal static BindingBase DisplayViewModelNameCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.DisplayViewModelNameCommand);
+
+        internal static BindingBase OptionsCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.OptionsCommand);
+
+        /// <summary>
+        /// The source is cast to AccountSettingsViewModel, so the page's BindingContext must be
+        /// that type or the binding yields no value.
+        /// </summary>
+        internal static BindingBase IsLocalConnexionAvailableBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.IsLocalConnexionAvailable);
+
+        internal static BindingBase IsWebApiModeBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.IsWebApiMode);
+
+        internal static BindingBase LogoutCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.LogoutCommand);
+
+        internal static BindingBase SelectThemeCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.SelectThemeCommand);
+
+        internal static BindingBase SelectCultureCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.SelectCultureCommand);
+
+        internal static BindingBase OpenColorPaletteConfigurationCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.OpenColorPaletteConfigurationCommand);
+
+        internal static BindingBase SelectTimeToReloadKioskCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.SelectTimeToReloadKioskCommand);
+
+        /// <summary>
+        /// Items shown only in developer mode bind their visibility here.
+        /// </summary>
+        internal static BindingBase IsDevModeBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.IsDevMode);
+
+        internal static BindingBase ReconnectCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.ReconnectCommand);
+
+        internal static BindingBase ResetPosMachineCommandBinding()
+            => Binding.Create(static (AccountSettingsViewModel source) => source.ResetPosMachineCommand);
+    }
+}

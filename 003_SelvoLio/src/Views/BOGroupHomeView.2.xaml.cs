@@ -1,0 +1,10 @@
+using System.Timers;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Controls;
+
+namespace SelvoLio.Views;
+
+[XamlCompilation(XamlCompilationOptions.Skip)]
+public partial class BOGroupHomeView : Microsoft.Maui.Controls.ContentPage
+{
+}

@@ -1,0 +1,14 @@
+using SelvoLio.Services.Mvvm;
+using SelvoLio.ViewModels.Cloud;
+
+namespace SelvoLio.Views;
+
+public partial class BOMyBusinessEntitiesView : ContentPage
+{
+	public BOMyBusinessEntitiesView(BOMyBusinessEntitiesViewModel vm)
+	{
+		// Set before InitializeComponent so XAML bindings resolve against vm when created.
+		this.BindingContext = vm;
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,17 @@
+using Brimera.Objects;
+using SelvoLio.Views.Base;
+
+namespace SelvoLio.Views.BlazorShared;
+
+public interface IProductFormSource
+{
+    string LastError { get; }
+    string Timings { get; }
+
+    Task<Product> GetProductAsync(Guid? productId);
+
+    Task<Tax[]> GetTaxesAsync();
+    Task<ProductCategory[]> GetCategoriesAsync();
+    Task<ProductSubCategory[]> GetSubCategoriesAsync();
+    Task<PricingOptions?> GetPricingOptionsAsync();
+}

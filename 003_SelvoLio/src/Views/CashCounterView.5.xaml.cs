@@ -1,0 +1,35 @@
+using Microsoft.Maui.Controls;
+namespace SelvoLio.Views;
+public partial class CashCounterView : global::Microsoft.Maui.Controls.ContentPage
+{
+	Microsoft.Maui.Controls.Style CreateBorderStyle() {
+		var __style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Border));
+		// The colors are read from Resources when the style is built, so a missing or non-Color
+		// entry fails here with a lookup or cast exception.
+		var strokeColor = new global::Microsoft.Maui.Controls.AppThemeBinding {Light = (global::Microsoft.Maui.Graphics.Color)Resources["Gray200"], Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray500"]};
+		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Border.StrokeProperty, Value = strokeColor});
+		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Border.StrokeShapeProperty, Value = new global::Microsoft.Maui.Controls.Shapes.StrokeShapeTypeConverter().ConvertFromInvariantString("Rectangle") as global::Microsoft.Maui.Graphics.IShape});
+		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.View.MarginProperty, Value = new global::Microsoft.Maui.Thickness(0.0)});
+		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Border.StrokeThicknessProperty, Value = (global::System.Double)1.0});
+		return __style;
+	}
+
+	Microsoft.Maui.Controls.Style CreatePageStyle() {
+		var __style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Page));
+		// Without this flag the style would match only the Page type itself, not ContentPage or
+		// other derived pages.
+		__style.ApplyToDerivedTypes = (global::System.Boolean)true;
+		// Safe-area insets are turned off on iOS so the shared padding alone decides the page
+		// inset and the two are not applied on top of each other.
+		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, Value = (global::System.Boolean)false});
+		// The padding is set from a dynamic resource rather than a fixed Thickness, so pages pick
+		// up "PageSafeAreaPadding" when it changes at runtime; if that key is never defined, the
+		// padding is left unset.
+		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Page.PaddingProperty, Value = new global::Microsoft.Maui.Controls.Internals.DynamicResource("PageSafeAreaPadding")});
+		var lightBackground = (global::Microsoft.Maui.Graphics.Color)Resources["White"];
+		var darkBackground = (global::Microsoft.Maui.Graphics.Color)Resources["Black"];
+		var backgroundColor = new global::Microsoft.Maui.Controls.AppThemeBinding {Light = lightBackground, Dark = darkBackground};
+		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = backgroundColor});
+		return __style;
+	}
+}

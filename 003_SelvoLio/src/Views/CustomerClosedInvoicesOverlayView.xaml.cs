@@ -1,0 +1,7 @@
+using Microsoft.Maui.Controls;
+
+namespace SelvoLio.Views;
+
+public partial class CustomerClosedInvoicesOverlayView : ContentView
+{
+}

@@ -1,0 +1,6 @@
+namespace SelvoLio.Views;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class KeyboardOverlayView : ContentView
+{
+}

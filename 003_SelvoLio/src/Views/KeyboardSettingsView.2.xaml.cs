@@ -1,0 +1,18 @@
+using SelvoLio.ViewModels;
+using CommunityToolkit.Maui.Views;
+using CommunityToolkit.Mvvm.Input;
+using static SelvoLio.Utils.ToolkitHelper;
+
+namespace SelvoLio.Views;
+
+public partial class KeyboardSettingsView : ContentPage
+{
+    /// <summary>
+    /// Page for arranging product key pages; behaviour is defined in XAML.
+    /// </summary>
+    public KeyboardSettingsView()
+    {
+        // Must run first so XAML-named elements exist before use.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,28 @@
+using SelvoLio.ViewModels;
+using Microsoft.Maui.Controls;
+
+namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
+
+public partial class CartTabContent : ScrollView
+{
+	public CartTabContent()
+	{
+		this.InitializeComponent();
+
+		// Bindings are compiled lambda paths, so they resolve against KioskConfigDialogModel and
+		// take effect only when the tab's BindingContext is that model.
+		KioskCartBackButtonBorderConfigButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel d) => d.OpenUIBorderConfigurationCommand);
+		// If any link in the null-conditional chain is null, the parameter becomes null and the
+		// editor receives nothing to edit.
+		KioskCartBackButtonBorderConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Border);
+
+		// Only the parameter is bound here; this button's command is not set in this constructor.
+		KioskCartBackButtonConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton);
+
+		KioskCartBackButtonImageConfigButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel d) => d.OpenUIImageConfigurationCommand);
+		KioskCartBackButtonImageConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Image);
+
+		KioskCartBackButtonTextConfigButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel d) => d.OpenUITextConfigurationCommand);
+		KioskCartBackButtonTextConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Text);
+	}
+}

@@ -1,0 +1,11 @@
+using SelvoLio.ViewModels;
+using Brimera.Objects.Config;
+using Brimera.Objects.UIConfig;
+using CommunityToolkit.Mvvm.Input;
+using Config.Localization;
+
+namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
+
+public partial class GeneralAppearanceTabContent : ScrollView
+{
+}

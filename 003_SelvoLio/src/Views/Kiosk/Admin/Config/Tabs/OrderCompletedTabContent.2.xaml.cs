@@ -1,0 +1,20 @@
+using SelvoLio.ViewModels;
+using SelvoLio.Views.Shared.Controls;
+using Brimera.Objects.Kiosk;
+
+#if ANDROID
+using Android.Graphics;
+#endif
+
+namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
+
+public partial class OrderCompletedTabContent : ScrollView
+{
+    public OrderCompletedTabContent()
+    {
+        InitializeComponent();
+    }
+
+    private KioskConfigDialogModel? ViewModel => BindingContext as KioskConfigDialogModel;
+
+}

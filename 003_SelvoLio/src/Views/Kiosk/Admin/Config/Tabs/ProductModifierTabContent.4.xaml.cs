@@ -1,0 +1,109 @@
+using SelvoLio.ViewModels;
+
+namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
+
+public partial class ProductModifierTabContent : ScrollView
+{
+    /// <summary>
+    /// Button capacity
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Capacity =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.PlusMinusQuantityButton?.Capacity, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Command bindings are one-way by default: a command is read from the view model, never
+    /// written back. Every image-editor button on this tab binds the same
+    /// OpenUIImageConfigurationCommand, so the command parameter must tell it which image to edit.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Image_OpenUIImageConfigurationAsyncCommand =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUIImageConfigurationCommand);
+
+    /// <summary>
+    /// Button's icon.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Image =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.PlusMinusQuantityButton?.Image, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Shares OpenUITextConfigurationCommand with the quantity badge's text button; the parameter,
+    /// not the binding, picks the target.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Text_OpenUITextConfigurationAsyncCommand =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUITextConfigurationCommand);
+
+    /// <summary>
+    /// Button's text configuration.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Text =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.PlusMinusQuantityButton?.Text, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Config name
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_ConfigName =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.QuantityBadge?.ConfigName, BindingMode.TwoWay);
+
+    /// <summary>
+    /// The same OpenUIBorderConfigurationCommand also serves the step indicator's border, so the
+    /// parameter must carry the border to edit.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Border_OpenUIBorderConfigurationAsyncCommand =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUIBorderConfigurationCommand);
+
+    /// <summary>
+    /// Each '?.' step yields null while KioskAppearanceConfig or any level below it is unset; a
+    /// two-way write-back then has no object to land on.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Border =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.QuantityBadge?.Border, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Binds the whole badge object, e.g. as a BindingContext for a nested editor; replacing the
+    /// object from the view writes the new one back into ProductModifier.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.QuantityBadge, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Button capacity
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Capacity =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.QuantityBadge?.Capacity, BindingMode.TwoWay);
+
+    /// <summary>
+    /// The source is model.OpenUIImageConfigurationCommand alone, so this binding matches the
+    /// plus/minus button's; the target differs only by what the view passes along.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Image_OpenUIImageConfigurationAsyncCommand =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUIImageConfigurationCommand);
+
+    /// <summary>
+    /// Button's icon.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Image =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.QuantityBadge?.Image, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Same command as the plus/minus button's text binding; the target comes from the parameter.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Text_OpenUITextConfigurationAsyncCommand =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUITextConfigurationCommand);
+
+    /// <summary>
+    /// Button's text configuration.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Text =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.QuantityBadge?.Text, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Config name
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_StepIndicator_ConfigName =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.KioskAppearanceConfig?.ProductModifier?.StepIndicator?.ConfigName, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Same command as the quantity badge's border binding; the target comes from the parameter.
+    /// </summary>
+    private static BindingBase KioskAppearanceConfig_ProductModifier_StepIndicator_Border_OpenUIBorderConfigurationAsyncCommand =>
+        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUIBorderConfigurationCommand);
+}

@@ -1,0 +1,26 @@
+using CommunityToolkit.Maui.Views;
+using SelvoLio.Behaviors;
+using SelvoLio.Services.Shell;
+using SelvoLio.Services.Shell.Abstractions;
+using SelvoLio.ViewModels.Kiosk;
+using SelvoLio.ViewModels.Kiosk.Manager;
+using SelvoLio.Views.Kiosk.Admin.Config.Components;
+using Brimera.ApplicationObjects;
+using Brimera.ApplicationObjects.ReferentialRequest;
+using System.Xml.Serialization;
+using Plugin.Maui.Audio;
+
+namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
+
+public partial class ProductModifierTabContent : ScrollView
+{
+    /// <summary>
+    /// Tab for configuring product modifiers; its layout is defined in the accompanying XAML, so
+    /// this class adds no behavior beyond loading it.
+    /// </summary>
+    public ProductModifierTabContent()
+    {
+        // Builds the controls declared in XAML; named elements stay null until this runs.
+        InitializeComponent();
+    }
+}

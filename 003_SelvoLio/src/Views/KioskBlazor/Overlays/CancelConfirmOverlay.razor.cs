@@ -1,0 +1,6 @@
+namespace SelvoLio.Views.KioskBlazor.Overlays;
+
+public interface ICancellableOverlay
+{
+    void Cancel();
+}

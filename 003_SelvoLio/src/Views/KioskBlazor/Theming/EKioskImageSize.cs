@@ -1,0 +1,7 @@
+namespace SelvoLio.Views.KioskBlazor.Theming;
+
+public enum EKioskImageSize
+{
+    Thumbnail,
+    Full,
+}

@@ -1,0 +1,4 @@
+namespace SelvoLio.Views;
+
+public partial class KioskDetailAdjectiveOverlayView : Microsoft.Maui.Controls.ContentView {
+}

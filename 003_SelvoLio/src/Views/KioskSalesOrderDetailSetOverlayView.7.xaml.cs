@@ -1,0 +1,8 @@
+using Microsoft.Maui.Controls;
+
+namespace SelvoLio.Views
+{
+  public partial class KioskSalesOrderDetailSetOverlayView : ContentView
+  {
+  }
+}

@@ -1,0 +1,5 @@
+namespace SelvoLio.Views;
+
+public partial class MainView : ContentPage
+{
+}

@@ -1,0 +1,15 @@
+using Microsoft.Maui.Controls;
+using SelvoLio.Services;
+
+namespace SelvoLio.Views;
+
+public partial class NutritionView : ContentView
+{
+    /// <summary>
+    /// Builds the controls declared in the XAML for this view.
+    /// </summary>
+    public NutritionView()
+    {
+        InitializeComponent();
+    }
+}

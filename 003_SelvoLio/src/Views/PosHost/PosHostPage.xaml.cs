@@ -1,0 +1,17 @@
+namespace SelvoLio.Views.PosHost
+{
+    public enum EPadKey
+    {
+        Digit,
+        Decimal,
+        Clear,
+        Backspace,
+        Sign,
+        Multiply,
+        Validate,
+        Amount,
+        Calculator,
+        Operator,
+        Percent,
+    }
+}

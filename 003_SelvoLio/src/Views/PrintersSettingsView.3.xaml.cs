@@ -1,0 +1,92 @@
+using System;
+using SelvoLio.Converters;
+using SelvoLio.ViewModels;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Shapes;
+
+namespace SelvoLio.Views
+{
+    public partial class PrintersSettingsView : ContentPage
+    {
+        public PrintersSettingsView()
+        {
+            InitializeComponent();
+
+            // This runs after InitializeComponent so that a BindingContext set in XAML is already
+            // in place. The constructor does not wait for it, so the page appears while USB setup
+            // is still running.
+            AttemptUsbAutoSetup();
+        }
+        private async void AttemptUsbAutoSetup()
+        {
+            try
+            {
+                // If no view model has been assigned yet, setup is skipped without any error.
+                var vm = BindingContext as PrintersSettingsViewModel;
+                if (vm != null)
+                    await vm.SelectUSBPrinterNameCommand.ExecuteAsync(vm);
+            }
+            catch (Exception ex)
+            {
+                // This method is async void, so an exception not caught here would have no
+                // awaiting caller and could end the app. Failures are only logged, and the page
+                // stays usable.
+                Console.WriteLine($"[AttemptUsbAutoSetup] : {ex.Message}");
+            }
+        }
+
+        /// <summary>
+        /// These factories build compiled bindings from static lambdas. Command bindings have no
+        /// setter, so they only read from the view model.
+        /// </summary>
+        internal static BindingBase CreateSelectUsbPrinterCommandBinding() =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.SelectUSBPrinterNameCommand);
+
+        internal static BindingBase CreateTestMainPrinterCommandBinding() =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.TestMainPrinterCommand);
+
+        internal static BindingBase CreateIsBluetoothTabSelectedBinding() =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.IsBluetoothSettingsTabSelected);
+
+        internal static BindingBase CreateSelectBluetoothPrinterCommandBinding() =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.SelectBluetoothPrinterNameCommand);
+
+        internal static BindingBase CreateBluetoothPrinterNameBinding() =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.BluetoothPrinterName,
+                setter: static (vm, value) => vm.BluetoothPrinterName = value);
+
+        internal static BindingBase CreateTestBluetoothPrinterCommandBinding() =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.TestBluetoothPrinterCommand);
+
+        internal static BindingBase CreateIsBusyBinding() =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.IsBusy,
+                setter: static (vm, value) => vm.IsBusy = value);
+
+        internal static BindingBase CreateBusyMessageBinding() =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.BusyMessage,
+                setter: static (vm, value) => vm.BusyMessage = value);
+
+        /// <summary>
+        /// No setter is given, so whatever mode is passed, the view cannot write back to IsBusy.
+        /// </summary>
+        internal static BindingBase CreateIsBusyBinding(BindingMode mode) =>
+            Binding.Create(static (PrintersSettingsViewModel vm) => vm.IsBusy, mode);
+
+        internal static object CreateSelectedBackgroundConverter() =>
+            new BoolToSelectedBackgroundColorConverter();
+
+        internal static Style CreateTabBorderStyle()
+        {
+            var style = new Style(typeof(Border));
+            // Thickness order is left, top, right, bottom, for example 0 left and 4 top.
+            style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0, 4, 4, 0) });
+            style.Setters.Add(new Setter { Property = Border.PaddingProperty, Value = new Thickness(4, 0, 4, 0) });
+            style.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 48d });
+            style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new RoundRectangle { CornerRadius = new CornerRadius(10) } });
+            // A zero stroke draws no outline on the rounded tab border.
+            style.Setters.Add(new Setter { Property = Border.StrokeThicknessProperty, Value = 0d });
+            return style;
+        }
+    }
+}

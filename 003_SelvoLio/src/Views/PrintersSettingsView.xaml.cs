@@ -1,0 +1,25 @@
+using SelvoLio.ViewModels;
+using CommunityToolkit.Maui.Views;
+using Microsoft.Maui.Controls;
+using WinRT;
+
+namespace SelvoLio.Views;
+
+public partial class PrintersSettingsView : ContentPage
+{
+    /// <summary>
+    /// The view model arrives through the constructor, so the caller supplies and owns its data and
+    /// commands.
+    /// </summary>
+    public PrintersSettingsView(PrintersSettingsViewModel viewModel)
+    {
+		InitializeComponent();
+		// Bindings in the XAML resolve against this view model only after it is assigned here.
+		BindingContext = viewModel;
+	}
+
+    protected override void OnDisappearing()
+    {
+        base.OnDisappearing();
+    }
+}

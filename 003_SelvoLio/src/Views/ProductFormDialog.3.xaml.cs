@@ -1,0 +1,96 @@
+using SelvoLio.Helpers;
+using SelvoLio.Models;
+using SelvoLio.ViewModels;
+using CommunityToolkit.Maui.Core;
+using CommunityToolkit.Maui.Markup;
+using CommunityToolkit.Maui.Views;
+using CommunityToolkit.Mvvm.Input;
+using Entity;
+using Brimera.Objects;
+using Brimera.Kernel;
+using Brimera.SuperApp.Helpers;
+using System.Net.Http.Json;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Brimera.Objects.Graphql.Inputs;
+using Brimera.CarreWebComponents.Kiosk.Models;
+using Brimera.Caching;
+using System.Net.Http.Headers;
+using Caching;
+
+namespace SelvoLio.Views;
+
+public partial class ProductFormDialog : ContentPage
+{
+    private async void ProductCategoriesPicker_SelectedIndexChanged(object? sender, EventArgs e)
+    {
+        // A cleared selection (null) or another item type leaves the product untouched.
+        if (ProductCategoriesPicker.SelectedItem is SelvoLio.ViewModels.ProductGroupListItemModel group)
+        {
+            ViewModel.Product!.GroupName = group.Name;
+            // A blank or whitespace rate leaves the product's existing Tva unchanged, while the
+            // group name is still copied.
+            if (!string.IsNullOrWhiteSpace(group.TVA))
+            {
+                // Parsed with the current culture.
+                ViewModel.Product!.Tva = Double.Parse(group.TVA);
+            }
+        }
+    }
+    private async void BarCodeEntry_Completed(object? sender, EventArgs e)
+    {
+        // Completing the entry replaces whatever was typed with a generated code.
+        await GenerateBarCodeBtn_Clicked(null, null);
+        return;
+    }
+
+    async Task GenerateBarCodeBtn_Clicked(object? sender, EventArgs e)
+    {
+        // Generate a new unique random barcode
+        try
+        {
+            // The uniqueness predicate accepts every candidate, so the first generated code is
+            // used.
+            ViewModel!.Product!.BarCode = KioskHelper.BarCodeKioskHelper().GenerateUniqueBarcode(new Random(), (x) => { return true; });
+        }
+        catch (Exception)
+        {
+            // On any exception the product keeps its previous barcode and no error is shown.
+            return;
+        }
+    }
+
+    /// <summary>
+    /// Each printer button passes its place id straight to the matching view-model selector.
+    /// </summary>
+    async Task SelectIsPrintOnKitchenPrinter1BtnClicked(object? sender, byte idPlace)
+    {
+        await ViewModel.SelectIsPrintOnKitchenPrinter1(idPlace);
+    }
+
+    async Task SelectIsPrintOnBarPrinter1BtnClicked(object? sender, byte idPlace)
+    {
+        await ViewModel.SelectIsPrintOnBarPrinter1(idPlace);
+    }
+
+    async Task SelectIsPrintOnKitchenPrinter2BtnClicked(object? sender, byte idPlace)
+    {
+        await ViewModel.SelectIsPrintOnKitchenPrinter2(idPlace);
+    }
+
+    async Task SelectIsPrintOnBarPrinter2BtnClicked(object? sender, byte idPlace)
+    {
+        await ViewModel.SelectIsPrintOnBarPrinter2(idPlace);
+    }
+
+    async Task SelectIsPrintOnKitchenPrinter3BtnClicked(object? sender, byte idPlace)
+    {
+        await ViewModel.SelectIsPrintOnKitchenPrinter3(idPlace);
+    }
+
+    async Task SelectIsPrintOnKitchenPrinter4BtnClicked(object? sender, byte idPlace)
+    {
+        await ViewModel.SelectIsPrintOnKitchenPrinter4(idPlace);
+    }
+
+}

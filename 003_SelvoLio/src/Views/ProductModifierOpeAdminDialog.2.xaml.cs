@@ -1,0 +1,10 @@
+using Brimera.Objects;
+using SelvoLio.ViewModels;
+using CommunityToolkit.Maui.Views;
+
+
+namespace SelvoLio.Views;
+
+public partial class ProductModifierOpeAdminDialog
+{
+}

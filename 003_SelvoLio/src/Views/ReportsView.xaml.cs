@@ -1,0 +1,16 @@
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Controls;
+using SelvoLio.Services;
+
+namespace SelvoLio.Views;
+
+public partial class ReportsView : ContentView
+{
+    /// <summary>
+    /// Builds the controls declared in the XAML for this view.
+    /// </summary>
+    public ReportsView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using Microsoft.Maui.Controls;
+using SelvoLio.ViewModels;
+
+namespace SelvoLio.Views;
+
+/// <summary>
+/// XAML de la vue pour RestaurantView
+/// </summary>
+public partial class RestaurantView : ContentView
+{
+}

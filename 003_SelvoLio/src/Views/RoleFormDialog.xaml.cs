@@ -1,0 +1,152 @@
+using SelvoLio.ViewModels;
+
+namespace SelvoLio.Views;
+
+public partial class RoleFormDialog : ContentPage
+{
+	public RoleFormDialog()
+	{
+		InitializeComponent();
+		// Content is replaced after InitializeComponent, so anything declared in the XAML content
+		// is discarded.
+		Content = CreateLayout();
+	}
+
+	private View CreateLayout()
+	{
+		// Bindings use bare property paths, so they resolve against whatever BindingContext is set
+		// later, expected to be a RoleFormDialogModel; until then they stay unresolved.
+		this.SetBinding(TitleProperty, nameof(RoleFormDialogModel.Title));
+
+		var validButton = new Button { Text = "OK" };
+		validButton.SetBinding(Button.CommandProperty, nameof(RoleFormDialogModel.ValidCommand));
+
+		var titleLabel = new Label { VerticalOptions = LayoutOptions.Center };
+		titleLabel.SetBinding(Label.TextProperty, nameof(RoleFormDialogModel.Title));
+		var titleTap = new TapGestureRecognizer();
+		titleTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(RoleFormDialogModel.DisplayViewModelNameCommand));
+		titleLabel.GestureRecognizers.Add(titleTap);
+
+		var optionsButton = new Button { Text = "..." };
+		optionsButton.SetBinding(Button.CommandProperty, nameof(RoleFormDialogModel.ShowOptionsCommand));
+
+		var header = new HorizontalStackLayout
+		{
+			Spacing = 10,
+			Children = { validButton, titleLabel, optionsButton }
+		};
+
+		var tabs = new HorizontalStackLayout
+		{
+			Spacing = 5,
+			Children =
+			{
+				CreateTabButton("General", "General", nameof(RoleFormDialogModel.IsGeneralSelected)),
+				CreateTabButton("Sale", "Sale", nameof(RoleFormDialogModel.IsSaleSelected)),
+				CreateTabButton("Stock", "Stock", nameof(RoleFormDialogModel.IsStockSelected)),
+				CreateTabButton("Z", "Z", nameof(RoleFormDialogModel.IsZSelected)),
+				CreateTabButton("Business management", "BusinessManagement", nameof(RoleFormDialogModel.IsBusinessManagementSelected)),
+				CreateTabButton("Products", "Products", nameof(RoleFormDialogModel.IsProductsSelected)),
+				CreateTabButton("Users", "Users", nameof(RoleFormDialogModel.IsUsersSelected)),
+				CreateTabButton("Settings", "Settings", nameof(RoleFormDialogModel.IsSettingsSelected)),
+				CreateTabButton("Others", "Others", nameof(RoleFormDialogModel.IsOthersSelected))
+			}
+		};
+
+		var nameEntry = new Entry { Placeholder = "Name" };
+		nameEntry.SetBinding(Entry.TextProperty, "Role.Name");
+
+		var descriptionEditor = new Editor { Placeholder = "Description" };
+		descriptionEditor.SetBinding(Editor.TextProperty, "Role.Description");
+
+		var generalSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children = { nameEntry, descriptionEditor }
+		};
+		// Each section shows only while its flag is true, so sections stay in the tree and keep
+		// their values when hidden.
+		generalSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsGeneralSelected));
+
+		// The switches bind through three different nested objects; a null link anywhere in a path
+		// leaves that switch at its default without error.
+		var saleSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children =
+			{
+				CreateSwitchRow("Sales management", "Role.UserApplicationRole.SalesManagement"),
+				CreateSwitchRow("Access to sales app", "Role.Role1.CanAccessToSalesApp"),
+				CreateSwitchRow("Access to closed sales orders", "Role.Role1.CanAccessClosedSalesOrdersApp"),
+				CreateSwitchRow("Access to customers", "Role.Role1.CanAccessToCustomers"),
+				CreateSwitchRow("Create losses", "Role.Role1.CanCreateLost"),
+				CreateSwitchRow("Order", "Role.SP_Role.CanOrder")
+			}
+		};
+		saleSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsSaleSelected));
+
+		var root = new Border
+		{
+			Padding = 10,
+			Content = new VerticalStackLayout
+			{
+				Spacing = 10,
+				Children =
+				{
+					header,
+					new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = tabs },
+					new ScrollView
+					{
+						Content = new VerticalStackLayout
+						{
+							Children = { generalSection, saleSection }
+						}
+					}
+				}
+			}
+		};
+		// The whole dialog's vertical placement comes from the view model, not from this layout.
+		root.SetBinding(VerticalOptionsProperty, nameof(RoleFormDialogModel.VerticalOptions));
+
+		return root;
+	}
+
+	/// <summary>
+	/// The tab key is passed as CommandParameter to SelectTabCommand, so it must match the names
+	/// the view model checks. The selectedPath flag only makes the button bold, it does not select
+	/// anything.
+	/// </summary>
+	private static Button CreateTabButton(string text, string tab, string selectedPath)
+	{
+		var button = new Button { Text = text, CommandParameter = tab };
+
+		// The trigger sets bold only while the bound flag is true; when it turns false the button
+		// falls back to its default font.
+		var selectedTrigger = new DataTrigger(typeof(Button))
+		{
+			Binding = new Binding(selectedPath),
+			Value = true
+		};
+		selectedTrigger.Setters.Add(new Setter { Property = Button.FontAttributesProperty, Value = FontAttributes.Bold });
+		button.Triggers.Add(selectedTrigger);
+
+		button.SetBinding(Button.CommandProperty, nameof(RoleFormDialogModel.SelectTabCommand));
+		return button;
+	}
+
+	private static View CreateSwitchRow(string text, string path)
+	{
+		var toggle = new Switch();
+		toggle.SetBinding(Switch.IsToggledProperty, path);
+
+		return new HorizontalStackLayout
+		{
+			Spacing = 10,
+			Children =
+			{
+				toggle,
+				new Label { Text = text, VerticalOptions = LayoutOptions.Center }
+			}
+		};
+	}
+}

@@ -1,0 +1,97 @@
+using Brimera.CarreWebComponents;
+using SelvoLio.ViewModels;
+
+namespace SelvoLio.Views;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class SettingsView : ContentPage
+{
+    public SettingsView()
+    {
+        // Merged before InitializeComponent so the page's StaticResource lookups for the grey
+        // palette and BackButtonStyle resolve while the XAML is loaded; adding them afterwards
+        // would leave those lookups unresolved.
+        Resources.MergedDictionaries.Add(CreatePageResources());
+        InitializeComponent();
+    }
+
+    /// <summary>
+    /// Builds the grey palette and back-button style used by this page only; keys must match the
+    /// names the page's XAML refers to.
+    /// </summary>
+    private static ResourceDictionary CreatePageResources()
+    {
+        var resources = new ResourceDictionary
+        {
+            { "Gray300", Color.FromArgb("#ACACAC") },
+            { "Gray600", Color.FromArgb("#404040") },
+            { "Gray900", Color.FromArgb("#212121") },
+            { "White", Colors.White },
+            { "Black", Colors.Black },
+            { "Gray100", Color.FromArgb("#E1E1E1") },
+            { "Gray200", Color.FromArgb("#C8C8C8") },
+            { "Gray400", Color.FromArgb("#919191") },
+            { "Gray950", Color.FromArgb("#141414") },
+            { "ShadowColor", Color.FromArgb("#40000000") },
+            { "Gray50", Color.FromArgb("#F8F8F8") },
+            { "BackButtonStyle", CreateBackButtonStyle() }
+        };
+        return resources;
+    }
+
+    private static Style CreateBackButtonStyle()
+    {
+        var icon = new FontImageSource
+        {
+            FontFamily = "MaterialIcons",
+            Glyph = "\uE5C4",
+            Size = 36d
+        };
+        // The arrow follows the app theme: black in light mode, white in dark mode.
+        icon.SetAppThemeColor(FontImageSource.ColorProperty, Colors.Black, Colors.White);
+
+        var style = new Style(typeof(Button))
+        {
+            BaseResourceKey = "HeaderButtonStyle"
+        };
+        style.Setters.Add(new Setter { Property = Button.ImageSourceProperty, Value = icon });
+        return style;
+    }
+
+    /// <summary>
+    /// These helpers build compiled, typed bindings against SettingsViewModel, so the page's
+    /// BindingContext must be that view model.
+    /// </summary>
+    internal static BindingBase ValidCommandBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.ValidCommand);
+
+    internal static BindingBase IsViewModelNameVisibleBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.IsViewModelNameVisible);
+
+    internal static BindingBase ViewModelNameBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.ViewModelName);
+
+    internal static BindingBase DisplayViewModelNameCommandBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.DisplayViewModelNameCommand);
+
+    internal static BindingBase GotoSysAdminCommandBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.GotoSysAdminCommand);
+
+    internal static BindingBase GotoAccountSettingsCommandBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.GotoAccountSettingsCommand);
+
+    /// <summary>
+    /// Unlike the others, the caller picks the binding mode for the security entry's visibility.
+    /// </summary>
+    internal static BindingBase IsSecuritySettingsVisibleBinding(BindingMode mode) =>
+        Binding.Create(static (SettingsViewModel vm) => vm.IsSecuritySettingsVisible, mode);
+
+    internal static BindingBase GotoSecuritySettingsCommandBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.GotoSecuritySettingsCommand);
+
+    internal static BindingBase GotoAboutSettingsCommandBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.GotoAboutSettingsCommand);
+
+    internal static BindingBase GotoTechnicalLogsCommandBinding() =>
+        Binding.Create(static (SettingsViewModel vm) => vm.GotoTechnicalLogsCommand);
+}

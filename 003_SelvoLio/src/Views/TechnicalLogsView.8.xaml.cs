@@ -1,0 +1,80 @@
+using SelvoLio.ViewModels.Others;
+
+namespace SelvoLio.Views;
+
+public partial class TechnicalLogsView : ContentPage
+{
+	public TechnicalLogsView(TechnicalLogsViewModel viewModel)
+	{
+        // Every Resources[...] lookup inside this initializer runs before the new dictionary is
+        // assigned, so it reads the keys from the dictionary the page already has. A missing key
+        // or a value of another type throws here, in the constructor.
+        Resources = new ResourceDictionary
+        {
+            new Style(typeof(Button))
+            {
+                // The style has no key, so it applies implicitly to every Button on this page that
+                // does not set its own Style.
+                Setters =
+                {
+                    new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"]} },
+                    new Setter { Property = Button.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] } },
+                    new Setter { Property = Button.FontFamilyProperty, Value = (string)Resources["DefaultFontFamily"] },
+                    new Setter { Property = Button.FontSizeProperty, Value = (double)Resources["FontSizeNormal"] },
+                    new Setter { Property = Button.CornerRadiusProperty, Value = 8 },
+                    new Setter { Property = Button.PaddingProperty, Value = new Thickness(10) },
+                    new Setter { Property = Button.MarginProperty, Value = new Thickness(0) },
+
+                    new Setter
+                    {
+                        Property = VisualStateManager.VisualStateGroupsProperty,
+                        Value = new VisualStateGroupList
+                        {
+                            new VisualStateGroup
+                            {
+                                // MAUI switches states by these exact names, so a misspelled group
+                                // or state name is silently never applied.
+                                Name = "CommonStates",
+                                States =
+                                {
+                                    new VisualState
+                                    {
+                                        // Normal is left empty on purpose: entering it removes the
+                                        // Disabled or Pressed setters, so the base colours above
+                                        // come back.
+                                        Name = "Normal"
+                                    },
+                                    new VisualState
+                                    {
+                                        Name = "Disabled",
+                                        Setters =
+                                        {
+                                            new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"]} },
+                                            new Setter { Property = Button.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] } },
+                                        }
+                                    },
+                                    new VisualState
+                                    {
+                                        Name = "Pressed",
+                                        Setters =
+                                        {
+                                            new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] } },
+                                            new Setter { Property = Button.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] } },
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        };
+
+        // Runs after Resources is set, so buttons built from the XAML already pick up the implicit
+        // style.
+        InitializeComponent();
+		// Set after InitializeComponent, so the XAML bindings resolve against the view model once
+		// the elements exist.
+		BindingContext = viewModel;
+	}
+}

@@ -1,0 +1,21 @@
+using SelvoLio.ViewModels;
+
+namespace SelvoLio.Views;
+
+public partial class TimeTrackerListView : ContentPage
+{
+	public TimeTrackerListView( TimeTrackerListViewModel viewModel)
+	{
+		InitializeComponent();
+		// Bindings resolve against this model; the XAML must be built first.
+		BindingContext = viewModel;
+		// Runs once per page instance, not on each appearance.
+		viewModel.Loaded();	
+	}
+
+	protected override void OnDisappearing()
+	{
+		base.OnDisappearing();
+		
+	}
+}

@@ -1,0 +1,76 @@
+using System.Windows.Input;
+
+namespace SelvoLio.Views;
+
+public partial class UINumericEntryView : ContentView
+{
+    /// <summary>
+    /// Most properties bind TwoWay by default, so a host binding without an explicit mode writes
+    /// view-side changes back to its source.
+    /// </summary>
+    public static readonly BindableProperty LabelTextProperty = BindableProperty.Create(
+        nameof(LabelText), typeof(string), typeof(UINumericEntryView), string.Empty, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Text binds OneWay by default, so a value set inside this view does not flow back to the
+    /// host's source unless the host binding asks for TwoWay. Every change, including the initial
+    /// set from a binding, runs OnTextChanged.
+    /// </summary>
+    public static readonly BindableProperty TextProperty = BindableProperty.Create(
+        nameof(Text), typeof(string), typeof(UINumericEntryView), string.Empty, BindingMode.OneWay,
+        propertyChanged: OnTextChanged);
+
+    /// <summary>
+    /// Swapping the command runs OnKeyboardCommandChanged, so the keypad button follows whichever
+    /// command is current rather than the first one bound.
+    /// </summary>
+    public static readonly BindableProperty KeyboardCommandProperty = BindableProperty.Create(
+        nameof(KeyboardCommand), typeof(ICommand), typeof(UINumericEntryView), null, BindingMode.TwoWay,
+        propertyChanged: OnKeyboardCommandChanged);
+
+    public static readonly BindableProperty KeyboardCommandParameterProperty = BindableProperty.Create(
+        nameof(KeyboardCommandParameter), typeof(object), typeof(UINumericEntryView), null, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Swapping the command runs OnResetCommandChanged, so the clear button follows whichever
+    /// command is current.
+    /// </summary>
+    public static readonly BindableProperty ResetCommandProperty = BindableProperty.Create(
+        nameof(ResetCommand), typeof(ICommand), typeof(UINumericEntryView), null, BindingMode.TwoWay,
+        propertyChanged: OnResetCommandChanged);
+
+    public static readonly BindableProperty ResetCommandParameterProperty = BindableProperty.Create(
+        nameof(ResetCommandParameter), typeof(object), typeof(UINumericEntryView), null, BindingMode.TwoWay);
+
+    /// <summary>
+    /// Toggling masking runs OnIsPasswordChanged, so the view can react after the first render as
+    /// well as at creation.
+    /// </summary>
+    public static readonly BindableProperty IsPasswordProperty = BindableProperty.Create(
+        nameof(IsPassword), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay,
+        propertyChanged: OnIsPasswordChanged);
+
+    public static readonly BindableProperty IsReadOnlyProperty = BindableProperty.Create(
+        nameof(IsReadOnly), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay);
+
+    public static readonly BindableProperty LabelFontSizeProperty = BindableProperty.Create(
+        nameof(LabelFontSize), typeof(double), typeof(UINumericEntryView), 12.0, BindingMode.TwoWay);
+
+    /// <summary>
+    /// The default is -1.0, unlike the label's fixed 12.0.
+    /// </summary>
+    public static readonly BindableProperty EntryFontSizeProperty = BindableProperty.Create(
+        nameof(EntryFontSize), typeof(double), typeof(UINumericEntryView), -1.0, BindingMode.TwoWay);
+
+    public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(
+        nameof(FontAttributes), typeof(FontAttributes), typeof(UITextEntryView), default(FontAttributes), BindingMode.TwoWay);
+
+    public static readonly BindableProperty ShouldShowFloatingLabelProperty = BindableProperty.Create(
+        nameof(ShouldShowFloatingLabel), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay);
+
+    public static readonly BindableProperty ShouldShowResetButtonProperty = BindableProperty.Create(
+        nameof(ShouldShowResetButton), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay);
+
+    public static readonly BindableProperty ShouldShowKeyboardButtonProperty = BindableProperty.Create(
+        nameof(ShouldShowKeyboardButton), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay);
+}

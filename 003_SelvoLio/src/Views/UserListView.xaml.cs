@@ -1,0 +1,61 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
+using SelvoLio.ViewModels;
+using Brimera.Objects;
+
+namespace SelvoLio.Views;
+
+public partial class UserListView : ContentPage
+{
+    public UserListView(UserListViewModel viewModel)
+    {
+        InitializeComponent();
+       
+        BindingContext = viewModel;
+        viewModel.Loaded();
+    }
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        // Subscribed only while visible and removed in OnDisappearing, so a hidden page neither
+        // rebuilds its layout nor stays referenced by the static event.
+        DeviceDisplay.MainDisplayInfoChanged += OnMainDisplayInfoChanged;
+        UpdateContentView();
+    }
+
+    protected override void OnDisappearing()
+    {
+        base.OnDisappearing();
+        DeviceDisplay.MainDisplayInfoChanged -= OnMainDisplayInfoChanged;
+    }
+
+    private void OnMainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
+    {
+        UpdateContentView();
+    }
+
+    private void UpdateContentView()
+    {
+        DataTemplate template;
+
+        // Only phones get the phone template; every other idiom uses the tablet one.
+        if (DeviceInfo.Idiom == DeviceIdiom.Phone)
+        {
+            template = (DataTemplate)Resources["UserListViewModelPhoneTemplate"];
+        }
+        else
+        {
+            template = (DataTemplate)Resources["UserListViewModelTabletTemplate"];
+        }
+
+        View view = template.CreateContent() as View;
+
+        if (view != null)
+        {
+            // The template's root view does not inherit the page's binding context automatically
+            // here, so it is copied before the view is shown.
+            view.BindingContext = BindingContext;
+            DynamicContentView.Content = view;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+namespace RenriLia.Plus.Contracts.Portal;
+
+/// <summary>Payload envoyé par le portail public vers l'API destination.</summary>
+public sealed record PortalSubmitRequest(
+    string EncryptedData,
+    string Signature,
+    string RequestType,
+    string Email,
+    string ClientName,
+    string CompanyName,
+    string? CompanySiret,
+    string? CompanyAddress,
+    string? CompanyPostalCode,
+    string? CompanyCity,
+    string? ContactName,
+    string? Phone,
+    bool WantFacturX,
+    bool LegalAccepted,
+    int CgvVersion,
+    int RgpdVersion,
+    DateTime LegalDisplayedAtUtc,
+    bool IsIndividual = false,
+    string? LastName = null,
+    string? FirstName = null,
+    string? Language = "fr",
+    bool SubmittedByMerchant = false,
+    string? CompanyConfirmationToken = null,
+    bool CompanyConfirmed = false,
+    bool CompanyLookupWarningAccepted = false,
+    string? RoutingCode = null);

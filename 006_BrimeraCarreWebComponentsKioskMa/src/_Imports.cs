@@ -1,0 +1,16 @@
+global using System;
+global using System.Net.Http;
+global using System.Net.Http.Json;
+global using System.Linq;
+global using Microsoft.AspNetCore.Components.Forms;
+global using Microsoft.AspNetCore.Components.Routing;
+global using Microsoft.AspNetCore.Components.Web;
+global using Microsoft.AspNetCore.Components.Web.Virtualization;
+global using Microsoft.JSInterop;
+global using System.Threading.Tasks;
+global using System.Text.RegularExpressions;
+global using Brimera.CarreWebComponents.KioskManager;
+global using Brimera.CarreWebComponents.KioskManager.Controls;
+global using Brimera.CarreWebComponents.KioskManager.Services;
+global using Brimera.CarreWebComponents.KioskManager.Models;
+global using Brimera.Objects.Kiosk;

@@ -1,0 +1,10 @@
+namespace Brimera.TechnicalServices
+{
+    /// <summary>
+    /// Returns an identifier for the current device.
+    /// </summary>
+    public interface IHardwareService
+    {
+        string GetDeviceId();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Brimera.SuperApp;
+
+/// <summary>
+/// Empty placeholder with no members.
+/// </summary>
+public class PlatformClass1;

@@ -1,0 +1,338 @@
+namespace Brimera.CarreWebComponents.BackOffice.Shell;
+
+/// <summary>
+/// Hub of the web apps: the sections, the settings, the reports, each reachable from the hub page
+/// (<c>home</c>).
+/// </summary>
+public static class BackOfficeApps
+{
+    /// <summary>The web app of the tile back-office and of its hub (<see cref="Home"/>).</summary>
+    public const string BackOfficeCode = "backoffice";
+
+    /// <summary>The code under which the read-only agent tile is recorded (<c>AppCode=agent</c>).</summary>
+    public const string AgentCode = "agent";
+
+    /// <summary>Looks up the web app for a request path.</summary>
+    /// <param name="path">The request path, without host, query string or application base.</param>
+    /// <returns>The web app, or <c>null</c> when it doesn't exist.</returns>
+    public static BackOfficeApp? Match( string? path )
+    {
+        // The static members forward to Default, so callers that take a BackOfficeAppCatalog by
+        // injection see the same registry as the static calls.
+        return Default.Match( path );
+    }
+
+    /// <summary>The hub location of the page: its nearest proper structural ancestor.</summary>
+    /// <param name="path">The request path, without host, query string or application base.</param>
+    /// <returns>The path of the parent page, absent for pages of the hub tier.</returns>
+    public static string? ParentOf( string? path )
+    {
+        // Parent lookup depends on the paths in All: nested paths such as /products/images/catalog
+        // and section codes decide the ancestor.
+        return Default.ParentOf( path );
+    }
+
+    /// <summary>Looks up a web app by its hub code.</summary>
+    /// <param name="code">The web app code.</param>
+    /// <returns>The web app, or <c>null</c> when it doesn't exist.</returns>
+    public static BackOfficeApp? Find( string? code )
+    {
+        return Default.Find( code );
+    }
+
+    /// <summary>The catalogue code this web app is licensed under, absent when it isn't a sale product.</summary>
+    /// <param name="app">The web app.</param>
+    /// <returns>The catalogue code, or <c>null</c>.</returns>
+    public static string? CatalogueCodeOf( BackOfficeApp app )
+    {
+        // CatalogueCodes is passed to the catalogue together with All, so adding a sale product
+        // needs its code in both lists.
+        return Default.CatalogueCodeOf( app );
+    }
+
+    /// <summary>The catalogue code of the web app whose address is <paramref name="url"/>, absent when it isn't a sale product.</summary>
+    /// <param name="url">A home address.</param>
+    /// <returns>The catalogue code, or <c>null</c>.</returns>
+    public static string? CatalogueCodeOf( string url )
+    {
+        return Default.CatalogueCodeOf( url );
+    }
+
+    /// <summary>The web apps selectable on a tile, its section included.</summary>
+    /// <param name="section">The tile section (plural: <c>settings</c>, <c>machine-settings</c>, ...).</param>
+    /// <param name="hidden">The tile distribution exclusions, absent outside the tile app.</param>
+    /// <param name="allowed">The catalogue of the site, absent when unknown.</param>
+    /// <param name="includeMachine">When <c>true</c>, the web apps scoped to a machine are included.</param>
+    /// <returns>The selectable web apps.</returns>
+    public static System.Collections.Generic.IEnumerable<BackOfficeApp> Tiles(
+        string? section,
+        System.Collections.Generic.IReadOnlySet<string>? hidden = null,
+        System.Collections.Generic.IReadOnlySet<string>? allowed = null,
+        bool includeMachine = false )
+    {
+        // includeMachine defaults to false, so machine-scoped apps such as machine-settings and
+        // tpe stay hidden unless a caller asks for them.
+        return Default.Tiles( section, hidden, allowed, includeMachine );
+    }
+
+    /// <summary>Evaluates the web apps under the conditions of a session.</summary>
+    /// <param name="services">The evaluated connected services, absent when unknown.</param>
+    /// <param name="posOnline">The POS connectivity, absent when it is unknown.</param>
+    /// <param name="role">The role, as <c>0</c> to <c>4</c> or as its enumeration name.</param>
+    /// <param name="catalogueRefusals">The per-web-app reasons forbidden by the site's catalogue, absent or empty when every web app is covered.</param>
+    /// <param name="profileApplications">The web apps allowed by the profile assigned to the session.</param>
+    /// <param name="includeMachine">When <c>true</c>, the web apps scoped to a machine are included.</param>
+    /// <param name="rights">The evaluation of a permission on the session, <c>null</c> when none is evaluated.</param>
+    /// <returns>The evaluation of each web app, refused ones included.</returns>
+    public static BackOfficeAppFilterResult Evaluate(
+        Brimera.Objects.ApiClient.ConnectedServices.ConnectedServicesResult? services,
+        bool? posOnline,
+        string?               role,
+        System.Collections.Generic.IReadOnlyDictionary<string, string>? catalogueRefusals = null,
+        Brimera.Objects.ApiClient.AppProfiles.AppProfileResult<string>? profileApplications = null,
+        bool includeMachine = false,
+        System.Func<Brimera.Objects.Permissions.UserPermission, bool?>? rights = null )
+    {
+        // Refused apps stay in the result with their reasons, so callers can show why an app is
+        // unavailable instead of just dropping it.
+        return Default.Evaluate( services, posOnline, role, catalogueRefusals, profileApplications, includeMachine, rights );
+    }
+
+    /// <summary>Lets a worn tile site open the read-only agent app.</summary>
+    /// <remarks>
+    /// A <c>Device</c> or <c>Establishment</c> refusal of the agent app is lifted. The Manager minimum rank
+    /// is kept.
+    /// </remarks>
+    /// <param name="refusals">The per-web-app reasons to correct.</param>
+    /// <param name="role">The role, as <c>0</c> to <c>4</c> or as its enumeration name.</param>
+    public static void OpenAgentForCarreBo( System.Collections.Generic.IDictionary<string, string> refusals, string? role )
+    {
+        // A Device or Establishment refusal is lifted because the agent app is read-only; any
+        // other refusal, such as one from the catalogue, stays in place.
+        if ( refusals.TryGetValue( AgentCode, out string? refusal )
+             && ( refusal == "Device" || refusal == "Establishment" ) )
+        {
+            refusals.Remove( AgentCode );
+        }
+
+        // The rank check comes after the lift, so a role below Manager always ends with a Role
+        // refusal, even when the agent app had no refusal before.
+        if ( !Reaches( role, "Manager" ) )
+        {
+            // The indexer either adds or overwrites the entry, so an earlier reason for the agent
+            // app is replaced by Role.
+            refusals[ AgentCode ] = "Role";
+        }
+    }
+
+    /// <summary>Tells whether a role is equal or higher than a minimum role.</summary>
+    /// <param name="role">The role, as its enumeration name.</param>
+    /// <param name="minRole">The minimum role, its enumeration name.</param>
+    /// <returns>'True' when the role reaches the minimum role.</returns>
+    public static bool Reaches( string? role, string? minRole )
+    {
+        // A numeric role string is refused before Enum.TryParse runs, because Enum.TryParse
+        // accepts any integer, such as "7", and the IsDefined check only covers names. As a result
+        // the numeric form "0" to "4" that the other members accept never reaches a minimum here.
+        return !int.TryParse( role, out _ )
+            && Enum.TryParse( role, true, out Brimera.Objects.ENormalizedRole roleValue )
+            && Enum.IsDefined( roleValue )
+            && Enum.TryParse( minRole, out Brimera.Objects.ENormalizedRole minRoleValue )
+            && roleValue >= minRoleValue;
+    }
+
+    /// <summary>The home of the back-office, which all the pages of every section reach.</summary>
+    public static readonly BackOfficeApp Home = new(
+        "home", "/home", "Home", "configurationapp", minRole: null, section: null, appCode: null,
+        isProduct: false, requires: BackOfficeDataSource.None, scope: BackOfficeScope.Establishment,
+        appRefuseOnWebServices: false );
+
+    /// <summary>The registry of the web apps, in display order.</summary>
+    public static readonly System.Collections.Generic.IReadOnlyList<BackOfficeApp> All =
+    [
+        Home, // The hub of the back-office.
+
+        // Machine operation: registrations, and the records they produce.
+        new( "timemanager", "/timetracking", "TimeTracking", "timetrackingapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "zreports", "/zreports", "ZReports", "archivesapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "accounting-export", "/accounting-export", "AccountingExport", "comptableapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+
+        // Establishment tools: live figures of the POS.
+        new( "zreports-current", "/zreports/current", "ZCurrent", "clotureapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosRealtime, appPermission: Brimera.Objects.Permissions.UserPermission.ReadCurrentReport ),
+        new( "stats-live", "/stats/live", "StatsLive", "directapp", minRole: null,
+             requires: BackOfficeDataSource.PosRealtime ),
+
+        // Sales: what the POS records about its customers.
+        new( "customers", "/customers", "Customers", "clientsapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "bills", "/bills", "Bills", "facturesapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "cashbook", "/cashbook", "CashBook", "livrecaisseapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "factory", "/factory", "Factory", "atelierapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "quotations", "/quotations", "Quotations", "devisapp", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+
+        // Product data.
+        new( "products", "/products", "Products", "produitsapp", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "catalog-images", "/products/images/catalog", "CatalogImages", "bibliothequenormalapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "keyboard-images", "/products/images/keyboard", "KeyboardImages", "bibliothequeminapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "labels", "/products/labels", "Labels", "bibliothequetagsapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "categories", "/products/categories", "Categories", "categoriesapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "keyboards", "/products/keyboards", "Keyboards", "carteapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "adjectives", "/products/adjectives", "Adjectives", "commentairesapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "colors", "/products/colors", "Colors", "couleursapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "suppliers", "/products/suppliers", "Suppliers", "fournisseursapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "modifiers", "/products/modifiers", "Modifiers", "productmodifierapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "brands", "/products/brands", "Brands", "marquesapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "prepared-messages", "/products/prepared-messages", "PreparedMessages", "commentairesapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "sizes", "/products/sizes", "Sizes", "taillesapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "products-list", "/products/list", "ProductList", "listeproduitsapp",
+             section: "products", minRole: null, requires: BackOfficeDataSource.PosConfiguration ),
+
+        // Settings.
+        new( "settings", "/section/settings", "Settings", "configurationapp", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "web-api", "/settings/web-api", "WebApi", "webapi2app", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "roles", "/administration/roles", "Roles", "usersapp", section: "users", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "db-split", "/settings/db-split", "DbSplit", "carrecloudapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "establishment", "/settings/establishment", "Establishment", "establishmentapp", section: "settings", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "backup-state", "/settings/backup-state", "BackupState", "sauvegardebddapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "security", "/settings/security", "Security", "securityapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "remotes", "/settings/remotes", "Remotes", "remotesapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "kiosks", "/settings/kiosks", "Kiosks", "kiosknativeapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "mobiles", "/settings/mobiles", "Mobiles", "gestionmobileapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "tablets", "/settings/tablets", "Tablets", "gestiontabapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "machines", "/settings/machines", "Machines", "machinesapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration | BackOfficeDataSource.PosRealtime ),
+        new( "sales-locations", "/settings/sales-locations", "SalesLocations", "plansalleapp", section: "settings", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "fidelity-options", "/settings/fidelity-options", "FidelityOptions", "fideliteapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "machine-settings", "/section/machine-settings", "MachineSettings", "devicesapp", section: "settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "customer-display", "/settings/customer-display", "CustomerDisplay", "afficheurapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "discounts", "/settings/discounts", "Discounts", "bonapp", section: "settings", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "balance", "/settings/balance", "Balance", "balanceapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "taxes", "/administration/taxes", "Taxes", "tvaapp", section: "settings", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "barcode-reader", "/settings/barcode-reader", "BarCodeReader", "searchapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "cash-drawer", "/settings/cash-drawer", "CashDrawer", "tiroirapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "tpe", "/settings/tpe", "Tpe", "tpeapp", "machine-settings", "Admin", null, true,
+             BackOfficeDataSource.PosConfiguration, BackOfficeScope.Machine, true ),
+        new( "cash-tracer", "/settings/cash-tracer", "CashTracer", "traceurapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "cash-automate", "/settings/cash-automate", "CashAutomate", "cashautomateapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "beverage-controller", "/settings/beverage-controller", "BeverageController", "bardistributionapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "full-backup", "/settings/full-backup", "FullBackup", "sauvegardebddapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "local-security", "/settings/local-security", "LocalSecurity", "securelapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "cloud-backup", "/settings/cloud-backup", "CloudBackup", "sauvegardebddapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "receipt-printer", "/settings/receipt-printer", "ReceiptPrinter", "imprimanteapp", "machine-settings", "Admin", null, true,
+             BackOfficeDataSource.PosConfiguration, BackOfficeScope.Machine, true ),
+        new( "preparation-printers", "/settings/preparation-printers", "PreparationPrinters", "imprimantecuisineapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "step-voucher", "/settings/step-voucher", "StepVoucher", "couponapp", section: "machine-settings", minRole: "Admin",
+             scope: BackOfficeScope.Machine, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "payment-types", "/settings/payment-types", "PaymentTypes", "paiementsapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "salestypes", "/administration/salestypes", "SalesTypes", "typesventesapp", section: "settings", minRole: "Admin",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "users", "/administration/users", "Users", "usersapp", section: "settings", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "pos-reload", "/settings/pos-reload", "PosReload", "serverapp", section: "settings", minRole: null,
+             appRefuseOnWebServices: true, requires: BackOfficeDataSource.PosConfiguration ),
+        new( "installed-system", "/settings/system", "InstalledSystem", "serverapp", section: "settings", minRole: "Admin",
+             appRefuseOnWebServices: true, requires: BackOfficeDataSource.PosConfiguration ),
+
+        // Stock.
+        new( "stock", "/section/stock", "StockSection", "stockapp", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "stock-state", "/stock", "StockState", "consultationstockapp", section: "stock", minRole: null,
+             requires: BackOfficeDataSource.PosRealtime ),
+        new( "stock-movements", "/stock/movements", "StockMovements", "stockapp", section: "stock", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "stock-inventory", "/stock/inventory", "StockInventory", "inventoryapp", section: "stock", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "stock-orders", "/stock/orders", "StockOrders", "supplierorderapp", section: "stock", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "stock-receipts", "/stock/receipts", "StockReceipts", "goodsreceiptapp", section: "stock", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "stock-suppliers", "/products/suppliers", "StockSuppliers", "fournisseursapp", section: "stock", minRole: null,
+             requires: BackOfficeDataSource.PosConfiguration ),
+
+        // Reports.
+        new( "statistics", "/section/statistics", "Statistics", "statistiquesapp", minRole: null, isProduct: false,
+             requires: BackOfficeDataSource.PlusApi ),
+        new( "stats-analysis", "/stats/analysis", "StatsAnalysis", "dataexplorerapp", section: "statistics", minRole: null,
+             requires: BackOfficeDataSource.PosRealtime ),
+        new( "anomalies", "/anomalies", "Anomalies", "anomaliesapp", section: "statistics", minRole: "Manager",
+             requires: BackOfficeDataSource.PosRealtime ),
+        new( "user-stats", "/zreports/users", "UserStats", "usersalesapp", section: "statistics", minRole: "Manager",
+             requires: BackOfficeDataSource.PosRealtime ),
+        new( "lost-stats", "/stats/losts", "LostStats", "statpertesapp", section: "statistics", minRole: "Manager",
+             requires: BackOfficeDataSource.PosConfiguration ),
+        new( "health", "/health", "Health", "serverapp", minRole: "Manager",
+             requires: BackOfficeDataSource.PosRealtime ),
+        new( "stats", "/stats", "Stats", "statistiquesventesapp", section: "statistics", minRole: "Manager", isProduct: false,
+             requires: BackOfficeDataSource.PlusApi ),
+        new( "stats-months", "/stats/months", "StatsMonths", "archivesapp", section: "statistics", minRole: "Admin",
+             appRefuseOnWebServices: true, requires: BackOfficeDataSource.PosRealtime ),
+        // The read-only agent of the POS.
+        new( "agent", "/agent", "Agent", "agentapp", minRole: "Manager", appCode: "CarreAgent", isProduct: false,
+             requires: BackOfficeDataSource.PlusApi | BackOfficeDataSource.AgentApi )
+    ];
+
+    /// <summary>The codes of the backup web apps.</summary>
+    public static readonly System.Collections.Generic.IReadOnlySet<string> BackupCodes =
+        new System.Collections.Generic.HashSet<string>(
+            [ "stats", "zreports" ],
+            System.StringComparer.OrdinalIgnoreCase );
+
+    /// <summary>The codes of the web apps a CarreCloud back-office lists in its catalogue.</summary>
+    public static readonly System.Collections.Generic.IReadOnlySet<string> CatalogueCodes =
+        new System.Collections.Generic.HashSet<string>()
+        {
+            "timemanager", "stats", "zreports", "customers", "machines", "agent"
+        };
+
+    /// <summary>The registry of the web apps of the back-office.</summary>
+    public static BackOfficeAppCatalog Default { get; } = new BackOfficeAppCatalog( All, CatalogueCodes );
+}

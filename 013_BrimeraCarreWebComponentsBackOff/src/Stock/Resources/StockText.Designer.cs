@@ -1,0 +1,6 @@
+namespace Brimera.CarreWebComponents.BackOffice.Stock.Resources {
+    
+    
+    public sealed class StockText {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Brimera.CarreWebComponents.BackOffice.ZReports.Resources;
+
+/// <summary>
+/// Marker type only: IStringLocalizer&lt;ZReportsText&gt; resolves the report resource strings
+/// through it.
+/// </summary>
+public sealed class ZReportsText {
+}

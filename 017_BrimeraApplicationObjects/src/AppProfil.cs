@@ -1,0 +1,16 @@
+namespace Brimera.ApplicationObjects;
+
+/// <summary>
+/// Members have implicit values from 0 in declaration order, so inserting or reordering changes
+/// every later value.
+/// </summary>
+public enum AppProfil
+{
+    CarreTAB,
+    CarreKiosk,
+    CarreManager,
+    Peltarix,
+    CarreBO,
+    CarreMultiSite,
+    CarreTimeTracking
+}

@@ -1,0 +1,13 @@
+namespace Brimera.Objects.Api.Universal.Payloads
+{
+    public enum FiscalArchiveType
+    {
+        /// <summary>
+        /// All = 0 is the default and selects every archive type.
+        /// </summary>
+        All = 0,
+        Daily = 1,
+        Service = 2,
+        Monthly = 3,
+    }
+}

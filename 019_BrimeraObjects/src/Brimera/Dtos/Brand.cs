@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Brimera.Dtos {
+
+    /// <summary>
+    /// Brand display data. The colours are strings whose format is set by whoever reads them.
+    /// </summary>
+    [DataContract()]
+    public class Brand {
+
+        [DataMember]
+        public Guid BrandId { get; set; }
+
+        [DataMember]
+        public string Name {
+            get; set;
+        }
+
+        [DataMember]
+        public string BackColor { get; set; }
+
+        [DataMember]
+        public string ForeColor { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+    }
+}

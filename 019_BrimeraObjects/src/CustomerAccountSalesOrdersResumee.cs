@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects
+{
+    [DataContract()]
+    public class CustomerAccountSalesOrdersResumee
+    {
+        [DataMember()]
+        public decimal TotalDue { get; set; }
+        [DataMember()]
+        public decimal TotalInAccount { get { return -TotalDue; } }
+        [DataMember()]
+        public string CustomerLogin { get; set; }
+        [DataMember()]
+        public string CustomerMail { get; set; }
+        [DataMember()]
+        public int SalesOrderCount { get; set; }
+        [DataMember()]
+        public DateTime FirstSalesOrderDate { get; set; }
+        [DataMember()]
+        public DateTime LastSalesOrderDate { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects
+{
+    [DataContract]
+    public class DepositInvoiceFilter : BaseObject
+    {
+        /// <summary>
+        /// Defaults the filter to closed sales.
+        /// </summary>
+        public ESalesStatus Status { get; set; } = ESalesStatus.Closed;
+    }
+}

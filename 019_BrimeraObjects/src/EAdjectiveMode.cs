@@ -1,0 +1,8 @@
+namespace Brimera.Objects 
+{
+    public enum EAdjectiveMode
+    {
+        Individual = 0,
+        Grouped = 1,
+    }
+}

@@ -1,0 +1,24 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects
+{
+    [DataContract]
+    public enum EBillDocumentState
+    {
+        /// <summary>
+        /// None is the default value, 0.
+        /// </summary>
+        [EnumMember]
+        None,
+        [EnumMember]
+        Paid,
+        [EnumMember]
+        Unpaid,
+        [EnumMember]
+        Overdue,
+        [EnumMember]
+        Refunded,
+        [EnumMember]
+        InMonthlyInvoice,
+    }
+}

@@ -1,0 +1,32 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// The contract name drops the E. NotPaid is 0, so it is the default status.
+/// </summary>
+[DataContract(Name = "CashInStatus")]
+public enum ECashInStatus
+{
+    [EnumMember]
+    NotPaid,
+    [EnumMember]
+    OnHold,
+    [EnumMember]
+    Partial,
+    [EnumMember]
+    Paid,
+    [EnumMember]
+    ClientAccount,
+    [EnumMember]
+    Free,
+    [EnumMember]
+    ToBill,
+    [EnumMember]
+    ToCashIn,
+    /// <summary>
+    /// Archived is last at 8. Adding a member before it changes its number.
+    /// </summary>
+    [EnumMember]
+    Archived
+}

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// The contract name drops the E. CurrentStatus is 0.
+/// </summary>
+[DataContract(Name = "CustomerAccountReportPrintType")]
+public enum ECustomerAccountReportPrintType
+{
+    [EnumMember]
+    CurrentStatus,
+    [EnumMember]
+    PeriodTransactionLines
+}

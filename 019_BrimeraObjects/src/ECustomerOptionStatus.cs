@@ -1,0 +1,30 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// These members repeat ECustomerStatus in the same order, so the numbers match one for one.
+/// </summary>
+[DataContract(Name = "CustomerOptionStatus")]
+public enum ECustomerOptionStatus
+{
+    [EnumMember]
+    New,
+    [EnumMember]
+    Validated,
+    [EnumMember]
+    Processing,
+    [EnumMember]
+    Started,
+    [EnumMember]
+    Suspended,
+    [EnumMember]
+    Obsolete,
+    [EnumMember]
+    Closed,
+    /// <summary>
+    /// Canceled is 7, the last value.
+    /// </summary>
+    [EnumMember]
+    Canceled
+}

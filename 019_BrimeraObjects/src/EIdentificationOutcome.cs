@@ -1,0 +1,11 @@
+namespace Brimera.Objects;
+
+/// <summary>
+/// This enum has no contract. Accepted is 0, so an unset outcome reads as Accepted.
+/// </summary>
+public enum EIdentificationOutcome
+{
+    Accepted,
+    UnknownKey,
+    InsufficientRights
+}

@@ -1,0 +1,10 @@
+namespace Brimera.Objects;
+
+/// <summary>
+/// Outside is 0 and is the default.
+/// </summary>
+public enum EPeppiaIntegrationMode
+{
+    Outside,
+    Inside
+}

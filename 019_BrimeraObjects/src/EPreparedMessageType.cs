@@ -1,0 +1,52 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// The contract name drops the E. The values 0 to 18 follow the declared order.
+/// </summary>
+[DataContract(Name = "PreparedMessageType")]
+public enum EPreparedMessageType
+{
+    [EnumMember]
+    CustomerDisplay,
+    [EnumMember]
+    FactoryPrinter,
+    [EnumMember]
+    ProofName,
+    [EnumMember]
+    AnomalyReason,
+    [EnumMember]
+    CashMissingReason,
+    [EnumMember]
+    CashExcedentReason,
+    [EnumMember]
+    FreeReason,
+    [EnumMember]
+    NegativeSalesOrderReason,
+    [EnumMember]
+    CancelSalesOrderReason,
+    [EnumMember]
+    EndOfServiceComment,
+    [EnumMember]
+    CashBookItemOutCategory,
+    [EnumMember]
+    CashBookItemInCategory,
+    [EnumMember]
+    Location,
+    [EnumMember]
+    ProductFamily,
+    [EnumMember]
+    UsualMail,
+    [EnumMember]
+    MovementStockOut,
+    [EnumMember]
+    MovementStockIn,
+    [EnumMember]
+    LostSalesOrderReason,
+    /// <summary>
+    /// DiscountReason is 18, the last value.
+    /// </summary>
+    [EnumMember]
+    DiscountReason
+}

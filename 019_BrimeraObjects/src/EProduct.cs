@@ -1,0 +1,43 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// Serialized by member name. Renaming a member breaks data already stored or exchanged.
+/// </summary>
+[DataContract(Name = "ProductType")]
+public enum EProductType
+{
+    [EnumMember] Product = 0,
+    [EnumMember] DiscountVoucher = 1,
+    [EnumMember] SpecialOfferSet = 2,
+    [EnumMember] SPSet = 3,
+    [EnumMember] Package = 4,
+    [EnumMember] LinkedSet = 5,
+    [EnumMember] GiftCard = 6,
+    [EnumMember] EcoPart = 7,
+    [EnumMember] DirectSet = 8,
+    [EnumMember] Composition = 9,
+}
+
+/// <summary>
+/// Members 0 to 5 share their numbers with EProductType. 98 and 99 exist only for filtering and are
+/// not product types.
+/// </summary>
+[DataContract(Name = "ProductTypeFilter")]
+public enum EProductTypeFilter
+{
+    [EnumMember] Product = EProductType.Product, // 0
+    [EnumMember] DiscountVoucher = EProductType.DiscountVoucher, // 1
+    [EnumMember] SpecialOfferSet = EProductType.SpecialOfferSet, // 2
+    /// <summary>
+    /// These values are written as literals and must stay equal to the matching EProductType
+    /// values.
+    /// </summary>
+    [EnumMember] SPSet = 3,
+    [EnumMember] Package = 4,
+    [EnumMember] LinkedSet = 5,
+
+    [EnumMember] OnlyForSalesOrder = 99,
+    [EnumMember] OnlyForSet = 98,
+}

@@ -1,0 +1,60 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// ProductModifier (26) sits between Alternate20 and Alternate21. AlternateN is N + 5 up to
+/// Alternate20 and N + 6 from Alternate21. For example, Alternate21 is 27. The numbers cannot be
+/// worked out from the names.
+/// </summary>
+[DataContract(Name = "ProductPageType")]
+public enum EProductPageType
+{
+    [EnumMember] Standard = 0,
+    [EnumMember] Set = 1,
+    [EnumMember] SideDish = 2,
+    [EnumMember] DiscountVoucher = 3,
+    [EnumMember] WithOrWithout = 4,
+    [EnumMember] InteractiveCatalog = 5,
+    [EnumMember] Alternate1 = 6,
+    [EnumMember] Alternate2 = 7,
+    [EnumMember] Alternate3 = 8,
+    [EnumMember] Alternate4 = 9,
+    [EnumMember] Alternate5 = 10,
+    [EnumMember] Alternate6 = 11,
+    [EnumMember] Alternate7 = 12,
+    [EnumMember] Alternate8 = 13,
+    [EnumMember] Alternate9 = 14,
+    [EnumMember] Alternate10 = 15,
+    [EnumMember] Alternate11 = 16,
+    [EnumMember] Alternate12 = 17,
+    [EnumMember] Alternate13 = 18,
+    [EnumMember] Alternate14 = 19,
+    [EnumMember] Alternate15 = 20,
+    [EnumMember] Alternate16 = 21,
+    [EnumMember] Alternate17 = 22,
+    [EnumMember] Alternate18 = 23,
+    [EnumMember] Alternate19 = 24,
+    [EnumMember] Alternate20 = 25,
+    /// <summary>
+    /// This value sits in the middle of the Alternate range. Moving it would renumber stored page
+    /// types.
+    /// </summary>
+    [EnumMember] ProductModifier = 26,
+    [EnumMember] Alternate21 = 27,
+    [EnumMember] Alternate22 = 28,
+    [EnumMember] Alternate23 = 29,
+    [EnumMember] Alternate24 = 30,
+    [EnumMember] Alternate25 = 31,
+    [EnumMember] Alternate26 = 32,
+    [EnumMember] Alternate27 = 33,
+    [EnumMember] Alternate28 = 34,
+    [EnumMember] Alternate29 = 35,
+    [EnumMember] Alternate30 = 36,
+    [EnumMember] Alternate31 = 37,
+    [EnumMember] Alternate32 = 38,
+    [EnumMember] Alternate33 = 39,
+    [EnumMember] Alternate34 = 40,
+    [EnumMember] Alternate35 = 41,
+    [EnumMember] Alternate36 = 42,
+}

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// The default value 0 is Pending.
+/// </summary>
+[DataContract(Name = "ProductStatus")]
+public enum EProductStatus
+{
+    [EnumMember] Pending = 0,
+    [EnumMember] Locked = 1,
+    [EnumMember] Deactivated = 2,
+    [EnumMember] LockedChangeName = 3,
+}

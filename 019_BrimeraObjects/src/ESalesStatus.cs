@@ -1,0 +1,43 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// Started, PendingPayment and PaymentReceived take implicit values 2, 4 and 5. Inserting a member
+/// before them without a value would shift those numbers.
+/// </summary>
+[DataContract(Name = "SalesStatus")]
+public enum ESalesStatus
+{
+    [EnumMember] New = 0,
+
+    [EnumMember] Reserved = 1,
+
+    /// <summary>
+    /// Implicitly 2, because it follows Reserved = 1.
+    /// </summary>
+    [EnumMember] Started,
+
+    [EnumMember] Processing = 3,
+
+    /// <summary>
+    /// Implicitly 4 and 5, because they follow Processing = 3.
+    /// </summary>
+    [EnumMember] PendingPayment,
+
+    [EnumMember] PaymentReceived,
+
+    [EnumMember] Shipped = 6,
+
+    [EnumMember] Closed = 7,
+
+    [EnumMember] Archived = 8,
+
+    [EnumMember] Canceled = 9,
+
+    [EnumMember] Null = 10,
+
+    [EnumMember] MobileArchived = 11,
+
+    [EnumMember] NoteMaidArchived = 12
+}

@@ -1,0 +1,30 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// Numbers do not run in sequence: Prepared is 30 and Manual is 99.
+/// EPrintPreparationSendStatusAction reuses these numbers.
+/// </summary>
+[DataContract(Name = "SendStatus")]
+public enum ESendStatus
+{
+    [EnumMember] ToSend = 0,
+    [EnumMember] Sended = 1,
+    [EnumMember] Requested = 2,
+    [EnumMember] Preparing = 3,
+    [EnumMember] Ready = 4,
+    [EnumMember] Shipped = 5,
+    [EnumMember] Prepared = 30,
+    [EnumMember] Manual = 99,
+}
+
+/// <summary>
+/// The default value 0 is Live.
+/// </summary>
+public enum ESendStatusRange
+{
+    Live = 0,
+    Sended = 1,
+    Shipped = 2,
+}

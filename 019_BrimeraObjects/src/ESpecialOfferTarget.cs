@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// The default value 0 targets a single order line.
+/// </summary>
+[DataContract(Name = "SpecialOfferTarget")]
+public enum ESpecialOfferTarget
+{
+    [EnumMember]
+    SalesOrderDetail = 0,
+
+    [EnumMember]
+    SalesOrder = 1
+}

@@ -1,0 +1,22 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects;
+
+/// <summary>
+/// The default value 0 is Percentage.
+/// </summary>
+[DataContract(Name = "SpecialOfferType")]
+public enum ESpecialOfferType
+{
+    [EnumMember]
+    Percentage = 0,
+
+    [EnumMember]
+    Absolute = 1,
+
+    [EnumMember]
+    AdditionalPercentage = 2,
+
+    [EnumMember]
+    AdditionalDiscountItemPercentage = 3
+}

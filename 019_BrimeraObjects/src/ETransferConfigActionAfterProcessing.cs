@@ -1,0 +1,26 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects
+{
+    /// <summary>
+    /// Serialized as "TransferConfigActionAfterProcessing"; Nothing = 0 is what a
+    /// default-initialized field carries.
+    /// </summary>
+    [DataContract(Name = "TransferConfigActionAfterProcessing")]
+    public enum ETransferConfigActionAfterProcessing : int
+    {
+      
+        [EnumMember]
+        Nothing = 0,
+
+        [EnumMember]
+        Restart = 1,
+
+        [EnumMember]
+        Disconnect = 2,
+
+        [EnumMember]
+        Notify = 3
+    }
+
+}

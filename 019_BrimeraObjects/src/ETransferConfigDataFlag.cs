@@ -1,0 +1,44 @@
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects
+{
+    /// <summary>
+    /// Bit flags: combine with |. All = 65535 sets the low 16 bits, so any flag added up to 1
+    /// &lt;&lt; 15 is already covered by All.
+    /// </summary>
+    [DataContract(Name = "TransferConfigDataFlag")]
+    [System.Flags]
+    public enum ETransferConfigDataFlag : int
+    {
+        [EnumMember]
+        None = 0,
+
+        [EnumMember]
+        Products = 1,
+
+        [EnumMember]
+        Keyboards = 2,
+
+        [EnumMember]
+        SalesLocations = 4,
+
+        [EnumMember]
+        Customers = 8,
+
+        [EnumMember]
+        BusinessEntity = 16,
+
+        [EnumMember]
+        StockConfig = 32,
+
+        [EnumMember]
+        All = 65535,
+
+        /// <summary>
+        /// 31 = Products | Keyboards | SalesLocations | Customers | BusinessEntity (1 + 2 + 4 + 8 +
+        /// 16), leaving out StockConfig = 32; a new flag is not added here automatically.
+        /// </summary>
+        [EnumMember]
+        AllExceptStock = 31,
+    }
+}

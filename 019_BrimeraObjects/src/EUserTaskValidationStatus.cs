@@ -1,0 +1,13 @@
+namespace Brimera.Objects
+{
+    // Validation state of a UserTask by a manager.
+    public enum EUserTaskValidationStatus
+    {
+        /// <summary>
+        /// Independent of EUserTaskStatus: a task can be Ended and still Unpaid.
+        /// </summary>
+        Unpaid = 0,
+        Paid = 1,
+        Canceled = 2,
+    }
+}

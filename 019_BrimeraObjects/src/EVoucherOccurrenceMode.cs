@@ -1,0 +1,18 @@
+namespace Brimera.Objects
+{
+    // Mode d'occurrence d'un produit avec Product.IsVoucher = true.
+    // Detaillé dans DT_12669 § 2.3.
+    // - OneVoucher : 1 cheque cadeau par 1 produit commande
+    // - NVouchers  : N cheques (1 par unite commande)
+    // - FromProduct: nombre de cheques par unite lu sur le produit (valeur 1 = OneVoucher)
+    public enum EVoucherOccurrenceMode
+    {
+        OneVoucher = 0,
+        /// <summary>
+        /// NVouchers is negative so it cannot collide with a per-unit count read from the product;
+        /// FromProduct = 1 matches a product count of 1 behaving like OneVoucher.
+        /// </summary>
+        NVouchers = -1,
+        FromProduct = 1,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brimera.Objects
+{
+    public class ImportProductConfigOption
+    {
+        public EImportProductConfigAction Action;
+    }
+}

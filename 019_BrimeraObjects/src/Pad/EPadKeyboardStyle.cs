@@ -1,0 +1,12 @@
+namespace Brimera.Objects.Pad
+{
+    public enum EPadKeyboardStyle
+    {
+        /// <summary>
+        /// Flow = 0 is the default.
+        /// </summary>
+        Flow,
+        Pad,
+        Pos
+    }
+}

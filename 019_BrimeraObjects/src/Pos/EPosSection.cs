@@ -1,0 +1,58 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects.Pos
+{
+    /// <summary>
+    /// Section sur laquelle on souhaite agir dans la personnalisation de l'apparence de la caisse.
+    /// </summary>
+    [Flags]
+    public enum EPosSection
+    {
+        [EnumMember]
+        None = 0,
+
+        /// <summary>
+        /// Not every value is a distinct bit; check for duplicate and non-power-of-two values
+        /// before testing with HasFlag.
+        /// </summary>
+        [EnumMember]
+        GeneralAppearance = 1 << 0,
+
+        [EnumMember]
+        Order = 1 << 0,
+
+        [EnumMember]
+        ProductItem = 1 << 1,
+
+        [EnumMember]
+        CancelConfirmation = 1 << 2,
+
+        [EnumMember]
+        ProductPage = 10,
+
+        /// <summary>
+        /// Bits 1 &lt;&lt; 3 and 1 &lt;&lt; 4 are skipped here.
+        /// </summary>
+        [EnumMember]
+        App = 1 << 5,
+
+        [EnumMember]
+        WarningPopup = 1 << 6,
+
+        [EnumMember]
+        ProductModifier = 1 << 7,
+
+        /// <summary>
+        /// ProductSet and ProductAdjective lack [EnumMember].
+        /// </summary>
+        ProductSet = 1 << 8,
+
+        ProductAdjective = 1 << 9,
+
+        [EnumMember]
+        Confirmation = 1 << 10,
+
+
+    }
+}

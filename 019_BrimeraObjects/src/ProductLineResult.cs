@@ -1,0 +1,6 @@
+using System.Xml.Serialization;
+using Brimera.Objects;
+
+namespace Brimera.Objects
+{
+}

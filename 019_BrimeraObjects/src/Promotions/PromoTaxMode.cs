@@ -1,0 +1,11 @@
+namespace Brimera.Objects.Promotions
+{
+    /// <summary>Mode de calcul de la remise (formule de prix promotionnel).</summary>
+    public enum PromoTaxMode
+    {
+        /// <summary>TTC au ratio conservé.</summary>
+        Ratio = 0,
+        /// <summary>HT au prorata.</summary>
+        Prorata = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace Brimera.Objects.Services
+{
+    public enum EAdjectiveBatchTranslationMode
+    {
+        NameAndCategory,
+        NameOnly,
+        CategoryOnly
+    }
+}

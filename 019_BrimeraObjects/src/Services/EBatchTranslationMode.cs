@@ -1,0 +1,9 @@
+namespace Brimera.Objects.Services
+{
+    public enum EBatchTranslationMode
+    {
+        NameAndDescription,
+        NameOnly,
+        DescriptionOnly
+    }
+}

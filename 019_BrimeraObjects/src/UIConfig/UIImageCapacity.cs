@@ -1,0 +1,29 @@
+using System;
+
+namespace Brimera.Objects.UIConfig
+{
+    [Flags]
+    public enum UIImageCapacity
+    {
+        None = 0
+
+        ,CanEditImage       = 1 << 0
+
+        ,CanEditBackColor   = 1 << 4
+
+        ,CanEditHeight      = 1 << 5
+        ,CanEditWidth       = 1 << 6
+
+        ,CanEditStretchMode = 1 << 7
+
+        ,CanEditVideo       = 1 << 8
+
+
+        ,Default_Min = CanEditImage | CanEditBackColor | CanEditStretchMode
+        ,Default_Normal = Default_Min | CanEditHeight | CanEditWidth
+
+        ,Default_Wallpaper = CanEditImage | CanEditVideo | CanEditStretchMode
+
+        ,Default_Aspect = Default_Normal & ~CanEditImage
+    }
+}

@@ -1,0 +1,6 @@
+using Microsoft.AspNetCore.Authorization;
+
+namespace Brimera.CarreWebComponents.Agent;
+
+[Authorize]
+public partial class _Imports;
