@@ -1,0 +1,123 @@
+#!/usr/bin/env python3
+"""Rebuilds projects and keeps their not-built-yet lists (notbuilt.txt beside each project file).
+
+  python3 tools/notbuilt.py                  every project, in build order
+  python3 tools/notbuilt.py PATH.csproj ...  these projects (a later project's list may need a rerun)
+  --keep                                     start from the current list instead of taking every file back
+
+Each project starts with every file taken back (unless --keep), is built, and each file that
+an error names goes on its list; this repeats until the project builds. Errors that name no
+file of the project are printed and stop the script.
+"""
+import os, re, subprocess, sys
+
+ROOT = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
+ORDER = [
+    '009_BrimeraCommon/Brimera.Common.csproj',
+    '007_BrimeraFiscal/Brimera.Fiscal.csproj',
+    '018_RenriLiaHubObjectsContracts/RenriLia.Hub.Objects.Contracts.csproj',
+    '002_BrimeraZalneRexAgentContracts/Brimera.ZalneRex.Agent.Contracts.csproj',
+    '005_RenriLiaPlusContracts/RenriLia.Plus.Contracts.csproj',
+    '019_BrimeraObjects/Brimera.Objects.csproj',
+    '001_BrimeraInfrastructure/Brimera.Infrastructure.csproj',
+    '014_BrimeraInfrastructurePersistence/Brimera.Infrastructure.Persistence.csproj',
+    '015_RenriLiaPlusApiClient/RenriLia.Plus.ApiClient.csproj',
+    '004_BrimeraInfrastructure/Brimera.Infrastructure.Web.csproj',
+    '011_Brimera/Brimera.Blazor.Core.csproj',
+    '016_BrimeraCarreWebComponents/Brimera.CarreWebComponents.csproj',
+    '013_BrimeraCarreWebComponentsBackOff/Brimera.CarreWebComponents.BackOffice.csproj',
+    '006_BrimeraCarreWebComponentsKioskMa/Brimera.CarreWebComponents.KioskManager.csproj',
+    '020_BrimeraCarreWebComponentsAgent/Brimera.CarreWebComponents.Agent.csproj',
+    '003_SelvoLio/SelvoLio.csproj',
+]
+# Parts whose files a project compiles besides its own folder.
+EXTRA = {'019_BrimeraObjects': ['017_BrimeraApplicationObjects', '010_BrimeraObjects', '008_Brimera'],
+         '003_SelvoLio': ['012_Brimera']}
+PLATFORM = re.compile(r'(^|/)Platforms/|\.(android|ios|windows|maccatalyst|tizen)\.cs$')
+ERROR = re.compile(r'^(?:\s*\d+>)?(.+?)\((\d+),\d+(?:,\d+,\d+)?\): error (\w+): (.*?)(?: \[[^\]]*\])?$')
+
+
+def sources(project):
+    """Every first-commit source file that the project compiles: path from the root."""
+    part = project.split('/')[0]
+    out = []
+    for p in [part] + EXTRA.get(part, []):
+        for dirpath, _, files in os.walk(os.path.join(ROOT, p, 'src')):
+            for f in files:
+                if f.endswith(('.cs', '.razor', '.xaml')):
+                    rel = os.path.relpath(os.path.join(dirpath, f), ROOT)
+                    if not PLATFORM.search(rel):
+                        out.append(rel)
+    return out
+
+
+def mangle(rel):
+    return re.sub(r'[^A-Za-z0-9]', '_', rel)
+
+
+def build(project):
+    r = subprocess.run(['dotnet', 'build', os.path.join(ROOT, project), '-nologo', '-v:q',
+                        '-clp:ErrorsOnly;NoSummary', '--no-restore', '-p:BuildInParallel=true'],
+                       capture_output=True, text=True)
+    return r.returncode, r.stdout + r.stderr
+
+
+def run(project, keep):
+    listfile = os.path.join(ROOT, os.path.dirname(project), 'notbuilt.txt')
+    files = sources(project)
+    byfull = {os.path.join(ROOT, f): f for f in files}
+    listed = set()
+    if keep and os.path.exists(listfile):
+        listed = {l.strip() for l in open(listfile) if l.strip()}
+    rounds = 0
+    while True:
+        with open(listfile, 'w') as fh:
+            fh.write(''.join(l + '\n' for l in sorted(listed)))
+        code, out = build(project)
+        rounds += 1
+        if code == 0:
+            print(f'{project}: builds after {rounds} round(s); {len(listed)} of {len(files)} files not built yet')
+            return True
+        failing, stray = set(), set()
+        for line in out.splitlines():
+            m = ERROR.match(line.strip())
+            if not m:
+                if ': error ' in line:
+                    stray.add(line.strip())
+                continue
+            path = os.path.normpath(m.group(1))
+            f = byfull.get(path)
+            if f is None and '/obj/' in path:
+                # Generator output (Razor, XAML): map it back to the source file by its path.
+                tail = re.split(r'SourceGenerators?\.[A-Za-z]+Generator/|SourceGen/[^/]+/', path)[-1]
+                tail = re.sub(r'(_razor)?\.(g|sg|xsg)\.cs$', '', tail)
+                for ext in ('.razor', '.xaml'):
+                    hits = [v for v in files if v.endswith('/' + tail + ext) or mangle(v).endswith('_' + mangle(tail + ext))]
+                    if hits:
+                        f = hits[0]
+                        break
+            if f is None or f in listed:
+                if f is None:
+                    stray.add(line.strip())
+                continue
+            failing.add(f)
+        if not failing:
+            print(f'{project}: errors that name no file of the project:', file=sys.stderr)
+            for s in sorted(stray)[:40]:
+                print('  ' + s, file=sys.stderr)
+            return False
+        listed |= failing
+        print(f'  round {rounds}: {len(failing)} more file(s) on the list ({len(listed)} in all)')
+
+
+def main():
+    args = [a for a in sys.argv[1:] if not a.startswith('--')]
+    keep = '--keep' in sys.argv
+    projects = [os.path.relpath(os.path.abspath(a), ROOT) for a in args] or ORDER
+    subprocess.run(['dotnet', 'restore', os.path.join(ROOT, 'SelvoLio.slnx'), '-v:q'], check=True)
+    ok = all([run(p, keep) for p in projects])
+    sys.exit(0 if ok else 1)
+
+
+if __name__ == '__main__':
+    main()
