@@ -51,6 +51,24 @@ def sources(project):
     return out
 
 
+UNRESOLVED = re.compile(r'Cannot resolve type "(.+):([A-Za-z_][\w.]*)"')
+
+
+def xaml_users(files, ns, name):
+    """XAML files that name the type NAME of xml namespace NS (errors the XAML generator reports with no file)."""
+    out = []
+    for f in files:
+        if not f.endswith('.xaml'):
+            continue
+        text = open(os.path.join(ROOT, f), encoding='utf-8', errors='replace').read()
+        for prefix, value in re.findall(r'xmlns(?::(\w+))?="([^"]*)"', text):
+            if value == ns or value.startswith(ns + ';'):
+                if re.search(r'[<{\s]' + (prefix + ':' if prefix else '') + re.escape(name) + r'\b', text):
+                    out.append(f)
+                    break
+    return out
+
+
 def mangle(rel):
     return re.sub(r'[^A-Za-z0-9]', '_', rel)
 
@@ -82,7 +100,10 @@ def run(project, keep):
         for line in out.splitlines():
             m = ERROR.match(line.strip())
             if not m:
-                if ': error ' in line:
+                t = UNRESOLVED.search(line)
+                if t:
+                    failing |= {f for f in xaml_users(files, t.group(1), t.group(2)) if f not in listed}
+                elif ': error ' in line:
                     stray.add(line.strip())
                 continue
             path = os.path.normpath(m.group(1))
@@ -90,7 +111,7 @@ def run(project, keep):
             if f is None and '/obj/' in path:
                 # Generator output (Razor, XAML): map it back to the source file by its path.
                 tail = re.split(r'SourceGenerators?\.[A-Za-z]+Generator/|SourceGen/[^/]+/', path)[-1]
-                tail = re.sub(r'(_razor)?\.(g|sg|xsg)\.cs$', '', tail)
+                tail = re.sub(r'(_razor|\.xaml)?\.(g|sg|xsg)\.cs$', '', tail)
                 for ext in ('.razor', '.xaml'):
                     hits = [v for v in files if v.endswith('/' + tail + ext) or mangle(v).endswith('_' + mangle(tail + ext))]
                     if hits:
