@@ -34,7 +34,7 @@ ORDER = [
 EXTRA = {'019_BrimeraObjects': ['017_BrimeraApplicationObjects', '010_BrimeraObjects', '008_Brimera'],
          '003_SelvoLio': ['012_Brimera']}
 PLATFORM = re.compile(r'(^|/)Platforms/|\.(android|ios|windows|maccatalyst|tizen)\.cs$')
-ERROR = re.compile(r'^(?:\s*\d+>)?(.+?)\((\d+),\d+(?:,\d+,\d+)?\): error (\w+): (.*?)(?: \[[^\]]*\])?$')
+ERROR = re.compile(r'^(?:\s*\d+>)?(.+?)\((\d+),\d+(?:,\d+,\d+)?\): (?:XamlC )?error (\w+): (.*?)(?: \[[^\]]*\])?$')
 
 
 def sources(project):
