@@ -1,3 +1,4 @@
+using Brimera.Objects;
 using System.Linq;
 
 namespace Brimera.ApplicationObjects

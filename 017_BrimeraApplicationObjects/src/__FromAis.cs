@@ -150,7 +150,15 @@ public enum ESystemConfiguration
     /// bit or a wider underlying type.
     /// </summary>
     [EnumMember]
-    GiftCard = 1073741824
+    GiftCard = 1073741824,
+    // Names another version gives to the features above.
+    None = Null,
+    StepVoucherSystem = VoucherSystem,
+    TpeItf = Tpe,
+    PreparationScreen = KitchenPrinter,
+    CustomerScore = CustomerAccountSystem,
+    CashTracer = CashCounter,
+    AdvanceSalesOrder = OrderFirst,
 }
 
 
@@ -295,7 +303,9 @@ public enum EBusinessProfil
     [EnumMember]
     FastFood,
     [EnumMember]
-    Caisse
+    Caisse,
+    [EnumMember]
+    V8_C5
 }
 
 public enum EAppLanguage
@@ -304,6 +314,11 @@ public enum EAppLanguage
     English,
     Spanish,
     Deutsch,
+    // The same languages under the names other versions give them.
+    FR = French, fr = French, Fr = French, FrFr = French, fr_FR = French, FRENCH = French, Francais = French, FrenchLanguage = French, FrLanguage = French,
+    EN = English, en = English, en_US = English, ENGLISH = English, Anglais = English, EnLanguage = English,
+    ES = Spanish, es = Spanish, es_ES = Spanish, SPANISH = Spanish, Espagnol = Spanish, EsLanguage = Spanish,
+    DE = Deutsch, de = Deutsch, de_DE = Deutsch, German = Deutsch, GERMAN = Deutsch, Allemand = Deutsch, DeLanguage = Deutsch,
 }
 
 /// <summary>
@@ -322,6 +337,11 @@ public enum ERoleFlag1
     CanAccessToArchiveApp = 0x800,
     CanAccessToUserReport = 0x2000,
     CanCreateLost = 0x4000,
+    // Names another version gives to these rights.
+    SalesOrderVoid = CanCreateLost,
+    HistoryManagement = CanAccessToStatisticApp,
+    CustomerManagement = CanAccessToCustomers,
+    CashDrawerCountEnd = CanDoEndOfService,
 }
 
 /// <summary>
@@ -356,6 +376,19 @@ public enum ESalesTypeRoleFlag1
     CanRePrintLastReceipt                 = 0x04000000,
     CanCancelAfterNote                    = 0x08000000,
     CanPrintNote                          = 0x10000000,
+    // Names another version gives to these rights.
+    SalesOrderViewCash = CanCashIn,
+    SalesOrderViewTicket = CanPrintProof,
+    SalesOrderViewSplit = CanSplitSalesOrder,
+    SalesOrderDetailChangeDiscountViewPercent = CanDiscount,
+    SalesOrderDetailChangeDiscountViewCash = CanDiscount,
+    SalesOrderDetailReduceAfterSend = CanCancelAfterSend,
+    SalesOrderDetailReduceBeforeSend = CanCancelBeforeSend,
+    SalesOrderDetailReduceAfterPrint = CanCancelAfterNote,
+    SalesOrderDetailChangeFreeViewTicket = CanFree,
+    SalesOrderDeleteAll = CanCancelSalesOrder,
+    SalesOrderPaymentViewTicket = CanRePrintLastReceipt,
+    SalesOrderPrintNote = CanPrintNote,
 }
 
 [Flags]

@@ -18,6 +18,8 @@ namespace Brimera.Objects
             SystemConfigurationState.OpeConfig = AdvanceSalesOrderConfig.ToString();
         }
 
+        public override string Info => null;
+
         public AdvanceSalesOrderConfigurationStateManager(SystemConfigurationState systemConfigurationState) : base(systemConfigurationState)
         {
         }

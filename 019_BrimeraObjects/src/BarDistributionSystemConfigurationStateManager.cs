@@ -1,4 +1,3 @@
-using Common;
 
 namespace Brimera.Objects
 {

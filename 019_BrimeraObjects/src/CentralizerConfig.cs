@@ -12,12 +12,8 @@ namespace Brimera.Objects
     [DataContract]
     public class CentralizerConfig : BaseObject
     {
-        /// <summary>
-        /// Route names follow the type names, so renaming ReceiptDocument or SalesEvent changes the
-        /// URL.
-        /// </summary>
-        public const string ReceiptDocumentController = nameof(ReceiptDocument);
-        public const string SalesEventController = nameof(SalesEvent);
+        public const string ReceiptDocumentController = "ReceiptDocument";
+        public const string SalesEventController = "SalesEvent";
         public static string Combine(params string[] paths)
         {
             return string.Join("/", paths);

@@ -1,4 +1,3 @@
-using Brimera.Application.Objects;
 using System.Runtime.Serialization;
 
 namespace Brimera.Objects

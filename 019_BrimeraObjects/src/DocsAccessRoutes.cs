@@ -5,9 +5,6 @@ namespace Brimera.Objects
     /// </summary>
     public static class DocsAccessRoutes
     {
-        /// <summary>
-        /// nameof keeps this string in step with the hub method's name when it is renamed.
-        /// </summary>
-        public const string HubMethod = nameof(ICloudApiHub.RequestDocsAccess);
+        public const string HubMethod = "RequestDocsAccess";
     }
 }

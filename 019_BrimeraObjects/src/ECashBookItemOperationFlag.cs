@@ -12,5 +12,7 @@ public enum ECashBookItemOperationFlag
     /// The result is 0xffff with 0xf0 cleared, which is 0xff0f (65295). ANDing with it clears the
     /// operation bits and keeps the other low 16 bits.
     /// </summary>
-    ResetMask = 0xffff & ~0xf0
+    ResetMask = 0xffff & ~0xf0,
+    CashOut = Out,
+    CashIn = In
 }

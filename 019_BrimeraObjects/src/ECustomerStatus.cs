@@ -26,5 +26,6 @@ public enum ECustomerStatus
     [EnumMember]
     Closed,
     [EnumMember]
-    Canceled
+    Canceled,
+    Deleted = Obsolete
 }

@@ -7,5 +7,7 @@ public enum EIdentificationOutcome
 {
     Accepted,
     UnknownKey,
-    InsufficientRights
+    InsufficientRights,
+    Authorized = Accepted,
+    Forbidden = InsufficientRights
 }

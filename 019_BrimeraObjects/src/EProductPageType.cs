@@ -57,4 +57,10 @@ public enum EProductPageType
     [EnumMember] Alternate34 = 40,
     [EnumMember] Alternate35 = 41,
     [EnumMember] Alternate36 = 42,
+    // Names another version gives to these page types.
+    SetSelection = Set,
+    Sidedish = SideDish,
+    SpecialConfiguration1 = WithOrWithout,
+    InteractiveCatalogue = InteractiveCatalog,
+    ModifierGroup = ProductModifier,
 }

@@ -12,5 +12,6 @@ public enum ERewardCalculationMethod
     [EnumMember] Percent = 1,
     [EnumMember] Free = 2,
     [EnumMember] PercentTotalDue = 3,
-    [EnumMember] SpecialOffer = 4
+    [EnumMember] SpecialOffer = 4,
+    Value = Absolute
 }

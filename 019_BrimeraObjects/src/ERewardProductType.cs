@@ -11,5 +11,6 @@ public enum ERewardProductType
     [EnumMember] Default = 0,
     [EnumMember] Product = 1,
     [EnumMember] ProductCategory = 2,
-    [EnumMember] All = 3
+    [EnumMember] All = 3,
+    SameAsRequired = Default
 }

@@ -39,5 +39,8 @@ public enum ESalesStatus
 
     [EnumMember] MobileArchived = 11,
 
-    [EnumMember] NoteMaidArchived = 12
+    [EnumMember] NoteMaidArchived = 12,
+    // Names another version gives to these statuses.
+    ToInitialize = PendingPayment,
+    Closed8 = Closed
 }

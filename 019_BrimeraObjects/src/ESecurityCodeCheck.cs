@@ -20,5 +20,6 @@ public enum ESecurityCodeCheck
     ShutdownCode = 11,
     UserId = 100,
     ManagerId = 101,
-    AdminId = 102
+    AdminId = 102,
+    BothSellerAndSupervisorCode = ManagerId
 }

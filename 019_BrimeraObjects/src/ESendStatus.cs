@@ -17,6 +17,14 @@ public enum ESendStatus
     [EnumMember] Shipped = 5,
     [EnumMember] Prepared = 30,
     [EnumMember] Manual = 99,
+    // Names another version gives to these statuses; Possible is below every status.
+    Planified = ToSend,
+    Sent = Sended,
+    Reclaimed = Requested,
+    PreparationInProgress = Preparing,
+    PreparationFinished = Ready,
+    Delivered = Shipped,
+    Possible = -1,
 }
 
 /// <summary>

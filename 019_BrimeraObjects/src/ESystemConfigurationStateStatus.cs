@@ -17,7 +17,8 @@ namespace Brimera.Objects
         Active = 1,
 
         [EnumMember]
-        BreakDown = 2
+        BreakDown = 2,
+    NotActive = Inactive
     }
 
 }

@@ -14,5 +14,6 @@ namespace Brimera.Objects
         /// </summary>
         NVouchers = -1,
         FromProduct = 1,
+        OneForEach = NVouchers,
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using ASPXCrossPlatform;
 
 namespace Brimera.Objects
 {

@@ -1,4 +1,3 @@
-using ASPXCrossPlatform;
 
 namespace Brimera.Objects
 {

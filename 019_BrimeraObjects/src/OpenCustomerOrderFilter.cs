@@ -2,13 +2,7 @@ using System;
 
 #region using graph, states...
 
-using Common.Debug;
-using Common.DataBaseModel;
-using Common.Configuration;
-using Common.InstallationConfiguration;
 
-using Brimera.Commands;
-using Brimera.Meta;
 using Brimera.ApplicationObjects;
 
 #endregion using graph, states...

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brimera.Objects.Extensions;
-using Brimera.Objects.StoreDatabase;
-using Brimera.Objects.StoreDatabase.Views;
 
 namespace Brimera.Objects
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Runtime.Serialization;
 using Brimera.ApplicationObjects;
-using Brimera.Common.Json;
 
 namespace Brimera.Objects
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common;
 using System;
 using System.Runtime.Serialization;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Brimera.Applicationobjects;
+using Brimera.ApplicationObjects;
 
 namespace Brimera.Objects
 {

@@ -47,7 +47,7 @@ namespace Brimera.Objects
       {
         // seules les fiches de vente sont retenues. Une fiche désactivée n'est pas éligible.
         _Catalog = (products ?? Enumerable.Empty<Product>())
-          .Where(p => p.ProductType == EProductType.ProductType && p.ProductStatus != EProductStatus.Deactivated);
+          .Where(p => p.ProductType == EProductType.Product && p.ProductStatus != EProductStatus.Deactivated);
         // This may be null, and then no variant is ever found.
         _Configurations = configurations;
       }

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Brimera.Applicationobjects;
+using Brimera.ApplicationObjects;
 
 namespace Brimera.Objects
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
-using Brimera.Objects.Primitives;
-using Brimera.ApplicationObjects.Primitives;
 using Brimera.ApplicationObjects;
 
 namespace Brimera.Objects

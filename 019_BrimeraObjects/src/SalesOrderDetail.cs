@@ -11,7 +11,6 @@ using Brimera.Objects.Extensions;
 using Brimera.Objects.Services;
 using Brimera.Common;
 using Brimera.ApplicationObjects;
-using Brimera.Objects.Helpers;
 
 namespace Brimera.Objects
 {

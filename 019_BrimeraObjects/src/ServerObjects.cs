@@ -1,4 +1,4 @@
-using Brimera.Common.Extensions;
+using static Brimera.Common.Extensions;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 

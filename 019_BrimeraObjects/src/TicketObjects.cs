@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Brimera.Common.Extensions;
+using static Brimera.Common.Extensions;
 
 namespace Brimera.Objects;
 

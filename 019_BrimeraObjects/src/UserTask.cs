@@ -1,5 +1,4 @@
 using Brimera.ApplicationObjects;
-using Brimera.Imp;
 using System;
 
 namespace Brimera.Objects

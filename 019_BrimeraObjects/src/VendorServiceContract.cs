@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Brimera.Imp;
 
 namespace Brimera.Objects
 {

@@ -1,4 +1,4 @@
-namespace Brimera.Objects.Booking
+namespace Brimera.Objects.BookingApi
 {
     /// <summary>
     /// Constants partagées entre Booking (Communication) et Plus (Postsales).

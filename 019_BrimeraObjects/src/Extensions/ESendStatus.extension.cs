@@ -1,4 +1,3 @@
-using Brimera.Objects.Data;
 
 namespace Brimera.Objects.Extensions
 {

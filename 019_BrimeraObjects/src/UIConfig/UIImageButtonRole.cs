@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using Brimera.ApplicationObjects.Results;
-using Brimera.ApplicationObjects.DataSources;
 using Brimera.Common;
 
 namespace Brimera.Objects.UIConfig

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace Brimera.Dtos {
+namespace Brimera.Objects {
 
     /// <summary>
     /// Brand display data. The colours are strings whose format is set by whoever reads them.

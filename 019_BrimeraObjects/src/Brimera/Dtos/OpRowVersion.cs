@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace Brimera.Dtos
+namespace Brimera.Objects
 {
     /// <summary>
     /// One last-change timestamp per kind of data. A client can compare each value with the one it

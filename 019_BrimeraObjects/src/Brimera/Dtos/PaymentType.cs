@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace Brimera.Dtos
+namespace Brimera.Objects
 {
     /// <summary>
     /// One payment type as shown on the till. Colors travel as strings, so their format is agreed

@@ -1,13 +1,13 @@
 using System.Runtime.Serialization;
 
-namespace Brimera.Dtos
+namespace Brimera.Objects
 {
     /// <summary>
     /// Full product record with prices, tax, stock, adjective, side dish and configuration
     /// requirements, and modifiers.
     /// </summary>
     [DataContract]
-    public class Product
+    public class Product : BaseObject
     {
 
         /// <summary>

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace Brimera.Dtos
+namespace Brimera.Objects
 {
     /// <summary>
     /// A category with its subcategories nested; SubCategories may be null or empty.

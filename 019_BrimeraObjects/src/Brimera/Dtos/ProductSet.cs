@@ -1,3 +1,4 @@
+using Brimera.Objects;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

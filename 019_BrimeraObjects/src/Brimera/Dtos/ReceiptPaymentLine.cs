@@ -1,3 +1,4 @@
+using Brimera.Objects;
 using System;
 using System.Runtime.Serialization;
 

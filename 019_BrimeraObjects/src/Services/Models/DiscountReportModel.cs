@@ -1,4 +1,3 @@
-using Brimera.Common.Settings;
 
 // ReSharper disable once CheckNamespace
 namespace Brimera.Objects.Services.Models

@@ -1,4 +1,3 @@
-using Brimera.Objects.Business;
 using System;
 using System.Collections.Generic;
 using System.Linq;

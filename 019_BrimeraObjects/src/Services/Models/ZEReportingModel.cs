@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 
 using Brimera.ApplicationObjects;
-using Brimera.ApplicationObjects.Application;
 using Brimera.Common;
 
 namespace Brimera.Objects.Services.Models;

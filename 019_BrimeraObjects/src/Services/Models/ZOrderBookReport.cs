@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Brimera.Objects;
-using Brimera.Objects.Reports;
 
 namespace Brimera.Objects.Services.Models
 {

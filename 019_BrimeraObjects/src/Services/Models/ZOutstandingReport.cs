@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brimera.Objects;
-using Brimera.Objects.Reports;
 
 namespace Brimera.Objects.Services.Models
 {

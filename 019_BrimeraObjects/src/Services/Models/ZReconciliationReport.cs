@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Brimera.Objects;
-using Brimera.Objects.Reports;
 
 namespace Brimera.Objects.Services.Models
 {

@@ -263,7 +263,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
         /// Blank recipients become null, and non-blank ones are trimmed. With EmitDefaultValue =
         /// false, a null or false value is left out of the serialized output.
         /// </summary>
-        public static AccountingExportModelSummary From(Brimera.ApplicationObjects.AccountingExportDataModel model)
+        public static AccountingExportModelSummary From(Brimera.Objects.AccountingExportDataModel model)
         {
             // Copies the model; the period text comes from the accounting rules' PeriodicityOf.
             return new AccountingExportModelSummary
