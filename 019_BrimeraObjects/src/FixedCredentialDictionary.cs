@@ -16,14 +16,14 @@ namespace Brimera.Objects
 		{
 			// A null or empty JSON text gives an empty dictionary instead of null.
 			if (!string.IsNullOrEmpty(dataInJson))
-				return ObjectHelper.DeserializeObject<FixedCredentialDictionary>(dataInJson, nullVauleWhenEmpty: true);
+				return ObjectHelper.DeserializeObject<FixedCredentialDictionary>(dataInJson);
 			else
 				return new FixedCredentialDictionary();
 		}
 
 		public static string Serialize(FixedCredentialDictionary data)
 		{
-			return ObjectHelper.SerializeObject(data, nullVauleWhenEmpty: true);
+			return ObjectHelper.SerializeObject(data);
 		}
 
 		public FixedCredentialDictionary()

@@ -116,8 +116,7 @@ namespace Brimera.Objects
 					return original;
 				// Copie exacte par JSON : aucun champ ne se perd, le signe d'origine est restitué.
 				var part = ObjectHelper.DeserializeObject<SalesOrderDetail>(
-					ObjectHelper.SerializeObject(original, nullVauleWhenEmpty: false),
-					nullVauleWhenEmpty: false);
+					ObjectHelper.SerializeObject(original));
 				// Restores the original sign: choosing 2 from -5 gives -2.
 				part.Qty = it.Qty * Math.Sign(original.Qty);
 				return part;

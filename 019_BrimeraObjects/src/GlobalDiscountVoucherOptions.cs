@@ -27,7 +27,7 @@ namespace Brimera.Objects
         }
         public static string Serialize(GlobalDiscountVoucherOptions options)
         {
-            return ObjectHelper.SerializeObject<GlobalDiscountVoucherOptions>(options, true);
+            return ObjectHelper.SerializeObject(options, true);
         }
 
         public GlobalDiscountVoucherOptions()

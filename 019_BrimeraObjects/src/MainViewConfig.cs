@@ -16,19 +16,18 @@ namespace Brimera.Objects
         }
 
         /// <summary>
-        /// Uses forceString: false for both reading and writing, unlike most configs here, so the
-        /// two calls must stay paired. A null result also falls back to an empty config.
+        /// A null result falls back to an empty config.
         /// </summary>
         public static MainViewConfig Deserialize(string dataInJson)
         {
             return string.IsNullOrEmpty(dataInJson)
                 ? new MainViewConfig()
-                : ObjectHelper.DeserializeObject<MainViewConfig>(dataInJson, forceString: false) ?? new MainViewConfig();
+                : ObjectHelper.DeserializeObject<MainViewConfig>(dataInJson) ?? new MainViewConfig();
         }
 
         public static string Serialize(MainViewConfig data)
         {
-            return ObjectHelper.SerializeObject(data, forceString: false);
+            return ObjectHelper.SerializeObject(data);
         }
 
         [DataMember]

@@ -19,7 +19,7 @@ namespace Brimera.Objects
 		{
 			try
 			{
-				return string.IsNullOrEmpty(item) ? null : item.DeserializeObject<OrderPreparationPrinterDocument>(false);
+				return string.IsNullOrEmpty(item) ? null : ObjectHelper.DeserializeObject<OrderPreparationPrinterDocument>(item, false);
             }
 			catch (Exception)
 			{
@@ -29,7 +29,7 @@ namespace Brimera.Objects
 
         public static string Serialize(OrderPreparationPrinterDocument item)
         {
-            return item.SerializeObject(false);
+            return ObjectHelper.SerializeObject(item, false);
         }
 
         [DataMember]

@@ -6,8 +6,7 @@ using Newtonsoft.Json.Linq;
 namespace Brimera.Objects
 {
     /// <summary>
-    /// Tablet appearance settings. Like MainViewConfig, this class is read and written with
-    /// forceString: false.
+    /// Tablet appearance settings.
     /// </summary>
     [DataContract]
     public class PadConfigGeneral : BaseObject
@@ -24,13 +23,13 @@ namespace Brimera.Objects
         {
             PadConfigGeneral? result = null;
             if (!string.IsNullOrEmpty(dataInJson))
-                result = ObjectHelper.DeserializeObject<PadConfigGeneral>(dataInJson, forceString: false);
+                result = ObjectHelper.DeserializeObject<PadConfigGeneral>(dataInJson);
             return result ?? new PadConfigGeneral();
         }        
 
         public static string Serialize(PadConfigGeneral data)
         {
-            return ObjectHelper.SerializeObject(data, forceString: false);
+            return ObjectHelper.SerializeObject(data);
 
         }
         /// <summary>

@@ -24,9 +24,7 @@ namespace Brimera.Objects
             }
             else
             {
-                // Loads with the secret-string checksum option on, so Password and Token are read
-                // in the same form that Serialize writes.
-                return ObjectHelper.DeserializeObject<PostActions>(dataInJson, bInceptionWithCheckSumForSecretString: true);
+                return ObjectHelper.DeserializeObject<PostActions>(dataInJson);
             }
         }
         /// <summary>
@@ -36,9 +34,7 @@ namespace Brimera.Objects
         /// <returns></returns>
         public static string Serialize(PostActions data)
         {
-            // Must use the same checksum option as Deserialize, or stored secrets will not read
-            // back.
-            return ObjectHelper.SerializeObject(data, bInceptionWithCheckSumForSecretString: true);
+            return ObjectHelper.SerializeObject(data);
         }
         #endregion
         public override string ToString()

@@ -28,9 +28,7 @@ namespace Brimera.Objects
             }
             else
             {
-                // Uses the same secret-string checksum option as Serialize, so a round trip reads
-                // back what was written.
-                return ObjectHelper.DeserializeObject<PreparationLastStepConfig>(dataInJson, bInceptionWithCheckSumForSecretString: true);
+                return ObjectHelper.DeserializeObject<PreparationLastStepConfig>(dataInJson);
             }
         }
         /// <summary>
@@ -40,7 +38,7 @@ namespace Brimera.Objects
         /// <returns></returns>
         public static string Serialize(PreparationLastStepConfig data)
         {
-            return ObjectHelper.SerializeObject(data, bInceptionWithCheckSumForSecretString: true);
+            return ObjectHelper.SerializeObject(data);
         }
         #endregion
         public override string ToString()

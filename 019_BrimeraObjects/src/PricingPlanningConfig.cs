@@ -54,7 +54,7 @@ namespace Brimera.Objects
         /// </summary>
         public static string Serialize(PricingPlanningConfig options)
         {
-            return ObjectHelper.SerializeObject<PricingPlanningConfig>(options, true);
+            return ObjectHelper.SerializeObject(options, true);
         }
 
         public override string ToString()

@@ -57,7 +57,7 @@ namespace Brimera.Objects
             // instead of failing. Whitespace-only text is not caught here and goes to the
             // deserializer.
             if (!string.IsNullOrEmpty(optionsInJson))
-                return ObjectHelper.DeserializeObject<PrintToPreparationOptions>(optionsInJson, noCache: true);
+                return ObjectHelper.DeserializeObject<PrintToPreparationOptions>(optionsInJson);
             else
                 return new PrintToPreparationOptions();
         }
@@ -66,7 +66,7 @@ namespace Brimera.Objects
         {
             // A null argument is passed straight to ObjectHelper, and this method adds no handling
             // of its own for it.
-            return ObjectHelper.SerializeObject(userOption, noCache: true);
+            return ObjectHelper.SerializeObject(userOption);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace Brimera.Objects
 
         public static string Serialize(ReloadConfigContent data)
         {
-            return ObjectHelper.SerializeObject<ReloadConfigContent>(data, false);
+            return ObjectHelper.SerializeObject(data, false);
         }
 
         /// <summary>

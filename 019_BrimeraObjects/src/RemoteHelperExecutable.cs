@@ -33,7 +33,7 @@ namespace Brimera.Objects
         /// </summary>
         public static string Serialize(RemoteHelperExecutable config)
         {
-            return ObjectHelper.SerializeObject<RemoteHelperExecutable>(config, true);
+            return ObjectHelper.SerializeObject(config, true);
         }
 
         /// <summary>

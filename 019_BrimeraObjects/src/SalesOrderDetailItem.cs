@@ -98,7 +98,7 @@ namespace Brimera.Objects
                         // Negative and non-negative quantities give the same text. Both branches
                         // format ElementQty in the same way.
                         string format = "0.###";
-                        if (UnitCode == UnitCode.Kg.Code)
+                        if (UnitCode == Brimera.Objects.UnitCode.Kg.Code)
                         {
                             format = "0.000";
                         }
@@ -109,7 +109,7 @@ namespace Brimera.Objects
                     {
                         double qty = (ElementQty);
                         string format = "0.###";
-                        if (UnitCode == UnitCode.Kg.Code)
+                        if (UnitCode == Brimera.Objects.UnitCode.Kg.Code)
                         {
                             format = "0.000";
                         }
@@ -121,7 +121,7 @@ namespace Brimera.Objects
 
                 double q = Qty;
                 string itemformat = "0.###";
-                if (UnitCode == UnitCode.Kg.Code)
+                if (UnitCode == Brimera.Objects.UnitCode.Kg.Code)
                 {
                     itemformat = "0.000";
                 }
@@ -143,7 +143,7 @@ namespace Brimera.Objects
                     if (this.Qty < 0)
                     {
                         string format = "0.###";
-                        if (UnitCode == UnitCode.Kg.Code)
+                        if (UnitCode == Brimera.Objects.UnitCode.Kg.Code)
                         {
                             format = "0.000";
                         }
@@ -154,7 +154,7 @@ namespace Brimera.Objects
                     {
                         double qty = (ElementQty);
                         string format = "0.###";
-                        if (UnitCode == UnitCode.Kg.Code)
+                        if (UnitCode == Brimera.Objects.UnitCode.Kg.Code)
                         {
                             format = "0.000";
                         }
@@ -167,7 +167,7 @@ namespace Brimera.Objects
 
                 double q = Qty;
                 string itemformat = "0.###";
-                if (UnitCode == UnitCode.Kg.Code)
+                if (UnitCode == Brimera.Objects.UnitCode.Kg.Code)
                 {
                     itemformat = "0.000";
                 }

@@ -28,7 +28,7 @@ namespace Brimera.Objects
         }
         public static string Serialize(StepVoucherOptions options)
         {
-            return ObjectHelper.SerializeObject<StepVoucherOptions>(options, true);
+            return ObjectHelper.SerializeObject(options, true);
         }
 
         /// <summary>

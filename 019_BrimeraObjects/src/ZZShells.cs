@@ -21,8 +21,6 @@ namespace Brimera.Objects
     public partial class BusinessEntityFinancialPeriod { }
     public partial class CancelledDetailLine { }
     public partial class CashBookMovementFact { }
-    public partial class CashDrawerInLine { }
-    public partial class CashDrawerOutLine { }
     public partial class CashFundFact { }
     public partial class CustomerAccountFact { }
     public partial class DallasSystemOptions { }
@@ -36,10 +34,8 @@ namespace Brimera.Objects
     public partial class InvoiceFact { }
     public partial class LetteringFact { }
     public partial class MonthlyBillGroupResult { }
-    public partial class NameValueLine { }
     public partial class OptionForCustomer { }
     public partial class OutstandingFact { }
-    public partial class PaymentLine { }
     public partial class PersonAddress { }
     public partial class PlanifiedProductLine { }
     public partial class PosMachineApplication1 { }
@@ -64,8 +60,6 @@ namespace Brimera.Objects
     public partial class InvoicePaymentFact { }
     public partial class Revenue103Fact { }
     public partial class TicketFact { }
-    public partial class CashInCashControlLine { }
-    public partial class CashInSalesOrderLine { }
     public partial class OperationTresorerie { }
     public partial class PlanifiedSalesOrderDocument { }
     public partial class ProductColor { }

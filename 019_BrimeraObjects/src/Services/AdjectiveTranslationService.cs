@@ -229,7 +229,7 @@ namespace Brimera.Objects.Services
 			if (data == null || data.Length == 0)
 				return new NameTranslationStore();
 			var json = Encoding.UTF8.GetString(data);
-			return ObjectHelper.DeserializeObject<NameTranslationStore>(json, compress: false);
+			return ObjectHelper.DeserializeObject<NameTranslationStore>(json);
 		}
 
 		/// <summary>
@@ -239,7 +239,7 @@ namespace Brimera.Objects.Services
 		{
 			// A null store serialises to null Data in ToBlobData.
 			if (store == null) return null;
-			var json = ObjectHelper.SerializeObject(store, compress: false);
+			var json = ObjectHelper.SerializeObject(store);
 			return Encoding.UTF8.GetBytes(json);
 		}
 

@@ -7,7 +7,7 @@ namespace Brimera.Objects
     /// between the two sides.
     /// </summary>
     [DataContract]
-    public class PaymentType
+    public partial class PaymentType
     {
         [DataMember]
         public bool IsActive
