@@ -42,7 +42,6 @@ namespace Brimera.Objects
     public partial class PosMachineEvent { }
     public partial class PosMachineProfil { }
     public partial class PosTask { }
-    public partial class PriceTypeMode { }
     public partial class PrintReceiptOptions { }
     public partial class ProductConfiguration { }
     public partial class ProductStockMovementLine { }
@@ -63,7 +62,6 @@ namespace Brimera.Objects
     public partial class OperationTresorerie { }
     public partial class PlanifiedSalesOrderDocument { }
     public partial class ProductColor { }
-    public partial class SalesType { }
     public partial class UserStoreInfos { }
 }
 namespace Brimera.Objects.Accounting

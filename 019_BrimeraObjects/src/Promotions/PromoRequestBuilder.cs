@@ -128,7 +128,7 @@ namespace Brimera.Objects.Promotions
       // Null yields false instead of throwing.
       return product != null &&
              product.ProductType == EProductType.SpecialOfferSet &&
-             product.IsActive &&
+             product.IsActive == true &&
              product.ProductStatus != EProductStatus.Deactivated;
     }
 

@@ -6,6 +6,8 @@ namespace Brimera.Objects.Promotions
         /// <summary>TTC au ratio conservé.</summary>
         Ratio = 0,
         /// <summary>HT au prorata.</summary>
-        Prorata = 1
+        Prorata = 1,
+        /// <summary>Each formula keeps the taxes of its own lines: the ratio mode.</summary>
+        FormulaActual = Ratio
     }
 }

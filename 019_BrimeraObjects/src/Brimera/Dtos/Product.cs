@@ -7,7 +7,7 @@ namespace Brimera.Objects
     /// requirements, and modifiers.
     /// </summary>
     [DataContract]
-    public class Product : BaseObject
+    public partial class Product : BaseObject
     {
 
         /// <summary>
@@ -32,10 +32,10 @@ namespace Brimera.Objects
         }
 
         /// <summary>
-        /// Nullable so a product not yet stored can be sent without an identifier.
+        /// Guid.Empty for a product not yet stored.
         /// </summary>
         [DataMember]
-        public System.Nullable<System.Guid> ProductId
+        public System.Guid ProductId
         {
             get;
             set;
@@ -206,7 +206,7 @@ namespace Brimera.Objects
         }
 
         [DataMember]
-        public int ProductType
+        public EProductType ProductType
         {
             get;
             set;

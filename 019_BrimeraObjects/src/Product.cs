@@ -1,0 +1,104 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects
+{
+    /// <summary>
+    /// What the till and the back office read from a product beyond its stored record: the sell
+    /// prices under the names the pricing rules use, the additional tax parts, the price per unit
+    /// and the per-quantity pricing rules.
+    /// </summary>
+    public partial class Product
+    {
+        public string InternalCode { get => Code; set => Code = value; }
+
+        public decimal StandardUnitSellPrice { get => UnitPrice; set => UnitPrice = value; }
+        public decimal HighUnitSellPrice { get => UnitPrice1; set => UnitPrice1 = value; }
+        public decimal LowUnitSellPrice { get => UnitPrice2; set => UnitPrice2 = value; }
+        public decimal UnitSellPrice3 { get => UnitPrice3; set => UnitPrice3 = value; }
+        public decimal UnitSellPrice4 { get => UnitPrice4; set => UnitPrice4 = value; }
+        public decimal UnitSellPrice5 { get => UnitPrice5; set => UnitPrice5 = value; }
+        public decimal SetUnitSellPrice { get => SetUnitPrice; set => SetUnitPrice = value; }
+
+        [DataMember]
+        public decimal? ExtraUnitSellPrice { get; set; }
+
+        [DataMember]
+        public decimal? CustomUnitSellPrice { get; set; }
+
+        public string AdjectiveCategory2 { get => Adjective2Category; set => Adjective2Category = value; }
+        public string AdjectiveCategory3 { get => Adjective3Category; set => Adjective3Category = value; }
+
+        public EPrintLocation PrintLocations { get => (EPrintLocation)PrintLocation; set => PrintLocation = (int)value; }
+
+        [DataMember]
+        public EProductStatus ProductStatus { get; set; }
+
+        [DataMember]
+        public int? xFlags { get; set; }
+
+        [DataMember]
+        public DateTime? SellStartDate { get; set; }
+
+        [DataMember]
+        public DateTime? SellEndDate { get; set; }
+
+        [DataMember]
+        public bool PrintLabel { get; set; }
+
+        [DataMember]
+        public bool IsLabelSplitQty { get; set; }
+
+        /// <summary>Tax used when none is set on the product; null means the default tax.</summary>
+        [DataMember]
+        public Guid? DefaultTaxId { get; set; }
+
+        /// <summary>
+        /// Rates (0.055 for 5.5 %) of the four additional tax parts a product may carry; null where a
+        /// part is not used.
+        /// </summary>
+        [DataMember]
+        public double?[] AdditionalTaxRates { get; set; }
+
+        public double? GetAdditionalTaxRate(int index)
+        {
+            return AdditionalTaxRates != null && index >= 0 && index < AdditionalTaxRates.Length ? AdditionalTaxRates[index] : null;
+        }
+
+        public void SetAdditionalTaxRate(int index, double? rate)
+        {
+            var rates = new double?[4];
+            AdditionalTaxRates?.CopyTo(rates, 0);
+            rates[index] = rate;
+            AdditionalTaxRates = rates;
+        }
+
+        /// <summary>Sell price of a price tier (PriceTypeMode.Id); see PriceTypeMode.</summary>
+        public decimal GetUnitPrice(int priceType)
+        {
+            PriceTypeMode mode = PriceTypeMode.GetById(priceType);
+            if (mode == PriceTypeMode.HAUT) return HighUnitSellPrice;
+            if (mode == PriceTypeMode.BAS) return LowUnitSellPrice;
+            if (mode == PriceTypeMode.PRIX3) return UnitSellPrice3;
+            if (mode == PriceTypeMode.PRIX4) return UnitSellPrice4;
+            if (mode == PriceTypeMode.PRIX5) return UnitSellPrice5;
+            if (mode == PriceTypeMode.COMPO) return SetUnitSellPrice;
+            if (mode == PriceTypeMode.SUPPL) return ExtraUnitSellPrice.GetValueOrDefault();
+            if (mode == PriceTypeMode.CUSTOM) return CustomUnitSellPrice.GetValueOrDefault();
+            return StandardUnitSellPrice;
+        }
+
+        /// <summary>Price per kilogram, litre... shown on shelf labels, when the product has one.</summary>
+        public bool HasPricePerUnit => UnitPricePerUnitCode != 0 && !string.IsNullOrEmpty(UnitCode);
+        public decimal PricePerUnit => UnitPricePerUnitCode;
+        public string PricePerUnitCode => UnitCode;
+
+        /// <summary>Rules of PricingPerQtyRule.SerializeToCSV; none means a single price whatever the quantity.</summary>
+        [DataMember]
+        public string PricingPerQtyRulesString { get; set; }
+
+        public bool HasPricingPerQty => !string.IsNullOrEmpty(PricingPerQtyRulesString);
+
+        public PricingPerQtyRule[] PricingPerQtyRules => PricingPerQtyRule.DeserializeFromCSV(PricingPerQtyRulesString);
+    }
+}
