@@ -38,7 +38,6 @@ namespace Brimera.Objects
     public partial class OutstandingFact { }
     public partial class PersonAddress { }
     public partial class PlanifiedProductLine { }
-    public partial class PosMachineApplication1 { }
     public partial class PosMachineEvent { }
     public partial class PosMachineProfil { }
     public partial class PosTask { }
