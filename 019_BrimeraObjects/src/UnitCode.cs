@@ -33,12 +33,13 @@ namespace Brimera.Objects
         public static bool IsOneUnit(string code) => string.IsNullOrEmpty(code) || string.Equals(code, Piece.Code, StringComparison.OrdinalIgnoreCase);
 
         /// <summary>Unit as shown after a quantity, e.g. "2 pièces", "1.5 kg"; an unknown code is shown as is.</summary>
-        public static string GetDisplayCode(string code, decimal qty)
+        public static string GetDisplayCode(string code, decimal? qty)
         {
+            decimal value = qty.GetValueOrDefault();
             if (IsOneUnit(code))
-                return Math.Abs(qty) > 1 ? Piece.Plural : Piece.Singular;
+                return Math.Abs(value) > 1 ? Piece.Plural : Piece.Singular;
             UnitCode unit = S_All.FirstOrDefault(it => string.Equals(it.Code, code, StringComparison.OrdinalIgnoreCase));
-            return unit == null ? code : (Math.Abs(qty) > 1 ? unit.Plural : unit.Singular);
+            return unit == null ? code : (Math.Abs(value) > 1 ? unit.Plural : unit.Singular);
         }
     }
 }
