@@ -1,0 +1,29 @@
+using Brimera.Objects;
+using Xunit;
+
+namespace Brimera.Tests.Objects;
+
+public class SalesOrderTotalsTests
+{
+    [Fact]
+    public void DueWithTaxAddsTheTaxOnlyToATaxExcludingTicket()
+    {
+        var order = new SalesOrder { TotalDue = 100m, TaxAmount = 10m };
+        Assert.Equal(100m, order.TotalDueWithTax);
+
+        order.IsWoTax = true;
+        Assert.Equal(110m, order.TotalDueWithTax);
+    }
+
+    [Fact]
+    public void RemainingDueFollowsPaymentsAndGoesNegativeWhenOverpaid()
+    {
+        var order = new SalesOrder { TotalDue = 18.50m };
+        order.TotalPaymentReceived = 10m;
+        Assert.Equal(8.50m, order.TotalRemainDue);
+
+        order.TotalPaymentReceived = 20m;
+        Assert.Equal(-1.50m, order.TotalRemainDue);
+        Assert.Equal(1.50m, order.TotalExcessPayment);
+    }
+}
