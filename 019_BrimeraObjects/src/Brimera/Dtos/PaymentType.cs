@@ -1,13 +1,13 @@
 using System.Runtime.Serialization;
 
-namespace Brimera.Dtos
+namespace Brimera.Objects
 {
     /// <summary>
     /// One payment type as shown on the till. Colors travel as strings, so their format is agreed
     /// between the two sides.
     /// </summary>
     [DataContract]
-    public class PaymentType
+    public partial class PaymentType
     {
         [DataMember]
         public bool IsActive

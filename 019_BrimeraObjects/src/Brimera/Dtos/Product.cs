@@ -1,13 +1,13 @@
 using System.Runtime.Serialization;
 
-namespace Brimera.Dtos
+namespace Brimera.Objects
 {
     /// <summary>
     /// Full product record with prices, tax, stock, adjective, side dish and configuration
     /// requirements, and modifiers.
     /// </summary>
     [DataContract]
-    public class Product
+    public partial class Product : BaseObject
     {
 
         /// <summary>
@@ -32,10 +32,10 @@ namespace Brimera.Dtos
         }
 
         /// <summary>
-        /// Nullable so a product not yet stored can be sent without an identifier.
+        /// Guid.Empty for a product not yet stored.
         /// </summary>
         [DataMember]
-        public System.Nullable<System.Guid> ProductId
+        public System.Guid ProductId
         {
             get;
             set;
@@ -206,7 +206,7 @@ namespace Brimera.Dtos
         }
 
         [DataMember]
-        public int ProductType
+        public EProductType ProductType
         {
             get;
             set;
