@@ -11,13 +11,24 @@ using Brimera.Objects.Api.Universal;
 namespace Brimera.TechnicalServices;
 /// <summary>
 /// Timeout tiers for the HTTP client. Medium is the default in every method of the interface.
+/// The request providers pick the named HttpClient by the member's name (ToString()), so each
+/// name is its own value.
 /// </summary>
 public enum EHttpClientConfiguration
 {
     Medium,
     Long,
     Short,
-    VeryLong
+    VeryLong,
+    Default,
+    DEFAULT,
+    AUTO,
+    None,
+    Patient,
+    Server,
+    GenericApi,
+    QnABot,
+    StandardHttpClient
 }
 
 /// <summary>

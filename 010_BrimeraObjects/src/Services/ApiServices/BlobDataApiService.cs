@@ -3,7 +3,7 @@ using Brimera.TechnicalServices;
 namespace Brimera.Objects.Services.ApiServices;
 
 /// <summary>
-/// Reads ask for gzip through AddKeyValue; writes and deletes do not.
+/// Reads ask for gzip through the response content type; writes and deletes do not.
 /// </summary>
 public class BlobDataApiService
 {
@@ -25,7 +25,7 @@ public class BlobDataApiService
 
     public async Task<ApiResult<BlobData>> GetBlobDataApiAsync(string code)
     {
-        return await _UniversalApiRequestService.ExecuteGetWithId<BlobData>("/BlobData/BlobData/", code, AddKeyValue: "gzip");
+        return await _UniversalApiRequestService.ExecuteGetWithId<BlobData>("/BlobData/BlobData/", code, contentType: "gzip");
     }
 
     /// <summary>
@@ -34,17 +34,17 @@ public class BlobDataApiService
     /// </summary>
     public Task<ApiResult<BlobData>> GetBlobDataThumbnailApiAsync(string code)
     {
-        return _UniversalApiRequestService.ExecuteGetWithId<BlobData>("/BlobData/Thumbnail/", code, AddKeyValue: "gzip");
+        return _UniversalApiRequestService.ExecuteGetWithId<BlobData>("/BlobData/Thumbnail/", code, contentType: "gzip");
     }
 
     public Task<ApiResult<BlobDataResult>> GetBlobDataThumbnailsApiAsync(BlobDataFilter filters)
     {
-        return _UniversalApiRequestService.ExecuteGetWithObject<BlobDataResult>("/BlobData/Thumbnails/", filters, AddKeyValue: "gzip");
+        return _UniversalApiRequestService.ExecuteGetWithObject<BlobDataResult>("/BlobData/Thumbnails/", filters, responseContentType: "gzip");
     }
 
     public async Task<ApiResult<BlobDataResult>> GetBlobDataListApiAsync(BlobDataFilter filters)
     {
-        return await _UniversalApiRequestService.ExecuteGetWithObject<BlobDataResult>("/BlobData/BlobDatas/", filters, AddKeyValue: "gzip");
+        return await _UniversalApiRequestService.ExecuteGetWithObject<BlobDataResult>("/BlobData/BlobDatas/", filters, responseContentType: "gzip");
     }
 
     public Task<ApiResult<BlobData>> SaveBlobDataApiAsync(BlobData blobData)
@@ -65,6 +65,6 @@ public class BlobDataApiService
     /// </summary>
     public async Task<ApiResult<BlobDataLineResult>> SearchBlobDataApiAsync(BlobDataFilter filters)
     {
-        return await _UniversalApiRequestService.ExecuteGetWithObject<BlobDataLineResult>("/BlobData/BlobDataLines/", filters, AddKeyValue: "gzip");
+        return await _UniversalApiRequestService.ExecuteGetWithObject<BlobDataLineResult>("/BlobData/BlobDataLines/", filters, responseContentType: "gzip");
     }
 }

@@ -20,7 +20,7 @@ public class ConfigApiService
     /// </summary>
     public Task<ApiResult<ConfigObject>> GetConfigObjectAsync(ConfigObjectFilter filter = null)
     {
-        return _UniversalApiRequestService.ExecuteGetWithObject<ConfigObject>("/Config/ConfigObject", filter, AddKeyValue: "gzip");
+        return _UniversalApiRequestService.ExecuteGetWithObject<ConfigObject>("/Config/ConfigObject", filter, responseContentType: "gzip");
     }
 
     public Task<ApiResult<string>> GetCatalogVersionAsync()
@@ -34,7 +34,7 @@ public class ConfigApiService
     /// </summary>
     public Task<ApiResult<ConfigObject>> ImportProductConfigObjectAsync(ConfigObject configObject)
     {
-        return _UniversalApiRequestService.ExecuteGetWithObject<ConfigObject>("/Config/ImportProductConfigObject", configObject, AddKeyValue: "gzip");
+        return _UniversalApiRequestService.ExecuteGetWithObject<ConfigObject>("/Config/ImportProductConfigObject", configObject, responseContentType: "gzip");
     }
 
     public Task<ApiResult<CloudCredentialInfo>> GetCloudCredentialAsync()

@@ -32,7 +32,7 @@ namespace Brimera.Objects.Services.BusinessServices
             };
             
             // POST is used because the filter goes in the request body.
-            var result = await _UniversalApiRequestService.ExecutePost<List<CashDrawerReport>>(restUrl: "/ZReport/CashDrawerReports", payload: filter);
+            var result = await _UniversalApiRequestService.ExecutePost<List<CashDrawerReport>>(route: "/ZReport/CashDrawerReports", obj: filter);
 
             return result;
         }
