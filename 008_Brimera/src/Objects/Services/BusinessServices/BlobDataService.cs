@@ -1,5 +1,4 @@
 using Brimera.TechnicalServices;
-using BusinessObjects.Custom;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
 

@@ -1,0 +1,54 @@
+using System;
+
+namespace Brimera.Objects
+{
+	/// <summary>A named quantity, e.g. a product and what is left of it in stock.</summary>
+	public class NameValueLine
+	{
+		public string Name { get; set; }
+		public decimal Value { get; set; }
+	}
+
+	/// <summary>Selects stock movements (/Stock/Movements, /Stock/ProductMovements).</summary>
+	public class ProductStockMovementFilter
+	{
+		public Guid? ProductId { get; set; }
+		public DateTime BeginDate { get; set; }
+		/// <summary>Exclusive upper bound.</summary>
+		public DateTime EndDate { get; set; }
+		/// <summary>Also lists the movements made by sales.</summary>
+		public bool WithSales { get; set; }
+	}
+
+	/// <summary>One stock movement of a product.</summary>
+	public class ProductStockMovementLine
+	{
+		public DateTime CreateDate { get; set; }
+		public string CreateUserLogin { get; set; }
+		public string CreatePosMachineName { get; set; }
+		public string ProductName { get; set; }
+		public string ProductSizeName { get; set; }
+		public string ProductColorName { get; set; }
+		public string Type { get; set; }
+		public string Reason { get; set; }
+		public string Comment { get; set; }
+		public double Qty { get; set; }
+	}
+
+	/// <summary>
+	/// Answer of /SalesOrder/CreateDeposit: ResultCode 0 on success, else ErrorMessage; the
+	/// deposit's ticket and the order it was taken on.
+	/// </summary>
+	public class AdvanceOnOrderSalesOrderResult
+	{
+		public int ResultCode { get; set; }
+		public string ErrorMessage { get; set; }
+		public SalesOrder AdvanceSalesOrder { get; set; }
+		public SalesOrder SourceSalesOrder { get; set; }
+	}
+
+	/// <summary>Selects the cart requests (/Cart/List); no criteria lists them all.</summary>
+	public class CartFilter
+	{
+	}
+}
