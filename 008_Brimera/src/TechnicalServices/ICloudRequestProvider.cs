@@ -1,4 +1,3 @@
-using Brimera.Common.Utilities;
 
 namespace Brimera.TechnicalServices;
 

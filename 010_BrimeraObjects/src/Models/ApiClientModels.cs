@@ -35,18 +35,6 @@ namespace Brimera.Objects
 		public double Qty { get; set; }
 	}
 
-	/// <summary>
-	/// Answer of /SalesOrder/CreateDeposit: ResultCode 0 on success, else ErrorMessage; the
-	/// deposit's ticket and the order it was taken on.
-	/// </summary>
-	public class AdvanceOnOrderSalesOrderResult
-	{
-		public int ResultCode { get; set; }
-		public string ErrorMessage { get; set; }
-		public SalesOrder AdvanceSalesOrder { get; set; }
-		public SalesOrder SourceSalesOrder { get; set; }
-	}
-
 	/// <summary>Selects the cart requests (/Cart/List); no criteria lists them all.</summary>
 	public class CartFilter
 	{
