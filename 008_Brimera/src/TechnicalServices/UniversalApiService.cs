@@ -326,7 +326,7 @@ namespace Brimera.TechnicalServices
                 {
                     request.PosId = ctx.WebApiPosId ?? string.Empty;
                 }
-                else if (ctx.UseLocalConnection)
+                else if (ctx.ApiConnectionMode == EApiConnectionMode.Local)
                 {
                     request.PosId = string.Empty;
                 }

@@ -54,7 +54,7 @@ public sealed record AppProfileResult<T>
                     string.IsNullOrWhiteSpace(profile.Name)))))
             throw new ArgumentException("Liste de profils ou d'applications invalide.", nameof(items));
         var readOnly = Array.AsReadOnly(values);
-        return new(readOnly.Count == 0 ? AppProfileState.None : AppProfileState.Confirmed, readOnly, null);
+        return new(readOnly.Count == 0 ? AppProfileState.None : AppProfileState.Known, readOnly, null);
     }
 
     /// Crée un résultat inconnu tenu par un motif.

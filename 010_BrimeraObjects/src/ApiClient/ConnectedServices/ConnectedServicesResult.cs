@@ -41,7 +41,7 @@ public sealed record ConnectedServicesResult
         if (values.Any(string.IsNullOrWhiteSpace))
             throw new ArgumentException("Un code de service connecté ne peut pas être vide.", nameof(services));
         var normalized = Array.AsReadOnly(values.Distinct(StringComparer.OrdinalIgnoreCase).ToArray());
-        return new(normalized.Count == 0 ? ConnectedServicesState.None : ConnectedServicesState.Services, normalized, null);
+        return new(normalized.Count == 0 ? ConnectedServicesState.None : ConnectedServicesState.Known, normalized, null);
     }
 
     /// Crée un résultat inconnu tenu par un motif.
