@@ -1,8 +1,6 @@
-using Brimera.Api.Universal.Payloads;
 using Brimera.ApplicationObjects;
 using Brimera.Objects.Api.Universal.Payloads;
 using Brimera.Objects.Licences;
-using Brimera.Objects.Services.ServerServices;
 using Brimera.Security;
 using Brimera.TechnicalServices;
 using System;

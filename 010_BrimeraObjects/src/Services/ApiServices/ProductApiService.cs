@@ -1,4 +1,3 @@
-using Brimera.Api.Universal.Payloads;
 using Brimera.Objects.Api.Universal.Payloads;
 using Brimera.Objects.Licences;
 using Brimera.TechnicalServices;

@@ -1,4 +1,3 @@
-using Brimera.Objects.Services.DataServices;
 using Brimera.TechnicalServices;
 using System;
 using System.Threading.Tasks;

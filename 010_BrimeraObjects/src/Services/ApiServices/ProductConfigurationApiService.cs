@@ -1,5 +1,4 @@
 using Brimera.Objects.Api.Universal.Payloads;
-using Brimera.Objects.Services.DataServices;
 using Brimera.TechnicalServices;
 using System;
 using System.Threading.Tasks;

@@ -5,7 +5,6 @@ using System.Text;
 using Brimera.ApplicationObjects;
 using Brimera.Dtos;
 using Brimera.Objects;
-using Brimera.Objects.SiteObjects.ManagementServices;
 
 namespace Brimera.Objects.Services.BusinessServices
 {

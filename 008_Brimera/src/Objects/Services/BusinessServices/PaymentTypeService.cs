@@ -1,13 +1,7 @@
-using Brimera.Objects.Caching;
 using Brimera.Objects;
 using Microsoft.Extensions.Caching.Memory;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.Objects.Services.BusinessServices;
-using Brimera.Objects.Services.BusinessServices.Caching;
-using Brimera.Objects.Services.BusinessServices.Calculations;
-using Brimera.Objects.Services.BusinessServices.General;
-using Brimera.Objects.Services.BusinessServices.Payments;
-using Brimera.Objects.Services.BusinessServices.Validations;
 using Brimera.TechnicalServices;
 
 namespace Brimera.Objects.Services.BusinessServices

@@ -2,7 +2,6 @@ using Brimera.Common;
 using Brimera.TechnicalServices;
 using System;
 using Brimera.Objects.Api.Universal.Payloads;
-using Brimera.Objects.BusinessComponents;
 using Brimera.Objects.Services.ApiServices;
 using Microsoft.Extensions.Caching.Memory;
 

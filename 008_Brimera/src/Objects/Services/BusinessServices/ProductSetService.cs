@@ -1,7 +1,6 @@
 using Brimera.Common;
 using Brimera.TechnicalServices;
 using Microsoft.Extensions.Caching.Memory;
-using Brimera.Objects.BusinessComponents;
 using Brimera.Objects.Services.ApiServices;
 
 namespace Brimera.Objects.Services.BusinessServices

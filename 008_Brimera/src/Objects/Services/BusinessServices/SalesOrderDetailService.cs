@@ -5,11 +5,9 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Brimera.Objects.Services.ApiServices;
-using Brimera.Objects.Services.ProductServices;
 using Brimera.Objects;
 using Brimera.Objects.Extensions;
 using Brimera.TechnicalServices;
-using Brimera.Objects.Services.Caching;
 
 namespace Brimera.Objects.Services.BusinessServices
 {
@@ -673,11 +671,11 @@ namespace Brimera.Objects.Services.BusinessServices
                 newSalesOrderDetail.TaxCode = tax.Code;
                 if (product.IsSendStatusToReady)
                 {
-                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetIsSendStatusToReady(newSalesOrderDetail.xFlags, isSendStatusToReady: true);
+                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetIsSendStatusToReady(newSalesOrderDetail.xFlags, value: true);
                 }
                 if (product.xFlags.HasValue && ProductFlagsHelper.GetIsOffLevel((EProductFlags)product.xFlags.Value))
                 {
-                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetIsOffLevel(newSalesOrderDetail.xFlags, isOffLevel: true);
+                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetIsOffLevel(newSalesOrderDetail.xFlags, value: true);
                 }
                 // An off-level product is forced onto its own affected level, but only when the
                 // sales type keeps levels.
@@ -689,7 +687,7 @@ namespace Brimera.Objects.Services.BusinessServices
                 // do not move it.
                 if (keepsLevel && newSalesOrderDetail.Level < opSalesOrder.SalesOrder.OffsetLevel)
                 {
-                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetIsLevelFixed(newSalesOrderDetail.xFlags, isLevelFixed: true);
+                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetIsLevelFixed(newSalesOrderDetail.xFlags, value: true);
                 }
                 int? nextLevelToSend = opSalesOrder.SalesOrder.NextLevelToSend;
                 // The level is also fixed unless the product has an affected level that is at or
@@ -697,7 +695,7 @@ namespace Brimera.Objects.Services.BusinessServices
                 // affected level is therefore always fixed.
                 if (!(product.AffectedLevel.HasValue && (!nextLevelToSend.HasValue || product.AffectedLevel.Value >= nextLevelToSend.Value)))
                 {
-                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetIsLevelFixed(newSalesOrderDetail.xFlags, isLevelFixed: true);
+                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetIsLevelFixed(newSalesOrderDetail.xFlags, value: true);
                 }
                 // This is a plain substring test on the serialized properties, so it depends on
                 // the exact spacing and key order of that text.
@@ -715,7 +713,7 @@ namespace Brimera.Objects.Services.BusinessServices
                 }
                 if (printProductVoucher)
                 {
-                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetContainsProductVouchers(newSalesOrderDetail.xFlags, isContainsProductVouchers: true);
+                    newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetContainsProductVouchers(newSalesOrderDetail.xFlags, value: true);
                 }
                 if (offSales)
                 {
@@ -3075,7 +3073,7 @@ namespace Brimera.Objects.Services.BusinessServices
         /// </summary>
         internal static int FixLevel(int xFlags)
         {
-            return SalesOrderDetail.xFlagsSetIsLevelFixed(SalesOrderDetail.xFlagsSetIsOffLevel(xFlags, isOffLevel: false), isLevelFixed: true);
+            return SalesOrderDetail.xFlagsSetIsLevelFixed(SalesOrderDetail.xFlagsSetIsOffLevel(xFlags, value: false), isLevelFixed: true);
         }
     }
 }

@@ -13,7 +13,7 @@ public static class SalesOrderLevelRules
         // and a missing selected level falls back to entryLevel. Otherwise the affected level wins
         // over the selected level, then entryLevel.
         return useComputedLevel
-            ? SemanticLevelRules.EntryLevel(affectedLevel, selectedLevel ?? entryLevel)
+            ? SemanticLevelRules.EntryLevel(affectedLevel, selectedLevel ?? entryLevel, null)
             : (affectedLevel ?? selectedLevel ?? entryLevel);
     }
 

@@ -5,7 +5,6 @@ using System.Linq;
 using Brimera.TechnicalServices;
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;
-using Brimera.Objects.Services.Custom;
 using Microsoft.Extensions.Logging;
 
 namespace Brimera.Objects.Services.BusinessServices

@@ -1,6 +1,5 @@
 using Brimera.Common;
 using Brimera.Objects.Services.ApiServices;
-using Brimera.Objects.Services.ApiServices.Infrastructure;
 using Brimera.TechnicalServices;
 using Microsoft.Extensions.Caching.Memory;
 using System;
