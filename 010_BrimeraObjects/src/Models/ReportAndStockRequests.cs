@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Brimera.Objects
 {
@@ -43,5 +44,41 @@ namespace Brimera.Objects
 		public bool WithGiftCardOperationLines { get; set; }
 		public bool WithCashDrawerOutLines { get; set; }
 		public bool WithCashBookOutLines { get; set; }
+	}
+}
+
+namespace Brimera.Objects
+{
+	/// <summary>A financial period (exercise) of the business (/BusinessManagement/FinancialPeriods).</summary>
+	public class BusinessFinancialPeriod
+	{
+		public string Name { get; set; }
+		public DateTime BeginDate { get; set; }
+		public DateTime EndDate { get; set; }
+	}
+
+	/// <summary>
+	/// One archive file listed by /FiscalArchive/GetArchives. No caller reads its fields yet, so it
+	/// declares none.
+	/// </summary>
+	public class FiscalArchiveFileInfo
+	{
+	}
+}
+
+namespace Brimera.Objects
+{
+	/// <summary>Changes one field (FieldName) of the given products to Value (/Product/UpdateProducts).</summary>
+	public record UpdateProductRequest(List<Guid> ProductIds, string FieldName, string? Value);
+
+	/// <summary>A customer account with something to bill for the month asked (/BillGroup/BillableAccounts).</summary>
+	public class BillableAccount
+	{
+		public Guid CustomerId { get; set; }
+		public string Login { get; set; }
+		public string Gender { get; set; }
+		public string LastName { get; set; }
+		public string FirstName { get; set; }
+		public decimal TotalDue { get; set; }
 	}
 }
