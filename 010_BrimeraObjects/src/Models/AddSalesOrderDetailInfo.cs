@@ -7,7 +7,7 @@ namespace Brimera.Objects
 	/// What to add to an order: a product, its price, quantity and options, and the lines to add
 	/// under it (Details).
 	/// </summary>
-	public class AddSalesOrderDetailInfo
+	public partial class AddSalesOrderDetailInfo
 	{
 		public Guid ProductId { get; set; }
 		public Guid? ProductConfigurationId { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace Brimera.Objects
 {
 	/// <summary>A named quantity, e.g. a product and what is left of it in stock.</summary>
-	public class NameValueLine
+	public partial class NameValueLine
 	{
 		public string Name { get; set; }
 		public decimal Value { get; set; }
@@ -21,7 +21,7 @@ namespace Brimera.Objects
 	}
 
 	/// <summary>One stock movement of a product.</summary>
-	public class ProductStockMovementLine
+	public partial class ProductStockMovementLine
 	{
 		public DateTime CreateDate { get; set; }
 		public string CreateUserLogin { get; set; }

@@ -6,7 +6,7 @@ namespace Brimera.Objects
 	/// A file kept by the server (image, kiosk package, master data file...), found by its Code
 	/// within a Category (see BlobDataCategory).
 	/// </summary>
-	public class BlobData
+	public partial class BlobData
 	{
 		public string Code { get; set; }
 		public string Category { get; set; }
