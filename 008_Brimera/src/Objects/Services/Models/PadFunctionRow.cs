@@ -8,7 +8,7 @@ namespace Brimera.Objects.Services.Models;
 public sealed class PadFunctionRow
 {
     public bool IsVisible { get; set; } = true;
-    public EPadFunction Function { get; set; } = EPadFunction.Unknown;
+    public EPadFunction Function { get; set; }
     public string? Label { get; set; }
     public string? Color { get; set; }
     /// <summary>
