@@ -18,7 +18,7 @@ namespace Brimera.Objects
 		public int PriceType { get; set; }
 		public Guid? TaxId { get; set; }
 		public decimal DiscountValue { get; set; }
-		public decimal? DiscountPercentInfo { get; set; }
+		public double? DiscountPercentInfo { get; set; }
 		public bool? IsFree { get; set; }
 
 		public int? Level { get; set; }

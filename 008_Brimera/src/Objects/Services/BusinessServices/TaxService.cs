@@ -1,5 +1,6 @@
 using Brimera.Common;
 using Brimera.Objects.Services.ApiServices;
+using Brimera.TechnicalServices;
 using Microsoft.Extensions.Caching.Memory;
 using System;
 using System.Collections.Generic;
