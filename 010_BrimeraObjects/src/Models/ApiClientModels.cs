@@ -2,13 +2,6 @@ using System;
 
 namespace Brimera.Objects
 {
-	/// <summary>A named quantity, e.g. a product and what is left of it in stock.</summary>
-	public partial class NameValueLine
-	{
-		public string Name { get; set; }
-		public decimal Value { get; set; }
-	}
-
 	/// <summary>Selects stock movements (/Stock/Movements, /Stock/ProductMovements).</summary>
 	public class ProductStockMovementFilter
 	{
