@@ -1,4 +1,4 @@
-using Brimera.Common.Extensions;
+using Brimera.Common;
 using Brimera.Objects.Services.ApiServices;
 using global::Brimera.Objects.Custom.Ai;
 using Microsoft.Extensions.Logging;

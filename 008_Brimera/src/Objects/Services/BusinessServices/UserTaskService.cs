@@ -1,5 +1,4 @@
 using Brimera.Common;
-using Brimera.Common.Extensions;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.TechnicalServices;
 using Microsoft.Extensions.Caching.Memory;
