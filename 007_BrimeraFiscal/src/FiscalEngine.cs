@@ -110,8 +110,8 @@ namespace Brimera.Fiscal
 				transactions.Add(new GcrTransactionBasis
 				{
 					TicketNumber = number, ClosedDate = input.ClosedDate, Currency = currency,
-					Category = line.Category >= GcrCategory.SoldToExempt && line.Category <= GcrCategory.Services
-						? line.Category : GcrCategory.SoldToExempt,
+					Category = line.Category >= GcrCategory.Tlb1 && line.Category <= GcrCategory.Tma1
+						? line.Category : GcrCategory.Tlb1,
 					RatePercent = line.RatePercent, BaseAmount = line.BaseAmount, TaxAmount = line.TaxAmount
 				});
 			}
@@ -422,7 +422,7 @@ namespace Brimera.Fiscal
 		public JetEvent WriteJet(IFiscalStore store, string deviceId, int operationCode, string description,
 			string contextualData, string userLogin, bool isPurgeable)
 		{
-			var kind = isPurgeable ? ChainKind.JetPurgeable : ChainKind.Jet;
+			var kind = isPurgeable ? ChainKind.JetFlushable : ChainKind.Jet;
 			var key = new ChainKey(deviceId, kind);
 			var previous = store.Chains.GetHead(key);
 			// Position is one past the last of the same purgeable or non-purgeable journal.
