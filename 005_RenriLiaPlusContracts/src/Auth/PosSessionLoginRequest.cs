@@ -11,7 +11,7 @@ public sealed record PosSessionLoginRequest(
     /// Overrides the compiler-generated record member so ToString never prints Secret or
     /// CloudPassword; keep this signature exact, or the synthesized one returns and leaks both.
     /// </summary>
-    private bool PrintMembers(System.Text.StringBuilder builder)
+    private bool PrintMembers(global::System.Text.StringBuilder builder)
     {
         builder.Append("PosId = ").Append(PosId);
         builder.Append(", Secret = ***");

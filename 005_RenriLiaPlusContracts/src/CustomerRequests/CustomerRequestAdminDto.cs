@@ -1,4 +1,5 @@
 using System;
+using RenriLia.Plus.Contracts.EInvoice;
 
 namespace RenriLia.Plus.Contracts.CustomerRequests;
 

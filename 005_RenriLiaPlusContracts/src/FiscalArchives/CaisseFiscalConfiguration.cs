@@ -45,7 +45,7 @@ public sealed record CaisseFiscalConfiguration(
     // Entries whose date is not exactly fourteen digits in yyyyMMddHHmmss form are dropped, e.g.
     // "20240131143000" parses but "2024-01-31" does not.
     if (!DateTime.TryParseExact(date?.Trim(), "yyyyMMddHHmmss",
-          System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None,
+          global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.DateTimeStyles.None,
           out var at))
     {
       return null;
@@ -58,10 +58,10 @@ public sealed record CaisseFiscalConfiguration(
         || tokens[2] != "SIRET" || tokens[4] != "TVA" || tokens[6] != "DEBITS" || tokens[8] != "DEVISE"
         || tokens[10] != "CATEGORIE"
         || tokens[7] is not ("0" or "1")
-        || !int.TryParse(tokens[5], System.Globalization.NumberStyles.None,
-            System.Globalization.CultureInfo.InvariantCulture, out var regime)
-        || !int.TryParse(tokens[11], System.Globalization.NumberStyles.None,
-            System.Globalization.CultureInfo.InvariantCulture, out var category))
+        || !int.TryParse(tokens[5], global::System.Globalization.NumberStyles.None,
+            global::System.Globalization.CultureInfo.InvariantCulture, out var regime)
+        || !int.TryParse(tokens[11], global::System.Globalization.NumberStyles.None,
+            global::System.Globalization.CultureInfo.InvariantCulture, out var category))
     {
       return null;
     }

@@ -34,9 +34,9 @@ public static class FiscalGrandCumulReader
                 Text(row, "Categorie"), Text(row, "Type"), ParseInt(row, "Sequence"),
                 ParseCents(row, "TotalHT"), ParseCents(row, "TotalTVA"), ParseInt(row, "NbTransactions"),
                 vat, row.GetValueOrDefault("VentilationTVA") ?? "", readable);
-        }).OrderBy(line => line.DayDate ?? DateTime.MinValue).ThenBy(line => line.Day, System.StringComparer.Ordinal)
-        .ThenBy(line => line.Machine, System.StringComparer.Ordinal)
-        .ThenBy(line => line.Category, System.StringComparer.Ordinal)
+        }).OrderBy(line => line.DayDate ?? DateTime.MinValue).ThenBy(line => line.Day, global::System.StringComparer.Ordinal)
+        .ThenBy(line => line.Machine, global::System.StringComparer.Ordinal)
+        .ThenBy(line => line.Category, global::System.StringComparer.Ordinal)
         .ThenBy(line => line.Sequence)];
     }
 
@@ -53,8 +53,8 @@ public static class FiscalGrandCumulReader
             return new FiscalGrandCumulPayment(day, ParseDay(day), Text(row, "Machine"),
                 Text(row, "Devise"), Text(row, "Type"), ParseInt(row, "Sequence"),
                 rates, row.GetValueOrDefault("VentilationTVA") ?? "", readable);
-        }).OrderBy(line => line.DayDate ?? DateTime.MinValue).ThenBy(line => line.Day, System.StringComparer.Ordinal)
-        .ThenBy(line => line.Machine, System.StringComparer.Ordinal)
+        }).OrderBy(line => line.DayDate ?? DateTime.MinValue).ThenBy(line => line.Day, global::System.StringComparer.Ordinal)
+        .ThenBy(line => line.Machine, global::System.StringComparer.Ordinal)
         .ThenBy(line => line.Sequence)];
     }
 
@@ -89,10 +89,10 @@ public static class FiscalGrandCumulReader
     /// Entries are separated by ';' and fields by ':'; empty input gives an empty, still readable
     /// list.
     /// </summary>
-    private static List<T> ParseBreakdown<T>(string value, int partCount, System.Func<long[], T> build, out bool readable)
+    private static List<T> ParseBreakdown<T>(string value, int partCount, global::System.Func<long[], T> build, out bool readable)
     {
         var lines = new List<T>(); readable = true;
-        foreach (var line in (value ?? "").Split(';', System.StringSplitOptions.RemoveEmptyEntries)) {
+        foreach (var line in (value ?? "").Split(';', global::System.StringSplitOptions.RemoveEmptyEntries)) {
             var parts = line.Split(':'); var numbers = new long[parts.Length];
             // Any entry with the wrong field count or a non-integer field discards the whole
             // breakdown and marks it unreadable, so callers never see a partial VAT split.

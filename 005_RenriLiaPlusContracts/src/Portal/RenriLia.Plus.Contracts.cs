@@ -1,5 +1,5 @@
 namespace RenriLia.Plus.Contracts.Portal {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
 
     /// <summary>
     /// Sealed positional record with value equality, so two instances with the same field values
