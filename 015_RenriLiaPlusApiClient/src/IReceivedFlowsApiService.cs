@@ -5,7 +5,7 @@ namespace RenriLia.Plus.ApiClient;
 public interface IReceivedFlowsApiService
 {
     /// <summary>
-    /// The cursor is null for the first page. Direction defaults to Reception and comes after the
+    /// The cursor is null for the first page. Direction defaults to In and comes after the
     /// token, so callers setting it must name it or pass a token first.
     /// </summary>
     Task<ReceivedFlowPageDto> SearchAsync(
@@ -13,7 +13,7 @@ public interface IReceivedFlowsApiService
         DateTimeOffset updatedBefore,
         string? cursor = null,
         CancellationToken cancellationToken = default,
-        ReceivedFlowDirection direction = ReceivedFlowDirection.Reception);
+        ReceivedFlowDirection direction = ReceivedFlowDirection.In);
 
     Task<ReceivedFlowDto> GetAsync(
         string flowId,

@@ -23,10 +23,10 @@ public sealed class ReceivedFlowsApiService : IReceivedFlowsApiService
 	}
 
 	/// <summary>
-	/// Direction comes last so older positional callers still compile; it defaults to Inbound. The
-	/// enum is written by name, for example "Inbound", not as a number.
+	/// Direction comes last so older positional callers still compile; it defaults to In. The
+	/// enum is written by name, for example "In", not as a number.
 	/// </summary>
-	public Task<ReceivedFlowPageDto> SearchAsync(DateTimeOffset updatedAfter, DateTimeOffset updatedBefore, string? cursor = null, CancellationToken cancellationToken = default, ReceivedFlowDirection direction = ReceivedFlowDirection.Inbound)
+	public Task<ReceivedFlowPageDto> SearchAsync(DateTimeOffset updatedAfter, DateTimeOffset updatedBefore, string? cursor = null, CancellationToken cancellationToken = default, ReceivedFlowDirection direction = ReceivedFlowDirection.In)
 	{
 		// Both bounds are always sent. A null or empty cursor requests the first page, and the
 		// cursor returned by the previous page requests the next one.
