@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 
-namespace Brimera.CarreWebComponents.Components.Shared
+namespace Brimera.Blazor.Core.Controls
 {
     /// <summary>
     /// Renders a MudButton whose content stacks an icon above an uppercase caption; sizes scale
