@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace SelvoLio.Views {
+namespace Brimera.CarreWebComponents.Catalog {
     /// <summary>
     /// Static holder for the colour strings offered when configuring the kiosk. Values are plain
     /// strings, so whatever renders them must accept each one as written.
