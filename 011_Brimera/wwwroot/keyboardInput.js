@@ -7,10 +7,10 @@ export function usesNativeKeyboard() {
     return window.matchMedia('(pointer: coarse)').matches;
 }
 
-// Returns whether the inline keyboard starts expanded: on a touch screen, where the system keyboard
-// would otherwise cover the page.
+// Returns whether the inline keyboard starts expanded: it starts folded, so that a page with several
+// fields does not open a keyboard under each of them; its toggle opens it.
 export function initialize(root) {
-    return usesNativeKeyboard();
+    return false;
 }
 
 // Expanding takes the focus off the field, so that the system keyboard closes; collapsing gives it back.
