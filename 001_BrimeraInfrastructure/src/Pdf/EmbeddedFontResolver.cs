@@ -1,5 +1,5 @@
 using System.Reflection;
-using PdfSharp.Fonts;
+using PdfSharpCore.Fonts;
 
 namespace Brimera.Infrastructure.Pdf;
 
@@ -24,6 +24,9 @@ public class EmbeddedFontResolver : IFontResolver
     /// other routes that family to the fallback face.
     /// </summary>
     private const string SansFamily = "OpenSans";
+
+    /// <inheritdoc />
+    public string DefaultFontName => SansFamily;
 
     /// <inheritdoc />
     public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic)

@@ -1,14 +1,15 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
-using PdfSharp.Fonts;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Fonts;
 using Brimera.TechnicalServices;
-using _Document_ = MigraDoc.DocumentObjectModel.Document;
-using _Image_ = MigraDoc.DocumentObjectModel.Shapes.Image;
-using _Shape_ = MigraDoc.DocumentObjectModel.Shapes.Shape;
-using _Unit_ = MigraDoc.DocumentObjectModel.Unit;
-using _Color_ = MigraDoc.DocumentObjectModel.Color;
+using _Document_ = MigraDocCore.DocumentObjectModel.Document;
+using _Image_ = MigraDocCore.DocumentObjectModel.Shapes.Image;
+using _Shape_ = MigraDocCore.DocumentObjectModel.Shapes.Shape;
+using _Unit_ = MigraDocCore.DocumentObjectModel.Unit;
+using _Color_ = MigraDocCore.DocumentObjectModel.Color;
 
 namespace Brimera.Infrastructure.Pdf;
 
@@ -33,6 +34,8 @@ public class MigraDocPdfGenerator : IPdfGenerator
         // seule la génération PDF a besoin du résolveur embarqué.
         if (GlobalFontSettings.FontResolver == null)
             GlobalFontSettings.FontResolver = new EmbeddedFontResolver();
+        // MigraDocCore reads images through this implementation (ImageSharp).
+        ImageSource.ImageSourceImpl ??= new PdfSharpCore.Utils.ImageSharpImageSource<SixLabors.ImageSharp.PixelFormats.Rgba32>();
 
         // Title falls back to "Document"; the other metadata fields fall back to empty strings.
         _Document_ document = new();
@@ -227,7 +230,7 @@ public class MigraDocPdfGenerator : IPdfGenerator
 
     private void AddTable(Section section, PdfTable tableModel)
     {
-        MigraDoc.DocumentObjectModel.Tables.Table table = section.AddTable();
+        MigraDocCore.DocumentObjectModel.Tables.Table table = section.AddTable();
 
         // This sets the default text alignment inside the table, not the position of the table on
         // the page. Columns override it below.
@@ -241,13 +244,13 @@ public class MigraDocPdfGenerator : IPdfGenerator
 
         foreach (PdfTableColumn column in tableModel.Columns)
         {
-            MigraDoc.DocumentObjectModel.Tables.Column tableColumn = table.AddColumn(_Unit_.FromCentimeter(column.Width));
+            MigraDocCore.DocumentObjectModel.Tables.Column tableColumn = table.AddColumn(_Unit_.FromCentimeter(column.Width));
             tableColumn.Format.Alignment = ConvertAlignment(column.Alignment);
         }
 
         if (tableModel.Headers.Count > 0)
         {
-            MigraDoc.DocumentObjectModel.Tables.Row headerRow = table.AddRow();
+            MigraDocCore.DocumentObjectModel.Tables.Row headerRow = table.AddRow();
             // HeadingFormat makes MigraDoc repeat this row at the top of each page the table
             // spans.
             headerRow.HeadingFormat = true;
@@ -271,7 +274,7 @@ public class MigraDocPdfGenerator : IPdfGenerator
 
         foreach (PdfTableRow rowModel in tableModel.Rows)
         {
-            MigraDoc.DocumentObjectModel.Tables.Row tableRow = table.AddRow();
+            MigraDocCore.DocumentObjectModel.Tables.Row tableRow = table.AddRow();
 
             if (rowModel.Height > 0)
                 tableRow.Height = _Unit_.FromCentimeter(rowModel.Height);
@@ -286,7 +289,7 @@ public class MigraDocPdfGenerator : IPdfGenerator
             for (int iCellIndex = 0; iCellIndex < rowModel.Cells.Count && iCellIndex < tableModel.Columns.Count; iCellIndex++)
             {
                 PdfTableCell cellModel = rowModel.Cells[iCellIndex];
-                MigraDoc.DocumentObjectModel.Tables.Cell cell = tableRow.Cells[iCellIndex];
+                MigraDocCore.DocumentObjectModel.Tables.Cell cell = tableRow.Cells[iCellIndex];
 
                 // Only fonts whose names start with "Courier" trigger this. The font resolver
                 // treats more families as monospace than this check does.
@@ -353,11 +356,11 @@ public class MigraDocPdfGenerator : IPdfGenerator
         Paragraph paragraph = section.AddParagraph();
         paragraph.Format.Alignment = ConvertAlignment(imageModel.Alignment);
 
-        // ImageData (octets en mémoire) : transmis à MigraDoc sous forme de source "base64:".
-        // Sinon, ImagePath est passé tel quel.
+        // ImageData (octets en mémoire) : transmis à MigraDoc comme source binaire.
+        // Sinon, ImagePath est lu comme fichier.
         _Image_ image = imageModel.ImageData != null
             ? paragraph.AddImage(ToImageSource(imageModel.ImageData))
-            : paragraph.AddImage(imageModel.ImagePath!);
+            : paragraph.AddImage(ImageSource.FromFile(imageModel.ImagePath!));
 
         if (imageModel.Width > 0)
             image.Width = _Unit_.FromCentimeter(imageModel.Width);
@@ -369,10 +372,10 @@ public class MigraDocPdfGenerator : IPdfGenerator
         image.LockAspectRatio = imageModel.LockAspectRatio;
     }
 
-    private static string ToImageSource(byte[] imageData)
+    private static ImageSource.IImageSource ToImageSource(byte[] imageData)
     {
-        // Example: bytes 1,2,3 become "base64:AQID".
-        return "base64:" + Convert.ToBase64String(imageData);
+        // A unique name for each image source.
+        return ImageSource.FromBinary(Guid.NewGuid().ToString("N"), () => imageData);
     }
 
     private void AddHorizontalLine(Section section, PdfHorizontalLine lineModel)
@@ -413,8 +416,8 @@ public class MigraDocPdfGenerator : IPdfGenerator
         // These are MigraDoc's built-in list style names; any unknown style falls back to bullets.
         string listStyle = listModel.ListStyle switch
         {
-            PdfListStyle.Numbered => "NumberList1",
-            PdfListStyle.Lettered => "LetterList1",
+            PdfListStyle.Number => "NumberList1",
+            PdfListStyle.LetterLower => "LetterList1",
             _ => "BulletList1"
         };
 
@@ -449,7 +452,7 @@ public class MigraDocPdfGenerator : IPdfGenerator
             paragraph.Format.Font.Color = ConvertColor(style.Color);
     }
 
-    private MigraDoc.DocumentObjectModel.Color ConvertColor(PdfColor? color)
+    private MigraDocCore.DocumentObjectModel.Color ConvertColor(PdfColor? color)
     {
         // A missing color maps to black rather than to no color.
         if (color == null)
@@ -458,14 +461,14 @@ public class MigraDocPdfGenerator : IPdfGenerator
         return new _Color_(color.R, color.G, color.B);
     }
 
-    private MigraDoc.DocumentObjectModel.ParagraphAlignment ConvertAlignment(PdfAlignment alignment)
+    private MigraDocCore.DocumentObjectModel.ParagraphAlignment ConvertAlignment(PdfAlignment alignment)
     {
         return alignment switch
         {
-            PdfAlignment.Center => MigraDoc.DocumentObjectModel.ParagraphAlignment.Center,
-            PdfAlignment.Right => MigraDoc.DocumentObjectModel.ParagraphAlignment.Right,
-            PdfAlignment.Justify => MigraDoc.DocumentObjectModel.ParagraphAlignment.Justify,
-            _ => MigraDoc.DocumentObjectModel.ParagraphAlignment.Left
+            PdfAlignment.Center => MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center,
+            PdfAlignment.Right => MigraDocCore.DocumentObjectModel.ParagraphAlignment.Right,
+            PdfAlignment.Justify => MigraDocCore.DocumentObjectModel.ParagraphAlignment.Justify,
+            _ => MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left
         };
     }
 }

@@ -13,6 +13,7 @@ public class CommonSettingsService : ICommonSettingsService
     public bool IsDevMode { get; set; }
     public bool IsTraceMode { get; set; }
     public bool IsFullScreen { get; set; } = false;
+    public bool EnableAnimations { get; set; } = true;
     public string? LastDeviceId { get; set; }
     public int ThemeId { get; set; } = 0;
     public double TitleFontSize { get; set; } = 18;
@@ -32,6 +33,7 @@ public class CommonSettingsService : ICommonSettingsService
         IsDevMode = false;
         IsTraceMode = false;
         IsFullScreen = false;
+        EnableAnimations = true;
         LastDeviceId = null;
         ThemeId = 0;
         CustomKeyboardHeight = 0;

@@ -87,11 +87,11 @@ namespace Brimera.Infrastructure.Web.Api
         /// Returns null on any failure, so a null status cannot be told apart from an unreachable
         /// terminal.
         /// </summary>
-        public async Task<RegisterStatusResponse?> GetPosStatusAsync(string posMachineId, CancellationToken cancellationToken = default)
+        public async Task<PosConnectionStatusDto?> GetPosStatusAsync(string posMachineId, CancellationToken cancellationToken = default)
         {
             try
             {
-                return await _HttpService.GetAsync<RegisterStatusResponse>($"/api/pos/{posMachineId}/status", cancellationToken);
+                return await _HttpService.GetAsync<PosConnectionStatusDto>($"/api/pos/{posMachineId}/status", cancellationToken);
             }
             catch (Exception ex)
             {

@@ -21,7 +21,7 @@ namespace Brimera.Infrastructure.Web.Api
         /// <summary>
         /// Null means the status could not be read.
         /// </summary>
-        Task<RegisterStatusResponse?> GetPosStatusAsync(string posMachineId, CancellationToken cancellationToken = default);
+        Task<PosConnectionStatusDto?> GetPosStatusAsync(string posMachineId, CancellationToken cancellationToken = default);
         /// <summary>
         /// Failures are reported in the result instead of being thrown.
         /// </summary>

@@ -15,7 +15,7 @@ namespace Brimera.Infrastructure.Web.Auth
         /// Le User est un User identifié sur le Cloud au niveau de l'application
         /// Le UserLogin est un User membre du PosMachine
         /// </summary>
-        Task<(string magicLink, string nonce)> GenerateAndSaveLinkAsync(
+        Task<(string Token, string Nonce)> GenerateAndSaveLinkAsync(
             string cloudUser,
             string cloudPassword,
             string userLogin,

@@ -15,7 +15,7 @@ namespace Brimera.Infrastructure.Web.Auth
     /// - TTL automatique du lien = TTL cache
     /// - Support explicite de MarkAsConsumedAsync pour gestion one-time-use
     /// </summary>
-    public sealed class MagicLinkService : IMagicLinkService
+    public sealed class MagicLinkService : IMagicLinkService, Brimera.TechnicalServices.IMagicLinkService
     {
         private readonly MagicLinkOptions _Options;
         private readonly IMemoryCache _Cache;
@@ -39,7 +39,7 @@ namespace Brimera.Infrastructure.Web.Auth
         /// Génère un JWT signé contenant Cloud + POS pour lancer une session WebPos,
         /// et stocke les paramètres POS dans le cache.
         /// </summary>
-        public async Task<(string token, string nonce)> GenerateAndSaveLinkAsync(
+        public async Task<(string Token, string Nonce)> GenerateAndSaveLinkAsync(
             string cloudUser,
             string cloudPassword,
             string userLogin,
@@ -89,6 +89,14 @@ namespace Brimera.Infrastructure.Web.Auth
 
             return (token, nonce);
         }
+
+        /// <summary>
+        /// The login's form (CarreLogin): the till is named by posMachineId, or else by posId.
+        /// </summary>
+        async Task<(string JwtToken, string TokenId)> Brimera.TechnicalServices.IMagicLinkService.GenerateAndSaveLinkAsync(
+            string cloudUser, string cloudPassword, string userLogin, string posMachineName, string role, string apiKey,
+            string posId, string posMachineId, string returnUrl, TimeSpan lifetime)
+            => await GenerateAndSaveLinkAsync(cloudUser, cloudPassword, userLogin, posMachineName, role, apiKey, posMachineId ?? posId, returnUrl, lifetime);
 
         /// <summary>
         /// Marque le lien comme consommé pour respecter le modèle one-time-use

@@ -37,6 +37,8 @@ namespace Brimera.Infrastructure.Web.Extensions
             // Registered as a singleton, so one instance serves every request; the consumed-nonce
             // record it keeps must outlive a single request for one-time use to hold.
             services.AddSingleton<Auth.IMagicLinkService, Auth.MagicLinkService>();
+            // The login (CarreLogin) asks for the same instance, so its links are the ones /auth/magic accepts.
+            services.AddSingleton<Brimera.TechnicalServices.IMagicLinkService>(sp => (Auth.MagicLinkService)sp.GetRequiredService<Auth.IMagicLinkService>());
             services.AddScoped<ApiCallService>();
             services.AddScoped<CultureProvider>();
             services.AddSingleton<Microsoft.Extensions.Localization.IStringLocalizerFactory, JsonStringLocalizerFactory>();

@@ -90,6 +90,8 @@ public class WebPosMachineContext : IPosMachineContext
         _OverridePosMachineName = posMachineName;
     }
 
+    public bool IsPosMachineIdSet() => PosMachineId is { Length: > 0 } id && id != Guid.Empty.ToString();
+
     /// <summary>
     /// Order of sources: an id set by SetPosMachineId, then the "pos_machine_id" claim, then the
     /// all-zero id.
@@ -200,6 +202,7 @@ public class WebPosMachineContext : IPosMachineContext
 
     // Settings estáticos para aplicación Web
     public bool UseEmbeddedPrinter => false;
+    public string PreparationProfilId => string.Empty;
     /// <summary>
     /// Falls back to "DIR" when the setting is absent.
     /// </summary>
