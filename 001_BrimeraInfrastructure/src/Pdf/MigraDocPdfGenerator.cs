@@ -32,7 +32,8 @@ public class MigraDocPdfGenerator : IPdfGenerator
 
         // Initialisation des polices à l'ouverture du document, pas au démarrage de l'application :
         // seule la génération PDF a besoin du résolveur embarqué.
-        if (GlobalFontSettings.FontResolver == null)
+        // PdfSharpCore starts with its own system-font resolver, which counts as none set.
+        if (GlobalFontSettings.FontResolver is null or PdfSharpCore.Utils.FontResolver)
             GlobalFontSettings.FontResolver = new EmbeddedFontResolver();
         // MigraDocCore reads images through this implementation (ImageSharp).
         ImageSource.ImageSourceImpl ??= new PdfSharpCore.Utils.ImageSharpImageSource<SixLabors.ImageSharp.PixelFormats.Rgba32>();

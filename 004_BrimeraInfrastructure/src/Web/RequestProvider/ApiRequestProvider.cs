@@ -94,11 +94,11 @@ public class ApiRequestProvider : IApiRequestProvider
         return await _HttpService.PostAsync<object, TResult>(uri, data!);
     }
 
-    public async Task<ApiResult<TResult>> PostAsync<TResult>(string uri, object data, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)
+    public async Task<ApiResult<TResult>> PostAsync<TResult>(string uri, object data, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default, System.Threading.CancellationToken cancellationToken = default)
     {
         try
         {
-            var result = await _HttpService.PostAsync<object, TResult>(uri, data);
+            var result = await _HttpService.PostAsync<object, TResult>(uri, data, cancellationToken);
             return ApiResult<TResult>.Success(result);
         }
         catch (Exception ex)

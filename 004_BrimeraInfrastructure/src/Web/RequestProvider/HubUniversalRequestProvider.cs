@@ -22,7 +22,7 @@ public class HubUniversalRequestProvider : IUniversalRequestProvider
         _AuthProvider = authProvider;
     }
 
-    public async Task<ApiResult<ApiResponse>> ExecuteApiRequest(ApiRequest request, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)
+    public async Task<ApiResult<ApiResponse>> ExecuteApiRequest(ApiRequest request, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default, CancellationToken cancellationToken = default)
     {
         // Asegurar que se tiene el PosMachineId proveniente del token local 
         string posMachineId = request.PosId;
@@ -47,7 +47,7 @@ public class HubUniversalRequestProvider : IUniversalRequestProvider
         }
 
         // Exceptions from the hub client are not caught here.
-        return await _HubApiClient.ExecuteApiRequest(posMachineId, request);
+        return await _HubApiClient.ExecuteApiRequest(posMachineId, request, cancellationToken);
     }
 
     public void ResetToken() { }

@@ -62,11 +62,11 @@ public class PosRequestProvider : IPosRequestProvider
     /// <summary>
     /// A null data is passed to the HTTP service unchanged.
     /// </summary>
-    public async Task<ApiResult<TResult>> PostAsync<TResult>(string uri, object? data, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)
+    public async Task<ApiResult<TResult>> PostAsync<TResult>(string uri, object? data, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default, CancellationToken cancellationToken = default)
     {
         try
         {
-            var result = await _HttpService.PostAsync<object, TResult>(uri, data!);
+            var result = await _HttpService.PostAsync<object, TResult>(uri, data!, cancellationToken);
             return ApiResult<TResult>.Success(result);
         }
         catch (Exception ex)

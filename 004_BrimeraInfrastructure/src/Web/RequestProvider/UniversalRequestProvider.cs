@@ -17,11 +17,11 @@ public class UniversalRequestProvider : IUniversalRequestProvider
     /// <summary>
     /// Every request goes to the fixed path "api/universal"; exceptions become failure results.
     /// </summary>
-    public async Task<ApiResult<ApiResponse>> ExecuteApiRequest(ApiRequest request, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)
+    public async Task<ApiResult<ApiResponse>> ExecuteApiRequest(ApiRequest request, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default, CancellationToken cancellationToken = default)
     {
         try
         {
-            var result = await _HttpService.PostAsync<ApiRequest, ApiResponse>("api/universal", request);
+            var result = await _HttpService.PostAsync<ApiRequest, ApiResponse>("api/universal", request, cancellationToken);
             return ApiResult<ApiResponse>.Success(result);
         }
         catch (Exception ex)
