@@ -43,11 +43,11 @@ public sealed class ConnectedServicesCache(IMemoryCache cache) {
             var result = await read(cancellationToken);
             // A result read after cancellation is discarded and not stored.
             cancellationToken.ThrowIfCancellationRequested();
-            // Unavailable results stay fresh for 15 s, others for 60 s, counted from CheckedAtUtc.
-            // For example, checked at 10:00:00 and Unavailable means it expires at 10:00:15. An
-            // Unavailable result keeps the previous snapshot, while any other result, Unknown
-            // included, becomes the new snapshot.
-            result = result with { ExpiresAtUtc = result.CheckedAtUtc.AddSeconds(result.State == ConnectedServicesState.Unavailable ? 15 : 60), LastKnown = result.State == ConnectedServicesState.Unavailable ? entry.Result?.LastKnown : new ConnectedServicesSnapshot(result.Services, result.CheckedAtUtc) };
+            // Unknown (unavailable) results stay fresh for 15 s, others for 60 s, counted from CheckedAtUtc.
+            // For example, checked at 10:00:00 and Unknown means it expires at 10:00:15. An
+            // Unknown result keeps the previous snapshot, while any other result becomes the new
+            // snapshot.
+            result = result with { ExpiresAtUtc = result.CheckedAtUtc.AddSeconds(result.State == ConnectedServicesState.Unknown ? 15 : 60), LastKnown = result.State == ConnectedServicesState.Unknown ? entry.Result?.LastKnown : new ConnectedServicesSnapshot(result.Services, result.CheckedAtUtc) };
             entry.Result = result;
             return result;
         } finally {
