@@ -7,7 +7,7 @@ namespace Brimera.Objects
 	/// What to add to an order: a product, its price, quantity and options, and the lines to add
 	/// under it (Details).
 	/// </summary>
-	public class AddSalesOrderDetailInfo
+	public partial class AddSalesOrderDetailInfo
 	{
 		public Guid ProductId { get; set; }
 		public Guid? ProductConfigurationId { get; set; }
@@ -18,7 +18,7 @@ namespace Brimera.Objects
 		public int PriceType { get; set; }
 		public Guid? TaxId { get; set; }
 		public decimal DiscountValue { get; set; }
-		public decimal? DiscountPercentInfo { get; set; }
+		public double? DiscountPercentInfo { get; set; }
 		public bool? IsFree { get; set; }
 
 		public int? Level { get; set; }
