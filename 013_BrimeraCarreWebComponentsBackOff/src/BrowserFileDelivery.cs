@@ -1,3 +1,4 @@
+using Brimera.CarreWebComponents.BackOffice.Components;
 using Microsoft.JSInterop;
 
 namespace Brimera.CarreWebComponents.BackOffice;

@@ -8,7 +8,7 @@ namespace Brimera.CarreWebComponents.BackOffice;
 /// Every component sharing these imports requires an authenticated user.
 /// </summary>
 [Authorize]
-public class _Imports
+public partial class _Imports
 {
     [Inject]
     private EstablishmentCurrency Currency { get; set; } = null!;

@@ -72,11 +72,7 @@ public partial class CustomerAccountDialog : ComponentBase
     [Inject]
     private CustomerAccountApiService CustomerAccountApi { get; set; } = null!;
 
-    [Inject]
-    private IStringLocalizer<AccountsText> L { get; set; } = null!;
 
-    [Inject]
-    private EstablishmentCurrency Currency { get; set; } = null!;
 
     private bool IsEnterprise => Customer.IsSociety.IsProfessional();
 

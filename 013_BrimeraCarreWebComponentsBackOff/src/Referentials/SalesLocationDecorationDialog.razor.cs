@@ -15,14 +15,10 @@ public partial class SalesLocationDecorationDialog
 {
   #region Variables - Localization
 
-  [Microsoft.AspNetCore.Components.Inject]
-  IStringLocalizer<ReferentialsText> L { get; set; } = default!;
 
   #endregion
   #region Variables
 
-  [Microsoft.AspNetCore.Components.Inject]
-  EstablishmentCurrency Currency { get; set; } = default!;
 
   [Microsoft.AspNetCore.Components.CascadingParameter]
   IMudDialogInstance MudDialog { get; set; } = default!;

@@ -41,11 +41,7 @@ public partial class SalesLocationItemsBulkDialog : ComponentBase
     [Inject]
     private SalesLocationItemApiService SalesLocationItemApi { get; set; }
 
-    [Inject]
-    private IStringLocalizer<ReferentialsText> L { get; set; }
 
-    [Inject]
-    private EstablishmentCurrency Currency { get; set; }
 
     [Parameter]
     public IReadOnlyList<SalesLocationItem> Items { get; set; } = Array.Empty<SalesLocationItem>();

@@ -1,3 +1,4 @@
+using Brimera.CarreWebComponents.BackOffice.Components;
 using System;
 using System.Collections.Generic;
 using System.Threading;

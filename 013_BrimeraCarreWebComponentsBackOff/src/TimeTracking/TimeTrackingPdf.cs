@@ -1,3 +1,4 @@
+using Brimera.CarreWebComponents.BackOffice.Components;
 using System;
 using Brimera.ApplicationObjects;
 using Brimera.Objects;

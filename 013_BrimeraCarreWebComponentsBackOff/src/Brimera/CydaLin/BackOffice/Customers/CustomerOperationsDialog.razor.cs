@@ -1,9 +1,9 @@
 using System.Threading.Tasks;
 using Brimera.ApplicationObjects;
-using Brimera.CydaLin.BackOffice.Accounts;
-using Brimera.CydaLin.BackOffice.Components;
-using Brimera.CydaLin.BackOffice.Customers.Resources;
-using Brimera.CydaLin.BackOffice.Shell;
+using Brimera.CarreWebComponents.BackOffice.Accounts;
+using Brimera.CarreWebComponents.BackOffice.Components;
+using Brimera.CarreWebComponents.BackOffice.Customers.Resources;
+using Brimera.CarreWebComponents.BackOffice.Shell;
 using Brimera.Objects;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -11,7 +11,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
 
-namespace Brimera.CydaLin.BackOffice.Customers;
+namespace Brimera.CarreWebComponents.BackOffice.Customers;
 
 /// <summary>Modal « gestion du compte client » : historique du compte et opérations.</summary>
 [Authorize]

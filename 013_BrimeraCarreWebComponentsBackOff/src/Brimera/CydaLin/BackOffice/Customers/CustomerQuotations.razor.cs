@@ -3,10 +3,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Brimera.ApplicationObjects;
 using Brimera.Blazor.Core.Period;
-using Brimera.CydaLin.BackOffice.Components;
-using Brimera.CydaLin.BackOffice.Customers.Resources;
-using Brimera.CydaLin.BackOffice.Quotations;
-using Brimera.CydaLin.BackOffice.Quotations.Resources;
+using Brimera.CarreWebComponents.BackOffice.Components;
+using Brimera.CarreWebComponents.BackOffice.Customers.Resources;
+using Brimera.CarreWebComponents.BackOffice.Quotations;
+using Brimera.CarreWebComponents.BackOffice.Quotations.Resources;
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.TechnicalServices;
@@ -16,7 +16,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
 
-namespace Brimera.CydaLin.BackOffice.Customers;
+namespace Brimera.CarreWebComponents.BackOffice.Customers;
 
 /// <summary>Liste des devis d'un client, mois par mois.</summary>
 [Authorize]

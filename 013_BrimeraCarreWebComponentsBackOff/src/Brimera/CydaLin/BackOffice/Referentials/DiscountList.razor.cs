@@ -1,15 +1,15 @@
 using System;
 using System.Linq;
 using Brimera.ApplicationObjects;
-using Brimera.CydaLin.BackOffice.Components;
-using Brimera.CydaLin.BackOffice.Referentials.Resources;
+using Brimera.CarreWebComponents.BackOffice.Components;
+using Brimera.CarreWebComponents.BackOffice.Referentials.Resources;
 using Brimera.Objects;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 
-namespace Brimera.CydaLin.BackOffice.Referentials;
+namespace Brimera.CarreWebComponents.BackOffice.Referentials;
 
 // One card per active special offer targeting items (STANDARD_ITEMS offers). Read-only list.
 [Authorize]
@@ -37,7 +37,7 @@ __builder.AddComponentParameter(7, "SearchText", (System.Func<Brimera.Objects.Sp
 // before "A9", with no culture-specific rules.
 __builder.AddComponentParameter(8, "Sort", (System.Func<System.Collections.Generic.IEnumerable<Brimera.Objects.SpecialOffer>, System.Collections.Generic.IEnumerable<Brimera.Objects.SpecialOffer>>)((System.Collections.Generic.IEnumerable<Brimera.Objects.SpecialOffer> items) => items.OrderBy(o => o.Code, StringComparer.OrdinalIgnoreCase)));
 __builder.AddAttribute(9, "Card", (Microsoft.AspNetCore.Components.RenderFragment<Brimera.Objects.SpecialOffer>)((Brimera.Objects.SpecialOffer offer) => (__builder2) => {
-__builder2.OpenComponent<Brimera.CydaLin.BackOffice.Components.ListCard>(10);
+__builder2.OpenComponent<Brimera.CarreWebComponents.BackOffice.Components.ListCard>(10);
 __builder2.AddComponentParameter(11, "Title", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(offer.Name));
 // A blank or whitespace-only description falls back to the code alone, so the subtitle never ends
 // in a dangling separator.

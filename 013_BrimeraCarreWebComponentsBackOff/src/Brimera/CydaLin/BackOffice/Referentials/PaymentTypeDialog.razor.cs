@@ -1,8 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using Brimera.ApplicationObjects;
-using Brimera.CydaLin.BackOffice.Components;
-using Brimera.CydaLin.BackOffice.Referentials.Resources;
+using Brimera.CarreWebComponents.BackOffice.Components;
+using Brimera.CarreWebComponents.BackOffice.Referentials.Resources;
 using Brimera.Objects;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -10,7 +10,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
 
-namespace Brimera.CydaLin.BackOffice.Referentials;
+namespace Brimera.CarreWebComponents.BackOffice.Referentials;
 
 // Edit dialog for a PaymentType. Type and colours are editable only for non-fixed payment types;
 // the external reference is always editable, and the cash-drawer switch is hidden for the
@@ -116,12 +116,12 @@ __builder.AddAttribute(7, "DialogContent", (Microsoft.AspNetCore.Components.Rend
     if (!Item.IsFixed) {
     
     __builder2.OpenComponent<global::MudBlazor.MudTextField<string>>(8);
-    __builder2.AddComponentParameter(9, "Label", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CydaLin.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["Label"]);
+    __builder2.AddComponentParameter(9, "Label", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["Label"]);
     // The label is limited to 10 characters in the field. Required only shows the localized error;
     // CanSave is what actually blocks saving a blank label.
     __builder2.AddComponentParameter(10, "MaxLength", 10);
     __builder2.AddComponentParameter(11, "Required", true);
-    __builder2.AddComponentParameter(12, "RequiredError", ((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CydaLin.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["RequiredField"]));
+    __builder2.AddComponentParameter(12, "RequiredError", ((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["RequiredField"]));
     __builder2.AddComponentParameter(13, "Clearable", true);
     __builder2.AddComponentParameter(14, "Variant", global::MudBlazor.Variant.Outlined);
     __builder2.AddComponentParameter(15, "Margin", global::MudBlazor.Margin.Dense);
@@ -133,7 +133,7 @@ __builder.AddAttribute(7, "DialogContent", (Microsoft.AspNetCore.Components.Rend
     __builder2.OpenElement(20, "div");
     __builder2.AddAttribute(21, "class", "d-flex gap-2 mb-2");
     __builder2.OpenComponent<global::MudBlazor.MudTextField<string>>(22);
-    __builder2.AddComponentParameter(23, "Label", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CydaLin.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["BackColorShort"]);
+    __builder2.AddComponentParameter(23, "Label", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["BackColorShort"]);
     __builder2.AddComponentParameter(24, "Placeholder", "#RRGGBB");
     // The colours are free text limited to 15 characters. The placeholder only suggests the
     // #RRGGBB form and nothing here enforces it.
@@ -146,7 +146,7 @@ __builder.AddAttribute(7, "DialogContent", (Microsoft.AspNetCore.Components.Rend
     __builder2.CloseComponent();
     __builder2.AddMarkupContent(31, "\r\n                ");
     __builder2.OpenComponent<global::MudBlazor.MudTextField<string>>(32);
-    __builder2.AddComponentParameter(33, "Label", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CydaLin.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["ForeColor"]);
+    __builder2.AddComponentParameter(33, "Label", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["ForeColor"]);
     __builder2.AddComponentParameter(34, "Placeholder", "#RRGGBB");
     __builder2.AddComponentParameter(35, "MaxLength", 15);
     __builder2.AddComponentParameter(36, "Clearable", true);
@@ -158,7 +158,7 @@ __builder.AddAttribute(7, "DialogContent", (Microsoft.AspNetCore.Components.Rend
     __builder2.CloseElement();
     }
     __builder2.OpenComponent<global::MudBlazor.MudTextField<string>>(41);
-    __builder2.AddComponentParameter(42, "Label", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CydaLin.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["ExternalRef"]);
+    __builder2.AddComponentParameter(42, "Label", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["ExternalRef"]);
     // The external reference may be cleared. It is then saved as an empty string, never as null.
     __builder2.AddComponentParameter(43, "MaxLength", 100);
     __builder2.AddComponentParameter(44, "Clearable", true);
@@ -173,7 +173,7 @@ __builder.AddAttribute(7, "DialogContent", (Microsoft.AspNetCore.Components.Rend
     if (Item.PaymentTypeId != PaymentType.ESP_AUTO_Id)
     {
     __builder2.OpenComponent<global::MudBlazor.MudSwitch<System.Boolean>>(50);
-    __builder2.AddComponentParameter(51, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CydaLin.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["OpensDrawer"]));
+    __builder2.AddComponentParameter(51, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["OpensDrawer"]));
     __builder2.AddComponentParameter(52, "Color", (global::MudBlazor.Color)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
     __builder2.AddComponentParameter(53, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(_OpenCashDrawer));
     __builder2.AddComponentParameter(54, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<System.Boolean>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Boolean>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, (global::System.Boolean __value) => _OpenCashDrawer = __value, _OpenCashDrawer))));
@@ -182,15 +182,15 @@ __builder.AddAttribute(7, "DialogContent", (Microsoft.AspNetCore.Components.Rend
 }
 ));
 __builder.AddAttribute(55, "DialogActions", (Microsoft.AspNetCore.Components.RenderFragment) ((__builder2) => {
-__builder2.OpenComponent<Brimera.CydaLin.BackOffice.Components.EditDialogActions>(56);
+__builder2.OpenComponent<Brimera.CarreWebComponents.BackOffice.Components.EditDialogActions>(56);
 __builder2.AddComponentParameter(57, "CanSave", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(CanSave));
 __builder2.AddComponentParameter(58, "Busy", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(_Busy));
 __builder2.AddComponentParameter(59, "OnSave", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, SaveAsync)));
 // Cancel discards every edit. Item was never written to, so the caller's instance keeps its
 // original values.
 __builder2.AddComponentParameter(60, "OnCancel", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, () => MudDialog.Cancel())));
-__builder2.AddComponentParameter(61, "SaveLabel", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CydaLin.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["Save"]));
-__builder2.AddComponentParameter(62, "CancelLabel", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CydaLin.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["Cancel"]));
+__builder2.AddComponentParameter(61, "SaveLabel", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["Save"]));
+__builder2.AddComponentParameter(62, "CancelLabel", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["Cancel"]));
 __builder2.CloseComponent();
 }
 ));

@@ -1,7 +1,7 @@
 using Brimera.Objects;
 using Brimera.Objects.api.DTO;
 
-namespace Brimera.CydaLin.BackOffice.Stores;
+namespace Brimera.CarreWebComponents.BackOffice.Stores;
 
 /// <summary>Site de production lu, avec son état, ses documents de commande et la raison éventuelle.</summary>
 public sealed record FactorySiteRead(

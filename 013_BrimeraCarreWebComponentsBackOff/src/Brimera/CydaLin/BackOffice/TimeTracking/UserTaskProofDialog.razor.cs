@@ -2,13 +2,13 @@ using Brimera.ApplicationObjects;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.Objects;
 using Brimera.TechnicalServices;
-using Brimera.CydaLin.BackOffice.TimeTracking.Resources;
+using Brimera.CarreWebComponents.BackOffice.TimeTracking.Resources;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
 
-namespace Brimera.CydaLin.BackOffice.TimeTracking
+namespace Brimera.CarreWebComponents.BackOffice.TimeTracking
 {
     /// <summary>Pop-up affichant les preuves d'entrée et de sortie d'une tâche.</summary>
     [Authorize]

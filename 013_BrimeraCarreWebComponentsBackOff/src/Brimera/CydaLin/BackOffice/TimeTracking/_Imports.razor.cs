@@ -1,10 +1,10 @@
 using Brimera.ApplicationObjects;
-using Brimera.CydaLin.BackOffice.TimeTracking.Resources;
+using Brimera.CarreWebComponents.BackOffice.TimeTracking.Resources;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 
-namespace Brimera.CydaLin.BackOffice.TimeTracking
+namespace Brimera.CarreWebComponents.BackOffice.TimeTracking
 {
     /// <summary>
     /// Requires an authenticated user for every component that shares these imports.
