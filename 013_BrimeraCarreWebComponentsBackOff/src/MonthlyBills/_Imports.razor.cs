@@ -8,14 +8,12 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Builder;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.Web.Virtualization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.HtmlRendering;
 using Microsoft.AspNetCore.Components.Sections;
-using Microsoft.AspNetCore.Components.Rendering.Tree;
 using Microsoft.Extensions.Localization;
 #pragma warning disable 1591
 

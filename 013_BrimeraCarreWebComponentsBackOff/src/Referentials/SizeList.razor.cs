@@ -1,5 +1,4 @@
 using Brimera.ApplicationObjects;
-using Brimera.Blazor.Core.Services;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Referentials.Resources;
 using Brimera.Objects;
