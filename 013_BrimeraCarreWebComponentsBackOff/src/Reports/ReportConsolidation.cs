@@ -20,10 +20,10 @@ public static class ReportConsolidation
         // Blocking and limited-to-totals sites are kept as whole reports so exports can label
         // them.
         var consolidated = new ConsolidatedReport(
-            Sites: sites.Count,
-            Contributing: contributing.Length,
-            Blocking: [.. sites.Where(site => !site.Contributes)],
-            LimitedToTotals: [.. contributing.Where(site => site.State == SiteState.Partial)],
+            SitesExpected: sites.Count,
+            SitesIncluded: contributing.Length,
+            MissingSites: [.. sites.Where(site => !site.Contributes)],
+            PartialSites: [.. contributing.Where(site => site.State == SiteState.Partial)],
             Currencies: currencies);
 
         // When the report cannot be consolidated, only the counts, blocking sites and currencies

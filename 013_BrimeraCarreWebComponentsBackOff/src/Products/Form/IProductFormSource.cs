@@ -1,6 +1,7 @@
 using Brimera.Objects;
 using Brimera.Objects.Api.Universal.Payloads;
 using Brimera.Objects.Services.ApiServices;
+using Brimera.TechnicalServices;
 
 namespace Brimera.CarreWebComponents.BackOffice.Products.Form;
 
