@@ -22,7 +22,7 @@ public sealed class ImageJobService
 	  IImageResizer resizer,
 	  Microsoft.Extensions.Localization.IStringLocalizer<Brimera.CarreWebComponents.BackOffice.Products.Resources.ProductsText> localizer,
 	  Microsoft.Extensions.Logging.ILogger<ImageJobService> logger,
-	  BackOffice.Management.BackOfficeChanges changes,
+	  BackOfficeChanges changes,
 	  Brimera.CarreWebComponents.Services.IPosContext posContext)
 	{
 		_BlobApi = blobDataApiService;
@@ -45,7 +45,7 @@ public sealed class ImageJobService
 	private readonly IImageResizer _Resizer;
 	private readonly Microsoft.Extensions.Localization.IStringLocalizer<Brimera.CarreWebComponents.BackOffice.Products.Resources.ProductsText> _Localizer;
 	private readonly Microsoft.Extensions.Logging.ILogger<ImageJobService> _Logger;
-	private readonly BackOffice.Management.BackOfficeChanges _Changes;
+	private readonly BackOfficeChanges _Changes;
 	private readonly Brimera.CarreWebComponents.Services.IPosContext _Context;
 
 	// ---- Addressing ---------------------------------------------------------
