@@ -2,13 +2,6 @@ using System;
 
 namespace Brimera.Objects
 {
-	/// <summary>A named quantity, e.g. a product and what is left of it in stock.</summary>
-	public class NameValueLine
-	{
-		public string Name { get; set; }
-		public decimal Value { get; set; }
-	}
-
 	/// <summary>Selects stock movements (/Stock/Movements, /Stock/ProductMovements).</summary>
 	public class ProductStockMovementFilter
 	{
@@ -21,7 +14,7 @@ namespace Brimera.Objects
 	}
 
 	/// <summary>One stock movement of a product.</summary>
-	public class ProductStockMovementLine
+	public partial class ProductStockMovementLine
 	{
 		public DateTime CreateDate { get; set; }
 		public string CreateUserLogin { get; set; }
