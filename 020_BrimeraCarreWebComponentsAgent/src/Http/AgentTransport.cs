@@ -297,11 +297,13 @@ public sealed class AgentTransport
         for (int attempt = 1; ; attempt++)
         {
             // Read before each attempt so a retried request carries the current token.
-            AgentAccess access = await _Access.GetAccessAsync();
+            AgentAccess access = await _Access.GetAsync(false, cancellationToken);
             HttpResponseMessage? response = null;
             try
             {
                 using HttpRequestMessage request = build();
+                // The path is taken under the agent's address that the access gives.
+                request.RequestUri = new Uri(access.BaseAddress, request.RequestUri!.OriginalString);
                 // Set on each freshly built request; a request message cannot be sent twice, hence
                 // the build function.
                 request.Headers.Authorization = new AuthenticationHeaderValue(AgentAccess.Scheme, access.Token);

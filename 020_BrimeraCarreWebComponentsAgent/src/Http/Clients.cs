@@ -48,7 +48,7 @@ namespace Brimera.CarreWebComponents.Agent.Http
 
 		public Task<AgentAnswer> AskAsync(IReadOnlyList<ChatTurn> conversation, PosContext pos, AskOptions options, CancellationToken cancellationToken = default)
 		{
-			return httpField.PostAsync<AgentAnswer>("/ask", new AskRequest(conversation, options), encryptResponse: true, cancellationToken);
+			return httpField.PostAsync<AgentAnswer>("/ask", new AskRequest(conversation, options), retry: true, cancellationToken);
 		}
 	}
 
@@ -74,12 +74,12 @@ namespace Brimera.CarreWebComponents.Agent.Http
 		public Task<PreparedAction> PrepareAsync(string tool, IReadOnlyDictionary<string, string> inputs, PosContext pos, CancellationToken cancellationToken = default)
 		{
 			// The inputs are copied into a new dictionary so the request holds its own snapshot.
-			return httpField.PostAsync<PreparedAction>("/actions/prepare", new PrepareRequest(tool, new Dictionary<string, string>(inputs)), encryptResponse: false, cancellationToken);
+			return httpField.PostAsync<PreparedAction>("/actions/prepare", new PrepareRequest(tool, new Dictionary<string, string>(inputs)), retry: false, cancellationToken);
 		}
 
 		public Task<ActionResult> ConfirmAsync(string actionId, PosContext pos, CancellationToken cancellationToken = default)
 		{
-			return httpField.PostEmptyAsync<ActionResult>(AgentApi.Confirm(actionId), encryptResponse: true, cancellationToken);
+			return httpField.PostEmptyAsync<ActionResult>(AgentApi.Confirm(actionId), confirming: true, cancellationToken);
 		}
 
 		public Task<SourceResult<List<FoundProduct>>> SearchProductsAsync(PosContext pos, string term, CancellationToken cancellationToken = default)
@@ -299,7 +299,7 @@ namespace Brimera.CarreWebComponents.Agent.Http
 				return choices;
 			try
 			{
-				return await httpField.PostAsync<List<string>>("/choices/order", choices, encryptResponse: false, cancellationToken);
+				return await httpField.PostAsync<List<string>>("/choices/order", choices, retry: false, cancellationToken);
 			}
 			catch (AgentUnavailableException)
 			{
@@ -334,7 +334,7 @@ namespace Brimera.CarreWebComponents.Agent.Http
 
 		public Task<string> SaveAsync(PosContext pos, string title, string question, CancellationToken cancellationToken = default)
 		{
-			return httpField.PostAsync<string>("/followups", new FollowUpRequest(title, question), encryptResponse: false, cancellationToken);
+			return httpField.PostAsync<string>("/followups", new FollowUpRequest(title, question), retry: false, cancellationToken);
 		}
 	}
 
@@ -358,7 +358,11 @@ namespace Brimera.CarreWebComponents.Agent.Http
 	/// <summary>
 	/// PosId defaults to null when no till is given.
 	/// </summary>
-	public sealed record AgentAccess(Uri BaseAddress, string Token, string PosId = null);
+	public sealed record AgentAccess(Uri BaseAddress, string Token, string PosId = null)
+	{
+		/// <summary>The authorization scheme the token is sent under.</summary>
+		public const string Scheme = "Bearer";
+	}
 
 	public sealed class AlwaysOnlineNetwork : IAgentNetwork
 	{
@@ -374,5 +378,6 @@ namespace Brimera.CarreWebComponents.Agent.Http
 	public sealed class AgentUnavailableException : Exception
 	{
 		public AgentUnavailableException(string message) : base(message) { }
+		public AgentUnavailableException(string message, Exception inner) : base(message, inner) { }
 	}
 }
