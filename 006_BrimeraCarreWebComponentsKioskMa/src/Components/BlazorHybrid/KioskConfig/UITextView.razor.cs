@@ -30,7 +30,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
                 __builder.CloseElement();
                 // The wording field needs both the ShowText parameter and the OwnTextEditing
                 // capacity; the colour and font fields depend only on their capacity flags.
-                if (ShowText && Config.Capacity.HasFlag(global::Brimera.Objects.UIConfig.CapacityConfig.OwnTextEditing))
+                if (ShowText && Config.Capacity.HasFlag(global::Brimera.Objects.UIConfig.UITextCapacity.CanEditText))
                 {
                     __builder.OpenElement(5, "div");
                     __builder.AddAttribute(6, "class", "pf");
@@ -49,7 +49,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
                 }
                 // Each capacity check requires all bits of the flag to be set, which matches
                 // HasFlag used above.
-                if ((Config.Capacity & global::Brimera.Objects.UIConfig.CapacityConfig.TextForeColor) == global::Brimera.Objects.UIConfig.CapacityConfig.TextForeColor)
+                if ((Config.Capacity & global::Brimera.Objects.UIConfig.UITextCapacity.CanEditForeColor) == global::Brimera.Objects.UIConfig.UITextCapacity.CanEditForeColor)
                 {
                     __builder.OpenElement(12, "div");
                     __builder.AddAttribute(13, "class", "pf");
@@ -76,7 +76,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
                     __builder.CloseElement();
                     __builder.CloseElement();
                 }
-                if ((Config.Capacity & global::Brimera.Objects.UIConfig.CapacityConfig.TextBackColor) == global::Brimera.Objects.UIConfig.CapacityConfig.TextBackColor)
+                if ((Config.Capacity & global::Brimera.Objects.UIConfig.UITextCapacity.CanEditBackColor) == global::Brimera.Objects.UIConfig.UITextCapacity.CanEditBackColor)
                 {
                     __builder.OpenElement(28, "div");
                     __builder.AddAttribute(29, "class", "pf");
@@ -103,7 +103,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
                     __builder.CloseElement();
                     __builder.CloseElement();
                 }
-                if ((Config.Capacity & global::Brimera.Objects.UIConfig.CapacityConfig.TextFont) == global::Brimera.Objects.UIConfig.CapacityConfig.TextFont)
+                if ((Config.Capacity & global::Brimera.Objects.UIConfig.UITextCapacity.CanEditFontSize) == global::Brimera.Objects.UIConfig.UITextCapacity.CanEditFontSize)
                 {
                     __builder.OpenElement(44, "div");
                     __builder.AddAttribute(45, "class", "pf");

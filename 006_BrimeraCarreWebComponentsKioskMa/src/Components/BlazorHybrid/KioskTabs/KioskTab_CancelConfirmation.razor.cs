@@ -89,7 +89,7 @@ public partial class KioskTab_CancelConfirmation : KioskTabBase
         _ConfirmBtnHandler = _ConfirmBtnBorderHandler = _ConfirmBtnTextHandler = null;
     }
 
-    protected void Dispose()
+    public override void Dispose()
     {
         // Handlers are detached so the config objects stop holding this component's delegates.
         UnsubscribeConfigHandlers();

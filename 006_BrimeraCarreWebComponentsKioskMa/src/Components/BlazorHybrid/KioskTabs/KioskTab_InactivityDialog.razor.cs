@@ -186,7 +186,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskT
         /// Stops property notifications and any pending debounced save before the base cleanup
         /// runs.
         /// </summary>
-        protected new void Dispose()
+        public override void Dispose()
         {
             UnsubscribeConfigHandlers();
             _DelaysSaveCts?.Cancel();
