@@ -8,7 +8,6 @@ using Brimera.CarreWebComponents.Services;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.Objects.UIConfig;
-using Brimera.Objects.Utils;
 
 namespace Brimera.CarreWebComponents.KioskManager.Models;
 

@@ -13,7 +13,6 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
-using Brimera.Objects.Dialog;
 using Brimera.CarreWebComponents;
 using Brimera.CarreWebComponents.KioskManager.Services;
 using Brimera.CarreWebComponents.Services;

@@ -2,7 +2,6 @@ using System.Globalization;
 using Microsoft.AspNetCore.Components;
 using Newtonsoft.Json;
 using Brimera.Objects;
-using Brimera.Objects.KioskTheme;
 using Brimera.CarreWebComponents.Services;
 using Brimera.Objects.UIConfig;
 using Brimera.CarreWebComponents.KioskManager.Services;

@@ -1,5 +1,4 @@
 using Brimera.ApplicationObjects;
-using Brimera.Blazor.Core.Extensions;
 using Brimera.CarreWebComponents.Services;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;

@@ -1,12 +1,12 @@
-using Brimera.CydaLin.KioskManager.Components.DialogConfig;
-using Brimera.CydaLin.KioskManager.Components.DialogConfig.CommonMud;
+using Brimera.CarreWebComponents.KioskManager.Components.DialogConfig;
+using Brimera.CarreWebComponents.KioskManager.Components.DialogConfig.CommonMud;
 using Brimera.Objects.UIConfig;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 
-namespace Brimera.CydaLin.KioskManager.Components.BlazorHybrid
+namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid
 {
     /// <summary>
     /// Sélecteur de police d'écriture : aperçu de la police choisie et liste des polices disponibles.

@@ -1,7 +1,7 @@
-using Brimera.CydaLin.KioskManager.Components.DialogConfig;
-using Brimera.CydaLin.KioskManager.Components.DialogConfig.CommonMud;
-using Brimera.CydaLin.KioskManager.Models;
-using Brimera.CydaLin.KioskManager.Services;
+using Brimera.CarreWebComponents.KioskManager.Components.DialogConfig;
+using Brimera.CarreWebComponents.KioskManager.Components.DialogConfig.CommonMud;
+using Brimera.CarreWebComponents.KioskManager.Models;
+using Brimera.CarreWebComponents.KioskManager.Services;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
 using Microsoft.AspNetCore.Components;
@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 
-namespace Brimera.CydaLin.KioskManager.Components.BlazorHybrid
+namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid
 {
     public class GifLibraryDialog : ComponentBase
     {
