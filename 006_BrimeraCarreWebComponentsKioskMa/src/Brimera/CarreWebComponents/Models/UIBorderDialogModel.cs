@@ -62,13 +62,13 @@ namespace Brimera.CarreWebComponents.Models
 
             // Flags are read once here; a later change to Capacity does not update them.
             var cap = BorderConfig.Capacity;
-            CanEditBackColor = (cap & UIBorderCapacity.BackColor) != 0;
-            CanEditBorderColor = (cap & UIBorderCapacity.BorderColor) != 0;
-            CanEditBorderWidth = (cap & UIBorderCapacity.BorderWidth) != 0;
-            CanEditCornerRadius = (cap & UIBorderCapacity.CornerRadius) != 0;
-            CanEditHeight = (cap & UIBorderCapacity.Height) != 0;
-            CanEditWidth = (cap & UIBorderCapacity.Width) != 0;
-            CanEditMargin = (cap & UIBorderCapacity.Margin) != 0;
+            CanEditBackColor = (cap & UIBorderCapacity.CanEditBackColor) != 0;
+            CanEditBorderColor = (cap & UIBorderCapacity.CanEditBorderColor) != 0;
+            CanEditBorderWidth = (cap & UIBorderCapacity.CanEditBorderWidth) != 0;
+            CanEditCornerRadius = (cap & UIBorderCapacity.CanEditCornerRadius) != 0;
+            CanEditHeight = (cap & UIBorderCapacity.CanEditHeight) != 0;
+            CanEditWidth = (cap & UIBorderCapacity.CanEditWidth) != 0;
+            CanEditMargin = (cap & UIBorderCapacity.CanEditMargin) != 0;
         }
 
         public void GoBackward()
