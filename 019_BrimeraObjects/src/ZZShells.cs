@@ -21,8 +21,6 @@ namespace Brimera.Objects
     public partial class BusinessEntityFinancialPeriod { }
     public partial class CancelledDetailLine { }
     public partial class CashBookMovementFact { }
-    public partial class CashDrawerInLine { }
-    public partial class CashDrawerOutLine { }
     public partial class CashFundFact { }
     public partial class CustomerAccountFact { }
     public partial class DallasSystemOptions { }
@@ -36,17 +34,14 @@ namespace Brimera.Objects
     public partial class InvoiceFact { }
     public partial class LetteringFact { }
     public partial class MonthlyBillGroupResult { }
-    public partial class NameValueLine { }
     public partial class OptionForCustomer { }
     public partial class OutstandingFact { }
-    public partial class PaymentLine { }
     public partial class PersonAddress { }
     public partial class PlanifiedProductLine { }
     public partial class PosMachineApplication1 { }
     public partial class PosMachineEvent { }
     public partial class PosMachineProfil { }
     public partial class PosTask { }
-    public partial class PriceTypeMode { }
     public partial class PrintReceiptOptions { }
     public partial class ProductConfiguration { }
     public partial class ProductStockMovementLine { }
@@ -64,12 +59,9 @@ namespace Brimera.Objects
     public partial class InvoicePaymentFact { }
     public partial class Revenue103Fact { }
     public partial class TicketFact { }
-    public partial class CashInCashControlLine { }
-    public partial class CashInSalesOrderLine { }
     public partial class OperationTresorerie { }
     public partial class PlanifiedSalesOrderDocument { }
     public partial class ProductColor { }
-    public partial class SalesType { }
     public partial class UserStoreInfos { }
 }
 namespace Brimera.Objects.Accounting
