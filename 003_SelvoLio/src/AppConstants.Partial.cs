@@ -18,5 +18,5 @@ public class AppConstants
     public static string DeviceType = Brimera.Objects.DeviceType.Kiosk.Code;
     public static string DeviceName = "BORNE";
 
-    public const AppProfil Profil = AppProfil.SALES_POINT;
+    public const AppProfil Profil = AppProfil.CarreKiosk;
 }

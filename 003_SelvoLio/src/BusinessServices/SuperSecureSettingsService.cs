@@ -111,6 +111,15 @@ public class SuperSecureSettingsService : BaseSecureSettingsService, ISuperSecur
 		}
 	}
 
+	/// <summary>
+	/// Server index 2 is returned until a value has been stored.
+	/// </summary>
+	public int CloudSvrIndex
+	{
+		get => GetValueOrDefaultInternal( nameof( CloudSvrIndex ), 2 );
+		set => AddOrUpdateValueInternal( nameof( CloudSvrIndex ), value );
+	}
+
 	public string ServerSecretKey
 	{
 		// Unlike HubApiKey and CloudPassword, this key stays in the settings file on every

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Brimera.Objects.Kiosk.Extensions.ImageProcessing;
 using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace SelvoLio.Services;

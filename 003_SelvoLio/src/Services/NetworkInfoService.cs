@@ -1,5 +1,7 @@
 using Microsoft.Extensions.Logging;
+#if WINDOWS
 using Windows.Networking.Connectivity;
+#endif
 
 namespace SelvoLio.Services;
 
@@ -87,10 +89,15 @@ public class NetworkInfoService : INetworkInfoService
     {
         try
         {
+#if WINDOWS
             var profile = NetworkInformation.GetInternetConnectionProfile();
             // Only a WLAN internet profile yields an SSID; wired or absent connections return
             // null.
             return profile?.IsWlanConnectionProfile == true ? profile.WlanConnectionProfileDetails.GetConnectedSsid() : null;
+#else
+            // The SSID is read through WinRT, which exists only on Windows.
+            return null;
+#endif
         }
         catch (Exception exception)
         {

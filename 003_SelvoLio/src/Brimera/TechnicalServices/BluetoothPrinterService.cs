@@ -1,4 +1,3 @@
-using RenriLia.Kiosk.Contracts.Printer;
 
 namespace Brimera.TechnicalServices;
 

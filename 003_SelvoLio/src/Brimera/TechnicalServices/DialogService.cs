@@ -1,14 +1,16 @@
-using SelvoLio.Pages.CarreAuth;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Dialog;
 using CommunityToolkit.Maui.Markup;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Controls.Shapes;
+#if WINDOWS
 using Microsoft.Web.WebView2.Core;
+#endif
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
+#if WINDOWS
 using Windows.Foundation.Collections;
+#endif
 
 namespace Brimera.TechnicalServices
 {

@@ -1,4 +1,3 @@
-using RenriLia.Kiosk.Frontend.Presentation.Views;
 
 namespace Brimera.TechnicalServices;
 

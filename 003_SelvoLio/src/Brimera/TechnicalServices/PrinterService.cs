@@ -72,7 +72,12 @@ public class PrinterService : IPrinterService
             // 2. On lance l'impression Raw via le helper du Kiosk
             return await Task.Run(() =>
             {
+#if WINDOWS
                 bool success = WindowsRawPrinterHelper.SendBytesToPrinter(usbPrinterName, content);
+#else
+                // The raw USB spooler exists only on Windows.
+                bool success = false;
+#endif
 
                 return success
                     ? new PrintResult() { Code = 0 }

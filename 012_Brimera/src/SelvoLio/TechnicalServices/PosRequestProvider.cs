@@ -1,3 +1,4 @@
+using Brimera.Objects;
 using Brimera.TechnicalServices;
 using Microsoft.Extensions.Logging;
 using System.Net.Http.Headers;
@@ -81,7 +82,7 @@ namespace SelvoLio.TechnicalServices
             return false;
         }
 
-        private async Task<ApiResult<TResult>> SendAsync<TResult>(HttpMethod method, string uri, object? body = null, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)
+        private async Task<ApiResult<TResult>> SendAsync<TResult>(HttpMethod method, string uri, object? body = null, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -97,7 +98,7 @@ namespace SelvoLio.TechnicalServices
                     request.Content = content;
                 }
 
-                var response = await httpClient.SendAsync(request);
+                var response = await httpClient.SendAsync(request, cancellationToken);
                 await HandleResponse(response);
                 var serialized = await response.Content.ReadAsStringAsync();
                 // Deserialization runs on the thread pool to keep large payloads off the calling
@@ -117,8 +118,9 @@ namespace SelvoLio.TechnicalServices
 
         public Task<ApiResult<TResult>> PostAsync<TResult>(string uri, 
                                                                     object data, 
-                                                                    EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)
-            => SendAsync<TResult>(HttpMethod.Post, uri, data, httpClientConfiguration);
+                                                                    EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default,
+                                                                    CancellationToken cancellationToken = default)
+            => SendAsync<TResult>(HttpMethod.Post, uri, data, httpClientConfiguration, cancellationToken);
         public Task<ApiResult<TResult>> PutAsync<TResult>(string uri, 
                                                                    object data, 
                                                                    EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)

@@ -19,20 +19,20 @@ namespace SelvoLio.TechnicalServices
             _CloudRequestProvider = cloudRequestProvider;
         }
 
-        public Task<ApiResult<ApiResponse>> ExecuteApiRequest(ApiRequest request, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)
+        public Task<ApiResult<ApiResponse>> ExecuteApiRequest(ApiRequest request, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default, CancellationToken cancellationToken = default)
         {
             // Web API is checked first, so it wins when both the web API and cloud flags are set;
             // with neither, the till server is used.
             if (Brimera.ApplicationObjects.BusinessContext.Current.UseWebApiConnection)
             {
-                return _ApiRequestProvider.PostAsync<ApiResponse>($"api/v1/universal/{Brimera.ApplicationObjects.BusinessContext.Current.WebApiPosId}", request, httpClientConfiguration);
+                return _ApiRequestProvider.PostAsync<ApiResponse>($"api/v1/universal/{Brimera.ApplicationObjects.BusinessContext.Current.WebApiPosId}", request, httpClientConfiguration, cancellationToken);
             }
             else if (Brimera.ApplicationObjects.BusinessContext.Current.UseCloudConnection)
             {
                 return _CloudRequestProvider.PostAsync<ApiResponse>("ExecuteApiRequest", request, httpClientConfiguration);
             }
 
-            return _PosRequestProvider.PostAsync<ApiResponse>("ExecuteApiRequest", request, httpClientConfiguration);
+            return _PosRequestProvider.PostAsync<ApiResponse>("ExecuteApiRequest", request, httpClientConfiguration, cancellationToken);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Brimera.Objects;
 using Brimera.Objects.api.DTO;
 using Brimera.Objects.Api.Universal;
-using Brimera.Objects.Entities;
 using Brimera.TechnicalServices;
 
 namespace SelvoLio.TechnicalServices
@@ -20,11 +19,11 @@ namespace SelvoLio.TechnicalServices
             _ApiRequestProvider = apiRequestProvider;
         }
 
-        public Task<ApiResult<ApiResponse>> ExecuteApiRequest(ApiRequest request, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default)
+        public Task<ApiResult<ApiResponse>> ExecuteApiRequest(ApiRequest request, EHttpClientConfiguration httpClientConfiguration = EHttpClientConfiguration.Default, CancellationToken cancellationToken = default)
         {
             // The POS id is read at call time, so a change in the user store takes effect on the
             // next request.
-            return _ApiRequestProvider.PostAsync<ApiResponse>($"api/v1/universal/{_UserStore.PosId}", request, httpClientConfiguration);
+            return _ApiRequestProvider.PostAsync<ApiResponse>($"api/v1/universal/{_UserStore.PosId}", request, httpClientConfiguration, cancellationToken);
         }
 
         public void ResetToken()

@@ -1,4 +1,3 @@
-using RenriLia.Kiosk.Contracts.Enums;
 
 namespace Brimera.Objects.Kiosk;
 
