@@ -21,12 +21,12 @@ public class DeviceMetricsService : IDeviceMetricsService
         var (availableBytes, totalBytes) = ReadDeviceMemory();
         return new DeviceMetricsSnapshot(
             CpuPercent: ReadCpuPercent(process),
-            LogicalProcessorCount: Environment.ProcessorCount,
-            DeviceAvailableClearMemoryBytes: availableBytes,
-            DeviceTotalClearMemoryBytes: totalBytes,
-            ProcessWorkingSetBytes: ReadProcessMemory(process),
-            ProcessManagedHeapBytes: GC.GetTotalMemory(forceFullCollection: false),
-            WebViewMemoryBytes: ReadWebViewMemory());
+            ProcessorCount: Environment.ProcessorCount,
+            DeviceAvailableMemory: availableBytes,
+            DeviceTotalMemory: totalBytes,
+            ProcessMemory: ReadProcessMemory(process),
+            ManagedHeap: GC.GetTotalMemory(forceFullCollection: false),
+            WebViewMemory: ReadWebViewMemory());
     }
 
     /// <summary>Déclenche un GC complet pour libérer la mémoire gérée.</summary>

@@ -27,7 +27,7 @@ public static class PairingSnapshot
         });
         transaction.Track(() => settings.RenriLiaIp, value => settings.RenriLiaIp = value);
         // Both server addresses are captured together and restored through a single import.
-        transaction.Track(addresses.Export, value => addresses.Import(value.PrimaryAddress, value.FallbackAddress));
+        transaction.Track(addresses.Export, value => addresses.Import(value.Primary, value.Addresses));
         // The machine id and name are captured as one tuple so a rollback never restores one
         // without the other.
         transaction.Track(() => (Id: settings.PosMachineId, Label: settings.PosMachineName), value =>

@@ -47,7 +47,7 @@ public sealed class SalesLockService
     public string? NewSaleRefusal => Current?.Text;
 
     /// <summary>□ #16 : vrai quand le verrou est un rattrapage de Z et que le serveur est injoignable.</summary>
-    public bool IsZCatchUp => Current is { Kind: ESalesLockKind.ZCatchUp } && _Unreachable;
+    public bool IsZCatchUp => Current is { Kind: ESalesLockKind.LateZ } && _Unreachable;
 
     /// <summary>Démarre la boucle de temps réel — idempotent, appelé au démarrage de l'application.</summary>
     public void Start()

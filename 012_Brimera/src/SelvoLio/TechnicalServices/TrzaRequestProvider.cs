@@ -1,4 +1,5 @@
 using Brimera.BookTable.DTO.Request;
+using Brimera.Objects;
 using Brimera.TechnicalServices;
 using Microsoft.Extensions.Logging;
 using System.Net.Http.Headers;
