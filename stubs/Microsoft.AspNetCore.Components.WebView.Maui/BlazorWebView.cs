@@ -37,6 +37,10 @@ public class BlazorWebView : View
 
     public event EventHandler<UrlLoadingEventArgs> UrlLoading;
 
+    internal void RaiseInitializing() => BlazorWebViewInitializing?.Invoke(this, new BlazorWebViewInitializingEventArgs());
+
+    internal void RaiseInitialized() => BlazorWebViewInitialized?.Invoke(this, new BlazorWebViewInitializedEventArgs());
+
     /// <summary>The files the host page and the components load; by default those under the content root.</summary>
     public virtual IFileProvider CreateFileProvider(string contentRootDir) =>
         Directory.Exists(contentRootDir) ? new PhysicalFileProvider(Path.GetFullPath(contentRootDir)) : new NullFileProvider();
