@@ -108,6 +108,10 @@ def run(project, keep):
                 continue
             path = os.path.normpath(m.group(1))
             f = byfull.get(path)
+            if f is None and 'GeneratedBindingInterceptors' in path:
+                # Binding generator output names its source file, with '-' for '/'.
+                encoded = os.path.basename(path).split('-GeneratedBindingInterceptors')[0]
+                f = next((v for k, v in byfull.items() if k.replace('/', '-').endswith(encoded)), None)
             if f is None and '/obj/' in path:
                 # Generator output (Razor, XAML): map it back to the source file by its path.
                 tail = re.split(r'SourceGenerators?\.[A-Za-z]+Generator/|SourceGen/[^/]+/', path)[-1]
