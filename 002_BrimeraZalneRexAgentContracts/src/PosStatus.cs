@@ -9,4 +9,6 @@ public enum PosStatus
     Unknown = 0,
     Online = 1,
     Offline = 2,
+    /// <summary>The name the agent pages give to <see cref="Offline"/>.</summary>
+    Down = Offline,
 }
