@@ -88,7 +88,7 @@ public class LocalOrderRepository : ILocalRepository<LocalOrder>
     {
         await EnsureInitializedAsync();
         return await _Database.QueryAsync<LocalOrder>(
-            o => o.Status == ESalesStatus.InProgress);
+            o => o.Status == ESalesStatus.Started);
     }
 
     /// <summary>
