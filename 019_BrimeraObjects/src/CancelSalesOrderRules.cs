@@ -12,7 +12,7 @@ namespace Brimera.Objects
         {
              // Once paid or turned into a valid receipt, a ticket can only be undone by a negative
              // ticket; customer-account transactions are exempt from this check.
-             if (!salesOrder.IsCustomerAccountTransaction && (salesOrder.CashInStatus >= SalesOrderCashInStatus.OrderPayed || salesOrder.Status >= SalesOrderStatus.OrderStatusValidReceipt))
+             if (!salesOrder.IsCustomerAccountTransaction && (salesOrder.CashInStatus >= ECashInStatus.Paid || salesOrder.Status >= ESalesStatus.Closed))
                     return TransformedIntoReceipt;
             return null;
         }

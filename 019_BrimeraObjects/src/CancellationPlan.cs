@@ -75,7 +75,7 @@ namespace Brimera.Objects
                 return "IMPOSSIBLE DE CREER UN TICKET NEGATIF SUR UN TICKET NEGATIF";
 
             // Relies on the enum ordering: any status below cashed counts as still being edited.
-            if ((int)salesOrder.Status < (int)SalesOrderStatus.OrderStatusCashed)
+            if ((int)salesOrder.Status < (int)ESalesStatus.PaymentReceived)
                 return "IMPOSSIBLE CAR CE TICKET EST EN COURS D'EDITION";
 
             if (salesOrder.IsAdvanceSalesOrder)

@@ -19,7 +19,7 @@ namespace Brimera.Objects
 
             // Before payment is complete, only customer-account payments block the change; every
             // later check applies to paid orders alone.
-            if (salesOrder.Status < ESalesOrderStatus.Paied)
+            if (salesOrder.Status < ESalesStatus.PaymentReceived)
             {
                 if (!hasCustomerAccountPayments)
                 {

@@ -71,5 +71,8 @@ public enum EEventLogType
     [EnumMember]
     CustomerAccountBalanceCorrected,
     [EnumMember]
-    CustomerAccountCarriedForward
+    CustomerAccountCarriedForward,
+    // Another version's names for the cancellation, the first type.
+    None = CancelSalesOrder,
+    ApplicationStarting = CancelSalesOrder
 }

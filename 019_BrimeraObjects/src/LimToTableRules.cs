@@ -31,7 +31,7 @@ namespace Brimera.Objects
             }
 
             // Relies on the enum order: every status below Closed is a ticket still being edited.
-            if (salesOrder.Status < ESalesOrderStatus.Closed)
+            if (salesOrder.Status < ESalesStatus.Closed)
             {
                 return "IMPOSSIBLE CAR CE TICKET EST EN COURS D'EDITION";
             }

@@ -54,7 +54,7 @@ namespace Brimera.Objects
         {
             if (string.IsNullOrEmpty(logFiltersInJson) == false)
             {
-                return Brimera.Common.ObjectHelper.DeserializeObject<LogFilters>(logFiltersInJson, true);
+                return Brimera.Objects.ObjectHelper.DeserializeObject<LogFilters>(logFiltersInJson, true);
             }
 
             return null;
@@ -62,7 +62,7 @@ namespace Brimera.Objects
 
         public static string Serialize(LogFilters logFilters)
         {
-            return Brimera.Common.ObjectHelper.SerializeObject(logFilters, true);
+            return Brimera.Objects.ObjectHelper.SerializeObject(logFilters, true);
         }
         #endregion
     }

@@ -302,7 +302,7 @@ namespace Brimera.Objects
                                         // IsLessThan. Their child arrays are concatenated, so the
                                         // existing children come first and the new ones are
                                         // appended.
-                                        if (salesOrderDetail.SendStatus.IsLessThan(existingSalesOrderDetail.SendStatus))
+                                        if (((ESendStatus)salesOrderDetail.SendStatus).IsLessThan(existingSalesOrderDetail.SendStatus))
                                             existingSalesOrderDetail.SendStatus = salesOrderDetail.SendStatus;
                                         var salesOrderDetails = level.SalesOrderDetails[salesOrderDetail.SalesOrderDetailId].SalesOrderDetails.ToList();
                                         salesOrderDetails.AddRange(salesOrderDetail.SalesOrderDetails);

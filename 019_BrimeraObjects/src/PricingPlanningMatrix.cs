@@ -51,8 +51,8 @@ namespace Brimera.Objects
 
                     // This one array instance is shared by all five default rules. Editing its
                     // contents in place changes the days of every default rule.
-                    int[] days = new int[]{(int)EDay.Sunday, (int)EDay.Monday, (int)EDay.Tuesday, (int)EDay.Wednesday, 
-                    (int)EDay.Thursday, (int)EDay.Friday, (int)EDay.Saturday};
+                    int[] days = new int[]{(int)DayOfWeek.Sunday, (int)DayOfWeek.Monday, (int)DayOfWeek.Tuesday, (int)DayOfWeek.Wednesday, 
+                    (int)DayOfWeek.Thursday, (int)DayOfWeek.Friday, (int)DayOfWeek.Saturday};
                     int margin = 0;
                     int price = 0;
                     _Rules = new PricingPlanningRule[MAX_RULE_COUNT] {

@@ -1,11 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 
 namespace Brimera.Objects
 {
     /// <summary>
-    /// Reads the values that configuration lines store as text, and wraps text to a printer's width.
+    /// Reads the values that configuration lines store as text, and cuts text to a printer's width.
     /// </summary>
     public static class StringConversions
     {
@@ -29,37 +28,8 @@ namespace Brimera.Objects
         public static decimal ToDecimal(this string value, IFormatProvider provider)
             => decimal.TryParse(value, NumberStyles.Number, provider, out decimal result) ? result : 0m;
 
-        /// <summary>
-        /// Splits the text into lines of at most <paramref name="width"/> characters, breaking at
-        /// spaces where it can and inside a word only when the word is longer than the width.
-        /// </summary>
-        public static string[] SplitTextInLines(this string text, int width)
-        {
-            var lines = new List<string>();
-            string line = string.Empty;
-            foreach (string word in text.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-            {
-                string rest = word;
-                if (line.Length > 0 && line.Length + 1 + rest.Length <= width)
-                {
-                    line += " " + rest;
-                    continue;
-                }
-                if (line.Length > 0)
-                {
-                    lines.Add(line);
-                    line = string.Empty;
-                }
-                while (rest.Length > width)
-                {
-                    lines.Add(rest.Substring(0, width));
-                    rest = rest.Substring(width);
-                }
-                line = rest;
-            }
-            if (line.Length > 0)
-                lines.Add(line);
-            return lines.ToArray();
-        }
+        /// <summary>Lines of at most <paramref name="maxLength"/> characters, as StringServices cuts them.</summary>
+        public static string[] SplitTextInLines(this string text, int maxLength, int marginLeft = 0, int marginRight = 0)
+            => Brimera.Common.StringServices.SplitTextInLines(text, maxLength, marginLeft, marginRight);
     }
 }

@@ -12,19 +12,13 @@ namespace Brimera.Objects
     public partial class AllocationFact { }
     public partial class ArchiveServerCredential { }
     public partial class AutoZCloseFrequency { }
-    public partial class BarCodeReaderOptions { }
-    public partial class BeverageDispenser { }
     public partial class BrimeraInstance { }
-    public partial class BusinessConfigurationData { }
     public partial class BusinessEntityAddress { }
-    public partial class BusinessEntityData { }
     public partial class BusinessEntityFinancialPeriod { }
     public partial class CancelledDetailLine { }
     public partial class CashBookMovementFact { }
     public partial class CashFundFact { }
     public partial class CustomerAccountFact { }
-    public partial class DallasSystemOptions { }
-    public partial class DataCollectConfigurationData { }
     public partial class DepositKeptFact { }
     public partial class FactoryProductLabelConfig { }
     public partial class FidelityProgramData { }
@@ -41,14 +35,12 @@ namespace Brimera.Objects
     public partial class PosMachineEvent { }
     public partial class PosMachineProfil { }
     public partial class PosTask { }
-    public partial class PrintReceiptOptions { }
     public partial class ProductConfiguration { }
     public partial class ProductStockMovementLine { }
     public partial class Recipe { }
     public partial class SalesBySalesTypeReportItem { }
     public partial class SalesDashBoardReportItem { }
     public partial class SelectableAdjective { }
-    public partial class TpeOptions { }
     public partial class Address { }
     public partial class BusinessEntity { }
     public partial class BusinessEntityHeader { }

@@ -1099,7 +1099,7 @@ namespace Brimera.Objects.Services
         public EscPos WriteLineWithMargin(string text, int marginLeft, int marginRight = 0, ETextAlignment textAlignment = ETextAlignment.Left)
         {
             int splitLength = CharCountPerLine - marginLeft - marginRight;
-            List<string> lines = StringServices.SplitTextInLines(text, splitLength, 0, 0);
+            string[] lines = StringServices.SplitTextInLines(text, splitLength, 0, 0);
 
             foreach (string line in lines)
             {

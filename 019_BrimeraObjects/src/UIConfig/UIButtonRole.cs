@@ -18,6 +18,8 @@ namespace Brimera.Objects.UIConfig
         Selectable,
         StepIndicator,
         PrimaryTransparent,
-        SurfaceTransparent
+        SurfaceTransparent,
+        /// <summary>Another version's name for None: the colours stay as configured.</summary>
+        Free = None
     }
 }

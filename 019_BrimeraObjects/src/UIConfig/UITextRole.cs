@@ -13,6 +13,8 @@ namespace Brimera.Objects.UIConfig
         Warning,   // utilise texte d'avertissement comme couleur
         Info,      // utilise texte informatif comme couleur
         Background,
-        Surface
+        Surface,
+        /// <summary>Another version's name for None: the colours stay as configured.</summary>
+        Free = None
     }
 }

@@ -154,13 +154,12 @@ public class CashInCashControlPerPaymentTypeReportModel
   {
     // Passes the line through unchanged unless it is a text line wider than the print width that
     // contains both " décl. " and " écart ", with the last " écart " after the last " décl. ".
+    int declIndex = -1, gapIndex = -1;
     if (lineItem is not TextLineItem { Text: var text } textLineItem ||
         text is null ||
         text.Length <= width ||
-        text.LastIndexOf(" décl. ", System.StringComparison.Ordinal)
-        is var declIndex and < 0 ||
-        text.LastIndexOf(" écart ", System.StringComparison.Ordinal)
-        is var gapIndex and < 0 ||
+        (declIndex = text.LastIndexOf(" décl. ", System.StringComparison.Ordinal)) < 0 ||
+        (gapIndex = text.LastIndexOf(" écart ", System.StringComparison.Ordinal)) < 0 ||
         gapIndex < declIndex)
     {
       yield return lineItem;
