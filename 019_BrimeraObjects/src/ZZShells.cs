@@ -13,7 +13,6 @@ namespace Brimera.Objects
     public partial class ArchiveServerCredential { }
     public partial class AutoZCloseFrequency { }
     public partial class BrimeraInstance { }
-    public partial class BusinessEntityAddress { }
     public partial class BusinessEntityFinancialPeriod { }
     public partial class CancelledDetailLine { }
     public partial class CashBookMovementFact { }
@@ -30,21 +29,15 @@ namespace Brimera.Objects
     public partial class MonthlyBillGroupResult { }
     public partial class OptionForCustomer { }
     public partial class OutstandingFact { }
-    public partial class PersonAddress { }
     public partial class PlanifiedProductLine { }
     public partial class PosMachineEvent { }
     public partial class PosMachineProfil { }
-    public partial class PosTask { }
     public partial class ProductConfiguration { }
     public partial class ProductStockMovementLine { }
     public partial class Recipe { }
     public partial class SalesBySalesTypeReportItem { }
     public partial class SalesDashBoardReportItem { }
     public partial class SelectableAdjective { }
-    public partial class Address { }
-    public partial class BusinessEntity { }
-    public partial class BusinessEntityHeader { }
-    public partial class Person { }
     public partial class CashControlFact { }
     public partial class ExportLineDataResult { }
     public partial class InvoicePaymentFact { }
@@ -66,7 +59,6 @@ namespace Brimera.Objects.Models.ModelViews
 }
 namespace Brimera.Objects.Services
 {
-    public partial class BlobData { }
 }
 namespace Brimera.BookTable.DTO.Model
 {

@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Brimera.Objects
+{
+    /// <summary>
+    /// A named file kept by the server for the establishment (images, translations, kiosk and pad
+    /// configurations): its code, category and bytes.
+    /// </summary>
+    [DataContract]
+    public class BlobData
+    {
+        [DataMember] public DateTime xModifiedDate { get; set; }
+        [DataMember] public string Code { get; set; }
+        [DataMember] public string Category { get; set; }
+        [DataMember] public string Name { get; set; }
+        [DataMember] public string Description { get; set; }
+        [DataMember] public byte[] Data { get; set; }
+    }
+}
