@@ -1,0 +1,151 @@
+// Stand-in for the Brimera API server, which is not in this code: the catalogue's computed answers. Product lines
+// and "modified since" are read from the kept products; the config object the till loads at start is assembled
+// from everything kept (establishment, machines, users and roles, taxes, payment types, sales types, catalogue).
+using System.Globalization;
+using Brimera.Objects.Api.Universal;
+using Brimera.Objects.Api.Universal.Payloads;
+using Newtonsoft.Json.Linq;
+
+namespace Brimera.ApiServer;
+
+public sealed partial class Handlers
+{
+    /// <summary>The config object's arrays and the kept types they are read from.</summary>
+    private static readonly (string Member, string Collection)[] S_ConfigParts =
+    {
+        ("BusinessEntities", "BusinessEntity"),
+        ("PosMachines", "PosMachine"),
+        ("PosMachineProfils", "PosMachineProfil"),
+        ("Users", "User"),
+        ("Roles", "Role"),
+        ("Taxes", "Tax"),
+        ("PaymentTypes", "PaymentType"),
+        ("SalesTypes", "SalesType"),
+        ("SalesLocations", "SalesLocation"),
+        ("SalesLocationItems", "SalesLocationItem"),
+        ("ProductCategories", "ProductCategory"),
+        ("ProductSubCategories", "ProductSubCategory"),
+        ("Products", "Product"),
+    };
+
+    private void MapCatalogue()
+    {
+        Map("/Product/ProductLines", ProductLines);
+        Map("/Product/ModifiedProducts", ModifiedProducts);
+        Map("/Config/ConfigObject", ConfigObject);
+        Map("/System/CatalogVersion", call => call.Ok(JToken.FromObject(CatalogVersion())));
+        Map("/PaymentType/Selection", PaymentTypeSelection);
+    }
+
+    /// <summary>
+    /// The products a ProductFilters selects (name, category, keywords, bar code, id, active), as lines with
+    /// their category names, and their count. An empty filter lists them all.
+    /// </summary>
+    private ApiResponse ProductLines(Call call)
+    {
+        JObject filter = call.Json as JObject ?? new JObject();
+        var categories = _Store.All("ProductCategory").ToDictionary(it => Text(it, "ProductCategoryId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
+        var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
+        var lines = new JArray();
+        foreach (JObject product in _Store.All("Product").OrderBy(it => Text(it, "Name")))
+        {
+            product["ProductCategoryName"] ??= categories.GetValueOrDefault(Text(product, "ProductCategoryId") ?? string.Empty);
+            product["ProductSubCategoryName"] ??= subCategories.GetValueOrDefault(Text(product, "ProductSubCategoryId") ?? string.Empty);
+            if (StartsWith(product, "Name", filter, "NameStartWith")
+                && StartsWith(product, "ProductCategoryName", filter, "ProductCategoryNameStartWith")
+                && StartsWith(product, "ProductSubCategoryName", filter, "ProductSubCategoryNameStartWith")
+                && (string.IsNullOrEmpty(Text(filter, "BarCode")) || Is(Text(product, "BarCode"), Text(filter, "BarCode")))
+                && (string.IsNullOrEmpty(Text(filter, "ProductId")) || Is(Text(product, "ProductId"), Text(filter, "ProductId")))
+                && ((bool?)filter["IsActive"] is not { } active || ((bool?)product["IsActive"] ?? true) == active)
+                && (string.IsNullOrEmpty(Text(filter, "Keywords")) || Text(filter, "Keywords").Split(' ', StringSplitOptions.RemoveEmptyEntries)
+                    .All(word => new[] { "Name", "Code", "BarCode", "Description", "ProductCategoryName" }.Any(name => Text(product, name)?.Contains(word, StringComparison.OrdinalIgnoreCase) == true))))
+            {
+                // A line reads the product's members of the same name; those the product leaves null keep the line's defaults.
+                product.Properties().Where(it => it.Value.Type == JTokenType.Null).ToList().ForEach(it => it.Remove());
+                lines.Add(product);
+            }
+        }
+        return call.Ok(new JObject { ["ProductLines"] = lines, ["TotalCount"] = lines.Count });
+    }
+
+    private static bool StartsWith(JObject item, string name, JObject filter, string filterName) =>
+        string.IsNullOrEmpty(Text(filter, filterName)) || Text(item, name)?.StartsWith(Text(filter, filterName), StringComparison.OrdinalIgnoreCase) == true;
+
+    /// <summary>
+    /// The products kept since the date the till sends (v1: the date; v2: "v2|epoch|seq|date"). This server's
+    /// sequence counts product saves; a till that comes with another epoch must reload everything.
+    /// </summary>
+    private ApiResponse ModifiedProducts(Call call)
+    {
+        if (!ModifiedProductsRequest.TryParse(call.Content.Trim('"'), out var request))
+        {
+            return Call.Refuse(ApiResponseStatusCodes.BadRequest, "Bad date");
+        }
+        (string epoch, long seq) = ProductJournal();
+        bool resync = request.IsJournal && !string.IsNullOrEmpty(request.Epoch) && request.Epoch != epoch;
+        return call.Ok(new JObject
+        {
+            ["ServerDate"] = Now(),
+            ["Products"] = new JArray(_Store.All("Product").Where(it => resync || Date(it["xModifiedDate"]) > request.Since)),
+            ["Epoch"] = epoch,
+            ["Seq"] = seq,
+            ["ResyncRequired"] = resync,
+        });
+    }
+
+    /// <summary>The epoch is made once per data folder; the sequence is the number of product changes.</summary>
+    private (string Epoch, long Seq) ProductJournal()
+    {
+        JObject journal = _Store.Get("Setting", "ProductJournal")
+            ?? _Store.Put("Setting", new JObject { ["Name"] = "ProductJournal", ["Epoch"] = Guid.NewGuid().ToString("N") });
+        long seq = _Store.All("Product").Select(it => Date(it["xModifiedDate"])?.Ticks ?? 0).DefaultIfEmpty().Max();
+        return ((string)journal["Epoch"], seq);
+    }
+
+    /// <summary>
+    /// Everything the till loads at start, from what is kept; a filter naming products narrows the products
+    /// to those.
+    /// </summary>
+    private ApiResponse ConfigObject(Call call)
+    {
+        JObject filter = call.Json as JObject ?? new JObject();
+        var productIds = (filter["ProductIds"] as JArray)?.Select(it => (string)it).ToHashSet(StringComparer.OrdinalIgnoreCase);
+        (string epoch, long seq) = ProductJournal();
+        JObject entity = _Store.All("BusinessEntity").FirstOrDefault() ?? new JObject();
+        var config = new JObject
+        {
+            ["ServerDate"] = Now(),
+            ["xModifiedDate"] = Now(),
+            ["Version"] = CatalogVersion(),
+            ["ProductEpoch"] = epoch,
+            ["ProductSeq"] = seq,
+            ["BrimeraCode"] = entity["BrimeraCode"] ?? entity["Code"],
+            ["PosId"] = entity["PosId"],
+            ["ServerPosMachine"] = _Store.All("PosMachine").FirstOrDefault(it => (bool?)it["IsServer"] == true)?["Name"],
+        };
+        foreach (var (member, collection) in S_ConfigParts)
+        {
+            config[member] = new JArray(_Store.All(collection)
+                .Where(it => collection != "Product" || productIds == null || productIds.Contains(Text(it, "ProductId") ?? string.Empty)));
+        }
+        return call.Ok(config);
+    }
+
+    /// <summary>Changes whenever a catalogue item is saved or deleted: the latest change and the item count.</summary>
+    private string CatalogVersion()
+    {
+        var items = S_ConfigParts.SelectMany(part => _Store.All(part.Collection)).ToList();
+        long latest = items.Select(it => Date(it["xModifiedDate"])?.Ticks ?? 0).DefaultIfEmpty().Max();
+        return latest.ToString(CultureInfo.InvariantCulture) + "-" + items.Count.ToString(CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The payment types chosen for the till: read (GET) or replaced (PUT) as a list of ids.</summary>
+    private ApiResponse PaymentTypeSelection(Call call)
+    {
+        if (call.Request.Verb == ApiRequestVerbs.PUT || call.Request.Verb == ApiRequestVerbs.POST)
+        {
+            _Store.Put("Setting", new JObject { ["Name"] = "PaymentTypeSelection", ["Ids"] = call.Object["PaymentTypeIds"] ?? new JArray() });
+        }
+        return call.Ok(_Store.Get("Setting", "PaymentTypeSelection")?["Ids"] ?? new JArray());
+    }
+}
