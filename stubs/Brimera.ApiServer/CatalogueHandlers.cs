@@ -32,6 +32,7 @@ public sealed partial class Handlers
     {
         Map("/Product/ProductLines", ProductLines);
         Map("/Product/ModifiedProducts", ModifiedProducts);
+        Map("/Product/CreateProduct", CreateProduct);
         Map("/Config/ConfigObject", ConfigObject);
         Map("/System/CatalogVersion", call => call.Ok(JToken.FromObject(CatalogVersion())));
         Map("/PaymentType/Selection", PaymentTypeSelection);
@@ -66,6 +67,20 @@ public sealed partial class Handlers
             }
         }
         return call.Ok(new JObject { ["ProductLines"] = lines, ["TotalCount"] = lines.Count });
+    }
+
+    /// <summary>A new product; made from another one (a copy), it takes an id of its own.</summary>
+    private ApiResponse CreateProduct(Call call)
+    {
+        if (call.Object["ProductToCreate"] is not JObject product)
+        {
+            return Call.Refuse(ApiResponseStatusCodes.BadRequest, "No product");
+        }
+        if (Is(Text(product, "ProductId"), Text(call.Object, "OriginalProductId")))
+        {
+            product.Remove("ProductId");
+        }
+        return call.Ok(_Store.Put("Product", product));
     }
 
     private static bool StartsWith(JObject item, string name, JObject filter, string filterName) =>

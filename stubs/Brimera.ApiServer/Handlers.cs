@@ -75,6 +75,7 @@ public sealed partial class Handlers
         Crud("SalesOrder", "/SalesOrder/SalesOrder");
         Crud("SalesLocation", "/SalesLocation/SalesLocation", "/SalesLocation/SalesLocations", "/System/SalesLocations");
         Crud("SalesLocationItem", "/SalesLocationItem/SalesLocationItem", "/SalesLocationItem/SalesLocationItems");
+        Crud("PosMachineProfil", "/PosMachineProfil/PosMachineProfil", "/PosMachineProfil/PosMachineProfils");
 
         MapCatalogue();
         MapTill();

@@ -26,6 +26,15 @@ public sealed partial class Handlers
         Map("/SalesOrder/BeginEditSalesOrder", call => EditSalesOrder(call, begin: true));
         Map("/SalesOrder/EndEditSalesOrder", call => EditSalesOrder(call, begin: false));
         Map("/SalesOrder/AbortEditSalesOrderMobileObject", call => EditSalesOrder(call, begin: false));
+        Map("/SalesOrderDetail/SalesOrderDetails", call => call.Ok(_Store.Get("SalesOrder", call.Id("SalesOrder"))?["SalesOrderDetails"] ?? new JArray()));
+        Map("/SalesOrderPayment/SalesOrderPayments", call => call.Ok(_Store.Get("SalesOrder", call.Id("SalesOrder"))?["SalesOrderPayments"] ?? new JArray()));
+
+        Map("/BusinessEntity/GetDefaultBusinessEntity", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault()));
+        Map("/BusinessEntity/CurrentBusinessEntityHeader", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault()));
+        Map("/BusinessEntity/BusinessEntityProfil", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault()?["BusinessEntityProfil"]));
+        Map("/BusinessEntity/UpdateBusinessEntity", call => call.Object["BusinessEntityObject"] is JObject entity
+            ? call.Ok(_Store.Put("BusinessEntity", entity))
+            : Call.Refuse(ApiResponseStatusCodes.BadRequest, "No business entity"));
 
         Map("/Cart/List", call => call.Ok(new JArray(_Store.All("SalesOrder")
             .Where(it => Text(it, "DocumentType") == Cart && (int?)it["Status"] != StatusCanceled && Date(it["ClosedDate"]) == null))));
