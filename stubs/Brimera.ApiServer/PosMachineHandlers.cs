@@ -46,6 +46,10 @@ public sealed partial class Handlers
 
     private JObject PairingToken(JObject machine)
     {
+        foreach (JObject stale in _Store.All("PairingToken").Where(it => Date(it["ExpiresUtc"]) < DateTime.Now))
+        {
+            _Store.Delete("PairingToken", Text(stale, "Token"));
+        }
         string token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
         DateTime expires = DateTime.UtcNow + S_PairingTokenLife;
         _Store.Put("PairingToken", new JObject { ["Token"] = token, ["PosMachineId"] = machine["PosMachineId"], ["ExpiresUtc"] = expires.ToString("o") });
