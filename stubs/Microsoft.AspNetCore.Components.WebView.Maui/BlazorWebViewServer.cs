@@ -35,8 +35,8 @@ public static class BlazorWebViewServer
 
     internal static BlazorWebView Find(string key) => Views.TryGetValue(key, out var view) ? view : null;
 
-    /// <summary>Serves the view on 127.0.0.1 (port 0: any free port) and returns its address.</summary>
-    public static async Task<string> ServeAsync(BlazorWebView view, IServiceProvider appServices, int port = 0)
+    /// <summary>Serves the view on 127.0.0.1, on a free port, and returns its address.</summary>
+    public static async Task<string> ServeAsync(BlazorWebView view, IServiceProvider appServices)
     {
         var key = Guid.NewGuid().ToString("N");
         Views[key] = view;
@@ -47,14 +47,16 @@ public static class BlazorWebViewServer
             EnvironmentName = Environments.Development,
         });
         builder.WebHost.UseStaticWebAssets();
-        builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
+        builder.WebHost.UseUrls("http://127.0.0.1:0");
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        builder.Services.AddRazorComponents().AddInteractiveServerComponents();
         if (_AppServices != null && appServices != null)
         {
-            foreach (var d in _AppServices.Where(d => !_WebViewOnly.Contains(d)).ToList())
+            // What the web host registers itself (its environment, logging, navigation, scripts) stays its own.
+            var own = builder.Services.Select(d => d.ServiceType).ToHashSet();
+            foreach (var d in _AppServices.Where(d => !_WebViewOnly.Contains(d) && !own.Contains(d.ServiceType)).ToList())
                 builder.Services.Add(Forward(d, appServices));
         }
-        builder.Services.AddRazorComponents().AddInteractiveServerComponents();
         var app = builder.Build();
 
         var webRoot = Path.Combine(AppContext.BaseDirectory, "wwwroot");

@@ -1,7 +1,12 @@
 // Stand-in for MAUI's platform host, Microsoft.Maui.MauiApplication, which exists only in the
-// platform builds of MAUI (no workload here). Run builds the app through CreateMauiApp, makes it
-// the current platform application, and blocks until the process is asked to stop.
+// platform builds of MAUI (no workload here). Run gives MAUI a UI thread and the Essentials the app
+// uses, builds the app through CreateMauiApp, makes it the current platform application, creates
+// its window and the shell's pages, serves the web views they hold on 127.0.0.1 (printing each
+// address), and blocks until the process is asked to stop.
+using Microsoft.AspNetCore.Components.WebView.Maui;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Hosting;
 
 namespace Microsoft.Maui;
@@ -16,10 +21,23 @@ public abstract class MauiApplication : IPlatformApplication
 
     public void Run(string[] args)
     {
-        var app = CreateMauiApp();
-        Services = app.Services;
-        IPlatformApplication.Current = this;
-        Application = Services.GetService<IApplication>();
+        var dispatcher = new HostDispatcher();
+        DispatcherProvider.SetCurrent(dispatcher);
+        HostEssentials.Install(dispatcher);
+        var pages = dispatcher.Invoke(() =>
+        {
+            var app = CreateMauiApp();
+            Services = app.Services;
+            IPlatformApplication.Current = this;
+            Application = Services.GetService<IApplication>();
+            var window = Application?.CreateWindow(new ActivationState(new MauiContext(Services)));
+            return ShownPages(window as Window).ToList();
+        });
+        foreach (var page in pages)
+        {
+            foreach (var view in WebViews(page))
+                Console.WriteLine($"{page.GetType().Name}: {BlazorWebViewServer.ServeAsync(view, Services).GetAwaiter().GetResult()}");
+        }
 
         var stopped = new ManualResetEventSlim();
         Console.CancelKeyPress += (_, e) =>
@@ -30,4 +48,16 @@ public abstract class MauiApplication : IPlatformApplication
         AppDomain.CurrentDomain.ProcessExit += (_, _) => stopped.Set();
         stopped.Wait();
     }
+
+    /// <summary>The window's page; for a shell, the page of each of its contents.</summary>
+    static IEnumerable<Page> ShownPages(Window window)
+    {
+        if (window?.Page is not Shell shell)
+            return window?.Page is null ? Array.Empty<Page>() : new[] { window.Page };
+        return shell.Items.SelectMany(i => i.Items).SelectMany(s => s.Items)
+            .Select(c => ((IShellContentController)c).GetOrCreateContent());
+    }
+
+    static IEnumerable<BlazorWebView> WebViews(IVisualTreeElement element) =>
+        element.GetVisualChildren().SelectMany(c => c is BlazorWebView view ? new[] { view } : WebViews(c));
 }
