@@ -22,25 +22,66 @@ using Brimera.Objects.ApiClient.Logger.Services;
 using Brimera.Objects.Permissions;
 using Brimera.Objects.Services.ApiServices;
 using RenriLia.Plus.ApiClient.Services;
+#if WINDOWS
 using Windows.System;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Controls;
-using Brimera.DalmevoWebComponents.BackOffice;
-using Brimera.DalmevoWebComponents.BackOffice.Shell;
-using Brimera.DalmevoWebComponents.BackOffice.Stats;
-using Brimera.DalmevoWebComponents.Agent.Http;
+#endif
+using Brimera.CarreWebComponents.BackOffice;
+using Brimera.CarreWebComponents.BackOffice.Shell;
+using Brimera.CarreWebComponents.BackOffice.Stats;
+using Brimera.CarreWebComponents.Agent.Http;
 using SelvoLio.Views.BlazorHybrid.Agent;
 using Plugin.Maui.Audio;
 using Brimera.ZalneRex.Agent.Contracts;
-using Brimera.DalmevoWebComponents.Agent.Services;
+using Brimera.CarreWebComponents.Agent.Services;
 using Microsoft.AspNetCore.Components.WebView.Maui;
 using MudBlazor.Services;
+using SelvoLio.Controls;
+using SelvoLio.DI;
+using Brimera.CarreWebComponents.KioskManager.Services;
 
 namespace SelvoLio;
 
 public static class MauiProgram
 {
+    /// <summary>
+    /// Builds the app: the shell and its pages, the toolkit, the fonts the views name, the Blazor
+    /// views and the services of every part.
+    /// </summary>
+    public static MauiApp CreateMauiApp()
+    {
+        var builder = MauiApp.CreateBuilder();
+        builder
+            .UseMauiApp<App>()
+            .UseMauiCommunityToolkit()
+            .ConfigureFonts(fonts =>
+            {
+                fonts.AddFont("OpenSans-Regular.ttf", "OpenSansRegular");
+                fonts.AddFont("MaterialIcons-Regular.ttf", "MaterialIcons");
+                fonts.AddFont("Roboto-Bold.ttf", "RobotoBold");
+                fonts.AddFont("Roboto-Black.ttf", "RobotoBlack");
+                fonts.AddFont("Nunito-Regular.ttf", "NunitoRegular");
+                fonts.AddFont("Nunito-ExtraBold.ttf", "NunitoExtraBold");
+                fonts.AddFont("VeraMono.ttf", "VeraMono");
+                fonts.AddFont("CourierNew.ttf", "CourierNew");
+                fonts.AddFont("Trebuchet-Bold.ttf", "TrebuchetBold");
+            });
+        BorderlessEntry.RegisterHandler();
+
+        var services = builder.Services;
+        services.AddMauiBlazorWebView();
+        services.AddMudServices();
+        RegisterTechnicalServices(services);
+        RegisterBusinessServices(services);
+        RegisterViewsAndViewModels(services);
+        services.AddCarreWebBackOffice();
+        services.AddCarreWebKioskComponents();
+        builder.RegisterServices();
+        return builder.Build();
+    }
+
     /// <summary>
     /// Returns the first IPv4 address of the host, in the order DNS lists them; IPv6 entries are
     /// skipped. On a machine with several adapters this may not be the one facing the kiosk
@@ -210,7 +251,7 @@ public static class MauiProgram
         // create separate sessions.
         services.AddSingleton<Brimera.ZalneRex.Agent.Contracts.IPosSession>(sp => sp.GetRequiredService<AgentSession>());
         services.AddSingleton<Brimera.ZalneRex.Agent.Contracts.IAgentHost>(sp => sp.GetRequiredService<AgentSession>());
-        services.AddSingleton<Brimera.DalmevoWebComponents.Agent.Http.IAgentAccess>(sp => sp.GetRequiredService<AgentSession>());
+        services.AddSingleton<Brimera.CarreWebComponents.Agent.Http.IAgentAccess>(sp => sp.GetRequiredService<AgentSession>());
         services.AddSingleton<IAgentNetwork, MauiAgentNetwork>();
         // The false argument is passed straight to the agent HTTP client setup; its meaning lies
         // in that extension.
