@@ -2,19 +2,6 @@ using System.Collections.Generic;
 
 namespace Brimera.Objects
 {
-	/// <summary>
-	/// A file kept by the server (image, kiosk package, master data file...), found by its Code
-	/// within a Category (see BlobDataCategory).
-	/// </summary>
-	public partial class BlobData
-	{
-		public string Code { get; set; }
-		public string Category { get; set; }
-		public string Name { get; set; }
-		public string Description { get; set; }
-		public byte[] Data { get; set; }
-	}
-
 	/// <summary>A blob without its data, as the searches list it.</summary>
 	public class BlobDataLine
 	{
