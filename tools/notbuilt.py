@@ -5,6 +5,9 @@
   python3 tools/notbuilt.py PATH.csproj ...  these projects (a later project's list may need a rerun)
   --keep                                     start from the current list instead of taking every file back
 
+A line "path # why" marks a file that stays out for good (a second copy of a class, ...): it is never
+taken back.
+
 Each project starts with every file taken back (unless --keep), is built, and each file that
 an error names goes on its list; this repeats until the project builds. Errors that name no
 file of the project are printed and stop the script.
@@ -84,13 +87,19 @@ def run(project, keep):
     listfile = os.path.join(ROOT, os.path.dirname(project), 'notbuilt.txt')
     files = sources(project)
     byfull = {os.path.join(ROOT, f): f for f in files}
-    listed = set()
-    if keep and os.path.exists(listfile):
-        listed = {l.strip() for l in open(listfile) if l.strip()}
+    listed, pinned = set(), {}
+    if os.path.exists(listfile):
+        for l in open(listfile):
+            path, _, why = l.partition('#')
+            if why.strip():
+                pinned[path.strip()] = why.strip()
+            elif keep and path.strip():
+                listed.add(path.strip())
+    listed |= set(pinned)
     rounds = 0
     while True:
         with open(listfile, 'w') as fh:
-            fh.write(''.join(l + '\n' for l in sorted(listed)))
+            fh.write(''.join(l + (' # ' + pinned[l] if l in pinned else '') + '\n' for l in sorted(listed)))
         code, out = build(project)
         rounds += 1
         if code == 0:
