@@ -1,0 +1,27 @@
+using System;
+using System.Globalization;
+using Brimera.Objects;
+using Microsoft.Maui.Controls;
+
+namespace SelvoLio.Converters;
+
+/// <summary>
+/// A configured vertical alignment as a text alignment; no value is centred.
+/// </summary>
+public class EVerticalAlignmentToTextAlignmentConverter : IValueConverter
+{
+  public object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
+  {
+    return value switch
+    {
+      EVerticalAlignment.Top => TextAlignment.Start,
+      EVerticalAlignment.Bottom => TextAlignment.End,
+      _ => TextAlignment.Center
+    };
+  }
+
+  public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
+  {
+    throw new NotImplementedException();
+  }
+}

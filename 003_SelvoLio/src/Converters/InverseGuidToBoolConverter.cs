@@ -1,0 +1,21 @@
+using System;
+using System.Globalization;
+using Microsoft.Maui.Controls;
+
+namespace SelvoLio.Converters;
+
+/// <summary>
+/// True when the Guid is missing or empty.
+/// </summary>
+public class InverseGuidToBoolConverter : IValueConverter
+{
+  public object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
+  {
+    return !(value is Guid id && id != Guid.Empty);
+  }
+
+  public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
+  {
+    throw new NotImplementedException();
+  }
+}
