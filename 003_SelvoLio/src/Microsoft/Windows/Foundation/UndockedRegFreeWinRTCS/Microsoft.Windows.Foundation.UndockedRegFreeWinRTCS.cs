@@ -1,3 +1,5 @@
+#if WINDOWS
+// Windows App SDK bootstrap: it loads Microsoft.WindowsAppRuntime.dll, which exists only on Windows.
 namespace Microsoft.Windows.Foundation.UndockedRegFreeWinRTCS
 {
     using System.Runtime.InteropServices;
@@ -8,3 +10,4 @@ namespace Microsoft.Windows.Foundation.UndockedRegFreeWinRTCS
         internal static extern int WindowsAppRuntime_EnsureIsLoaded();
     }
 }
+#endif

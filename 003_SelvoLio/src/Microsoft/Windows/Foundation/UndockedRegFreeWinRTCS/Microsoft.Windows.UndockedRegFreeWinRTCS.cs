@@ -1,3 +1,5 @@
+#if WINDOWS
+// Windows App SDK bootstrap: it loads Microsoft.WindowsAppRuntime.dll, which exists only on Windows.
 namespace Microsoft.Windows.Foundation.UndockedRegFreeWinRTCS
 {
     internal class AutoInitialize
@@ -17,3 +19,4 @@ namespace Microsoft.Windows.Foundation.UndockedRegFreeWinRTCS
         }
     }
 }
+#endif

@@ -1,3 +1,5 @@
+#if WINDOWS
+// Windows App SDK bootstrap: it loads Microsoft.WindowsAppRuntime.dll, which exists only on Windows.
 namespace Microsoft.Windows.ApplicationModel.WindowsAppRuntime.Common
 {
     internal class AutoInitialize
@@ -13,3 +15,4 @@ namespace Microsoft.Windows.ApplicationModel.WindowsAppRuntime.Common
         }
     }
 }
+#endif
