@@ -207,17 +207,17 @@ namespace SelvoLio.Resources.Styles {
         /// <summary>
         /// Both keys are resolved eagerly, so a missing dark key throws even in light mode.
         /// </summary>
-        private AppThemeBinding ThemeResource(string lightKey, string darkKey) {
+        private BindingBase ThemeResource(string lightKey, string darkKey) {
             var light = LookupResource(lightKey);
             var dark = LookupResource(darkKey);
-            return new AppThemeBinding { Light = light, Dark = dark };
+            return AppThemeValue.Binding(light, dark);
         }
 
         private FontImageSource HeaderIcon(string glyphKey) {
             var icon = new FontImageSource { FontFamily = "MaterialIcons" };
             icon.SetValue(FontImageSource.GlyphProperty, LookupResource(glyphKey));
             icon.SetValue(FontImageSource.SizeProperty, 36D);
-            icon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+            icon.SetAppThemeColor(FontImageSource.ColorProperty, Colors.Black, Colors.White);
             return icon;
         }
 
