@@ -7,7 +7,6 @@ namespace Brimera.Objects
     public partial class AccountingExportModelCollection { }
     public partial class AccountingJournal { }
     public partial class ActionBeforeCloseCondition { }
-    public partial class Adjective { }
     public partial class AfterZCloseAction { }
     public partial class AllocationFact { }
     public partial class ArchiveServerCredential { }
@@ -37,7 +36,6 @@ namespace Brimera.Objects
     public partial class Recipe { }
     public partial class SalesBySalesTypeReportItem { }
     public partial class SalesDashBoardReportItem { }
-    public partial class SelectableAdjective { }
     public partial class CashControlFact { }
     public partial class ExportLineDataResult { }
     public partial class InvoicePaymentFact { }
@@ -55,7 +53,6 @@ namespace Brimera.Objects.Accounting
 }
 namespace Brimera.Objects.Models.ModelViews
 {
-    public partial class AddSalesOrderDetailInfo { }
 }
 namespace Brimera.Objects.Services
 {

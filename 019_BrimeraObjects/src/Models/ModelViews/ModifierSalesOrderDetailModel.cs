@@ -222,5 +222,5 @@ public class ModifierSalesOrderDetailModel : BaseObject
     }
 
     public int? OutOfStockAction { get; set; }
-    public bool IsActive => Product is not null && Product.IsActive;
+    public bool IsActive => Product is not null && Product.IsActive == true;
 }
