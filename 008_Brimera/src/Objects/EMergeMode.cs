@@ -7,6 +7,11 @@ namespace Brimera.Objects
     {
         New = 0,
         Merge = 1,
-        Read = 2
+        Read = 2,
+        /// <summary>
+        /// A copy kept only to follow the server; it is sent without asking the server to merge it
+        /// (SalesOrderMobileObject.IsMergeMode false).
+        /// </summary>
+        Sync = 3
     }
 }
