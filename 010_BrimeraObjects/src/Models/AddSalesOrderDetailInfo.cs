@@ -7,7 +7,7 @@ namespace Brimera.Objects
 	/// What to add to an order: a product, its price, quantity and options, and the lines to add
 	/// under it (Details).
 	/// </summary>
-	public class AddSalesOrderDetailInfo
+	public partial class AddSalesOrderDetailInfo
 	{
 		public Guid ProductId { get; set; }
 		public Guid? ProductConfigurationId { get; set; }
@@ -18,7 +18,7 @@ namespace Brimera.Objects
 		public int PriceType { get; set; }
 		public Guid? TaxId { get; set; }
 		public decimal DiscountValue { get; set; }
-		public decimal? DiscountPercentInfo { get; set; }
+		public double? DiscountPercentInfo { get; set; }
 		public bool? IsFree { get; set; }
 
 		public int? Level { get; set; }
@@ -41,26 +41,5 @@ namespace Brimera.Objects
 		public bool IsQtyFromScale { get; set; }
 
 		public List<AddSalesOrderDetailInfo> Details { get; set; } = new List<AddSalesOrderDetailInfo>();
-
-		/// <summary>
-		/// The name typed for a free line, trimmed; null when nothing usable was typed.
-		/// </summary>
-		public static string? FreeLineName(string? text)
-		{
-			return string.IsNullOrWhiteSpace(text) ? null : text.Trim();
-		}
-
-		/// <summary>
-		/// A line on the default (miscellaneous) product takes the typed name when there is one;
-		/// every other line keeps the product's name.
-		/// </summary>
-		public static string GetLineName(Guid productId, string productName, string? requestedName)
-		{
-			if (productId == Product.DefaultProductId)
-			{
-				return FreeLineName(requestedName) ?? productName;
-			}
-			return productName;
-		}
 	}
 }
