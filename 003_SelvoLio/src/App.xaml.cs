@@ -9,12 +9,12 @@ using SelvoLio.Services;
 using SelvoLio.Services.Kiosk;
 using SelvoLio.Views.PosHost;
 using SelvoLio.Views;
+
+#if WINDOWS
 using WinRT.Interop;
 using Windows.Graphics;
 using Microsoft.UI;
 using Microsoft.UI.Windowing;
-
-#if WINDOWS
 using System.Runtime.InteropServices;
 #if ENABLE_BRIMERA_KIOSK_MANAGER
 using Microsoft.UI.Input;

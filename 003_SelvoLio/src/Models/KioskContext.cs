@@ -1,5 +1,6 @@
 using Brimera.Objects;
 using Brimera.Objects.Custom.LittleBill;
+using Customer = Brimera.Objects.Custom.LittleBill.Customer;
 using Brimera.Objects.Kiosk;
 using SelvoLio.Services.Nepting;
 using System.Collections.Generic;
