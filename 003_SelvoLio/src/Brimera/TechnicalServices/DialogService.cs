@@ -359,8 +359,14 @@ namespace Brimera.TechnicalServices
         {
             // Closing the first native WinUI window ends the app when it is the only window; with
             // no window or handler nothing happens.
+#if WINDOWS
             var window = Microsoft.Maui.Controls.Application.Current?.Windows[0]?.Handler?.PlatformView as Microsoft.UI.Xaml.Window;
             window?.Close();
+#else
+            // Off Windows the first MAUI window is closed through the application.
+            if (Microsoft.Maui.Controls.Application.Current is { Windows.Count: > 0 } application)
+                application.CloseWindow(application.Windows[0]);
+#endif
             return Task.CompletedTask;
         }
 
@@ -374,8 +380,13 @@ namespace Brimera.TechnicalServices
                 System.Diagnostics.Process.Start(path);
             }
 
+#if WINDOWS
             var window = Microsoft.Maui.Controls.Application.Current?.Windows[0]?.Handler?.PlatformView as Microsoft.UI.Xaml.Window;
             window?.Close();
+#else
+            if (Microsoft.Maui.Controls.Application.Current is { Windows.Count: > 0 } application)
+                application.CloseWindow(application.Windows[0]);
+#endif
             return Task.CompletedTask;
         }
 
@@ -581,7 +592,7 @@ namespace Brimera.TechnicalServices
             overlay.RowSpan(10); // grille plein ecran : couvre toutes les lignes de la safe area
             // The probe instance is discarded; scrollable types are later built fresh on each
             // opening.
-            if (ContainsScrollView(overlay.Children[0]))
+            if (overlay.Children[0] is Element content && ContainsScrollView(content))
             {
                 S_ScrollableOverlays.Add(typeof(TView)); // sort du cache
                 return null;
