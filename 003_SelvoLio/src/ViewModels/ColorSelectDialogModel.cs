@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using Brimera.Objects.UIConfig;
 using SelvoLio.Views;
 using CommunityToolkit.Maui.Core;
+using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 
