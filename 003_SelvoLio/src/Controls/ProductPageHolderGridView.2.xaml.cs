@@ -20,7 +20,7 @@ public partial class ProductPageHolderGridView : ContentView
     /// Typed as object so any value, such as a product, can be passed to Command.
     /// </summary>
     public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(
-        nameof(CommandParameter),
+        "CommandParameter",
         typeof(object),
         typeof(ProductPageHolderGridView));
 }
