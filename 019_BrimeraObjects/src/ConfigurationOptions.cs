@@ -7,9 +7,42 @@ namespace Brimera.Objects
     [DataContract]
     public partial class TpeOptions : BaseObject
     {
+        [DataMember] public bool IsActive { get; set; }
+        /// <summary>Concert protocol version ("0200", "0300"); empty for none.</summary>
+        [DataMember] public string ConcertVersion { get; set; }
+        public bool IsV3 => ConcertVersion == "0300";
+        /// <summary>V3 messages carry their length bytes.</summary>
+        [DataMember] public bool V3WithLenChars { get; set; }
+        [DataMember] public bool UseLocalNepting { get; set; }
+        [DataMember] public bool UseLocalYavin { get; set; }
+        [DataMember] public string YavinLocalIp { get; set; }
+        [DataMember] public bool UseLocalBelorder { get; set; }
+        [DataMember] public BelorderOptions BelorderOptions { get; set; }
+        [DataMember] public NeptingOptions NeptingOptions { get; set; }
+
         public static TpeOptions Deserialize(string json) => ObjectHelper.DeserializeObject<TpeOptions>(json);
 
         public override string ToString() => ObjectHelper.SerializeObject(this);
+    }
+
+    /// <summary>Account of the Belorder payment terminal service.</summary>
+    [DataContract]
+    public class BelorderOptions
+    {
+        [DataMember] public string TpeUrl { get; set; }
+        [DataMember] public string MerchantAccount { get; set; }
+        [DataMember] public string POOID { get; set; }
+        [DataMember] public string KeyIdentifier { get; set; }
+        [DataMember] public string Password { get; set; }
+    }
+
+    /// <summary>Account of the Nepting payment terminal service.</summary>
+    [DataContract]
+    public class NeptingOptions
+    {
+        [DataMember] public string User { get; set; }
+        [DataMember] public string Password { get; set; }
+        [DataMember] public string MerchantCode { get; set; }
     }
 
     /// <summary>Receipt printing settings, kept as JSON in the configuration state.</summary>

@@ -3,16 +3,11 @@ namespace Brimera.Objects
 {
     public partial class AccountingPreviewAnomaly { }
     public partial class AccountOperationFact { }
-    public partial class AccountingExportLine { }
     public partial class AccountingExportModelCollection { }
     public partial class AccountingJournal { }
-    public partial class ActionBeforeCloseCondition { }
-    public partial class AfterZCloseAction { }
     public partial class AllocationFact { }
     public partial class ArchiveServerCredential { }
-    public partial class AutoZCloseFrequency { }
     public partial class BrimeraInstance { }
-    public partial class BusinessEntityFinancialPeriod { }
     public partial class CancelledDetailLine { }
     public partial class CashBookMovementFact { }
     public partial class CashFundFact { }
@@ -31,7 +26,6 @@ namespace Brimera.Objects
     public partial class PlanifiedProductLine { }
     public partial class PosMachineEvent { }
     public partial class PosMachineProfil { }
-    public partial class ProductConfiguration { }
     public partial class ProductStockMovementLine { }
     public partial class Recipe { }
     public partial class SalesBySalesTypeReportItem { }
@@ -44,7 +38,6 @@ namespace Brimera.Objects
     public partial class OperationTresorerie { }
     public partial class PlanifiedSalesOrderDocument { }
     public partial class ProductColor { }
-    public partial class UserStoreInfos { }
 }
 namespace Brimera.Objects.Accounting
 {

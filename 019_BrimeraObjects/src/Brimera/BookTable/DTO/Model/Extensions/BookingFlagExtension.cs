@@ -10,7 +10,7 @@ public static class BookingFlagExtension
         if (bookingInfos is null)
             return false;
         // Tests only the IsPrinted bit and leaves the other flag bits alone.
-        return (bookingInfos.Flags & (uint)BookingFlag.IsPrinted) == (uint)BookingFlag.IsPrinted;
+        return (bookingInfos.Flags & (uint)EBookingFlag.IsPrinted) == (uint)EBookingFlag.IsPrinted;
     }
 
     /// <summary>
@@ -21,10 +21,10 @@ public static class BookingFlagExtension
         if (bookingInfos is null)
             return;
         if (value)
-            bookingInfos.Flags |= (uint)BookingFlag.IsPrinted;
+            bookingInfos.Flags |= (uint)EBookingFlag.IsPrinted;
         else
         if (GetIsPrinted(bookingInfos))
-            bookingInfos.Flags ^= (uint)BookingFlag.IsPrinted;
+            bookingInfos.Flags ^= (uint)EBookingFlag.IsPrinted;
         else
             bookingInfos.Flags = bookingInfos.Flags;
     }
