@@ -57,6 +57,8 @@ namespace Brimera.Objects
     [DataContract]
     public class CashDrawerOutLine
     {
+        /// <summary>"O" when the line was cancelled.</summary>
+        [DataMember] public string IsCanceled { get; set; }
         [DataMember] public DateTime CreateDate { get; set; }
         [DataMember] public string CashDrawerCode { get; set; }
         [DataMember] public string CreatePosMachineName { get; set; }
@@ -68,10 +70,14 @@ namespace Brimera.Objects
         [DataMember] public decimal Value { get; set; }
     }
 
-    /// <summary>Money put into a cash drawer outside sales (from the cash book).</summary>
+    /// <summary>Money put into a cash drawer outside sales (from the cash book, category APPORT).</summary>
     [DataContract]
     public class CashDrawerInLine
     {
+        [DataMember] public DateTime CreateDate { get; set; }
+        [DataMember] public string Category { get; set; }
+        /// <summary>"O" when the line was cancelled.</summary>
+        [DataMember] public string IsCanceled { get; set; }
         [DataMember] public string Type { get; set; }
         [DataMember] public decimal Value { get; set; }
     }
