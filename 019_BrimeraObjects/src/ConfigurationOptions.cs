@@ -58,6 +58,25 @@ namespace Brimera.Objects
     [DataContract]
     public partial class BarCodeReaderOptions : BaseObject
     {
+        /// <summary>0 numeric codes, 1 alphanumeric.</summary>
+        [DataMember] public int CharTypeValue { get; set; }
+        /// <summary>Two-digit prefixes, in one string, of the codes that carry a price.</summary>
+        [DataMember] public string CodePrice_Prefixes { get; set; }
+        /// <summary>ISO code of the currency the prices of price codes are in.</summary>
+        [DataMember] public string CodePrice_Currency { get; set; } = BrimeraCurrency.EUR_CurrencyCode;
+        /// <summary>Three-digit prefixes of press codes; also the internal code of the generic press product.</summary>
+        [DataMember] public string CodePresse_Prefixes { get; set; }
+        [DataMember] public string CodeWeight_Prefixes { get; set; }
+        [DataMember] public string Customer_Prefixes { get; set; }
+        [DataMember] public string CustomerOption_Prefixes { get; set; }
+        [DataMember] public string DC_Prefixes { get; set; }
+        [DataMember] public string DC_In { get; set; }
+        [DataMember] public string DC_Out { get; set; }
+
+        /// <summary>A 13-digit code whose first three digits are among the press prefixes.</summary>
+        public bool IsCodePresse(string barCode)
+            => !string.IsNullOrEmpty(CodePresse_Prefixes) && barCode != null && barCode.Length >= 3 && CodePresse_Prefixes.Contains(barCode.Substring(0, 3));
+
         public static BarCodeReaderOptions Deserialize(string json) => ObjectHelper.DeserializeObject<BarCodeReaderOptions>(json);
 
         public override string ToString() => ObjectHelper.SerializeObject(this);

@@ -63,8 +63,6 @@ namespace Brimera.Apaleo
 }
 namespace Brimera.Objects.Analysis
 {
-    public partial class FieldValues { }
-    public partial class PivotField { }
 }
 namespace Brimera.Objects.api
 {

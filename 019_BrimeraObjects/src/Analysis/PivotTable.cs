@@ -138,6 +138,8 @@ namespace Brimera.Objects.Analysis
                 .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
+        private static bool HasWord(string header, string[] words) => Words(header).Any(words.Contains);
+
         public bool IsMonetary(string measureKey)
         {
             return _ColumnIndex.TryGetValue(measureKey ?? string.Empty, out int index) && Columns[index].Monetary;
