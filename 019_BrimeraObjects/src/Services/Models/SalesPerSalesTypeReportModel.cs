@@ -47,14 +47,12 @@ public class SalesPerSalesTypeReportModel : ReportModelBase
             }
 
             LineItems.Add(new QtyNameValuePercentTextLineItem(
-                quantity: row.TicketCount.ToString(),
+                qty: row.TicketCount.ToString(),
                 name: row.Name,
                 value: row.TotalDue.ToString("0.00"),
                 percent: row.Share.HasValue ? row.Share.Value.ToString("P") : string.Empty,
-                alignment: ETextAlignment.Left,
-                size: EFontSize.Normal,
-                borderThickness: 0,
-                borderOffset: 0));
+                textAlignment: ETextAlignment.Left,
+                fontSize: EFontSize.Normal));
         }
     }
 

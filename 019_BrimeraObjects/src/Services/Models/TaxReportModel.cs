@@ -67,8 +67,7 @@ public class TaxReportModel : ReportModelBase
                     Day = sdl.ArchivedDate,
                     TaxRate = sdl.TaxRate,
                     AmountTtc = sdl.TotalDue
-                }),
-                withDetails: false)
+                }))
             .OrderByDescending(l => l.TaxRate)
             .Select(l => new TaxLine
             {
