@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Brimera.Objects
@@ -5,6 +6,7 @@ namespace Brimera.Objects
 	/// <summary>A blob without its data, as the searches list it.</summary>
 	public class BlobDataLine
 	{
+		public DateTime xModifiedDate { get; set; }
 		public string Code { get; set; }
 		public string Name { get; set; }
 		public string Description { get; set; }

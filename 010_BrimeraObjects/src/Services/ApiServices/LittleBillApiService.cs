@@ -26,15 +26,15 @@ public class LittleBillApiService
     /// The result is a sequence, so a search matching nothing yields an empty or null value rather
     /// than a failure.
     /// </summary>
-    public async Task<ApiResult<IEnumerable<Customer>>> SearchCustomers(LittleBillCustomerFilter request)
+    public async Task<ApiResult<IEnumerable<Custom.LittleBill.Customer>>> SearchCustomers(LittleBillCustomerFilter request)
     {
-        return await _UniversalApiRequestService.ExecutePost<IEnumerable<Customer>>("/LittleBill/SearchCustomers", request, "app/json");
+        return await _UniversalApiRequestService.ExecutePost<IEnumerable<Custom.LittleBill.Customer>>("/LittleBill/SearchCustomers", request, "app/json");
     }
 
     /// <remarks>
     /// un peux plus simple pour usage interne...
     /// </remarks>
-    public async Task<ApiResult<IEnumerable<Customer>>> SearchCustomerById(string customerId)
+    public async Task<ApiResult<IEnumerable<Custom.LittleBill.Customer>>> SearchCustomerById(string customerId)
     {
         // Only the Id is set on the filter; an id can still match several customers, so the caller
         // receives a sequence.

@@ -63,7 +63,7 @@ namespace Brimera.Objects.Services.BusinessServices
                 var productSubCategoryName = ProductPage.GetProductSubCategory(productPage.NameAlias1);
 
                 var productFilters = new ProductFilters() { IsActive = true };
-                var products = _ProductService.GetProducts(productFilters);
+                IEnumerable<Product> products = _ProductService.GetProducts(productFilters);
 
                 if (!string.IsNullOrEmpty(productCategoryName))
                     products = products.Where(it => it.ProductCategoryName == productCategoryName);
@@ -139,7 +139,7 @@ namespace Brimera.Objects.Services.BusinessServices
                 var productSubCategoryName = ProductPage.GetProductSubCategory(productPage.NameAlias1);
 
                 var productFilters = new ProductFilters() { IsActive = true };
-                var products = _ProductService.GetProducts(productFilters);
+                IEnumerable<Product> products = _ProductService.GetProducts(productFilters);
 
                 if (!string.IsNullOrEmpty(productCategoryName))
                     products = products.Where(it => it.ProductCategoryName == productCategoryName);
