@@ -137,7 +137,7 @@ public class PosMachineService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var config = _ConfigDataStore.GetConfigObject();
-            config.PosMachines = config.PosMachines.AddOrReplace(apiResult.Data);
+            config.PosMachines = config.PosMachines.AddOrReplace(config.PosMachines.FirstOrDefault(it => it.PosMachineId == apiResult.Data.PosMachineId), apiResult.Data);
         }
 
         return apiResult;
