@@ -282,7 +282,7 @@ namespace Brimera.Objects.Services.BusinessServices
         /// </summary>
         public void CheckSalesOrderStatusForEdit(SalesOrder salesOrder)
         {
-            if (salesOrder.Status == ESalesStatus.Closed || salesOrder.Status == ESalesStatus.Cancelled)
+            if (salesOrder.Status == ESalesStatus.Closed || salesOrder.Status == ESalesStatus.Canceled)
             {
                 throw new InvalidOperationException("Le document est clôturé");
             }
