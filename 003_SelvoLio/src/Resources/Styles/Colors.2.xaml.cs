@@ -194,6 +194,15 @@ namespace SelvoLio.Resources.Styles
             Add("TimerTextColor", new Color(0.08235294f, 0.24313726f, 0.36078432f, 1f));
             Add("TimerLabelColor", new Color(0.18039216f, 0.4862745f, 0.6862745f, 1f));
             Add("SeparatorSubtle", new Color(0f, 0f, 0f, 0.078431375f));
+
+            // The colours Colors.xaml adds to this conversion, which the app's pages use.
+            Add("Shadow", Color.FromArgb("#40000000"));
+            Add("BackgroundLight", Color.FromArgb("#F8F8F8"));
+            Add("PrimaryDark", Color.FromArgb("#303030"));
+            Add("Indigo", Color.FromArgb("#4F46E5"));
+            Add("Blue", Color.FromArgb("#2563EB"));
+            Add("Purple", Color.FromArgb("#7E22CE"));
+            Add("ConfirmButtonText", Color.FromArgb("#FFFFFF"));
         }
     }
 }
