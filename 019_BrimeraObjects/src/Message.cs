@@ -51,7 +51,7 @@ namespace Brimera.Objects
 
                 Status = 0,
 
-                Content = new ImportProductConfigContent()
+                Content = StringServices.ToBase64String(new ImportProductConfigContent()
                 {
                     ConfigObject = configObject,
                     ActionAfterProcessing = actionAfterProcessing,
@@ -60,7 +60,7 @@ namespace Brimera.Objects
                     ExpirationDate = expiryDate == null ? null : ConvertExt.ToBrimeraDateString(expiryDate.Value),
                     ForceActionAfterProcessing = forceActionAfterProcessing,
                     ExcludedMachineNames = excludedMachineNames,
-                }.ToString().ToBase64String(true),
+                }.ToString(), true),
 
                 SourcePosMachine = sourcePosMachineName,
 
