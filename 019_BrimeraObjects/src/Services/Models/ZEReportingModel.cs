@@ -285,7 +285,7 @@ public class ZLine
 		// so the value is never separated from the end of its label.
 		List<string> parts = ZEReportingFormat.Wrap(this.Label, Math.Max(space, 8)).ToList();
 		for (int i = 0; i < parts.Count - 1; i++)
-			yield return new TextLineItem(parts[i].Trim(), ETextAlignment.Left, EFontSize.Normal, weight, margin: margin);
+			yield return new TextLineItem(parts[i].Trim(), ETextAlignment.Left, EFontSize.Normal, weight, marginLeft: margin);
 		yield return new NameValueTextLineItem(parts[parts.Count - 1].Trim(), ":", this.Value, ETextAlignment.Left, EFontSize.Normal, weight, margin);
 	}
 
@@ -307,7 +307,7 @@ public class ZLine
 		}
 		List<string> parts = ZEReportingFormat.Wrap(this.Label, Math.Max(space, 8)).ToList();
 		for (int i = 0; i < parts.Count - 1; i++)
-			yield return new TextLineItem(parts[i].Trim(), ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, margin: margin);
+			yield return new TextLineItem(parts[i].Trim(), ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, marginLeft: margin);
 		yield return new NameValueTextLineItem(parts[parts.Count - 1].Trim(), ":", value, ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, margin);
 	}
 
@@ -326,11 +326,11 @@ public class ZLine
 			case ZLineKind.Row:
 				return new NameValueTextLineItem(this.Label, ":", this.Value, ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, margin);
 			case ZLineKind.Heading:
-				return new TextLineItem(this.Label, ETextAlignment.Left, EFontSize.Normal, EFontWeight.Bold, margin: margin);
+				return new TextLineItem(this.Label, ETextAlignment.Left, EFontSize.Normal, EFontWeight.Bold, marginLeft: margin);
 			case ZLineKind.Note:
-				return new TextLineItem(this.Label, ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Italic, margin: margin);
+				return new TextLineItem(this.Label, ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Italic, marginLeft: margin);
 			case ZLineKind.Plain:
-				return new TextLineItem(this.Label, ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, margin: margin);
+				return new TextLineItem(this.Label, ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, marginLeft: margin);
 			case ZLineKind.Columns:
 			case ZLineKind.ColumnsBold:
 				EFontWeight weight = this.Kind == ZLineKind.ColumnsBold ? EFontWeight.Bold : EFontWeight.Normal;
