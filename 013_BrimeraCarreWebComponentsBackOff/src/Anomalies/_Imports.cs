@@ -1,6 +1,5 @@
 using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Anomalies.Resources;
-using Brimera.CarreWebComponents.BackOffice.Localizations;
 using Brimera.CarreWebComponents.BackOffice.Mail;
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;
@@ -10,7 +9,6 @@ using Microsoft.AspNetCore.Components;
 using Newtonsoft.Json;
 using System.Text.Json;
 using System.Net.Http.Json;
-using Brimera.CarreWebComponents.BackOffice.Menus;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web.Virtualization;

@@ -1,7 +1,6 @@
 global using System.Linq;
 global using System.Net.Http;
 global using System.Net.Http.Json;
-global using Brimera.Blazor.Core.Security;
 global using Microsoft.AspNetCore.Components.Authorization;
 global using Microsoft.AspNetCore.Components.Forms;
 global using Microsoft.AspNetCore.Components.Routing;

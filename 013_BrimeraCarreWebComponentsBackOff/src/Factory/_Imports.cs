@@ -1,10 +1,7 @@
 global using Brimera.ApplicationObjects;
 global using Brimera.CarreWebComponents.BackOffice.Factory.Resources;
-global using Brimera.CarreWebComponents.BackOffice.Utils;
 global using Brimera.CarreWebComponents.Services;
 global using Brimera.Objects;
-global using Brimera.Objects.Api.Shared.Common;
-global using Brimera.Objects.Models.Shared.Catalog;
 global using Brimera.Objects.Services.ApiServices;
 global using Brimera.TechnicalServices;
 global using Microsoft.AspNetCore.Authorization;

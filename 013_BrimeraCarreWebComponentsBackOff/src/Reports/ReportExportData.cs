@@ -1,4 +1,3 @@
-using Brimera.ApplicationObjects.Translation;
 
 namespace Brimera.CarreWebComponents.BackOffice.Reports;
 
