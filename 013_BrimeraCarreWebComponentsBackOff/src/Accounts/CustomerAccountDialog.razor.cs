@@ -1,8 +1,6 @@
 using Brimera.ApplicationObjects;
-using Brimera.Blazor.Core.Extensions;
 using Brimera.CarreWebComponents.BackOffice.Accounts.Resources;
 using Brimera.CarreWebComponents.BackOffice.Components;
-using Brimera.CarreWebComponents.BackOffice.Localization;
 using Brimera.CarreWebComponents.BackOffice.Shell;
 using Brimera.CarreWebComponents.Services;
 using Brimera.Objects;

@@ -1,9 +1,7 @@
 using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Administration.Resources;
-using Brimera.CarreWebComponents.BackOffice.Localizations;
 using Brimera.Objects;
 using Brimera.Objects.ApiClient;
-using Brimera.Objects.Filter;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.TechnicalServices;
 using Microsoft.AspNetCore.Authorization;
@@ -16,7 +14,6 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using static System.Net.WebRequestMethods;
-using ClientBillPrintKind = Brimera.ApplicationObjects.ClientBillPrintKind;
 
 namespace Brimera.CarreWebComponents.BackOffice.Administration
 {

@@ -3,7 +3,6 @@ using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Customers.Resources;
 using Brimera.CarreWebComponents.BackOffice.Shell;
 using Brimera.CarreWebComponents.Services;
-using Brimera.CarreWebComponents.Toolkit;
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;
 using Microsoft.AspNetCore.Authorization;

@@ -1,4 +1,3 @@
-using Brimera.Blazor.Core.Components;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.Objects;
 using Brimera.Objects.ApiClient;

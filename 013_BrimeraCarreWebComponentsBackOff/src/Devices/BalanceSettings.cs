@@ -1,6 +1,5 @@
 using Brimera.ApplicationObjects;
 using Brimera.Blazor.Core.Controls;
-using Brimera.Blazor.Core.Extensions;
 using Brimera.CarreWebComponents.BackOffice.Devices.Resources;
 using Brimera.CarreWebComponents.BackOffice.Products.Dialogs;
 using Brimera.CarreWebComponents.BackOffice.Products.Form;

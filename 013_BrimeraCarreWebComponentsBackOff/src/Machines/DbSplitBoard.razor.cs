@@ -1,6 +1,5 @@
 using Brimera.ApplicationObjects;
 using Brimera.Blazor.Core.Controls;
-using Brimera.Blazor.Core.Helpers;
 using Brimera.Blazor.Core.Layout;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Machines.Resources;

@@ -2,7 +2,6 @@ using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Machines.Resources;
 using Brimera.CarreWebComponents.BackOffice.Shell;
-using Brimera.CarreWebComponents.Extension;
 using Brimera.CarreWebComponents.Services;
 using Brimera.Objects;
 using Brimera.Objects.Api.Universal.Payloads;

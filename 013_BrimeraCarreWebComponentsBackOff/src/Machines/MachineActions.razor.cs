@@ -1,4 +1,3 @@
-using Brimera.Api;
 using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Machines.Resources;
 using Brimera.CarreWebComponents.BackOffice.Products.Dialogs;

@@ -1,5 +1,4 @@
 using Brimera.Blazor.Core.Period;
-using Brimera.CarreWebComponents.BackOffice.BillGroups;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.MonthlyBills.Resources;
 using Brimera.CarreWebComponents.BackOffice.Shell;

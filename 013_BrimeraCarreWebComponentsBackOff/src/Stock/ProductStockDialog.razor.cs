@@ -1,5 +1,4 @@
 using Brimera.ApplicationObjects;
-using Brimera.CarreWebComponents.BackOffice.Security;
 using Brimera.CarreWebComponents.BackOffice.Stock.Resources;
 using Brimera.Objects;
 using Microsoft.AspNetCore.Authorization;

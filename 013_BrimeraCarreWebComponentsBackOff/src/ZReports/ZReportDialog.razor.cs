@@ -11,7 +11,6 @@ using Brimera.Objects.Api.Universal;
 using Brimera.Objects.Models;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.TechnicalServices;
-using Brimera.TechnicalServices.FileIO;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;

@@ -3,7 +3,6 @@ using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.ZReports.Resources;
 using Brimera.Objects;
-using Brimera.Objects.ApiConfigurations;
 using Brimera.Objects.Services.ApiServices;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

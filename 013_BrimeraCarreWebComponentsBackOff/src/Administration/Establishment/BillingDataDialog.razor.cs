@@ -1,5 +1,4 @@
 using Brimera.ApplicationObjects;
-using Brimera.Blazor.Core.Core;
 using Brimera.CarreWebComponents.BackOffice.Administration.Resources;
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;

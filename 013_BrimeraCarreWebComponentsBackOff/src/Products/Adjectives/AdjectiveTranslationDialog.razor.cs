@@ -1,9 +1,7 @@
 using Brimera.ApplicationObjects;
-using Brimera.CarreWebComponents.BackOffice.Changes;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;
 using Brimera.Objects;
-using Brimera.Objects.Ai;
 using Brimera.Objects.Services;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.Objects.Services.BusinessServices;

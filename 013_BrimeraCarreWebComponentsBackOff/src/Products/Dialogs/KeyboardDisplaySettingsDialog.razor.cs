@@ -2,7 +2,6 @@ using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;
 using Brimera.Objects;
-using Brimera.Objects.ManagerStateExtension;
 using Brimera.Objects.Pad;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.TechnicalServices;

@@ -1,13 +1,11 @@
 using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Products.Form.Resources;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;
-using Brimera.Objects.Dto;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
-using Brimera.CarreWebComponents.BackOffice.Shared;
 
 namespace Brimera.CarreWebComponents.BackOffice.Products.Form;
 [Authorize ]

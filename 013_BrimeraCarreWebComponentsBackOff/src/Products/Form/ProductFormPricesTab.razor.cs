@@ -1,6 +1,5 @@
 using Brimera.CarreWebComponents.BackOffice.Products.Form.Resources;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;
-using Brimera.CarreWebComponents.BackOffice.Products.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -1,7 +1,6 @@
 using Brimera.ApplicationObjects;
 using Brimera.Blazor.Core.Controls;
 using Brimera.CarreWebComponents.BackOffice.Components;
-using Brimera.CarreWebComponents.BackOffice.Mediation;
 using Brimera.CarreWebComponents.BackOffice.Products.Dialogs;
 using Brimera.CarreWebComponents.BackOffice.Products.Form.Resources;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;

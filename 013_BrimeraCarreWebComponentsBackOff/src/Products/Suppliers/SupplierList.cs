@@ -4,7 +4,6 @@ using Brimera.Blazor.Core.Layout;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Products.Dialogs;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;
-using Brimera.CarreWebComponents.BackOffice.Products.Supplier_prices;
 using Brimera.CarreWebComponents.BackOffice.Shell;
 using Brimera.CarreWebComponents.Services;
 using Brimera.Objects;
