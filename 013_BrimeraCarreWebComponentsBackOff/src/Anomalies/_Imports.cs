@@ -50,4 +50,18 @@ namespace Brimera.CarreWebComponents.BackOffice.Anomalies
   }
 }
 
-namespace Brimera.CarreWebComponents.BackOffice.Anomalies.Resources { public sealed class AnomaliesText { } }
+namespace Brimera.CarreWebComponents.BackOffice.Anomalies.Resources
+{
+  public sealed class AnomaliesText
+  {
+    // Keys the pages name through nameof.
+    public const string CancelDescription = nameof(CancelDescription);
+    public const string DetailCancelDescription = nameof(DetailCancelDescription);
+    public const string DrawerDescription = nameof(DrawerDescription);
+    public const string DuplicataDescription = nameof(DuplicataDescription);
+    public const string MinusDescription = nameof(MinusDescription);
+    public const string MultiNoteDescription = nameof(MultiNoteDescription);
+    public const string NegativeDescription = nameof(NegativeDescription);
+    public const string PaymentMinusDescription = nameof(PaymentMinusDescription);
+  }
+}

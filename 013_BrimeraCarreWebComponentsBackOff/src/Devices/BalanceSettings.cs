@@ -40,7 +40,7 @@ public class BalanceSettings : ComponentBase
             L["ChooseBalanceType"],
             choices,
             1,
-            defaultValue: $"{options.BalanceType}") is { Value: { } key })
+            selectedValue: $"{options.BalanceType}") is { Value: { } key })
         {
             // The key is always one of the choice values built above, so int.Parse only ever sees
             // "0" or "1".
@@ -60,7 +60,7 @@ public class BalanceSettings : ComponentBase
             L[nameof(options.Model)],
             choices,
             1,
-            defaultValue: $"{options.Model}") is { Value: { } key })
+            selectedValue: $"{options.Model}") is { Value: { } key })
         {
             // Exa scales cannot print receipts, so choosing Exa forces printing onto the receipt
             // printer; the print field is hidden for Exa, which leaves no way to clear a stale
@@ -85,7 +85,7 @@ public class BalanceSettings : ComponentBase
             L[nameof(options.PrintReceipt)],
             choices,
             1,
-            defaultValue: $"{options.PrintReceipt}") is { Value: { } key })
+            selectedValue: $"{options.PrintReceipt}") is { Value: { } key })
         {
             // The keys are bool.TrueString and bool.FalseString, which bool.Parse round-trips
             // exactly. The default value is formatted with the same strings, so the current choice

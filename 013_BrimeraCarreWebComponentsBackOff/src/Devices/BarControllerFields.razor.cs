@@ -39,7 +39,7 @@ public partial class BarControllerFields : ComponentBase
         Choice? choice = await ChoiceDialog.AskAsync(DialogService, L["Interface"], [
             new Choice("COM", bool.FalseString),
             new Choice("IP", bool.TrueString)
-        ], selected: Peripheric.IsTcpIpPeripheric.ToString());
+        ], selectedValue: Peripheric.IsTcpIpPeripheric.ToString());
 
         // A dismissed dialog or a choice without a value leaves the interface unchanged.
         if (choice is not null && choice.Value is not null)
@@ -49,7 +49,7 @@ public partial class BarControllerFields : ComponentBase
     private async Task ChooseBaudrateAsync()
     {
         // Text and value are both the rate as a decimal string, e.g. "9600".
-        Choice? choice = await ChoiceDialog.AskAsync(DialogService, L["Baudrate"], new List<Choice>(S_Baudrates.Select(b => new Choice(b.ToString(), b.ToString()))), selected: Peripheric.Baudrate.ToString());
+        Choice? choice = await ChoiceDialog.AskAsync(DialogService, L["Baudrate"], new List<Choice>(S_Baudrates.Select(b => new Choice(b.ToString(), b.ToString()))), selectedValue: Peripheric.Baudrate.ToString());
 
         if (choice is not null && choice.Value is not null)
             Peripheric.Baudrate = int.Parse(choice.Value);

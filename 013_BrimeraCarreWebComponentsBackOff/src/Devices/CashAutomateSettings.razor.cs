@@ -103,7 +103,7 @@ public class CashAutomateSettings : ComponentBase
             DialogService,
             L["ChooseAutomateSystem"],
             choices,
-            initialValue: ((int)options.CashAutomateSystem).ToString());
+            selectedValue: ((int)options.CashAutomateSystem).ToString());
 
         // Cancelling the dialog yields no choice, so the stored system stays as it was.
         if (chosen?.Value is not null)
@@ -136,7 +136,7 @@ public class CashAutomateSettings : ComponentBase
             DialogService,
             L["DefaultPaymentMethod"],
             choices,
-            initialValue: ((int)options.DefaultPaymentType).ToString());
+            selectedValue: ((int)options.DefaultPaymentType).ToString());
 
         if (chosen?.Value is not null)
         {
@@ -159,7 +159,7 @@ public class CashAutomateSettings : ComponentBase
 
         // inCassette.ToString() matches one of the two choice values, so the current setting is
         // preselected.
-        Choice? chosen = await ChoiceDialog.AskAsync(DialogService, title, choices, initialValue: inCassette.ToString());
+        Choice? chosen = await ChoiceDialog.AskAsync(DialogService, title, choices, selectedValue: inCassette.ToString());
 
         if (chosen?.Value is not null)
         {

@@ -39,7 +39,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
                 new ChoiceDialog.Choice(L["Quit"], bool.TrueString),
                 new ChoiceDialog.Choice(L["ChangeUser"], bool.FalseString),
             };
-            var picked = await ChoiceDialog.AskAsync(DialogService, L["ReturnMode"], choices, current: options.QuitPrimaryApp.ToString());
+            var picked = await ChoiceDialog.AskAsync(DialogService, L["ReturnMode"], choices, selectedValue: options.QuitPrimaryApp.ToString());
             if (picked?.Value is not null) options.QuitPrimaryApp = bool.Parse(picked.Value);
         }
 

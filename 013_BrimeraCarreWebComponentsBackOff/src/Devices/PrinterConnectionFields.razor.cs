@@ -58,7 +58,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
                     new ChoiceDialog.Choice(Com, Com),
                     new ChoiceDialog.Choice(Usb, Usb)
                 },
-                selected: InterfaceOf(Peripheric));
+                selectedValue: InterfaceOf(Peripheric));
             // A cancelled dialog or a choice without a value leaves the peripheric untouched.
             if (Choice is not { Value: { } Selected }) return;
 

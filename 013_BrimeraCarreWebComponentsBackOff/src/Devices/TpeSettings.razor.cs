@@ -52,7 +52,7 @@ public partial class TpeSettings
     private async Task ChooseConnectionAsync(TpeSystemConfigurationStateManager manager)
     {
         List<Choice> choices = [new(Com, Com), new(Ip, Ip), new(Yavin, Yavin), new(Belorder, Belorder)];
-        Choice? choice = await AskAsync(DialogService, L["ConnectionType"], choices, initialValue: ConnectionOf(manager));
+        Choice? choice = await AskAsync(DialogService, L["ConnectionType"], choices, selectedValue: ConnectionOf(manager));
         // A cancelled dialog or a choice with a null value leaves the settings unchanged.
         if (choice?.Value is not { } value)
         {

@@ -66,7 +66,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             new(L["Server1"], "1"),
             new(L["CustomServer"], "0")
          };
-         var chosen = await ChoiceDialog.AskAsync(DialogService, L["ChooseServer"], choices, current: config.ServerIndex.ToString());
+         var chosen = await ChoiceDialog.AskAsync(DialogService, L["ChooseServer"], choices, selectedValue: config.ServerIndex.ToString());
          // A cancelled dialog returns null and leaves ServerIndex unchanged. The choice values are
          // "1" and "0", so int.Parse always gets a digit string from this list.
          if (chosen?.Value is not null) config.ServerIndex = int.Parse(chosen.Value);

@@ -268,10 +268,9 @@ public partial class StatsBoard : ComponentBase, IDisposable
                 PeriodSelector.PeriodMode.Custom => _CompareChoice is StatsComparison.None ? null : (StatsPeriodUnit?)unit,
                 _ => _ComparisonOn ? unit : null,
             };
-        // Daily figures are requested only when the period is not broken down by month, and user
-        // figures only when the role check allowed them.
-        var options = new StatsLoadOptions(Daily: !Monthly, Users: _CanSeeUsers, Hours: true,
-            Comparison: comparison, CompareWith: _CompareChoice, CategoryChart: Features.CategoryChart);
+        // User figures are requested only when the role check allowed them.
+        var options = new StatsLoadOptions(Users: _CanSeeUsers, Hours: true,
+            ComparisonUnit: comparison, ComparisonChoice: _CompareChoice, Categories: Features.CategoryChart);
         try
         {
             // Month and year are read to their last calendar day, not to the last closed day, and

@@ -128,7 +128,7 @@ public static class StatsBoardSeries
                     : Math.Round(tickets * (w.Hours.FirstOrDefault(h => h.Hour == hour)?.Count ?? 0) / total, 1)).ToArray();
             })];
         if (current.Weekdays is not { Count: 7 } weekdays)
-            return new StatsHeat([], []);
+            return new StatsHeat([], [], null);
         var hours = DayHours;
         return new StatsHeat(
             hours,
@@ -177,7 +177,7 @@ public static class StatsBoardSeries
             return line is null
                 ? new StatPoint(Marker(i), 0, 0)
                 : line.Present && ht && line.Ht is null
-                    ? new StatPoint(Marker(i), 0, 0, Gap: true)
+                    ? new StatPoint(Marker(i), 0, 0, Missing: true)
                     : new StatPoint(Marker(i), ht ? line.Ht ?? 0 : line.Ttc, 0);
         }
         return (

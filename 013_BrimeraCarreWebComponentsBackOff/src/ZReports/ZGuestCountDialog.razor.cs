@@ -85,7 +85,7 @@ namespace Brimera.CarreWebComponents.BackOffice.ZReports
         private async Task OtherAsync()
         {
             decimal? count = await NumberPromptDialog.AskAsync(
-                DialogService, L["GuestCountTitle", Title], howMuch: false, initial: Current);
+                DialogService, L["GuestCountTitle", Title], allowDecimals: false, initial: Current);
 
             // A cancelled prompt or a negative number leaves this dialog open so another button
             // can be chosen.

@@ -146,7 +146,7 @@ public partial class UserList : ComponentBase
             Options = new UserOptions()
         };
 
-        var Ok = await UserFormDialog.OpenAsync(DialogService, user, _Roles, isNew: true, UseRoleSecurity: _UseRoleSecurity);
+        var Ok = await UserFormDialog.OpenAsync(DialogService, user, _Roles, isNew: true, useRoleSecurity: _UseRoleSecurity);
 
         if (Ok)
         {
@@ -158,7 +158,7 @@ public partial class UserList : ComponentBase
 
     private async Task EditAsync(User user)
     {
-        await UserFormDialog.OpenAsync(DialogService, user, _Roles, isNew: false, UseRoleSecurity: _UseRoleSecurity);
+        await UserFormDialog.OpenAsync(DialogService, user, _Roles, isNew: false, useRoleSecurity: _UseRoleSecurity);
         // The list reloads even if the dialog was cancelled, so edits made in the dialog are
         // always shown.
         await LoadAsync();

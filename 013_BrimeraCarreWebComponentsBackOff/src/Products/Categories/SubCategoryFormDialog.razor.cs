@@ -71,7 +71,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Categories
             // Empty names are dropped, duplicates removed and the rest sorted. The first entry,
             // with an empty value, clears the choice.
             choices.AddRange((pagedResult.Data ?? []).Select(p => p.Name).OfType<string>().Distinct().Order().Select(n => new ChoiceDialog.Choice(n, n)));
-            var picked = await ChoiceDialog.AskAsync(DialogService, L["ChooseUpsellPage"], choices, 1, selected: _SubCategory.ExternalUpSellProductPageName);
+            var picked = await ChoiceDialog.AskAsync(DialogService, L["ChooseUpsellPage"], choices, 1, selectedValue: _SubCategory.ExternalUpSellProductPageName);
             if (picked is not null)
             {
                 // The empty value from the "None" entry is stored as null rather than an empty

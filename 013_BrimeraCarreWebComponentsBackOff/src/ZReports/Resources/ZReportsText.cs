@@ -5,4 +5,7 @@ namespace Brimera.CarreWebComponents.BackOffice.ZReports.Resources;
 /// through it.
 /// </summary>
 public sealed class ZReportsText {
+    // Keys the pages name through nameof.
+    public const string LoadFailed = nameof(LoadFailed);
+    public const string ZReport = nameof(ZReport);
 }
