@@ -116,7 +116,7 @@ public static class StatsBoardSeries
                 // grid rectangular.
                 if (day.OpenDays == 0)
                     return new decimal[hours.Count];
-                if (w.WeekHours is { Count: 7 } grid)
+                if (w.WeekHours?.Count is { Length: 7 } grid)
                     return hours.Select(hour => Math.Round((decimal)grid[row][hour] / day.OpenDays, 1)).ToArray();
                 var total = w.Hours.Sum(h => h.Count);
                 var tickets = (decimal)day.Tickets / day.OpenDays;

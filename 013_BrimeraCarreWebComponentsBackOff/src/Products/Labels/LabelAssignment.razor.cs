@@ -328,7 +328,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Labels
             var choices = await ChoiceDialog.AskManyAsync(
                 DialogService,
                 L["SelectLabelsToAssign"],
-                [.. labels.Select(l => new ChoiceDialog.Choice(l.Name!, l.Code, Value: l.Code))],
+                [.. labels.Select(l => new ChoiceDialog.Choice(l.Name!, l.Code))],
                 2,
                 null,
                 selectedCodes);
