@@ -78,7 +78,7 @@ public partial class TpeSettings
         // The empty string is shown as "None" and saved as an empty version.
         var vs = choices.Select(v => new Choice(v.Length == 0 ? L["None"] : v, v)).ToList();
         // A null version preselects "None".
-        if (await AskAsync(DialogService, L["ChooseConcertProtocol"], vs, initialValue: options.ConcertVersion ?? string.Empty)
+        if (await AskAsync(DialogService, L["ChooseConcertProtocol"], vs, selectedValue: options.ConcertVersion ?? string.Empty)
             is Choice choice && choice.Value is { } version)
         {
             options.ConcertVersion = version;

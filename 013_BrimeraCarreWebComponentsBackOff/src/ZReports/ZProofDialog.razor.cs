@@ -34,7 +34,7 @@ public partial class ZProofDialog
     /// </summary>
     decimal PerGuest => _Qty <= 0 ? 0m : Math.Round((_Amount ?? 0m) / _Qty, 2, MidpointRounding.AwayFromZero);
 
-    string? Refusal => SalesOrderProofRules.GetRefusal(Order, Proofs, _Qty, _Name, _Amount ?? 0m);
+    string? Refusal => SalesOrderProofRules.GetRefusal(Order, Proofs, _Qty, _Name, _Amount ?? 0m, null);
 
     public static async Task<SalesOrderProofPdfRequest?> AskAsync(
         IDialogService dialogService,

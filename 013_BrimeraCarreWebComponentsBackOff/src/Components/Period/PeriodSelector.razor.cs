@@ -11,6 +11,8 @@ public partial class PeriodSelector
         Year,
         /// <summary>Des dates choisies.</summary>
         Custom,
+        /// <summary>Même mode que <see cref="Custom"/>, sous le nom que d'autres pages lui donnent.</summary>
+        CustomRange = Custom,
         /// <summary>Des dates venues d'ailleurs (un lien), ni un mois ni une année entière.</summary>
         Free,
     }

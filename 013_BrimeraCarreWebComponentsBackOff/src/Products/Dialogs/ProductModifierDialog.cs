@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Brimera.ApplicationObjects;
+using Brimera.Blazor.Core.Controls;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;
 using Brimera.Objects;
