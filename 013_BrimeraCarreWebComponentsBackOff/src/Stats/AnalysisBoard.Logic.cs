@@ -401,11 +401,11 @@ public partial class AnalysisBoard
                     ? Brimera.TechnicalServices.ApiResult<byte[]>.Failure(string.Empty)
                     : Brimera.TechnicalServices.ApiResult<byte[]>.Success(export.Content);
             },
-            subject: L["MailExport"],
-            defaultMailSubject: L["MailSubject", sheet, begin, end],
-            defaultMailBody: L["MailBody", sheet, begin, end, read.Rows.Count.ToString("N0")],
-            attachmentFileName: ExportName(read, xlsx: true),
-            attachmentSizeBytes: 524288);
+            title: L["MailExport"],
+            subject: L["MailSubject", sheet, begin, end],
+            body: L["MailBody", sheet, begin, end, read.Rows.Count.ToString("N0")],
+            attachmentName: ExportName(read, xlsx: true),
+            maxBytes: 524288);
     }
 
     /// <summary>The downloadable file, built once and delivered as-is.</summary>
