@@ -1,6 +1,5 @@
 using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Anomalies.Resources;
-using Brimera.CarreWebComponents.BackOffice.Localizations;
 using Brimera.CarreWebComponents.BackOffice.Mail;
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;
@@ -10,7 +9,6 @@ using Microsoft.AspNetCore.Components;
 using Newtonsoft.Json;
 using System.Text.Json;
 using System.Net.Http.Json;
-using Brimera.CarreWebComponents.BackOffice.Menus;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web.Virtualization;
@@ -52,4 +50,18 @@ namespace Brimera.CarreWebComponents.BackOffice.Anomalies
   }
 }
 
-namespace Brimera.CarreWebComponents.BackOffice.Anomalies.Resources { public sealed class AnomaliesText { } }
+namespace Brimera.CarreWebComponents.BackOffice.Anomalies.Resources
+{
+  public sealed class AnomaliesText
+  {
+    // Keys the pages name through nameof.
+    public const string CancelDescription = nameof(CancelDescription);
+    public const string DetailCancelDescription = nameof(DetailCancelDescription);
+    public const string DrawerDescription = nameof(DrawerDescription);
+    public const string DuplicataDescription = nameof(DuplicataDescription);
+    public const string MinusDescription = nameof(MinusDescription);
+    public const string MultiNoteDescription = nameof(MultiNoteDescription);
+    public const string NegativeDescription = nameof(NegativeDescription);
+    public const string PaymentMinusDescription = nameof(PaymentMinusDescription);
+  }
+}
