@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.TechnicalServices;
+using Label = Brimera.Objects.Label;
 
 namespace SelvoLio.Views.BlazorShared;
 

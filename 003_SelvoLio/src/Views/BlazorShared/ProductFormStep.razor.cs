@@ -1,5 +1,4 @@
 using Brimera.Objects;
-using SelvoLio.Views.Base;
 
 namespace SelvoLio.Views.BlazorShared;
 

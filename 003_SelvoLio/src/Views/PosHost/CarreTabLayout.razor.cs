@@ -9,7 +9,6 @@ using Brimera.Objects.Pad;
 using Brimera.Objects.Permissions;
 using Brimera.TechnicalServices;
 using SelvoLio.Converters;
-using SelvoLio.Layout;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;

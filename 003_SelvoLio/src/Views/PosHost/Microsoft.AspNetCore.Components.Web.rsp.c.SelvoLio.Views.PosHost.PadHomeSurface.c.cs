@@ -6,8 +6,10 @@ namespace SelvoLio.Views.PosHost
     using global::SelvoLio.ViewModels;
     using global::SelvoLio.Views.BlazorShared;
     #line default
+#if WINDOWS
     [global::WinRT.WinRTRuntimeClassName("Windows.Foundation.IClosable")]
     [global::WinRT.WinRTExposedType(typeof(global::WinRT.RenriLia_KioskVtableClasses.AisanceApp_Views_KioskBlazor_Components_Overlays_KioskMessagePopupOverlayWinRTTypeDetails))]
+#endif
     public class PadHomeSurface : global::Microsoft.AspNetCore.Components.ComponentBase, global::System.IDisposable
     {
         #pragma warning disable 1998

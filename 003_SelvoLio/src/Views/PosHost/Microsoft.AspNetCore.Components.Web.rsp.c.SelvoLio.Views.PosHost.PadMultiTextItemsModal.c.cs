@@ -8,8 +8,10 @@ namespace SelvoLio.Views.PosHost
     using global::Brimera.Objects;
     using global::SelvoLio.ViewModels;
     #line default
+#if WINDOWS
     [global::WinRT.WinRTRuntimeClassName("Windows.Foundation.IClosable")]
     [global::WinRT.WinRTExposedType(typeof(global::WinRT.RenriLia_KioskVtableClasses.AisanceApp_Views_KioskBlazor_Components_Overlays_KioskMessagePopupOverlayWinRTTypeDetails))]
+#endif
     public class PadMultiTextItemsModal : global::Microsoft.AspNetCore.Components.ComponentBase, global::System.IDisposable
     {
         #pragma warning disable 1998

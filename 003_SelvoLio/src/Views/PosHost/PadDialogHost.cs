@@ -1282,7 +1282,7 @@ public sealed class PadDialogHost
 
     public sealed record MessageRequest(string Title, string Message, string? Detail, string ConfirmText, string CancelText, bool ShowCancel, string? AccentColor, int AutoSeconds = 0, bool AutoResult = true);
 
-    public sealed record KeyboardRequest(string Title, string? Message, string InitialValue, bool IsPassword, bool AllowNewLine, string? AccentColor, EVirtualKeyboardLayout Layout = EVirtualKeyboardLayout.Default);
+    public sealed record KeyboardRequest(string Title, string? Message, string InitialValue, bool IsPassword, bool AllowNewLine, string? AccentColor, EVirtualKeyboardLayout Layout = EVirtualKeyboardLayout.Azerty);
 
     public sealed record ChoiceRequest(string Title, string? Message, int ColumnCount, IReadOnlyList<ChoiceItem> Items, string? AccentColor);
 }

@@ -1,4 +1,3 @@
-using Brimera.CarreWebComponents.KioskManager.Pad;
 using Brimera.Objects;
 using SelvoLio.ViewModels;
 using SelvoLio.Views.PosHost.Components.Pending;

@@ -1,4 +1,3 @@
-using SelvoLio.Services.Ios;
 using SelvoLio.Views.PosHost.Theming;
 using Brimera.Objects;
 using Microsoft.AspNetCore.Components;

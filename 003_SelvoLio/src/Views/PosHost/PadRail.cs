@@ -8,6 +8,7 @@ using SelvoLio.ViewModels;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using PointerEventArgs = Microsoft.AspNetCore.Components.Web.PointerEventArgs;
 
 namespace SelvoLio.Views.PosHost;
 

@@ -1,7 +1,5 @@
 using Brimera.CarreWebComponents.BackOffice.Shell;
 using Brimera.Objects.ApiClient.AppProfiles;
-using Brimera.Objects.ApiClient.API.Ressources.Shop;
-using Brimera.Objects.ApiClient.APIs.SystemApi;
 using Brimera.Objects.ApiClient.ConnectedServices;
 using Brimera.Objects.Api.Universal.Payloads;
 using SelvoLio.Views.BlazorHybrid.Layout;

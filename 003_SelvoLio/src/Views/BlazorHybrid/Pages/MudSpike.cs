@@ -11,6 +11,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
+using Color = MudBlazor.Color;
 
 namespace SelvoLio.Views.BlazorHybrid.Pages;
 

@@ -13,6 +13,7 @@ namespace SelvoLio.Views.BlazorHybrid.Pages;
 /// restent affichés, marqués « PAS EN VENTE ».
 /// </summary>
 [Route("/lab/products")]
+[Route("/products/list")]
 public class ProductListPage : ComponentBase
 {
     const int PageSize = 50;

@@ -28,6 +28,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.ApplicationModel;
+using Label = Brimera.Objects.Label;
 
 namespace SelvoLio.Views.KioskBlazor.State;
 

@@ -1,7 +1,6 @@
 using Brimera.ApplicationObjects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
-using SelvoLio.Dependencies;
 using SelvoLio.Views.Kiosk;
 using SelvoLio.Views.KioskBlazor.Components.Primitives;
 using SelvoLio.Views.KioskBlazor.Models;

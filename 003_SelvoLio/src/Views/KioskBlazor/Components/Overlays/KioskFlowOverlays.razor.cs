@@ -1,5 +1,4 @@
 using SelvoLio.ViewModels;
-using SelvoLio.Views.KioskBlazor.Components.Base;
 using SelvoLio.Views.KioskBlazor.Components.Order;
 using SelvoLio.Views.KioskBlazor.Components.Primitives;
 using SelvoLio.Views.KioskBlazor.Overlays;

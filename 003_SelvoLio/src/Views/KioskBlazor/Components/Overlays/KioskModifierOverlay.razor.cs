@@ -2,7 +2,6 @@
 using SelvoLio.Views.Kiosk;
 using SelvoLio.Views.KioskBlazor.Components.Primitives;
 using SelvoLio.Views.KioskBlazor.Overlays.Flows;
-using SelvoLio.Views.KioskBlazor.Services;
 using SelvoLio.Views.KioskBlazor.Theming;
 using Brimera.ApplicationObjects;
 using Brimera.Objects.Kiosk;

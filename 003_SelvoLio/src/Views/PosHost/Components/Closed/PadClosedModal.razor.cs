@@ -13,7 +13,6 @@ using SelvoLio.ViewModels;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
-using Brimera.UIServices;
 
 namespace SelvoLio.Views.PosHost.Components.Closed
 {

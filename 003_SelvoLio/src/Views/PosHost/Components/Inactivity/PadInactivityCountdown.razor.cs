@@ -1,5 +1,4 @@
 using Brimera.Blazor.Core.Controls;
-using SelvoLio.Views.PosHost.Localization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
