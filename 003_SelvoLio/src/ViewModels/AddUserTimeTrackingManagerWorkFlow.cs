@@ -24,7 +24,7 @@ public partial class AddUserTimeTrackingManagerWorkFlow : BaseBusinessWorkFlow
 
 
 
-    public override void Run(Action<bool?>? callback)
+    protected override void Execute(Action<bool?> callback)
     {
         ChooseUserTypeStep(callback);
     }

@@ -42,7 +42,7 @@ public class BatchTranslationWorkFlow : BaseBusinessWorkFlow
 		this._SkipModeSelection = true;
 	}
 
-	public override void Run(Action<bool?> callback)
+	protected override void Execute(Action<bool?> callback)
 	{
 		// A null or empty product list ends the workflow before any dialog is shown.
 		if (_Products == null || !_Products.Any())

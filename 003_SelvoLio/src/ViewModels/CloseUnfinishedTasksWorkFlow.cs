@@ -18,7 +18,7 @@ public partial class CloseUnfinishedTasksWorkFlow : BaseBusinessWorkFlow
         _BoardViewModel = boardViewModel;
     }
 
-    public override void Run(Action<bool?>? callback)
+    protected override void Execute(Action<bool?> callback)
     {
         List<UserTaskModel> unfinished = GetUnfinishedModels();
 

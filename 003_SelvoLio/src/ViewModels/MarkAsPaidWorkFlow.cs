@@ -16,7 +16,7 @@ namespace SelvoLio.ViewModels
             _HistoryViewModel = historyViewModel;
         }
 
-        public override void Run(Action<bool?>? callback)
+        protected override void Execute(Action<bool?> callback)
         {
             var unpaidModels = GetUnpaidModels();
             if (!unpaidModels.Any())

@@ -24,7 +24,7 @@ public partial class PrintOrderWorkflow : BaseBusinessWorkFlow
 
     private OpSalesOrder OpSalesOrder { get; set; }
 
-    public override void Run(Action<bool?> callback)
+    protected override void Execute(Action<bool?> callback)
     {
         BuildTextItemsOrderCounterPayment(callback);
     }

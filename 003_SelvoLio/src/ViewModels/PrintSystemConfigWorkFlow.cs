@@ -19,7 +19,7 @@ namespace SelvoLio.ViewModels
     {
         public BasePageViewModel ViewModel { get; private set; } = viewModel;
         List<UserTaskModel> userTasks = timeCashItem;
-        public override void Run(Action<bool?> callback)
+        protected override void Execute(Action<bool?> callback)
         {
             // The workflow is just building the preview and showing it; the callback is handed on
             // to the final step.

@@ -104,7 +104,7 @@ namespace SelvoLio.ViewModels
             _Requestor = string.Empty;
         }
 
-        public override void Run(Action<bool?> callback)
+        protected override void Execute(Action<bool?> callback)
         {
             var config = ViewModelService.ConfigDataStore.GetConfigObject();
             // This assumes the config holds at least one business entity; an empty list throws

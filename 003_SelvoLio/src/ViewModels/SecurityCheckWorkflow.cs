@@ -36,6 +36,29 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
     private UserPermission? ObservedPermission { get; }
     private Func<UserPermissionContext> ObservationContextFactory { get; }
 
+    /// <summary>
+    /// checkLicence: the machine's licence must be valid before any requirement is asked.
+    /// observedPermission: the decision recorded once every requirement passed, in the context of
+    /// the order's sales type and of the line.
+    /// </summary>
+    private SecurityCheckWorkflow(BaseBusinessPageViewModel pageViewModel, string title, SalesOrder salesOrder,
+        IReadOnlyList<SecurityRequirement> requirements, bool isAdmin, bool checkLicence = false,
+        UserPermission? observedPermission = null, SalesOrderDetail observedLine = null, bool isQuantityDecrease = true)
+        : base(pageViewModel.ViewModelService)
+    {
+        PageViewModel = pageViewModel;
+        Title = title;
+        SalesOrder = salesOrder;
+        Requirements = requirements;
+        IsAdmin = isAdmin;
+        CheckLicence = checkLicence;
+        ObservedPermission = observedPermission;
+        if (observedPermission != null)
+            ObservationContextFactory = () => ViewModelService.UserPermissions.CreateContext(
+                salesOrder?.SalesTypeName is string salesTypeName ? ViewModelService.SalesTypeService.GetSalesType(salesTypeName) : null,
+                observedLine, isQuantityDecrease);
+    }
+
     public static SecurityCheckWorkflow ForCashIn(BaseBusinessPageViewModel pageViewModel, SalesOrder salesOrder)
     {
         // Only cash-in and split check the licence. Cash-in never runs as admin and records a

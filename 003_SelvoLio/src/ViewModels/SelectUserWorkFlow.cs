@@ -24,7 +24,7 @@ namespace SelvoLio.ViewModels
 
         public User SelectedUser { get; private set; }
 
-        public override void Run(Action<bool?>? callback)
+        protected override void Execute(Action<bool?> callback)
         {
             SelectUserStep((dialogResult) =>
             {

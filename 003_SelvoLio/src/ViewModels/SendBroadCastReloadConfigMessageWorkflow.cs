@@ -35,7 +35,7 @@ namespace SelvoLio.ViewModels
         public ETransferConfigActionAfterProcessing? TransferConfigActionAfterProcessing { get; set; }
 
         public bool? ForceActionAfterProcessing { get; set; }
-        public override void Run(Action<bool?> callback)
+        protected override void Execute(Action<bool?> callback)
         {
             CheckStep(callback);
         }

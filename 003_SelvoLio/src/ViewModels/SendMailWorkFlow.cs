@@ -28,7 +28,7 @@ namespace SelvoLio.ViewModels
 
         public BasePageViewModel ViewModel { get; private set; }
 
-        public override void Run(Action<bool?>? callback)
+        protected override void Execute(Action<bool?> callback)
         {
             if (Microsoft.Maui.ApplicationModel.Communication.Email.Default.IsComposeSupported)
             {

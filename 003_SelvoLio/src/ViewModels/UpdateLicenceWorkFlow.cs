@@ -30,7 +30,7 @@ public partial class UpdateLicenceWorkFlow : BaseBusinessWorkFlow
     /// async void is needed to match the base signature, and the result is reported only through
     /// the callback.
     /// </summary>
-    public override async void Run(Action<bool?> callback)
+    protected override async void Execute(Action<bool?> callback)
     { 
         await CheckLicenceUpdateAsync( callback);
     } 

@@ -27,7 +27,7 @@ namespace SelvoLio.ViewModels
 
         public BasePageViewModel ViewModel { get; private set; }
 
-        public override void Run(Action<bool?>? callback)
+        protected override void Execute(Action<bool?> callback)
         {
             SelectUserStep(callback);
         }
