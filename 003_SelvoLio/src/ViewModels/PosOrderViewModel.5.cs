@@ -28,7 +28,6 @@ namespace SelvoLio.ViewModels
 {
     public partial class PosOrderViewModel : BasePosPageViewModel
     {
-        public int TotalQuantity { get; }
 
         [ObservableProperty]
         private ObservableCollection<PosProductPageModel> _ProductPageModels = [];

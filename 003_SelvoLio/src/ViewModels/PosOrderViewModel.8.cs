@@ -652,38 +652,6 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             false));
    }
 
-   /// <summary>
-   /// Lists unsent, top-level, non-return shared set lines, newest first, and leaves out exceptId
-   /// when it is given.
-   /// </summary>
-   private IEnumerable<PosSetDraftEntry> ExistingFormulaEntries(Guid? exceptId)
-   {
-      var order = PosContext?.OpSalesOrder;
-      if(order is null)
-      {
-         yield break;
-      }
-
-      foreach(var detail in order.SalesOrderDetails
-         .Where(detail =>
-            detail.HasSetFlag
-            && detail.ParentSalesOrderDetailId is null
-            && detail.Status == ESalesStatus.NONE
-            && !IsReturnLine(detail)
-            && ViewModelService.ProductService.GetProduct(detail.ProductId) is { IsSetIndividual: false } entryProduct
-            && (exceptId is null || detail.SalesOrderDetailId != exceptId.Value))
-         .OrderByDescending(detail => detail.SalesOrderDetailOrder))
-      {
-         // The product is looked up again because the pattern variable from the Where filter
-         // cannot be used inside the loop body.
-         if(ViewModelService.ProductService.GetProduct(detail.ProductId) is not { IsSetIndividual: false } product)
-         {
-            continue;
-         }
-
-         yield return ExistingFormulaEntry(detail, product);
-      }
-   }
 
    private async Task EditProductSet(AddSalesOrderDetailInfo addInfo, Product product, bool isNew)
    {
