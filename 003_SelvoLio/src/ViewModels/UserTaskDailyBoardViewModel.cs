@@ -38,7 +38,6 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
 
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _IsAllSelected = false;
 
     partial void OnIsAllSelectedChanged(bool value)
@@ -51,31 +50,24 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
 
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private ObservableCollection<UserTaskModel> _UserTaskModels = new();
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private DateTime _CurrentDateTime;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _OptionsVisible = false;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _IsFabExpanded = true;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _Totalhours = "00h 00";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private decimal _TotalCheck = 0;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private decimal _TotalCost = 0;
 
     public UserTaskDailyBoardViewModel(

@@ -355,21 +355,18 @@ public partial class KeyboardOverlayViewModel : BaseViewModel
     /// Chaque changement d'état appelle <see cref="OnStateChanged(int)"/> pour mettre à jour toutes les touches.
     /// </summary>
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     public partial int State { get; set; } = LowerCase;
 
     /// <summary>
     /// Indique si le champ est actuellement en mode majuscules.
     /// </summary>
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     public partial bool IsUperCase { get; set; }
 
     /// <summary>
     /// Indique si le champ montre des symboles.
     /// </summary>
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     public partial bool IsSymbol { get; set; }
 
     /// <summary>
