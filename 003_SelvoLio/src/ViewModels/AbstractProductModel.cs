@@ -2,6 +2,7 @@ using Brimera.CarreWebComponents.Common.Helpers;
 using Brimera.Objects;
 using System.Linq.Expressions;
 using System.Windows.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace SelvoLio.ViewModels;
 

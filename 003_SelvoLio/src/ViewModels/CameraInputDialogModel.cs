@@ -7,6 +7,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
+using IImage = Microsoft.Maui.Graphics.IImage;
 
 namespace SelvoLio.ViewModels;
 

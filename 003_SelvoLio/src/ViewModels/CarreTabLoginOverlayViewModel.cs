@@ -1,5 +1,9 @@
 using SelvoLio.Services.Extensions;
 using SelvoLio.Views;
+using Brimera.ApplicationObjects;
+using Brimera.Objects.UIConfig;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 
 namespace SelvoLio.ViewModels;
 

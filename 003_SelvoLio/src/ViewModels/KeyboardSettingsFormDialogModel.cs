@@ -17,6 +17,7 @@ using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Diagnostics.CodeAnalysis;
+using ProductPage = Brimera.Objects.ProductPage;
 
 namespace SelvoLio.ViewModels
 {

@@ -1,5 +1,5 @@
 using Brimera.ApplicationObjects;
-using Brimera.Common.Extensions;
+using static Brimera.Common.Extensions;
 using Brimera.Objects;
 using Brimera.Objects.Base;
 using Brimera.Objects.Licences;

@@ -6,6 +6,7 @@ using Brimera.TechnicalServices;
 using SelvoLio.Resources.Languages;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using SelvoLio.Views;
 
 namespace SelvoLio.ViewModels;
 

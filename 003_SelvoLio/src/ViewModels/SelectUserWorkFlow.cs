@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using Brimera.Objects.Services.BusinessServices;
 using SelvoLio.Views;
 using Brimera.ApplicationObjects;
+using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace SelvoLio.ViewModels
 {

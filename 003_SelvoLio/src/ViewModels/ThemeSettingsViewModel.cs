@@ -3,6 +3,7 @@ using SelvoLio.Models;
 using SelvoLio.Services;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using AppTheme = SelvoLio.Models.AppTheme;
 
 namespace SelvoLio.ViewModels;
 

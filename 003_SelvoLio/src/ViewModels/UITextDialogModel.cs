@@ -1,3 +1,7 @@
+using Brimera.Objects.UIConfig;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using SelvoLio.Views;
 namespace SelvoLio.ViewModels;
 
 public partial class UITextDialogModel : BaseBusinessDialogViewModel

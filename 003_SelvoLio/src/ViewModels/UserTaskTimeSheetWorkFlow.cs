@@ -3,6 +3,7 @@ using Brimera.ApplicationObjects;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
 using Brimera.Objects;
+using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace SelvoLio.ViewModels
 {
