@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using Brimera.Objects.Services.BusinessServices;
 using SelvoLio.Views;
 using Brimera.ApplicationObjects;
+using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace SelvoLio.ViewModels
 {
@@ -24,7 +25,7 @@ namespace SelvoLio.ViewModels
 
         public User SelectedUser { get; private set; }
 
-        public override void Run(Action<bool?>? callback)
+        protected override void Execute(Action<bool?> callback)
         {
             SelectUserStep((dialogResult) =>
             {
