@@ -2,6 +2,8 @@ using System.Linq;
 using SelvoLio.Services;
 using SelvoLio.Views;
 using SelvoLio.Views.PosHost;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Brimera.ApplicationObjects;
 
@@ -15,13 +17,20 @@ namespace SelvoLio
             InitializeComponent();
             StartupTrace.Mark("AppShell ctor : InitializeComponent");
 
+            // The pages take their view models in their constructors: each tab gets its page from
+            // the service provider, as MAUI's routes do.
+            MainShellContent.ContentTemplate = PageTemplate<MainView>();
+            KioskShellContent.ContentTemplate = PageTemplate<KioskBlazorView>();
+            BackOfficeShellContent.ContentTemplate = PageTemplate<BlazorHybridView>();
+            PosHostShellContent.ContentTemplate = PageTemplate<PosHostView>();
+
             // Accueil Blazor : la racine affiche directement PosHostView,
             // l'onglet "Caisse" devient inutile et est retiré.
             if (AppHost.HasBlazorHome)
             {
                 // The root content shows PosHostView directly, so the checkout tab's own item is
                 // taken out. First() throws if no item holds PosHostShellContent.
-                MainShellContent.ContentTemplate = new DataTemplate(typeof(PosHostView));
+                MainShellContent.ContentTemplate = PageTemplate<PosHostView>();
                 Items.Remove(Items.First(item => item.Items.Any(section => section.Items.Contains(PosHostShellContent))));
             }
 
@@ -29,6 +38,9 @@ namespace SelvoLio
             // POS et Blazor.
             Navigated += OnFirstNavigated;
         }
+
+        private static DataTemplate PageTemplate<TPage>() where TPage : Page =>
+            new DataTemplate(() => IPlatformApplication.Current.Services.GetRequiredService<TPage>());
 
         private void OnFirstNavigated(object sender, ShellNavigatedEventArgs e)
         {

@@ -1,7 +1,9 @@
 using SelvoLio.ViewModels;
 using SelvoLio.Views.BlazorShared.Hosting;
 using SelvoLio.Views.KioskBlazor;
+#if WINDOWS
 using SelvoLio.WinUI;
+#endif
 using Microsoft.AspNetCore.Components.WebView;
 using Microsoft.AspNetCore.Components.WebView.Maui;
 
@@ -26,6 +28,7 @@ public partial class KioskBlazorView : ContentPage
 
         KioskDeviceZoom.Attach(KioskWebView);
 
+#if WINDOWS
         KioskWebView.BlazorWebViewInitialized += (_, e) =>
         {
             var core = e.WebView.CoreWebView2;
@@ -42,6 +45,7 @@ public partial class KioskBlazorView : ContentPage
                     WebViewDebug.Emulate(core, KioskWebView.Width, KioskWebView.Height));
             };
         };
+#endif
 
         BindingContext = viewModel;
         // Loaded runs once per view instance, here in the constructor; OnAppearing and

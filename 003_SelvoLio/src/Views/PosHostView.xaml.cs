@@ -1,11 +1,11 @@
 using Microsoft.AspNetCore.Components.WebView;
 using Microsoft.Extensions.DependencyInjection;
-using SelvoLio.Resources.Lang;
+using SelvoLio.Resources.Languages;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
 using SelvoLio.Views.BlazorShared;
 using Brimera.ApplicationObjects;
-using Brimera.ZalneRex.Agent.Contracts.Session;
+using Brimera.ZalneRex.Agent.Contracts;
 using Brimera.Infrastructure;
 using Brimera.TechnicalServices;
 using MudBlazor.Services;
