@@ -1,3 +1,4 @@
+using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.Controls;
 
 namespace SelvoLio.Converters;
