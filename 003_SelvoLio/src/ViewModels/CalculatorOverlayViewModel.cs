@@ -5,7 +5,6 @@ using SelvoLio.Services;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui;
-using Microsoft.Maui.Primitives;
 
 namespace SelvoLio.ViewModels;
 
