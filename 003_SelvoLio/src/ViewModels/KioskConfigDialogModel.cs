@@ -962,10 +962,10 @@ public partial class KioskConfigDialogModel : BaseBusinessDialogViewModel
     [RelayCommand]
     private async Task PreviewInactivityDialog()
     {
+        // Config mode: the preview runs no countdown, so it never closes on timeout.
         var previewModel = new InactivityTimeoutDialogModel(
             KioskAppearanceConfig.InactivityDialog,
-            isPreview: true,
-            autoCloseOnTimeout: false);
+            isConfigMode: true);
         await previewModel.ShowAsync();
     }
 
