@@ -201,7 +201,8 @@ public static class MauiProgram
     private static void RegisterViewsAndViewModels(in IServiceCollection services)
     {
         // TabBar main - interface unique shell (discovery pattern)
-        services.AddSingleton<MainView, MainViewModel>();
+        services.AddSingleton<MainView>();
+        services.AddSingleton<MainViewModel>();
         services.AddSingleton<PosHostView>();
 
         // Routes (navigation vers pages sans onglet)

@@ -14,7 +14,6 @@ namespace Brimera.Objects
     public class OptionForCustomer { }
     public class PlanifiedProductLine { }
     public class PosMachineProfil { }
-    public class ProductStockMovementLine { }
     public class Recipe { }
     public class PlanifiedSalesOrderDocument { }
     public class ProductColor { }

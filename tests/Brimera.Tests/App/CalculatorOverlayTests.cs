@@ -14,7 +14,7 @@ public class CalculatorOverlayTests
         return (new CalculatorOverlayViewModel("CALC", "", initial, (r, v) => calls.Add((r, v))), calls);
     }
 
-    [Fact(Skip = AppModuleGate.Reason)]
+    [Fact]
     public void Keys_ThenValid_HandTheExpressionValueToTheCaller()
     {
         var (vm, calls) = Open();
@@ -26,7 +26,7 @@ public class CalculatorOverlayTests
         Assert.Equal((true, 18d), Assert.Single(calls));
     }
 
-    [Fact(Skip = AppModuleGate.Reason)]
+    [Fact]
     public void Valid_OnAnUnfinishedExpression_HandsNothingOver()
     {
         var (vm, calls) = Open("12+");
@@ -37,7 +37,7 @@ public class CalculatorOverlayTests
         Assert.Equal("12+", vm.DisplayValue);
     }
 
-    [Fact(Skip = AppModuleGate.Reason)]
+    [Fact]
     public void Percent_TurnsTheValueIntoAPercentage()
     {
         var (vm, _) = Open("50");

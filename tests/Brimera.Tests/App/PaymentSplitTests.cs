@@ -6,13 +6,13 @@ namespace Brimera.Tests.App;
 /// <summary>Splitting what is due into parts paid apart, and a part paid with change given.</summary>
 public class PaymentSplitTests
 {
-    [Fact(Skip = AppModuleGate.Reason)]
+    [Fact]
     public void Divide_LastPartTakesTheRemainingCents()
     {
         Assert.Equal(new[] { 33.33m, 33.33m, 33.34m }, SplitAmountCalculator.Divide(100m, 3));
     }
 
-    [Fact(Skip = AppModuleGate.Reason)]
+    [Fact]
     public void Divide_RoundedUpBaseLeavingNothingForTheLastPart_IsCapped()
     {
         // 0.09 in 6: 1.5 cents rounds up to 2, and five parts of 2 would take 10 of 9 cents; the
@@ -20,13 +20,13 @@ public class PaymentSplitTests
         Assert.Equal(new[] { 0.01m, 0.01m, 0.01m, 0.01m, 0.01m, 0.04m }, SplitAmountCalculator.Divide(0.09m, 6));
     }
 
-    [Fact(Skip = AppModuleGate.Reason)]
+    [Fact]
     public void Divide_PartsUnderOneCent_GivesNoSplit()
     {
         Assert.Empty(SplitAmountCalculator.Divide(0.02m, 3));
     }
 
-    [Fact(Skip = AppModuleGate.Reason)]
+    [Fact]
     public void CoversTarget_CashAboveThePart_Covers_ShortByACent_DoesNot()
     {
         // 20.00 in cash for a 12.50 part covers it (7.50 change); 12.49 leaves it due.
