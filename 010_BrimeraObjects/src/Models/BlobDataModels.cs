@@ -10,6 +10,7 @@ namespace Brimera.Objects
 		public string Code { get; set; }
 		public string Name { get; set; }
 		public string Description { get; set; }
+		public int Size { get; set; }
 	}
 
 	public class BlobDataFilter

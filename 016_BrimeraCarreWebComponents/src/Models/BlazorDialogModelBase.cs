@@ -22,4 +22,13 @@ public abstract class BlazorDialogModelBase : INotifyPropertyChanged
 
     protected void NotifyPropertyChanged(string propertyName)
         => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+
+    protected bool SetProperty<T>(ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+    {
+        if (EqualityComparer<T>.Default.Equals(field, value))
+            return false;
+        field = value;
+        NotifyPropertyChanged(propertyName);
+        return true;
+    }
 }
