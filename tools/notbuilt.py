@@ -135,6 +135,11 @@ def run(project, keep):
                     stray.add(line.strip())
                 continue
             failing.add(f)
+        if not failing and any('MSB6006' in l for l in stray):
+            # The compiler failed on lines mapped (#line) to files of another machine, which no
+            # error names: those files go on the list.
+            failing = {f for f in files if f.endswith('.cs') and f not in listed and
+                       re.search(r'^#line \d+ "(?![./])', open(os.path.join(ROOT, f), encoding='utf-8', errors='replace').read(), re.M)}
         if not failing:
             print(f'{project}: errors that name no file of the project:', file=sys.stderr)
             for s in sorted(stray)[:40]:
