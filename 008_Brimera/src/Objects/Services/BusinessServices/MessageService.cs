@@ -49,7 +49,7 @@ public class MessageService
             string filePath = Path.Combine(dataDir, ExecutinMessageFileName);
             // Takes a snapshot of the dictionary, so messages added during the write are picked up
             // by the next save.
-            string json = _Messages.Values.ToArray().SerializeObject();
+            string json = ObjectHelper.SerializeObject(_Messages.Values.ToArray());
             await _FileSystemService.WriteAllTextAsync(filePath, json);
         }
         catch (Exception ex)
@@ -88,7 +88,7 @@ public class MessageService
                 try
                 {
                     string json = await _FileSystemService.ReadAllTextAsync(filePath);
-                    var messages = json.DeserializeObject<Message[]>();
+                    var messages = ObjectHelper.DeserializeObject<Message[]>(json);
                     // A file holding "null" makes messages null and the loop throws, which is
                     // handled below like a corrupt file.
                     foreach (Message message in messages)

@@ -37,7 +37,7 @@ public class PosMachineProfilService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.PosMachineProfils = result.PosMachineProfils.AddOrReplace(posMachineProfil, apiResult.Data);
+            result.PosMachineProfils = Brimera.Common.ListHelper.AddOrReplace(result.PosMachineProfils, posMachineProfil, apiResult.Data);
         }
 
         return apiResult;
@@ -53,7 +53,7 @@ public class PosMachineProfilService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.PosMachineProfils = result.PosMachineProfils.AddOrReplace(posMachineProfil, apiResult.Data);
+            result.PosMachineProfils = Brimera.Common.ListHelper.AddOrReplace(result.PosMachineProfils, posMachineProfil, apiResult.Data);
 
             // Rechargement de la liste des machines...
             Helper.SetChanges(ETransferConfigDataFlag.Devices);

@@ -137,7 +137,7 @@ public class PosMachineService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var config = _ConfigDataStore.GetConfigObject();
-            config.PosMachines = config.PosMachines.AddOrReplace(config.PosMachines.FirstOrDefault(it => it.PosMachineId == apiResult.Data.PosMachineId), apiResult.Data);
+            config.PosMachines = ListHelper.AddOrReplace(config.PosMachines, config.PosMachines.FirstOrDefault(it => it.PosMachineId == apiResult.Data.PosMachineId), apiResult.Data);
         }
 
         return apiResult;
@@ -246,7 +246,7 @@ public class PosMachineService
         {
             var result = _ConfigDataStore.GetConfigObject();
             // Passing null as the replacement removes the machine from the cached list.
-            result.PosMachines = result.PosMachines.AddOrReplace(posMachine, null);
+            result.PosMachines = ListHelper.AddOrReplace(result.PosMachines, posMachine, null);
         }
 
         return apiResult;
@@ -273,7 +273,7 @@ public class PosMachineService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.PosMachines = result.PosMachines.AddOrReplace(posMachine, apiResult.Data);
+            result.PosMachines = ListHelper.AddOrReplace(result.PosMachines, posMachine, apiResult.Data);
         }
 
         return apiResult;
@@ -289,7 +289,7 @@ public class PosMachineService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.PosMachines = result.PosMachines.AddOrReplace(posMachine, apiResult.Data);
+            result.PosMachines = ListHelper.AddOrReplace(result.PosMachines, posMachine, apiResult.Data);
 
             Helper.SetChanges(ETransferConfigDataFlag.Devices);
         }
@@ -302,7 +302,7 @@ public class PosMachineService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.PosMachines = result.PosMachines.AddOrReplace(posMachine, apiResult.Data);
+            result.PosMachines = ListHelper.AddOrReplace(result.PosMachines, posMachine, apiResult.Data);
         }
 
         return apiResult;

@@ -57,7 +57,7 @@ public class ProductAdjectiveService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.Adjectives = result.Adjectives.AddOrReplace(adjective, apiResult.Data);
+            result.Adjectives = Brimera.Common.ListHelper.AddOrReplace(result.Adjectives, adjective, apiResult.Data);
 
             Helper.SetChanges(ETransferConfigDataFlag.Products);
         }
@@ -73,7 +73,7 @@ public class ProductAdjectiveService
         if (apiResult.IsSuccess)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.Adjectives = result.Adjectives.AddOrReplace(adjective, null);
+            result.Adjectives = Brimera.Common.ListHelper.AddOrReplace(result.Adjectives, adjective, null);
 
             Helper.SetChanges(ETransferConfigDataFlag.Products);
         }
@@ -91,7 +91,7 @@ public class ProductAdjectiveService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.Adjectives = result.Adjectives.AddOrReplace(adjective, apiResult.Data);
+            result.Adjectives = Brimera.Common.ListHelper.AddOrReplace(result.Adjectives, adjective, apiResult.Data);
         }
 
         return apiResult;

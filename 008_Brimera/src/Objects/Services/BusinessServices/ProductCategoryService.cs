@@ -35,7 +35,7 @@ public class ProductCategoryService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.ProductCategories = result.ProductCategories.AddOrReplace(productCategory, apiResult.Data);
+            result.ProductCategories = Brimera.Common.ListHelper.AddOrReplace(result.ProductCategories, productCategory, apiResult.Data);
 
             // Products are flagged only after the saved category is in the cache.
             Helper.SetChanges(ETransferConfigDataFlag.Products);
@@ -55,7 +55,7 @@ public class ProductCategoryService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             var result = _ConfigDataStore.GetConfigObject();
-            result.ProductCategories = result.ProductCategories.AddOrReplace(productCategory, apiResult.Data);
+            result.ProductCategories = Brimera.Common.ListHelper.AddOrReplace(result.ProductCategories, productCategory, apiResult.Data);
         }
 
         return apiResult;

@@ -33,7 +33,7 @@ public class SalesLocationService
         if (apiResult.IsSuccess && apiResult.Data != null)
         {
             ConfigObject configObject = _ConfigDataStore.GetConfigObject();
-            configObject.SalesLocations = configObject.SalesLocations.AddOrReplace(salesLocation, apiResult.Data!);
+            configObject.SalesLocations = ListHelper.AddOrReplace(configObject.SalesLocations, salesLocation, apiResult.Data!);
         }
 
         return apiResult;
@@ -47,7 +47,7 @@ public class SalesLocationService
             ConfigObject configObject = _ConfigDataStore.GetConfigObject();
             // The stored list is updated only after the API reports success with data, so a failed
             // save leaves local configuration unchanged.
-            configObject.SalesLocations = configObject.SalesLocations.AddOrReplace(salesLocation, apiResult.Data!);
+            configObject.SalesLocations = ListHelper.AddOrReplace(configObject.SalesLocations, salesLocation, apiResult.Data!);
 
             // Only a successful save flags sales locations for transfer; reloading and deleting do
             // not.
@@ -66,7 +66,7 @@ public class SalesLocationService
             // Passing null as the replacement is how a deleted location is dropped from the local
             // list; AddOrReplace's handling of null is what removes it, so the list only changes
             // after the API confirms the delete.
-            configObject.SalesLocations = configObject.SalesLocations.AddOrReplace(salesLocation, null!);
+            configObject.SalesLocations = ListHelper.AddOrReplace(configObject.SalesLocations, salesLocation, null!);
         }
 
         return apiResult;

@@ -38,7 +38,7 @@ public class SystemConfigurationStateService
                 // state and the one the API returned, so later reads through
                 // GetBusinessEntitySystemConfiguration see the server copy. When no ConfigObject
                 // is loaded, the API save still counts as success but nothing local is updated.
-                config.BusinessEntitySystemConfigurationStates = config.BusinessEntitySystemConfigurationStates.AddOrReplace(systemConfigurationState, result.Data);
+                config.BusinessEntitySystemConfigurationStates = ListHelper.AddOrReplace(config.BusinessEntitySystemConfigurationStates, systemConfigurationState, result.Data);
             }
         }
 

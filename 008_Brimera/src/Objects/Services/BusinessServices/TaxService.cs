@@ -63,7 +63,7 @@ namespace Brimera.Objects.Services.BusinessServices
             if (result.IsSuccess && result.Data != null)
             {
                 var configObject = _ConfigDataStore.GetConfigObject();
-                configObject.Taxes = configObject.Taxes.AddOrReplace(tax, result.Data);
+                configObject.Taxes = ListHelper.AddOrReplace(configObject.Taxes, tax, result.Data);
             }
 
             return result;
@@ -76,7 +76,7 @@ namespace Brimera.Objects.Services.BusinessServices
             if (result.IsSuccess && result.Data != null)
             {
                 var configObject = _ConfigDataStore.GetConfigObject();
-                configObject.Taxes = configObject.Taxes.AddOrReplace(tax, result.Data);
+                configObject.Taxes = ListHelper.AddOrReplace(configObject.Taxes, tax, result.Data);
                 // Saving a tax raises the USER transfer flag, not a tax-specific one.
                 Helper.SetChanges(ETransferConfigDataFlag.USER);
             }
@@ -92,7 +92,7 @@ namespace Brimera.Objects.Services.BusinessServices
             {
                 var configObject = _ConfigDataStore.GetConfigObject();
                 // Passing null as the replacement removes the tax from the cached list.
-                configObject.Taxes = configObject.Taxes.AddOrReplace(tax, null);
+                configObject.Taxes = ListHelper.AddOrReplace(configObject.Taxes, tax, null);
             }
 
             return result;

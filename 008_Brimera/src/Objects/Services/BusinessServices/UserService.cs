@@ -55,7 +55,7 @@ namespace Brimera.Objects.Services.BusinessServices
             if (result.IsSuccess && result.Data != null)
             {
                 var configObject = _ConfigDataStore.GetConfigObject();
-                configObject.Users = configObject.Users.AddOrReplace(user, result.Data);
+                configObject.Users = ListHelper.AddOrReplace(configObject.Users, user, result.Data);
             }
 
             return result;
@@ -68,7 +68,7 @@ namespace Brimera.Objects.Services.BusinessServices
             {
                 var configObject = _ConfigDataStore.GetConfigObject();
                 // Null as the replacement removes the user from the cached array.
-                configObject.Users = configObject.Users.AddOrReplace(user, null);
+                configObject.Users = ListHelper.AddOrReplace(configObject.Users, user, null);
                 Helper.SetChanges(ETransferConfigDataFlag.USER);
             }
 
@@ -102,7 +102,7 @@ namespace Brimera.Objects.Services.BusinessServices
             if (result.IsSuccess && result.Data != null)
             {
                 var configObject = _ConfigDataStore.GetConfigObject();
-                configObject.Users = configObject.Users.AddOrReplace(user, result.Data);
+                configObject.Users = ListHelper.AddOrReplace(configObject.Users, user, result.Data);
                 Helper.SetChanges(ETransferConfigDataFlag.USER);
             }
 

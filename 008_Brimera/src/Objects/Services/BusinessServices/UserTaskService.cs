@@ -70,7 +70,7 @@ namespace Brimera.Objects.Services.BusinessServices
                 HourlyRate = hourlyRate,
                 BeginDate = beginDate,
                 TaskCode = taskCode,
-                TaskStatus = EUserTaskStatus.InProgress,
+                TaskStatus = EUserTaskStatus.Started,
                 UserTaskId = Guid.NewGuid()
             };
         }
@@ -87,7 +87,7 @@ namespace Brimera.Objects.Services.BusinessServices
             {
                 AffectedUserLogin = "anonyme",
                 TaskCode = taskCode,
-                TaskStatus = EUserTaskStatus.InProgress,
+                TaskStatus = EUserTaskStatus.Started,
                 BeginDate = beginDate,
                 EndDate = endDate,
                 UserTaskId = Guid.NewGuid()
