@@ -153,6 +153,7 @@ public enum ESystemConfiguration
     GiftCard = 1073741824,
     // Names another version gives to the features above.
     None = Null,
+    CashDrawer1 = CashDrawer,
     StepVoucherSystem = VoucherSystem,
     TpeItf = Tpe,
     PreparationScreen = KitchenPrinter,
@@ -176,7 +177,15 @@ public enum EApiConnectionMode
     [EnumMember]
     Cloud,
     [EnumMember]
-    Hub
+    Hub,
+    /// <summary>
+    /// The bypass mode: the settings keep it stored but read it back as Local.
+    /// </summary>
+    [EnumMember]
+    Pc,
+    // Names another version gives to these modes.
+    Api = WebApi,
+    BusinessCentral = Hub
 }
 
 

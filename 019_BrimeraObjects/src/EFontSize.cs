@@ -29,5 +29,22 @@ public enum EFontSize
     [EnumMember]
     ExtraLarge,
     [EnumMember]
-    Huge
+    Huge,
+    // Names other versions give to these sizes: the ESC/POS multipliers (width X, height Y) and
+    // the police numbers, which follow the order above from ePolice1 = Normal.
+    Default = Normal,
+    ExtraSmall = VerySmall,
+    Rather = Title,
+    Big = Header1,
+    Big2X1Y = Header2,
+    Big3X1Y = Header3,
+    Big2X = Title,
+    Big3X2Y = ExtraLarge,
+    Big3X3Y = ExtraLarge,
+    ePolice2 = Header1,
+    ePolice3 = Header2,
+    ePolice4 = Header3,
+    ePolice5 = Title,
+    ePolice6 = Small,
+    ePolice7 = VerySmall
 }

@@ -42,5 +42,14 @@ public enum ESalesStatus
     [EnumMember] NoteMaidArchived = 12,
     // Names another version gives to these statuses.
     ToInitialize = PendingPayment,
-    Closed8 = Closed
+    Closed8 = Closed,
+    BrandNew = New,
+    OPEN = New,
+    VALIDATED = Reserved,
+    SELLED = Started,
+    TOSEND = Processing,
+    WAITINGFORPAYMENT = PendingPayment,
+    TOSENDED = Shipped,
+    TOPAY = Closed,
+    ANSWEREDON = Archived
 }

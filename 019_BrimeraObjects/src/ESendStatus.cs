@@ -25,6 +25,14 @@ public enum ESendStatus
     PreparationFinished = Ready,
     Delivered = Shipped,
     Possible = -1,
+    // Names the till's colour converter gives to these statuses, in the same order.
+    NotSet = ToSend,
+    Error = Sended,
+    Idle = Requested,
+    Processing = Preparing,
+    Partial = Ready,
+    Full = Shipped,
+    Waiting = Prepared,
 }
 
 /// <summary>

@@ -19,5 +19,17 @@ namespace Brimera.Objects
         Paused = 3,
         Ended = 4,
         Canceled = 5,
+        // Names other versions give to these statuses.
+        Created = New,
+        Progress = Confirmed,
+        InProgress = Started,
+        PostAuto = Paused,
+        Closed = Ended,
+        Post = Ended,
+        Done = Ended,
+        Validated = Ended,
+        Cancelled = Canceled,
+        Deleted = Canceled,
+        Rejected = Canceled,
     }
 }

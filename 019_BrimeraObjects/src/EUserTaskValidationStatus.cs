@@ -9,5 +9,12 @@ namespace Brimera.Objects
         Unpaid = 0,
         Paid = 1,
         Canceled = 2,
+        // Names other versions give to these statuses.
+        ValidationRequestNotReceived = Unpaid,
+        ToComplete = Unpaid,
+        ValidationAccepted = Paid,
+        Valid = Paid,
+        ValidationRefused = Canceled,
+        Rejected = Canceled,
     }
 }

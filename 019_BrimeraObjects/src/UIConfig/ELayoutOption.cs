@@ -7,6 +7,10 @@ namespace Brimera.Objects.UIConfig
         /// </summary>
         Start,
         Center,
-        End
+        End,
+        // Names another version gives to these options.
+        eLayoutOptionStart = Start,
+        eLayoutOptionCenter = Center,
+        eLayoutOptionEnd = End
     }
 }

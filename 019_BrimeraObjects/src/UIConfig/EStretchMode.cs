@@ -7,6 +7,10 @@ namespace Brimera.Objects.UIConfig
         /// </summary>
         Uniform,
         Fill,
-        Center
+        Center,
+        // Names another version gives to these modes: fit without stretching, unscaled, stretched.
+        eNoStretchFit = Uniform,
+        eNoStretchStartOnTop = Center,
+        eStretchWithLimitSize = Fill
     }
 }

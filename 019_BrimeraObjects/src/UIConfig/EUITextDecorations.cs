@@ -7,6 +7,7 @@ namespace Brimera.Objects.UIConfig
         /// </summary>
         None = 0,
         Underline = 1,
-        StrikeThrough = 2
+        StrikeThrough = 2,
+        Strikethrough = StrikeThrough
     }
 }
