@@ -10,6 +10,37 @@ namespace Brimera.Objects
     /// </summary>
     public partial class Product
     {
+        /// <summary>The miscellaneous product that free lines are taken against, their name and price typed in.</summary>
+        public static readonly Guid DefaultProductId = new Guid("00000000-0000-0000-0000-000000000A00");
+
+        /// <summary>
+        /// The reference a product keeps from its creation: its external reference, or else its name at
+        /// that time, so that what is filed under it survives a later rename.
+        /// </summary>
+        public static string ReferenceNameAtCreation(string externalRef, string name)
+        {
+            return string.IsNullOrEmpty(externalRef) ? name : externalRef;
+        }
+
+        public Guid Id { get => ProductId; set => ProductId = value; }
+
+        public string ImagePath { get => ImageSource; set => ImageSource = value; }
+
+        public bool IsSendStatusToReady
+        {
+            get => ProductFlagsHelper.GetIsSendStatusToReady((EProductFlags)xFlags.GetValueOrDefault());
+            set => xFlags = (int)ProductFlagsHelper.SetIsSendStatusToReady((EProductFlags)xFlags.GetValueOrDefault(), value);
+        }
+
+        [DataMember]
+        public Guid ProductSubCategoryId { get; set; }
+
+        [DataMember]
+        public DateTime? CreateDate { get; set; }
+
+        [DataMember]
+        public DateTime? ModifiedDate { get; set; }
+
         public string InternalCode { get => Code; set => Code = value; }
 
         public decimal StandardUnitSellPrice { get => UnitPrice; set => UnitPrice = value; }

@@ -17,9 +17,9 @@ namespace Brimera.Objects
     public class Role : BaseObject {
         public static readonly Role RoleEmpty = new Role();
         public static readonly string SysAdmin = "SysAdmin";
-        public static readonly string Admin = "Admin";
-        public static readonly string Manager = "Manager";
-        public static readonly string User = "User";
+        public const string Admin = "Admin";
+        public const string Manager = "Manager";
+        public const string User = "User";
         public static readonly string Profil01 = "Profil01";
         public static readonly string Profil02 = "Profil02";
         public static readonly string Profil03 = "Profil03";

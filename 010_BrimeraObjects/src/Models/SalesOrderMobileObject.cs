@@ -67,6 +67,10 @@ namespace Brimera.Objects
 		public List<TextItem> ResultOrderTextItems { get; set; }
 		public List<TextItem> ResultReceiptTextItems { get; set; }
 		public List<TextItem> ResultNoteTextItems { get; set; }
+		/// <summary>The card slips (SeparateCBTransactions), the proof and the product vouchers, each printed apart.</summary>
+		public List<TextItem> ResultCBTransactionsTextItems { get; set; }
+		public List<TextItem> ResultProofTextItems { get; set; }
+		public List<TextItem> ResultProductVouchersTextItems { get; set; }
 	}
 
 	/// <summary>

@@ -8,6 +8,15 @@ namespace Brimera.Objects
     [DataContract]
     public class ProductCategory
     {
+        /// <summary>The all-zero Guid and this Name stand for "no category", as for ProductSubCategory.</summary>
+        public static readonly System.Guid NoProductCategoryId = System.Guid.Empty;
+        public const string NoProductCategoryName = "AUCUNE";
+
+        [DataMember]
+        public System.Guid ProductCategoryId { get; set; }
+
+        public string Name { get => CategoryName; set => CategoryName = value; }
+
         [DataMember]
         public string CategoryName
         {
