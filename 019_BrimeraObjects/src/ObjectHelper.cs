@@ -53,25 +53,38 @@ namespace Brimera.Objects
 			return null;
 		}
 
-		public static string SerializeObject(object o, bool useStandardSettings = false)
+		/// <summary>
+		/// isFullObjectForced: false is another version's name for useStandardSettings (no type names);
+		/// indented: false writes one line and excludeNull drops null members.
+		/// </summary>
+		public static string SerializeObject(object o, bool useStandardSettings = false, bool indented = true, bool excludeNull = false, bool isFullObjectForced = true)
 		{
 			if (o == null)
 			{
 				return null;
 			}
-			return JsonConvert.SerializeObject(o, useStandardSettings ? S_StandardSettings : S_Settings);
+			var settings = useStandardSettings || !isFullObjectForced ? S_StandardSettings : S_Settings;
+			if (!indented || excludeNull)
+			{
+				settings = new JsonSerializerSettings(settings)
+				{
+					Formatting = indented ? settings.Formatting : Formatting.None,
+					NullValueHandling = excludeNull ? NullValueHandling.Ignore : settings.NullValueHandling
+				};
+			}
+			return JsonConvert.SerializeObject(o, settings);
 		}
 
 		/// <summary>
 		/// Null or empty text gives default(T): null, or zero/false for value types.
 		/// </summary>
-		public static T DeserializeObject<T>(string s, bool useStandardSettings = false)
+		public static T DeserializeObject<T>(string s, bool useStandardSettings = false, bool isFullObjectForced = true)
 		{
 			if (string.IsNullOrEmpty(s))
 			{
 				return default;
 			}
-			return JsonConvert.DeserializeObject<T>(s, useStandardSettings ? S_StandardSettings : S_Settings);
+			return JsonConvert.DeserializeObject<T>(s, useStandardSettings || !isFullObjectForced ? S_StandardSettings : S_Settings);
 		}
 
 		public static CultureInfo GetFrCultureInfo()

@@ -3,17 +3,7 @@ using System.Collections.Generic;
 namespace Brimera.Objects.Analysis
 {
     /// <summary>A field of a pivot table: its key among the row cells and the label it shows.</summary>
-    public class PivotField
-    {
-        public PivotField(string key, string labelKey)
-        {
-            Key = key;
-            LabelKey = labelKey;
-        }
-
-        public string Key { get; }
-        public string LabelKey { get; }
-    }
+    public record PivotField(string Key, string LabelKey);
 
     /// <summary>
     /// The values a field offers in its selection list: at most PivotEngine.MaxFilterValues of
