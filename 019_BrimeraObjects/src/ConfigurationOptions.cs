@@ -49,6 +49,35 @@ namespace Brimera.Objects
     [DataContract]
     public partial class PrintReceiptOptions : BaseObject
     {
+        [DataMember] public bool PrintTopLogo1 { get; set; }
+        [DataMember] public bool PrintHeaderMsg { get; set; }
+        [DataMember] public string HeaderMsg { get; set; }
+        [DataMember] public bool PrintFooterMsg { get; set; }
+        [DataMember] public string FooterMsg { get; set; }
+        /// <summary>Copies printed after the receipt itself.</summary>
+        [DataMember] public int ReceiptPrintCopies { get; set; }
+        /// <summary>"POS" (the receipt printer), "PDF" (a file in PDFPath) or "MAIL".</summary>
+        [DataMember] public string PrintMethod { get; set; }
+        [DataMember] public string PDFPath { get; set; }
+        /// <summary>What the receipt shows: business identity, contacts, header blocks and line details.</summary>
+        [DataMember] public bool PrintBusinessEntityName { get; set; }
+        [DataMember] public bool PreferPrintBusinessEntityNameAlias1 { get; set; }
+        [DataMember] public bool PrintBusinessAltId1 { get; set; }
+        [DataMember] public bool PrintPhone { get; set; }
+        [DataMember] public bool PrintMobile { get; set; }
+        [DataMember] public bool PrintInternetInfos { get; set; }
+        [DataMember] public bool PrintHeaderCustomer { get; set; }
+        [DataMember] public bool PrintHeaderCollect { get; set; }
+        [DataMember] public bool PrintLocationItem { get; set; }
+        [DataMember] public bool PrintLevel { get; set; }
+        [DataMember] public bool PrintAdjectives { get; set; }
+        [DataMember] public bool PrintUnitPriceZero { get; set; }
+        [DataMember] public bool PrintTotalDuePerGuest { get; set; }
+        [DataMember] public bool AlternateSalesOrderDetailLine { get; set; }
+        [DataMember] public bool ReceiptPrintPackageDetail { get; set; }
+        [DataMember] public bool ReceiptPrintSPSetDetail { get; set; }
+        [DataMember] public bool ReceiptPrintSpecialOfferSetDetail { get; set; }
+
         public static PrintReceiptOptions Deserialize(string json) => ObjectHelper.DeserializeObject<PrintReceiptOptions>(json);
 
         public override string ToString() => ObjectHelper.SerializeObject(this);
@@ -99,15 +128,35 @@ namespace Brimera.Objects
     [DataContract]
     public partial class BeverageDispenser : BaseObject
     {
+        [DataMember] public EBeverageDispenserType Type { get; set; }
+        [DataMember] public BarDistributionConfig BarDistributionConfig { get; set; } = new BarDistributionConfig();
+        /// <summary>Serial port of the IMTB (BevTouch) controller, and whether it runs in debit/credit mode.</summary>
+        [DataMember] public PosComPeripheric ImtbPeripheric { get; set; } = new PosComPeripheric();
+        [DataMember] public bool ImtbDebitModeActive { get; set; }
+
         public static BeverageDispenser Deserialize(string json) => ObjectHelper.DeserializeObject<BeverageDispenser>(json);
 
         public override string ToString() => ObjectHelper.SerializeObject(this);
+    }
+
+    /// <summary>The two Bar Distribution controllers, and whether the server drives them.</summary>
+    [DataContract]
+    public class BarDistributionConfig
+    {
+        [DataMember] public bool IsPrintedByServer { get; set; }
+        [DataMember] public PosComPeripheric P1 { get; set; } = new PosComPeripheric();
+        [DataMember] public PosComPeripheric P2 { get; set; } = new PosComPeripheric();
     }
 
     /// <summary>Business-wide settings, kept as JSON in the configuration state.</summary>
     [DataContract]
     public partial class BusinessConfigurationData : BaseObject
     {
+        /// <summary>Users get their rights from their role rather than their own settings.</summary>
+        [DataMember] public bool UseRoleSecurity { get; set; }
+        /// <summary>The back office shows the factory (central production) apps.</summary>
+        [DataMember] public bool UseFactoryApps { get; set; }
+
         public static BusinessConfigurationData Deserialize(string json) => ObjectHelper.DeserializeObject<BusinessConfigurationData>(json);
 
         public override string ToString() => ObjectHelper.SerializeObject(this);
@@ -117,6 +166,11 @@ namespace Brimera.Objects
     [DataContract]
     public partial class BusinessEntityData : BaseObject
     {
+        /// <summary>Bank details printed on bills, the payment delay in days and the payment terms.</summary>
+        [DataMember] public string BankData { get; set; }
+        [DataMember] public int CashInDelayInDays { get; set; }
+        [DataMember] public string CashInCondition { get; set; }
+
         public static BusinessEntityData Deserialize(string json) => ObjectHelper.DeserializeObject<BusinessEntityData>(json);
 
         public override string ToString() => ObjectHelper.SerializeObject(this);

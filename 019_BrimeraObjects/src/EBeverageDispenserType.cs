@@ -7,5 +7,6 @@ namespace Brimera.Objects
         /// </summary>
         BarDistribution,
         Imtb,
+        BevTouch = Imtb,
     }
 }

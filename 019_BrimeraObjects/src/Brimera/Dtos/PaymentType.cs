@@ -9,6 +9,17 @@ namespace Brimera.Objects
     [DataContract]
     public partial class PaymentType
     {
+        [DataMember] public System.Guid PaymentTypeId { get; set; }
+        /// <summary>Position in the lists of the till and the back office.</summary>
+        [DataMember] public int Index { get; set; }
+        [DataMember] public bool OpenCashDrawer { get; set; }
+        [DataMember] public string ExternalRef { get; set; }
+
+        public string Label => GetPaymentTypeLabel(Type);
+
+        /// <summary>A code the program knows by name (see PaymentTypeCatalog): its code stays as it is.</summary>
+        public bool IsFixed => Find(Type) != null;
+
         [DataMember]
         public bool IsActive
         {
