@@ -233,7 +233,21 @@ public enum EUserApplication
     /// be added here explicitly.
     /// </summary>
     [EnumMember]
-    ALL = SalesManagement | EndOfServiceManagement | UserManagement | ProductManagement | TechAdmin | BusinessManagement | Retired40 | Retired80 | Quit | LogManagement | StockManagement | CashCounter | Calc | CashDrawer | IgnoreOutOfStockAction
+    ALL = SalesManagement | EndOfServiceManagement | UserManagement | ProductManagement | TechAdmin | BusinessManagement | Retired40 | Retired80 | Quit | LogManagement | StockManagement | CashCounter | Calc | CashDrawer | IgnoreOutOfStockAction,
+    // Names other versions give to these rights; the back office is the business management.
+    Sales = SalesManagement, CanAccessSalesApps = SalesManagement,
+    EoS = EndOfServiceManagement, CanAccessToEndOfServicesApp = EndOfServiceManagement,
+    ManageUsers = UserManagement, CanMaintainUsers = UserManagement,
+    ManageProducts = ProductManagement, CanMaintainProducts = ProductManagement,
+    CanMaintainTech = TechAdmin,
+    BusinessParameters = BusinessManagement, CanAccessToBusiness = BusinessManagement, BackOffice = BusinessManagement,
+    CanQuit = Quit,
+    LogConsult = LogManagement, CanConsultLogs = LogManagement,
+    ManageStock = StockManagement, CanHowHisOwnStock = StockManagement,
+    CanPutMoneyInOrOutOfTheCash = CashCounter,
+    Calculator = Calc, CanAccessCalc = Calc,
+    CanOpenCashDrawer = CashDrawer,
+    CanIgnoreAllOutOfStock = IgnoreOutOfStockAction
 }
 
 [DataContract(Name = "SystemSection")]

@@ -18,5 +18,12 @@ namespace Brimera.Objects
         DepositCreditNote,
         [EnumMember]
         MonthlyInvoice,
+        // Names another version gives to these kinds; a grouping bill is the monthly bill of the
+        // tickets it groups.
+        Bill = Invoice,
+        Deposit = DepositInvoice,
+        CommercialCreditNote = DepositCreditNote,
+        Monthly = MonthlyInvoice,
+        Grouping = MonthlyInvoice,
     }
 }

@@ -52,6 +52,10 @@ public enum EPrintLocation
     [EnumMember]
     PrepaPrinter4 = 0x1000,
 
+    // Names another version gives to the printers.
+    Kitchen1 = KitchenPrinter1, Kitchen2 = KitchenPrinter2, Kitchen3 = KitchenPrinter3, Kitchen4 = KitchenPrinter4,
+    Bar1 = BarPrinter1, Bar2 = BarPrinter2, Bar3 = BarPrinter3, Bar4 = BarPrinter4,
+    Prepa1 = PrepaPrinter1, Prepa2 = PrepaPrinter2, Prepa3 = PrepaPrinter3, Prepa4 = PrepaPrinter4,
     [EnumMember]
     All = PosPrinter | KitchenPrinter1 | KitchenPrinter2 | KitchenPrinter3 | KitchenPrinter4 | BarPrinter1 | BarPrinter2 | BarPrinter3 | BarPrinter4 | PrepaPrinter1 | PrepaPrinter2 | PrepaPrinter3 | PrepaPrinter4
 }

@@ -21,5 +21,22 @@ public enum ESecurityCodeCheck
     UserId = 100,
     ManagerId = 101,
     AdminId = 102,
-    BothSellerAndSupervisorCode = ManagerId
+    BothSellerAndSupervisorCode = ManagerId,
+    // Names another version gives to these checks: the common ones (no check, any existing level
+    // code, the manager level downwards, the user's identity, a manager or an admin profile)...
+    None = NoCode,
+    ExistingCode = SalesCode,
+    Decreasing = ManagerCode,
+    UserCode = UserId,
+    ManagerProfile = ManagerId,
+    AdminProfile = AdminId,
+    // ...and each function's own code.
+    ChangeDiscountPercent = DiscountCode,
+    CancelSalesOrderCheck = CancelCode,
+    BackOfficeSecurityCheck = AdminFunctionCode,
+    EndOfServiceCheck = EndOfServiceCode,
+    OpenDrawerCheck = OpenDrawerCode,
+    ClosePointOfSaleNoteCountCheck = PrintNoteCode,
+    PrintProofCheck = ProofCode,
+    ShutdownCheck = ShutdownCode
 }

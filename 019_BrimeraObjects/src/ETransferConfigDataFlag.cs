@@ -40,5 +40,23 @@ namespace Brimera.Objects
         /// </summary>
         [EnumMember]
         AllExceptStock = 31,
+        // Names another version gives to the data a change touches, joined to the part that
+        // carries it: product data, keyboards, sales locations, business entity settings, stock.
+        PRODUCT = Products,
+        Labels = Products,
+        NamingInformation = Products,
+        Images = Products,
+        POSData = Products,
+        STANDARD_ITEMS = Products,
+        ProductPage = Keyboards,
+        DisplayName = Keyboards,
+        SalesTypeOptions = SalesLocations,
+        User = BusinessEntity,
+        Rights = BusinessEntity,
+        ETCD_ROLES = BusinessEntity,
+        SystemConfiguration = BusinessEntity,
+        VoiceAssistantConfiguration = BusinessEntity,
+        OptionsDataChanged = BusinessEntity,
+        Suppliers = StockConfig,
     }
 }

@@ -10,7 +10,6 @@ namespace Brimera.Objects
     public class CancelledDetailLine { }
     public class FidelityProgramDataItem { }
     public class GiftCardOperationLine { }
-    public class MonthlyBillGroupResult { }
     public class OptionForCustomer { }
     public class PlanifiedProductLine { }
     public class PosMachineProfil { }
@@ -35,8 +34,6 @@ namespace Brimera.Objects.Api.Universal.Payloads
     public class CloudAdminBucket { }
     public class FactoryStore { }
     public class FiscalConfigurationSalesType { }
-    public class InstalledMachine { }
-    public class InstalledService { }
 }
 namespace Brimera.Apaleo
 {

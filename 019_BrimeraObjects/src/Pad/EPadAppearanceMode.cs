@@ -7,6 +7,8 @@ namespace Brimera.Objects.Pad
         /// </summary>
         Layout1,
         Layout2,
-        Layout3
+        Layout3,
+        // The name another version gives to the default layout.
+        Attached = Layout1
     }
 }

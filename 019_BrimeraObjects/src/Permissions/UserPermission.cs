@@ -34,5 +34,13 @@ namespace Brimera.Objects.Permissions
         /// The highest value is 17; the next permission takes 18.
         /// </summary>
         CanPrintProof = 17,
+        // Names the back office gives to these permissions.
+        CanMaintainUsers = CanManageUsers,
+        OTI_EDIT_USERS = CanManageUsers,
+        CreateAdmin = CanManageUsers,
+        Admin = CanManageUsers,
+        BackOfficeAdmin = CanConfigure,
+        TaxOptions = CanConfigure,
+        ReadCurrentReport = CanViewStatistics,
     }
 }

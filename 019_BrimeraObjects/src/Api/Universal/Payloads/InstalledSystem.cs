@@ -53,6 +53,31 @@ namespace Brimera.Objects.Api.Universal.Payloads
         public DateTime? ObtainedDate { get; set; }
     }
 
+    /// <summary>A machine of the system: its state, its licence and its subscription (either may be null).</summary>
+    [DataContract]
+    public class InstalledMachine
+    {
+        [DataMember] public string Name { get; set; }
+        [DataMember] public string DeviceType { get; set; }
+        [DataMember] public bool IsActive { get; set; }
+        [DataMember] public bool IsPaired { get; set; }
+        [DataMember] public bool IsSuspended { get; set; }
+        [DataMember] public InstalledLicence Licence { get; set; }
+        [DataMember] public InstalledLicence Subscription { get; set; }
+    }
+
+    /// <summary>A connected service: whether it runs, whether the licence covers it, its level and since when.</summary>
+    [DataContract]
+    public class InstalledService
+    {
+        [DataMember] public string Code { get; set; }
+        [DataMember] public string Label { get; set; }
+        [DataMember] public bool Active { get; set; }
+        [DataMember] public bool Licensed { get; set; }
+        [DataMember] public string Level { get; set; }
+        [DataMember] public DateTime? Since { get; set; }
+    }
+
     [DataContract]
     public class InstalledDeviceCount
     {
