@@ -360,7 +360,10 @@ public enum ERoleFlag1
     CanAccessToArchiveApp = 0x800,
     CanAccessToUserReport = 0x2000,
     CanCreateLost = 0x4000,
+    /// <summary>Set in the back office's role form (end of service); nothing on the till reads it yet.</summary>
+    CanCreateNegativeReceipts = 0x8000,
     // Names another version gives to these rights.
+    CanAccessToClosedSalesOrdersApp = CanAccessClosedSalesOrdersApp,
     SalesOrderVoid = CanCreateLost,
     HistoryManagement = CanAccessToStatisticApp,
     CustomerManagement = CanAccessToCustomers,
@@ -412,6 +415,7 @@ public enum ESalesTypeRoleFlag1
     SalesOrderDeleteAll = CanCancelSalesOrder,
     SalesOrderPaymentViewTicket = CanRePrintLastReceipt,
     SalesOrderPrintNote = CanPrintNote,
+    CanCancelSalesOrderNote = CanCancelSalesOrder,
 }
 
 [Flags]

@@ -20,5 +20,7 @@ namespace Brimera.Objects
         Refunded,
         [EnumMember]
         InMonthlyInvoice,
+        // The name another version gives to a bill still to be cashed in.
+        ToCash = Unpaid,
     }
 }

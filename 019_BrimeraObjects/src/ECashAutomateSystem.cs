@@ -32,4 +32,9 @@ public enum ECashAutomateSystem
 	Cashlogy,
 	[EnumMember]
 	CashDev,
+    // Names another version gives to these systems.
+    Unknown = None,
+    SilcoManete4x = OxhooLink,
+    GloryCashInOut = Glory,
+    VneManete = Vne,
 }

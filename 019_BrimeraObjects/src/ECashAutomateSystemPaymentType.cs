@@ -14,4 +14,8 @@ public enum ECashAutomateSystemPaymentType
 	Cash,
 	[EnumMember]
 	EMV,
+    // Names another version gives to these types.
+    Unknown = None,
+    CashPayment = Cash,
+    CardPayment = EMV,
 }

@@ -28,5 +28,7 @@ public enum ECashInStatus
     /// Archived is last at 8. Adding a member before it changes its number.
     /// </summary>
     [EnumMember]
-    Archived
+    Archived,
+    // The name another version gives to an order left to be billed.
+    Abandoned = ToBill,
 }

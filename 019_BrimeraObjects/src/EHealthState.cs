@@ -8,5 +8,8 @@ public enum EHealthState
     Unchecked = -1,
     Ok = 0,
     Warning = 1,
-    Critical = 2
+    Critical = 2,
+    // Names another version gives to these states.
+    Unknown = Unchecked,
+    Error = Critical,
 }

@@ -18,6 +18,8 @@ public enum EProductType
     [EnumMember] EcoPart = 7,
     [EnumMember] DirectSet = 8,
     [EnumMember] Composition = 9,
+    // The name another version gives to a product sold as it is.
+    DIRECT_SALE = Product,
 }
 
 /// <summary>

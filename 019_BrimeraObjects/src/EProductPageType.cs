@@ -63,4 +63,6 @@ public enum EProductPageType
     SpecialConfiguration1 = WithOrWithout,
     InteractiveCatalogue = InteractiveCatalog,
     ModifierGroup = ProductModifier,
+    // The modifier groups are the pages of keyboard type.
+    IdPOSKeyboard = ProductModifier,
 }

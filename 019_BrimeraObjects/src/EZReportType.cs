@@ -16,5 +16,10 @@ namespace Brimera.Objects
         Day = 3,
         Month = 4,
         Date = 5,
+        // Names another version gives to these reports: a Z by its number, an archived day again, a month, dates.
+        XZReport = Z,
+        ZRepeatEndDateZReport = Day,
+        MonthlyZReport = Month,
+        DateReport = Date,
     }
 }

@@ -7,6 +7,7 @@ namespace Brimera.Objects.ApiClient.ConnectedServices
     {
         Known,
         None,
-        Unknown
+        Unknown,
+        Unverifiable = Unknown
     }
 }

@@ -9,5 +9,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
         Daily = 1,
         Service = 2,
         Monthly = 3,
+        // A Z report closes a service.
+        ZReport = Service,
     }
 }
