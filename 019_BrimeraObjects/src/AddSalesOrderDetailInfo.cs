@@ -42,5 +42,9 @@ namespace Brimera.Objects
         /// <summary>Name of the new line: the name asked for when there is one, else the product's.</summary>
         public static string GetLineName(Guid productId, string productName, string requestedName)
             => string.IsNullOrEmpty(requestedName) ? productName : requestedName;
+
+        /// <summary>Name of a free line as typed, trimmed; null when nothing usable was typed.</summary>
+        public static string FreeLineName(string typed)
+            => string.IsNullOrWhiteSpace(typed) ? null : typed.Trim();
     }
 }

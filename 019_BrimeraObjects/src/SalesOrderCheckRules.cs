@@ -8,7 +8,7 @@ namespace Brimera.Objects
         /// correction but one at 10:00:40 is. A modified time exactly 30 seconds after closing
         /// matches neither true nor false.
         /// </summary>
-        public static bool MatchesCorrectedAfterCashIn(SalesOrder salesOrder, bool? corrected)
+        public static bool MatchesCorrectedAfterCashIn(this SalesOrder salesOrder, bool? corrected)
         {
             if (corrected.HasValue)
             {
@@ -31,7 +31,7 @@ namespace Brimera.Objects
         /// A null flag matches every order; otherwise the order matches when the due total and the
         /// received payments differ exactly as requested.
         /// </summary>
-        public static bool MatchesUnbalanced(SalesOrder salesOrder, bool? unbalanced)
+        public static bool MatchesUnbalanced(this SalesOrder salesOrder, bool? unbalanced)
         {
             return (!unbalanced.HasValue || unbalanced.Value == (salesOrder.TotalDue != salesOrder.TotalPaymentReceived));
         }

@@ -20,6 +20,7 @@ namespace Brimera.Objects
         [DataMember] public Guid SalesTypeId { get; set; }
         [DataMember] public string Code { get; set; }
         [DataMember] public string Name { get; set; }
+        [DataMember] public string Description { get; set; }
         /// <summary>PriceTypeMode.Id of the tier this type sells at.</summary>
         [DataMember] public int PriceType { get; set; }
         [DataMember] public Guid TaxId { get; set; }

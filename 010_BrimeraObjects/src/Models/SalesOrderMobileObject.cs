@@ -53,6 +53,12 @@ namespace Brimera.Objects
 		public string ProofName { get; set; }
 		public int? ProofQty { get; set; }
 
+		/// <summary>Saves the order as a quotation, valid until QuotationEndDate, with its overall discount (-0.1 for 10 %) and reason.</summary>
+		public bool SaveQuotation { get; set; }
+		public DateTime? QuotationEndDate { get; set; }
+		public double? QuotationDiscountPercent { get; set; }
+		public string QuotationDiscountReason { get; set; }
+
 		public bool WithOrderTextItems { get; set; }
 		public bool WithReceiptTextItems { get; set; }
 		public bool WithMobileReceiptTextItems { get; set; }

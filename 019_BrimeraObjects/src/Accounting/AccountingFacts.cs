@@ -208,5 +208,7 @@ namespace Brimera.Objects
         public string Message { get; set; }
         /// <summary>Index of the entry concerned, when there is one.</summary>
         public int? EntryIndex { get; set; }
+        /// <summary>A failed control (blocking or a warning), rather than information.</summary>
+        public bool IsAnomaly => Severity != "information";
     }
 }

@@ -13,6 +13,12 @@ namespace Brimera.Objects {
         public Guid BrandId { get; set; }
 
         [DataMember]
+        public DateTime? CreateDate { get; set; }
+
+        [DataMember]
+        public DateTime? xModifiedDate { get; set; }
+
+        [DataMember]
         public string Name {
             get; set;
         }
