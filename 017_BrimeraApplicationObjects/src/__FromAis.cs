@@ -153,6 +153,7 @@ public enum ESystemConfiguration
     GiftCard = 1073741824,
     // Names another version gives to the features above.
     None = Null,
+    CashDrawer1 = CashDrawer,
     StepVoucherSystem = VoucherSystem,
     TpeItf = Tpe,
     PreparationScreen = KitchenPrinter,
@@ -176,7 +177,15 @@ public enum EApiConnectionMode
     [EnumMember]
     Cloud,
     [EnumMember]
-    Hub
+    Hub,
+    /// <summary>
+    /// The bypass mode: the settings keep it stored but read it back as Local.
+    /// </summary>
+    [EnumMember]
+    Pc,
+    // Names another version gives to these modes.
+    Api = WebApi,
+    BusinessCentral = Hub
 }
 
 
@@ -224,7 +233,21 @@ public enum EUserApplication
     /// be added here explicitly.
     /// </summary>
     [EnumMember]
-    ALL = SalesManagement | EndOfServiceManagement | UserManagement | ProductManagement | TechAdmin | BusinessManagement | Retired40 | Retired80 | Quit | LogManagement | StockManagement | CashCounter | Calc | CashDrawer | IgnoreOutOfStockAction
+    ALL = SalesManagement | EndOfServiceManagement | UserManagement | ProductManagement | TechAdmin | BusinessManagement | Retired40 | Retired80 | Quit | LogManagement | StockManagement | CashCounter | Calc | CashDrawer | IgnoreOutOfStockAction,
+    // Names other versions give to these rights; the back office is the business management.
+    Sales = SalesManagement, CanAccessSalesApps = SalesManagement,
+    EoS = EndOfServiceManagement, CanAccessToEndOfServicesApp = EndOfServiceManagement,
+    ManageUsers = UserManagement, CanMaintainUsers = UserManagement,
+    ManageProducts = ProductManagement, CanMaintainProducts = ProductManagement,
+    CanMaintainTech = TechAdmin,
+    BusinessParameters = BusinessManagement, CanAccessToBusiness = BusinessManagement, BackOffice = BusinessManagement,
+    CanQuit = Quit,
+    LogConsult = LogManagement, CanConsultLogs = LogManagement,
+    ManageStock = StockManagement, CanHowHisOwnStock = StockManagement,
+    CanPutMoneyInOrOutOfTheCash = CashCounter,
+    Calculator = Calc, CanAccessCalc = Calc,
+    CanOpenCashDrawer = CashDrawer,
+    CanIgnoreAllOutOfStock = IgnoreOutOfStockAction
 }
 
 [DataContract(Name = "SystemSection")]
@@ -337,7 +360,10 @@ public enum ERoleFlag1
     CanAccessToArchiveApp = 0x800,
     CanAccessToUserReport = 0x2000,
     CanCreateLost = 0x4000,
+    /// <summary>Set in the back office's role form (end of service); nothing on the till reads it yet.</summary>
+    CanCreateNegativeReceipts = 0x8000,
     // Names another version gives to these rights.
+    CanAccessToClosedSalesOrdersApp = CanAccessClosedSalesOrdersApp,
     SalesOrderVoid = CanCreateLost,
     HistoryManagement = CanAccessToStatisticApp,
     CustomerManagement = CanAccessToCustomers,
@@ -389,6 +415,7 @@ public enum ESalesTypeRoleFlag1
     SalesOrderDeleteAll = CanCancelSalesOrder,
     SalesOrderPaymentViewTicket = CanRePrintLastReceipt,
     SalesOrderPrintNote = CanPrintNote,
+    CanCancelSalesOrderNote = CanCancelSalesOrder,
 }
 
 [Flags]

@@ -53,6 +53,12 @@ namespace Brimera.Objects
 		public string ProofName { get; set; }
 		public int? ProofQty { get; set; }
 
+		/// <summary>Saves the order as a quotation, valid until QuotationEndDate, with its overall discount (-0.1 for 10 %) and reason.</summary>
+		public bool SaveQuotation { get; set; }
+		public DateTime? QuotationEndDate { get; set; }
+		public double? QuotationDiscountPercent { get; set; }
+		public string QuotationDiscountReason { get; set; }
+
 		public bool WithOrderTextItems { get; set; }
 		public bool WithReceiptTextItems { get; set; }
 		public bool WithMobileReceiptTextItems { get; set; }
@@ -67,6 +73,10 @@ namespace Brimera.Objects
 		public List<TextItem> ResultOrderTextItems { get; set; }
 		public List<TextItem> ResultReceiptTextItems { get; set; }
 		public List<TextItem> ResultNoteTextItems { get; set; }
+		/// <summary>The card slips (SeparateCBTransactions), the proof and the product vouchers, each printed apart.</summary>
+		public List<TextItem> ResultCBTransactionsTextItems { get; set; }
+		public List<TextItem> ResultProofTextItems { get; set; }
+		public List<TextItem> ResultProductVouchersTextItems { get; set; }
 	}
 
 	/// <summary>
