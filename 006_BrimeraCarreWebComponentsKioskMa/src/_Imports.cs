@@ -10,7 +10,6 @@ global using Microsoft.JSInterop;
 global using System.Threading.Tasks;
 global using System.Text.RegularExpressions;
 global using Brimera.CarreWebComponents.KioskManager;
-global using Brimera.CarreWebComponents.KioskManager.Controls;
 global using Brimera.CarreWebComponents.KioskManager.Services;
 global using Brimera.CarreWebComponents.KioskManager.Models;
 global using Brimera.Objects.Kiosk;

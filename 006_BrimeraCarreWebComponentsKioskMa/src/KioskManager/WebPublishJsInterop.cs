@@ -30,6 +30,15 @@ namespace Brimera.CarreWebComponents.KioskManager.KioskManager;
         {
             return await _JsRuntime.InvokeAsync<string>("navigator.clipboard.readText");
         }
+
+        /// <summary>
+        /// Wires the dialog's drop zone: the script reports drag enter and leave, and the dropped
+        /// files (name, size, base64 content) to the component's invokable methods.
+        /// </summary>
+        public async ValueTask InitWebPublishDialog<T>(DotNetObjectReference<T> dotNetRef) where T : class
+        {
+            await _JsRuntime.InvokeVoidAsync("webPublish.init", dotNetRef);
+        }
     }
 
     #endregion

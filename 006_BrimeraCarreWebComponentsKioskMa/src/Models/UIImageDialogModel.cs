@@ -47,12 +47,12 @@ public class UIImageDialogModel : BlazorDialogModelBase
 		ImageConfig = imageConfig ?? new UIImageConfig();
 		IsAdvancedMode = isAdvanced;
 		UIImageCapacity capacity = ImageConfig.Capacity;
-		CanEditImage = (capacity & UIImageCapacity.Source) != 0;
-		CanEditVideo = (capacity & UIImageCapacity.VideoSource) != 0;
-		CanEditStretchMode = (capacity & UIImageCapacity.StretchMode) != 0;
-		CanEditBackColor = (capacity & UIImageCapacity.BackColor) != 0;
-		CanEditHeight = (capacity & UIImageCapacity.Height) != 0;
-		CanEditWidth = (capacity & UIImageCapacity.Width) != 0;
+		CanEditImage = (capacity & UIImageCapacity.CanEditImage) != 0;
+		CanEditVideo = (capacity & UIImageCapacity.CanEditVideo) != 0;
+		CanEditStretchMode = (capacity & UIImageCapacity.CanEditStretchMode) != 0;
+		CanEditBackColor = (capacity & UIImageCapacity.CanEditBackColor) != 0;
+		CanEditHeight = (capacity & UIImageCapacity.CanEditHeight) != 0;
+		CanEditWidth = (capacity & UIImageCapacity.CanEditWidth) != 0;
 	}
 
 	/// <summary>

@@ -33,33 +33,33 @@ public class UITextDialogModel : BlazorDialogModelBase
 
 	public ColorPalette Palette => _ColorPalette;
 
-	public bool CanEditText => (TextConfig.Capacity & UITextCapacity.Text) != 0;
+	public bool CanEditText => (TextConfig.Capacity & UITextCapacity.CanEditText) != 0;
 
-	public bool ShowCaisseTranslationHint => (TextConfig.Capacity & UITextCapacity.Words) != 0;
+	public bool ShowCaisseTranslationHint => (TextConfig.Capacity & UITextCapacity.TextTranslatedOnCaisse) != 0;
 
-	public bool CanEditFontFamily => (TextConfig.Capacity & UITextCapacity.FontFamily) != 0;
+	public bool CanEditFontFamily => (TextConfig.Capacity & UITextCapacity.CanEditFontFamily) != 0;
 
 	/// <summary>
 	/// Any one of the font capacity bits is enough to show the font section.
 	/// </summary>
-	public bool CanEditFont => (TextConfig.Capacity & (UITextCapacity.Font | UITextCapacity.FontBold | UITextCapacity.FontItalic | UITextCapacity.FontDecorations)) != 0;
+	public bool CanEditFont => (TextConfig.Capacity & (UITextCapacity.CanEditFontSize | UITextCapacity.CanEditBold | UITextCapacity.CanEditItalic | UITextCapacity.CanEditUnderline | UITextCapacity.CanEditStrikeThrough)) != 0;
 
-	public bool CanEditColors => (TextConfig.Capacity & UITextCapacity.Colors) != 0;
+	public bool CanEditColors => (TextConfig.Capacity & (UITextCapacity.CanEditForeColor | UITextCapacity.CanEditBackColor)) != 0;
 
-	public bool CanEditAlignment => (TextConfig.Capacity & (UITextCapacity.Alignements | UITextCapacity.HorizontalAlignement)) != 0;
+	public bool CanEditAlignment => (TextConfig.Capacity & (UITextCapacity.CanEditVerticalTextAlignment | UITextCapacity.CanEditHorizontalTextAlignment)) != 0;
 
 	/// <summary>
 	/// The size section appears if height, width, margin or corner radius may be edited.
 	/// </summary>
-	public bool CanEditSize => (TextConfig.Capacity & (UITextCapacity.Size | UITextCapacity.SizeHeight | UITextCapacity.SizeWidth | UITextCapacity.Margin | UITextCapacity.CornerRadius)) != 0;
+	public bool CanEditSize => (TextConfig.Capacity & (UITextCapacity.CanEditHeight | UITextCapacity.CanEditWidth | UITextCapacity.CanEditMargin | UITextCapacity.CanEditCornerRadius)) != 0;
 
-	public bool CanEditHeight => (TextConfig.Capacity & UITextCapacity.SizeHeight) != 0;
+	public bool CanEditHeight => (TextConfig.Capacity & UITextCapacity.CanEditHeight) != 0;
 
-	public bool CanEditWidth => (TextConfig.Capacity & UITextCapacity.SizeWidth) != 0;
+	public bool CanEditWidth => (TextConfig.Capacity & UITextCapacity.CanEditWidth) != 0;
 
-	public bool CanEditMargin => (TextConfig.Capacity & UITextCapacity.Margin) != 0;
+	public bool CanEditMargin => (TextConfig.Capacity & UITextCapacity.CanEditMargin) != 0;
 
-	public bool CanEditCornerRadius => (TextConfig.Capacity & UITextCapacity.CornerRadius) != 0;
+	public bool CanEditCornerRadius => (TextConfig.Capacity & UITextCapacity.CanEditCornerRadius) != 0;
 
 	public bool IsAdvancedMode { get; set; }
 
@@ -103,12 +103,12 @@ public class UITextDialogModel : BlazorDialogModelBase
 	public void ToggleBold()
 	{
 		// XOR flips only the Bold bit and keeps Italic; an unset value counts as Regular.
-		TextConfig.FontAttributes = (TextConfig.FontAttributes ?? EUIFontAttributes.Regular) ^ EUIFontAttributes.Bold;
+		TextConfig.FontAttributes = (TextConfig.FontAttributes ?? EUIFontAttributes.None) ^ EUIFontAttributes.Bold;
 	}
 
 	public void ToggleItalic()
 	{
-		TextConfig.FontAttributes = (TextConfig.FontAttributes ?? EUIFontAttributes.Regular) ^ EUIFontAttributes.Italic;
+		TextConfig.FontAttributes = (TextConfig.FontAttributes ?? EUIFontAttributes.None) ^ EUIFontAttributes.Italic;
 	}
 
 	public void ToggleUnderline()

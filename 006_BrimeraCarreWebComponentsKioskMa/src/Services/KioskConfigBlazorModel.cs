@@ -250,8 +250,8 @@ public class KioskConfigBlazorModel
             cfg,
             sizeAsPercent,
             _ConfigService.AppearanceConfig?.Palette,
-            enabledColorCategories: usedColors.Keys.ToList(),
-            coloredConfigCategories: usedColors,
+            usedColors: usedColors.Keys.ToList(),
+            usedColorPaths: usedColors,
             isAdvanced: isAdvanced ?? false);
         // OnDialogClosed saves on every close, whatever the dialog's outcome. Changes the dialog
         // made to cfg are therefore persisted without a separate confirmation step.
@@ -269,8 +269,8 @@ public class KioskConfigBlazorModel
             cfg.ConfigName,
             cfg,
             _ConfigService.AppearanceConfig?.Palette,
-            enabledColorCategories: usedColors.Keys.ToList(),
-            coloredConfigCategories: usedColors,
+            usedColors: usedColors.Keys.ToList(),
+            usedColorPaths: usedColors,
             isAdvanced: isAdvanced ?? false);
         dialogModel.CloseRequested += OnDialogClosed;
         _DialogService.ShowDialog(dialogModel);
@@ -319,8 +319,8 @@ public class KioskConfigBlazorModel
             imgBtnCfg,
             _ConfigService.AppearanceConfig?.Palette,
             previewText,
-            enabledColorCategories: usedColors.Keys.ToList(),
-            coloredConfigCategories: usedColors,
+            usedColors: usedColors.Keys.ToList(),
+            usedColorPaths: usedColors,
             isAdvanced: isAdvanced ?? false,
             canEditText: canEditText,
             canAddImage: canAddImage,
@@ -470,7 +470,7 @@ public class KioskConfigBlazorModel
         // With no side-dish pages, no dialog is shown and the current setting is kept.
         if (!pages.Any()) return;
 
-        var choices = pages.Select(sdp => new ChoiceItem(sdp.PageName)).ToList();
+        var choices = pages.Select(sdp => new ChoiceItem(sdp.Name)).ToList();
         var currentName = _ConfigService.AppConfig?.CheckoutUpSellProductPageName;
 
         _DialogService.ShowChoiceDialog(
@@ -569,10 +569,10 @@ public class KioskConfigBlazorModel
 
         var dialogModel = new CGVEditorDialogModel(
             directorName: app.LegalNoticeDirectorName,
-            cGVTextFR: app.CGVText,
-            cGVTextEN: app.CGVTextEN,
-            cGVTextES: app.CGVTextES,
-            cGVTextDE: app.CGVTextDE,
+            cgvTextFR: app.CGVText,
+            cgvTextEN: app.CGVTextEN,
+            cgvTextES: app.CGVTextES,
+            cgvTextDE: app.CGVTextDE,
             originMeetFR: app.OriginMeet,
             originMeetEN: app.OriginMeetEN,
             originMeetES: app.OriginMeetES,

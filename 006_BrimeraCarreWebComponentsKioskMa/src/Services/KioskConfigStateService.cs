@@ -1,4 +1,5 @@
 using Brimera.CarreWebComponents.Services;
+using Brimera.Objects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
 
@@ -134,8 +135,16 @@ namespace Brimera.CarreWebComponents.KioskManager.Services
 			Func<Task<IReadOnlyList<KioskTemplateInfo>>> listTemplates = null,
 			Func<string, Task> applyTemplate = null,
 			Func<string, string, Task<string>> loadTemplatePreview = null,
-			Func<Task> openWebSiteFolderAsync = null)
+			Func<Task> openWebSiteFolderAsync = null,
+			Func<Task<IReadOnlyList<BlobDataLine>>> getWebPublishFilesAsync = null,
+			Func<string, Task> deleteWebPublishFileAsync = null,
+			Func<UIImageKey, byte[], string, Task> saveWebPublishAsync = null,
+			Func<string> getWebPublishBaseUrl = null)
 		{
+			GetWebPublishFilesAsync = getWebPublishFilesAsync;
+			DeleteWebPublishFileAsync = deleteWebPublishFileAsync;
+			SaveWebPublishAsync = saveWebPublishAsync;
+			GetWebPublishBaseUrl = getWebPublishBaseUrl;
 			ExportPackage = exportPackage;
 			ImportPackage = importPackage;
 			ListTemplates = listTemplates;
@@ -296,6 +305,10 @@ namespace Brimera.CarreWebComponents.KioskManager.Services
 			_PasteFromClipboardAsync = null;
 			DeleteImageAsync = null;
 			DeleteAllImagesAsync = null;
+			GetWebPublishFilesAsync = null;
+			DeleteWebPublishFileAsync = null;
+			SaveWebPublishAsync = null;
+			GetWebPublishBaseUrl = null;
 			_ImageCache.Clear();
 			_UploadCache.Clear();
 			// The upload cache is cleared here too, unlike in Setup.
@@ -310,5 +323,19 @@ namespace Brimera.CarreWebComponents.KioskManager.Services
 		public Func<string, Task> DeleteImageAsync { get; private set; }
 
 		public Func<Task> DeleteAllImagesAsync { get; private set; }
+
+		// ── Web site publication (files of the published site, stored by the host) ──
+
+		/// <summary>Lists the files of the published site — null if not configured.</summary>
+		public Func<Task<IReadOnlyList<BlobDataLine>>> GetWebPublishFilesAsync { get; private set; }
+
+		/// <summary>Deletes one file of the published site by its blob code.</summary>
+		public Func<string, Task> DeleteWebPublishFileAsync { get; private set; }
+
+		/// <summary>Stores one file of the site under the site's key.</summary>
+		public Func<UIImageKey, byte[], string, Task> SaveWebPublishAsync { get; private set; }
+
+		/// <summary>The address the published site is served from.</summary>
+		public Func<string> GetWebPublishBaseUrl { get; private set; }
 	}
 }

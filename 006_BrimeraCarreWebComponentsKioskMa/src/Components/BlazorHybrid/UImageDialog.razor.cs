@@ -261,10 +261,9 @@ public partial class UIImageDialog : ComponentBase, IDisposable
 
         DialogService.ShowDialog(new ChoiceDialogModel(
             title: "Mode d'étirement",
-            containerClass: null,
-            items: options,
-            initiallySelectedIndex: 1,
-            onClosed: (ok, item) =>
+            message: null,
+            choices: options,
+            callback: (ok, item) =>
             {
                 if (ok && item?.Value is EStretchMode vm)
                 {
@@ -272,7 +271,7 @@ public partial class UIImageDialog : ComponentBase, IDisposable
                     _ = InvokeAsync(StateHasChanged);
                 }
             }
-        ));
+        ) { SelectedChoice = options[1] });
     }
 
     private string GetImageStyle()

@@ -108,10 +108,10 @@ public class KioskTab_Order_Vertical : KioskTabBase
         // to an int before the clamp.
         DialogService.ShowNumberDialog(
             title: "Largeur du panneau",
-            subTitle: null,
+            message: null,
             value: SideMenuWidthPct,
             min: 0, max: 90, step: 1, decimals: 0,
-            allowUp: false,
+            isRange: false,
             unit: "%",
             callback: (ok, val) => { if (ok == true && val != null) SideMenuWidthPct = (int)val.Value; });
     }

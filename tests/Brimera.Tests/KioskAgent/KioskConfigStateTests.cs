@@ -1,0 +1,49 @@
+using Brimera.CarreWebComponents.KioskManager.Services;
+using Brimera.Objects.Kiosk;
+using Xunit;
+
+namespace Brimera.Tests.KioskAgent;
+
+public class KioskConfigStateTests
+{
+    [Fact]
+    public void Setup_takes_the_hosts_state_and_a_change_is_announced()
+    {
+        var state = new KioskConfigStateService();
+        var changes = 0;
+        state.OnConfigChanged += () => changes++;
+        var appearance = new KioskAppearanceConfig();
+
+        state.Setup(new KioskAppConfig(), appearance, saveConfig: () => Task.CompletedTask);
+        state.NotifyChanged();
+
+        Assert.Same(appearance, state.AppearanceConfig);
+        Assert.NotNull(state.SaveConfig);
+        Assert.Equal(2, changes);
+    }
+
+    [Fact]
+    public void An_image_source_is_resolved_once_then_served_from_the_cache()
+    {
+        var state = new KioskConfigStateService();
+        var calls = 0;
+        state.Setup(new KioskAppConfig(), new KioskAppearanceConfig(), resolveImageUrl: source => { calls++; return "data:image/png;base64,AA=="; });
+
+        Assert.Equal("data:image/png;base64,AA==", state.ResolveImageUrl("images/logo.png"));
+        Assert.Equal("data:image/png;base64,AA==", state.ResolveImageUrl("images/logo.png"));
+        Assert.Equal("/_content/Brimera.CarreWebComponents/defaults/logo.png", state.ResolveImageUrl("logo.png"));
+        Assert.Equal(1, calls);
+    }
+
+    [Fact]
+    public void An_uploaded_image_survives_the_invalidation_of_the_cache()
+    {
+        var state = new KioskConfigStateService();
+        state.Setup(new KioskAppConfig(), new KioskAppearanceConfig(), resolveImageUrl: _ => "");
+
+        state.CacheImageUrl("global-logo", "blob:local/1");
+        state.InvalidateImageCache();
+
+        Assert.Equal("blob:local/1", state.ResolveImageUrl("global-logo"));
+    }
+}
