@@ -388,8 +388,7 @@ public class UITextDialog : ComponentBase
         var current = ViewModel.TextConfig.HorizontalTextAlignment;
         var dlg = new ChoiceDialogModel(
             "Position horizontale", null, items,
-            initialSelectedIndex: 1,
-            done: (ok, item) =>
+            callback: (ok, item) =>
             {
                 // A cancel, or a value of any other type, leaves the alignment unchanged. A valid
                 // pick goes through ViewModel.SetHAlign rather than a direct TextConfig write.
@@ -401,7 +400,6 @@ public class UITextDialog : ComponentBase
             })
         {
             // SelectedChoice is the item matching the current alignment, or null when none is set.
-            // initialSelectedIndex 1 is the Center item.
             SelectedChoice = items.FirstOrDefault(c => c.Value is EHorizontalAlignment h && h == current)
         };
         DialogService.ShowDialog(dlg);
@@ -425,8 +423,7 @@ public class UITextDialog : ComponentBase
         var current = ViewModel.TextConfig.VerticalTextAlignment;
         var dlg = new ChoiceDialogModel(
             "Position verticale", null, items,
-            initialSelectedIndex: 1,
-            done: (ok, item) =>
+            callback: (ok, item) =>
             {
                 // A cancel leaves the alignment unchanged. A valid pick goes through
                 // ViewModel.SetVAlign.
