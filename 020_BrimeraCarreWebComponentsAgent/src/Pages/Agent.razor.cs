@@ -404,7 +404,7 @@ public partial class Agent : ComponentBase, IAsyncDisposable
         }
         // An offline till, or a failed presence check, refuses the guided action before anything
         // is opened.
-        if (await Safe(() => Presence.CheckAsync(_Pos), PosStatus.Offline) == PosStatus.Offline)
+        if (await Safe(() => Presence.CheckAsync(_Pos), PosStatus.Down) == PosStatus.Down)
         {
             _ActionMessage = "La caisse est hors ligne : aucune action n'est possible tant qu'elle ne répond pas. Les questions sur la documentation restent possibles.";
             _ActionSucceeded = false;
@@ -458,7 +458,7 @@ public partial class Agent : ComponentBase, IAsyncDisposable
             _KeyMessage = "Saisissez la clé avant d'enregistrer.";
             return;
         }
-        if (await Safe(() => Presence.CheckAsync(_Pos), PosStatus.Offline) == PosStatus.Offline)
+        if (await Safe(() => Presence.CheckAsync(_Pos), PosStatus.Down) == PosStatus.Down)
         {
             _KeyMessage = "La caisse est hors ligne : aucune action n'est possible tant qu'elle ne répond pas. Les questions sur la documentation restent possibles.";
             return;
@@ -483,7 +483,7 @@ public partial class Agent : ComponentBase, IAsyncDisposable
     private async Task DeleteKey(string provider)
     {
         if (_Pos is null || _KeyBusy) return;
-        if (await Safe(() => Presence.CheckAsync(_Pos), PosStatus.Offline) == PosStatus.Offline)
+        if (await Safe(() => Presence.CheckAsync(_Pos), PosStatus.Down) == PosStatus.Down)
         {
             _KeyMessage = "La caisse est hors ligne : aucune action n'est possible tant qu'elle ne répond pas. Les questions sur la documentation restent possibles.";
             return;
@@ -757,7 +757,7 @@ public partial class Agent : ComponentBase, IAsyncDisposable
         if (_Action is null || _Pos is null || _ActionRunning) return;
         // The till is checked again just before applying, with a short 5-second limit. A till that
         // was online when the proposal was made may have gone offline since.
-        if (await Safe(() => Presence.CheckAsync(_Pos, TimeSpan.FromSeconds(5)), PosStatus.Offline) == PosStatus.Offline)
+        if (await Safe(() => Presence.CheckAsync(_Pos, TimeSpan.FromSeconds(5)), PosStatus.Down) == PosStatus.Down)
         {
             _ActionSucceeded = false;
             _ActionMessage = "La caisse est hors ligne : aucune action n'est possible tant qu'elle ne répond pas. Les questions sur la documentation restent possibles.";
@@ -1946,7 +1946,7 @@ public partial class Agent : ComponentBase, IAsyncDisposable
         // one status line shows at a time.
         var status = _Pos is null
             ? "Aucune caisse rattachée à cette session — ouvrez l'agent depuis CarréPOS (lien magique)."
-            : Presence.Read(_Pos) == PosStatus.Offline
+            : Presence.Read(_Pos) == PosStatus.Down
                 ? "Caisse hors ligne — les questions sur la documentation restent possibles, aucune action ne l'est."
                 : HasAnyLlm ? null
                     : $"Sans clé d'IA, vos questions sont cherchées dans le manuel — renseignez la clé API {CurrentProvider.Label} de l'établissement.";
