@@ -3,28 +3,15 @@ namespace Brimera.Objects
 {
     public partial class AccountingPreviewAnomaly { }
     public partial class AccountOperationFact { }
-    public partial class AccountingExportLine { }
     public partial class AccountingExportModelCollection { }
     public partial class AccountingJournal { }
-    public partial class ActionBeforeCloseCondition { }
-    public partial class Adjective { }
-    public partial class AfterZCloseAction { }
     public partial class AllocationFact { }
     public partial class ArchiveServerCredential { }
-    public partial class AutoZCloseFrequency { }
-    public partial class BarCodeReaderOptions { }
-    public partial class BeverageDispenser { }
     public partial class BrimeraInstance { }
-    public partial class BusinessConfigurationData { }
-    public partial class BusinessEntityAddress { }
-    public partial class BusinessEntityData { }
-    public partial class BusinessEntityFinancialPeriod { }
     public partial class CancelledDetailLine { }
     public partial class CashBookMovementFact { }
     public partial class CashFundFact { }
     public partial class CustomerAccountFact { }
-    public partial class DallasSystemOptions { }
-    public partial class DataCollectConfigurationData { }
     public partial class DepositKeptFact { }
     public partial class FactoryProductLabelConfig { }
     public partial class FidelityProgramData { }
@@ -36,23 +23,13 @@ namespace Brimera.Objects
     public partial class MonthlyBillGroupResult { }
     public partial class OptionForCustomer { }
     public partial class OutstandingFact { }
-    public partial class PersonAddress { }
     public partial class PlanifiedProductLine { }
     public partial class PosMachineEvent { }
     public partial class PosMachineProfil { }
-    public partial class PosTask { }
-    public partial class PrintReceiptOptions { }
-    public partial class ProductConfiguration { }
     public partial class ProductStockMovementLine { }
     public partial class Recipe { }
     public partial class SalesBySalesTypeReportItem { }
     public partial class SalesDashBoardReportItem { }
-    public partial class SelectableAdjective { }
-    public partial class TpeOptions { }
-    public partial class Address { }
-    public partial class BusinessEntity { }
-    public partial class BusinessEntityHeader { }
-    public partial class Person { }
     public partial class CashControlFact { }
     public partial class ExportLineDataResult { }
     public partial class InvoicePaymentFact { }
@@ -61,7 +38,6 @@ namespace Brimera.Objects
     public partial class OperationTresorerie { }
     public partial class PlanifiedSalesOrderDocument { }
     public partial class ProductColor { }
-    public partial class UserStoreInfos { }
 }
 namespace Brimera.Objects.Accounting
 {
@@ -70,11 +46,9 @@ namespace Brimera.Objects.Accounting
 }
 namespace Brimera.Objects.Models.ModelViews
 {
-    public partial class AddSalesOrderDetailInfo { }
 }
 namespace Brimera.Objects.Services
 {
-    public partial class BlobData { }
 }
 namespace Brimera.BookTable.DTO.Model
 {
