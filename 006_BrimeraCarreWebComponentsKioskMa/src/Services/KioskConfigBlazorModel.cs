@@ -37,7 +37,7 @@ public static class KioskButtonPresetHelper
                 btn.Capacity = UIButtonCapacity.All & ~(UIButtonCapacity.Text | UIButtonCapacity.BoldText
                                                         | UIButtonCapacity.TextColor | UIButtonCapacity.TextFontSize
                                                         | UIButtonCapacity.ButtonColor);
-                // The image is given the same 320 x 380 as the border and set to Stretch, so it
+                // The image is given the same 320 x 380 as the border and set to Fill, so it
                 // fills the button edge to edge.
                 btn.Border.Width = 320;
                 btn.Border.Height = 380;
@@ -49,7 +49,7 @@ public static class KioskButtonPresetHelper
                 btn.Border.OverrideBackColor = "Transparent";
                 btn.Image.Width = 320;
                 btn.Image.Height = 380;
-                btn.Image.StretchMode = EStretchMode.Stretch;
+                btn.Image.StretchMode = EStretchMode.Fill;
                 break;
             case "KioskBorder":
                 btn.Capacity = UIButtonCapacity.All;
@@ -171,7 +171,7 @@ public static class KioskButtonPresetHelper
                 btn.Border.BorderWidth = 0;
                 btn.Border.BorderColor = "Transparent";
                 btn.Border.CornerRadius = radius;
-                btn.Image.StretchMode = EStretchMode.Stretch;
+                btn.Image.StretchMode = EStretchMode.Fill;
                 break;
         }
     }

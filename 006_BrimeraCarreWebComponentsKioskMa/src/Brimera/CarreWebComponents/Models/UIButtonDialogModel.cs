@@ -78,7 +78,7 @@ public class UIButtonDialogModel : BlazorDialogModelBase
     /// <summary>
     /// Gets a value indicating whether the button has text capacity enabled.
     /// </summary>
-    public bool IsTextEnabled => ButtonConfig.Capacity.HasFlag(UIButtonCapacity.HasText);
+    public bool IsTextEnabled => ButtonConfig.Capacity.HasFlag(UIButtonCapacity.CanEditText);
 
     /// <summary>
     /// Gets or sets the callback to invoke when the dialog is closed.
@@ -154,7 +154,7 @@ public class UIButtonDialogModel : BlazorDialogModelBase
         // border only flips the flag.
         if (enabled)
         {
-            ButtonConfig.Capacity |= UIButtonCapacity.HasText;
+            ButtonConfig.Capacity |= UIButtonCapacity.CanEditText;
 
             if (ButtonConfig.Image is not null && ButtonConfig.Border is not null)
             {
@@ -169,7 +169,7 @@ public class UIButtonDialogModel : BlazorDialogModelBase
         }
         else
         {
-            ButtonConfig.Capacity &= ~UIButtonCapacity.HasText;
+            ButtonConfig.Capacity &= ~UIButtonCapacity.CanEditText;
 
             if (ButtonConfig.Image is not null && ButtonConfig.Border is not null)
             {

@@ -56,7 +56,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
         private bool HasTextCapacity =>
             EffectiveConfig == null ||
             EffectiveConfig.Capacity == UIButtonCapacity.None ||
-            (EffectiveConfig.Capacity & UIButtonCapacity.Text) != 0;
+            (EffectiveConfig.Capacity & UIButtonCapacity.CanEditText) != 0;
 
         /// <summary>
         /// Texte effectivement affiché : Config.Text.Text (réel) > PreviewText (défaut UI).
@@ -210,7 +210,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
                 var objectFit = img?.StretchMode switch
                 {
                     EStretchMode.Fill => "fill",
-                    EStretchMode.Crop => "cover",
+                    EStretchMode.Center => "cover",
                     _ => "cover"
                 };
                 styles.Add($"object-fit: {objectFit}");
@@ -225,7 +225,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
             var objectFit2 = img?.StretchMode switch
             {
                 EStretchMode.Fill => "fill",
-                EStretchMode.Crop => "cover",
+                EStretchMode.Center => "cover",
                 _ => "contain"
             };
             styles.Add($"object-fit: {objectFit2}");
@@ -364,13 +364,12 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
             {
                 UIButtonRole.Primary => palette.Primary,
                 UIButtonRole.Secondary => palette.Secondary,
-                UIButtonRole.Accent => palette.Success,
+                UIButtonRole.Success => palette.Success,
                 UIButtonRole.Background => palette.Background,
                 UIButtonRole.Surface => palette.Surface,
                 UIButtonRole.Danger => palette.Danger,
                 UIButtonRole.Warning => palette.Warning,
                 UIButtonRole.Info => palette.Info,
-                UIButtonRole.Scrim => palette.Surface,
                 _ => palette.Surface
             };
         }
@@ -386,13 +385,12 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
             {
                 UIButtonRole.Primary => palette.OnPrimary,
                 UIButtonRole.Secondary => palette.OnSecondary,
-                UIButtonRole.Accent => palette.OnPrimary,
+                UIButtonRole.Success => palette.OnPrimary,
                 UIButtonRole.Background => palette.OnBackground,
                 UIButtonRole.Surface => palette.OnSurface,
                 UIButtonRole.Danger => palette.OnPrimary,
                 UIButtonRole.Warning => palette.OnPrimary,
                 UIButtonRole.Info => palette.OnPrimary,
-                UIButtonRole.Scrim => palette.OnSurface,
                 _ => palette.OnSurface
             };
         }
