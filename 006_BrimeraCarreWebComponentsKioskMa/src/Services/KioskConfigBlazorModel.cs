@@ -31,12 +31,9 @@ public static class KioskButtonPresetHelper
         switch (preset)
         {
             case "FullBleed":
-                // FullBleed keeps every capacity except text, bold, text colour, font size and
-                // button colour. The image carries the whole button, so those editors are
-                // withdrawn.
-                btn.Capacity = UIButtonCapacity.All & ~(UIButtonCapacity.Text | UIButtonCapacity.BoldText
-                                                        | UIButtonCapacity.TextColor | UIButtonCapacity.TextFontSize
-                                                        | UIButtonCapacity.ButtonColor);
+                // FullBleed keeps every capacity except the text (its wording, bold, colour and
+                // size). The image carries the whole button, so that editor is withdrawn.
+                btn.Capacity = UIButtonCapacity.All & ~UIButtonCapacity.CanEditText;
                 // The image is given the same 320 x 380 as the border and set to Fill, so it
                 // fills the button edge to edge.
                 btn.Border.Width = 320;
@@ -163,9 +160,7 @@ public static class KioskButtonPresetHelper
             case "FullBleed":
                 // Unlike the mode-selection variant, this FullBleed sets no sizes. Only the
                 // stretch mode is forced, and the item keeps its current dimensions.
-                btn.Capacity = UIButtonCapacity.All & ~(UIButtonCapacity.Text | UIButtonCapacity.BoldText
-                                                        | UIButtonCapacity.TextColor | UIButtonCapacity.TextFontSize
-                                                        | UIButtonCapacity.ButtonColor);
+                btn.Capacity = UIButtonCapacity.All & ~UIButtonCapacity.CanEditText;
                 btn.Border.BackColor = "Transparent";
                 btn.Border.OverrideBackColor = "Transparent";
                 btn.Border.BorderWidth = 0;

@@ -676,7 +676,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskT
       // button.
       var overrideButton = new Brimera.Objects.UIConfig.UIImageButtonConfig
       {
-        Role = Brimera.Objects.UIConfig.UITextRole.InfoButton,
+        Role = Brimera.Objects.UIConfig.UITextRole.Free,
         Color = InfoButtonConfig?.Color ?? generalInfoButton?.Color,
         Size = InfoButtonConfig?.Size ?? generalInfoButton?.Size ?? 80,
         Glyph = InfoButtonConfig?.Glyph ?? generalInfoButton?.Glyph ?? ""

@@ -19,11 +19,11 @@ public partial class KioskTab_Confirmation : KioskTabBase
 
     protected static readonly (EConfirmationScenario Value, string Label)[] Scenarios =
     {
-        (EConfirmationScenario.CommandCancellation,  "Annuler la commande"),
-        (EConfirmationScenario.CommandInputCancelation,  "Annuler la saisie"),
-        (EConfirmationScenario.PrintTicket,  "Impression du ticket"),
+        (EConfirmationScenario.CancelOrder,  "Annuler la commande"),
+        (EConfirmationScenario.CancelInput,  "Annuler la saisie"),
+        (EConfirmationScenario.Print,  "Impression du ticket"),
         (EConfirmationScenario.PaymentError, "Erreur de paiement"),
-        (EConfirmationScenario.Information,  "Information")
+        (EConfirmationScenario.Info,  "Information")
     };
 
     private static readonly string S_ConfirmButtonStyle =

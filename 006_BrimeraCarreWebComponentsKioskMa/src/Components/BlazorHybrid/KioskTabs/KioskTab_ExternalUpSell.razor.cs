@@ -556,7 +556,7 @@ public class KioskTab_ExternalUpSell : KioskTabBase
                     // defaults to 80, the same default the preview uses. The role is fixed to
                     // Information.
                     U!.OverrideInfoButton = new Brimera.Objects.UIConfig.UIImageButtonConfig {
-                        Role = Brimera.Objects.UIConfig.UITextRole.Information,
+                        Role = Brimera.Objects.UIConfig.UITextRole.Free,
                         Color = InfoButtonConfig?.Color ?? ConfigService.AppearanceConfig?.General?.InfoButton?.Color,
                         Size = InfoButtonConfig?.Size ?? ConfigService.AppearanceConfig?.General?.InfoButton?.Size ?? 80,
                         Glyph = InfoButtonConfig?.Glyph ?? ConfigService.AppearanceConfig?.General?.InfoButton?.Glyph ?? ""

@@ -694,7 +694,7 @@ public class KioskTab_ItemUpSell : KioskTabBase
                                     // object.
                                     U.OverrideInfoButton = new UIImageButtonConfig
                                     {
-                                        Role = Brimera.Objects.UIConfig.UITextRole.ButtonLabel,
+                                        Role = Brimera.Objects.UIConfig.UITextRole.Free,
                                         Color = InfoButtonConfig?.Color ?? ConfigService.AppearanceConfig?.General?.InfoButton?.Color,
                                         Size = InfoButtonConfig?.Size ?? ConfigService.AppearanceConfig?.General?.InfoButton?.Size ?? 80,
                                         Glyph = InfoButtonConfig?.Glyph ?? ConfigService.AppearanceConfig?.General?.InfoButton?.Glyph ?? "\ue88e"

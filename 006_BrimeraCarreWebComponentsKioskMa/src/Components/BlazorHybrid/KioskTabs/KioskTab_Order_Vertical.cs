@@ -1115,7 +1115,7 @@ public class KioskTab_Order_Vertical : KioskTabBase
                                         // colour, size and glyph, so creating it does not change
                                         // the look. A size of 80 and a fixed glyph code are used
                                         // when the global button has none.
-                                        Order!.OverrideInfoButton = new UIImageButtonConfig { Role = Brimera.Objects.UIConfig.UITextRole.Informational, Color = Gpal?.InfoButton?.Color, Size = Gpal?.InfoButton?.Size ?? 80, Glyph = Gpal?.InfoButton?.Glyph ?? "\uE88E" };
+                                        Order!.OverrideInfoButton = new UIImageButtonConfig { Role = Brimera.Objects.UIConfig.UITextRole.Free, Color = Gpal?.InfoButton?.Color, Size = Gpal?.InfoButton?.Size ?? 80, Glyph = Gpal?.InfoButton?.Glyph ?? "\uE88E" };
                                         Save();
                                     }));
                                         __builder2.AddAttribute(562, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {

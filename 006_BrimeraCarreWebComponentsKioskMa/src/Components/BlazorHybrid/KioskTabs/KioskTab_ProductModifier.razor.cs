@@ -45,7 +45,7 @@ public class KioskTab_ProductModifier : KioskTabBase
     /// Falls back to Grid, shown as rows, when there is no config object.
     /// </summary>
     protected EKioskItemLayoutMode ItemLayoutMode =>
-        PM?.ItemLayoutModeOrDefault ?? EKioskItemLayoutMode.Grid;
+        PM?.ItemLayoutModeOrDefault ?? EKioskItemLayoutMode.Line;
 
     /// <summary>
     /// The migration runs before the new mode is stored, so it still sees the mode that was in
@@ -134,9 +134,9 @@ public class KioskTab_ProductModifier : KioskTabBase
         int    PmColumns   = Math.Clamp(PM?.ProductColumnsOrDefault ?? 2, 1, 5);
         // This value is not clamped here. The Espacement slider limits user edits to 0–60.
         int    PmColSpacing= PM?.ItemSpacing ?? 14;
-        // Only TileGrid draws tiles. Grid, which the toggle labels "Lignes", and any other value
+        // Only Tile draws tiles. Line, which the toggle labels "Lignes", and any other value
         // draw rows.
-        bool   IsTiles     = ItemLayoutMode == EKioskItemLayoutMode.TileGrid;
+        bool   IsTiles     = ItemLayoutMode == EKioskItemLayoutMode.Tile;
 
         // The preview reads the Effective* buttons. The Bouton option section edits
         // ProductItemTileButton and ProductItemLineButton, and reaches the preview through
@@ -584,7 +584,7 @@ public class KioskTab_ProductModifier : KioskTabBase
                             // override therefore leaves the general border's object untouched.
                             c.Border = new UIBorderConfig
                             {
-                                Role = Gpal?.Border?.Role ?? UIBorderRole.Main,
+                                Role = Gpal?.Border?.Role ?? UIBorderRole.Surface,
                                 BackColor = Gpal?.Border?.BackColor,
                                 CornerRadius = Gpal?.Border?.CornerRadius,
                                 Height = Gpal?.Border?.Height,
@@ -635,7 +635,7 @@ public class KioskTab_ProductModifier : KioskTabBase
                             var c = PM!;
                             c.OverrideCloseButton = new UIImageButtonConfig
                             {
-                                Role = UITextRole.UserConfigurable,
+                                Role = UITextRole.Free,
                                 Color = Gpal?.CloseButton?.Color,
                                 Size = Gpal?.CloseButton?.Size ?? 48,
                                 Glyph = Gpal?.CloseButton?.Glyph ?? "\uE5CD"
@@ -805,11 +805,11 @@ public class KioskTab_ProductModifier : KioskTabBase
                     b.AddAttribute(413, "ChildContent", (RenderFragment)(items =>
                     {
                         items.OpenComponent<MudToggleItem<EKioskItemLayoutMode>>(414);
-                        items.AddComponentParameter(415, "Value", EKioskItemLayoutMode.Grid);
+                        items.AddComponentParameter(415, "Value", EKioskItemLayoutMode.Line);
                         items.AddComponentParameter(416, "Text", "Lignes");
                         items.CloseComponent();
                         items.OpenComponent<MudToggleItem<EKioskItemLayoutMode>>(418);
-                        items.AddComponentParameter(419, "Value", EKioskItemLayoutMode.TileGrid);
+                        items.AddComponentParameter(419, "Value", EKioskItemLayoutMode.Tile);
                         items.AddComponentParameter(420, "Text", "Tuiles");
                         items.CloseComponent();
                     }));
@@ -817,7 +817,7 @@ public class KioskTab_ProductModifier : KioskTabBase
                     b.CloseElement();
 
                     // Tile-only: columns and spacing
-                    if (ItemLayoutMode == EKioskItemLayoutMode.TileGrid)
+                    if (ItemLayoutMode == EKioskItemLayoutMode.Tile)
                     {
                         // Columns and spacing apply only to tiles, so these controls are hidden in
                         // row mode.
@@ -879,7 +879,7 @@ public class KioskTab_ProductModifier : KioskTabBase
                     b.AddAttribute(466, "style", "gap:14px;");
                     // The tile editor also gets a border callback. The line editor gets only image
                     // and text callbacks.
-                    if (ItemLayoutMode == EKioskItemLayoutMode.TileGrid)
+                    if (ItemLayoutMode == EKioskItemLayoutMode.Tile)
                     {
                         b.OpenComponent<UIButtonConfigEntryView>(467);
                         b.AddComponentParameter(468, "ButtonConfig", PM?.ProductItemTileButton);
@@ -922,8 +922,8 @@ public class KioskTab_ProductModifier : KioskTabBase
                             var c = PM!;
                             c.OverrideInfoButton = new UIImageButtonConfig
                             {
-                                Capacity = UIImageButtonCapacity.Icon,
-                                Role = UITextRole.UserConfigurable,
+                                Capacity = UIImageButtonCapacity.Default_All_Without_Margin,
+                                Role = UITextRole.Free,
                                 Color = Gpal?.InfoButton?.Color,
                                 Size = Gpal?.InfoButton?.Size ?? 56,
                                 Glyph = Gpal?.InfoButton?.Glyph ?? "\uE88E"

@@ -23,7 +23,7 @@ public class KioskTab_ProductSet : KioskTabBase
     protected KioskProductSetConfig? PS => ConfigService.AppearanceConfig?.ProductSet;
 
     // Layout items produit : bascule Tuiles / Lignes (et colonnes pour Tuiles).
-    protected EKioskItemLayoutMode ItemLayoutMode => PS?.ItemLayoutModeOrDefault ?? EKioskItemLayoutMode.Square;
+    protected EKioskItemLayoutMode ItemLayoutMode => PS?.ItemLayoutModeOrDefault ?? EKioskItemLayoutMode.Tile;
 
     /// <summary>
     /// Switching the layout mode keeps one flag but two style templates, one for tiles and one for
@@ -159,7 +159,7 @@ public class KioskTab_ProductSet : KioskTabBase
     // When empty, the info icon is left out of both tiles and lines.
     string InfoGlyph = gInfo?.Glyph ?? "";
     // mode set & item layout: tuiles (grille) ou lignes, défauts onglet
-    bool IsTiles = ItemLayoutMode == EKioskItemLayoutMode.Square;
+    bool IsTiles = ItemLayoutMode == EKioskItemLayoutMode.Tile;
     // tiles + lines button styles
     var itemTile = PS?.EffectiveItemTileButton;
     // The Effective* values are read here for rendering. The option panels below edit
@@ -653,13 +653,13 @@ public class KioskTab_ProductSet : KioskTabBase
     __builder2.AddComponentParameter(232, "Color", MudBlazor.Color.Primary);
     __builder2.AddComponentParameter(233, "Size", MudBlazor.Size.Small);
     // The override starts as a copy of the general border, so creating it changes nothing visible
-    // until edited. The role falls back to Solid when the general border has none.
+    // until edited. The role falls back to Surface when the general border has none.
     __builder2.AddComponentParameter(234, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => {
-        var defaultRole = Gpal?.Border?.Role ?? UIBorderRole.Solid;
+        var defaultRole = Gpal?.Border?.Role ?? UIBorderRole.Surface;
         var b = PS!;
         // The capacity here is set on the new override only. The copied fields are read from the
         // general border at click time and do not follow later changes to it.
-        b.Border = new UIBorderConfig { Role = defaultRole, BackColor = Gpal?.Border?.BackColor, BorderColor = Gpal?.Border?.BorderColor, BorderWidth = Gpal?.Border?.BorderWidth, CornerRadius = Gpal?.Border?.CornerRadius, Height = Gpal?.Border?.Height, Width = Gpal?.Border?.Width, HeightPercent = Gpal?.Border?.HeightPercent, WidthPercent = Gpal?.Border?.WidthPercent, Margin = Gpal?.Border?.Margin, Capacity = UIBorderCapacity.HeightWidthRadiusShadowFlagged };
+        b.Border = new UIBorderConfig { Role = defaultRole, BackColor = Gpal?.Border?.BackColor, BorderColor = Gpal?.Border?.BorderColor, BorderWidth = Gpal?.Border?.BorderWidth, CornerRadius = Gpal?.Border?.CornerRadius, Height = Gpal?.Border?.Height, Width = Gpal?.Border?.Width, HeightPercent = Gpal?.Border?.HeightPercent, WidthPercent = Gpal?.Border?.WidthPercent, Margin = Gpal?.Border?.Margin, Capacity = UIBorderCapacity.CanEditHeight | UIBorderCapacity.CanEditWidth | UIBorderCapacity.CanEditCornerRadius };
         Save();
     }));
     __builder2.AddAttribute(235, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
@@ -772,7 +772,7 @@ public class KioskTab_ProductSet : KioskTabBase
         var b = PS!;
         // The new close override copies the general colour and size, with 48 as the default size.
         // With no general glyph it gets a built-in glyph so the button is not empty.
-        b.OverrideCloseButton = new UIImageButtonConfig { Role = UITextRole.Native, Color = Gpal?.CloseButton?.Color, Size = Gpal?.CloseButton?.Size ?? 48, Glyph = Gpal?.CloseButton?.Glyph ?? "\uE5CD" };
+        b.OverrideCloseButton = new UIImageButtonConfig { Role = UITextRole.Free, Color = Gpal?.CloseButton?.Color, Size = Gpal?.CloseButton?.Size ?? 48, Glyph = Gpal?.CloseButton?.Glyph ?? "\uE5CD" };
         Save();
     }));
     __builder2.AddAttribute(305, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
@@ -969,12 +969,12 @@ public class KioskTab_ProductSet : KioskTabBase
     __builder2.AddComponentParameter(427, "Size", MudBlazor.Size.Small);
     __builder2.AddAttribute(428, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
         __builder3.OpenComponent<MudBlazor.MudToggleItem<EKioskItemLayoutMode>>(429);
-        __builder3.AddComponentParameter(430, "Value", EKioskItemLayoutMode.Lines);
+        __builder3.AddComponentParameter(430, "Value", EKioskItemLayoutMode.Line);
         __builder3.AddComponentParameter(431, "Text", "Lignes");
         __builder3.CloseComponent();
         __builder3.AddMarkupContent(432, "\r\n                                        ");
         __builder3.OpenComponent<MudBlazor.MudToggleItem<EKioskItemLayoutMode>>(433);
-        __builder3.AddComponentParameter(434, "Value", EKioskItemLayoutMode.Square);
+        __builder3.AddComponentParameter(434, "Value", EKioskItemLayoutMode.Tile);
         __builder3.AddComponentParameter(435, "Text", "Tuiles");
         __builder3.CloseComponent();
     }
@@ -982,7 +982,7 @@ public class KioskTab_ProductSet : KioskTabBase
     __builder2.CloseComponent();
     __builder2.CloseElement();
     // Columns and spacing apply only to the tile grid, so they are hidden in line mode.
-    if (ItemLayoutMode == EKioskItemLayoutMode.Square)
+    if (ItemLayoutMode == EKioskItemLayoutMode.Tile)
     {
         __builder2.OpenElement(436, "div");
         __builder2.AddAttribute(437, "class", "edit-row");
@@ -1065,7 +1065,7 @@ public class KioskTab_ProductSet : KioskTabBase
     __builder2.AddAttribute(487, "class", "opts-sec-body");
     __builder2.AddAttribute(488, "style", "gap:14px;");
     // Edits the template of the current layout only; the other template keeps its values.
-    if (ItemLayoutMode == EKioskItemLayoutMode.Square) {
+    if (ItemLayoutMode == EKioskItemLayoutMode.Tile) {
     __builder2.OpenComponent<UIButtonConfigEntryView>(489);
     __builder2.AddComponentParameter(490, "ButtonConfig", PS?.ProductItemTileButton);
     __builder2.AddComponentParameter(491, "IsProductButton", true);
@@ -1113,7 +1113,7 @@ else {
         var b = PS!;
         // The new info override copies the general colour and size. It falls back to a built-in
         // glyph when the general button has none.
-        b.OverrideInfoButton = new UIImageButtonConfig { Role = UITextRole.Native, Color = Gpal?.InfoButton?.Color, Size = Gpal?.InfoButton?.Size ?? 56, Glyph = Gpal?.InfoButton?.Glyph ?? "\uE88E" };
+        b.OverrideInfoButton = new UIImageButtonConfig { Role = UITextRole.Free, Color = Gpal?.InfoButton?.Color, Size = Gpal?.InfoButton?.Size ?? 56, Glyph = Gpal?.InfoButton?.Glyph ?? "\uE88E" };
         Save();
     }));
     __builder2.AddAttribute(520, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
