@@ -186,8 +186,8 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid
 
                 if (val is UITextConfig uiTextConfig)
                 {
-                    // Uniquement les textes avec le flag Capacity.AITranslate
-                    if ((uiTextConfig.Capacity & Capacity.AITranslate) == Capacity.AITranslate
+                    // Uniquement les textes modifiables (flag CanEditText) : ceux que traduit la caisse ne le sont pas
+                    if ((uiTextConfig.Capacity & UITextCapacity.CanEditText) == UITextCapacity.CanEditText
                         && !string.IsNullOrWhiteSpace(uiTextConfig.TextFR))
                     {
                         // Keys run T001, T002 and onwards in scan order. They are unique within
@@ -199,13 +199,13 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid
                         _AllEntries.Add(new TextEntry(key, configName, uiTextConfig));
                     }
                     // A matched text config is a leaf. Its own properties are not scanned further,
-                    // whether or not it carried the AITranslate flag.
+                    // whether or not it carried the CanEditText flag.
                     continue;
                 }
 
                 if (val is UIButtonConfig uiButtonConfig && uiButtonConfig.Text is { } btnText)
                 {
-                    if ((btnText.Capacity & Capacity.AITranslate) == Capacity.AITranslate
+                    if ((btnText.Capacity & UITextCapacity.CanEditText) == UITextCapacity.CanEditText
                         && !string.IsNullOrWhiteSpace(btnText.TextFR))
                     {
                         var key = $"T{++idx:D3}";
