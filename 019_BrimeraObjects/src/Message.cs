@@ -51,16 +51,16 @@ namespace Brimera.Objects
 
                 Status = 0,
 
-                Content = new ImportProductConfigContent()
+                Content = StringServices.ToBase64String(new ImportProductConfigContent()
                 {
                     ConfigObject = configObject,
                     ActionAfterProcessing = actionAfterProcessing,
                     DataFlag = dataFlag,
-                    ApplyDate = applyDate.ToBrimeraDateString(),
-                    ExpirationDate = expiryDate == null ? null : expiryDate.Value.ToBrimeraDateString(),
+                    ApplyDate = ConvertExt.ToBrimeraDateString(applyDate),
+                    ExpirationDate = expiryDate == null ? null : ConvertExt.ToBrimeraDateString(expiryDate.Value),
                     ForceActionAfterProcessing = forceActionAfterProcessing,
                     ExcludedMachineNames = excludedMachineNames,
-                }.ToString().ToBase64String(true),
+                }.ToString(), true),
 
                 SourcePosMachine = sourcePosMachineName,
 
