@@ -31,13 +31,10 @@ public static class KioskButtonPresetHelper
         switch (preset)
         {
             case "FullBleed":
-                // FullBleed keeps every capacity except text, bold, text colour, font size and
-                // button colour. The image carries the whole button, so those editors are
-                // withdrawn.
-                btn.Capacity = UIButtonCapacity.All & ~(UIButtonCapacity.Text | UIButtonCapacity.BoldText
-                                                        | UIButtonCapacity.TextColor | UIButtonCapacity.TextFontSize
-                                                        | UIButtonCapacity.ButtonColor);
-                // The image is given the same 320 x 380 as the border and set to Stretch, so it
+                // FullBleed keeps every capacity except the text (its wording, bold, colour and
+                // size). The image carries the whole button, so that editor is withdrawn.
+                btn.Capacity = UIButtonCapacity.All & ~UIButtonCapacity.CanEditText;
+                // The image is given the same 320 x 380 as the border and set to Fill, so it
                 // fills the button edge to edge.
                 btn.Border.Width = 320;
                 btn.Border.Height = 380;
@@ -49,7 +46,7 @@ public static class KioskButtonPresetHelper
                 btn.Border.OverrideBackColor = "Transparent";
                 btn.Image.Width = 320;
                 btn.Image.Height = 380;
-                btn.Image.StretchMode = EStretchMode.Stretch;
+                btn.Image.StretchMode = EStretchMode.Fill;
                 break;
             case "KioskBorder":
                 btn.Capacity = UIButtonCapacity.All;
@@ -163,15 +160,13 @@ public static class KioskButtonPresetHelper
             case "FullBleed":
                 // Unlike the mode-selection variant, this FullBleed sets no sizes. Only the
                 // stretch mode is forced, and the item keeps its current dimensions.
-                btn.Capacity = UIButtonCapacity.All & ~(UIButtonCapacity.Text | UIButtonCapacity.BoldText
-                                                        | UIButtonCapacity.TextColor | UIButtonCapacity.TextFontSize
-                                                        | UIButtonCapacity.ButtonColor);
+                btn.Capacity = UIButtonCapacity.All & ~UIButtonCapacity.CanEditText;
                 btn.Border.BackColor = "Transparent";
                 btn.Border.OverrideBackColor = "Transparent";
                 btn.Border.BorderWidth = 0;
                 btn.Border.BorderColor = "Transparent";
                 btn.Border.CornerRadius = radius;
-                btn.Image.StretchMode = EStretchMode.Stretch;
+                btn.Image.StretchMode = EStretchMode.Fill;
                 break;
         }
     }
@@ -250,8 +245,8 @@ public class KioskConfigBlazorModel
             cfg,
             sizeAsPercent,
             _ConfigService.AppearanceConfig?.Palette,
-            enabledColorCategories: usedColors.Keys.ToList(),
-            coloredConfigCategories: usedColors,
+            usedColors: usedColors.Keys.ToList(),
+            usedColorPaths: usedColors,
             isAdvanced: isAdvanced ?? false);
         // OnDialogClosed saves on every close, whatever the dialog's outcome. Changes the dialog
         // made to cfg are therefore persisted without a separate confirmation step.
@@ -269,8 +264,8 @@ public class KioskConfigBlazorModel
             cfg.ConfigName,
             cfg,
             _ConfigService.AppearanceConfig?.Palette,
-            enabledColorCategories: usedColors.Keys.ToList(),
-            coloredConfigCategories: usedColors,
+            usedColors: usedColors.Keys.ToList(),
+            usedColorPaths: usedColors,
             isAdvanced: isAdvanced ?? false);
         dialogModel.CloseRequested += OnDialogClosed;
         _DialogService.ShowDialog(dialogModel);
@@ -319,8 +314,8 @@ public class KioskConfigBlazorModel
             imgBtnCfg,
             _ConfigService.AppearanceConfig?.Palette,
             previewText,
-            enabledColorCategories: usedColors.Keys.ToList(),
-            coloredConfigCategories: usedColors,
+            usedColors: usedColors.Keys.ToList(),
+            usedColorPaths: usedColors,
             isAdvanced: isAdvanced ?? false,
             canEditText: canEditText,
             canAddImage: canAddImage,
@@ -470,7 +465,7 @@ public class KioskConfigBlazorModel
         // With no side-dish pages, no dialog is shown and the current setting is kept.
         if (!pages.Any()) return;
 
-        var choices = pages.Select(sdp => new ChoiceItem(sdp.PageName)).ToList();
+        var choices = pages.Select(sdp => new ChoiceItem(sdp.Name)).ToList();
         var currentName = _ConfigService.AppConfig?.CheckoutUpSellProductPageName;
 
         _DialogService.ShowChoiceDialog(
@@ -569,10 +564,10 @@ public class KioskConfigBlazorModel
 
         var dialogModel = new CGVEditorDialogModel(
             directorName: app.LegalNoticeDirectorName,
-            cGVTextFR: app.CGVText,
-            cGVTextEN: app.CGVTextEN,
-            cGVTextES: app.CGVTextES,
-            cGVTextDE: app.CGVTextDE,
+            cgvTextFR: app.CGVText,
+            cgvTextEN: app.CGVTextEN,
+            cgvTextES: app.CGVTextES,
+            cgvTextDE: app.CGVTextDE,
             originMeetFR: app.OriginMeet,
             originMeetEN: app.OriginMeetEN,
             originMeetES: app.OriginMeetES,

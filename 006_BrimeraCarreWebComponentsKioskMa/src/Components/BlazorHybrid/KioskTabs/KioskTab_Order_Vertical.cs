@@ -108,10 +108,10 @@ public class KioskTab_Order_Vertical : KioskTabBase
         // to an int before the clamp.
         DialogService.ShowNumberDialog(
             title: "Largeur du panneau",
-            subTitle: null,
+            message: null,
             value: SideMenuWidthPct,
             min: 0, max: 90, step: 1, decimals: 0,
-            allowUp: false,
+            isRange: false,
             unit: "%",
             callback: (ok, val) => { if (ok == true && val != null) SideMenuWidthPct = (int)val.Value; });
     }
@@ -1115,7 +1115,7 @@ public class KioskTab_Order_Vertical : KioskTabBase
                                         // colour, size and glyph, so creating it does not change
                                         // the look. A size of 80 and a fixed glyph code are used
                                         // when the global button has none.
-                                        Order!.OverrideInfoButton = new UIImageButtonConfig { Role = Brimera.Objects.UIConfig.UITextRole.Informational, Color = Gpal?.InfoButton?.Color, Size = Gpal?.InfoButton?.Size ?? 80, Glyph = Gpal?.InfoButton?.Glyph ?? "\uE88E" };
+                                        Order!.OverrideInfoButton = new UIImageButtonConfig { Role = Brimera.Objects.UIConfig.UITextRole.Free, Color = Gpal?.InfoButton?.Color, Size = Gpal?.InfoButton?.Size ?? 80, Glyph = Gpal?.InfoButton?.Glyph ?? "\uE88E" };
                                         Save();
                                     }));
                                         __builder2.AddAttribute(562, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
