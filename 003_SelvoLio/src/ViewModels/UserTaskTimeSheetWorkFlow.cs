@@ -3,6 +3,7 @@ using Brimera.ApplicationObjects;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
 using Brimera.Objects;
+using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace SelvoLio.ViewModels
 {
@@ -27,7 +28,7 @@ namespace SelvoLio.ViewModels
 
         public BasePageViewModel ViewModel { get; private set; }
 
-        public override void Run(Action<bool?>? callback)
+        protected override void Execute(Action<bool?> callback)
         {
             SelectUserStep(callback);
         }
