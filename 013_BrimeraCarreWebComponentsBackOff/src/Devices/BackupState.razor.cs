@@ -5,8 +5,6 @@ using Brimera.CarreWebComponents.BackOffice.Devices.Resources;
 using Brimera.CarreWebComponents.BackOffice.Shell;
 using Brimera.CarreWebComponents.Services;
 using Brimera.Objects.Api.Universal.Payloads;
-using Brimera.Objects.Api.Universal.Requests.CloudBackup;
-using Brimera.Objects.Models.Universal.Operations;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.TechnicalServices;
 using Microsoft.AspNetCore.Authorization;

@@ -150,6 +150,10 @@ public sealed partial class BackOfficeAppCatalog
         => app.RequiredPermission is { } Needed && rights?.Invoke(Needed) is { } Has ? !Has
             : app.MinRole is { } Floor && !BackOfficeApps.Reaches(role, Floor);
 
+    /// <summary>Vrai si <paramref name="rights"/> se prononce sur le droit que l'appli demande.</summary>
+    private static bool IsJudgedOnRights(BackOfficeApp app, Func<UserPermission, bool?>? rights)
+        => app.RequiredPermission is { } Needed && rights?.Invoke(Needed) is not null;
+
     /// <summary>
     /// Reason runs its checks in order and reports only the first refusal: scope, profile, licence,
     /// offline till, then the catalogue refusal, then role.

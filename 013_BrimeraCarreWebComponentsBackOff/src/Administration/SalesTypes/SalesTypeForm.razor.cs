@@ -1,5 +1,4 @@
 using Brimera.ApplicationObjects;
-using Brimera.Blazor.Core.Types.ChangeGuard;
 using Brimera.CarreWebComponents.BackOffice.Administration.Resources;
 using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.CarreWebComponents.BackOffice.Products;
