@@ -37,7 +37,7 @@ public partial class AccountingPreviewResult : ComponentBase
     /// </summary>
     public static string[]? RowOf(PreviewAccountingExportResult result, AccountingPreviewAnomaly anomaly)
         => anomaly.EntryIndex >= 0 && anomaly.EntryIndex < result.FecRows.Count
-            ? result.FecRows[anomaly.EntryIndex]
+            ? result.FecRows[anomaly.EntryIndex.Value]
             : null;
 
     private MudTable<string[]>? _Table;

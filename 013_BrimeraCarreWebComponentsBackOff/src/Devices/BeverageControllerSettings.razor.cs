@@ -26,7 +26,7 @@ public partial class BeverageControllerSettings : ComponentBase
     {
         // Each hardware type is offered with its enum name as text and its integer value as the
         // choice value.
-        List<Choice> choices = Enum.GetValues<EBeverageDispenserType>().Select(t => new Choice(t.ToString(), ((int)t).ToString())).ToList();
+        List<Choice> choices = Enum.GetValues<EBeverageDispenserType>().Distinct().Select(t => new Choice(t.ToString(), ((int)t).ToString())).ToList();
 
         // The current type is preselected by matching its integer value, so it must be formatted
         // the same way as the choices.

@@ -114,7 +114,7 @@ public partial class KeyboardDisplaySettingsDialog : ComponentBase
                 // overwritten.
                 var blob = await _PadBlobs.UpdatePadAppearancesConfigAsync(fresh =>
                 {
-                    foreach (EPadAppearanceMode mode in Enum.GetValues<EPadAppearanceMode>())
+                    foreach (EPadAppearanceMode mode in Enum.GetValues<EPadAppearanceMode>().Distinct())
                     {
                         if (edited.GetAppearance(mode).ProductItemRowHeight
                             != original.GetAppearance(mode).ProductItemRowHeight)
