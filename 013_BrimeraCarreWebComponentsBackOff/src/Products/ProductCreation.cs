@@ -202,7 +202,7 @@ public sealed class ProductCreation
             return null;
         }
         var product = loaded.Data;
-        if (product.IsActive)
+        if (product.IsActive == true)
         {
             return product;
         }

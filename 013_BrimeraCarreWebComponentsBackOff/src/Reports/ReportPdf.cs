@@ -76,7 +76,7 @@ public static class ReportPdf
             // A sales type with a blank label falls back to its key, so no row prints with an
             // empty name.
             document.Sections.Add(Section(text("SalesTypes"), Table(
-                new[] { text("SalesType"), text("Revenue"), text("Tickets") }, new[] { 12, 8, 6 },
+                new[] { text("SalesType"), text("Revenue"), text("Tickets") }, new[] { 12.0, 8, 6 },
                 consolidated.SalesTypes.Select(line => (IReadOnlyList<string>)new[]
                 {
                     string.IsNullOrWhiteSpace(line.Label) ? line.Key : line.Label,
@@ -90,7 +90,7 @@ public static class ReportPdf
             // Each money page is added only if its data was loaded; an unloaded page is left out
             // rather than printed empty.
             document.Sections.Add(Section(text("Payments"), Table(
-                new[] { text("PaymentType"), text("Collected"), text("Count") }, new[] { 12, 8, 6 },
+                new[] { text("PaymentType"), text("Collected"), text("Count") }, new[] { 12.0, 8, 6 },
                 consolidated.Payments.Select(line => (IReadOnlyList<string>)new[]
                 {
                     line.Label, Money(line.Collected, currency), Count(line.Count),
@@ -101,7 +101,7 @@ public static class ReportPdf
         if (data.Loaded.HasFlag(ReportSections.Declared))
         {
             var declared = Section(text("Declared"), Table(
-                new[] { text("PaymentType"), text("DeclaredAmount"), text("Expected"), text("Gap") }, new[] { 9, 6, 6, 5 },
+                new[] { text("PaymentType"), text("DeclaredAmount"), text("Expected"), text("Gap") }, new[] { 9.0, 6, 6, 5 },
                 consolidated.Declared.Select(line => (IReadOnlyList<string>)new[]
                 {
                     line.Label, Money(line.Declared, currency), Money(line.Reported, currency), Money(line.Gap, currency),
@@ -131,7 +131,7 @@ public static class ReportPdf
         if (data.Loaded.HasFlag(ReportSections.Products))
         {
             var products = Section(text("Products"), Table(
-                new[] { text("ProductId"), text("Product"), text("Quantity"), text("Revenue") }, new[] { 4, 12, 4, 6 },
+                new[] { text("ProductId"), text("Product"), text("Quantity"), text("Revenue") }, new[] { 4.0, 12, 4, 6 },
                 consolidated.Products.Take(MaxProductLines).Select(line => (IReadOnlyList<string>)new[]
                 {
                     line.ProductId ?? string.Empty, line.Label, Quantity(line.Quantity), Money(line.Ttc, currency),
