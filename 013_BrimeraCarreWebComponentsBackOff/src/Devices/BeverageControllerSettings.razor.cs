@@ -30,7 +30,7 @@ public partial class BeverageControllerSettings : ComponentBase
 
         // The current type is preselected by matching its integer value, so it must be formatted
         // the same way as the choices.
-        Choice? choice = await ChoiceDialog.AskAsync(DialogService, L["ChooseHardware"], choices, selected: ((int)config.Type).ToString());
+        Choice? choice = await ChoiceDialog.AskAsync(DialogService, L["ChooseHardware"], choices, selectedValue: ((int)config.Type).ToString());
 
         // Cancelling leaves the type as it was; otherwise the integer is cast back to the enum.
         if (choice is not null && choice.Value is not null)

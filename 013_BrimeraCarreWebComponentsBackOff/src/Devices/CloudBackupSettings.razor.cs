@@ -91,7 +91,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
         private async Task ChooseServerAsync(int current, int[] servers, Action<int> apply)
         {
             List<ChoiceDialog.Choice> choices = servers.Select(s => new ChoiceDialog.Choice(L["ServerNumber", s], s.ToString())).ToList();
-            ChoiceDialog.Choice chosen = await ChoiceDialog.AskAsync(DialogService, L["ServerIndex"], choices, selected: current.ToString());
+            ChoiceDialog.Choice chosen = await ChoiceDialog.AskAsync(DialogService, L["ServerIndex"], choices, selectedValue: current.ToString());
             // A cancelled dialog, or a choice without a value, leaves the server unchanged. Values
             // come from the given server numbers, so parsing them back to an int holds.
             if (chosen != null && chosen.Value != null)

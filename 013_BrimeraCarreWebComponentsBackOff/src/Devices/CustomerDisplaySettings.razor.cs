@@ -110,7 +110,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             // The pre-selection is derived from IsEXTSCREEN rather than read from PrintMethod, so
             // any method other than the external screen shows the text display as current.
             var selected = await ChoiceDialog.AskAsync(DialogService, L["DisplayKind"], choices,
-                current: options.IsEXTSCREEN ? ExtScreenMethod : TextDisplayMethod);
+                selectedValue: options.IsEXTSCREEN ? ExtScreenMethod : TextDisplayMethod);
             if (selected is not null && selected.Value is not null)
             {
                 // Only PrintMethod is written here. The next render reads IsEXTSCREEN to choose
@@ -130,7 +130,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             var choices = new List<ChoiceDialog.Choice>();
             choices.AddRange(messages.Select(m => new ChoiceDialog.Choice(m, m)));
             choices.Add(new ChoiceDialog.Choice(L["OtherValue"], OtherValue));
-            var selected = await ChoiceDialog.AskAsync(DialogService, title, choices, current: current);
+            var selected = await ChoiceDialog.AskAsync(DialogService, title, choices, selectedValue: current);
             if (selected is null || selected.Value is null)
             {
                 return;
@@ -158,7 +158,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             var choices = Enumerable.Range(0, 5)
                 .Select(format => new ChoiceDialog.Choice(FormatName(format), format.ToString())).ToList();
             var selected = await ChoiceDialog.AskAsync(DialogService, L["ChooseLayout"], choices,
-                current: options.ExtScreenFormat.ToString());
+                selectedValue: options.ExtScreenFormat.ToString());
             if (selected is not null && selected.Value is not null)
             {
                 // The selected value can only come from the strings built above from integers, so
@@ -173,7 +173,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             var choices = new List<ChoiceDialog.Choice>();
             choices.AddRange(S_Palettes.Select(p => new ChoiceDialog.Choice(p, p)));
             var selected = await ChoiceDialog.AskAsync(DialogService, L["ChoosePalette"], choices, columns: 2,
-                current: options.PaletteName);
+                selectedValue: options.PaletteName);
             if (selected is not null && selected.Value is not null)
             {
                 options.PaletteName = selected.Value;
@@ -186,7 +186,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             // A null current value passes null as the pre-selected entry, so nothing is
             // preselected when no content type has been set yet.
             var selected = await ChoiceDialog.AskAsync(DialogService, L["ChooseContentType"], choices,
-                current: current?.ToString());
+                selectedValue: current?.ToString());
             if (selected is not null && selected.Value is not null)
             {
                 apply(int.Parse(selected.Value));
@@ -199,7 +199,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             // animation code itself and not its position in the list.
             var choices = animations.Select(a => new ChoiceDialog.Choice(AnimationName(a), a.ToString())).ToList();
             var selected = await ChoiceDialog.AskAsync(DialogService, L["Animation"], choices,
-                current: current.ToString());
+                selectedValue: current.ToString());
             if (selected is not null && selected.Value is not null)
             {
                 apply(int.Parse(selected.Value));

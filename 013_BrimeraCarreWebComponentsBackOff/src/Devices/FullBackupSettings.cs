@@ -70,7 +70,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             var choices = new[] { 0, 1, 2 }
                 .Select(v => new ChoiceDialog.Choice(FrequencyName(v), v.ToString()))
                 .ToList();
-            var picked = await ChoiceDialog.AskAsync(DialogService, L["ChooseOption"], choices, current: options.RecurrenceValue.ToString());
+            var picked = await ChoiceDialog.AskAsync(DialogService, L["ChooseOption"], choices, selectedValue: options.RecurrenceValue.ToString());
             if (picked?.Value is not null) options.RecurrenceValue = int.Parse(picked.Value);
         }
 
@@ -81,7 +81,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
             // off 1 the option disappears.
             var candidates = options.BackUpMethodValue == 1 ? new[] { 0, 2, 1 } : new[] { 0, 2 };
             var choices = candidates.Select(v => new ChoiceDialog.Choice(MethodName(v), v.ToString())).ToList();
-            var picked = await ChoiceDialog.AskAsync(DialogService, L["ChooseMethod"], choices, current: options.BackUpMethodValue.ToString());
+            var picked = await ChoiceDialog.AskAsync(DialogService, L["ChooseMethod"], choices, selectedValue: options.BackUpMethodValue.ToString());
             if (picked?.Value is not null) options.BackUpMethodValue = int.Parse(picked.Value);
         }
 
