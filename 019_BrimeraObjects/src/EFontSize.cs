@@ -46,5 +46,9 @@ public enum EFontSize
     ePolice4 = Header3,
     ePolice5 = Title,
     ePolice6 = Small,
-    ePolice7 = VerySmall
+    ePolice7 = VerySmall,
+    // Names the ESC/POS text reader gives to the sizes EscPos prints: double width and height (Title), NormalPlus (Header2), the small font NormalMinus.
+    DoubleWidthHeight = Title,
+    NormalPlus = Header2,
+    NormalMinus = Small
 }

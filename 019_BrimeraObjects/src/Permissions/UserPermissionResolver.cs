@@ -102,7 +102,7 @@ public static class UserPermissionResolver
                 }
                 // This check reads the application role flags, not xRoleFlag1, so the general
                 // roles have no effect here.
-                return (user.xUserApplicationRoleFlag & (int)EUserApplicationRoleFlag.OpenCashDrawer) == (int)EUserApplicationRoleFlag.OpenCashDrawer;
+                return (user.xUserApplicationRoleFlag & (int)EUserApplication.CashDrawer) == (int)EUserApplication.CashDrawer;
             case UserPermission.CanEditProductPrice:
             case UserPermission.CanDeleteProduct:
                 // The product and user permissions read profile flags only and ignore

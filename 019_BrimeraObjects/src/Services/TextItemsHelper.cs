@@ -397,7 +397,7 @@ public class TextItemsHelper
     public List<TextItem> GetTextItemsForTable(
         TextItem textItem1, int width1,
         TextItem textItem2, int width2,
-        TextItem textItem3, int width3, string separator)
+        TextItem textItem3, int width3, string separator = " ")
     {
         string getText(List<TextItem> textItems, int index, int width, char paddingChar)
         {
