@@ -131,6 +131,7 @@ public enum ESystemConfiguration
     MultiBusiness = 2097152,
     [EnumMember]
     CashBook = 4194304,
+    TreasurerManager = CashBook,
     [EnumMember]
     PricingPlanning = 8388608,
     [EnumMember]

@@ -20,6 +20,8 @@ public enum EProductType
     [EnumMember] Composition = 9,
     // The name another version gives to a product sold as it is.
     DIRECT_SALE = Product,
+    Service = Product,
+    ServicesSet = DirectSet,
 }
 
 /// <summary>

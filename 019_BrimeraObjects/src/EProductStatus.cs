@@ -12,4 +12,7 @@ public enum EProductStatus
     [EnumMember] Locked = 1,
     [EnumMember] Deactivated = 2,
     [EnumMember] LockedChangeName = 3,
+    // Names another version gives to a product taken off sale.
+    Removed = Deactivated,
+    Historic = Deactivated,
 }

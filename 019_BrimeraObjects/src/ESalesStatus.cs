@@ -42,6 +42,8 @@ public enum ESalesStatus
     [EnumMember] NoteMaidArchived = 12,
     // Names another version gives to these statuses.
     ToInitialize = PendingPayment,
+    None = New,
+    GuestOpened = Reserved,
     Closed8 = Closed,
     BrandNew = New,
     OPEN = New,

@@ -58,5 +58,12 @@ namespace Brimera.Objects
         VoiceAssistantConfiguration = BusinessEntity,
         OptionsDataChanged = BusinessEntity,
         Suppliers = StockConfig,
+        Brands = Products,
+        Sets = Products,
+        SalesTypes = SalesLocations,
+        USER = BusinessEntity,
+        Roles = BusinessEntity,
+        Devices = BusinessEntity,
+        StoreHardware = BusinessEntity,
     }
 }

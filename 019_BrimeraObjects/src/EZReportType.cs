@@ -21,5 +21,7 @@ namespace Brimera.Objects
         ZRepeatEndDateZReport = Day,
         MonthlyZReport = Month,
         DateReport = Date,
+        Journal = Z,
+        Archived = Z,
     }
 }

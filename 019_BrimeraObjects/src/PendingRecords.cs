@@ -12,7 +12,7 @@ namespace Brimera.Objects
     public class GiftCardOperationLine { }
     public class OptionForCustomer { }
     public class PlanifiedProductLine { }
-    public class PosMachineProfil { }
+    public class PosMachineProfil { public Guid PosMachineProfilId { get; set; } }
     public class Recipe { }
     public class PlanifiedSalesOrderDocument { }
     public class ProductColor { }

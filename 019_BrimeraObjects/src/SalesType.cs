@@ -15,6 +15,7 @@ namespace Brimera.Objects
         public static readonly Guid EMP_Id = new Guid("5e1e5000-0000-4000-8000-000000000002");
         public static readonly Guid LIV_Id = new Guid("5e1e5000-0000-4000-8000-000000000003");
         public static readonly Guid DIR_Id = new Guid("5e1e5000-0000-4000-8000-000000000004");
+        public static readonly Guid LIM_Id = new Guid("5e1e5000-0000-4000-8000-000000000005");
 
         [DataMember] public DateTime xModifiedDate { get; set; }
         [DataMember] public Guid SalesTypeId { get; set; }
@@ -31,6 +32,15 @@ namespace Brimera.Objects
         [DataMember] public int? DefaultOperationCategory { get; set; }
 
         public PriceTypeMode PriceTypeMode => PriceTypeMode.GetById(PriceType);
+        [DataMember] public ELevelMode LevelMode { get; set; }
+        /// <summary>GuestCountBehaviour.Id: how the order's guest count is taken.</summary>
+        [DataMember] public int GuestCountBehaviour { get; set; }
+        /// <summary>Print profile of the orders of this type.</summary>
+        [DataMember] public string ProfilId { get; set; }
+        /// <summary>SalesTypeMode.Id: what the direct sale (DIR) opens as.</summary>
+        [DataMember] public int SalesTypeModeId { get; set; }
+        public SalesTypeMode SalesTypeMode => SalesTypeMode.GetById(SalesTypeModeId);
+        [DataMember] public bool ComputeSpecialOfferSet { get; set; }
 
         public static readonly string FilePrefix = "SLTP";
     }

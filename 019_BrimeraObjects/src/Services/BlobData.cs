@@ -16,6 +16,7 @@ namespace Brimera.Objects
         [DataMember] public string Name { get; set; }
         [DataMember] public string Description { get; set; }
         [DataMember] public byte[] Data { get; set; }
+        [DataMember] public int xFlags { get; set; }
         [DataMember] public int? ExtraI1 { get; set; }
     }
 }
