@@ -14,7 +14,6 @@ namespace Brimera.Objects
     public class PlanifiedProductLine { }
     public class PosMachineProfil { public Guid PosMachineProfilId { get; set; } }
     public class Recipe { }
-    public class PlanifiedSalesOrderDocument { }
     public class ProductColor { }
 }
 namespace Brimera.Objects.Accounting
