@@ -38,6 +38,9 @@ public interface IBackOfficeReportPreferences
 public interface IMachineSettingsHost
 {
     bool AllowsMachineSettings { get; }
+
+    /// <summary>Le nom réseau de l'appareil, rapproché du nom d'une caisse.</summary>
+    string? MachineName { get; }
 }
 
 /// <summary>Le mode développeur de l'hôte.</summary>
