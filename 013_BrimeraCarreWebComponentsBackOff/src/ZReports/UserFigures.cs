@@ -91,7 +91,7 @@ public class UserFigures : ComponentBase
             string titleBase;
             if (kind is EUserReportKind.Period)
             {
-                var period = await Brimera.CarreWebComponents.BackOffice.Stats.DateRangeDialog.AskAsync(
+                var period = await Brimera.CarreWebComponents.BackOffice.ZReports.DateRangeDialog.AskAsync(
                     DialogService, L["DateReport"], Period, false);
                 // Closing the date dialog without a choice ends the action with no request.
                 if (period is null) { return; }
@@ -114,7 +114,7 @@ public class UserFigures : ComponentBase
             // the drawer report carry them alike.
             request.ReportUserLogin = UserLogin;
             request.UserReportKind = kind;
-            await ZReportDialog.ShowAsync(DialogService, request, titleBase, portrait: null, kind: null);
+            await ZReportDialog.ShowAsync(DialogService, request, titleBase);
         }
         finally { _Busy = false; }
     }
