@@ -565,7 +565,7 @@ public class ZTicketPanel : Microsoft.AspNetCore.Components.ComponentBase
             .Select(reason => new ChoiceDialog.Choice(reason, reason)));
         // The free-text choice is built without a value. That missing value is what sends the
         // cashier to the free-text prompt below.
-        reasons.Add(new ChoiceDialog.Choice(this.L["OtherReason"]));
+        reasons.Add(new ChoiceDialog.Choice(this.L["OtherReason"], null));
 
         var picked = await ChoiceDialog.AskAsync(this.DialogService, this.L["ReprintReason"], reasons);
         if (picked is null)
