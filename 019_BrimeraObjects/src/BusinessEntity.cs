@@ -23,6 +23,9 @@ namespace Brimera.Objects
         [DataMember] public string AdditionalInfo { get; set; }
         /// <summary>ISO code of the currency the establishment sells in.</summary>
         [DataMember] public string CurrencyCode { get; set; }
+        [DataMember] public string Phone { get; set; }
+        /// <summary>The printed header of the establishment, carried with it.</summary>
+        [DataMember] public BusinessEntityHeader BusinessEntityHeader { get; set; }
     }
 
     /// <summary>
