@@ -14,6 +14,15 @@ namespace Brimera.Objects
     /// </summary>
     public partial class PaymentType
     {
+        /// <summary>Fixed ids of the built-in types the till never offers as a means (cash, account, loss, excess, cancel).</summary>
+        public static readonly Guid ESP_Id = new Guid("9a7e0000-0000-4000-8000-000000000001");
+        public static readonly Guid CL_Id = new Guid("9a7e0000-0000-4000-8000-000000000002");
+        public static readonly Guid A_FACTURER_Id = new Guid("9a7e0000-0000-4000-8000-000000000003");
+        public static readonly Guid AJUST_CL_Id = new Guid("9a7e0000-0000-4000-8000-000000000004");
+        public static readonly Guid PER_Id = new Guid("9a7e0000-0000-4000-8000-000000000005");
+        public static readonly Guid EXCD_Id = new Guid("9a7e0000-0000-4000-8000-000000000006");
+        public static readonly Guid AN_Id = new Guid("9a7e0000-0000-4000-8000-000000000007");
+
         private sealed record Known(string Code, string Label, EPaymentAccountingType Accounting, bool IsAccount = false, bool IsSpecial = false, bool AutoDebit = false);
 
         private static readonly Known[] S_Known =
