@@ -335,7 +335,7 @@ namespace Brimera.Objects
                 {
                     if (Options.LineGroupMode == EPrintPreparationLineGroupMode.Qty)
                     {
-                        var lastItems = SalesOrderDetail.GroupSalesOrderDetails(SalesOrderDetails.Values, EPrintLocation.All, withNameGroup: false);
+                        var lastItems = SalesOrderDetail.GroupSalesOrderDetails(SalesOrderDetails.Values, EPrintLocation.All, groupingByName: false);
                         // Grouped items point back to this order through LocalTag.
                         foreach (var it in lastItems) it.LocalTag = this; //JSON
                         _SalesOrderDetailsView = lastItems.ToList();
@@ -369,7 +369,7 @@ namespace Brimera.Objects
                     if (Options.LineGroupMode == EPrintPreparationLineGroupMode.Qty ||
                         Options.LineGroupMode == EPrintPreparationLineGroupMode.ProductName)
                     {
-                        var lastItems = SalesOrderDetail.GroupSalesOrderDetails(SyncSalesOrderDetails.Values, EPrintLocation.All, withNameGroup: false, ignoreHideDate: false);
+                        var lastItems = SalesOrderDetail.GroupSalesOrderDetails(SyncSalesOrderDetails.Values, EPrintLocation.All, groupingByName: false, ignoreHideDate: false);
 
                         //! Attention l'enregistrement du tag dans SalesOrder.SalesOrderDetails.values est fait manuellement en fonction des besoins
                         _SyncSalesOrderDetailsView = lastItems.ToList();
