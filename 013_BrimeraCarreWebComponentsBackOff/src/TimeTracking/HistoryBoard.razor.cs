@@ -57,9 +57,9 @@ public partial class HistoryBoard
 		{
 			return new[]
 			{
-	(L["TaskCount"], _Summaries.Count.ToString()),
-	(L["TotalHours"], UserTaskSummary.FormatDuration(_Summaries.Aggregate(TimeSpan.Zero,(total, s) => total + s.TotalDuration ))),
-	(L["TotalCost"], Currency.Format(_Summaries.Sum(s => s.TotalCurrentAmount)))
+	(L["TaskCount"].Value, _Summaries.Count.ToString()),
+	(L["TotalHours"].Value, UserTaskSummary.FormatDuration(_Summaries.Aggregate(TimeSpan.Zero,(total, s) => total + s.TotalDuration ))),
+	(L["TotalCost"].Value, Currency.Format(_Summaries.Sum(s => s.TotalCurrentAmount)))
 		};
 		}
 	}
