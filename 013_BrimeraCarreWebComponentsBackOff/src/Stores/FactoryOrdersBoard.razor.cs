@@ -245,7 +245,7 @@ public class FactoryOrdersBoard : ComponentBase, IDisposable
 
                 // Three is passed to the reader together with the targets; names supplies the
                 // distinctive caption for each store by PosId.
-                await new MultiSiteFactoryOrderReader(_StoreApi!, 3, names: store => names[store.PosId]).RunAsync(targets, begin, endExcluded, factory.Info?.Name, read =>
+                await new MultiSiteFactoryOrderReader(_StoreApi!, 3, nameOf: store => names[store.PosId]).RunAsync(targets, begin, endExcluded, factory.Info?.Name, read =>
                 {
                     // A newer LoadAsync has replaced this one; dropping the reply keeps stale data
                     // from a previous day, period or workshop off the page.
