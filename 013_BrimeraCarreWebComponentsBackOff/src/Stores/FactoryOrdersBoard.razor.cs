@@ -243,7 +243,7 @@ public class FactoryOrdersBoard : ComponentBase, IDisposable
                 var current = new FactorySiteRead?[targets.Count];
                 var names = StoreNames.Distinctive(_Stores, FactorySiteRead.CaisseName);
 
-                // Three is passed to the reader together with the targets; names supplies the
+                // Three is passed to the reader together with the targets; nameOf supplies the
                 // distinctive caption for each store by PosId.
                 await new MultiSiteFactoryOrderReader(_StoreApi!, 3, nameOf: store => names[store.PosId]).RunAsync(targets, begin, endExcluded, factory.Info?.Name, read =>
                 {
