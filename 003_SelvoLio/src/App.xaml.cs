@@ -161,6 +161,10 @@ namespace SelvoLio
 			_Logger = logger;
 			StartupTrace.Mark("App ctor : services DI resolus");
 
+			// Adresse du serveur de caisse, prise du reglage.
+			SelvoLio.TechnicalServices.PosRequestProvider.BaseApiUrl = serviceProvider.GetRequiredService<Brimera.Objects.Services.BusinessServices.ISuperSettingsService>().RenriLiaEndpoint;
+			serviceProvider.GetService<Brimera.TechnicalServices.IPosRequestProvider>()?.RefreshConnection();
+
 			// Configuration de l'extension ResourceManager pour les énumérations
 			EnumExtensions.ResourceManager = EnumResourcesManager.Instance;
 			AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;

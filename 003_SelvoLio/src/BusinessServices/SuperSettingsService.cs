@@ -118,7 +118,7 @@ namespace SelvoLio.BusinessServices
                 var mode = GetValueOrDefaultInternal(nameof(ApiConnectionMode), 0);
                 // A stored Pc mode is reported as 0, so callers never see Pc even though it stays
                 // saved; only a new value written through the setter changes what is stored.
-                return mode == (int)ApiConnectionModes.Pc ? 0 : mode;   // forcer web-api-locale si l'utilisateur revient du bypass
+                return mode == (int)EApiConnectionMode.Pc ? 0 : mode;   // forcer web-api-locale si l'utilisateur revient du bypass
             }
             set { AddOrUpdateValueInternal(nameof(ApiConnectionMode), value); }
         }

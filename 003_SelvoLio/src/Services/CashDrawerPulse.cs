@@ -28,7 +28,7 @@ internal static class CashDrawerPulse
         // machine means no drawer.
         PosMachine machine = viewModelService.PosMachineService.GetCurrentPosMachine();
         return machine != null
-            && (machine.SystemConfiguration & PosMachineSystemConfiguration.CashDrawer1) == PosMachineSystemConfiguration.CashDrawer1
+            && (machine.SystemConfiguration & ESystemConfiguration.CashDrawer1) == ESystemConfiguration.CashDrawer1
             && viewModelService.ConfigDataStore.GetPosMachineSystemConfigurationState(SystemConfigurationItem.CashDrawer1.Code).IsActive;
     }
 

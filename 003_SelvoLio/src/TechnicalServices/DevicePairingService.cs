@@ -87,6 +87,7 @@ public class DevicePairingService
     private readonly ServerAddressStore _ServerAddressStore;
     private readonly IHubPairingRedeemer _HubRedeemer;
     private readonly PeltarixActivationService _PeltarixActivation;
+    private readonly IPosRequestProvider _PosRequestProvider;
 
     public DevicePairingService(
         IHttpClientFactory httpClientFactory,
@@ -98,8 +99,10 @@ public class DevicePairingService
         ILogger<DevicePairingService> logger,
         ServerAddressStore serverAddressStore,
         IHubPairingRedeemer hubRedeemer = null,
-        PeltarixActivationService peltarixActivation = null)
+        PeltarixActivationService peltarixActivation = null,
+        IPosRequestProvider posRequestProvider = null)
     {
+        _PosRequestProvider = posRequestProvider;
         _HubRedeemer = hubRedeemer;
         _PeltarixActivation = peltarixActivation;
         _HttpClientFactory = httpClientFactory;
@@ -451,6 +454,10 @@ public class DevicePairingService
         // A cash register is reachable only over this mode.
         _SettingsService.ApiConnectionMode = (int)EApiConnectionMode.CarreBackOffice;
         BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.CarreBackOffice;
+
+        // The cash-register API is reached at the paired address from now on.
+        PosRequestProvider.BaseApiUrl = _SettingsService.RenriLiaEndpoint;
+        _PosRequestProvider?.RefreshConnection();
 
         _SettingsService.PosMachineId = device.PosMachineId.ToString();
         _SettingsService.PosMachineName = device.MachineName;

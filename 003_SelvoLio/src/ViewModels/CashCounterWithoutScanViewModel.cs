@@ -21,10 +21,8 @@ namespace SelvoLio.ViewModels
         {
             // Configurer l'entrée numérique pour les caisses
             _Entry = new NumericEntry(
-                ENumericEntryKind.Decimal,
-                CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0],
-                maxDecimalDigits: 0,
-                negativesAllowed: null
+                ENumericEntryKind.Integer,
+                CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]
             );
 
             _ViewModelService = viewModelService;

@@ -1,5 +1,4 @@
 using Brimera.Common;
-using Brimera.Infrastructure.Persistence.Sqlite.Interfaces;
 using Brimera.Objects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.Services.BusinessServices;

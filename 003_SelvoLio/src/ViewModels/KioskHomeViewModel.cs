@@ -214,17 +214,17 @@ public partial class KioskHomeViewModel : BaseBusinessPageViewModel
         // Shared state read by the assistant: save, close callback and image restore/upload/delete.
         var state = ViewModelService.ServiceProvider.GetRequiredService<Brimera.CarreWebComponents.KioskManager.Services.KioskConfigStateService>();
         state.Setup(
-            KioskAppConfig, appearance, isConfigMode: false,
-            save: async () =>
+            KioskAppConfig, appearance,
+            saveConfig: async () =>
             {
                 await blobService.SaveKioskAppearancesConfigAsync(appearancesConfig);
             },
-            stop: () =>
+            closeDialog: () =>
             {
                 closed.TrySetResult();
                 return Task.CompletedTask;
             },
-            restoreImage: (source) =>
+            resolveImageUrl: (source) =>
             {
                 // source is a blob code: read from local disk cache to keep preview working offline.
                 try
@@ -245,7 +245,7 @@ public partial class KioskHomeViewModel : BaseBusinessPageViewModel
                 }
                 catch { return string.Empty; }
             },
-            uploadImage: async (imageKey, bytes, fileName) =>
+            saveImageAsync: async (imageKey, bytes, fileName) =>
             {
                 // Keys are prefixed with the appearance mode so each format's images are stored
                 // apart, for example "1/logo" rather than "logo".
@@ -254,11 +254,11 @@ public partial class KioskHomeViewModel : BaseBusinessPageViewModel
                 // Any failed or empty upload result is reported to the assistant as an empty code.
                 return result?.IsSuccess == true ? result.Data?.Code ?? string.Empty : string.Empty;
             },
-            deleteImage: async (blobCode) =>
+            deleteImageAsync: async (blobCode) =>
             {
                 await blobService.DeleteKioskImageAsync(blobCode);
             },
-            screenSize: KioskScreenSizeHelper.GetLogicalScreenSize());
+            detectedScreenSize: KioskScreenSizeHelper.GetLogicalScreenSize());
         // Set after Setup so the assistant opens as a required step for this first launch.
         state.AssistantIsMandatory = true;
         try

@@ -73,25 +73,25 @@ public partial class KioskConfigBlazorDialog : ContentPage
             _ => (string?)null
         };
         stateService.Setup(
-            kioskAppConfig: ViewModel.KioskAppConfig,
-            appearance: ViewModel.KioskAppearanceConfig,
+            appConfig: ViewModel.KioskAppConfig,
+            appearanceConfig: ViewModel.KioskAppearanceConfig,
             isLittleBillLicensed: ViewModel.IsLittleBillLicensed,
-            onFactoryReset: async () => await ViewModel.PerformFactoryResetAsync(),
-            onExport: async () => await ViewModel.ExportConfigCommand.ExecuteAsync(null),
-            onImportPicker: async () => await ViewModel.ImportFileFromPickerAsync(),
-            onProcessImport: async json => await ViewModel.ProcessImportJsonAsync(json),
-            onSave: async () =>
+            factoryReset: async () => await ViewModel.PerformFactoryResetAsync(),
+            exportConfig: async () => await ViewModel.ExportConfigCommand.ExecuteAsync(null),
+            importConfig: async () => await ViewModel.ImportFileFromPickerAsync(),
+            processImportJson: async json => await ViewModel.ProcessImportJsonAsync(json),
+            saveConfig: async () =>
             {
                 // Save and close are marshalled to the main thread because the editor can invoke
                 // these callbacks from another thread.
                 await MainThread.InvokeOnMainThreadAsync(() => ViewModel.SaveFromBlazorAsync());
             },
-            onClose: async () =>
+            closeDialog: async () =>
             {
                 await MainThread.InvokeOnMainThreadAsync(() => ViewModel.CloseCommand.ExecuteAsync(null));
             },
-            currentUIMode: uiMode,
-            resolveImage: source =>
+            appearanceModeLabel: uiMode,
+            resolveImageUrl: source =>
             {
                 try
                 {
@@ -129,7 +129,7 @@ public partial class KioskConfigBlazorDialog : ContentPage
             },
             saveImageAsync: async (imageKey, bytes, fileName) =>
                 await ViewModel.SaveKioskImageForBlazorAsync(imageKey, bytes, fileName),
-            sideDishProductPageOptions: ViewModel.ViewModelService.ProductPageService
+            sideDishPages: ViewModel.ViewModelService.ProductPageService
                 .GetSideDishProductPages()
                 .Select(p => (p.Name, p.ProductPageId.ToString()))
                 .ToList(),
@@ -138,37 +138,37 @@ public partial class KioskConfigBlazorDialog : ContentPage
                 .Where(name => !string.IsNullOrWhiteSpace(name))
                 .Distinct()
                 .ToList(),
-            labelOptions: ViewModel.ViewModelService.LabelService.GetNamedLabels()
+            filterTags: ViewModel.ViewModelService.LabelService.GetNamedLabels()
                 .Select(l => (l.Name, l.Code))
                 .ToList(),
-            onDeleteImage: async (string blobCode) =>
+            deleteImageAsync: async (string blobCode) =>
                 await ViewModel.ViewModelService.KioskConfigBlobService.DeleteKioskImageAsync(blobCode),
-            onClearImages: async () =>
+            deleteAllImagesAsync: async () =>
                 await ViewModel.ViewModelService.KioskConfigBlobService.DeleteAllKioskImagesAsync(),
-            getWebSitePageUrl: () =>
+            getLocalWebPublishUrl: () =>
             {
                 // With no launch context, the Mode1Expert site is used.
                 var mode = ViewModel.KioskLaunchContext?.AppearanceMode ?? EKioskAppearanceMode.Mode1Expert;
                 return KioskWebPublishLocalStore.GetLocalIndexBlobUrl(mode);
             },
-            onDeleteWebSite: async () =>
+            deleteLocalWebPublishAsync: async () =>
             {
                 // The local copy of the site is removed before its stored archive.
                 var mode = ViewModel.KioskLaunchContext?.AppearanceMode ?? EKioskAppearanceMode.Mode1Expert;
                 KioskWebPublishLocalStore.DeleteSite(mode);
                 await ViewModel.ViewModelService.KioskConfigBlobService.DeleteWebSiteZipAsync(mode);
             },
-            importWebSite: async () =>
+            importWebSiteAsync: async () =>
                 await MainThread.InvokeOnMainThreadAsync(ViewModel.ImportWebSiteAsync),
-            publishWebSite: async () =>
+            publishWebSiteAsync: async () =>
                 await MainThread.InvokeOnMainThreadAsync(ViewModel.PublishWebSiteAsync),
-            copyToClipboard: async (text) =>
+            copyToClipboardAsync: async (text) =>
                 await MainThread.InvokeOnMainThreadAsync(() => Clipboard.SetTextAsync(text)),
-            pasteFromClipboard: async () =>
+            pasteFromClipboardAsync: async () =>
                 await MainThread.InvokeOnMainThreadAsync(() => Clipboard.GetTextAsync()),
-            screenSize: KioskScreenSizeHelper.GetLogicalScreenSize(),
-            onExportPackage: async () => await MainThread.InvokeOnMainThreadAsync(ViewModel.ExportPackageAsync),
-            onImportPackage: async () => await MainThread.InvokeOnMainThreadAsync(ViewModel.ImportPackageAsync),
+            detectedScreenSize: KioskScreenSizeHelper.GetLogicalScreenSize(),
+            exportPackage: async () => await MainThread.InvokeOnMainThreadAsync(ViewModel.ExportPackageAsync),
+            importPackage: async () => await MainThread.InvokeOnMainThreadAsync(ViewModel.ImportPackageAsync),
             listTemplates: async () =>
             {
                 // The logger is assigned on every listing call, before the list is read.
@@ -176,8 +176,8 @@ public partial class KioskConfigBlazorDialog : ContentPage
                 return await KioskTemplateService.ListAsync();
             },
             applyTemplate: async id => await MainThread.InvokeOnMainThreadAsync(() => ViewModel.ApplyTemplateAsync(id)),
-            loadPreview: KioskTemplateService.LoadPreviewAsync,
-            openWebSiteFolder: KioskConfigDialogModel.CanOpenWebSiteFolder
+            loadTemplatePreview: KioskTemplateService.LoadPreviewAsync,
+            openWebSiteFolderAsync: KioskConfigDialogModel.CanOpenWebSiteFolder
                 ? async () => await MainThread.InvokeOnMainThreadAsync(ViewModel.OpenWebSiteFolderAsync)
                 : null);
     }
