@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using SelvoLio.Views;
 using Brimera.Objects;
-using RenriLia.Plus.ApiClient.Models;
 using Brimera.ApplicationObjects;
 using Brimera.Objects.Services;
 using Brimera.TechnicalServices;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Brimera.Infrastructure;
 using Brimera.ApplicationObjects;
-using Brimera.ApplicationObjects.CoreSettings;
 using Brimera.Objects;
 using Brimera.CarreWebComponents.BackOffice;
 using CommunityToolkit.Mvvm.ComponentModel;
