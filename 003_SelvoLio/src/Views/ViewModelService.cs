@@ -1209,6 +1209,154 @@ public class ViewModelService : CommonDialogService
 
         return await tcs.Task;
     }
+    public Task ShowKioskCartOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                          , BaseBusinessPageViewModel businessPageViewModel
+                                          , Action<SalesOrderDetail>? onEditModifier = null
+                                          , ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskCartOverlayView
+        {
+            BindingContext = new KioskCartOverlayViewModel(this, kioskContext, kioskAppearanceConfig, businessPageViewModel,
+                _ => handle.Close(),
+                onEditModifier == null ? null : detail =>
+                {
+                    handle.Close();
+                    onEditModifier(detail);
+                }, colorPalette)
+        });
+    }
+
+    public Task ShowKioskCheckoutUpSellOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                    , KioskAppConfig kioskAppConfig, int priceType
+                                                    , Action<bool> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskCheckoutUpSellOverlayView
+        {
+            BindingContext = new KioskCheckoutUpSellOverlayViewModel(this, kioskContext, kioskAppearanceConfig, kioskAppConfig, priceType,
+                result =>
+                {
+                    handle.Close();
+                    callback?.Invoke(result);
+                }, colorPalette)
+        });
+    }
+
+    public Task ShowKioskItemUpSellOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                , Product parentProduct, int priceType
+                                                , Action<bool> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskItemUpSellOverlayView
+        {
+            BindingContext = new KioskItemUpSellOverlayViewModel(this, kioskContext, kioskAppearanceConfig, parentProduct, priceType,
+                result =>
+                {
+                    handle.Close();
+                    callback?.Invoke(result);
+                }, colorPalette)
+        });
+    }
+
+    // Variante await : vrai quand le client achète le produit décrit.
+    public async Task<bool> ShowKioskProductDescriptionOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                                    , Product product, int priceIndex, ColorPalette? colorPalette = null)
+    {
+        var tcs = new TaskCompletionSource<bool>();
+        await OpenKioskOverlayAsync(handle => new KioskProductDescriptionOverlayView
+        {
+            BindingContext = new KioskProductDescriptionOverlayViewModel(this, kioskContext, kioskAppearanceConfig, product, priceIndex,
+                result =>
+                {
+                    handle.Close();
+                    tcs.TrySetResult(result);
+                }, colorPalette)
+        });
+
+        return await tcs.Task;
+    }
+
+    // Variante await : (validé, informations d'ajout modifiées).
+    public async Task<(bool DialogResult, AddSalesOrderDetailInfo? AddInfo)> ShowKioskDetailAdjectiveOverlayAsync(KioskContext kioskContext
+                                                                                                               , KioskAppearanceConfig kioskAppearanceConfig
+                                                                                                               , AddSalesOrderDetailInfo addInfo, Product product)
+    {
+        var tcs = new TaskCompletionSource<(bool, AddSalesOrderDetailInfo?)>();
+        await OpenKioskOverlayAsync(handle => new KioskDetailAdjectiveOverlayView
+        {
+            BindingContext = new KioskDetailAdjectiveOverlayViewModel(this, kioskContext, kioskAppearanceConfig, addInfo, product,
+                (result, info) =>
+                {
+                    handle.Close();
+                    tcs.TrySetResult((result, info));
+                })
+        });
+
+        return await tcs.Task;
+    }
+
+    // Variante await : (validé, informations d'ajout modifiées).
+    public async Task<(bool DialogResult, AddSalesOrderDetailInfo? AddInfo)> ShowKioskDetailModifierOverlayAsync(KioskContext kioskContext
+                                                                                                              , KioskAppearanceConfig kioskAppearanceConfig
+                                                                                                              , AddSalesOrderDetailInfo addInfo, Product product)
+    {
+        var tcs = new TaskCompletionSource<(bool, AddSalesOrderDetailInfo?)>();
+        await OpenKioskOverlayAsync(handle => new KioskDetailModifierOverlayView
+        {
+            BindingContext = new KioskDetailModifierOverlayViewModel(this, kioskContext, kioskAppearanceConfig, addInfo, product,
+                (result, info) =>
+                {
+                    handle.Close();
+                    tcs.TrySetResult((result, info));
+                })
+        });
+
+        return await tcs.Task;
+    }
+
+    public Task ShowKioskSalesOrderDetailSetOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                         , Product setProduct, Guid parentSalesOrderDetailId, double mainQty
+                                                         , int priceIndex, bool isNew, List<AddSalesOrderDetailInfo>? initialDetails
+                                                         , Action<bool, List<AddSalesOrderDetailInfo>?> callback, Action? deleteCallback)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskSalesOrderDetailSetOverlayView
+        {
+            BindingContext = new KioskSalesOrderDetailSetOverlayViewModel(this, kioskContext, kioskAppearanceConfig, setProduct,
+                parentSalesOrderDetailId, mainQty, priceIndex, isNew, initialDetails,
+                (result, details) =>
+                {
+                    handle.Close();
+                    callback?.Invoke(result, details);
+                },
+                deleteCallback == null ? null : () =>
+                {
+                    handle.Close();
+                    deleteCallback();
+                })
+        });
+    }
+
+    public Task ShowKioskMessagePopupOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                  , Action<bool>? callback = null, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskMessagePopupOverlayView
+        {
+            BindingContext = new KioskMessagePopupOverlayViewModel(kioskAppearanceConfig,
+                result =>
+                {
+                    handle.Close();
+                    callback?.Invoke(result);
+                }, colorPalette)
+        });
+    }
+
+    public Task ShowKioskToastOverlayAsync(KioskAppearanceConfig kioskAppearanceConfig, EKioskToastType toastType = EKioskToastType.ItemAdded
+                                           , string? message = null, int? durationInS = null, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskToastOverlayView
+        {
+            BindingContext = new KioskToastOverlayViewModel(kioskAppearanceConfig, toastType, message, durationInS, colorPalette, () => handle.Close())
+        });
+    }
+
     protected Task OpenKioskOverlayAsync(Func<OverlayHandle, ContentView> viewFactory)
     {
         return OpenOverlayAsync(handle =>
