@@ -1357,6 +1357,40 @@ public class ViewModelService : CommonDialogService
         });
     }
 
+    public Task ShowLicenceObjectDialog(string title, Action<bool?, string?> callback)
+    {
+        var viewModel = new LicenceObjectDialogModel(this, title);
+        return OpenDialogAsync(new LicenceObjectDialog(viewModel, callback));
+    }
+
+    public Task ShowEntryProductDialog(string title, string? initialValue, Action<bool?, List<Product>> callback
+                                       , bool allowMultipleSelection = false, Product[]? preselectedProducts = null)
+    {
+        // initialValue is accepted for the callers' form; the dialog model takes no initial text.
+        var viewModel = new EntryProductDialogModel(this, ProductService, BlobDataService, title, allowMultipleSelection, preselectedProducts);
+        return OpenDialogAsync(new EntryProductDialog(viewModel, callback));
+    }
+
+    public Task ShowProductTraductionDialog(Product product, Action<bool, Product> callback
+                                            , List<Product>? productList = null, int productIndex = 0)
+    {
+        var viewModel = new ProductTraductionDialogModel(this, ProductService, BlobDataService, product, productList, productIndex)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new ProductTraductionDialog(viewModel));
+    }
+
+    // Traduction des adjectifs : la liste est parcourue à partir du premier.
+    public Task ShowAdjectiveTraductionDialog(List<Adjective> adjectives, Action<bool, Adjective> callback, int adjectiveIndex = 0)
+    {
+        var viewModel = new AdjectiveTraductionDialogModel(this, ProductAdjectiveService, BlobDataService, adjectives[adjectiveIndex], adjectives, adjectiveIndex)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new AdjectiveTraductionDialog(viewModel));
+    }
+
     protected Task OpenKioskOverlayAsync(Func<OverlayHandle, ContentView> viewFactory)
     {
         return OpenOverlayAsync(handle =>
