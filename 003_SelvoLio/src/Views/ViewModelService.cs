@@ -1391,6 +1391,38 @@ public class ViewModelService : CommonDialogService
         return OpenDialogAsync(new AdjectiveTraductionDialog(viewModel));
     }
 
+    public Task ShowDateInputOverlayAsync(string title, string message, DateTime initialValue
+                                          , Action<bool?, DateTime?> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenCachedOverlayAsync<DateInputOverlayView>(handle =>
+            new DateInputOverlayViewModel(title, message, initialValue, (result, value) =>
+            {
+                handle.Close();
+                callback?.Invoke(result, value);
+            }, colorPalette));
+    }
+
+    public Task ShowUserTaskEditOverlayAsync(string title, bool isAddingMode, UserTask userTask
+                                             , Action<bool?, UserTask> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenCachedOverlayAsync<UserTaskEditOverlayView>(handle =>
+            new UserTaskEditOverlayViewModel(this, title, isAddingMode, userTask, (result, value) =>
+            {
+                handle.Close();
+                callback?.Invoke(result, value);
+            }, colorPalette));
+    }
+
+    public Task ShowUserTaskListOverlayAsync(UserTaskModel userTaskModel, Action<bool?> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenCachedOverlayAsync<UserTaskListOverlayView>(handle =>
+            new UserTaskListOverlayViewModel(this, PdfServiceForTimeTrackingManager, userTaskModel, result =>
+            {
+                handle.Close();
+                callback?.Invoke(result);
+            }, colorPalette));
+    }
+
     protected Task OpenKioskOverlayAsync(Func<OverlayHandle, ContentView> viewFactory)
     {
         return OpenOverlayAsync(handle =>
