@@ -1423,6 +1423,24 @@ public class ViewModelService : CommonDialogService
             }, colorPalette));
     }
 
+    public Task ShowTouchImageSelectDialog(string initialTouchImage, string imageType, Action<bool, TouchImage> callback)
+    {
+        var viewModel = new TouchImageSelectDialogModel(this, initialTouchImage, imageType);
+        return OpenDialogAsync(new TouchImageSelectDialog(viewModel, callback));
+    }
+
+    public Task ShowSelectCategoryDialog(string title, string? categoryNameInitialValue, string? subCategoryNameInitialValue
+                                         , bool isSubCategoryRequired
+                                         , Action<bool?, ProductCategory?, ProductSubCategory?> callback)
+    {
+        var viewModel = new SelectCategoryDialogModel(this, ProductCategoryService, ProductSubCategoryService, title
+                                                      , categoryNameInitialValue, subCategoryNameInitialValue, isSubCategoryRequired)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new SelectCategoryDialog { BindingContext = viewModel });
+    }
+
     protected Task OpenKioskOverlayAsync(Func<OverlayHandle, ContentView> viewFactory)
     {
         return OpenOverlayAsync(handle =>
