@@ -1441,6 +1441,15 @@ public class ViewModelService : CommonDialogService
         return OpenDialogAsync(new SelectCategoryDialog { BindingContext = viewModel });
     }
 
+    public Task ShowProductModifierOpeAdminDialog(string title, Product product, Action<bool, Product> callback)
+    {
+        var viewModel = new ProductModifierOpeAdminDialogModel(this, title, product)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new ProductModifierOpeAdminDialog { BindingContext = viewModel });
+    }
+
     protected Task OpenKioskOverlayAsync(Func<OverlayHandle, ContentView> viewFactory)
     {
         return OpenOverlayAsync(handle =>
