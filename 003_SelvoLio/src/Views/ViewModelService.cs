@@ -1450,6 +1450,15 @@ public class ViewModelService : CommonDialogService
         return OpenDialogAsync(new ProductModifierOpeAdminDialog { BindingContext = viewModel });
     }
 
+    // Ticket de la borne : vue ReceiptOverlayView.
+    public Task ShowReceptOverlayAsync(KioskAppearanceConfig kioskAppearanceConfig, List<TextItem> textItems, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new ReceiptOverlayView
+        {
+            BindingContext = new ReceiptOverlayViewModel(this, kioskAppearanceConfig, textItems, _ => handle.Close(), colorPalette)
+        });
+    }
+
     protected Task OpenKioskOverlayAsync(Func<OverlayHandle, ContentView> viewFactory)
     {
         return OpenOverlayAsync(handle =>
