@@ -1402,6 +1402,10 @@ public class ViewModelService : CommonDialogService
             }, colorPalette));
     }
 
+    // Saisie de date : aucun dialogue de ce nom, c'est la saisie de date en surcouche.
+    public Task ShowDateDialog(string title, string message, DateTime value, Action<bool?, DateTime?> callback, ColorPalette? colorPalette = null)
+        => ShowDateInputOverlayAsync(title, message, value, callback, colorPalette);
+
     public Task ShowUserTaskEditOverlayAsync(string title, bool isAddingMode, UserTask userTask
                                              , Action<bool?, UserTask> callback, ColorPalette? colorPalette = null)
     {
