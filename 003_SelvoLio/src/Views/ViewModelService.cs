@@ -1406,6 +1406,14 @@ public class ViewModelService : CommonDialogService
     public Task ShowDateDialog(string title, string message, DateTime value, Action<bool?, DateTime?> callback, ColorPalette? colorPalette = null)
         => ShowDateInputOverlayAsync(title, message, value, callback, colorPalette);
 
+    // Aucun dialogue XAML de ce nom : c'est la surcouche d'édition du pointage.
+    public Task ShowUserTaskEditDialog(string title, bool isCreatingUserTask, UserTask userTask, Action<bool?, UserTask> callback, ColorPalette? colorPalette = null)
+        => ShowUserTaskEditOverlayAsync(title, isCreatingUserTask, userTask, callback, colorPalette);
+
+    // Aucun dialogue XAML de ce nom : c'est la surcouche des lignes de texte.
+    public Task ShowTextItemsDialog(string title, string message, TextItemsModel textItemsModel, Action<bool?> callback, bool optionsEnabled = true, ColorPalette? colorPalette = null)
+        => ShowTextItemsOverlayAsync(title, message, textItemsModel, callback, optionsEnabled, colorPalette);
+
     public Task ShowUserTaskEditOverlayAsync(string title, bool isAddingMode, UserTask userTask
                                              , Action<bool?, UserTask> callback, ColorPalette? colorPalette = null)
     {
