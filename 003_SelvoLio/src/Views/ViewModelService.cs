@@ -1,8 +1,6 @@
 using System.IO.Compression;
 using Brimera.ApplicationObjects;
-using Brimera.Contracts;
 using Brimera.Objects;
-using Brimera.Objects.AI;
 using Brimera.Objects.ApiClient;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.Pos;
@@ -15,31 +13,19 @@ using SelvoLio.Models;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Agents;
-using SelvoLio.Views.BackOffice.UserConfig.Forms;
 using SelvoLio.Views.BlazorShared;
 using SelvoLio.Views.Common;
 using SelvoLio.Views.Common.Overlays;
-using SelvoLio.Views.Helpers;
 using SelvoLio.Views.Kiosk;
-using SelvoLio.Views.Manager;
-using SelvoLio.Views.Pos.Orders;
 using SelvoLio.Views.PosHost;
 using SelvoLio.Views.Settings;
 using RenriLia.Plus.ApiClient;
-using RenriLia.Plus.ApiClient.DTOs.Offline;
-using RenriLia.Plus.ApiClient.Errors;
-using RenriLia.Plus.ApiClient.Models;
-using RenriLia.Plus.Common.Constants;
-using RenriLia.Plus.Common.Helpers;
 using CommunityToolkit.Maui;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Newtonsoft.Json;
-using Brimera.CarreWebComponents.BackOffice.BackOfficeViews;
-using Brimera.CarreWebComponents.Agent.LiveHelpChatOptions;
 
 namespace SelvoLio.Views;
 
@@ -1223,6 +1209,268 @@ public class ViewModelService : CommonDialogService
 
         return await tcs.Task;
     }
+    public Task ShowKioskCartOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                          , BaseBusinessPageViewModel businessPageViewModel
+                                          , Action<SalesOrderDetail>? onEditModifier = null
+                                          , ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskCartOverlayView
+        {
+            BindingContext = new KioskCartOverlayViewModel(this, kioskContext, kioskAppearanceConfig, businessPageViewModel,
+                _ => handle.Close(),
+                onEditModifier == null ? null : detail =>
+                {
+                    handle.Close();
+                    onEditModifier(detail);
+                }, colorPalette)
+        });
+    }
+
+    public Task ShowKioskCheckoutUpSellOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                    , KioskAppConfig kioskAppConfig, int priceType
+                                                    , Action<bool> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskCheckoutUpSellOverlayView
+        {
+            BindingContext = new KioskCheckoutUpSellOverlayViewModel(this, kioskContext, kioskAppearanceConfig, kioskAppConfig, priceType,
+                result =>
+                {
+                    handle.Close();
+                    callback?.Invoke(result);
+                }, colorPalette)
+        });
+    }
+
+    public Task ShowKioskItemUpSellOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                , Product parentProduct, int priceType
+                                                , Action<bool> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskItemUpSellOverlayView
+        {
+            BindingContext = new KioskItemUpSellOverlayViewModel(this, kioskContext, kioskAppearanceConfig, parentProduct, priceType,
+                result =>
+                {
+                    handle.Close();
+                    callback?.Invoke(result);
+                }, colorPalette)
+        });
+    }
+
+    // Variante await : vrai quand le client achète le produit décrit.
+    public async Task<bool> ShowKioskProductDescriptionOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                                    , Product product, int priceIndex, ColorPalette? colorPalette = null)
+    {
+        var tcs = new TaskCompletionSource<bool>();
+        await OpenKioskOverlayAsync(handle => new KioskProductDescriptionOverlayView
+        {
+            BindingContext = new KioskProductDescriptionOverlayViewModel(this, kioskContext, kioskAppearanceConfig, product, priceIndex,
+                result =>
+                {
+                    handle.Close();
+                    tcs.TrySetResult(result);
+                }, colorPalette)
+        });
+
+        return await tcs.Task;
+    }
+
+    // Variante await : (validé, informations d'ajout modifiées).
+    public async Task<(bool DialogResult, AddSalesOrderDetailInfo? AddInfo)> ShowKioskDetailAdjectiveOverlayAsync(KioskContext kioskContext
+                                                                                                               , KioskAppearanceConfig kioskAppearanceConfig
+                                                                                                               , AddSalesOrderDetailInfo addInfo, Product product)
+    {
+        var tcs = new TaskCompletionSource<(bool, AddSalesOrderDetailInfo?)>();
+        await OpenKioskOverlayAsync(handle => new KioskDetailAdjectiveOverlayView
+        {
+            BindingContext = new KioskDetailAdjectiveOverlayViewModel(this, kioskContext, kioskAppearanceConfig, addInfo, product,
+                (result, info) =>
+                {
+                    handle.Close();
+                    tcs.TrySetResult((result, info));
+                })
+        });
+
+        return await tcs.Task;
+    }
+
+    // Variante await : (validé, informations d'ajout modifiées).
+    public async Task<(bool DialogResult, AddSalesOrderDetailInfo? AddInfo)> ShowKioskDetailModifierOverlayAsync(KioskContext kioskContext
+                                                                                                              , KioskAppearanceConfig kioskAppearanceConfig
+                                                                                                              , AddSalesOrderDetailInfo addInfo, Product product)
+    {
+        var tcs = new TaskCompletionSource<(bool, AddSalesOrderDetailInfo?)>();
+        await OpenKioskOverlayAsync(handle => new KioskDetailModifierOverlayView
+        {
+            BindingContext = new KioskDetailModifierOverlayViewModel(this, kioskContext, kioskAppearanceConfig, addInfo, product,
+                (result, info) =>
+                {
+                    handle.Close();
+                    tcs.TrySetResult((result, info));
+                })
+        });
+
+        return await tcs.Task;
+    }
+
+    public Task ShowKioskSalesOrderDetailSetOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                         , Product setProduct, Guid parentSalesOrderDetailId, double mainQty
+                                                         , int priceIndex, bool isNew, List<AddSalesOrderDetailInfo>? initialDetails
+                                                         , Action<bool, List<AddSalesOrderDetailInfo>?> callback, Action? deleteCallback)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskSalesOrderDetailSetOverlayView
+        {
+            BindingContext = new KioskSalesOrderDetailSetOverlayViewModel(this, kioskContext, kioskAppearanceConfig, setProduct,
+                parentSalesOrderDetailId, mainQty, priceIndex, isNew, initialDetails,
+                (result, details) =>
+                {
+                    handle.Close();
+                    callback?.Invoke(result, details);
+                },
+                deleteCallback == null ? null : () =>
+                {
+                    handle.Close();
+                    deleteCallback();
+                })
+        });
+    }
+
+    public Task ShowKioskMessagePopupOverlayAsync(KioskContext kioskContext, KioskAppearanceConfig kioskAppearanceConfig
+                                                  , Action<bool>? callback = null, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskMessagePopupOverlayView
+        {
+            BindingContext = new KioskMessagePopupOverlayViewModel(kioskAppearanceConfig,
+                result =>
+                {
+                    handle.Close();
+                    callback?.Invoke(result);
+                }, colorPalette)
+        });
+    }
+
+    public Task ShowKioskToastOverlayAsync(KioskAppearanceConfig kioskAppearanceConfig, EKioskToastType toastType = EKioskToastType.ItemAdded
+                                           , string? message = null, int? durationInS = null, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new KioskToastOverlayView
+        {
+            BindingContext = new KioskToastOverlayViewModel(kioskAppearanceConfig, toastType, message, durationInS, colorPalette, () => handle.Close())
+        });
+    }
+
+    public Task ShowLicenceObjectDialog(string title, Action<bool?, string?> callback)
+    {
+        var viewModel = new LicenceObjectDialogModel(this, title);
+        return OpenDialogAsync(new LicenceObjectDialog(viewModel, callback));
+    }
+
+    public Task ShowEntryProductDialog(string title, string? initialValue, Action<bool?, List<Product>> callback
+                                       , bool allowMultipleSelection = false, Product[]? preselectedProducts = null)
+    {
+        // initialValue is accepted for the callers' form; the dialog model takes no initial text.
+        var viewModel = new EntryProductDialogModel(this, ProductService, BlobDataService, title, allowMultipleSelection, preselectedProducts);
+        return OpenDialogAsync(new EntryProductDialog(viewModel, callback));
+    }
+
+    public Task ShowProductTraductionDialog(Product product, Action<bool, Product> callback
+                                            , List<Product>? productList = null, int productIndex = 0)
+    {
+        var viewModel = new ProductTraductionDialogModel(this, ProductService, BlobDataService, product, productList, productIndex)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new ProductTraductionDialog(viewModel));
+    }
+
+    // Traduction des adjectifs : la liste est parcourue à partir du premier.
+    public Task ShowAdjectiveTraductionDialog(List<Adjective> adjectives, Action<bool, Adjective> callback, int adjectiveIndex = 0)
+    {
+        var viewModel = new AdjectiveTraductionDialogModel(this, ProductAdjectiveService, BlobDataService, adjectives[adjectiveIndex], adjectives, adjectiveIndex)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new AdjectiveTraductionDialog(viewModel));
+    }
+
+    public Task ShowDateInputOverlayAsync(string title, string message, DateTime initialValue
+                                          , Action<bool?, DateTime?> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenCachedOverlayAsync<DateInputOverlayView>(handle =>
+            new DateInputOverlayViewModel(title, message, initialValue, (result, value) =>
+            {
+                handle.Close();
+                callback?.Invoke(result, value);
+            }, colorPalette));
+    }
+
+    // Saisie de date : aucun dialogue de ce nom, c'est la saisie de date en surcouche.
+    public Task ShowDateDialog(string title, string message, DateTime value, Action<bool?, DateTime?> callback, ColorPalette? colorPalette = null)
+        => ShowDateInputOverlayAsync(title, message, value, callback, colorPalette);
+
+    // Aucun dialogue XAML de ce nom : c'est la surcouche d'édition du pointage.
+    public Task ShowUserTaskEditDialog(string title, bool isCreatingUserTask, UserTask userTask, Action<bool?, UserTask> callback, ColorPalette? colorPalette = null)
+        => ShowUserTaskEditOverlayAsync(title, isCreatingUserTask, userTask, callback, colorPalette);
+
+    // Aucun dialogue XAML de ce nom : c'est la surcouche des lignes de texte.
+    public Task ShowTextItemsDialog(string title, string message, TextItemsModel textItemsModel, Action<bool?> callback, bool optionsEnabled = true, ColorPalette? colorPalette = null)
+        => ShowTextItemsOverlayAsync(title, message, textItemsModel, callback, optionsEnabled, colorPalette);
+
+    public Task ShowUserTaskEditOverlayAsync(string title, bool isAddingMode, UserTask userTask
+                                             , Action<bool?, UserTask> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenCachedOverlayAsync<UserTaskEditOverlayView>(handle =>
+            new UserTaskEditOverlayViewModel(this, title, isAddingMode, userTask, (result, value) =>
+            {
+                handle.Close();
+                callback?.Invoke(result, value);
+            }, colorPalette));
+    }
+
+    public Task ShowUserTaskListOverlayAsync(UserTaskModel userTaskModel, Action<bool?> callback, ColorPalette? colorPalette = null)
+    {
+        return OpenCachedOverlayAsync<UserTaskListOverlayView>(handle =>
+            new UserTaskListOverlayViewModel(this, PdfServiceForTimeTrackingManager, userTaskModel, result =>
+            {
+                handle.Close();
+                callback?.Invoke(result);
+            }, colorPalette));
+    }
+
+    public Task ShowTouchImageSelectDialog(string initialTouchImage, string imageType, Action<bool, TouchImage> callback)
+    {
+        var viewModel = new TouchImageSelectDialogModel(this, initialTouchImage, imageType);
+        return OpenDialogAsync(new TouchImageSelectDialog(viewModel, callback));
+    }
+
+    public Task ShowSelectCategoryDialog(string title, string? categoryNameInitialValue, string? subCategoryNameInitialValue
+                                         , bool isSubCategoryRequired
+                                         , Action<bool?, ProductCategory?, ProductSubCategory?> callback)
+    {
+        var viewModel = new SelectCategoryDialogModel(this, ProductCategoryService, ProductSubCategoryService, title
+                                                      , categoryNameInitialValue, subCategoryNameInitialValue, isSubCategoryRequired)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new SelectCategoryDialog { BindingContext = viewModel });
+    }
+
+    public Task ShowProductModifierOpeAdminDialog(string title, Product product, Action<bool, Product> callback)
+    {
+        var viewModel = new ProductModifierOpeAdminDialogModel(this, title, product)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new ProductModifierOpeAdminDialog { BindingContext = viewModel });
+    }
+
+    // Ticket de la borne : vue ReceiptOverlayView.
+    public Task ShowReceptOverlayAsync(KioskAppearanceConfig kioskAppearanceConfig, List<TextItem> textItems, ColorPalette? colorPalette = null)
+    {
+        return OpenKioskOverlayAsync(handle => new ReceiptOverlayView
+        {
+            BindingContext = new ReceiptOverlayViewModel(this, kioskAppearanceConfig, textItems, _ => handle.Close(), colorPalette)
+        });
+    }
+
     protected Task OpenKioskOverlayAsync(Func<OverlayHandle, ContentView> viewFactory)
     {
         return OpenOverlayAsync(handle =>
