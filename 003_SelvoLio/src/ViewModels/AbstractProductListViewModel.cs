@@ -1,6 +1,4 @@
 using System.Windows.Input;
-using Brimera.SuperApp.Client.Glue.Events;
-using Brimera.Objects.Services.DTO.Law;
 using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace SelvoLio.ViewModels;

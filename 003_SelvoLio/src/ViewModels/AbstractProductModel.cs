@@ -1,4 +1,3 @@
-using Brimera.CarreWebComponents.Common.Helpers;
 using Brimera.Objects;
 using System.Linq.Expressions;
 using System.Windows.Input;

@@ -10,7 +10,6 @@ using Brimera.Objects.UIConfig;
 using SelvoLio.Models;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Services;
-using SelvoLio.Services.AutomaticDeviceOperation;
 using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

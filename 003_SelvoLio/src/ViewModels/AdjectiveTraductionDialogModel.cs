@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Storage;
-using SelvoLio.ViewModels.Items;
 using SelvoLio.Views;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;

@@ -1,9 +1,5 @@
 using SelvoLio.Views;
-using SelvoLio.Views.ProductAdjectives;
-using SelvoLio.Views.ProductBrands;
-using SelvoLio.Views.ProductModifiers;
 using SelvoLio.Views.Products;
-using SelvoLio.Views.Suppliers;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Collections.ObjectModel;
@@ -11,9 +7,6 @@ using System.Collections.ObjectModel;
 
 using SelvoLio.Converters;
 using SelvoLio.Resources.Languages;
-using SelvoLio.ViewModels.BlobData;
-using SelvoLio.ViewModels.KeyboardSettings;
-using SelvoLio.Views.PosMachines;
 using Brimera.ApplicationObjects;
 using Brimera.Objects;
 

@@ -1,4 +1,3 @@
-using Brimera.ApplicationObjects.Models;
 using Brimera.Objects.api.DTO;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;

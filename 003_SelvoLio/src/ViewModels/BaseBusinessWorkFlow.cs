@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Brimera.Objects;
-using Brimera.Objects.Workflows;
 using Brimera.TechnicalServices;
 using SelvoLio.Views;
 using Microsoft.Extensions.Logging;

@@ -1,17 +1,12 @@
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
-using Brimera.Objects.Util;
 using Brimera.TechnicalServices;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Collections.ObjectModel;
 using Brimera.Objects.Extensions;
-using Brimera.Objects.Sales.Pos.Util.POSV4Data;
 using SelvoLio.Views;
 using SelvoLio.Views.ImageLibrary;
-using Brimera.Objects.Printing;
-using Brimera.Objects.Sales;
-using static Brimera.Objects.Util.Rfid;
 
 namespace SelvoLio.ViewModels
 {

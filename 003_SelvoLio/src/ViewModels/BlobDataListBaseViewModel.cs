@@ -3,8 +3,6 @@ using SelvoLio.Views;
 using Brimera.Common;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
-using Brimera.TechnicalServices.Mauiing.PlatformMauiServices;
-using Brimera.TechnicalServices.CommonDialog;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using SelvoLio.Resources.Languages;

@@ -1,4 +1,3 @@
-using SelvoLio.Services.Extensions;
 using SelvoLio.Views;
 using Brimera.ApplicationObjects;
 using Brimera.Objects.UIConfig;

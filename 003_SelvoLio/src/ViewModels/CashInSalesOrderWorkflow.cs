@@ -1,4 +1,3 @@
-using SelvoLio.Exceptions;
 using SelvoLio.Models;
 using Brimera.Objects;
 using Brimera.Objects.Pos;

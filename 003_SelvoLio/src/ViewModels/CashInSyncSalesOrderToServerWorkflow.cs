@@ -2,7 +2,6 @@ using SelvoLio.BusinessServices;
 using SelvoLio.Services;
 using Brimera.ApplicationObjects;
 using Brimera.Objects;
-using Brimera.Objects.Extenders;
 using Brimera.TechnicalServices;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;

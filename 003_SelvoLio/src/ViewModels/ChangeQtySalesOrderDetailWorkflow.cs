@@ -1,4 +1,3 @@
-using SelvoLio.Exceptions;
 
 namespace SelvoLio.ViewModels;
 

@@ -1,4 +1,3 @@
-using SelvoLio.Exceptions;
 using Brimera.Objects;
 using Brimera.TechnicalServices;
 

@@ -1,4 +1,3 @@
-using SelvoLio.Core;
 using Microsoft.Maui.Dispatching;
 using System.Collections.ObjectModel;
 using Brimera.Objects;

@@ -1,4 +1,3 @@
-using Brimera.CarreWebComponents.Base;
 using Brimera.Objects;
 using SelvoLio.Models;
 using SelvoLio.Views;

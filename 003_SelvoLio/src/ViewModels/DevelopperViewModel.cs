@@ -10,7 +10,6 @@ using Brimera.Objects.Permissions;
 using Brimera.TechnicalServices;
 using Brimera.Infrastructure;
 using Brimera.Objects.Services;
-using SelvoLio.Alerte.ViewModels;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Services;
 using SelvoLio.TechnicalServices;

@@ -1,4 +1,3 @@
-using Brimera.Common.Log;
 using Brimera.TechnicalServices;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.ComponentModel;

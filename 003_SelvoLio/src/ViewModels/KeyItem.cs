@@ -1,6 +1,8 @@
 using CommunityToolkit.Mvvm.ComponentModel;
+#if WINDOWS
 using WinRT;
 using WinRT.Interop;
+#endif
 
 namespace SelvoLio.ViewModels {
     public partial class KeyItem(string value1, string value2, string value3) : ObservableObject {

@@ -1,5 +1,4 @@
 using SelvoLio.Models;
-using SelvoLio.Resources.Ressources;
 using SelvoLio.Views;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;

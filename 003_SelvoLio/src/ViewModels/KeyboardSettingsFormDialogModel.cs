@@ -1,4 +1,3 @@
-using Brimera.ApplicationObjects.ViewModels;
 
 
 
@@ -10,7 +9,6 @@ using Brimera.Common;
 using Brimera.Dtos;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
-using Brimera.Settings;
 using Brimera.TechnicalServices;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;

@@ -1,19 +1,14 @@
-using Brimera.SelvoLio.Services.BusinessServices;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
-using Brimera.Objects.UI;
-using Brimera.Services;
 using Brimera.TechnicalServices;
 using SelvoLio.Converters;
 using SelvoLio.Models;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
-using RenriLia.Kiosk.Controls;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Collections.ObjectModel;
-using static SelvoLio.Models.AutoKeyboardHolder;
 
 namespace SelvoLio.ViewModels
 {

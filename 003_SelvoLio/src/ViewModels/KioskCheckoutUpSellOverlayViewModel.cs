@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using Brimera.Objects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
-using Brimera.Objects.Util;
 using SelvoLio.Models;
 using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -1,10 +1,8 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel.DataAnnotations;
 using Brimera.Objects;
-using SelvoLio.Buffering;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
-using SelvoLio.Views.Pos;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 

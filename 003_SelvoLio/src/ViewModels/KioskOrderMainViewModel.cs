@@ -1,5 +1,4 @@
 using SelvoLio.Models;
-using SelvoLio.Models.Kiosk;
 using SelvoLio.Services;
 using SelvoLio.Views;
 using Brimera.CarreWebComponents.KioskManager.Models;

@@ -9,7 +9,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Brimera.Objects;
 using Brimera.Objects.Kiosk;
-using Brimera.Infrastructure.Logger;
 using Brimera.Peripherics.Tpe;
 using Microsoft.Extensions.Logging;
 

@@ -9,7 +9,6 @@ using Brimera.Objects.Services;
 using SelvoLio.Services.Kiosk;
 using SelvoLio.Views.Kiosk;
 using Microsoft.Maui.Controls;
-using Brimera.CarreWebComponents.Converters;
 using Brimera.Objects.Kiosk;
 
 namespace SelvoLio.ViewModels

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using Brimera.CarreWebComponents.Converters;
 using Brimera.Objects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.Services;

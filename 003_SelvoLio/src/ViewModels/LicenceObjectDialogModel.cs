@@ -1,9 +1,10 @@
-using Brimera.SuperApp.ViewModel;
 using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Threading.Tasks;
+#if WINDOWS
 using Windows.Media.Protection.PlayReady;
+#endif
 
 namespace SelvoLio.ViewModels;
 

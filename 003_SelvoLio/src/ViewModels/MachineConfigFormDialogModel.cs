@@ -1,9 +1,7 @@
 using Brimera.ApplicationObjects;
 using static Brimera.Common.Extensions;
 using Brimera.Objects;
-using Brimera.Objects.Base;
 using Brimera.Objects.Licences;
-using Brimera.TechnicalServices.BusinessService;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
 using CommunityToolkit.Maui.Core.Primitives;

@@ -1,4 +1,3 @@
-using Brimera.Enums;
 using Brimera.TechnicalServices;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui;

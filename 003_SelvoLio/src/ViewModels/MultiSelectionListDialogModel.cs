@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
-using Brimera.DalmevoWebComponents.KioskComponents;
 using Brimera.TechnicalServices;
 using CommunityToolkit.Mvvm.Input;
 

@@ -1,4 +1,3 @@
-using Brimera.CarreWebComponents.Resources.Languages;
 using Brimera.CarreWebComponents.KioskManager;
 using Brimera.Objects.Services;
 

@@ -1,5 +1,4 @@
 using Brimera.CarreWebComponents;
-using Brimera.CarreWebComponents.ViewModels;
 using Brimera.TechnicalServices;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

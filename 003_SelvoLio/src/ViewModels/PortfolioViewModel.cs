@@ -1,4 +1,3 @@
-using Brimera.CarreWebComponents.Views;
 using Brimera.Objects;
 using SelvoLio.Views;
 using Microsoft.Maui.Storage;

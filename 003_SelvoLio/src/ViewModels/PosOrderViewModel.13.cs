@@ -1,4 +1,3 @@
-using Brimera.Objects.Commands;
 using System;
 using System.Collections.Generic;
 using Brimera.Objects;
@@ -20,8 +19,6 @@ using Brimera.Objects.UIConfig;
 using Brimera.TechnicalServices;
 using SelvoLio.Views;
 using SelvoLio.Models;
-using Brimera.Objects.Enums;
-using SelvoLio.Services.Hardware;
 using R = Brimera.ApplicationObjects.Resources.Resources;
 using BC = Brimera.ApplicationObjects.BusinessContext;
 using SelvoLio.Views.BlazorShared;

@@ -3,16 +3,9 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using Brimera.Blazor.Core.Commands;
-using Brimera.Blazor.Core.Messenger;
-using Brimera.Blazor.Core.Messenger.Messages;
-using Brimera.Blazor.Core.Platform.Contracts.DataServices;
-using Brimera.Blazor.Core.Services;
-using Brimera.CarreWebComponents.Agent.Messages;
 using Brimera.Objects;
 using Brimera.Objects.Services;
 using SelvoLio.ViewModels;
-using SelvoLio.ViewModels.ProductConfiguration;
 using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

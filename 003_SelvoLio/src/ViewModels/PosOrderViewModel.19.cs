@@ -1,10 +1,3 @@
-using Brimera.ZalneRex.Agent.Contracts.Common;
-using Brimera.ZalneRex.Agent.Contracts.Enums;
-using Brimera.ZalneRex.Agent.Contracts.VmModel;
-using Brimera.ZalneRex.Agent.Contracts.VmModel.Dto;
-using Brimera.CarreWebComponents.Agent.Controllers;
-using Brimera.CarreWebComponents.Agent.Navigation;
-using RenriLia.Plus.ApiClient.Client;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Diagnostics.CodeAnalysis;

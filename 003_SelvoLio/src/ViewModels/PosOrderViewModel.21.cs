@@ -7,7 +7,6 @@ using Brimera.Objects;
 using Brimera.Objects.Pos;
 using Brimera.ApplicationObjects;
 using Brimera.TechnicalServices;
-using Brimera.CarreWebComponents.Agent.Architecture;
 
 namespace SelvoLio.ViewModels;
 

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using SelvoLio.Helpers;
 using SelvoLio.Models;
-using SelvoLio.Utils;
 using SelvoLio.Views;
 using Brimera.ApplicationObjects;
-using Brimera.Blazor.Core.Services.Extension;
 using Brimera.Objects;
 using Brimera.Objects.ApiClient;
 using Brimera.Objects.Services;
@@ -14,7 +11,6 @@ using SelvoLio.Resources.Languages;
 using Microsoft.Extensions.Logging;
 using MudBlazor;
 using System.ComponentModel.DataAnnotations;
-using static SelvoLio.Utils.DialogUtil;
 
 namespace SelvoLio.ViewModels;
 

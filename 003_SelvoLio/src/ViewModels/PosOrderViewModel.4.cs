@@ -5,7 +5,6 @@ using Brimera.CarreWebComponents.BackOffice;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.Objects.UIConfig;
-using Brimera.Objects.UIConfig.Dynamic;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Devices;

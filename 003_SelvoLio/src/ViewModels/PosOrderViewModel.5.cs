@@ -4,16 +4,8 @@
 #endif
 #nullable enable
 
-using Brimera.CarreWebComponents.Pos.Models;
-using Brimera.CarreWebComponents.Pos.Services;
-using Brimera.CarreWebComponents.Pos.Services.Commands;
 using Brimera.Objects;
 using Brimera.Objects.Extensions;
-using SelvoLio.Commands;
-using SelvoLio.Core;
-using SelvoLio.Core.UI.Services;
-using SelvoLio.Core.UI.Services.Security;
-using SelvoLio.Helpers;
 using SelvoLio.Models;
 using SelvoLio.Services;
 using SelvoLio.Views;

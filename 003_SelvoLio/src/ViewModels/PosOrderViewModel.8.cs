@@ -1,19 +1,12 @@
 using Brimera.ApplicationObjects;
 using Brimera.Objects;
-using Brimera.Objects.ApiClient.Exceptions;
-using Brimera.Objects.Components.CashMachine;
-using Brimera.Objects.Constants;
 using Brimera.Objects.Extensions;
 using Brimera.Objects.Pos;
 using Brimera.Objects.Services;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.TechnicalServices;
-using ZalneRex.WebComponents.Workflows;
 using SelvoLio.Models;
-using SelvoLio.Services.Interfaces;
 using SelvoLio.Views;
-using SelvoLio.Views.Pos;
-using SelvoLio.Workflows;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;
 

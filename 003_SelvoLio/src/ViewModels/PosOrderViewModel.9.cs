@@ -5,8 +5,6 @@ using SelvoLio.Views;
 using SelvoLio.Views.BlazorShared;
 using SelvoLio;
 using Brimera.ApplicationObjects;
-using Brimera.CarreWebComponents.Agent.Maui.ViewModels;
-using Brimera.Objects.ApiConfigs;
 using Brimera.Objects.Models;
 using Brimera.Objects.Services;
 using Brimera.Objects;

@@ -11,18 +11,13 @@ using Brimera.Objects.Promotions;
 using Brimera.Objects.Services.BusinessServices;
 using SelvoLio.Services;
 using SelvoLio.Views;
-using SelvoLio.Views.BackOfficeTouchPad;
 using SelvoLio.Views.BlazorShared;
 using SelvoLio.Views.Dialogs;
 using SelvoLio.Views.PosHost;
-using RenriLia.Kiosk.Infrastructure.Network;
-using RenriLia.Kiosk.Infrastructure.Services;
-using RenriLia.Kiosk.Payment;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using SelvoLio.Views.UiComponents;
 namespace SelvoLio.ViewModels;
 
 [QueryProperty(nameof(PosContext), "PosContext")]

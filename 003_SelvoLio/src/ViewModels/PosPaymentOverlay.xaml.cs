@@ -1,17 +1,11 @@
 using Brimera.ApplicationObjects;
-using SelvoLio.Managers;
 using SelvoLio.Views;
-using Brimera.CarreWebComponents.BackOffice.Models;
-using Brimera.CarreWebComponents.BackOffice.Printer;
-using Brimera.CarreWebComponents.BackOffice.Printer.Notice;
-using Brimera.CarreWebComponents.BackOffice.ViewModels;
 using Brimera.Objects;
 using System;
 using System.Threading.Tasks;
 using SelvoLio.Models;
 using SelvoLio.Services;
 using RenriLia.Plus.ApiClient;
-using RenriLia.Plus.ApiClient.Users;
 
 namespace SelvoLio.ViewModels
 {

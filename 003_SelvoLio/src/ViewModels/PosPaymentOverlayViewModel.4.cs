@@ -2,11 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using Brimera.ApplicationObjects;
 using Brimera.Objects;
-using Brimera.Objects.ApiObject;
-using Brimera.Objects.ApiObjects;
-using Brimera.Objects.ApiObjects.Tables;
-using Brimera.Objects.BackOffice;
-using Brimera.Objects.BizRule;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
 using SelvoLio.Models;
@@ -19,7 +14,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Plugin.Maui.Audio;
 using Brimera.Objects.Pos;
 using Brimera.Infrastructure;
-using SelvoLio.PosDevices;
 
 namespace SelvoLio.ViewModels;
 

@@ -1,15 +1,9 @@
 using SelvoLio.Models;
-using SelvoLio.Modules;
-using SelvoLio.Resources.Localization;
 using SelvoLio.Services;
 using SelvoLio.Services.Kiosk;
-using SelvoLio.Services.Pos;
 using Brimera.Objects;
 using Brimera.Objects.ApiClient;
 using Brimera.Objects.Pos;
-using RenriLia.Kiosk.Views;
-using RenriLia.Plus.ApiClient.Client;
-using RenriLia.Plus.ApiClient.Models;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System;

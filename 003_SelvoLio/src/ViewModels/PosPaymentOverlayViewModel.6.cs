@@ -3,7 +3,6 @@ using Brimera.ApplicationObjects;
 using Brimera.TechnicalServices;
 using SelvoLio.Models;
 using SelvoLio.Services;
-using SelvoLio.Workflows;
 using System;
 using System.Threading.Tasks;
 using Brimera.Objects.Api.Universal.Payloads;

@@ -5,12 +5,9 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Brimera.CarreWebComponents.BackOffice;
-using Brimera.CarreWebComponents.BackOffice.Models.Docs;
 using Brimera.Objects;
 using Brimera.ApplicationObjects;
-using Brimera.ZalneRex.Global;
 
-using SelvoLio.ViewModels.Base;
 using SelvoLio.Views;
 
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Brimera.Objects;
 using Brimera.ApplicationObjects;
-using Brimera.ApplicationObjects.Commands;
 using Brimera.TechnicalServices;
 
 namespace SelvoLio.ViewModels;

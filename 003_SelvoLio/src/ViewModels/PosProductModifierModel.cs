@@ -3,7 +3,6 @@ using Brimera.ApplicationObjects;
 using Brimera.Objects;
 using Brimera.Objects.Pos;
 using Brimera.Objects.Services;
-using Brimera.Objects.Utilities;
 using SelvoLio.Views;
 using System;
 using System.Collections.ObjectModel;

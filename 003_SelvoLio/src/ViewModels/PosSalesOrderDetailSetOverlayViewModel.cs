@@ -11,7 +11,6 @@ using Brimera.Objects.Services;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.Objects.Pos;
 using Brimera.Objects.UIConfig;
-using Brimera.Objects.Utils;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.ApplicationModel;

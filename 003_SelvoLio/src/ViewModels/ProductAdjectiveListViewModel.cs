@@ -1,7 +1,5 @@
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
-using SelvoLio.Views.Products.Admin.ProductAdjective;
-using SelvoLio.Views.Suppliers.Admin.Locations;
 using Brimera.Objects;
 using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;

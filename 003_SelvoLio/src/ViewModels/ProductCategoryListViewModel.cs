@@ -3,8 +3,6 @@ using SelvoLio.Views;
 using Brimera.Objects;
 using SelvoLio.Views.Products.Admin.ProductCategory.ProductCategoryList;
 using Brimera.Objects.Services.BusinessServices;
-using SelvoLio.Views.Commons;
-using SelvoLio.Views.Commons.PreviewMode.ProductCategory;
 using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents;
-using Brimera.Mauistance;
 using Brimera.SuperApp;
 using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;

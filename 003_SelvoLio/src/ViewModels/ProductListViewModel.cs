@@ -1,5 +1,4 @@
 using SelvoLio.Converters;
-using SelvoLio.Extensions;
 using SelvoLio.Models;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
@@ -7,7 +6,6 @@ using Brimera.Objects;
 using Brimera.Objects.ApiClient;
 using Brimera.Objects.Permissions;
 using Brimera.Objects.Services.BusinessServices;
-using Brimera.Objects.Services.ExportServices;
 using Brimera.TechnicalServices;
 using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using SelvoLio.Views;
-using Brimera.ApplicationObjects.Abstractions;
 using Brimera.Objects;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -3,7 +3,6 @@ using Brimera.CarreWebComponents;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.TechnicalServices;
-using SelvoLio.Common;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;

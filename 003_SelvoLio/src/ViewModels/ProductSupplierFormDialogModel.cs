@@ -1,15 +1,9 @@
 using Brimera.Objects;
-using Brimera.Objects.Products;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.TechnicalServices;
 using SelvoLio.Resources.Languages;
 using SelvoLio.TechnicalServices;
-using SelvoLio.ViewModels.Private;
-using SelvoLio.ViewModels.Private.DataEntry.BusinessDataEntry;
 using SelvoLio.Views;
-using SelvoLio.Views.MementoDialogues;
-using SelvoLio.Views.Private;
-using SelvoLio.Views.Private.DataEntry.BusinessDataeEntry;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.ComponentModel;

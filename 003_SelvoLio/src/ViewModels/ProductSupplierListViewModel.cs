@@ -1,12 +1,12 @@
-using SelvoLio.Contracts;
 using SelvoLio.Services;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
-using SelvoLio.Views.Products.Admin.ProductSupplier.ProductSupplierList;
 using Brimera.Objects;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+#if WINDOWS
 using WinRT;
+#endif
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 

@@ -3,7 +3,6 @@ using Brimera.Objects;
 using Brimera.Objects.ApiClient;
 using Brimera.Objects.Services;
 using Brimera.Objects.Services.BusinessServices;
-using Brimera.Objects.Services.PosTransactionServices;
 using Brimera.TechnicalServices;
 using SelvoLio.Services;
 using SelvoLio.Views;

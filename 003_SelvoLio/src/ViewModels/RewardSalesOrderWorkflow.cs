@@ -1,6 +1,5 @@
 using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents;
-using Brimera.CarreWebComponents.XPos;
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;
 using SelvoLio.Services;

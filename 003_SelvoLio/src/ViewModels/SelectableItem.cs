@@ -1,6 +1,8 @@
 using CommunityToolkit.Mvvm.ComponentModel;
+#if WINDOWS
 using WinRT;
 using WinRT.Interop;
+#endif
 
 namespace SelvoLio.ViewModels {
     public partial class SelectableItem : ObservableObject {

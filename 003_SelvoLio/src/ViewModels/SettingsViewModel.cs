@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using SelvoLio.Services;
 using SelvoLio.Views;
 using Brimera.ApplicationObjects;
-using SelvoLio.Views.Settings.PrintersSettings;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.AspNetCore.Components.Web;
 

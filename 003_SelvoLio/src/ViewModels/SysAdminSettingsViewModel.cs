@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using SelvoLio.Views;
 using Brimera.ApplicationObjects;
 using CommunityToolkit.Mvvm.Input;
-using SelvoLio.Views.ViewModels.Settings;
 using Microsoft.AspNetCore.Components.Web;
 
 namespace SelvoLio.ViewModels;

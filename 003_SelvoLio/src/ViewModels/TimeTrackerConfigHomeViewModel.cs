@@ -1,4 +1,3 @@
-using SelvoLio.Helpers;
 using SelvoLio.Views;
 using SelvoLio.Resources.Languages;
 using Brimera.Objects;

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Brimera.Objects;
-using Brimera.SuperApp.ViewModel;
 using Brimera.TechnicalServices;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;

@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Brimera.ApplicationObjects;
 using Brimera.Objects;
-using Brimera.Objects.Parameters;
 using Brimera.Objects.Services;
 using Brimera.Objects.Services.BusinessServices;
 using Microsoft.Extensions.DependencyInjection;

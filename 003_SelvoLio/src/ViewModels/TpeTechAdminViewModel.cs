@@ -1,10 +1,8 @@
 using SelvoLio.Resources.Languages;
 using SelvoLio.Services.Nepting;
-using SelvoLio.Services.TpeSettings;
 using SelvoLio.Views;
 using Brimera.ApplicationObjects;
 using Brimera.Objects;
-using Brimera.Objects.Fonctions;
 using Brimera.Objects.Services.BusinessServices;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

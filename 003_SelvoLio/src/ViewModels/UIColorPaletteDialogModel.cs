@@ -7,7 +7,6 @@ using Brimera.Objects.UIConfig;
 
 using SelvoLio.Views;
 using Brimera.Objects;
-using SelvoLio.Helpers;
 
 namespace SelvoLio.ViewModels
 {

@@ -1,16 +1,9 @@
 using System.Collections.ObjectModel;
 using Brimera.CarreWebComponents.Components;
-using Brimera.CarreWebComponents.Components.Model;
-using Brimera.CarreWebComponents.KioskManager.ViewModels;
-using Brimera.CarreWebComponents.KioskManager.Views;
-using Brimera.CarreWebComponents.ViewModels;
 using Brimera.Objects;
 using Brimera.Objects.UIConfig;
 using Brimera.TechnicalServices;
 using SelvoLio.Resources.Languages;
-using SelvoLio.Services.BlobServices;
-using SelvoLio.Services.KioskServices;
-using SelvoLio.ViewModels.Dialogs;
 using SelvoLio.Views;
 using SelvoLio.Views.Dialogs;
 using CommunityToolkit.Mvvm.ComponentModel;

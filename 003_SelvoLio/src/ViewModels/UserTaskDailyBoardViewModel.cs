@@ -1,15 +1,10 @@
 using Brimera;
 using Brimera.ApplicationObjects;
 using Brimera.Objects;
-using Brimera.Objects.ManagementSerivces;
-using Brimera.Objects.Persistence.Query;
-using Brimera.Objects.Services.BandServices;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.Objects.UIConfig;
 using SelvoLio.Resources.Languages;
-using SelvoLio.Tools;
 using SelvoLio.Views;
-using SelvoLio.Views.TimeTrackingManager;
 using Microsoft.Maui.Storage;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -2,7 +2,6 @@ using Brimera.Objects;
 using Brimera.TechnicalServices;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
-using SelvoLio.Views.TimeTrackingManager;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;

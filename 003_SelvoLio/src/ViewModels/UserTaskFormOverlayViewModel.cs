@@ -1,4 +1,3 @@
-using SelvoLio.Helpers;
 using SelvoLio.Models;
 using SelvoLio.Views;
 using SelvoLio.Views.Dialogs;

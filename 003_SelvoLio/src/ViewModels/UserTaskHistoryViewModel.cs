@@ -6,8 +6,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Threading.Tasks;
 using SelvoLio.Views;
-using SelvoLio.Views.Materiels;
-using SelvoLio.Views.TimeTrackingManager;
 
 namespace SelvoLio.ViewModels
 {

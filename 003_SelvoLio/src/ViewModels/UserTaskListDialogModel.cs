@@ -5,8 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
-using SelvoLio.Views.TimeTrackingManager;
-using SelvoLio.WebService;
 using Brimera.Common;
 using Brimera.Objects;
 using Brimera.TechnicalServices;

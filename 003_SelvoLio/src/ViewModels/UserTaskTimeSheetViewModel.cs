@@ -3,8 +3,6 @@ using Brimera.Objects;
 using Brimera.Objects.UIConfig;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
-using SelvoLio.Views.BusinessPageContent;
-using SelvoLio.Views.TimeTrackingManager;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Collections.ObjectModel;

@@ -1,8 +1,10 @@
 using Brimera.TechnicalServices;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+#if WINDOWS
 using WinRT;
 using WinRT.Interop;
+#endif
 
 namespace SelvoLio.ViewModels {
     public partial class WebViewDialogModel : BaseViewModel {
