@@ -30,6 +30,8 @@ namespace Brimera.Objects
         public string GuestName { get; set; }
         public int Level { get; set; }
         public int? LevelInSet { get; set; }
+        /// <summary>Line the new line goes under (set element, modifier); null for a root line.</summary>
+        public Guid? ParentSalesOrderDetailId { get; set; }
         /// <summary>SalesOrderDetail flag bits of the line kind (set element, modifier...).</summary>
         public int DetailType { get; set; }
         public int? SendStatus { get; set; }

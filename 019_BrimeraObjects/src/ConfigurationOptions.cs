@@ -156,6 +156,8 @@ namespace Brimera.Objects
         [DataMember] public bool UseRoleSecurity { get; set; }
         /// <summary>The back office shows the factory (central production) apps.</summary>
         [DataMember] public bool UseFactoryApps { get; set; }
+        /// <summary>Lines go to the level their product computes rather than the level chosen on the till.</summary>
+        [DataMember] public bool UseComputedLevel { get; set; }
 
         public static BusinessConfigurationData Deserialize(string json) => ObjectHelper.DeserializeObject<BusinessConfigurationData>(json);
 

@@ -22,6 +22,11 @@ public enum EProductType
     DIRECT_SALE = Product,
     Service = Product,
     ServicesSet = DirectSet,
+    // The names the line service of another version gives to the evolutive (SP) set, the linked
+    // set and the package.
+    EvolutiveFormula = SPSet,
+    LinkedFormula = LinkedSet,
+    TaltavelPackageSale = Package,
 }
 
 /// <summary>

@@ -53,5 +53,12 @@ public enum ESalesStatus
     WAITINGFORPAYMENT = PendingPayment,
     TOSENDED = Shipped,
     TOPAY = Closed,
-    ANSWEREDON = Archived
+    ANSWEREDON = Archived,
+    // The names the line service of another version gives: a line not yet generated is a started
+    // line (the only one whose quantity may change), an order being made up is started, a line or
+    // order served or delivered is shipped.
+    NotGenerated = Started,
+    InPreparation = Started,
+    Served = Shipped,
+    Delivered = Shipped
 }

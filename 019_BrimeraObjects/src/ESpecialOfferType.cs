@@ -18,5 +18,8 @@ public enum ESpecialOfferType
     AdditionalPercentage = 2,
 
     [EnumMember]
-    AdditionalDiscountItemPercentage = 3
+    AdditionalDiscountItemPercentage = 3,
+
+    // The name another version gives to a discount taken as a fraction of the line.
+    Rate = Percentage
 }

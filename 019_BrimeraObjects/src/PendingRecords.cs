@@ -8,7 +8,6 @@ namespace Brimera.Objects
     public class ArchiveServerCredential { }
     public class BrimeraInstance { }
     public class CancelledDetailLine { }
-    public class FidelityProgramDataItem { }
     public class GiftCardOperationLine { }
     public class OptionForCustomer { }
     public class PlanifiedProductLine { }

@@ -77,6 +77,30 @@ namespace Brimera.Objects
         [DataMember]
         public bool PrintLabel { get; set; }
 
+        /// <summary>Sold as a set: its elements are chosen when it is added.</summary>
+        [DataMember]
+        public bool IsSetRequired { get; set; }
+
+        /// <summary>Sold as a composition: its components are chosen when it is added.</summary>
+        [DataMember]
+        public bool IsCompositionRequired { get; set; }
+
+        /// <summary>Added only under another line (attached product).</summary>
+        [DataMember]
+        public bool IsAttachedProduct { get; set; }
+
+        /// <summary>Its sales move the stock.</summary>
+        [DataMember]
+        public bool IsStockBinding { get; set; }
+
+        /// <summary>Recipe the product is made from; its sales move the stock of the recipe's items.</summary>
+        [DataMember]
+        public Guid? RecipeId { get; set; }
+
+        /// <summary>Further properties, as JSON text.</summary>
+        [DataMember]
+        public string AdditionalProperties { get; set; }
+
         [DataMember]
         public bool IsLabelSplitQty { get; set; }
 
@@ -95,6 +119,11 @@ namespace Brimera.Objects
         {
             return AdditionalTaxRates != null && index >= 0 && index < AdditionalTaxRates.Length ? AdditionalTaxRates[index] : null;
         }
+
+        public double? Tax0Rate => GetAdditionalTaxRate(0);
+        public double? Tax1Rate => GetAdditionalTaxRate(1);
+        public double? Tax2Rate => GetAdditionalTaxRate(2);
+        public double? Tax3Rate => GetAdditionalTaxRate(3);
 
         public void SetAdditionalTaxRate(int index, double? rate)
         {

@@ -24,5 +24,21 @@ namespace Brimera.Objects.UIConfig
         ,Default_Min = Default_All & ~CanEditHeight & ~CanEditWidth
 
         ,Default_All_Without_Margin = Default_All & ~CanEditMargin
+
+        // Shadow of the panel (kiosk order screen).
+        ,Shadow                 = 1 << 11
+
+        // The names another version gives to these capacities.
+        ,All = Default_All
+        ,BorderWidth = CanEditBorderWidth
+        ,Border = CanEditBorderWidth
+        ,BackColor = CanEditBackColor
+        ,Background = CanEditBackColor
+        ,Height = CanEditHeight
+        ,Width = CanEditWidth
+        ,CornerRadius = CanEditCornerRadius
+        ,Corner = CanEditCornerRadius
+        ,BorderColor = CanEditBorderColor
+        ,Margin = CanEditMargin
     }
 }

@@ -25,5 +25,12 @@ namespace Brimera.Objects.UIConfig
         ,Default_Wallpaper = CanEditImage | CanEditVideo | CanEditStretchMode
 
         ,Default_Aspect = Default_Normal & ~CanEditImage
+
+        // The names another version gives to these capacities.
+        ,Image = CanEditImage
+        ,BackColor = CanEditBackColor
+        ,StretchMode = CanEditStretchMode
+        ,Height = CanEditHeight
+        ,Width = CanEditWidth
     }
 }

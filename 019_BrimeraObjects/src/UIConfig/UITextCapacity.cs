@@ -59,6 +59,26 @@ namespace Brimera.Objects.UIConfig
 
 
         // Special
-        TextTranslatedOnCaisse = 1 << 13
+        TextTranslatedOnCaisse = 1 << 13,
+
+        // Badge look (quantity and total badges) and accent colour of the kiosk screens.
+        BadgeStyle                      = 1 << 16,
+        AccentColor                     = 1 << 17,
+
+        // The names another version gives to these capacities.
+        All = Default_All,
+        FontSize = CanEditFontSize,
+        Bold = CanEditBold,
+        Underline = CanEditUnderline,
+        ForeColor = CanEditForeColor,
+        BackColor = CanEditBackColor,
+        StrikeThrough = CanEditStrikeThrough,
+        Italic = CanEditItalic,
+        Height = CanEditHeight,
+        Width = CanEditWidth,
+        Text = CanEditText,
+        HorizontalTextAlignment = CanEditHorizontalTextAlignment,
+        VerticalTextAlignment = CanEditVerticalTextAlignment,
+        Margin = CanEditMargin
     }
 }

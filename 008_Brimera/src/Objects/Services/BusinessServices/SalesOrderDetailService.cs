@@ -77,7 +77,7 @@ namespace Brimera.Objects.Services.BusinessServices
                     Name = product.Name,
                     OrderUserLogin = _UserService.GetCurrentUserLogin(),
                     UnitPrice = SalesOrderDetailRules.UnitPrice(AddSalesOrderDetailInfo.UnitPrice),
-                    TaxRate = (double)(product.TaxRate ?? 0.1m),
+                    TaxRate = product.TaxRate ?? 0.1,
                     Qty = AddSalesOrderDetailInfo.Qty
                 };
                 salesOrderDetail.OrderDate = salesOrderDetail.ModifiedDate = salesOrderDetail.xModifiedDate = salesOrderDetail.CreateDate = _ConfigDataStore.Context.ServerDateTimeNow;
@@ -3073,7 +3073,7 @@ namespace Brimera.Objects.Services.BusinessServices
         /// </summary>
         internal static int FixLevel(int xFlags)
         {
-            return SalesOrderDetail.xFlagsSetIsLevelFixed(SalesOrderDetail.xFlagsSetIsOffLevel(xFlags, value: false), isLevelFixed: true);
+            return SalesOrderDetail.xFlagsSetIsLevelFixed(SalesOrderDetail.xFlagsSetIsOffLevel(xFlags, value: false), value: true);
         }
     }
 }
