@@ -31,6 +31,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
     public class CloudAdminBucket { }
     public class FactoryStore { }
     public class FiscalConfigurationSalesType { }
+    public class InventoryLineSkipped { }
 }
 namespace Brimera.Apaleo
 {

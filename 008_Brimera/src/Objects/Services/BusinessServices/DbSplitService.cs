@@ -156,7 +156,7 @@ public class DbSplitService
             SourcePosMachine = SystemConfig.AppCode,
             SourceUserLogin = SystemConfig.AppCode,
             Type = "ScheduledTask",
-            Status = EScheduledTaskStatus.Scheduled
+            Status = (int)EScheduledTaskStatus.Scheduled
         });
     }
 
@@ -186,7 +186,7 @@ public class DbSplitService
             SourcePosMachine = SystemConfig.AppCode,
             SourceUserLogin = SystemConfig.AppCode,
             Type = "ScheduledTask",
-            Status = EScheduledTaskStatus.Scheduled
+            Status = (int)EScheduledTaskStatus.Scheduled
         });
     }
 }
