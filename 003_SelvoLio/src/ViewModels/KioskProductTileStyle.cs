@@ -26,7 +26,7 @@ public sealed class KioskProductTileStyle
     private static readonly StringToColorConverter S_ColorConverter = new();
     private static readonly StringToThicknessConverter S_ThicknessConverter = new();
     private static readonly StringToCornerRadiusConverter S_CornerRadiusConverter = new();
-    private static readonly FontAttributesConverter S_FontAttributesConverter = new();
+    private static readonly SelvoLio.Converters.FontAttributesConverter S_FontAttributesConverter = new();
     private static readonly EStretchModeToAspectConverter S_AspectConverter = new();
     private static readonly EHorizontalAlignmentToTextAlignmentConverter S_HorizontalAlignmentConverter = new();
     private static readonly EVerticalAlignmentToTextAlignmentConverter S_VerticalAlignmentConverter = new();

@@ -70,7 +70,7 @@ public partial class KioskToastOverlayViewModel : ObservableObject
     /// <summary>
     /// Reads the settings only and does not show the toast; call ShowAsync to start the countdown.
     /// </summary>
-    public KioskToastOverlayViewModel(KioskToastConfig config, EKioskToastType toastType = EKioskToastType.ItemAdded)
+    public KioskToastOverlayViewModel(KioskToastConfig config, EKioskToastType toastType = EKioskToastType.ProductAdded)
     {
         ToastConfig = config;
         ToastType = toastType;
@@ -81,7 +81,7 @@ public partial class KioskToastOverlayViewModel : ObservableObject
     /// Shows at once; the returned task is discarded, so closing is reported only through the
     /// awaited ShowAsync result.
     /// </summary>
-    public KioskToastOverlayViewModel(KioskAppearanceConfig kioskAppearanceConfig, EKioskToastType toastType = EKioskToastType.ItemAdded, string? message = null, int? durationInS = null, ColorPalette? colorPalette = null)
+    public KioskToastOverlayViewModel(KioskAppearanceConfig kioskAppearanceConfig, EKioskToastType toastType = EKioskToastType.ProductAdded, string? message = null, int? durationInS = null, ColorPalette? colorPalette = null)
     {
         ToastConfig = kioskAppearanceConfig.Toast;
         ToastType = toastType;
@@ -95,7 +95,7 @@ public partial class KioskToastOverlayViewModel : ObservableObject
     /// With a close callback, Dismiss calls it instead of completing the task, and the toast starts
     /// on its own.
     /// </summary>
-    public KioskToastOverlayViewModel(KioskAppearanceConfig kioskAppearanceConfig, EKioskToastType toastType = EKioskToastType.ItemAdded, string? message = null, int? durationInS = null, ColorPalette? colorPalette = null,Action? closeCallback=null)
+    public KioskToastOverlayViewModel(KioskAppearanceConfig kioskAppearanceConfig, EKioskToastType toastType = EKioskToastType.ProductAdded, string? message = null, int? durationInS = null, ColorPalette? colorPalette = null,Action? closeCallback=null)
     {
         ToastConfig = kioskAppearanceConfig.Toast;
         ToastType = toastType;

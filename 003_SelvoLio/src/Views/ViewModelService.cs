@@ -1348,7 +1348,7 @@ public class ViewModelService : CommonDialogService
         });
     }
 
-    public Task ShowKioskToastOverlayAsync(KioskAppearanceConfig kioskAppearanceConfig, EKioskToastType toastType = EKioskToastType.ItemAdded
+    public Task ShowKioskToastOverlayAsync(KioskAppearanceConfig kioskAppearanceConfig, EKioskToastType toastType = EKioskToastType.ProductAdded
                                            , string? message = null, int? durationInS = null, ColorPalette? colorPalette = null)
     {
         return OpenKioskOverlayAsync(handle => new KioskToastOverlayView
