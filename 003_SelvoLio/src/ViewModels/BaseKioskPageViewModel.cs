@@ -472,6 +472,11 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
         return appConfig;
     }
 
+    /// <summary>
+    /// Onglet sur lequel la configuration s'ouvre depuis cette page.
+    /// </summary>
+    protected virtual KioskConfigDialogModel.TabSelection GetInitialConfigTab() => KioskConfigDialogModel.TabSelection.GeneralAppearance;
+
     [RelayCommand]
     private async Task OpenConfig()
     {
@@ -492,6 +497,7 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
                 return Task.CompletedTask;
             });
 
+        vm.SelectedTab = GetInitialConfigTab();
         // If Initialize throws, IsBusy stays true.
         IsBusy = true;
         await vm.Initialize();

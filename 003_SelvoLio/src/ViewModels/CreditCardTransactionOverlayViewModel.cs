@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Threading;
 using System.Threading.Tasks;
 using SelvoLio.Services.Nepting;
-using Brimera.Kiosk;
 using Brimera.Objects;
 using Brimera.Objects.Services;
 using Brimera.Objects.UIConfig;

@@ -43,12 +43,12 @@ namespace SelvoLio.ViewModels
         /// Created up front so bindings that reach into the config objects start from an instance
         /// rather than null.
         /// </summary>
-        UIConfig.UITextConfig _ProductItemTextConfig = new UIConfig.UITextConfig();
-        UIConfig.UIImageConfig _ProductItemImageConfig = new UIConfig.UIImageConfig();
+        Brimera.Objects.UIConfig.UITextConfig _ProductItemTextConfig = new Brimera.Objects.UIConfig.UITextConfig();
+        Brimera.Objects.UIConfig.UIImageConfig _ProductItemImageConfig = new Brimera.Objects.UIConfig.UIImageConfig();
         int _ProductFontSize = 16;
-        UIConfig.EUIFontAttributes _ProductFontAttributes;
+        Brimera.Objects.UIConfig.EUIFontAttributes _ProductFontAttributes;
         int _PriceFontSize = 16;
-        UIConfig.EUIFontAttributes _PriceFontAttributes;
+        Brimera.Objects.UIConfig.EUIFontAttributes _PriceFontAttributes;
         string _Margin = "4";
         int _ImageHeight = 90;
         int _HeightWithLabelOnly = 120;
@@ -113,12 +113,12 @@ namespace SelvoLio.ViewModels
         public bool IsUnavailable { get { return _IsUnavailable; } set { if (_IsUnavailable == value) { return; } _IsUnavailable = value; NotifyPropertyChanged(); } }
         public string ProductInfoLogoColor { get { return _ProductInfoLogoColor; } set { if (_ProductInfoLogoColor == value) { return; } _ProductInfoLogoColor = value; NotifyPropertyChanged(); } }
         public string ProductImageName { get { return _ProductImageName; } set { if (_ProductImageName == value) { return; } _ProductImageName = value; NotifyPropertyChanged(); } }
-        public UIConfig.UITextConfig ProductItemTextConfig { get { return _ProductItemTextConfig; } set { if ((object)_ProductItemTextConfig == (object)value) { return; } _ProductItemTextConfig = value; NotifyPropertyChanged(); } }
-        public UIConfig.UIImageConfig ProductItemImageConfig { get { return _ProductItemImageConfig; } set { if ((object)_ProductItemImageConfig == (object)value) { return; } _ProductItemImageConfig = value; NotifyPropertyChanged(); } }
+        public Brimera.Objects.UIConfig.UITextConfig ProductItemTextConfig { get { return _ProductItemTextConfig; } set { if ((object)_ProductItemTextConfig == (object)value) { return; } _ProductItemTextConfig = value; NotifyPropertyChanged(); } }
+        public Brimera.Objects.UIConfig.UIImageConfig ProductItemImageConfig { get { return _ProductItemImageConfig; } set { if ((object)_ProductItemImageConfig == (object)value) { return; } _ProductItemImageConfig = value; NotifyPropertyChanged(); } }
         public int ProductFontSize { get { return _ProductFontSize; } set { if (_ProductFontSize == value) { return; } _ProductFontSize = value; NotifyPropertyChanged(); } }
-        public UIConfig.EUIFontAttributes ProductFontAttributes { get { return _ProductFontAttributes; } set { if (_ProductFontAttributes == value) { return; } _ProductFontAttributes = value; NotifyPropertyChanged(); } }
+        public Brimera.Objects.UIConfig.EUIFontAttributes ProductFontAttributes { get { return _ProductFontAttributes; } set { if (_ProductFontAttributes == value) { return; } _ProductFontAttributes = value; NotifyPropertyChanged(); } }
         public int PriceFontSize { get { return _PriceFontSize; } set { if (_PriceFontSize == value) { return; } _PriceFontSize = value; NotifyPropertyChanged(); } }
-        public UIConfig.EUIFontAttributes PriceFontAttributes { get { return _PriceFontAttributes; } set { if (_PriceFontAttributes == value) { return; } _PriceFontAttributes = value; NotifyPropertyChanged(); } }
+        public Brimera.Objects.UIConfig.EUIFontAttributes PriceFontAttributes { get { return _PriceFontAttributes; } set { if (_PriceFontAttributes == value) { return; } _PriceFontAttributes = value; NotifyPropertyChanged(); } }
         public string Margin { get { return _Margin; } set { if (_Margin == value) { return; } _Margin = value; NotifyPropertyChanged(); } }
         public int ImageHeight { get { return _ImageHeight; } set { if (_ImageHeight == value) { return; } _ImageHeight = value; NotifyPropertyChanged(); } }
         /// <summary>

@@ -167,7 +167,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
     /// <summary>
     /// Refresh the ViewModel data.
     /// </summary>
-	protected override async void RefreshUI()
+	protected override async Task RefreshUIAsync()
 	{
 		// The translation caches are cleared before the configs are reloaded, so that names are
 		// translated again with the new settings.

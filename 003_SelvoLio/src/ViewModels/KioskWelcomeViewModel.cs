@@ -130,7 +130,7 @@ namespace SelvoLio.ViewModels
         /// Reloads both configs, then refreshes Title, whose getter is computed and not observable,
         /// and restarts the carousel so a changed interval or enabled flag takes effect.
         /// </summary>
-        protected override async void RefreshUI()
+        protected override async Task RefreshUIAsync()
         {
             KioskAppConfig = await ViewModelService.KioskConfigBlobService.GetKioskAppConfigAsync();
             KioskAppearanceConfig = await ViewModelService.KioskConfigBlobService.GetKioskAppearanceConfigAsync(KioskLaunchContext.AppearanceMode);

@@ -36,7 +36,7 @@ namespace SelvoLio.ViewModels
 
         public PosDetailModifierOverlayViewModel(ViewModelService viewModelService) : base(viewModelService) { }
 
-        public PosDetailModifierOverlayViewModel(ViewModelService viewModelService, PosContext posContext, Pos.PosAppearanceConfig posAppearanceConfig, AddSalesOrderDetailInfo addInfo, Product product, System.Action<bool, AddSalesOrderDetailInfo> callback = null, decimal? parentFormulaTotal = null) : base(viewModelService)
+        public PosDetailModifierOverlayViewModel(ViewModelService viewModelService, PosContext posContext, Brimera.Objects.Pos.PosAppearanceConfig posAppearanceConfig, AddSalesOrderDetailInfo addInfo, Product product, System.Action<bool, AddSalesOrderDetailInfo> callback = null, decimal? parentFormulaTotal = null) : base(viewModelService)
         {
             this.PosContext = posContext;
             this.PosAppearanceConfig = posAppearanceConfig;
@@ -749,7 +749,7 @@ namespace SelvoLio.ViewModels
             }
         }
 
-        private void FillProductModifierModel(PosProductModifierModel model, Pos.PosAppearanceConfig config)
+        private void FillProductModifierModel(PosProductModifierModel model, Brimera.Objects.Pos.PosAppearanceConfig config)
         {
             if (config?.ProductModifier?.StepIndicator?.Border != null)
             {
@@ -789,7 +789,7 @@ namespace SelvoLio.ViewModels
         /// Colors are only overridden when the config provides them. Sizes fall back to 100 for
         /// heights and 12 or 14 for fonts.
         /// </summary>
-        private void FillModifierItemModel(PosModifierSalesOrderDetailModel model, Pos.PosAppearanceConfig config)
+        private void FillModifierItemModel(PosModifierSalesOrderDetailModel model, Brimera.Objects.Pos.PosAppearanceConfig config)
         {
             // Toujours affecter PosAppearanceConfig pour que les templates du modal
             // (ICounterView caption "votre choix <Profil>", etc.) voient la config,

@@ -19,7 +19,6 @@ using Brimera.Objects.UIConfig;
 using Brimera.TechnicalServices;
 using SelvoLio.Views;
 using SelvoLio.Models;
-using R = Brimera.ApplicationObjects.Resources.Resources;
 using BC = Brimera.ApplicationObjects.BusinessContext;
 using SelvoLio.Views.BlazorShared;
 

@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using Brimera.Objects;
+using Brimera.Objects.Pos;
 using SelvoLio.Models;
 using Microsoft.Extensions.Logging;
 
@@ -20,7 +21,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
     /// - le chemin critique d'ajout produit, rejoué sur une copie de la commande ;
     /// - la construction du ViewModel du paiement.
     /// </remarks>
-    private async Task PrewarmCriticalPath(SalesOrder salesOrder, uint productId, PosPriceType priceType, PosAppearance appearance)
+    private async Task PrewarmCriticalPath(SalesOrder salesOrder, uint productId, int priceType, PosAppearanceConfig appearance)
     {
         Stopwatch sw = Stopwatch.StartNew();
         try

@@ -10,7 +10,6 @@ using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Devices;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using Localization = SelvoLio.Localization.LocalizationResourceManager;
 
 namespace SelvoLio.ViewModels
 {

@@ -83,7 +83,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
     /// </summary>
     public bool IsCloseToBillVisible => SelvoLio.Views.PosHost.AppHost.HasBillLater
         && OnAccountAllowed && IsProfessionalCustomer && TotalReceived == 0;
-    public UIConfig.ColorPalette ColorPalette => PosAppearanceConfig?.General?.Palette ?? UIConfig.ColorPalette.DefaultPalette;
+    public Brimera.Objects.UIConfig.ColorPalette ColorPalette => PosAppearanceConfig?.General?.Palette ?? Brimera.Objects.UIConfig.ColorPalette.DefaultPalette;
     public bool IsSalesOrderSplitVisible => PosSaleSettings.IsSalesOrderSplitVisible(ViewModelService);
     public bool IsSalesOrderPaymentSplitVisible => PosSaleSettings.IsSalesOrderPaymentSplitVisible(ViewModelService);
 

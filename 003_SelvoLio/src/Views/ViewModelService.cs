@@ -420,7 +420,7 @@ public class ViewModelService : CommonDialogService
 
     public string GetStoreName()
     {
-        Configuration configuration = ConfigDataStore.GetConfigObject();
+        ConfigObject configuration = ConfigDataStore.GetConfigObject();
         // An empty string is returned when there are no business entities. The first entity is
         // used when there are several.
         return configuration.BusinessEntities.FirstOrDefault()?.DisplayName ?? string.Empty;
@@ -623,7 +623,7 @@ public class ViewModelService : CommonDialogService
                                                            , colorPalette
                                                            , startScanning
                                                            , localPairingOnly
-                                                           , attachNativeScan: true);
+                                                           , nativeScanOverlay: true);
 
                 // Scanning starts only after the panel is shown, so a scan result always has a
                 // visible panel to land in.
@@ -732,7 +732,7 @@ public class ViewModelService : CommonDialogService
         // Sans édition manuelle : choix parmi les palettes prédéfinies.
         if (!allowManualColorEdit && _PadDialogHost.CanTake)
         {
-            string[] paletteNames = ColorPalette.AvailablePaletteNames;
+            string[] paletteNames = ColorPalette.AvailablePaletteNames.ToArray();
             // The current palette name is the preselected value, and the user picks one of the
             // available names.
             return ShowChoiceOverlayAsync($"{title} / Color palette", null, colorPalette.Name,
@@ -881,7 +881,7 @@ public class ViewModelService : CommonDialogService
     {
         // The route name is passed to ShowInPadHostAsync. The lambda returns whether the host took
         // the panel, and the last lambda reports a failure as (false, null).
-        return ShowInPadHostAsync(nameof(EBoModalRoute.Adjective),
+        return ShowInPadHostAsync("Adjective",
             () => _PadDialogHost.CanTakeAdjective
                   && _PadDialogHost.TryShowAdjective(new PosDetailAdjectiveOverlayViewModel(this
                                                                                             , posContext
@@ -928,7 +928,7 @@ public class ViewModelService : CommonDialogService
         _PadDialogHost.UsePalette(colorPalette);
         // There is no separate capacity check here: TryShowComment alone decides, and a refusal
         // ends as (false, null).
-        return ShowInPadHostAsync(nameof(EBoModalRoute.Comment),
+        return ShowInPadHostAsync("Comment",
             () => _PadDialogHost.TryShowComment(new PosCommentOverlayViewModel(
                 this,
                 posContext,
@@ -951,17 +951,18 @@ public class ViewModelService : CommonDialogService
         , ColorPalette? colorPalette, IReadOnlyList<string> requiredCategories, bool isFreeMode)
     {
         _PadDialogHost.UsePalette(colorPalette);
-        return ShowInPadHostAsync(nameof(EBoModalRoute.Comment),
+        return ShowInPadHostAsync("Comment",
             () => _PadDialogHost.TryShowComment(new PosCommentOverlayViewModel(
                 this,
                 posContext,
                 posAppearanceConfig,
                 salesOrderDetail,
                 product,
+                callback: null,
                 requiredCategories: requiredCategories,
                 isFreeMode: isFreeMode,
                 unitCount: unitCount,
-                commentTabsCallback: (result, sets) =>
+                linesCallback: (result, sets) =>
                 {
                     // Single and per-unit comments share the same hosted comment slot.
                     _PadDialogHost.CloseComment();
@@ -976,7 +977,7 @@ public class ViewModelService : CommonDialogService
     /// </summary>
     public Task ShowPosDetailModifierOverlayAsync(PosContext posContext, PosAppearanceConfig posAppearanceConfig, AddSalesOrderDetailInfo addInfo, Product product, Action<bool, AddSalesOrderDetailInfo?> callback, ColorPalette? colorPalette = null, decimal? parentFormulaTotal = null)
     {
-        return ShowInPadHostAsync(nameof(EBoModalRoute.Modifier),
+        return ShowInPadHostAsync("Modifier",
             () => _PadDialogHost.CanTakeModifier
                   && _PadDialogHost.TryShowModifier(new PosDetailModifierOverlayViewModel(this
                                                                                           , posContext
@@ -1027,7 +1028,7 @@ public class ViewModelService : CommonDialogService
                 , fr
                     ? "Un devis ne s'encaisse pas. Transformez-le en commande (acompte) depuis la liste des devis de la caisse."
                     : "A quotation cannot be paid. Turn it into an order (deposit) from the quotation list on the till."
-                , null, "OK", null, posAppearanceConfig?.General?.Palette, autoCloseDelay: 0, message2AutoSize: true);
+                , null, "OK", null, posAppearanceConfig?.General?.Palette, autoSeconds: 0);
             // The callback is called directly, without the null check used elsewhere, so a null
             // callback throws here.
             callback(false);
@@ -1041,7 +1042,7 @@ public class ViewModelService : CommonDialogService
             await ShowMessageBoxOverlayAsync(MessageBoxType.Warning
                 , fr ? "Remboursement non autorisé" : "Refund not allowed"
                 , fr ? "Ce ticket a un total négatif. Le parcours Pad/Tab ne réalise ni remboursement ni émission d'avoir." : "This order has a negative total. The Pad/Tab flow does not perform refunds or issue credit notes."
-                , null, "OK", null, posAppearanceConfig?.General?.Palette, autoCloseDelay: 0, message2AutoSize: true);
+                , null, "OK", null, posAppearanceConfig?.General?.Palette, autoSeconds: 0);
             callback(false);
             return;
         }
@@ -1064,7 +1065,7 @@ public class ViewModelService : CommonDialogService
                       _ = vm.PayWithScannedCodeAsync(scannedBarCode);
                   }
                   return true;
-              });
+              }, null);
     }
 
     // Variante await.
@@ -1089,7 +1090,7 @@ public class ViewModelService : CommonDialogService
                   {
                       _PadDialogHost.ClosePaymentSplit();
                       callback?.Invoke(result);
-                  })));
+                  })), null);
     }
 
     // Variante await.
@@ -1108,13 +1109,13 @@ public class ViewModelService : CommonDialogService
     {
         // Same pattern with no failure action. cashInBehind is passed to the view model, with true
         // as the default.
-        return ShowInPadHostAsync(nameof(EBoModalRoute.OrderSplit),
+        return ShowInPadHostAsync("OrderSplit",
             () => _PadDialogHost.CanTakeOrderSplit
                   && _PadDialogHost.TryShowOrderSplit(new PosOrderSplitOverlayViewModel(this, opSalesOrder, posContext, posAppearanceConfig, result =>
                   {
                       _PadDialogHost.CloseOrderSplit();
                       callback?.Invoke(result);
-                  }, cashInBehind)));
+                  }, cashInBehind)), null);
     }
 
     // Variante await.
@@ -1137,7 +1138,7 @@ public class ViewModelService : CommonDialogService
                   {
                       _PadDialogHost.ClosePartialPayment();
                       callback?.Invoke(success, amount, code);
-                  }, requireFullTarget)));
+                  }, requireFullTarget)), null);
     }
 
     // Variante await.
@@ -1571,12 +1572,12 @@ public class ViewModelService : CommonDialogService
         if (withSalesTypes)
         {
             // Sales types are loaded only when asked for, and stay null otherwise.
-            salesTypes = SalesTypeService.GetDefaultSalesTypes(livraisonFirst: true);
+            salesTypes = SalesTypeService.GetDefaultSalesTypes().OrderByDescending(salesType => salesType.Code == "LIV").ToArray();
         }
 
         _PadDialogHost.UsePalette(colorPalette);
 
-        return ShowInPadHostAsync(nameof(EBoModalRoute.OrderName),
+        return ShowInPadHostAsync("OrderName",
             () => _PadDialogHost.CanTake
                   && _PadDialogHost.TryShowOrderName(new SalesOrderNameInputOverlayViewModel(
                    title,
@@ -1606,7 +1607,7 @@ public class ViewModelService : CommonDialogService
         // calls the callback.
         _PadDialogHost.UsePalette(colorPalette);
 
-        return ShowInPadHostAsync(nameof(EBoModalRoute.MoneyBack),
+        return ShowInPadHostAsync("MoneyBack",
             () => _PadDialogHost.CanTake
                   && _PadDialogHost.TryShowMoneyBack(new SalesOrderPaymentMoneyBackOverlayViewModel(
                       this,
@@ -1620,7 +1621,7 @@ public class ViewModelService : CommonDialogService
                           callback?.Invoke(dialogResult);
                       },
                       colorPalette,
-                      options)));
+                      options)), null);
     }
 
     // Variante await.
