@@ -1,6 +1,5 @@
 using Brimera.Objects;
 using Brimera.Objects.Services.ApiServices;
-using Brimera.Objects.Services.ModelsServices;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
