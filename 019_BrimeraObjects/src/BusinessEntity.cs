@@ -26,6 +26,23 @@ namespace Brimera.Objects
         [DataMember] public string Phone { get; set; }
         /// <summary>The printed header of the establishment, carried with it.</summary>
         [DataMember] public BusinessEntityHeader BusinessEntityHeader { get; set; }
+        [DataMember] public string NameAlias2 { get; set; }
+        /// <summary>Legal form, RCS, trades register and share capital.</summary>
+        [DataMember] public string Extra1 { get; set; }
+        [DataMember] public string Extra2 { get; set; }
+        [DataMember] public string Extra3 { get; set; }
+        [DataMember] public string Extra4 { get; set; }
+        [DataMember] public string Mobile { get; set; }
+        [DataMember] public string Fax1 { get; set; }
+        [DataMember] public string Fax2 { get; set; }
+        [DataMember] public string Email1 { get; set; }
+        [DataMember] public string Email2 { get; set; }
+        [DataMember] public string WebSite1 { get; set; }
+        [DataMember] public string WebSite2 { get; set; }
+        /// <summary>The reference establishment of a group.</summary>
+        [DataMember] public bool IsRefBusinessEntity { get; set; }
+        /// <summary>Tax regime, a plain int on the wire (as FiscalConfigurationState.TaxRegime).</summary>
+        [DataMember] public int TaxRegime { get; set; }
     }
 
     /// <summary>
@@ -46,6 +63,24 @@ namespace Brimera.Objects
         [DataMember] public string PostalCode { get; set; }
         [DataMember] public string City { get; set; }
         [DataMember] public string Country { get; set; }
+        [DataMember] public string NameAlias2 { get; set; }
+        [DataMember] public string Extra1 { get; set; }
+        [DataMember] public string Extra2 { get; set; }
+        [DataMember] public string Extra3 { get; set; }
+        [DataMember] public string Extra4 { get; set; }
+        [DataMember] public string AddressAdditionalInfo { get; set; }
+
+        /// <summary>True when a printed field (names, ids, address) differs from <paramref name="other"/>'s.</summary>
+        public bool HasChanges(BusinessEntityHeader other)
+        {
+            if (other is null)
+                return true;
+            return Name != other.Name || NameAlias1 != other.NameAlias1 || NameAlias2 != other.NameAlias2
+                || AltId1 != other.AltId1 || AltId2 != other.AltId2 || AltId3 != other.AltId3
+                || Extra1 != other.Extra1 || Extra2 != other.Extra2 || Extra3 != other.Extra3 || Extra4 != other.Extra4
+                || AddressLine1 != other.AddressLine1 || AddressLine2 != other.AddressLine2 || AddressAdditionalInfo != other.AddressAdditionalInfo
+                || PostalCode != other.PostalCode || City != other.City || Country != other.Country;
+        }
     }
 
     [DataContract]

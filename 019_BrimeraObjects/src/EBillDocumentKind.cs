@@ -18,6 +18,8 @@ namespace Brimera.Objects
         DepositCreditNote,
         [EnumMember]
         MonthlyInvoice,
+        [EnumMember]
+        Quote,
         // Names another version gives to these kinds; a grouping bill is the monthly bill of the
         // tickets it groups.
         Bill = Invoice,

@@ -22,5 +22,7 @@ namespace Brimera.Objects
         InMonthlyInvoice,
         // The name another version gives to a bill still to be cashed in.
         ToCash = Unpaid,
+        Invoiced = Unpaid,
+        Cancelled = Refunded,
     }
 }

@@ -31,4 +31,5 @@ public enum ECashInStatus
     Archived,
     // The name another version gives to an order left to be billed.
     Abandoned = ToBill,
+    Cashed = Paid,
 }

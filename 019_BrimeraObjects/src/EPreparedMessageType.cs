@@ -45,8 +45,10 @@ public enum EPreparedMessageType
     [EnumMember]
     LostSalesOrderReason,
     /// <summary>
-    /// DiscountReason is 18, the last value.
+    /// DiscountReason is 18; QuestionAnswer, 19, is the last value.
     /// </summary>
     [EnumMember]
-    DiscountReason
+    DiscountReason,
+    [EnumMember]
+    QuestionAnswer
 }

@@ -112,4 +112,13 @@ public enum EReportType
     PlanifiedProductList = 56,
 
     [EnumMember] PlanifiedSalesOrderListByDate = 57,
+
+    // Names the anomalies board gives to the per-user detail reports.
+    ManualCashDrawerOpend = ManualCashDrawerOpen,
+    SalesOrderMultiNotePrint = SalesOrderMultiNote,
+    SalesOrderDetailFree = SalesOrderDetailFreePerUser,
+    SalesOrderDetailDiscount = SalesOrderDetailDiscountPerUser,
+    SalesOrderDetailCancel = SalesOrderDetailCancelPerUser,
+    SalesOrderPaymentMinus = SalesOrderPaymentMinusPerUser,
+    SalesOrderDetailLost = SalesOrderDetailLostPerUser,
 }

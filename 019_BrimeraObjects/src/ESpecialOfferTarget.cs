@@ -12,5 +12,7 @@ public enum ESpecialOfferTarget
     SalesOrderDetail = 0,
 
     [EnumMember]
-    SalesOrder = 1
+    SalesOrder = 1,
+    // The name another version gives to the lines target.
+    ITEMS = SalesOrderDetail
 }

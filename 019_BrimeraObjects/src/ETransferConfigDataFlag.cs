@@ -65,5 +65,14 @@ namespace Brimera.Objects
         Roles = BusinessEntity,
         Devices = BusinessEntity,
         StoreHardware = BusinessEntity,
+        PaymentTypes = BusinessEntity,
+        OnlyBusinessEntity = BusinessEntity,
+        ConfigData = BusinessEntity,
+        SalesType = SalesLocations,
+        SalesLocation = SalesLocations,
+        Structure = SalesLocations,
+        Colors = Products,
+        ProductSizes = Products,
+        PreparedMessage = Products,
     }
 }

@@ -31,5 +31,7 @@ namespace Brimera.Objects
         Cancelled = Canceled,
         Deleted = Canceled,
         Rejected = Canceled,
+        Running = Started,
+        Terminated = Ended,
     }
 }

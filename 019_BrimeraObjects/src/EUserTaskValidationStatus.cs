@@ -16,5 +16,6 @@ namespace Brimera.Objects
         Valid = Paid,
         ValidationRefused = Canceled,
         Rejected = Canceled,
+        NotValidated = Unpaid,
     }
 }

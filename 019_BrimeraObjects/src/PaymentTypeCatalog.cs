@@ -22,6 +22,8 @@ namespace Brimera.Objects
         public static readonly Guid PER_Id = new Guid("9a7e0000-0000-4000-8000-000000000005");
         public static readonly Guid EXCD_Id = new Guid("9a7e0000-0000-4000-8000-000000000006");
         public static readonly Guid AN_Id = new Guid("9a7e0000-0000-4000-8000-000000000007");
+        /// <summary>Cash taken by the cash automate ("ESP AUTO"): it opens no drawer.</summary>
+        public static readonly Guid ESP_AUTO_Id = new Guid("9a7e0000-0000-4000-8000-000000000008");
 
         private sealed record Known(string Code, string Label, EPaymentAccountingType Accounting, bool IsAccount = false, bool IsSpecial = false, bool AutoDebit = false);
 
@@ -65,6 +67,9 @@ namespace Brimera.Objects
         public static bool IsAccountType(string type) => S_Known.Any(k => k.IsAccount && (string.Equals(k.Code, type, StringComparison.OrdinalIgnoreCase) || k.Label == type));
 
         public static EPaymentAccountingType GetAccountingType(string code) => Find(code)?.Accounting ?? EPaymentAccountingType.Treasury;
+
+        /// <summary>Cash, counted by hand ("ESP") or by the cash automate ("ESP AUTO"): the cash book's cash line.</summary>
+        public static bool IsESPInCashBook(string code) => string.Equals(code, "ESP", StringComparison.OrdinalIgnoreCase) || string.Equals(code, "ESP AUTO", StringComparison.OrdinalIgnoreCase);
 
         /// <summary>Means whose counted amount goes to the bank as a deposit when the drawer is closed.</summary>
         public static bool AutoDebitInCashBook(string code) => Find(code)?.AutoDebit ?? false;

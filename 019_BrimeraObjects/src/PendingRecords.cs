@@ -14,7 +14,7 @@ namespace Brimera.Objects
     public class PlanifiedProductLine { }
     public class PosMachineProfil { public Guid PosMachineProfilId { get; set; } }
     public class Recipe { }
-    public class ProductColor { }
+    public class ProductColor { public Guid ProductColorId { get; set; } public string Name { get; set; } public string Description { get; set; } }
 }
 namespace Brimera.Objects.Accounting
 {
@@ -31,7 +31,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
 {
     public class CloudAdminBucket { }
     public class FactoryStore { }
-    public class FiscalConfigurationSalesType { }
+    public class FiscalConfigurationSalesType { public Guid SalesTypeId { get; set; } public string Name { get; set; } public bool IsOnSite { get; set; } }
 }
 namespace Brimera.Apaleo
 {

@@ -80,5 +80,7 @@ namespace Brimera.Objects
 		public string LastName { get; set; }
 		public string FirstName { get; set; }
 		public decimal TotalDue { get; set; }
+		/// <summary>Number of the account's tickets left to bill.</summary>
+		public int TicketCount { get; set; }
 	}
 }

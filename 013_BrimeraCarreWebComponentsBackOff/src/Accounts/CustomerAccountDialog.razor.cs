@@ -72,7 +72,7 @@ public partial class CustomerAccountDialog : ComponentBase
 
 
 
-    private bool IsEnterprise => Customer.IsSociety.IsProfessional();
+    private bool IsEnterprise => CustomerKind.IsProfessional(Customer.IsSociety);
 
     private bool ValidInput => _Amount.HasValue && _Amount > 0
                                && _PaymentTypes.Any(payment => payment.Type == _PaymentType);
@@ -131,7 +131,7 @@ public partial class CustomerAccountDialog : ComponentBase
                 {
                     // Encaissable : actif et mode compte client.
                     _PaymentTypes = (data.PaymentTypes ?? [])
-                        .Where(payment => payment.IsActive && payment.Type.IsAccountMode())
+                        .Where(payment => payment.IsActive && CustomerAccountRules.IsAccountMode(payment.Type))
                         .OrderBy(payment => payment.Index)
                         .ToArray();
                     // This keeps an error from the balance read instead of replacing it with the
@@ -274,13 +274,13 @@ public partial class CustomerAccountDialog : ComponentBase
             }
 
             // Garde client : pas de retrait si le solde est déjà négatif (admin exempté).
-            if (!isCredit && _IsAdmin.IsWithdrawalBlocked(balanceNow.Value))
+            if (!isCredit && CustomerAccountRules.IsWithdrawalBlocked(_IsAdmin, balanceNow.Value))
             {
                 _Error = L["WithdrawalNegative"];
                 return;
             }
 
-            if (!isCredit && _IsAdmin.ExceedsWithdrawal(balanceNow.Value, amount))
+            if (!isCredit && CustomerAccountRules.ExceedsWithdrawal(_IsAdmin, balanceNow.Value, amount))
             {
                 _Error = L["WithdrawalTooHigh"];
                 return;

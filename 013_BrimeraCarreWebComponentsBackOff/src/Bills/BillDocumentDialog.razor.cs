@@ -192,7 +192,7 @@ public partial class BillDocumentDialog : ComponentBase
                 L["MailSubject", Document.BillNumber],
                 L["MailBody", Document.BillNumber],
                 FileName,
-                email: Email);
+                recipients: Email);
         }
         finally
         {

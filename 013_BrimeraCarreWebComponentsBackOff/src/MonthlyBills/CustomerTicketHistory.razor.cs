@@ -353,7 +353,7 @@ public class CustomerTicketHistory : ComponentBase
 
 		try
 		{
-			await BillDocumentDialog.ShowAsync(DialogService, document);
+			await BillDocumentDialog.ShowAsync(DialogService, document, false);
 		}
 		finally
 		{

@@ -44,6 +44,17 @@ public partial class BulkValuePrompt : ComponentBase
         _Text = Field == "Square" ? string.Empty : null;
     }
 
+    /// <summary>
+    /// Square, Image and Profile apply even empty (they clear the field); Type and the numbers
+    /// need a value, since a null one leaves the rows unchanged.
+    /// </summary>
+    private bool CanApply => Field switch
+    {
+        "Square" or "Image" or "Profile" => true,
+        "Type" => _TypeId is not null,
+        _ => _Number is not null
+    };
+
     private void Apply()
     {
         // Only the member tied to Field is ever set; the other two stay null. Square, Image and

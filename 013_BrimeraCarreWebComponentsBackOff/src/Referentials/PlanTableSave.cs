@@ -41,7 +41,7 @@ internal static class PlanTableSave
             ApiResult<SalesLocationItem> update = await api.UpdateSalesLocationItemApiAsync(toUpdate);
             // When the update fails, the move is never attempted. The error is never null in this
             // case, and previous is returned.
-            if (!update.IsSuccess || update.Data is null) return (ForDisplay(update.ErrorMessage) ?? string.Empty, item);
+            if (!update.IsSuccess || update.Data is null) return (update.ErrorMessage.ForDisplay() ?? string.Empty, item);
             item = update.Data;
         }
 
@@ -58,7 +58,7 @@ internal static class PlanTableSave
             ApiResult<SalesLocationItem[]> move = await api.MoveSalesLocationItemsApiAsync([placement]);
             // When the move fails after a successful update, the fields are already saved. The
             // returned item reflects the update, not the new position.
-            if (!move.IsSuccess || move.Data is not { Length: > 0 }) return (ForDisplay(move.ErrorMessage) ?? string.Empty, item);
+            if (!move.IsSuccess || move.Data is not { Length: > 0 }) return (move.ErrorMessage.ForDisplay() ?? string.Empty, item);
             item = move.Data[0];
         }
 

@@ -52,9 +52,9 @@ namespace Brimera.CarreWebComponents.BackOffice.TimeTracking
 
         private IEnumerable<(string Label, string Value)> Totals => new[]
         {
-            (L["TaskCount"], _Summaries.Count.ToString()),
-            (L["TotalHours"], UserTaskSummary.FormatDuration(_Summaries.Aggregate(TimeSpan.Zero, (total, s) => total + s.TotalDuration), withDays: true)),
-            (L["TotalCost"], Currency.Format(_Summaries.Sum(s => s.TotalCurrentAmount)))
+            (L["TaskCount"].Value, _Summaries.Count.ToString()),
+            (L["TotalHours"].Value, UserTaskSummary.FormatDuration(_Summaries.Aggregate(TimeSpan.Zero, (total, s) => total + s.TotalDuration), withSeconds: true)),
+            (L["TotalCost"].Value, Currency.Format(_Summaries.Sum(s => s.TotalCurrentAmount)))
         };
 
         protected override async Task OnInitializedAsync()
@@ -317,7 +317,7 @@ namespace Brimera.CarreWebComponents.BackOffice.TimeTracking
             }
 
             // Only a saved task triggers a reload; cancelling the dialog leaves the day as it was.
-            UserTask? saved = await UserTaskEditDialog.OpenAsync(DialogService, L["AddTask"], task, _Users, edit: true);
+            UserTask? saved = await UserTaskEditDialog.OpenAsync(DialogService, L["AddTask"], task, _Users, isAdding: true);
             if (saved is not null)
             {
                 await LoadAsync();
@@ -351,7 +351,7 @@ namespace Brimera.CarreWebComponents.BackOffice.TimeTracking
             List<(string Name, DateTime Begin, DateTime? End, string Duration, decimal Amount, bool IsFinish, string AdditionalInfo)> rows =
                 _Summaries
                     .Select(s => (s.Name, s.BeginDate, s.EndDate,
-                        UserTaskSummary.FormatDuration(s.TotalDuration, withDays: true),
+                        UserTaskSummary.FormatDuration(s.TotalDuration, withSeconds: true),
                         s.TotalCurrentAmount, s.IsFinish,
                         s.UserTasks.Select(t => t.AdditionalInfo).FirstOrDefault(info => !string.IsNullOrEmpty(info)) ?? string.Empty))
                     .ToList();

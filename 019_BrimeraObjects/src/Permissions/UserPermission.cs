@@ -41,6 +41,7 @@ namespace Brimera.Objects.Permissions
         Admin = CanManageUsers,
         BackOfficeAdmin = CanConfigure,
         TaxOptions = CanConfigure,
+        ModificationEntreprise = CanConfigure,
         ReadCurrentReport = CanViewStatistics,
     }
 }

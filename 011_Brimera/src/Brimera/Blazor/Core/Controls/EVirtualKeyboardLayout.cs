@@ -15,5 +15,11 @@ public enum EVirtualKeyboardLayout
     Numeric,
 
     /// <summary>Pavé numérique avec séparateur décimal.</summary>
-    Decimal
+    Decimal,
+
+    // Names other versions give to these layouts.
+    Full = Azerty,
+    Text = Azerty,
+    Alphanum = Search,
+    AlphaNumeric = Search,
 }
