@@ -36,6 +36,7 @@ namespace Brimera.Objects
     {
         [DataMember] public DateTime xModifiedDate { get; set; }
         [DataMember] public Guid BusinessEntityId { get; set; }
+        [DataMember] public string Code { get; set; }
         [DataMember] public string Name { get; set; }
         [DataMember] public string NameAlias1 { get; set; }
         [DataMember] public string AltId1 { get; set; }

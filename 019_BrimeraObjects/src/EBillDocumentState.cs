@@ -22,5 +22,8 @@ namespace Brimera.Objects
         InMonthlyInvoice,
         // The name another version gives to a bill still to be cashed in.
         ToCash = Unpaid,
+        /// <summary>Partly paid.</summary>
+        [EnumMember]
+        Partial = 6,
     }
 }

@@ -31,4 +31,6 @@ public enum ECashInStatus
     Archived,
     // The name another version gives to an order left to be billed.
     Abandoned = ToBill,
+    // The name the back office gives to orders still to be cashed in.
+    NeedCashIn = ToCashIn,
 }

@@ -20,5 +20,10 @@ public enum ECreateSalesOrderBillStatus
     [EnumMember]
     TicketNotFound,
     [EnumMember]
-    InvalidRequest
+    InvalidRequest,
+    /// <summary>A credit note was issued for a refund ticket.</summary>
+    [EnumMember]
+    CreditNoteCreated = 5,
+    // The name the back office gives to a bill issued.
+    BillCreated = Created
 }

@@ -11,5 +11,7 @@ public enum ECustomerAccountReportPrintType
     [EnumMember]
     CurrentStatus,
     [EnumMember]
-    PeriodTransactionLines
+    PeriodTransactionLines,
+    // The name the back office gives to the balance at a given date (EndDate).
+    GivenDateALAFF193BalancePrint = CurrentStatus
 }

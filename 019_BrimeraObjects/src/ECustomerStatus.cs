@@ -27,5 +27,8 @@ public enum ECustomerStatus
     Closed,
     [EnumMember]
     Canceled,
-    Deleted = Obsolete
+    Deleted = Obsolete,
+    // Names the back office's customer card gives: an active customer, and the first inactive status.
+    Active = Validated,
+    Disabled = Suspended
 }

@@ -9,4 +9,9 @@ public enum EScreenContentType
     Video = 1,
     Url = 2,
     Carrousel = 3,
+    /// <summary>Nothing shown.</summary>
+    Blank = 4,
+    // Names the back office's customer display settings give.
+    Picture = Image,
+    CarouselFolder = Carrousel,
 }

@@ -33,6 +33,11 @@ public enum ESendStatus
     Partial = Ready,
     Full = Shipped,
     Waiting = Prepared,
+    // Names the back office's ticket panel gives to the kitchen levels; billed and deleted are levels of their own.
+    InPreparation = Preparing,
+    Served = Shipped,
+    [EnumMember] Billed = 6,
+    [EnumMember] Deleted = 7,
 }
 
 /// <summary>

@@ -12,5 +12,10 @@ public enum ESpecialOfferTarget
     SalesOrderDetail = 0,
 
     [EnumMember]
-    SalesOrder = 1
+    SalesOrder = 1,
+    /// <summary>An offer a customer account carries.</summary>
+    [EnumMember]
+    Customer = 2,
+    // The name the back office gives to an offer on a table's order.
+    Table = SalesOrder
 }

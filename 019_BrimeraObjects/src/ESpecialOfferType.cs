@@ -18,5 +18,7 @@ public enum ESpecialOfferType
     AdditionalPercentage = 2,
 
     [EnumMember]
-    AdditionalDiscountItemPercentage = 3
+    AdditionalDiscountItemPercentage = 3,
+    // The name the back office gives to a discount offer.
+    Discount = Percentage
 }

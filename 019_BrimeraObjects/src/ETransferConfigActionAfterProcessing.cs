@@ -20,7 +20,14 @@ namespace Brimera.Objects
         Disconnect = 2,
 
         [EnumMember]
-        Notify = 3
+        Notify = 3,
+        /// <summary>Back to the till's welcome screen once the data is reloaded.</summary>
+        [EnumMember]
+        WelcomeScreen = 4,
+        // Names the back office's reload page gives to these actions.
+        NONE = Nothing,
+        REBOOT = Restart,
+        STOP = Disconnect,
     }
 
 }

@@ -65,5 +65,13 @@ namespace Brimera.Objects
         Roles = BusinessEntity,
         Devices = BusinessEntity,
         StoreHardware = BusinessEntity,
+        Prices = Products,
+        SpecialOffers = Products,
+        PaymentTypes = BusinessEntity,
+        PaymentType = BusinessEntity,
+        PaymentTypesFlag = BusinessEntity,
+        Establishments = BusinessEntity,
+        ZReport = BusinessEntity,
+        CONFIG_DATA_ALL = All,
     }
 }

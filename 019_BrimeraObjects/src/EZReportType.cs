@@ -16,6 +16,8 @@ namespace Brimera.Objects
         Day = 3,
         Month = 4,
         Date = 5,
+        RemittedTickets = 6,
+        CashFundReport = 7,
         // Names another version gives to these reports: a Z by its number, an archived day again, a month, dates.
         XZReport = Z,
         ZRepeatEndDateZReport = Day,

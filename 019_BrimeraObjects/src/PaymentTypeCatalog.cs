@@ -61,6 +61,9 @@ namespace Brimera.Objects
         /// <summary>Label of a code; an unknown code is its own label.</summary>
         public static string GetPaymentTypeLabel(string code) => Find(code)?.Label ?? code;
 
+        /// <summary>The mark a type leaves in a ticket's payment details: its code.</summary>
+        public static string GetSymbol(string code) => code;
+
         /// <summary>True for a code or label of the customer account.</summary>
         public static bool IsAccountType(string type) => S_Known.Any(k => k.IsAccount && (string.Equals(k.Code, type, StringComparison.OrdinalIgnoreCase) || k.Label == type));
 

@@ -155,7 +155,7 @@ public class CashInTicketsDialog : ComponentBase
         {
             CustomerId = Line.CustomerId,
             AffectedSalesOrderIds = chosen.Select(order => order.SalesOrderId).ToArray(),
-            TransactionType = ECustomerAccountTransactionType.SalesOrderTicketToCashIn,
+            TransactionType = (int)ECustomerTransactionType.TicketAEncaisser,
             TransactionValue = Total,
             TransactionPaymentType = _PaymentType,
             AdditionnalInfo = SalesOrderPayment.AdditionalInfo_MonneyToAccount,

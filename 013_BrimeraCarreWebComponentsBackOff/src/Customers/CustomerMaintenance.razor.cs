@@ -1029,7 +1029,7 @@ public class CustomerSearch : ComponentBase, IAsyncDisposable
         builder.AddComponentParameter(161, "Label", (string)L["Search"]);
         // The till layout hides the keyboard toggle.
         builder.AddComponentParameter(162, "ShowToggle", !Register);
-        builder.AddComponentParameter(163, "Layout", EVirtualKeyboardLayout.AlphaNumeric);
+        builder.AddComponentParameter(163, "Layout", EVirtualKeyboardLayout.Search);
         builder.AddComponentParameter(164, "OnKeyUp", EventCallback.Factory.Create<KeyboardEventArgs>(this, OnKeyUp));
         builder.AddAttribute(165, "ChildContent", (RenderFragment)BuildList);
         builder.CloseComponent();

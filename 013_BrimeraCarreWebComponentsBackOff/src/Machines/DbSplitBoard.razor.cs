@@ -90,7 +90,7 @@ public partial class DbSplitBoard : IDisposable
     private async Task LoadAsync()
     {
         _Error = null;
-        ApiResult<DbSplit[]> bases = await DbSplitApi.GetDbSplitsAsync(all: true);
+        ApiResult<DbSplit[]> bases = await DbSplitApi.GetDbSplitsAsync(includeMain: true);
         if (bases.IsSuccess)
         {
             // Archives come first and the main database last, because false sorts before true.

@@ -25,13 +25,13 @@ public static class ZBreakdownBuilder
         var byPos = Rows(headers, static header => header.ClosedPosMachineName, static header => header.Count, static header => header.TotalDue, static header => header.TotalTaxExcluded, static header => header.TotalTaxAmount);
         var byType = RevenuePerSalesType(details);
         var byUser = Rows(headers, static header => header.CreateUserLogin, static header => header.Count, static header => header.TotalDue, static header => header.TotalTaxExcluded, static header => header.TotalTaxAmount);
-        var byCat = Rows(details, Category, static line => line.Qty, static line => line.TotalDue, static line => line.TotalDueTaxExcluding, static line => line.TotalTaxAmount);
-        var byProduct = Rows(details, static line => line.Name, static line => line.Qty, static line => line.TotalDue, static line => line.TotalDueTaxExcluding, static line => line.TotalTaxAmount);
-        var byArea = Rows(details, static line => line.Area, static line => line.Qty, static line => line.TotalDue, static line => line.TotalDueTaxExcluding, static line => line.TotalTaxAmount);
+        var byCat = Rows(details, Category, static line => (decimal)line.Qty, static line => line.TotalDue, static line => line.TotalDueTaxExcluding, static line => line.TotalTaxAmount);
+        var byProduct = Rows(details, static line => line.Name, static line => (decimal)line.Qty, static line => line.TotalDue, static line => line.TotalDueTaxExcluding, static line => line.TotalTaxAmount);
+        var byArea = Rows(details, static line => line.Area, static line => (decimal)line.Qty, static line => line.TotalDue, static line => line.TotalDueTaxExcluding, static line => line.TotalTaxAmount);
         var hourLog = new List<ZRow>();
         // Hour keys are ordered ordinally, so they only sort chronologically when CreateHour
         // values share a fixed width, such as "09" before "10".
-        hourLog.AddRange(Rows(details, static line => line.CreateHour, static line => line.Qty, static line => line.TotalDue, static line => line.TotalDueTaxExcluding, static line => line.TotalTaxAmount).OrderBy(static row => row.Key, StringComparer.Ordinal));
+        hourLog.AddRange(Rows(details, static line => line.CreateHour, static line => (decimal)line.Qty, static line => line.TotalDue, static line => line.TotalDueTaxExcluding, static line => line.TotalTaxAmount).OrderBy(static row => row.Key, StringComparer.Ordinal));
         var byHour = hourLog.AsReadOnly();
         var hourQty = new List<ZRow>();
         // Same hour breakdown counted in tickets from headers rather than quantities from detail

@@ -386,7 +386,7 @@ public class ZTicketPanel : Microsoft.AspNetCore.Components.ComponentBase
         var title = this.L["PrintProof"];
 
         // The caisse's well-formedness controls.
-        var refusal = Brimera.Objects.SalesOrderProofRules.GetEligibilityRefusal(order);
+        var refusal = Brimera.Objects.SalesOrderProofRules.GetEligibilityRefusal(order, null);
         if (refusal is not null)
         {
             await RefusedAsync(title, refusal);

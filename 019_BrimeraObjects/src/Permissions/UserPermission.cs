@@ -42,5 +42,14 @@ namespace Brimera.Objects.Permissions
         BackOfficeAdmin = CanConfigure,
         TaxOptions = CanConfigure,
         ReadCurrentReport = CanViewStatistics,
+        Administration = CanConfigure,
+        PosParameterManagement = CanConfigure,
+        DbSplit = CanConfigure,
+        BackOfficeBasic = CanConfigure,
+        Customers = CanAccessToCustomers,
+        CRM_Customer = CanAccessToCustomers,
+        OpenCustomerMaintenance = CanAccessToCustomers,
+        CirculationAdministration = CanAccessToCustomers,
+        SalesOrderSearch = CanReprintReceipt,
     }
 }
