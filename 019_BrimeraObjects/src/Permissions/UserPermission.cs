@@ -43,5 +43,14 @@ namespace Brimera.Objects.Permissions
         TaxOptions = CanConfigure,
         ModificationEntreprise = CanConfigure,
         ReadCurrentReport = CanViewStatistics,
+        Administration = CanConfigure,
+        PosParameterManagement = CanConfigure,
+        DbSplit = CanConfigure,
+        BackOfficeBasic = CanConfigure,
+        Customers = CanAccessToCustomers,
+        CRM_Customer = CanAccessToCustomers,
+        OpenCustomerMaintenance = CanAccessToCustomers,
+        CirculationAdministration = CanAccessToCustomers,
+        SalesOrderSearch = CanReprintReceipt,
     }
 }
