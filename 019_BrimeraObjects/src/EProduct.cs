@@ -27,6 +27,8 @@ public enum EProductType
     EvolutiveFormula = SPSet,
     LinkedFormula = LinkedSet,
     TaltavelPackageSale = Package,
+    // The back office's name for a product sold as it is.
+    Item = Product,
 }
 
 /// <summary>

@@ -15,4 +15,6 @@ public enum EProductStatus
     // Names another version gives to a product taken off sale.
     Removed = Deactivated,
     Historic = Deactivated,
+    Obsolete = Deactivated,
+    Archived = Deactivated,
 }

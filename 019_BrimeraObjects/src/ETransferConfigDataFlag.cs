@@ -65,5 +65,8 @@ namespace Brimera.Objects
         Roles = BusinessEntity,
         Devices = BusinessEntity,
         StoreHardware = BusinessEntity,
+        Product = Products,
+        PRODUITS_FULL = Products,
+        MilaNorServerSystemConfigurationState = BusinessEntity,
     }
 }

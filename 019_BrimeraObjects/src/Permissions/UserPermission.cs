@@ -42,5 +42,7 @@ namespace Brimera.Objects.Permissions
         BackOfficeAdmin = CanConfigure,
         TaxOptions = CanConfigure,
         ReadCurrentReport = CanViewStatistics,
+        ChangeProductStandardUnitSellPrice = CanEditProductPrice,
+        ProductTransfertConfiguration = CanEditProductPrice,
     }
 }

@@ -32,6 +32,25 @@ namespace Brimera.Objects
         }
 
         [DataMember]
+        public DateTime xModifiedDate { get; set; }
+
+        [DataMember]
+        public string Code { get; set; }
+
+        [DataMember]
+        public string AccountingAccountGroupCode { get; set; }
+
+        [DataMember]
+        public string ExternalRef { get; set; }
+
+        /// <summary>How the stock of the category's products is followed, 0 to 3.</summary>
+        [DataMember]
+        public int StockTrackingMode { get; set; }
+
+        /// <summary>The "no category" marker goes by Name, as ProductSubCategory.IsNone does.</summary>
+        public bool IsNone => Name == NoProductCategoryName;
+
+        [DataMember]
         public string BarCode
         {
             get;
