@@ -33,5 +33,9 @@ public enum ECashInStatus
     Abandoned = ToBill,
     // The name the back office gives to orders still to be cashed in.
     NeedCashIn = ToCashIn,
+    // The names another version gives: a paid order is locked, and reopened as partly paid when
+    // a line is added.
+    Locked = Paid,
+    InProgress = Partial,
     Cashed = Paid,
 }

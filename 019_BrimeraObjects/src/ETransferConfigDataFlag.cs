@@ -81,5 +81,8 @@ namespace Brimera.Objects
         Colors = Products,
         ProductSizes = Products,
         PreparedMessage = Products,
+        Product = Products,
+        PRODUITS_FULL = Products,
+        MilaNorServerSystemConfigurationState = BusinessEntity,
     }
 }

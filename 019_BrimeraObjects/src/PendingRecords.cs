@@ -8,7 +8,6 @@ namespace Brimera.Objects
     public class ArchiveServerCredential { }
     public class BrimeraInstance { }
     public class CancelledDetailLine { }
-    public class FidelityProgramDataItem { }
     public class GiftCardOperationLine { }
     public class OptionForCustomer { }
     public class PlanifiedProductLine { }
@@ -32,6 +31,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
     public class CloudAdminBucket { }
     public class FactoryStore { }
     public class FiscalConfigurationSalesType { public Guid SalesTypeId { get; set; } public string Name { get; set; } public bool IsOnSite { get; set; } }
+    public class InventoryLineSkipped { }
 }
 namespace Brimera.Apaleo
 {
