@@ -1,0 +1,61 @@
+using System.Reflection;
+using System.Text;
+using Brimera.Blazor.Core.Build;
+using Brimera.CarreWebComponents.BackOffice.CashBook;
+using Brimera.Objects;
+using Xunit;
+
+namespace Brimera.Tests.Web;
+
+public class WebJobsTests
+{
+    [Fact]
+    public void BuildInfoSplitsTheVersionFromTheSourceRevision()
+    {
+        Assembly assembly = typeof(WebJobsTests).Assembly;
+        string informational = assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()!.InformationalVersion;
+
+        var build = new BuildInfo(assembly);
+
+        Assert.Equal(informational.Split('+')[0], build.Version);
+        Assert.Equal(informational.Contains('+'), build.IsKnown);
+        if (build.IsKnown)
+            Assert.StartsWith(build.Revision![..7], build.Line("modifié"));
+    }
+
+    [Fact]
+    public void EstablishmentHeaderChangesOnAnyPrintedField()
+    {
+        var saved = new BusinessEntityHeader { Name = "Chez Lia", AltId1 = "123", City = "Lyon" };
+        var same = new BusinessEntityHeader { Name = "Chez Lia", AltId1 = "123", City = "Lyon" };
+        var moved = new BusinessEntityHeader { Name = "Chez Lia", AltId1 = "123", City = "Lyon", AddressAdditionalInfo = "Bât. B" };
+
+        Assert.False(same.HasChanges(saved));
+        Assert.True(moved.HasChanges(saved));
+    }
+
+    [Fact]
+    public void CashBookCountsHandAndAutomateCashAsItsCashLine()
+    {
+        Assert.True(PaymentType.IsESPInCashBook("ESP"));
+        Assert.True(PaymentType.IsESPInCashBook("esp auto"));
+        Assert.False(PaymentType.IsESPInCashBook("CB"));
+    }
+
+    [Fact]
+    public void CashBookCsvPutsTheHeaderFirstThenCashBeforeOtherTypesOfTheSameDay()
+    {
+        var month = new CashBookMonth { Year = 2026, Month = 7 };
+        month.Lines.Add(new CashBookMonthLine { Date = new DateTime(2026, 7, 2), Type = "CB", Balance = 40m });
+        month.Lines.Add(new CashBookMonthLine { Date = new DateTime(2026, 7, 2), Type = "ESP", Balance = 130m });
+
+        byte[] csv = CashBookExport.Csv(month);
+
+        Assert.Equal(new UTF8Encoding(true).GetPreamble(), csv[..3]);
+        string[] lines = Encoding.UTF8.GetString(csv[3..]).Split("\r\n", StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal(3, lines.Length);
+        Assert.StartsWith("DATE;COMPTAGE;MODE", lines[0]);
+        Assert.Contains(";ESP;", lines[1]);
+        Assert.Contains(";CB;", lines[2]);
+    }
+}
