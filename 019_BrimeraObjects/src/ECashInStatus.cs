@@ -31,12 +31,9 @@ public enum ECashInStatus
     Archived,
     // The name another version gives to an order left to be billed.
     Abandoned = ToBill,
-<<<<<<< HEAD
     // The names another version gives: a paid order is locked, and reopened as partly paid when
     // a line is added.
     Locked = Paid,
     InProgress = Partial,
-=======
     Cashed = Paid,
->>>>>>> web
 }

@@ -26,5 +26,11 @@ public enum ECustomerOptionStatus
     /// Canceled is 7, the last value.
     /// </summary>
     [EnumMember]
-    Canceled
+    Canceled,
+    // Names the back office's fidelity pages give to these statuses.
+    ToDo = New,
+    Wanted = New,
+    Starting = Started,
+    Present = Started,
+    Consumed = Closed,
 }

@@ -50,5 +50,7 @@ public enum EPreparedMessageType
     [EnumMember]
     DiscountReason,
     [EnumMember]
-    QuestionAnswer
+    QuestionAnswer,
+    // The back office's name for the discount reasons.
+    ReasonDiscountSystem = DiscountReason,
 }

@@ -74,6 +74,7 @@ namespace Brimera.Objects
         Colors = Products,
         ProductSizes = Products,
         PreparedMessage = Products,
+        PreparedMessages = Products,
         Product = Products,
         PRODUITS_FULL = Products,
         MilaNorServerSystemConfigurationState = BusinessEntity,

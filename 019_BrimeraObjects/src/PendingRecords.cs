@@ -9,7 +9,7 @@ namespace Brimera.Objects
     public class BrimeraInstance { }
     public class CancelledDetailLine { }
     public class GiftCardOperationLine { }
-    public class OptionForCustomer { }
+    public class OptionForCustomer { public Guid OptionForCustomerId { get; set; } public string Name { get; set; } }
     public class PlanifiedProductLine { }
     public class PosMachineProfil { public Guid PosMachineProfilId { get; set; } }
     public class Recipe { }

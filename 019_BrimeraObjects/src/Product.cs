@@ -81,6 +81,16 @@ namespace Brimera.Objects
         [DataMember]
         public bool IsSetRequired { get; set; }
 
+        /// <summary>Offered with size/colour variants (configuration matrix).</summary>
+        [DataMember]
+        public bool IsConfigurable { get; set; }
+
+        public bool IsModifierRequired
+        {
+            get => ProductFlagsHelper.GetIsModifierRequired((EProductFlags)xFlags.GetValueOrDefault());
+            set => xFlags = (int)ProductFlagsHelper.SetIsModifierRequired((EProductFlags)xFlags.GetValueOrDefault(), value);
+        }
+
         /// <summary>Sold as a composition: its components are chosen when it is added.</summary>
         [DataMember]
         public bool IsCompositionRequired { get; set; }

@@ -237,7 +237,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Fidelity
 
             try
             {
-                decimal? points = await NumberPromptDialog.AskAsync(DialogService, title);
+                decimal? points = await NumberPromptDialog.AskAsync(DialogService, title, true);
 
                 // This rejects null (prompt dismissed), zero and negative input. The direction
                 // comes only from sign.

@@ -54,7 +54,7 @@ public class ProductModifierDialog : ComponentBase
         {
             // Only pages of the modifier type are offered; they are sorted by name for both the
             // add menu and every row select.
-            var filter = new ProductPageFilter { ProductPageTypeValue = (int)ProductPageType.Modifier };
+            var filter = new ProductPageFilter { ProductPageTypeValue = (int)EProductPageType.ProductModifier };
             var result = await ProductPageApiService.GetProductPagesApiAsync(filter);
             // On failure _Pages stays empty, which makes the add menu show its disabled "no page"
             // item instead of page entries.

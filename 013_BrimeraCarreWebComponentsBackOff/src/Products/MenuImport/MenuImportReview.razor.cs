@@ -117,7 +117,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.MenuImport
                 DialogService,
                 M["WhereToPut", section.IsResolved ? section.HeaderText : M["NoSectionName"].Value],
                 choices,
-                initial: 1);
+                columns: 1);
             if (chosen is null) return;
 
             if (chosen.Value == "rename")
