@@ -43,6 +43,11 @@ namespace Brimera.Objects
         [DataMember] public bool IsRefBusinessEntity { get; set; }
         /// <summary>Tax regime, a plain int on the wire (as FiscalConfigurationState.TaxRegime).</summary>
         [DataMember] public int TaxRegime { get; set; }
+        /// <summary>The establishment's profile, as /BusinessEntity/BusinessEntityProfil gives it.</summary>
+        [DataMember] public string BusinessEntityProfil { get; set; }
+        /// <summary>A shop (no kitchen) or an invoicing-only establishment.</summary>
+        public bool IsBoutiqueProfil => string.Equals(BusinessEntityProfil, "BOUTIQUE", StringComparison.OrdinalIgnoreCase);
+        public bool IsFacturationProfil => string.Equals(BusinessEntityProfil, "FACTURATION", StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>

@@ -17,4 +17,5 @@ public enum EProductStatus
     Historic = Deactivated,
     Obsolete = Deactivated,
     Archived = Deactivated,
+    STATUS_PENDING = Pending,
 }

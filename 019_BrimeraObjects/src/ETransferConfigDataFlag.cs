@@ -75,6 +75,8 @@ namespace Brimera.Objects
         ProductSizes = Products,
         PreparedMessage = Products,
         PreparedMessages = Products,
+        ProductData = Products,
+        In_ProductSizes = Products,
         Product = Products,
         PRODUITS_FULL = Products,
         MilaNorServerSystemConfigurationState = BusinessEntity,

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace Brimera.Objects
@@ -113,6 +114,196 @@ namespace Brimera.Objects
 
         [DataMember]
         public bool IsLabelSplitQty { get; set; }
+
+        // ─── What the back office's product form and bulk edit read and write ───
+
+        [DataMember]
+        public Guid? BrandId { get; set; }
+
+        [DataMember]
+        public string SeasonName { get; set; }
+
+        [DataMember]
+        public string SeasonYear { get; set; }
+
+        /// <summary>Loyalty points earned by a sale of the product (whole points).</summary>
+        [DataMember]
+        public int? FidSellValue { get; set; }
+
+        /// <summary>The price of the whole pack, for products sold by the pack.</summary>
+        [DataMember]
+        public decimal? GlobalPackUnitSellPrice { get; set; }
+
+        /// <summary>The eco-parts under the names the form gives them.</summary>
+        public decimal? ExtraD1 { get => EcoPartDEEE; set => EcoPartDEEE = value ?? 0; }
+        public decimal? ExtraD2 { get => EcoPartDEA; set => EcoPartDEA = value ?? 0; }
+
+        /// <summary>
+        /// FidValue holds the coefficient in hundredths, as on ProductLine: 150 reads as 1.5.
+        /// </summary>
+        public double? FidCoeff
+        {
+            get => FidValue == null ? null : FidValue.Value / 100.0;
+            set => FidValue = value == null ? null : (int)(value.Value * 100);
+        }
+
+        public bool UseFidCoeff
+        {
+            get => ProductFlagsHelper.GetUseFidCoeff((EProductFlags)xFlags.GetValueOrDefault());
+            set => xFlags = (int)ProductFlagsHelper.SetUseFidCoeff((EProductFlags)xFlags.GetValueOrDefault(), value);
+        }
+
+        public bool IsVoucherSplitQty
+        {
+            get => ProductFlagsHelper.GetIsVoucherSplitQty((EProductFlags)xFlags.GetValueOrDefault());
+            set => xFlags = (int)ProductFlagsHelper.SetIsVoucherSplitQty((EProductFlags)xFlags.GetValueOrDefault(), value);
+        }
+
+        public bool IsPromptTare
+        {
+            get => ProductFlagsHelper.GetIsPromptTare((EProductFlags)xFlags.GetValueOrDefault());
+            set => xFlags = (int)ProductFlagsHelper.SetIsPromptTare((EProductFlags)xFlags.GetValueOrDefault(), value);
+        }
+
+        public bool IsKeepPrintLocationIfSideDish
+        {
+            get => ProductFlagsHelper.GetIsKeepPrintLocationIfSideDish((EProductFlags)xFlags.GetValueOrDefault());
+            set => xFlags = (int)ProductFlagsHelper.SetIsKeepPrintLocationIfSideDish((EProductFlags)xFlags.GetValueOrDefault(), value);
+        }
+
+        public bool IsOffLevel
+        {
+            get => ProductFlagsHelper.GetIsOffLevel((EProductFlags)xFlags.GetValueOrDefault());
+            set => xFlags = (int)ProductFlagsHelper.SetIsOffLevel((EProductFlags)xFlags.GetValueOrDefault(), value);
+        }
+
+        public bool IsAdjectiveProduct
+        {
+            get => ProductFlagsHelper.GetIsAdjectiveProduct((EProductFlags)xFlags.GetValueOrDefault());
+            set => xFlags = (int)ProductFlagsHelper.SetIsAdjectiveProduct((EProductFlags)xFlags.GetValueOrDefault(), value);
+        }
+
+        public bool IsPrintOnKitchenPrinter1 { get => IsPrintOn(EPrintLocation.KitchenPrinter1); set => SetPrintOn(EPrintLocation.KitchenPrinter1, value); }
+        public bool IsPrintOnKitchenPrinter2 { get => IsPrintOn(EPrintLocation.KitchenPrinter2); set => SetPrintOn(EPrintLocation.KitchenPrinter2, value); }
+        public bool IsPrintOnKitchenPrinter3 { get => IsPrintOn(EPrintLocation.KitchenPrinter3); set => SetPrintOn(EPrintLocation.KitchenPrinter3, value); }
+        public bool IsPrintOnKitchenPrinter4 { get => IsPrintOn(EPrintLocation.KitchenPrinter4); set => SetPrintOn(EPrintLocation.KitchenPrinter4, value); }
+        public bool IsPrintOnBarPrinter1 { get => IsPrintOn(EPrintLocation.BarPrinter1); set => SetPrintOn(EPrintLocation.BarPrinter1, value); }
+        public bool IsPrintOnBarPrinter2 { get => IsPrintOn(EPrintLocation.BarPrinter2); set => SetPrintOn(EPrintLocation.BarPrinter2, value); }
+        public bool IsPrintOnBarPrinter3 { get => IsPrintOn(EPrintLocation.BarPrinter3); set => SetPrintOn(EPrintLocation.BarPrinter3, value); }
+        public bool IsPrintOnBarPrinter4 { get => IsPrintOn(EPrintLocation.BarPrinter4); set => SetPrintOn(EPrintLocation.BarPrinter4, value); }
+        public bool IsPrintOnPrepaPrinter1 { get => IsPrintOn(EPrintLocation.PrepaPrinter1); set => SetPrintOn(EPrintLocation.PrepaPrinter1, value); }
+        public bool IsPrintOnPrepaPrinter2 { get => IsPrintOn(EPrintLocation.PrepaPrinter2); set => SetPrintOn(EPrintLocation.PrepaPrinter2, value); }
+        public bool IsPrintOnPrepaPrinter3 { get => IsPrintOn(EPrintLocation.PrepaPrinter3); set => SetPrintOn(EPrintLocation.PrepaPrinter3, value); }
+        public bool IsPrintOnPrepaPrinter4 { get => IsPrintOn(EPrintLocation.PrepaPrinter4); set => SetPrintOn(EPrintLocation.PrepaPrinter4, value); }
+
+        private bool IsPrintOn(EPrintLocation location) => (PrintLocations & location) == location;
+
+        private void SetPrintOn(EPrintLocation location, bool value) =>
+            PrintLocations = value ? PrintLocations | location : PrintLocations & ~location;
+
+        public bool HasRecipe => RecipeId != null;
+
+        /// <summary>Adjectives and side dishes apply to plain products only.</summary>
+        public bool IsCustomizableProductType => ProductType == EProductType.Product;
+
+        /// <summary>A locked product keeps its name, unless it is locked with its name left editable.</summary>
+        public bool IsNameLocked => ProductStatus == EProductStatus.Locked;
+
+        /// <summary>Leaves the name of a locked product editable; turned off, the product is locked again.</summary>
+        public bool IsLockedChangeName
+        {
+            get => ProductStatus == EProductStatus.LockedChangeName;
+            set
+            {
+                if (value)
+                    ProductStatus = EProductStatus.LockedChangeName;
+                else if (ProductStatus == EProductStatus.LockedChangeName)
+                    ProductStatus = EProductStatus.Locked;
+            }
+        }
+
+        /// <summary>"Category-SubCategory", or the category alone, as the sale lines show it.</summary>
+        public string FullProductSubCategoryName =>
+            string.IsNullOrEmpty(ProductSubCategoryName) ? ProductCategoryName : ProductCategoryName + "-" + ProductSubCategoryName;
+
+        public string DisplayTare => SalesOrderDetail.GetDisplayTare(Tare, UnitCode);
+
+        /// <summary>Marks a product taken off sale; the caller saves it.</summary>
+        public static void Deactivate(Product product) => product.ProductStatus = EProductStatus.Deactivated;
+
+        public System.Collections.Generic.List<ProductModifier> ProductModifiers
+        {
+            get => [.. Modifiers ?? []];
+            set => Modifiers = value?.ToArray();
+        }
+
+        /// <summary>The modifiers' titles (or page names), comma separated.</summary>
+        public static string GetProductModifiersDescription(System.Collections.Generic.IEnumerable<ProductModifier> modifiers) =>
+            string.Join(", ", (modifiers ?? []).Select(modifier => string.IsNullOrEmpty(modifier.Title) ? modifier.PageName : modifier.Title));
+
+        // ─── Drink distribution control, kept in AdditionalProperties (the till reads "BDIS_Status":1) ───
+
+        public int BDIS_Status { get => (int?)ReadProperty("BDIS_Status") ?? 0; set => WriteProperty("BDIS_Status", value); }
+        public int BDIS_Qty1 { get => (int?)ReadProperty("BDIS_Qty1") ?? 0; set => WriteProperty("BDIS_Qty1", value); }
+        public string BDIS_Code1 { get => (string)ReadProperty("BDIS_Code1"); set => WriteProperty("BDIS_Code1", value); }
+
+        private System.Text.Json.Nodes.JsonNode ReadProperty(string name) =>
+            string.IsNullOrWhiteSpace(AdditionalProperties) ? null : System.Text.Json.Nodes.JsonNode.Parse(AdditionalProperties)?[name];
+
+        private void WriteProperty(string name, System.Text.Json.Nodes.JsonNode value)
+        {
+            var properties = (string.IsNullOrWhiteSpace(AdditionalProperties) ? null : System.Text.Json.Nodes.JsonNode.Parse(AdditionalProperties) as System.Text.Json.Nodes.JsonObject) ?? new System.Text.Json.Nodes.JsonObject();
+            properties[name] = value;
+            AdditionalProperties = properties.ToJsonString();
+        }
+
+        // ─── Cost, margin and coefficients (TaxRate is a fraction; an off-sales product has no tax) ───
+
+        private decimal EffectiveTaxRate => OffSales == true ? 0m : (decimal)TaxRate.GetValueOrDefault();
+
+        /// <summary>The sell price without tax; setting it sets the sell price with tax.</summary>
+        public decimal? StandardUnitSellPriceTaxExcluding
+        {
+            get => StandardUnitSellPrice / (1 + EffectiveTaxRate);
+            set
+            {
+                if (value != null)
+                    StandardUnitSellPrice = Math.Round(value.Value * (1 + EffectiveTaxRate), 2);
+            }
+        }
+
+        /// <summary>Sell price without tax less the cost; null without a cost.</summary>
+        public decimal? Margin => UnitCostPriceTaxExcluding == null ? null : StandardUnitSellPriceTaxExcluding - UnitCostPriceTaxExcluding;
+
+        /// <summary>Sell price without tax over the cost; null without a cost.</summary>
+        public decimal? RatioFromTaxExcluding => UnitCostPriceTaxExcluding is > 0 ? StandardUnitSellPriceTaxExcluding / UnitCostPriceTaxExcluding : null;
+
+        /// <summary>
+        /// Sell price with tax over the cost; setting it prices the product at cost times the
+        /// coefficient. Null without a cost.
+        /// </summary>
+        public decimal? RatioToPrice
+        {
+            get => UnitCostPriceTaxExcluding is > 0 ? StandardUnitSellPrice / UnitCostPriceTaxExcluding : null;
+            set
+            {
+                if (value != null && UnitCostPriceTaxExcluding != null)
+                    StandardUnitSellPrice = Math.Round(UnitCostPriceTaxExcluding.Value * value.Value, 2);
+            }
+        }
+
+        /// <summary>The cost, set keeping the coefficient: the sell price follows the new cost.</summary>
+        public decimal? UnitCostPriceTaxExcludingFromRatio
+        {
+            get => UnitCostPriceTaxExcluding;
+            set
+            {
+                decimal? ratio = RatioToPrice;
+                UnitCostPriceTaxExcluding = value;
+                if (ratio != null)
+                    RatioToPrice = ratio;
+            }
+        }
 
         /// <summary>Tax used when none is set on the product; null means the default tax.</summary>
         [DataMember]

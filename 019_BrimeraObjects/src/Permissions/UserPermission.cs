@@ -45,5 +45,7 @@ namespace Brimera.Objects.Permissions
         ReadCurrentReport = CanViewStatistics,
         ChangeProductStandardUnitSellPrice = CanEditProductPrice,
         ProductTransfertConfiguration = CanEditProductPrice,
+        ProductSavePrice = CanEditProductPrice,
+        ProductDeleteOrDeactivate = CanDeleteProduct,
     }
 }

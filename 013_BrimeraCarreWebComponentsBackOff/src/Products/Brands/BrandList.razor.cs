@@ -123,7 +123,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Brands
 
         async Task EditAsync(Brand brand)
         {
-            DialogParameters<BrandFormDialog> Parameters = new() { [x => x.Brand] = brand };
+            DialogParameters<BrandFormDialog> Parameters = new() { { x => x.Brand, brand } };
             // Awaits the dialog's closing before reloading, so the list reflects whatever the form
             // saved.
             await (await DialogService.ShowAsync<BrandFormDialog>(brand.Name, Parameters, FormOptions)).Result;

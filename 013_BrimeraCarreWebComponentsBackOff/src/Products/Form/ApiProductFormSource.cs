@@ -86,7 +86,7 @@ public sealed class ApiProductFormSource : IProductFormSource
 
     public async Task<decimal> GetRemainingStockAsync(Guid productId)
     {
-        ApiResult<ProductQuantity> result = await _stockApiService.GetProductStockAsync(productId);
+        ApiResult<ProductInStock> result = await _stockApiService.GetProductStockAsync(productId);
         // A failed or empty stock lookup reads as zero stock, so callers cannot tell "none left"
         // from "unknown".
         return result.Data?.QtyInStock ?? 0m;

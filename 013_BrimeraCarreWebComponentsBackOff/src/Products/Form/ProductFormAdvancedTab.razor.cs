@@ -66,7 +66,7 @@ public partial class ProductFormAdvancedTab
             .ToList();
         // The current family is shown as the placeholder. The field changes only when the dialog
         // returns a non-null value, so cancelling leaves any typed text untouched.
-        if (await ChoiceDialog.AskAsync(DialogService, F["ChooseFamily"], choices, placeholder: Model.Product.Family) is { Value: { } picked })
+        if (await ChoiceDialog.AskAsync(DialogService, F["ChooseFamily"], choices, selectedValue: Model.Product.Family) is { Value: { } picked })
             Model.Product.Family = picked;
     }
 }

@@ -1,4 +1,5 @@
 using Brimera.ApplicationObjects;
+using Brimera.Blazor.Core.Controls;
 using Brimera.CarreWebComponents.BackOffice.Products.Form.Resources;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;
 using Microsoft.AspNetCore.Authorization;

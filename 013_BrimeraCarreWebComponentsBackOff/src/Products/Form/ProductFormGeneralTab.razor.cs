@@ -112,7 +112,7 @@ public partial class ProductFormGeneralTab : ComponentBase
         choices.Add(new ChoiceDialog.Choice(F["OtherSeason"], OtherSeason));
 
         var choice = await ChoiceDialog.AskAsync(
-            DialogService, F["SelectSeason"], choices, value: Model.Product.SeasonName);
+            DialogService, F["SelectSeason"], choices, selectedValue: Model.Product.SeasonName);
         if (choice is null)
             return;
 

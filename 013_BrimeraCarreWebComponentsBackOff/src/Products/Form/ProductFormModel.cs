@@ -59,7 +59,7 @@ public sealed class ProductFormModel
     /// Whether the off-sales option is offered: the tenant's <c>OffSalesMode</c> option is enabled, or the
     /// loaded product already carries the flag (an un-flag is always available).
     /// </summary>
-    public bool IsOffSalesVisible => OffSalesRules.IsOptionVisible(Settings.OffSalesEnabled, _WasOffSales || Product.OffSales);
+    public bool IsOffSalesVisible => OffSalesRules.IsOptionVisible(Settings.OffSalesEnabled, _WasOffSales || Product.OffSales == true);
 
     /// <summary>
     /// The suppliers of the loaded product — empty until <see cref="LoadAsync" /> reads one;
@@ -178,7 +178,7 @@ public sealed class ProductFormModel
         }
 
         Product = productResult.Data;
-        _WasOffSales = Product.OffSales;
+        _WasOffSales = Product.OffSales == true;
         // The snapshot is taken before settings and the other reads, so it holds the product
         // exactly as the backend returned it.
         _Snapshot = ObjectHelper.SerializeObject(Product);
@@ -247,7 +247,7 @@ public sealed class ProductFormModel
         tax ??= new Tax { TaxId = Tax.EmptyTaxId };
         Product.DefaultTaxId = tax.TaxId;
         Product.TaxCode = tax.Code;
-        Product.TaxRate = (decimal)tax.Value;
+        Product.TaxRate = tax.Value;
     }
 
     /// <summary>
@@ -474,7 +474,7 @@ public sealed class ProductFormModel
     public async Task<string?> DeleteAsync(bool withdrawStock = false)
     {
         // Observed before either branch, whatever the result of the call.
-        _Permissions?.Observe(UserPermission.ProductDeleteOrDeactivate, true, "ProductForm.DeleteOrDeactivate", null);
+        _Permissions?.Observe(UserPermission.ProductDeleteOrDeactivate, true, "ProductForm.DeleteOrDeactivate");
         if (IsPending || withdrawStock)
         {
             var deletion = await _Source.DeleteProductAsync(Product, withdrawStock);
@@ -497,7 +497,7 @@ public sealed class ProductFormModel
         // permission.
         if (_Permissions is not null && HasPriceChanges)
         {
-            _Permissions.Observe(UserPermission.ProductSavePrice, true, "ProductForm.SavePrice", null);
+            _Permissions.Observe(UserPermission.ProductSavePrice, true, "ProductForm.SavePrice");
         }
     }
 

@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using Brimera.ApplicationObjects;
+using Brimera.Blazor.Core.Controls;
 using MudBlazor;
 
 namespace Brimera.CarreWebComponents.BackOffice.Products.Form;
@@ -207,9 +208,8 @@ public class ProductFormPricesTab : ComponentBase
                             b6.AddComponentParameter(103, "Variant", Variant.Outlined);
                             b6.AddComponentParameter(104, "Margin", Margin.Dense);
                             b6.AddComponentParameter(105, "FallbackValidationMessage", F["InvalidNumber"].Value);
-                            // This cost is a separate property from the one in the direct-price
-                            // tab. The two tabs do not share the cost value, so entering it here
-                            // leaves the other tab's cost as it was.
+                            // The same cost as the direct-price tab's, set keeping the
+                            // coefficient: the sell price follows the new cost.
                             b6.AddComponentParameter(106, "Value", Model.Product.UnitCostPriceTaxExcludingFromRatio);
                             b6.AddAttribute(107, "ValueChanged", EventCallback.Factory.Create<decimal?>(this, __value => Model.Product.UnitCostPriceTaxExcludingFromRatio = __value));
                             b6.CloseComponent();

@@ -51,12 +51,12 @@ public partial class ProductFormProductionTab : ComponentBase
         // through the current draft names.
         List<ChoiceDialog.Choice> levels =
         [
-            new(LevelName(null)),
+            new(LevelName(null), string.Empty),
             .. LevelNames.All.Select(level => new ChoiceDialog.Choice(LevelName(level), level.ToString()))
         ];
         // The current level is passed as the preselected value; null preselects nothing.
         ChoiceDialog.Choice? levelChoice = await ChoiceDialog.AskAsync(DialogService, F["SelectLevelTitle"], levels, columns: 1,
-            value: Model.Product.AffectedLevel?.ToString());
+            selectedValue: Model.Product.AffectedLevel?.ToString());
         // Choix nul = annulé
         if (levelChoice != null)
         {

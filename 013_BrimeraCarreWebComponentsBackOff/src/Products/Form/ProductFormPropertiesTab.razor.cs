@@ -41,7 +41,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
             // The dialog accepts decimals, but the cast truncates toward zero before SetTare, so
             // 12.9 is stored as 12; a rejected value only raises a warning and leaves the tare
             // unchanged.
-            var value = await NumberPromptDialog.AskAsync(DialogService, F["EnterTare"], integerOnly: false, start: 0.0m);
+            var value = await NumberPromptDialog.AskAsync(DialogService, F["EnterTare"], allowDecimals: true, initial: 0.0m);
             if (value != null && !Model.SetTare((int)value.Value))
                 Snackbar.Add(F["TareOutOfRange", value.Value], Severity.Warning);
         }
@@ -50,7 +50,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
         {
             // Drink quantity and code are asked in sequence; cancelling the first prompt skips the
             // code, while cancelling the second keeps the quantity already written.
-            var quantity = await NumberPromptDialog.AskAsync(DialogService, F["EnterDrinkQty"], integerOnly: false, start: Model.Product.BDIS_Qty1);
+            var quantity = await NumberPromptDialog.AskAsync(DialogService, F["EnterDrinkQty"], allowDecimals: true, initial: Model.Product.BDIS_Qty1);
             if (quantity == null) return;
             // Decimal input is truncated by the cast, so 2.7 becomes 2.
             Model.Product.BDIS_Qty1 = (int)quantity.Value;
@@ -98,7 +98,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
             // The None entry carries an empty string, so choosing it clears the page name instead
             // of leaving it unchanged; a cancelled dialog returns null and keeps the current
             // value.
-            var choice = await ChoiceDialog.AskAsync(DialogService, F["SelectSidedishePageTitle"], new[] { new ChoiceDialog.Choice(F["None"], string.Empty) }.Concat(values.Select(p => new ChoiceDialog.Choice(p, p))).ToList(), selected: Model.Product.SideDishProductPageName);
+            var choice = await ChoiceDialog.AskAsync(DialogService, F["SelectSidedishePageTitle"], new[] { new ChoiceDialog.Choice(F["None"], string.Empty) }.Concat(values.Select(p => new ChoiceDialog.Choice(p, p))).ToList(), selectedValue: Model.Product.SideDishProductPageName);
             if (choice != null) Model.Product.SideDishProductPageName = choice.Value;
         }
 
@@ -107,7 +107,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
             var values = await LoadAsync(Source.GetGroupNamesAsync());
             if (values == null) return;
             // Same None convention as the side-dish page: an empty value clears the group.
-            var choice = await ChoiceDialog.AskAsync(DialogService, F["Declined"], new[] { new ChoiceDialog.Choice(F["None"], string.Empty) }.Concat(values.Select(g => new ChoiceDialog.Choice(g, g))).ToList(), selected: Model.Product.ConfigurationGroupName, title: F["ChooseGroupName"]);
+            var choice = await ChoiceDialog.AskAsync(DialogService, F["Declined"], new[] { new ChoiceDialog.Choice(F["None"], string.Empty) }.Concat(values.Select(g => new ChoiceDialog.Choice(g, g))).ToList(), selectedValue: Model.Product.ConfigurationGroupName, message: F["ChooseGroupName"]);
             if (choice != null) Model.Product.ConfigurationGroupName = choice.Value;
         }
 
@@ -132,7 +132,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
             if (Model.Product.RecipeId != null) return;
             // Choice values are allergen codes as strings, parsed back to int on return.
             var all = Allergen.GetAll().Select(a => new ChoiceDialog.Choice(a.Name, ((int)a.Code).ToString(), $"_content/Brimera.CarreWebComponents/images/allergens/{a.ImageName}", a.Description)).ToList();
-            var choices = await ChoiceDialog.AskManyAsync(DialogService, F["ChooseAllergens"], all, 1, selected: Model.SelectedAllergens.Select(code => code.ToString()).ToArray());
+            var choices = await ChoiceDialog.AskManyAsync(DialogService, F["ChooseAllergens"], all, 1, selectedValues: Model.SelectedAllergens.Select(code => code.ToString()).ToArray());
             if (choices != null) Model.SetAllergens(choices.Select(c => c.Value).OfType<string>().Select(int.Parse));
         }
 
@@ -144,7 +144,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
                 Snackbar.Add(F["NoNamedTag"], Severity.Info);
                 return;
             }
-            var choices = await ChoiceDialog.AskManyAsync(DialogService, F["ChooseTags"], Model.NamedTags.Select(t => new ChoiceDialog.Choice(t.Name, t.Code)).ToList(), 1, selected: Model.AssignedTags);
+            var choices = await ChoiceDialog.AskManyAsync(DialogService, F["ChooseTags"], Model.NamedTags.Select(t => new ChoiceDialog.Choice(t.Name, t.Code)).ToList(), 1, selectedValues: Model.AssignedTags);
             if (choices != null)
             {
                 // Tags are saved at once through the model rather than with the rest of the form;

@@ -91,7 +91,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
             List<string> sizeIds = _Matrix!.Sizes.Select(s => s.ProductSizeId.ToString()).ToList();
 
             List<Choice>?
-            chosen = await ChoiceDialog.AskManyAsync(DialogService, F["ChooseSizes"], sizesChoices, preselected: sizeIds);
+            chosen = await ChoiceDialog.AskManyAsync(DialogService, F["ChooseSizes"], sizesChoices, selectedValues: sizeIds);
             // A null answer means the dialog was cancelled; an empty list is still sent and clears
             // all sizes.
             if (chosen is null) return;
@@ -111,7 +111,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
                 .ToList();
 
             List<string> colorIds = _Matrix!.Colors.Select(c => c.ProductColorId.ToString()).ToList();
-            List<Choice>? chosen = await ChoiceDialog.AskManyAsync(DialogService, F["ChooseColors"], colorsChoices, preselected: colorIds);
+            List<Choice>? chosen = await ChoiceDialog.AskManyAsync(DialogService, F["ChooseColors"], colorsChoices, selectedValues: colorIds);
             if (chosen is null) return;
             await RunAsync(() => ConfigurationApi.SetColorsApiAsync(Model.Product.ProductId, chosen.Select(c => Guid.Parse(c.Value)).ToArray()));
         }

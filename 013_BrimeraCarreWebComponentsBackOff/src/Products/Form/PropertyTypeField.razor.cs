@@ -43,7 +43,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Form
             List<ChoiceDialog.Choice> choices = ProductFormModel.AccountingGroupCodes
                 .Select(code => new ChoiceDialog.Choice(AccountingGroupName(code), code)).ToList();
             ChoiceDialog.Choice? choice = await ChoiceDialog.AskAsync(DialogService,
-                F["SelectPropertyTypeTitle"], choices, current: Model.Product.AccountingAccountGroupCode);
+                F["SelectPropertyTypeTitle"], choices, selectedValue: Model.Product.AccountingAccountGroupCode);
             // A dismissed dialog or a choice without value leaves the current code unchanged.
             if (choice?.Value != null)
                 Model.Product.AccountingAccountGroupCode = choice.Value;

@@ -42,8 +42,8 @@ public class SuppliersField : ComponentBase
             DialogService,
             Model.Product.Name,
             [.. all.Select(s => new Dialogs.ChoiceDialog.Choice(s.Name, s.SupplierId.ToString()))],
-            title: F["ChooseSuppliers"],
-            chosenValues: [.. Model.Suppliers.Select(s => s.SupplierId.ToString())]);
+            message: F["ChooseSuppliers"],
+            selectedValues: [.. Model.Suppliers.Select(s => s.SupplierId.ToString())]);
         if (chosen is null) return;   // cancelled — keep the current selection
         // Matching is by the supplier id as text, so the saved array keeps the order of the loaded
         // list, not the order of the picks, and a value that matches no loaded supplier is

@@ -50,7 +50,7 @@ public class TaxFields : ComponentBase
             DialogService,
             F["SelectTaxTitle"],
             choices,
-            initialValue: Model.Product.TaxCode);
+            selectedValue: Model.Product.TaxCode);
         // A null result means the dialog was cancelled and the tax is left as it was.
         if (chosen != null)
         {
@@ -66,7 +66,7 @@ public class TaxFields : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // Products marked off sales get neither the tax picker nor the breakdown fields.
-        if (Model.Product.OffSales) return;
+        if (Model.Product.OffSales == true) return;
 
         builder.OpenComponent<FormTapField>(0);
         builder.AddComponentParameter(1, "Label", F["Tax"].Value);

@@ -32,7 +32,7 @@ public class UnitField : ComponentBase
             DialogService,
             F["SelectUnitTitle"],
             [.. ProductFormModel.UnitCodes.Select(u => new Dialogs.ChoiceDialog.Choice(u, u))],
-            initialValue: Model.Product.UnitCode);
+            selectedValue: Model.Product.UnitCode);
         // A cancelled dialog or a choice without a value leaves the unit code unchanged.
         if (choice?.Value is { } code)
         {
