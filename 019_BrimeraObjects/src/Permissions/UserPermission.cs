@@ -54,5 +54,7 @@ namespace Brimera.Objects.Permissions
         SalesOrderSearch = CanReprintReceipt,
         ChangeProductStandardUnitSellPrice = CanEditProductPrice,
         ProductTransfertConfiguration = CanEditProductPrice,
+        ProductSavePrice = CanEditProductPrice,
+        ProductDeleteOrDeactivate = CanDeleteProduct,
     }
 }
