@@ -43,7 +43,7 @@ public partial class StatsBoard : ComponentBase, IDisposable
                 // "Label".
                 var incomplete = view.Inventory
                     .Select(line => (line.Month, Status: StatsSource.CoverageStatus(line, Range.End)))
-                    .Where(entry => entry.Status != StatsReadStatus.Ready)
+                    .Where(entry => entry.Status != StatsReadStatus.Available)
                     .ToList();
                 if (incomplete.Count > 0)
                     parts.Add(L["IncompleteMonths", string.Join(", ",
