@@ -25,5 +25,7 @@ namespace Brimera.Objects
         /// <summary>Partly paid.</summary>
         [EnumMember]
         Partial = 6,
+        Invoiced = Unpaid,
+        Cancelled = Refunded,
     }
 }

@@ -33,4 +33,5 @@ public enum ECashInStatus
     Abandoned = ToBill,
     // The name the back office gives to orders still to be cashed in.
     NeedCashIn = ToCashIn,
+    Cashed = Paid,
 }

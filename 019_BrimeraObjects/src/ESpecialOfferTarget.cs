@@ -17,5 +17,7 @@ public enum ESpecialOfferTarget
     [EnumMember]
     Customer = 2,
     // The name the back office gives to an offer on a table's order.
-    Table = SalesOrder
+    Table = SalesOrder,
+    // The name another version gives to the lines target.
+    ITEMS = SalesOrderDetail
 }

@@ -73,5 +73,13 @@ namespace Brimera.Objects
         Establishments = BusinessEntity,
         ZReport = BusinessEntity,
         CONFIG_DATA_ALL = All,
+        OnlyBusinessEntity = BusinessEntity,
+        ConfigData = BusinessEntity,
+        SalesType = SalesLocations,
+        SalesLocation = SalesLocations,
+        Structure = SalesLocations,
+        Colors = Products,
+        ProductSizes = Products,
+        PreparedMessage = Products,
     }
 }
