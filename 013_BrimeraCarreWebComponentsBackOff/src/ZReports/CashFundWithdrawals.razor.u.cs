@@ -75,7 +75,7 @@ public partial class CashFundWithdrawals
         ApiResult<CashFundItem[]> Response = await CashFundApi.GetWithdrawalsApiAsync(
             _Begin,
             _End,
-            PosIdentity: null);
+            cashDrawerCode: null);
 
         // A newer load started while this one awaited; its result owns the page, so this stale
         // response is dropped and leaves _Loading set.
