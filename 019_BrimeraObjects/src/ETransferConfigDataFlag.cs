@@ -81,5 +81,9 @@ namespace Brimera.Objects
         Colors = Products,
         ProductSizes = Products,
         PreparedMessage = Products,
+        PreparedMessages = Products,
+        Product = Products,
+        PRODUITS_FULL = Products,
+        MilaNorServerSystemConfigurationState = BusinessEntity,
     }
 }

@@ -8,9 +8,8 @@ namespace Brimera.Objects
     public class ArchiveServerCredential { }
     public class BrimeraInstance { }
     public class CancelledDetailLine { }
-    public class FidelityProgramDataItem { }
     public class GiftCardOperationLine { }
-    public class OptionForCustomer { }
+    public class OptionForCustomer { public Guid OptionForCustomerId { get; set; } public string Name { get; set; } }
     public class PlanifiedProductLine { }
     public class PosMachineProfil { public Guid PosMachineProfilId { get; set; } }
     public class Recipe { }
@@ -32,6 +31,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
     public class CloudAdminBucket { }
     public class FactoryStore { }
     public class FiscalConfigurationSalesType { public Guid SalesTypeId { get; set; } public string Name { get; set; } public bool IsOnSite { get; set; } }
+    public class InventoryLineSkipped { }
 }
 namespace Brimera.Apaleo
 {

@@ -52,5 +52,7 @@ namespace Brimera.Objects.Permissions
         OpenCustomerMaintenance = CanAccessToCustomers,
         CirculationAdministration = CanAccessToCustomers,
         SalesOrderSearch = CanReprintReceipt,
+        ChangeProductStandardUnitSellPrice = CanEditProductPrice,
+        ProductTransfertConfiguration = CanEditProductPrice,
     }
 }
