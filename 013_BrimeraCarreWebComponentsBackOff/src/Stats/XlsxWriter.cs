@@ -39,7 +39,7 @@ public static class XlsxWriter
                         break;
                     case decimal or double or float or int or long or short:
                         target.SetValue(Convert.ToDouble(cells[i].Value));
-                        if (cells[i].Money) target.Style.NumberFormat.Format = "#,##0.00 €";
+                        if (cells[i].Money) target.Style.NumberFormat.Format = "#,##0.00";
                         break;
                     case var other:
                         target.SetValue(other.ToString());
