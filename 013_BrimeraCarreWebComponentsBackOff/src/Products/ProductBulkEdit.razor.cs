@@ -57,20 +57,20 @@ public partial class ProductBulkEdit : ComponentBase
     {
         List<Choice> Fields =
         [
-            Field(nameof(Product.Active)), Field(nameof(Product.IsSideDishRequired)), Field(nameof(Product.SideDishPage)),
+            Field("Active"), Field(nameof(Product.IsSideDishRequired)), Field("SideDishPage"),
             Field(nameof(Product.AdjectiveCategory)), Field(nameof(Product.IsAdjectiveRequired)),
-            Field(nameof(Product.AdjectiveCategory2)), Field(nameof(Product.IsAdjectiv2eRequired)),
+            Field(nameof(Product.AdjectiveCategory2)), Field("IsAdjectiv2eRequired"),
             Field(nameof(Product.AdjectiveCategory3)), Field(nameof(Product.IsAdjective3Required)),
             Field(nameof(Product.ProductSubCategoryId)), Field(nameof(Product.BackColor)),
             Field(nameof(Product.ForeColor)), Field(nameof(Product.OffSales)), Field(nameof(Product.ImageSource)),
-            Field(nameof(Product.Supplier)), Field(nameof(Product.IsFree)), Field(nameof(Product.BrandId)),
+            Field("Supplier"), Field(nameof(Product.IsFree)), Field(nameof(Product.BrandId)),
             Field(nameof(Product.AffectedLevel)), Field(nameof(Product.StandardUnitSellPrice)),
             Field(nameof(Product.SeasonName)), Field(nameof(Product.SeasonYear)), Field(nameof(Product.ProductStatus)),
-            Field(nameof(Product.AccountingAccountGroupName)), Field(nameof(Product.DefaultTaxId)),
+            Field("AccountingAccountGroupName"), Field(nameof(Product.DefaultTaxId)),
             Field(nameof(Product.UnitCode)), Field(nameof(Product.UnitPrice1)), Field(nameof(Product.UnitPrice2)),
             Field(nameof(Product.IsUsedForGuestCount)), Field(nameof(Product.GuestValue)),
             Field(nameof(Product.IsAttachedProduct)),
-            Field(nameof(Product.Tags)),
+            Field("Tags"),
             Field(nameof(Product.PrintLocation)), Field(nameof(Product.PrintLabel)), Field(nameof(Product.IsLabelSplitQty)),
             Field(nameof(Product.PrintProductVoucher)), Field(nameof(Product.IsVoucherSplitQty)),
             Field(nameof(Product.IsSendStatusToReady)),
@@ -209,7 +209,7 @@ public partial class ProductBulkEdit : ComponentBase
                 // Tags follow their own path, which merges labels; every other field is sent as
                 // one property/value update for all the products.
                 string? Error;
-                (Ok, Error) = property == nameof(Product.Tags) ? await AddTagsAsync(products, _Value.Value ?? string.Empty) : await UpdateAsync(products, property, _Value.Value);
+                (Ok, Error) = property == "Tags" ? await AddTagsAsync(products, _Value.Value ?? string.Empty) : await UpdateAsync(products, property, _Value.Value);
                 if (Ok) break;
                 Retry = await DialogService.ShowMessageBoxAsync(L["Error"], Error ?? string.Empty, yesText: L["Retry"], cancelText: L["Cancel"]) ?? false;
             } while (Retry);
