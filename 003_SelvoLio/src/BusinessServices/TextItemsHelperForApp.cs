@@ -1,6 +1,5 @@
 using Brimera.ApplicationObjects;
 using Brimera.BookTable.DTO.Model;
-using Brimera.ZalneRex.BackOffice.BusinessServices;
 using Brimera.Objects;
 using Brimera.Objects.Services;
 using SelvoLio.Resources.Languages;
@@ -18,28 +17,28 @@ public class TextItemsHelperForApp : TextItemsHelper
 
     /// <summary>
     /// Calibration page. Each row's character count is the width one receipt line is expected to
-    /// hold at that font size: 21 at L, 28 at SM, 42 at N and 52 at I. Full, dash and digit rows
+    /// hold at that font size: 21 at Title, 28 at Header1, 42 at Normal and 52 at Small. Full, dash and digit rows
     /// show whether text wraps or gets cut at the edge.
     /// </summary>
     public List<TextItem> GetTextItemsForTestWidth()
     {
         List<TextItem> textItems =
         [
-            GetTextItem($"{DateTime.Now:ddd dd MMMM yyyy}", ETextAlignment.Center, EFontSize.L, EFontWeight.Bold,
-                textItemSection: ETextItemSection.Header),
-            GetTextItem("A".PadRight(21, 'A'), fontSize: EFontSize.L, fontWeight: EFontWeight.Bold),
-            GetTextItem("-".PadRight(21, '-'), fontSize: EFontSize.L, fontWeight: EFontWeight.Bold),
-            GetTextItem("6".PadRight(21, '6'), fontSize: EFontSize.L, fontWeight: EFontWeight.Bold),
-            GetTextItem("R".PadRight(28, 'R'), fontSize: EFontSize.SM, fontWeight: EFontWeight.Bold),
-            GetTextItem("6".PadRight(28, '6'), fontSize: EFontSize.SM, fontWeight: EFontWeight.Bold),
-            GetTextItem("-".PadRight(28, '-'), fontSize: EFontSize.SM, fontWeight: EFontWeight.Bold),
-            GetTextItem("A".PadRight(42, 'A'), fontSize: EFontSize.N, fontWeight: EFontWeight.Bold),
-            GetTextItem("_".PadRight(42, '_'), fontSize: EFontSize.N, fontWeight: EFontWeight.Bold),
-            GetTextItem("C".PadRight(42, 'C'), fontSize: EFontSize.N, fontWeight: EFontWeight.Bold),
-            GetTextItem("R".PadRight(42, 'R'), fontSize: EFontSize.N, fontWeight: EFontWeight.Bold),
-            GetTextItem("A".PadRight(52, 'A'), fontSize: EFontSize.I, fontWeight: EFontWeight.Bold),
-            GetTextItem("-".PadRight(52, '-'), fontSize: EFontSize.I, fontWeight: EFontWeight.Bold),
-            GetTextItem("6".PadRight(52, '6'), fontSize: EFontSize.I, fontWeight: EFontWeight.Bold),
+            GetTextItem($"{DateTime.Now:ddd dd MMMM yyyy}", ETextAlignment.Center, EFontSize.Title, EFontWeight.Bold,
+                section: ETextItemSection.Header),
+            GetTextItem("A".PadRight(21, 'A'), fontSize: EFontSize.Title, fontWeight: EFontWeight.Bold),
+            GetTextItem("-".PadRight(21, '-'), fontSize: EFontSize.Title, fontWeight: EFontWeight.Bold),
+            GetTextItem("6".PadRight(21, '6'), fontSize: EFontSize.Title, fontWeight: EFontWeight.Bold),
+            GetTextItem("R".PadRight(28, 'R'), fontSize: EFontSize.Header1, fontWeight: EFontWeight.Bold),
+            GetTextItem("6".PadRight(28, '6'), fontSize: EFontSize.Header1, fontWeight: EFontWeight.Bold),
+            GetTextItem("-".PadRight(28, '-'), fontSize: EFontSize.Header1, fontWeight: EFontWeight.Bold),
+            GetTextItem("A".PadRight(42, 'A'), fontSize: EFontSize.Normal, fontWeight: EFontWeight.Bold),
+            GetTextItem("_".PadRight(42, '_'), fontSize: EFontSize.Normal, fontWeight: EFontWeight.Bold),
+            GetTextItem("C".PadRight(42, 'C'), fontSize: EFontSize.Normal, fontWeight: EFontWeight.Bold),
+            GetTextItem("R".PadRight(42, 'R'), fontSize: EFontSize.Normal, fontWeight: EFontWeight.Bold),
+            GetTextItem("A".PadRight(52, 'A'), fontSize: EFontSize.Small, fontWeight: EFontWeight.Bold),
+            GetTextItem("-".PadRight(52, '-'), fontSize: EFontSize.Small, fontWeight: EFontWeight.Bold),
+            GetTextItem("6".PadRight(52, '6'), fontSize: EFontSize.Small, fontWeight: EFontWeight.Bold),
         ];
         return textItems;
     }
@@ -51,14 +50,14 @@ public class TextItemsHelperForApp : TextItemsHelper
     public List<TextItem> GetTextItemsForCounterPayment(OpSalesOrder opSalesOrder, bool compactMode)
     {
         List<TextItem> textItems = new List<TextItem>();
-        textItems.Add(GetTextItem($"ENCAISSER {opSalesOrder.SalesOrder.Name}", ETextAlignment.Center, EFontSize.L,
-            EFontWeight.Bold, EFontStyle.None, false));
+        textItems.Add(GetTextItem($"ENCAISSER {opSalesOrder.SalesOrder.Name}", ETextAlignment.Center, EFontSize.Title,
+            EFontWeight.Bold, EFontStyle.Normal, false));
         textItems.Add(GetTextItemEmpty(compactMode));
         textItems.Add(GetTextItem($"{opSalesOrder.SalesOrder.SalesTypeName} {opSalesOrder.SalesOrder.Name}",
-            ETextAlignment.Center, EFontSize.MD, EFontWeight.Bold));
+            ETextAlignment.Center, EFontSize.Header2, EFontWeight.Bold));
         textItems.Add(GetTextItemEmpty(compactMode));
         textItems.Add(GetTextItem($" Le {opSalesOrder.SalesOrder.CreateDate:dd/MM/yyyy HH:mm}",
-            ETextAlignment.Left, EFontSize.N, EFontWeight.Normal));
+            ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal));
         textItems.Add(GetTextItemEmpty(compactMode));
         textItems.Add(GetTextItemForLineWithMinus(compactMode, ETextItemSection.Header));
 
@@ -73,7 +72,7 @@ public class TextItemsHelperForApp : TextItemsHelper
             // line is 35 wide. A longer name is not cut and pushes the price to the right.
             string productLine =
                 $"{productName} x{qty}".PadRight(25) + price.PadLeft(10);
-            textItems.Add(GetTextItem(productLine, fontSize: EFontSize.N));
+            textItems.Add(GetTextItem(productLine, fontSize: EFontSize.Normal));
         }
 
         textItems.Add(GetTextItemForLineWithMinus(compactMode));
@@ -85,16 +84,16 @@ public class TextItemsHelperForApp : TextItemsHelper
         textItems.Add(GetTextItemForMiLineWithMinus(compactMode, ETextItemSection.Footer));
 
         textItems.Add(GetTextItem($"TOTAL TTC (EUR) : {opSalesOrder.SalesOrder.TotalDue}",
-            ETextAlignment.Right, EFontSize.MD, EFontWeight.Bold));
+            ETextAlignment.Right, EFontSize.Header2, EFontWeight.Bold));
 
         textItems.Add(GetTextItemForMiLineWithMinus(compactMode, ETextItemSection.Footer));
         textItems.Add(GetTextItemEmpty(compactMode));
         textItems.Add(GetTextItem($"Imprimé le {DateTime.Now:dd/MM/yyyy} à {DateTime.Now:HH:mm:ss}",
-            ETextAlignment.Center, EFontSize.I, EFontWeight.Normal, EFontStyle.None, false,
+            ETextAlignment.Center, EFontSize.Small, EFontWeight.Normal, EFontStyle.Normal, false,
             false, ETextItemSection.Footer));
 
-        textItems.Add(GetTextItem("MERCI DE VOTRE VISITE", ETextAlignment.Center, EFontSize.N,
-            EFontWeight.Bold, textItemSection: ETextItemSection.Footer));
+        textItems.Add(GetTextItem("MERCI DE VOTRE VISITE", ETextAlignment.Center, EFontSize.Normal,
+            EFontWeight.Bold, section: ETextItemSection.Footer));
         textItems.Add(GetTextItemEmpty(compactMode));
         return textItems;
     }
@@ -107,8 +106,8 @@ public class TextItemsHelperForApp : TextItemsHelper
     {
         List<TextItem> textItems = new List<TextItem>();
         string totalAmount = SystemConfig.FormatDeviceAmount(cashItems.Sum(item => item.Total));
-        textItems.Add(GetTextItem($"{CarreAppRes.Total} : {totalAmount}", ETextAlignment.Center, EFontSize.L,
-            EFontWeight.Bold, EFontStyle.None, false, false, ETextItemSection.Header));
+        textItems.Add(GetTextItem($"{CarreAppRes.Total} : {totalAmount}", ETextAlignment.Center, EFontSize.Title,
+            EFontWeight.Bold, EFontStyle.Normal, false, false, ETextItemSection.Header));
         textItems.Add(GetTextItemEmpty(compactMode));
         foreach (var cashItem in cashItems)
         {
@@ -120,14 +119,14 @@ public class TextItemsHelperForApp : TextItemsHelper
             // Fixed columns of 12 + 5 + 5 + 7 + 12 = 41 characters, so amounts line up under each
             // other at size N. A formatted amount longer than 12 only widens its own row.
             string line = value + multy + quantity + equa + total;
-            textItems.Add(GetTextItem(line, fontSize: EFontSize.N));
+            textItems.Add(GetTextItem(line, fontSize: EFontSize.Normal));
             textItems.Add(GetTextItemEmpty(compactMode));
         }
 
         textItems.Add(GetTextItemForLineWithMinus(compactMode, ETextItemSection.Footer));
         textItems.Add(GetTextItem(string.Format(AppRes.GenerationDateFormat, DateTime.Now.ToString("ddd dd MMM yyyy"),
-            DateTime.Now.ToString("HH:mm:ss")), ETextAlignment.Left, EFontSize.N, EFontWeight.Normal,
-            EFontStyle.None, false,
+            DateTime.Now.ToString("HH:mm:ss")), ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal,
+            EFontStyle.Normal, false,
             false, ETextItemSection.Footer));
         textItems.Add(GetTextItemEmpty(compactMode));
         return textItems;
@@ -145,11 +144,11 @@ public class TextItemsHelperForApp : TextItemsHelper
             SystemConfig.FormatDeviceAmount(timeCashItems.Sum(item => item.TotalCurrentAmount));
 
         // En-tête général
-        textItems.Add(GetTextItem("Pointage", ETextAlignment.Center, EFontSize.L,
-            EFontWeight.Bold, EFontStyle.None, false, false, ETextItemSection.Header));
+        textItems.Add(GetTextItem("Pointage", ETextAlignment.Center, EFontSize.Title,
+            EFontWeight.Bold, EFontStyle.Normal, false, false, ETextItemSection.Header));
         textItems.Add(GetTextItemEmpty(compactMode));
-        textItems.Add(GetTextItem($"Montant total {totalAmount}", ETextAlignment.Center, EFontSize.MD,
-            EFontWeight.Bold, EFontStyle.None, false, false, ETextItemSection.Header));
+        textItems.Add(GetTextItem($"Montant total {totalAmount}", ETextAlignment.Center, EFontSize.Header2,
+            EFontWeight.Bold, EFontStyle.Normal, false, false, ETextItemSection.Header));
         textItems.Add(GetTextItemEmpty(compactMode));
 
         // Parcours de chaque tâche individuelle
@@ -180,8 +179,8 @@ public class TextItemsHelperForApp : TextItemsHelper
         }
         textItems.Add(GetTextItemForLineWithMinus(compactMode, ETextItemSection.Footer));
         textItems.Add(GetTextItem(string.Format(AppRes.GenerationDateFormat, DateTime.Now.ToString("ddd dd MMM yyyy"),
-            DateTime.Now.ToString("HH:mm:ss")), ETextAlignment.Left, EFontSize.N, EFontWeight.Normal,
-            EFontStyle.None, false,
+            DateTime.Now.ToString("HH:mm:ss")), ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal,
+            EFontStyle.Normal, false,
             false, ETextItemSection.Footer));
         textItems.Add(GetTextItemEmpty(compactMode));
         return textItems;
@@ -210,11 +209,11 @@ public class TextItemsHelperForApp : TextItemsHelper
         string totalAmount =
             SystemConfig.FormatDeviceAmount(timeCashItems.Sum(item => item.TotalCurrentAmount));
 
-        textItems.Add(GetTextItem("Pointage", ETextAlignment.Center, EFontSize.L,
-            EFontWeight.Bold, EFontStyle.None, false, false, ETextItemSection.Header));
+        textItems.Add(GetTextItem("Pointage", ETextAlignment.Center, EFontSize.Title,
+            EFontWeight.Bold, EFontStyle.Normal, false, false, ETextItemSection.Header));
         textItems.Add(GetTextItemEmpty(compactMode));
-        textItems.Add(GetTextItem($"Montant total {totalAmount}", ETextAlignment.Center, EFontSize.MD,
-            EFontWeight.Bold, EFontStyle.None, false, false, ETextItemSection.Header));
+        textItems.Add(GetTextItem($"Montant total {totalAmount}", ETextAlignment.Center, EFontSize.Header2,
+            EFontWeight.Bold, EFontStyle.Normal, false, false, ETextItemSection.Header));
         textItems.Add(GetTextItemEmpty(compactMode));
 
         // Parcours de chaque tâche individuelle
@@ -244,8 +243,8 @@ public class TextItemsHelperForApp : TextItemsHelper
         }
         textItems.Add(GetTextItemForLineWithMinus(compactMode, ETextItemSection.Footer));
         textItems.Add(GetTextItem(string.Format(AppRes.GenerationDateFormat, DateTime.Now.ToString("ddd dd MMM yyyy"),
-            DateTime.Now.ToString("HH:mm:ss")), ETextAlignment.Left, EFontSize.N, EFontWeight.Normal,
-            EFontStyle.None, false,
+            DateTime.Now.ToString("HH:mm:ss")), ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal,
+            EFontStyle.Normal, false,
             false, ETextItemSection.Footer));
         textItems.Add(GetTextItemEmpty(compactMode));
         return textItems;
@@ -260,16 +259,16 @@ public class TextItemsHelperForApp : TextItemsHelper
         var items = new List<TextItem>();
 
         // Header
-        items.Add(GetTextItem("CARRÉPOS POINTEUSE", ETextAlignment.Center, EFontSize.L, EFontWeight.Bold, EFontStyle.None, false, false, ETextItemSection.Header));
-        items.Add(GetTextItem(storeName ?? string.Empty, ETextAlignment.Center, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Header));
+        items.Add(GetTextItem("CARRÉPOS POINTEUSE", ETextAlignment.Center, EFontSize.Title, EFontWeight.Bold, EFontStyle.Normal, false, false, ETextItemSection.Header));
+        items.Add(GetTextItem(storeName ?? string.Empty, ETextAlignment.Center, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Header));
         items.Add(GetTextItemForLineWithMinus(compactMode, ETextItemSection.Header));
 
         // Employé
         var employee = userTask.AffectedUserLogin ?? string.Empty;
-        items.Add(GetTextItem($"EMPLOYÉ :        {employee}", ETextAlignment.Left, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Body));
+        items.Add(GetTextItem($"EMPLOYÉ :        {employee}", ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Body));
 
         // Date
-        items.Add(GetTextItem($"DATE :           {userTask.BeginDate:dd/MM/yyyy}", ETextAlignment.Left, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Body));
+        items.Add(GetTextItem($"DATE :           {userTask.BeginDate:dd/MM/yyyy}", ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Body));
 
         items.Add(GetTextItemForLineWithMinus(compactMode, ETextItemSection.Body));
 
@@ -278,17 +277,17 @@ public class TextItemsHelperForApp : TextItemsHelper
         // A dash stands in for a missing end time. It is only printed on check-out.
         var endTime = userTask.EndDate.HasValue ? userTask.EndDate.Value.ToString("HH:mm:ss") : "—";
 
-        items.Add(GetTextItem($"DÉBUT :        {startTime}", ETextAlignment.Left, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Body));
+        items.Add(GetTextItem($"DÉBUT :        {startTime}", ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Body));
         if (isCheckOut)
         {
-            items.Add(GetTextItem($"FIN :         {endTime}", ETextAlignment.Left, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Body));
-            items.Add(GetTextItem($"DURÉE :          {userTask.DurationString}", ETextAlignment.Left, EFontSize.N, EFontWeight.Bold, EFontStyle.None, false, false, ETextItemSection.Body));
+            items.Add(GetTextItem($"FIN :         {endTime}", ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Body));
+            items.Add(GetTextItem($"DURÉE :          {userTask.DurationString}", ETextAlignment.Left, EFontSize.Normal, EFontWeight.Bold, EFontStyle.Normal, false, false, ETextItemSection.Body));
         }
 
         // Commentaire optionnel
         if (!string.IsNullOrWhiteSpace(userTask.Comment))
         {
-            items.Add(GetTextItem($"COMMENTAIRE :    {userTask.Comment}", ETextAlignment.Left, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Body));
+            items.Add(GetTextItem($"COMMENTAIRE :    {userTask.Comment}", ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Body));
         }
 
         items.Add(GetTextItemForLineWithMinus(compactMode, ETextItemSection.Footer));
@@ -296,18 +295,18 @@ public class TextItemsHelperForApp : TextItemsHelper
         // Pied selon action
         if (!isCheckOut)
         {
-            items.Add(GetTextItem("Bon travail !", ETextAlignment.Center, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Footer));
+            items.Add(GetTextItem("Bon travail !", ETextAlignment.Center, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Footer));
         }
         else
         {
-            items.Add(GetTextItem("Merci et à bientôt !", ETextAlignment.Center, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Footer));
+            items.Add(GetTextItem("Merci et à bientôt !", ETextAlignment.Center, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Footer));
         }
 
         items.Add(GetTextItemEmpty(compactMode));
 
         // Date d'impression
         items.Add(GetTextItem(string.Format(AppRes.GenerationDateFormat, DateTime.Now.ToString("ddd dd MMM yyyy"), DateTime.Now.ToString("HH:mm:ss")),
-                              ETextAlignment.Left, EFontSize.N, EFontWeight.Normal, EFontStyle.None, false, false, ETextItemSection.Footer));
+                              ETextAlignment.Left, EFontSize.Normal, EFontWeight.Normal, EFontStyle.Normal, false, false, ETextItemSection.Footer));
         return items;
     }
 
@@ -320,7 +319,7 @@ public class TextItemsHelperForApp : TextItemsHelper
         List<TextItem> textItems =
         [
             GetTextItem($"{DateTime.Now:ddd dd MMMM yyyy}",
-                ETextAlignment.Center, EFontSize.L, EFontWeight.Bold, textItemSection: ETextItemSection.Header)
+                ETextAlignment.Center, EFontSize.Title, EFontWeight.Bold, section: ETextItemSection.Header)
         ];
 
         // Counts scanned units, not distinct codes: two entries with quantities 3 and 2 print "5
@@ -332,19 +331,19 @@ public class TextItemsHelperForApp : TextItemsHelper
         }
 
         textItems.Add(GetTextItem($"{itemCount} Codes barres", ETextAlignment.Center,
-            EFontSize.SM, EFontWeight.Bold, textItemSection: ETextItemSection.Body));
+            EFontSize.Header1, EFontWeight.Bold, section: ETextItemSection.Body));
         foreach (var scanItem in scanItemModel)
         {
             textItems.Add(GetTextItemEmpty(compactMode));
-            textItems.Add(GetTextItem($"Code barres : {scanItem.BarCode}", fontSize: EFontSize.N));
+            textItems.Add(GetTextItem($"Code barres : {scanItem.BarCode}", fontSize: EFontSize.Normal));
             textItems.Add(GetTextItemEmpty(compactMode));
-            textItems.Add(GetTextItem($"Quantité : {scanItem.Quantity}", fontSize: EFontSize.N));
+            textItems.Add(GetTextItem($"Quantité : {scanItem.Quantity}", fontSize: EFontSize.Normal));
             textItems.Add(GetTextItemEmpty(compactMode));
         }
 
         textItems.Add(GetTextItemForLineWithMinus(compactMode));
         textItems.Add(GetTextItem($"Le {DateTime.Now:ddd dd MMM yyyy} {DateTime.Now: HH:mm:ss}",
-            fontSize: EFontSize.N));
+            fontSize: EFontSize.Normal));
         textItems.Add(GetTextItemEmpty(compactMode));
         return textItems;
     }
@@ -359,14 +358,14 @@ public class TextItemsHelperForApp : TextItemsHelper
         var textItems = new List<TextItem>();
         textItems.Add(new TextItem()
         {
-            FontSize = EFontSize.XL,
+            FontSize = EFontSize.ExtraLarge,
             TextAlignment = ETextAlignment.Center,
             FontWeight = EFontWeight.Bold,
             Text = string.Format("#{0}", salesOrder.Name)
         });
         textItems.Add(new TextItem()
         {
-            FontSize = EFontSize.SM,
+            FontSize = EFontSize.Header1,
             TextAlignment = ETextAlignment.Center,
             Text = string.Format("{0}", salesOrder.SalesTypeName)
         });
@@ -380,7 +379,7 @@ public class TextItemsHelperForApp : TextItemsHelper
             textItems.Add(new TextItem()
             {
                 TextAlignment = ETextAlignment.Left,
-                FontSize = EFontSize.N,
+                FontSize = EFontSize.Normal,
                 Text = string.Format("Kiosk:{0}", posMachine.Name).PadRight(12, ' ').Substring(0, 12) +
                        string.Format("{0:dd/MM/yyyy HH:mm:ss}", salesOrder.OrderDate).PadLeft(20, ' ').Substring(0, 20)
             });
@@ -390,7 +389,7 @@ public class TextItemsHelperForApp : TextItemsHelper
             textItems.Add(new TextItem()
             {
                 TextAlignment = ETextAlignment.Left,
-                FontSize = EFontSize.N,
+                FontSize = EFontSize.Normal,
                 Text = string.Format("Kiosk : {0}", posMachine.Name).PadRight(22, ' ').Substring(0, 22) +
                        string.Format("{0:dd/MM/yyyy HH:mm:ss}", salesOrder.OrderDate).PadLeft(20, ' ').Substring(0, 20)
             });
@@ -401,7 +400,7 @@ public class TextItemsHelperForApp : TextItemsHelper
         {
             textItems.Add(new TextItem()
             {
-                FontSize = EFontSize.N,
+                FontSize = EFontSize.Normal,
                 TextAlignment = ETextAlignment.Left,
                 Text = string.Format("CLIENT: {0}", salesOrder.Information)
             });
@@ -412,7 +411,7 @@ public class TextItemsHelperForApp : TextItemsHelper
             textItems.Add(GetTextItemEmpty(compactMode));
             textItems.Add(new TextItem()
             {
-                FontSize = EFontSize.MD,
+                FontSize = EFontSize.Header2,
                  TextAlignment = ETextAlignment.Left,
                 Text = string.Format("INSTRUCTIONS", salesOrder.Information)
             });
@@ -443,7 +442,7 @@ public class TextItemsHelperForApp : TextItemsHelper
                         {
                             textItems.Add(new TextItem()
                             {
-                                FontSize = EFontSize.N,
+                                FontSize = EFontSize.Normal,
                                 TextAlignment = ETextAlignment.Left,
                                 Text = line.ToString()
                             });
@@ -466,7 +465,7 @@ public class TextItemsHelperForApp : TextItemsHelper
                     {
                         textItems.Add(new TextItem()
                         {
-                            FontSize = EFontSize.N,
+                            FontSize = EFontSize.Normal,
                             TextAlignment = ETextAlignment.Left,
                             Text = line.ToString()
                         });

@@ -34,7 +34,7 @@ public class CustomDrawable : IDrawable
 
         canvas.FontColor = Colors.Black;
 
-        Font font = new Font("VeraMono", 400, FontStyleType.Normal);
+        Microsoft.Maui.Graphics.Font font = new Microsoft.Maui.Graphics.Font("VeraMono", 400, FontStyleType.Normal);
 
         float maxWidth = (dirtyRect.Width) - lineMargin - 10;
 

@@ -1,6 +1,5 @@
 using System.IO.Compression;
 using System.Text.Json;
-using Brimera.CarreWebComponents.KioskManager.Local.Services;
 using Brimera.Objects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.Services.BusinessServices;
