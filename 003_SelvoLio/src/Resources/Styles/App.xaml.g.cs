@@ -14,11 +14,7 @@ namespace SelvoLio.Resources.Styles
 				borderStyle.Setters.Add(new Setter
 				{
 					Property = Border.StrokeProperty,
-					Value = new AppThemeBinding
-					{
-						Light = FindStaticResource("Gray200"),
-						Dark = FindStaticResource("Gray200")
-					}
+					Value = AppThemeValue.Binding(FindStaticResource("Gray200"), FindStaticResource("Gray200"))
 				});
 				borderStyle.Setters.Add(new Setter
 				{
@@ -30,11 +26,7 @@ namespace SelvoLio.Resources.Styles
 				borderStyle.Setters.Add(new Setter
 				{
 					Property = VisualElement.BackgroundColorProperty,
-					Value = new AppThemeBinding
-					{
-						Light = FindStaticResource("White"),
-						Dark = FindStaticResource("Gray900")
-					}
+					Value = AppThemeValue.Binding(FindStaticResource("White"), FindStaticResource("Gray900"))
 				});
 
 				return borderStyle;

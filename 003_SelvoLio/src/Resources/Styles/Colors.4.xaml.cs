@@ -59,20 +59,6 @@ namespace SelvoLio.Resources.Styles
             /// </summary>
             internal object CreateGlassLightBrush() => CreateBrush("GlassLight");
 
-            /// <summary>
-            /// Shared by every Create*Brush method above, so each brush's colour comes only from
-            /// the key it passes. Each call builds a new brush, so two screens asking for Violet600
-            /// get separate instances. The key must match an entry in jpv exactly; a misspelt or
-            /// missing key fails on the indexer lookup here, not later when painting.
-            /// </summary>
-            private global::Microsoft.Maui.Controls.SolidColorBrush CreateBrush(string colorKey)
-            {
-                var brush = new global::Microsoft.Maui.Controls.SolidColorBrush();
-                // Sets the colour through the bindable ColorProperty rather than a constructor
-                // argument, which gives the same result as assigning Color.
-                brush.SetValue(global::Microsoft.Maui.Controls.SolidColorBrush.ColorProperty, jpv[colorKey]);
-                return brush;
-            }
         }
     }
 }

@@ -24,18 +24,6 @@ namespace SelvoLio.Resources.Styles {
                 brush.SetValue(SolidColorBrush.ColorProperty, FindResource("DangerRed"));
                 return brush;
             }
-            /// <summary>
-            /// Looks the key up in this dictionary first, then falls back to the application's
-            /// resources, so a local colour always wins over an app-wide one of the same key.
-            /// </summary>
-            private object FindResource(string key) {
-                if (__root.TryGetValue(key, out object value)) {
-                    return value;
-                }
-                // Returns null when there is no current application; the brush's colour is then
-                // set to null rather than throwing.
-                return Application.Current?.Resources[key];
-            }
         }
     }
 }

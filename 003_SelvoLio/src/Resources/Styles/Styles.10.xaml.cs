@@ -11,20 +11,10 @@ namespace SelvoLio.Resources.Styles
 		{
 			global::Microsoft.Maui.Controls.Style localStyle = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Button));
 
-			global::Microsoft.Maui.Controls.AppThemeBinding appThemeBinding = new global::Microsoft.Maui.Controls.AppThemeBinding
-			{
-				Light = GetStaticResource("Gray200"),
-				Dark = GetStaticResource("Gray600")
-			};
+			BindingBase appThemeBinding = AppThemeValue.Binding(GetStaticResource("Gray200"), GetStaticResource("Gray600"));
 			localStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = appThemeBinding });
 
-			global::Microsoft.Maui.Controls.AppThemeBinding appThemeBinding_1 = new global::Microsoft.Maui.Controls.AppThemeBinding
-			{
-				// The colours are given as names; the binding passes them through as strings and
-				// MAUI converts them to Color when the theme is applied.
-				Light = "Black",
-				Dark = "White"
-			};
+			BindingBase appThemeBinding_1 = AppThemeValue.Binding("Black", "White");
 			localStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Button.TextColorProperty, Value = appThemeBinding_1 });
 
 			// CornerRadius is an int property, so the value stays an int literal.
@@ -35,11 +25,7 @@ namespace SelvoLio.Resources.Styles
 
 			// A separate binding instance with the same colours, so the border blends into the
 			// background.
-			global::Microsoft.Maui.Controls.AppThemeBinding appThemeBinding_2 = new global::Microsoft.Maui.Controls.AppThemeBinding
-			{
-				Light = GetStaticResource("Gray200"),
-				Dark = GetStaticResource("Gray600")
-			};
+			BindingBase appThemeBinding_2 = AppThemeValue.Binding(GetStaticResource("Gray200"), GetStaticResource("Gray600"));
 			localStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Button.BorderColorProperty, Value = appThemeBinding_2 });
 
 			localStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Button.FontSizeProperty, Value = GetStaticResource("FontSizeMedium") });

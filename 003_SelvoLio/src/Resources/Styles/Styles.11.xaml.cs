@@ -15,6 +15,7 @@ public partial class StylesDictionary : ResourceDictionary
         // Attention : pour supprimer les bords dans les coins arrondis tout en conservant le style des bords pour les boutons qui en sont pourvus,
         // on doit utiliser deux propriétés de même nature : BorderWidth et BorderColor.
         InitializeComponent();
+        AddStylesBuiltInCode();
     }
     #endregion Contructors
 

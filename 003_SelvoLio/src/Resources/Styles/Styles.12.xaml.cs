@@ -60,10 +60,7 @@ namespace SelvoLio.Resources.Styles {
 										Setters = {
 											new global::Microsoft.Maui.Controls.Setter {
 												Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-												Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
-													Light = FindStaticResource("Gray950"),
-													Dark = FindStaticResource("Gray200")
-												}
+												Value = AppThemeValue.Binding(FindStaticResource("Gray950"), FindStaticResource("Gray200"))
 											}
 											, new global::Microsoft.Maui.Controls.Setter {
 												// Keeps the background transparent while disabled so
@@ -78,19 +75,13 @@ namespace SelvoLio.Resources.Styles {
 										Setters = {
 											new global::Microsoft.Maui.Controls.Setter {
 												Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-												Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
-													Light = FindStaticResource("Gray950"),
-													Dark = FindStaticResource("Gray200")
-												}
+												Value = AppThemeValue.Binding(FindStaticResource("Gray950"), FindStaticResource("Gray200"))
 											}
 											, new global::Microsoft.Maui.Controls.Setter {
 												// Both theme branches use "Ripple", so the pressed
 												// background is the same in light and dark themes.
 												Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-												Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
-													Light = FindStaticResource("Ripple"),
-													Dark = FindStaticResource("Ripple")
-												}
+												Value = AppThemeValue.Binding(FindStaticResource("Ripple"), FindStaticResource("Ripple"))
 											}
 											, }
 									}

@@ -47,19 +47,6 @@ namespace SelvoLio.Resources.Styles {
                 return style;
             }
 
-            /// <summary>
-            /// Looks in this dictionary first, then in the application resources, so a local glyph
-            /// key wins over an app-wide one. A key found in neither throws KeyNotFoundException,
-            /// and because the glyph is fetched while the style is built, the error surfaces when
-            /// the style is created.
-            /// </summary>
-            private object FindStaticResource(string key) {
-                if (__root.TryGetValue(key, out object value))
-                    return value;
-                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                    return value;
-                throw new KeyNotFoundException($"StaticResource not found for key {key}");
-            }
         }
     }
 }

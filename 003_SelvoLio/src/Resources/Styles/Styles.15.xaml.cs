@@ -12,13 +12,9 @@ namespace SelvoLio.Resources.Styles
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.CheckBox.ColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                    {
-                        // Each colour is resolved once, when the style is built, so a later change
-                        // to the "Primary" or "White" resource is not picked up by this style.
-                        Light = FindResource(@"Primary"),
-                        Dark = FindResource(@"White"),
-                    },
+                    // Each colour is resolved once, when the style is built, so a later change
+                    // to the "Primary" or "White" resource is not picked up by this style.
+                    Value = AppThemeValue.Binding(FindResource(@"Primary"), FindResource(@"White")),
                 });
 
                 // The group must be named "CommonStates" and its states "Normal" and "Disabled",
@@ -41,11 +37,7 @@ namespace SelvoLio.Resources.Styles
                 disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.CheckBox.ColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                    {
-                        Light = FindResource(@"Gray300"),
-                        Dark = FindResource(@"Gray600"),
-                    },
+                    Value = AppThemeValue.Binding(FindResource(@"Gray300"), FindResource(@"Gray600")),
                 });
                 commonStates.States.Add(disabledState);
 
@@ -63,19 +55,6 @@ namespace SelvoLio.Resources.Styles
                 return style;
             }
 
-            private object FindResource(string key)
-            {
-                // The local dictionary "jsk" is searched first, so a key there overrides the same
-                // key in application resources.
-                if (jsk != null && jsk.TryGetValue(key, out var value))
-                    return value;
-                if (global::Microsoft.Maui.Controls.Application.Current != null
-                    && global::Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue(key, out value))
-                    return value;
-                // A missing key fails while the style is being built, rather than leaving the
-                // colour unset.
-                throw new global::System.Collections.Generic.KeyNotFoundException($"StaticResource not found for key {key}");
-            }
         }
     }
 }

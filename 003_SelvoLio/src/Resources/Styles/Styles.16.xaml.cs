@@ -17,10 +17,7 @@ Setters =
                     {
 new Setter {
  Property = Editor.TextColorProperty,
- Value = new AppThemeBinding {
-
- Light = FindStyleResource ("Black"),
-Dark = FindStyleResource ("White") }}, new Setter {
+ Value = AppThemeValue.Binding(FindStyleResource ("Black"), FindStyleResource ("White"))}, new Setter {
  Property = VisualElement.BackgroundColorProperty,
  Value = Colors.Transparent }, new Setter {
  Property = Editor.FontFamilyProperty,
@@ -28,10 +25,7 @@ Dark = FindStyleResource ("White") }}, new Setter {
  Property = Editor.FontSizeProperty,
  Value = FindStyleResource ("FontSizeNormal") }, new Setter {
  Property = Editor.PlaceholderColorProperty,
- Value = new AppThemeBinding {
-
- Light = FindStyleResource ("Gray200"),
-Dark = FindStyleResource ("Gray500") }}, new Setter {
+ Value = AppThemeValue.Binding(FindStyleResource ("Gray200"), FindStyleResource ("Gray500"))}, new Setter {
  Property = VisualStateManager.VisualStateGroupsProperty,
  Value = new VisualStateGroupList () {         new VisualStateGroup () { Name = "CommonStates",
 States = {new VisualState () {Name = "Normal"}, new VisualState () {Name = "Disabled",
@@ -39,10 +33,7 @@ Setters = { new Setter {
  // Disabled overrides the base TextColor only while in that state; leaving Normal empty restores
  // the theme colour above when the editor is re-enabled.
  Property = Editor.TextColorProperty,
- Value = new AppThemeBinding {
-
- Light = FindStyleResource ("Gray300"),
-Dark = FindStyleResource ("Gray600") }}} }}} }},
+ Value = AppThemeValue.Binding(FindStyleResource ("Gray300"), FindStyleResource ("Gray600"))}} }}} }},
 }
             };
         }

@@ -88,19 +88,6 @@ namespace SelvoLio.Resources.Styles
                 return entryStyle;
             }
 
-            /// <summary>
-            /// Looks a key up in jsk first, then in the application-wide resources, so a key
-            /// defined in both resolves to the jsk entry. Throws KeyNotFoundException when neither
-            /// holds it, and also skips the application lookup while Application.Current is null.
-            /// </summary>
-            private object FindResource(string key)
-            {
-                if (jsk.TryGetValue(key, out object value))
-                    return value;
-                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                    return value;
-                throw new KeyNotFoundException($"StaticResource not found for key {key}");
-            }
 
             /// <summary>
             /// Phone gets phoneValue, tablet gets tabletValue, and every other idiom, including

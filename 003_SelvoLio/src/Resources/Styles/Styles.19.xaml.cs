@@ -35,7 +35,7 @@ namespace SelvoLio.Resources.Styles {
                                 Setters = {
                                     new Setter {
                                         Property = Entry.TextColorProperty,
-                                        Value = new AppThemeBinding { Light = this["Black"], Dark = this["White"] }
+                                        Value = AppThemeValue.Binding(this["Black"], this["White"])
                                     }
                                 }
                             }

@@ -128,10 +128,7 @@ namespace SelvoLio.Resources.Styles
                 // Both colours are resolved once, when the style is built, so a resource added or
                 // replaced later is not picked up. If "Primary" or "White" is missing, that theme
                 // gets a null colour.
-                Microsoft.Maui.Controls.AppThemeBinding color = new Microsoft.Maui.Controls.AppThemeBinding() {
-                    Light = FindResource("Primary"),
-                    Dark = FindResource("White")
-                };
+                BindingBase color = AppThemeValue.Binding(FindResource("Primary"), FindResource("White"));
                 style.Setters.Add(new Microsoft.Maui.Controls.Setter() {
                     Property = Microsoft.Maui.Controls.ActivityIndicator.ColorProperty,
                     Value = color

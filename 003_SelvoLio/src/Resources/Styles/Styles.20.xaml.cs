@@ -76,21 +76,5 @@ namespace SelvoLio.Resources.Styles
 			return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
 		}
 
-		/// <summary>
-		/// This dictionary is searched before the application resources, so a local key wins; a key
-		/// found in neither throws rather than leaving a setter empty.
-		/// </summary>
-		private object FindStaticResource(string key)
-		{
-			if (TryGetValue(key, out var value))
-			{
-				return value;
-			}
-			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-			{
-				return value;
-			}
-			throw new KeyNotFoundException("StaticResource not found for key " + key);
-		}
 	}
 }

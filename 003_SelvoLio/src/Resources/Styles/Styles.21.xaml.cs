@@ -55,26 +55,5 @@ namespace SelvoLio.Resources.Styles
             return style;
         }
 
-        /// <summary>
-        /// Looks in this dictionary first, then in the application's resources, so a local key
-        /// hides an app-level key of the same name.
-        /// </summary>
-        private object FindStyleResource(string key)
-        {
-            if (TryGetValue(key, out object value))
-            {
-                return value;
-            }
-            global::Microsoft.Maui.Controls.Application application = global::Microsoft.Maui.Controls.Application.Current;
-            // Application.Current can be null before the app starts, in which case only local keys
-            // resolve.
-            if (application != null && application.Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-            // Throws rather than returning null, so a missing key fails when the style is built
-            // and not later at render time.
-            throw new global::System.Collections.Generic.KeyNotFoundException("StaticResource not found for key " + key);
-        }
     }
 }

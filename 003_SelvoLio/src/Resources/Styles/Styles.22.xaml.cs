@@ -39,11 +39,7 @@ public partial class StylesDictionary : ResourceDictionary
 
             var disabledState = new VisualState { Name = "Disabled" };
             // The grey follows the current light or dark theme and changes when the theme changes.
-            var disabledTextColor = new AppThemeBinding
-            {
-                Light = FindResource("Gray300"),
-                Dark = FindResource("Gray600")
-            };
+            var disabledTextColor = AppThemeValue.Binding(FindResource("Gray300"), FindResource("Gray600"));
             disabledState.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = disabledTextColor });
             commonStates.States.Add(disabledState);
 
@@ -55,18 +51,5 @@ public partial class StylesDictionary : ResourceDictionary
             return style;
         }
 
-        /// <summary>
-        /// Resources are looked up in this dictionary first, then in the application's resources. A
-        /// key found in neither throws here, so a missing font, size or colour fails when the style
-        /// is built instead of leaving the default.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (__root.TryGetValue(key, out var value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            throw new KeyNotFoundException($"StaticResource not found for key {key}");
-        }
     }
 }

@@ -35,7 +35,7 @@ namespace SelvoLio.Resources.Styles
                 disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.ProgressBar.ProgressColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding() { Light = FindResource("Gray300"), Dark = FindResource("Gray600") }
+                    Value = AppThemeValue.Binding(FindResource("Gray300"), FindResource("Gray600"))
                 });
 
                 var commonStates = new global::Microsoft.Maui.Controls.VisualStateGroup() { Name = "CommonStates" };
@@ -50,7 +50,7 @@ namespace SelvoLio.Resources.Styles
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.ProgressBar.ProgressColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding() { Light = FindResource("Primary"), Dark = FindResource("White") }
+                    Value = AppThemeValue.Binding(FindResource("Primary"), FindResource("White"))
                 });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {

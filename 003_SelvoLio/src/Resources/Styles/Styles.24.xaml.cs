@@ -14,8 +14,8 @@ namespace SelvoLio.Resources.Styles
 				radioButtonStyle.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundProperty, Value = new BrushTypeConverter().ConvertFromInvariantString("Transparent") as global::Microsoft.Maui.Controls.Brush });
 				// The colour follows the current theme and switches when the theme changes, with
 				// no rebuild of the style.
-				radioButtonStyle.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.RadioButton.TextColorProperty, Value = new AppThemeBinding() { Light = FindResource("Black"), Dark = FindResource("White") } });
-				radioButtonStyle.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.RadioButton.BorderColorProperty, Value = new AppThemeBinding() { Light = FindResource("Black"), Dark = FindResource("White") } });
+				radioButtonStyle.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.RadioButton.TextColorProperty, Value = AppThemeValue.Binding(FindResource("Black"), FindResource("White")) });
+				radioButtonStyle.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.RadioButton.BorderColorProperty, Value = AppThemeValue.Binding(FindResource("Black"), FindResource("White")) });
 				radioButtonStyle.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.RadioButton.FontFamilyProperty, Value = FindResource("DefaultFontFamily") });
 				radioButtonStyle.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.RadioButton.FontSizeProperty, Value = FindResource("FontSizeNormal") });
 
@@ -27,7 +27,7 @@ namespace SelvoLio.Resources.Styles
 				VisualState disabledState = new VisualState() { Name = "Disabled" };
 				// Only the text colour changes when disabled; background, border and font keep the
 				// values set above.
-				disabledState.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.RadioButton.TextColorProperty, Value = new AppThemeBinding() { Light = FindResource("Gray300"), Dark = FindResource("Gray600") } });
+				disabledState.Setters.Add(new Setter() { Property = global::Microsoft.Maui.Controls.RadioButton.TextColorProperty, Value = AppThemeValue.Binding(FindResource("Gray300"), FindResource("Gray600")) });
 				commonStates.States.Add(disabledState);
 
 				VisualStateGroupList visualStateGroups = new VisualStateGroupList();
@@ -37,18 +37,6 @@ namespace SelvoLio.Resources.Styles
 				return radioButtonStyle;
 			}
 
-			private object FindResource(string key)
-			{
-				// Keys resolve from this dictionary first, then from the application's resources,
-				// so a local entry overrides an application-wide one with the same key.
-				if (__root != null && __root.TryGetValue(key, out object value))
-					return value;
-				if (global::Microsoft.Maui.Controls.Application.Current != null && global::Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue(key, out value))
-					return value;
-				// A key found in neither place fails the whole style build at once rather than
-				// leaving the property unset.
-				throw new global::System.Collections.Generic.KeyNotFoundException($"StaticResource not found for key {key}");
-			}
 		}
 	}
 }

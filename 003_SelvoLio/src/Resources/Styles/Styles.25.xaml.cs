@@ -30,7 +30,7 @@ namespace SelvoLio.Resources.Styles
             style.Setters.Add(new Setter
             {
                 Property = SearchBar.TextColorProperty,
-                Value = new AppThemeBinding { Light = FindResource("Gray900"), Dark = FindResource("White") }
+                Value = AppThemeValue.Binding(FindResource("Gray900"), FindResource("White"))
             });
             style.Setters.Add(new Setter
             {
@@ -68,14 +68,14 @@ namespace SelvoLio.Resources.Styles
             disabled.Setters.Add(new Setter
             {
                 Property = SearchBar.TextColorProperty,
-                Value = new AppThemeBinding { Light = FindResource("Gray300"), Dark = FindResource("Gray600") }
+                Value = AppThemeValue.Binding(FindResource("Gray300"), FindResource("Gray600"))
             });
             // Only text and placeholder colours change when disabled; the cancel button and font
             // keep their normal values.
             disabled.Setters.Add(new Setter
             {
                 Property = SearchBar.PlaceholderColorProperty,
-                Value = new AppThemeBinding { Light = FindResource("Gray300"), Dark = FindResource("Gray600") }
+                Value = AppThemeValue.Binding(FindResource("Gray300"), FindResource("Gray600"))
             });
             commonStates.States.Add(disabled);
 

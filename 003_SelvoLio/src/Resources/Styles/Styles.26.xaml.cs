@@ -22,13 +22,9 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 			shadowStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 			{
 				Property = global::Microsoft.Maui.Controls.Shadow.BrushProperty,
-				Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-				{
-					// Both theme branches resolve the same "White" key, so the shadow colour stays
-					// white whichever theme is active.
-					Light = jsk["White"],
-					Dark = jsk["White"]
-				}
+				// Both theme branches resolve the same "White" key, so the shadow colour stays
+				// white whichever theme is active.
+				Value = AppThemeValue.Binding(jsk["White"], jsk["White"])
 			});
 			shadowStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 			{

@@ -18,8 +18,8 @@ namespace SelvoLio.Resources.Styles {
                     return resources != null && resources.TryGetValue(key, out var value) ? value : null;
                 }
 
-                AppThemeBinding Themed(string light, string dark) =>
-                    new AppThemeBinding { Light = Lookup(light), Dark = Lookup(dark) };
+                BindingBase Themed(string light, string dark) =>
+                    AppThemeValue.Binding(Lookup(light), Lookup(dark));
 
                 var style = new Style(typeof(Slider));
                 style.Setters.Add(new Setter { Property = Slider.MinimumTrackColorProperty, Value = Themed("Primary", "White") });

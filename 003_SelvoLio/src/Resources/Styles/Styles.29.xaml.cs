@@ -123,10 +123,7 @@ namespace SelvoLio.Resources.Styles {
                 __pico_IL1_1.Light = __esapi_70;
                 // The binding is made directly from the two resolved colours. It picks White or
                 // Black each time the app theme changes, without looking up the keys again.
-                global::Microsoft.Maui.Controls.AppThemeBinding __sg_local_71 = new global::Microsoft.Maui.Controls.AppThemeBinding() {
-                        Light = __esapi_70,
-                        Dark = __esapi_65
-                    };
+                BindingBase __sg_local_71 = AppThemeValue.Binding(__esapi_70, __esapi_65);
                 if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(__sg_local_71) == null) {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__sg_local_71, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 973, 64);
                 }
@@ -192,10 +189,7 @@ namespace SelvoLio.Resources.Styles {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__esapi_80, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 978, 64);
                 }
                 __pico_IL1_39.Light = __esapi_80;
-                global::Microsoft.Maui.Controls.AppThemeBinding __sg_local_81 = new global::Microsoft.Maui.Controls.AppThemeBinding() {
-                        Light = __esapi_80,
-                        Dark = __esapi_77
-                    };
+                BindingBase __sg_local_81 = AppThemeValue.Binding(__esapi_80, __esapi_77);
                 if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(__sg_local_81) == null) {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__sg_local_81, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 978, 64);
                 }
@@ -297,10 +291,7 @@ namespace SelvoLio.Resources.Styles {
                 }
                 __pico_IL1_8.Dark = __esapi_38;
                 // The binding switches between Gray050 and Gray750 whenever the app theme changes.
-                global::Microsoft.Maui.Controls.AppThemeBinding __sg_local_39 = new global::Microsoft.Maui.Controls.AppThemeBinding() {
-                        Light = __esapi_33,
-                        Dark = __esapi_38
-                    };
+                BindingBase __sg_local_39 = AppThemeValue.Binding(__esapi_33, __esapi_38);
                 if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(__sg_local_39) == null) {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__sg_local_39, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 989, 44);
                 }

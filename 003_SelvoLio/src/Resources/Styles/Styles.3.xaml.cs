@@ -51,27 +51,14 @@ namespace SelvoLio.Resources.Styles
             return style;
         }
 
-        private AppThemeBinding CreateThemeBinding(string lightKey, string darkKey)
+        private BindingBase CreateThemeBinding(string lightKey, string darkKey)
         {
             // Both values are resolved once, when the binding is created; later replacement of the
             // palette entries is not picked up.
             var light = FindStaticResource(lightKey);
             var dark = FindStaticResource(darkKey);
-            return new AppThemeBinding
-            {
-                Light = light,
-                Dark = dark
-            };
+            return AppThemeValue.Binding(light, dark);
         }
 
-        private object FindStaticResource(string key)
-        {
-            if (TryGetValue(key, out var value))
-                return value;
-            // Fallback when this dictionary lacks the key: looks it up in the application's
-            // resources instead. The indexer throws KeyNotFoundException if neither holds it, so
-            // every palette key must exist before these styles are built.
-            return Application.Current.Resources[key];
-        }
     }
 }

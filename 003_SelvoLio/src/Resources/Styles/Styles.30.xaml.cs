@@ -6,15 +6,6 @@ namespace SelvoLio.Resources.Styles;
 
 public partial class StylesDictionary : ResourceDictionary
 {
-    /// <summary>
-    /// Resolves both keys immediately through this dictionary's indexer, so each key must already
-    /// be present here or in a merged dictionary when called; a missing key throws rather than
-    /// falling back.
-    /// </summary>
-    private AppThemeBinding CreateThemeBinding(string lightKey, string darkKey)
-    {
-        return new AppThemeBinding { Light = this[lightKey], Dark = this[darkKey] };
-    }
 
     private Style CreateThemedGridStyle()
     {
@@ -31,7 +22,7 @@ public partial class StylesDictionary : ResourceDictionary
         // this method runs.
         var style = new Style(typeof(Grid))
         {
-            BasedOn = (Style)this["HeaderGridStyle"]
+            BasedOn = (Style)FindResource("HeaderGridStyle")
         };
         // DynamicResource keeps margin and padding tracking later replacement of the safe-area
         // resources, unlike the static lookups above.

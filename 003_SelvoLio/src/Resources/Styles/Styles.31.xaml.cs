@@ -44,18 +44,6 @@ namespace SelvoLio.Resources.Styles {
                 style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Crimson });
                 return style;
             }
-            /// <summary>
-            /// Looks up the key in the owning dictionary first, then in the application resources,
-            /// so a local definition shadows an app-wide one with the same key. A missing key
-            /// throws, so every style built here fails fast rather than silently losing a setter.
-            /// </summary>
-            private object FindStaticResource(string key) {
-                if (__root.TryGetValue(key, out var value))
-                    return value;
-                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                    return value;
-                throw new KeyNotFoundException($"StaticResource not found for key {key}");
-            }
         }
     }
 }

@@ -6,7 +6,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
-      private Style CreateLabelStyle()
+      private Style CreateThemedLabelStyle()
       {
         var style = new Style(typeof(Label));
 

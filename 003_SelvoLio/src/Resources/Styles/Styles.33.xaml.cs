@@ -1,10 +1,9 @@
 namespace SelvoLio.Resources.Styles
 {
-    [global::Microsoft.Maui.Controls.Xaml.XamlFilePath("Resources\\Styles\\Styles.xaml")]
-    [global::Microsoft.Maui.Controls.Xaml.XamlCompilation(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
-    [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen, Version=11.0.0.0, Culture=neutral, PublicKeyToken=null", "11.0.0.0")]
+#if WINDOWS
     [global::WinRT.WinRTExposedType(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_Resources_Styles_StylesDictionaryWinRTTypeDetails))]
     [global::WinRT.WinRTRuntimeClassName("Windows.Foundation.Collections.IMap`2<String, Object>")]
+#endif
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
         private sealed partial class gr
@@ -188,11 +187,7 @@ namespace SelvoLio.Resources.Styles
                 // The style holds a binding rather than a fixed colour, so a label re-evaluates
                 // its text colour when the app theme changes at runtime instead of keeping the
                 // colour from when the style was built.
-                global::Microsoft.Maui.Controls.AppThemeBinding s_1_66 = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                {
-                    Light = s_1_2,
-                    Dark = s_1_1
-                };
+                BindingBase s_1_66 = AppThemeValue.Binding(s_1_2, s_1_1);
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_66) is null)
                     {

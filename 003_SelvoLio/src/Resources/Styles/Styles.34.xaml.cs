@@ -16,8 +16,8 @@ namespace SelvoLio.Resources.Styles
 
                 // Looks up both colours now, so a missing key throws here rather than when the
                 // theme changes.
-                AppThemeBinding Themed(string lightKey, string darkKey) =>
-                    new AppThemeBinding { Light = resources[lightKey], Dark = resources[darkKey] };
+                BindingBase Themed(string lightKey, string darkKey) =>
+                    AppThemeValue.Binding(resources[lightKey], resources[darkKey]);
 
                 var style = new Style(typeof(Button));
                 style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Themed("Gray100", "Gray700") });

@@ -38,12 +38,12 @@ namespace SelvoLio.Resources.Styles
             style.Setters.Add(new Setter
             {
                 Property = Border.StrokeProperty,
-                Value = new AppThemeBinding { Light = FindStyleResource("Gray200"), Dark = FindStyleResource("Gray700") }
+                Value = AppThemeValue.Binding(FindStyleResource("Gray200"), FindStyleResource("Gray700"))
             });
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = FindStyleResource("White"), Dark = FindStyleResource("Gray900") }
+                Value = AppThemeValue.Binding(FindStyleResource("White"), FindStyleResource("Gray900"))
             });
             style.Setters.Add(new Setter
             {
@@ -53,19 +53,5 @@ namespace SelvoLio.Resources.Styles
             return style;
         }
 
-        /// <summary>
-        /// Looks up the key in this dictionary first, then in the application's resources, so a
-        /// local entry shadows an application-wide one with the same key.
-        /// </summary>
-        private object FindStyleResource(string key)
-        {
-            if (TryGetValue(key, out var value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            // An absent key throws rather than returning null, so a missing colour or base style
-            // fails when the style is built, not later as a blank setter.
-            throw new KeyNotFoundException($"StaticResource not found for key {key}");
-        }
     }
 }

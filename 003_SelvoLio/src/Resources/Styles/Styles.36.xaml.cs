@@ -92,7 +92,7 @@ namespace SelvoLio.Resources.Styles
                 strokeBinding.Dark = strokeDark;
                 // Picks Light or Dark from the current app theme and follows theme changes at run
                 // time.
-                var stroke = new AppThemeBinding { Light = strokeLight, Dark = strokeDark };
+                var stroke = AppThemeValue.Binding(strokeLight, strokeDark);
                 Register(stroke, 1243, 35);
                 strokeSetter.Value = stroke;
                 var strokeStyleSetter = new Setter
@@ -107,7 +107,7 @@ namespace SelvoLio.Resources.Styles
                 backgroundBinding.Light = backgroundLight;
                 object backgroundDark = ProvideResource("Gray950", new object[] { backgroundBinding, backgroundSetter, style, __root }, "Dark", backgroundScope, 1244, 44);
                 backgroundBinding.Dark = backgroundDark;
-                var background = new AppThemeBinding { Light = backgroundLight, Dark = backgroundDark };
+                var background = AppThemeValue.Binding(backgroundLight, backgroundDark);
                 Register(background, 1244, 44);
                 backgroundSetter.Value = background;
                 var backgroundStyleSetter = new Setter

@@ -2,11 +2,10 @@ namespace SelvoLio.Resources.Styles
 {
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage(@"ApiDesign", @"RS0016:Add public types and members to the declared API", Justification = "Public types created by MAUI's Xaml Source Generator will not appear in PublicAPI.")]
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage(@"MicrosoftCodeAnalysisCorrectness", @"RS1035:Do not use APIs banned for analyzers", Justification = "XamlG has different restrictions on file access. Since it's a compile-time-only tool, this API ban is not relevant.")]
-  [global::Microsoft.Maui.Controls.Xaml.XamlFilePath(@"Resources\Styles\Styles.xaml")]
-  [global::Microsoft.Maui.Controls.Xaml.XamlCompilation(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
-  [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen, Version=11.0.0.0, Culture=neutral, PublicKeyToken=null", "11.0.0.0")]
+#if WINDOWS
   [global::WinRT.WinRTExposedType(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_Resources_Styles_StylesDictionaryWinRTTypeDetails))]
   [global::WinRT.WinRTRuntimeClassName("Windows.Foundation.Collections.IMap`2<String, Object>")]
+#endif
   public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
   {
     private sealed partial class gr
@@ -349,10 +348,7 @@ namespace SelvoLio.Resources.Styles
         // Gray500 in the light theme and Gray300 in the dark theme at run time without the style
         // being rebuilt. Both Light and Dark must already be resolved before this object is
         // created.
-        global::Microsoft.Maui.Controls.AppThemeBinding textColorBinding = new global::Microsoft.Maui.Controls.AppThemeBinding() {
-          Light = lightColor, 
-          Dark = darkColor
-        };
+        BindingBase textColorBinding = AppThemeValue.Binding(lightColor, darkColor);
         if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo((object)textColorBinding) == null)
           global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)textColorBinding, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
         // The one binding instance is shared by both setters.

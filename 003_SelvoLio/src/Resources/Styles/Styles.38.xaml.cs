@@ -19,28 +19,14 @@ namespace SelvoLio.Resources.Styles
                 buttonStyle.Setters.Add(new Setter { Property = Button.LineBreakModeProperty, Value = LineBreakMode.TailTruncation });
                 // These bindings re-resolve when the app theme switches, so buttons follow light
                 // or dark without rebuilding the style.
-                buttonStyle.Setters.Add(new Setter { Property = Button.BorderColorProperty, Value = new AppThemeBinding { Light = FindResource("Gray200"), Dark = FindResource("Gray700") } });
-                buttonStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = FindResource("Gray025"), Dark = FindResource("Gray750") } });
-                buttonStyle.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = FindResource("Gray900"), Dark = FindResource("White") } });
+                buttonStyle.Setters.Add(new Setter { Property = Button.BorderColorProperty, Value = AppThemeValue.Binding(FindResource("Gray200"), FindResource("Gray700")) });
+                buttonStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeValue.Binding(FindResource("Gray025"), FindResource("Gray750")) });
+                buttonStyle.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = AppThemeValue.Binding(FindResource("Gray900"), FindResource("White")) });
                 // Read once here, so later changes to FontSizeNormal do not reach this style.
                 buttonStyle.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = FindResource("FontSizeNormal") });
                 return buttonStyle;
             }
 
-            /// <summary>
-            /// Looks in the owning dictionary first, then the application resources, so a key
-            /// defined in both resolves to the dictionary's value.
-            /// </summary>
-            private object FindResource(string key)
-            {
-                if (__root != null && __root.TryGetValue(key, out var value))
-                    return value;
-                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                    return value;
-                // A missing key fails at style build time instead of leaving the setter with a
-                // null value.
-                throw new KeyNotFoundException($"StaticResource not found for key {key}");
-            }
         }
     }
 }

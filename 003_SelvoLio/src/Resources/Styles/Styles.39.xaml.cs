@@ -38,12 +38,12 @@ namespace SelvoLio.Resources.Styles
                 style.Setters.Add(new Setter
                 {
                     Property = VisualElement.BackgroundColorProperty,
-                    Value = new AppThemeBinding { Light = Resource("Gray900"), Dark = Resource("Gray100") }
+                    Value = AppThemeValue.Binding(Resource("Gray900"), Resource("Gray100"))
                 });
                 style.Setters.Add(new Setter
                 {
                     Property = Button.TextColorProperty,
-                    Value = new AppThemeBinding { Light = Resource("White"), Dark = Resource("Gray900") }
+                    Value = AppThemeValue.Binding(Resource("White"), Resource("Gray900"))
                 });
                 return style;
             }

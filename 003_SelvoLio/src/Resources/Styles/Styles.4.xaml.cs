@@ -9,7 +9,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary : ResourceDictionary
     {
-        private Style CreateBorderStyle()
+        private Style CreateFlatBorderStyle()
         {
             var style = new Style(typeof(Border));
             // Both themes name the same key, so the outline stays the same grey in light and dark.
@@ -37,20 +37,6 @@ namespace SelvoLio.Resources.Styles
             return setter;
         }
 
-        /// <summary>
-        /// Looks in this dictionary first, then in the application's resources, so local keys
-        /// shadow app-wide ones with the same name.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (TryGetValue(key, out object value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            // A missing key fails the whole style build instead of leaving a null colour in the
-            // theme binding.
-            throw new KeyNotFoundException($"StaticResource not found for key {key}");
-        }
 
         private sealed class SetterValueTarget : IServiceProvider, IProvideValueTarget
         {

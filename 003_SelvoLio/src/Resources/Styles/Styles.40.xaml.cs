@@ -4,7 +4,9 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
+#if WINDOWS
 using WinRT;
+#endif
 
 namespace SelvoLio.Resources.Styles {
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary {
@@ -29,12 +31,12 @@ namespace SelvoLio.Resources.Styles {
 				style.Setters.Add(new Setter
 				{
 					Property = Border.StrokeProperty,
-					Value = new AppThemeBinding { Light = FindResource("Gray200"), Dark = FindResource("Gray700") }
+					Value = AppThemeValue.Binding(FindResource("Gray200"), FindResource("Gray700"))
 				});
 				style.Setters.Add(new Setter
 				{
 					Property = VisualElement.BackgroundColorProperty,
-					Value = new AppThemeBinding { Light = FindResource("Gray025"), Dark = FindResource("Gray950") }
+					Value = AppThemeValue.Binding(FindResource("Gray025"), FindResource("Gray950"))
 				});
 				style.Setters.Add(new Setter
 				{
@@ -63,17 +65,6 @@ namespace SelvoLio.Resources.Styles {
 				return style;
 			}
 
-			/// <summary>
-			/// Looks the key up in __root first, so a local entry with the same key wins over the
-			/// application-wide one. When neither holds the key, the application dictionary indexer
-			/// throws.
-			/// </summary>
-			private object FindResource(string key)
-			{
-				if (__root.TryGetValue(key, out var value))
-					return value;
-				return Application.Current.Resources[key];
-			}
 		}
     }
 }

@@ -23,7 +23,7 @@ namespace SelvoLio.Resources.Styles
 				style.Setters.Add(new Setter
 				{
 					Property = Border.StrokeProperty,
-					Value = new AppThemeBinding { Light = GetResource("Gray200"), Dark = GetResource("Gray200") }
+					Value = AppThemeValue.Binding(GetResource("Gray200"), GetResource("Gray200"))
 				});
 				// A new shape instance per style call; the corner radius of 5 applies to all four
 				// corners.
@@ -35,7 +35,7 @@ namespace SelvoLio.Resources.Styles
 				style.Setters.Add(new Setter
 				{
 					Property = VisualElement.BackgroundColorProperty,
-					Value = new AppThemeBinding { Light = GetResource("White"), Dark = GetResource("Black") }
+					Value = AppThemeValue.Binding(GetResource("White"), GetResource("Black"))
 				});
 				return style;
 			}
@@ -46,7 +46,7 @@ namespace SelvoLio.Resources.Styles
 				style.Setters.Add(new Setter
 				{
 					Property = BoxView.ColorProperty,
-					Value = new AppThemeBinding { Light = GetResource("Gray950"), Dark = GetResource("Gray200") }
+					Value = AppThemeValue.Binding(GetResource("Gray950"), GetResource("Gray200"))
 				});
 				return style;
 			}
@@ -59,7 +59,7 @@ namespace SelvoLio.Resources.Styles
 				style.Setters.Add(new Setter
 				{
 					Property = BoxView.ColorProperty,
-					Value = new AppThemeBinding { Light = GetResource("Gray200"), Dark = GetResource("Gray200") }
+					Value = AppThemeValue.Binding(GetResource("Gray200"), GetResource("Gray200"))
 				});
 				return style;
 			}

@@ -25,9 +25,9 @@ namespace SelvoLio.Resources.Styles
 
                 // Both keys are resolved now, when the binding is created. A key that is missing
                 // for either theme throws, even if that theme is never used.
-                global::Microsoft.Maui.Controls.AppThemeBinding Themed(string lightKey, string darkKey)
+                BindingBase Themed(string lightKey, string darkKey)
                 {
-                    return new global::Microsoft.Maui.Controls.AppThemeBinding() { Light = Resource(lightKey), Dark = Resource(darkKey) };
+                    return AppThemeValue.Binding(Resource(lightKey), Resource(darkKey));
                 }
 
                 var style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Button));

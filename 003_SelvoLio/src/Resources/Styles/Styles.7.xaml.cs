@@ -35,12 +35,12 @@ namespace SelvoLio.Resources.Styles
                 buttonStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = FindResource("Gray900"), Dark = FindResource("White") }
+                    Value = AppThemeValue.Binding(FindResource("Gray900"), FindResource("White"))
                 });
                 buttonStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = FindResource("White"), Dark = FindResource("Gray900") }
+                    Value = AppThemeValue.Binding(FindResource("White"), FindResource("Gray900"))
                 });
                 return buttonStyle;
             }

@@ -6,25 +6,6 @@ namespace SelvoLio.Resources.Styles
             #nullable disable
             sealed partial class gr
             {
-                /// <summary>
-                /// Looks up a key in this dictionary's root first, then in the running
-                /// application's resources, so a local entry shadows an app-wide one. It throws
-                /// KeyNotFoundException when neither has the key, and also when there is no current
-                /// application.
-                /// </summary>
-                private object FindStaticResource(string key)
-                {
-                    if(this.__root!=null && this.__root.TryGetValue(key, out var value)){
-                        return value;
-                    }
-                    // Application.Current can be null before the app starts; in that case the
-                    // app-wide lookup is skipped and the method throws.
-                    var application=global::Microsoft.Maui.Controls.Application.Current;
-                    if(application!=null && application.Resources.TryGetValue(key, out value)){
-                        return value;
-                    }
-                    throw new global::System.Collections.Generic.KeyNotFoundException("StaticResource not found for key " + key);
-                }
 
                 internal object CreateImageButtonStyle()
                 {
@@ -47,14 +28,14 @@ namespace SelvoLio.Resources.Styles
                     // Both theme colours are resolved now, when the style is built, so a missing
                     // Gray200 or Gray600 key throws here. The AppThemeBinding then chooses between
                     // the two values whenever the theme changes.
-                    var disabledBackground=new global::Microsoft.Maui.Controls.AppThemeBinding{Light = FindStaticResource("Gray200"), Dark = FindStaticResource("Gray600")};
+                    var disabledBackground=AppThemeValue.Binding(FindStaticResource("Gray200"), FindStaticResource("Gray600"));
                     disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,Value = disabledBackground});
                     commonStates.States.Add(disabledState);
 
                     var pressedState=new global::Microsoft.Maui.Controls.VisualState{Name = "Pressed"};
                     // Both branches point at the same Ripple resource, so pressed buttons look the
                     // same in light and dark themes.
-                    var pressedBackground=new global::Microsoft.Maui.Controls.AppThemeBinding{Light = FindStaticResource("Ripple"), Dark = FindStaticResource("Ripple")};
+                    var pressedBackground=AppThemeValue.Binding(FindStaticResource("Ripple"), FindStaticResource("Ripple"));
                     pressedState.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,Value = pressedBackground});
                     commonStates.States.Add(pressedState);
 

@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
-        internal object CreateCardBorderStyle()
+        internal object CreatePaddedCardBorderStyle()
         {
             var style = new Style(typeof(Border));
             style.Setters.Add(new Setter
@@ -87,14 +87,6 @@ namespace SelvoLio.Resources.Styles
             return ((IMarkupExtension<BindingBase>)extension).ProvideValue(new SetterTarget(setter));
         }
 
-        object FindResource(string key)
-        {
-            if (TryGetValue(key, out var value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
-        }
 
         sealed class SetterTarget : IServiceProvider, IProvideValueTarget
         {

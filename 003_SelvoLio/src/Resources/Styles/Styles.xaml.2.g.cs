@@ -8,7 +8,7 @@ namespace SelvoLio.Resources.Styles {
 
         private sealed partial class gr {
 
-            internal object CreateLabelStyle() {
+            internal object CreateGreyLabelStyle() {
                 var style = new Style(typeof(Label));
                 style.Setters.Add(new Setter {
                     Property = Label.FontSizeProperty,
@@ -16,10 +16,7 @@ namespace SelvoLio.Resources.Styles {
                 });
                 style.Setters.Add(new Setter {
                     Property = Label.TextColorProperty,
-                    Value = new AppThemeBinding {
-                        Light = FindStaticResource("Gray500"),
-                        Dark = FindStaticResource("Gray300"),
-                    },
+                    Value = AppThemeValue.Binding(FindStaticResource("Gray500"), FindStaticResource("Gray300")),
                 });
                 return style;
             }
@@ -44,13 +41,6 @@ namespace SelvoLio.Resources.Styles {
                 return style;
             }
 
-            private object FindStaticResource(string key) {
-                if (__root != null && __root.TryGetValue(key, out var value))
-                    return value;
-                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                    return value;
-                throw new KeyNotFoundException($"StaticResource not found for key {key}");
-            }
         }
     }
 }

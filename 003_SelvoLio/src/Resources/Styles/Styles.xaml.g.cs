@@ -27,22 +27,10 @@ namespace SelvoLio.Resources.Styles {
                 return style;
             }
 
-            private Microsoft.Maui.Controls.AppThemeBinding CreateThemeBinding(string lightKey, string darkKey) {
-                return new Microsoft.Maui.Controls.AppThemeBinding {
-                    Light = FindResource(lightKey),
-                    Dark = FindResource(darkKey)
-                };
+            private BindingBase CreateThemeBinding(string lightKey, string darkKey) {
+                return AppThemeValue.Binding(FindResource(lightKey), FindResource(darkKey));
             }
 
-            private object FindResource(string key) {
-                if (jsk != null && jsk.TryGetValue(key, out object value)) {
-                    return value;
-                }
-                if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value)) {
-                    return value;
-                }
-                throw new KeyNotFoundException($"StaticResource not found for key {key}");
-            }
         }
     }
 }

@@ -110,10 +110,7 @@ namespace SelvoLio.Resources.Styles {
 				apptheme.Dark = __valueProvider3_provideValue;
 				// A runtime AppThemeBinding holds both colours. It switches between them when the
 				// app theme changes, so labels can change colour without this style being rebuilt.
-				var __AppThemeBinding_0 = new global::Microsoft.Maui.Controls.AppThemeBinding () {
-					Light = __valueProvider2_provideValue,
-					Dark = __valueProvider3_provideValue,
-				};
+				var __AppThemeBinding_0 = AppThemeValue.Binding(__valueProvider2_provideValue, __valueProvider3_provideValue);
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__AppThemeBinding_0)) == null) {
 					global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__AppThemeBinding_0, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),709,38);
 				}
@@ -245,7 +242,7 @@ namespace SelvoLio.Resources.Styles {
 			/// 10-unit vertical margin, and text centred both ways. All resources are resolved
 			/// once, when the style is built.
 			/// </summary>
-			internal object CreateCenteredLabelStyle ()
+			internal object CreateMessageLabelStyle ()
 			{
 				// A missing "DefaultFontFamily" key fails at creation time, at the ProvideValue
 				// call below.

@@ -11,7 +11,7 @@ namespace SelvoLio.Resources.Styles
     {
         private sealed partial class gr
         {
-            internal object CreateBorderStyle()
+            internal object CreatePanelBorderStyle()
             {
                 // Thickness(10, 0) gives 10 on the left and right and 0 on the top and bottom.
                 var style = new Style(typeof(Border));

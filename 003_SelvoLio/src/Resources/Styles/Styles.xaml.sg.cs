@@ -28,22 +28,6 @@ namespace SelvoLio.Resources.Styles
 				return __st;
 			}
 
-			private object FindResource(string key)
-			{
-				// The local dictionary wins over the application-wide resources, so a key defined
-				// in both takes the local value.
-				if (__root != null && __root.TryGetValue(key, out object value))
-				{
-					return value;
-				}
-				if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-				{
-					return value;
-				}
-				// A missing key fails the whole style build rather than leaving a setter without a
-				// value.
-				throw new global::System.InvalidOperationException("StaticResource not found for key " + key);
-			}
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace SelvoLio.Resources.Styles {
         /// <summary>
         /// Builds the shared button look, with rounded corners, no border and a clear background.
         /// </summary>
-        private Style CreateButtonStyle() {
+        private Style CreateClearButtonStyle() {
             Style style = new Style(typeof(Button));
             style.Setters.Add(new Setter {
                 Property = Button.CornerRadiusProperty,
@@ -33,10 +33,7 @@ namespace SelvoLio.Resources.Styles {
             // The text follows the app theme, dark text on light and white text on dark.
             style.Setters.Add(new Setter {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding {
-                    Light = this["Gray900"],
-                    Dark = this["White"],
-                },
+                Value = AppThemeValue.Binding(this["Gray900"], this["White"]),
             });
 
             VisualStateGroup commonStates = new VisualStateGroup {
@@ -80,19 +77,13 @@ namespace SelvoLio.Resources.Styles {
             });
             pressed.Setters.Add(new Setter {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding {
-                    Light = this["Gray950"],
-                    Dark = this["Gray200"],
-                },
+                Value = AppThemeValue.Binding(this["Gray950"], this["Gray200"]),
             });
             // The same ripple resource serves both themes, so only the text colour changes with
             // the theme when pressed.
             pressed.Setters.Add(new Setter {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding {
-                    Light = this["Ripple"],
-                    Dark = this["Ripple"],
-                },
+                Value = AppThemeValue.Binding(this["Ripple"], this["Ripple"]),
             });
             commonStates.States.Add(pressed);
 

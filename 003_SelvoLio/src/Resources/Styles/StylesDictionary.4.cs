@@ -14,11 +14,7 @@ namespace SelvoLio.Resources.Styles
 				style.Setters.Add(new Setter
 				{
 					Property = DatePicker.TextColorProperty,
-					Value = new AppThemeBinding
-					{
-						Light = ResolveStaticResource("Gray900"),
-						Dark = ResolveStaticResource("White")
-					}
+					Value = AppThemeValue.Binding(ResolveStaticResource("Gray900"), ResolveStaticResource("White"))
 				});
 				style.Setters.Add(new Setter
 				{
@@ -46,11 +42,7 @@ namespace SelvoLio.Resources.Styles
 				disabledState.Setters.Add(new Setter
 				{
 					Property = DatePicker.TextColorProperty,
-					Value = new AppThemeBinding
-					{
-						Light = ResolveStaticResource("Gray200"),
-						Dark = ResolveStaticResource("Gray500")
-					}
+					Value = AppThemeValue.Binding(ResolveStaticResource("Gray200"), ResolveStaticResource("Gray500"))
 				});
 				commonStates.States.Add(disabledState);
 

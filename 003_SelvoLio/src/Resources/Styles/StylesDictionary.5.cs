@@ -1,10 +1,9 @@
 namespace SelvoLio.Resources.Styles
 {
-    [Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Resources\\Styles\\Styles.xaml")]
-    [Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Skip)]
-    [System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen, Version=11.0.0.0, Culture=neutral, PublicKeyToken=null", "11.0.0.0")]
+#if WINDOWS
     [global::WinRT.WinRTRuntimeClassName("Windows.Foundation.Collections.IMap`2<String, Object>")]
     [global::WinRT.WinRTExposedType(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_Resources_Styles_StylesDictionaryWinRTTypeDetails))]
+#endif
     public partial class StylesDictionary : Microsoft.Maui.Controls.ResourceDictionary
     {
         private sealed partial class gr
@@ -97,11 +96,7 @@ namespace SelvoLio.Resources.Styles
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(rgr2, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 673, 38);
                 }
                 e6.Dark = rgr2;
-                global::Microsoft.Maui.Controls.AppThemeBinding b0 = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                {
-                    Light = rgr1,
-                    Dark = rgr2
-                };
+                BindingBase b0 = AppThemeValue.Binding(rgr1, rgr2);
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(b0, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 673, 38);
                 e7.Value = b0;
                 global::Microsoft.Maui.Controls.Setter s9 = new global::Microsoft.Maui.Controls.Setter()

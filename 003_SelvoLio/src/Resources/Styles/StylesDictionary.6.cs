@@ -10,10 +10,7 @@ namespace SelvoLio.Resources.Styles {
         // then.
         style.Setters.Add (new Setter {
           Property = RefreshView.RefreshColorProperty,
-          Value = new AppThemeBinding {
-            Light = LookupStaticResource ("Gray900"),
-            Dark = LookupStaticResource ("Gray200")
-          }
+          Value = AppThemeValue.Binding(LookupStaticResource ("Gray900"), LookupStaticResource ("Gray200"))
         });
         return style;
       }

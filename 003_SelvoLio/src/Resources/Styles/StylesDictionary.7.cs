@@ -17,7 +17,7 @@ public partial class StylesDictionary : ResourceDictionary
         style.Setters.Add(new Setter
         {
             Property = SearchHandler.TextColorProperty,
-            Value = new AppThemeBinding { Light = this["Gray900"], Dark = this["White"] }
+            Value = AppThemeValue.Binding(this["Gray900"], this["White"])
         });
         style.Setters.Add(new Setter
         {
@@ -48,12 +48,12 @@ public partial class StylesDictionary : ResourceDictionary
         disabledState.Setters.Add(new Setter
         {
             Property = SearchHandler.TextColorProperty,
-            Value = new AppThemeBinding { Light = this["Gray300"], Dark = this["Gray600"] }
+            Value = AppThemeValue.Binding(this["Gray300"], this["Gray600"])
         });
         disabledState.Setters.Add(new Setter
         {
             Property = SearchHandler.PlaceholderColorProperty,
-            Value = new AppThemeBinding { Light = this["Gray300"], Dark = this["Gray600"] }
+            Value = AppThemeValue.Binding(this["Gray300"], this["Gray600"])
         });
 
         // The group must be named "CommonStates" and the states "Normal" and "Disabled" for the

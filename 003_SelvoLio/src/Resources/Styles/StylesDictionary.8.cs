@@ -46,11 +46,11 @@ namespace SelvoLio.Resources.Styles
 		/// <summary>
 		/// Both keys are resolved right away, so one missing key fails the whole binding.
 		/// </summary>
-		private AppThemeBinding ThemeResource(string lightKey, string darkKey)
+		private BindingBase ThemeResource(string lightKey, string darkKey)
 		{
 			var light = StaticResource(lightKey);
 			var dark = StaticResource(darkKey);
-			return new AppThemeBinding { Light = light, Dark = dark };
+			return AppThemeValue.Binding(light, dark);
 		}
 
 		/// <summary>

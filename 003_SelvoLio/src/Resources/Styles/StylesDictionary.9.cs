@@ -27,9 +27,9 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 
             // Both keys are resolved eagerly; an AppThemeBinding only switches between the two
             // stored values when the theme changes, not between keys.
-            global::Microsoft.Maui.Controls.AppThemeBinding Themed(string light, string dark)
+            BindingBase Themed(string light, string dark)
             {
-                return new global::Microsoft.Maui.Controls.AppThemeBinding { Light = StaticResource(light), Dark = StaticResource(dark) };
+                return AppThemeValue.Binding(StaticResource(light), StaticResource(dark));
             }
 
             // Returns a new Style on each call; every setter value is resolved at that moment.

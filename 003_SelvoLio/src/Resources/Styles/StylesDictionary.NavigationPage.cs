@@ -25,19 +25,19 @@ public partial class StylesDictionary : ResourceDictionary
         style.Setters.Add(new Setter
         {
             Property = NavigationPage.BarBackgroundColorProperty,
-            Value = new AppThemeBinding { Light = FindResource("Primary"), Dark = FindResource("Gray900") }
+            Value = AppThemeValue.Binding(FindResource("Primary"), FindResource("Gray900"))
         });
 
         style.Setters.Add(new Setter
         {
             Property = NavigationPage.BarTextColorProperty,
-            Value = new AppThemeBinding { Light = FindResource("White"), Dark = FindResource("White") }
+            Value = AppThemeValue.Binding(FindResource("White"), FindResource("White"))
         });
 
         style.Setters.Add(new Setter
         {
             Property = NavigationPage.IconColorProperty,
-            Value = new AppThemeBinding { Light = FindResource("White"), Dark = FindResource("White") }
+            Value = AppThemeValue.Binding(FindResource("White"), FindResource("White"))
         });
 
         return style;

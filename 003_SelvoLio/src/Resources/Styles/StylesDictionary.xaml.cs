@@ -7,10 +7,9 @@ using Microsoft.Maui.Controls.PlatformConfiguration.WindowsSpecific;
 using Microsoft.Maui.Graphics;
 namespace SelvoLio.Resources.Styles
 {
-    [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Resources\\Styles\\Styles.xaml")]
-    [global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Maui.Controls.SourceGen", "11.0.0.0")]
+#if WINDOWS
     [global::WinRT.WinRTExposedTypeAttribute(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_Resources_Styles_StylesDictionaryWinRTTypeDetails))]
+#endif
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
         private sealed partial class gr
@@ -93,29 +92,13 @@ namespace SelvoLio.Resources.Styles
             /// throws even if that theme is never shown; only the switch between the two found
             /// values follows the app theme.
             /// </summary>
-            private AppThemeBinding ThemeValue(string lightKey, string darkKey)
+            private BindingBase ThemeValue(string lightKey, string darkKey)
             {
                 object light = FindResource(lightKey);
                 object dark = FindResource(darkKey);
-                return new AppThemeBinding { Light = light, Dark = dark };
+                return AppThemeValue.Binding(light, dark);
             }
 
-            /// <summary>
-            /// Looks in jsk first, then in the application's resources, so a key in jsk wins over
-            /// one of the same name in the app; a key in neither throws KeyNotFoundException rather
-            /// than returning null.
-            /// </summary>
-            private object FindResource(string key)
-            {
-                if (jsk != null && jsk.TryGetValue(key, out var value))
-                    return value;
-                // Application.Current can be null while the app is still starting, in which case
-                // only jsk is searched.
-                var application = Microsoft.Maui.Controls.Application.Current;
-                if (application != null && application.Resources.TryGetValue(key, out value))
-                    return value;
-                throw new KeyNotFoundException($"StaticResource not found for key {key}");
-            }
         }
     }
 }

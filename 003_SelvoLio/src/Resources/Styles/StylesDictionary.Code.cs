@@ -1,0 +1,79 @@
+using Microsoft.Maui.Controls;
+
+namespace SelvoLio.Resources.Styles;
+
+public partial class StylesDictionary
+{
+    /// <summary>
+    /// What the styles converted to C# (the numbered Styles.N pieces) read: the dictionary they
+    /// belong to, under both names they use for it.
+    /// </summary>
+    private sealed partial class gr
+    {
+        public StylesDictionary jsk;
+        public StylesDictionary __root;
+        public global::Microsoft.Maui.Controls.Internals.INameScope iNameScope;
+    }
+
+    private sealed partial class ButtonStyleBuilder
+    {
+        public StylesDictionary __root;
+    }
+
+    /// <summary>
+    /// Adds the styles built in C# (the numbered Styles.N pieces) after the ones Styles.xaml
+    /// holds: the implicit style of each control, then the keyed styles under the keys the
+    /// pages name. A base style is added before the styles built on it.
+    /// </summary>
+    private void AddStylesBuiltInCode()
+    {
+        var gr = new gr { jsk = this, __root = this };
+
+        // Implicit styles, one per control type.
+        Add(CreateIndicatorViewStyle());
+        Add(CreateBorderStyle());
+        Add(gr.CreateBoxViewStyle());
+        Add((Style)new ButtonStyleBuilder { __root = this }.CreateButtonStyle());
+        Add((Style)gr.BuildCheckBoxStyle());
+        Add(gr.jtt());
+        Add(CreateEditorStyle());
+        Add(CreateImageButtonStyle());
+        Add(CreateLabelStyle());
+        Add(gr.juk());
+        Add(gr.jul());
+        Add(CreateRefreshViewStyle());
+        Add(CreateSearchBarStyle());
+        Add(CreateSearchHandlerStyle());
+        Add(gr.jup());
+        Add(new StyleFactory().CreateSliderStyle());
+        Add(gr.CreateSwipeItemStyle());
+        Add(CreateSwitchStyle());
+        Add(gr.CreateTimePickerStyle());
+        Add(gr.CreatePageStyle());
+        Add(gr.juv());
+        Add(CreateNavigationPageStyle());
+        Add(gr.CreateTabbedPageStyle());
+        Add(new ThemedStyleFactory { Owner = this }.CreateActivityIndicatorStyle());
+
+        // Keyed styles.
+        Add("FormBorderStyle", gr.jsq());
+        Add("TransparentButton", CreateTransparentButtonStyle());
+        Add("TransparentImageButton", gr.CreateImageButtonStyle());
+        Add("HeaderCloseButtonStyle", gr.CreateCloseButtonStyle());
+        Add("HeaderGoBackwardButtonStyle", gr.CreateBackButtonStyle());
+        Add("HeaderOptionsButtonStyle", gr.CreateMenuButtonStyle());
+        Add("LabelFieldStyle", CreateFieldLabelStyle());
+        Add("LabelSmallFieldStyle", CreateSmallFieldLabelStyle());
+        Add("LabelMessageStyle", gr.CreateMessageLabelStyle());
+        Add("LabelDialogTitleStyle", gr.CreateTitleLabelStyle());
+        Add("PageHeaderGridStyle", CreateSafeAreaHeaderGridStyle());
+        Add("SelectableGrid", gr.juy());
+        Add("SelectableBorder", CreateSelectableBorderStyle());
+        Add("EntryFieldStyle", gr.CreateEntryStyle());
+        Add("EntryKeywordFilterStyle", CreateKeywordEntryStyle());
+
+        // The borderless entry and editor take the field look (the entry on EntryFieldStyle).
+        Add((Style)gr.jvq());
+        Add((Style)gr.jvr());
+    }
+}
