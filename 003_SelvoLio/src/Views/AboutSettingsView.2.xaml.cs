@@ -41,7 +41,7 @@ public partial class AboutSettingsView : ContentPage {
 		};
 		// AppThemeBinding makes the icon colour follow the current light or dark theme at runtime,
 		// so it changes without rebuilding the style.
-		icon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+		icon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
 		// BaseResourceKey looks up HeaderButtonStyle as a dynamic resource, so this style only
 		// adds the icon on top of whatever that resource defines.

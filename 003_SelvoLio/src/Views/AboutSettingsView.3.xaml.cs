@@ -18,11 +18,10 @@ public partial class AboutSettingsView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         return style;
     }
@@ -39,11 +38,10 @@ public partial class AboutSettingsView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
         style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
@@ -69,11 +67,10 @@ public partial class AboutSettingsView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray025"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         // Zero margin and padding let the grid background fill the page edge to edge.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0.0) });

@@ -38,11 +38,10 @@ public partial class AboutSettingsView : global::Microsoft.Maui.Controls.Content
             style.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Root.Resources["Gray900"],
                     Dark = (Color)Root.Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
             style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -60,11 +59,10 @@ public partial class AboutSettingsView : global::Microsoft.Maui.Controls.Content
             disabled.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Root.Resources["Gray300"],
                     Dark = (Color)Root.Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabled);
 
@@ -92,11 +90,10 @@ public partial class AboutSettingsView : global::Microsoft.Maui.Controls.Content
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Root.Resources["White"],
                     Dark = (Color)Root.Resources["Black"]
-                }
+                })
             });
             return style;
         }

@@ -48,12 +48,11 @@ public partial class AboutSettingsView : ContentPage
   /// Each key is looked up once, when the binding is built. A missing key makes the resource lookup
   /// throw, and a value that is not a Color makes the cast throw.
   /// </summary>
-  private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+  private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
   {
-    return new AppThemeBinding()
-    {
+    return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
       Light = (object) (Color) this.Resources[lightKey],
       Dark = (object) (Color) this.Resources[darkKey]
-    };
+    });
   }
 }

@@ -16,7 +16,7 @@ public partial class AccountSettingsView : ContentPage
         entryStyle.Setters.Add(new Setter
         {
             Property = Entry.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Black"], Dark = Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Black"], Dark = Resources["White"] })
         });
         entryStyle.Setters.Add(new Setter
         {
@@ -36,7 +36,7 @@ public partial class AccountSettingsView : ContentPage
         entryStyle.Setters.Add(new Setter
         {
             Property = Entry.PlaceholderColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray400"], Dark = Resources["Gray500"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray400"], Dark = Resources["Gray500"] })
         });
 
         // The group and state names must match the ones the VisualStateManager switches to, or the
@@ -50,7 +50,7 @@ public partial class AccountSettingsView : ContentPage
         disabledState.Setters.Add(new Setter
         {
             Property = Entry.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray300"], Dark = Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray300"], Dark = Resources["Gray600"] })
         });
         commonStates.States.Add(disabledState);
 

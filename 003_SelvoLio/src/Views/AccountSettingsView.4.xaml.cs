@@ -31,7 +31,7 @@ public partial class AccountSettingsView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = FindResource("Gray900"), Dark = FindResource("White") }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = FindResource("Gray900"), Dark = FindResource("White") })
 		});
 		return style;
 	}
@@ -43,7 +43,7 @@ public partial class AccountSettingsView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = FindResource("Gray900"), Dark = FindResource("White") }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = FindResource("Gray900"), Dark = FindResource("White") })
 		});
 		style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
 		style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });

@@ -14,15 +14,14 @@ namespace SelvoLio.Views
                 var style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Border));
                 // Both theme branches resolve to the same resource, so the stroke colour does not
                 // change when the theme switches; only the background below differs.
-                var appThemeBinding = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                var appThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     // The explicit cast throws InvalidCastException if the resource is not a
                     // Color, and the indexer throws KeyNotFoundException if the key is missing
                     // from __root.Resources. The lookup happens once, when the style is built, so
                     // later changes to the resource are not picked up.
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"]
-                };
+                });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
@@ -51,11 +50,10 @@ namespace SelvoLio.Views
                 });
                 // The background inverts with the theme: White in light mode and Black in dark
                 // mode, so content inside the panel keeps its contrast.
-                var appThemeBinding2 = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                var appThemeBinding2 = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Black"]
-                };
+                });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
@@ -96,21 +94,19 @@ namespace SelvoLio.Views
                 // Text and background use the same two resources, swapped between themes, so the
                 // text always contrasts with the fill: Gray900 on White in light mode, White on
                 // Gray900 in dark mode.
-                var appThemeBinding = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                var appThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"]
-                };
+                });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
                     Value = appThemeBinding
                 });
-                var appThemeBinding2 = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                var appThemeBinding2 = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"]
-                };
+                });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
@@ -126,11 +122,10 @@ namespace SelvoLio.Views
             internal global::Microsoft.Maui.Controls.Style agor()
             {
                 var style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Grid));
-                var appThemeBinding = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                var appThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray050"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray750"]
-                };
+                });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,

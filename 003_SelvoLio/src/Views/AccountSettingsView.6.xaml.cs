@@ -24,11 +24,10 @@ public partial class AccountSettingsView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray025"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
@@ -62,11 +61,10 @@ public partial class AccountSettingsView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -82,11 +80,10 @@ public partial class AccountSettingsView : ContentPage
         disabled.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray300"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         commonStates.States.Add(disabled);
 

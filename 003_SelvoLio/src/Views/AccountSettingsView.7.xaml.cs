@@ -39,11 +39,10 @@ public partial class AccountSettingsView : ContentPage
             pageStyle.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["White"],
                     Dark = (Color)__root.Resources["Black"],
-                },
+                }),
             });
 
             return pageStyle;
@@ -56,11 +55,10 @@ public partial class AccountSettingsView : ContentPage
             borderStyle.Setters.Add(new Setter
             {
                 Property = Border.StrokeProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray200"],
                     Dark = (Color)__root.Resources["Gray500"],
-                },
+                }),
             });
 
             // A plain Rectangle gives square corners.

@@ -17,20 +17,18 @@ public partial class AccountSettingsView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Black"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray100"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         style.Setters.Add(new Setter
         {
@@ -70,20 +68,18 @@ public partial class AccountSettingsView : ContentPage
         disabled.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray400"],
                 Dark = (Color)Resources["Gray200"]
-            }
+            })
         });
         disabled.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray200"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         commonStates.States.Add(disabled);
 
@@ -91,21 +87,19 @@ public partial class AccountSettingsView : ContentPage
         pressed.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray950"],
                 Dark = (Color)Resources["Gray200"]
-            }
+            })
         });
         // Both themes take the same Ripple colour, so pressing looks alike in light and dark.
         pressed.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Ripple"],
                 Dark = (Color)Resources["Ripple"]
-            }
+            })
         });
         commonStates.States.Add(pressed);
 

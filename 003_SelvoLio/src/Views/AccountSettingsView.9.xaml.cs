@@ -53,13 +53,13 @@ namespace SelvoLio.Views
                 return (Color)__root.Resources[key];
             }
 
-            private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+            private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
             {
                 // Both colours are read now, so a later change to these resources does not reach
                 // styles already built.
                 var light = ResourceColor(lightKey);
                 var dark = ResourceColor(darkKey);
-                return new AppThemeBinding { Light = light, Dark = dark };
+                return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
             }
         }
     }

@@ -15,7 +15,7 @@ public partial class BOGroupHomeView : ContentPage
 		{
 			Setters =
 			{
-				new Setter { Property = BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray050"], Dark = (Color)Resources["Gray750"] } },
+				new Setter { Property = BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray050"], Dark = (Color)Resources["Gray750"] }) },
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
 				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) }
 			}
@@ -41,7 +41,7 @@ public partial class BOGroupHomeView : ContentPage
 		{
 			Setters =
 			{
-				new Setter { Property = BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray025"], Dark = (Color)Resources["Gray600"] } },
+				new Setter { Property = BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray025"], Dark = (Color)Resources["Gray600"] }) },
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
 				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) }
 			}

@@ -32,7 +32,7 @@ public partial class BOGroupHomeView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
 		});
 		style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
 		style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -49,7 +49,7 @@ public partial class BOGroupHomeView : ContentPage
 		disabled.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Gray300"], Dark = (Color)Resources["Gray600"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray300"], Dark = (Color)Resources["Gray600"] })
 		});
 		commonStates.States.Add(disabled);
 
@@ -72,7 +72,7 @@ public partial class BOGroupHomeView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] })
 		});
 
 		return style;
@@ -85,7 +85,7 @@ public partial class BOGroupHomeView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Border.StrokeProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray500"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray500"] })
 		});
 		style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });
 		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });

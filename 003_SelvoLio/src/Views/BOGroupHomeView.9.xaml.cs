@@ -18,10 +18,10 @@ public partial class BOGroupHomeView : ContentPage
 
             Color black = (Color)((VisualElement)__root).Resources["Black"];
             Color white = (Color)((VisualElement)__root).Resources["White"];
-            AppThemeBinding textColor = new AppThemeBinding {
+            global::Microsoft.Maui.Controls.BindingBase textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = black,
                 Dark = white
-            };
+            });
             buttonStyle.Setters.Add(new Setter {
                 Property = Button.TextColorProperty,
                 Value = textColor
@@ -29,10 +29,10 @@ public partial class BOGroupHomeView : ContentPage
 
             Color gray100 = (Color)((VisualElement)__root).Resources["Gray100"];
             Color gray600 = (Color)((VisualElement)__root).Resources["Gray600"];
-            AppThemeBinding backgroundColor = new AppThemeBinding {
+            global::Microsoft.Maui.Controls.BindingBase backgroundColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = gray100,
                 Dark = gray600
-            };
+            });
             buttonStyle.Setters.Add(new Setter {
                 Property = VisualElement.BackgroundColorProperty,
                 Value = backgroundColor
@@ -78,10 +78,10 @@ public partial class BOGroupHomeView : ContentPage
             VisualState disabledState = new VisualState { Name = "Disabled" };
             Color gray400 = (Color)((VisualElement)__root).Resources["Gray400"];
             Color gray200 = (Color)((VisualElement)__root).Resources["Gray200"];
-            AppThemeBinding disabledTextColor = new AppThemeBinding {
+            global::Microsoft.Maui.Controls.BindingBase disabledTextColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = gray400,
                 Dark = gray200
-            };
+            });
             disabledState.Setters.Add(new Setter {
                 Property = Button.TextColorProperty,
                 Value = disabledTextColor
@@ -92,10 +92,10 @@ public partial class BOGroupHomeView : ContentPage
             // In dark theme the disabled background is Gray600, the same as the enabled
             // background, so only the text colour marks a disabled button.
             Color disabledBackgroundDark = (Color)((VisualElement)__root).Resources["Gray600"];
-            AppThemeBinding disabledBackgroundColor = new AppThemeBinding {
+            global::Microsoft.Maui.Controls.BindingBase disabledBackgroundColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = disabledBackgroundLight,
                 Dark = disabledBackgroundDark
-            };
+            });
             disabledState.Setters.Add(new Setter {
                 Property = VisualElement.BackgroundColorProperty,
                 Value = disabledBackgroundColor
@@ -105,10 +105,10 @@ public partial class BOGroupHomeView : ContentPage
             VisualState pressedState = new VisualState { Name = "Pressed" };
             Color gray950 = (Color)((VisualElement)__root).Resources["Gray950"];
             Color pressedTextDark = (Color)((VisualElement)__root).Resources["Gray200"];
-            AppThemeBinding pressedTextColor = new AppThemeBinding {
+            global::Microsoft.Maui.Controls.BindingBase pressedTextColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = gray950,
                 Dark = pressedTextDark
-            };
+            });
             pressedState.Setters.Add(new Setter {
                 Property = Button.TextColorProperty,
                 Value = pressedTextColor
@@ -117,10 +117,10 @@ public partial class BOGroupHomeView : ContentPage
             // light and dark.
             Color rippleLight = (Color)((VisualElement)__root).Resources["Ripple"];
             Color rippleDark = (Color)((VisualElement)__root).Resources["Ripple"];
-            AppThemeBinding pressedBackgroundColor = new AppThemeBinding {
+            global::Microsoft.Maui.Controls.BindingBase pressedBackgroundColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = rippleLight,
                 Dark = rippleDark
-            };
+            });
             pressedState.Setters.Add(new Setter {
                 Property = VisualElement.BackgroundColorProperty,
                 Value = pressedBackgroundColor

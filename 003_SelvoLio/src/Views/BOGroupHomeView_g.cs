@@ -16,7 +16,7 @@ namespace SelvoLio.Views
                 Color dark = (Color)((VisualElement)__root).Resources["Gray200"];
                 // AppThemeBinding picks Light or Dark from the current app theme, so the colour
                 // follows theme switches at runtime without rebuilding the style.
-                AppThemeBinding refreshColor = new AppThemeBinding() { Light = light, Dark = dark };
+                global::Microsoft.Maui.Controls.BindingBase refreshColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
                 style.Setters.Add(new Setter() { Property = RefreshView.RefreshColorProperty, Value = refreshColor });
                 return style;
             }
@@ -28,7 +28,7 @@ namespace SelvoLio.Views
                 Style style = new Style(typeof(ActivityIndicator));
                 Color light = (Color)((VisualElement)__root).Resources["Primary"];
                 Color dark = (Color)((VisualElement)__root).Resources["White"];
-                AppThemeBinding indicatorColor = new AppThemeBinding() { Light = light, Dark = dark };
+                global::Microsoft.Maui.Controls.BindingBase indicatorColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
                 style.Setters.Add(new Setter() { Property = ActivityIndicator.ColorProperty, Value = indicatorColor });
                 return style;
             }

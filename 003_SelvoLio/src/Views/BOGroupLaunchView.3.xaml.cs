@@ -65,11 +65,11 @@ namespace SelvoLio.Views
 		/// Both keys must exist in this page's Resources and hold a Color; a missing key or a
 		/// non-Color value throws here.
 		/// </summary>
-		private AppThemeBinding CreateThemeColor(string lightKey, string darkKey)
+		private global::Microsoft.Maui.Controls.BindingBase CreateThemeColor(string lightKey, string darkKey)
 		{
 			var light = (Color)Resources[lightKey];
 			var dark = (Color)Resources[darkKey];
-			return new AppThemeBinding { Light = light, Dark = dark };
+			return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 		}
 	}
 }

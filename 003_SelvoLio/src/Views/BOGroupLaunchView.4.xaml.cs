@@ -14,11 +14,10 @@ public partial class BOGroupLaunchView : ContentPage
         labelStyle.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)this.Resources["Gray900"],
                 Dark = (Color)this.Resources["White"]
-            }
+            })
         });
         labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         labelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -36,11 +35,10 @@ public partial class BOGroupLaunchView : ContentPage
         disabledState.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)this.Resources["Gray300"],
                 Dark = (Color)this.Resources["Gray600"]
-            }
+            })
         });
         commonStates.States.Add(disabledState);
 
@@ -76,11 +74,10 @@ public partial class BOGroupLaunchView : ContentPage
         pageStyle.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)this.Resources["White"],
                 Dark = (Color)this.Resources["Black"]
-            }
+            })
         });
 
         return pageStyle;
@@ -93,11 +90,10 @@ public partial class BOGroupLaunchView : ContentPage
         backgroundBorder.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)this.Resources["Gray200"],
                 Dark = (Color)this.Resources["Gray500"]
-            }
+            })
         });
         backgroundBorder.Setters.Add(new Setter
         {

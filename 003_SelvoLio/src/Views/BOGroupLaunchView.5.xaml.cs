@@ -23,20 +23,18 @@ public partial class BOGroupLaunchView : ContentPage
 			style.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)resources["Black"],
 					Dark = (Color)resources["White"]
-				}
+				})
 			});
 			style.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)resources["Gray100"],
 					Dark = (Color)resources["Gray600"]
-				}
+				})
 			});
 			style.Setters.Add(new Setter
 			{
@@ -75,20 +73,18 @@ public partial class BOGroupLaunchView : ContentPage
 			disabled.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)resources["Gray400"],
 					Dark = (Color)resources["Gray200"]
-				}
+				})
 			});
 			disabled.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)resources["Gray200"],
 					Dark = (Color)resources["Gray600"]
-				}
+				})
 			});
 			commonStates.States.Add(disabled);
 
@@ -96,21 +92,19 @@ public partial class BOGroupLaunchView : ContentPage
 			pressed.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)resources["Gray950"],
 					Dark = (Color)resources["Gray200"]
-				}
+				})
 			});
 			// Pressed uses the same Ripple colour in both themes.
 			pressed.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)resources["Ripple"],
 					Dark = (Color)resources["Ripple"]
-				}
+				})
 			});
 			commonStates.States.Add(pressed);
 

@@ -22,11 +22,10 @@ public partial class BOGroupLaunchView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = ActivityIndicator.ColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Primary"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
             return style;
         }

@@ -17,11 +17,10 @@ namespace SelvoLio.Views {
                     Value = "NunitoRegular",
                 });
 
-                AppThemeBinding textColor = new AppThemeBinding
-                {
+                global::Microsoft.Maui.Controls.BindingBase textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"],
-                };
+                });
                 titleStyle.Setters.Add(new Setter
                 {
                     Property = Label.TextColorProperty,

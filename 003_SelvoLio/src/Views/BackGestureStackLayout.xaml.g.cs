@@ -25,10 +25,10 @@ namespace SelvoLio.Views {
                 VisualState disabled = new VisualState { Name = "Disabled" };
                 disabled.Setters.Add(new Setter {
                     Property = Button.TextColorProperty,
-                    Value = new AppThemeBinding {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray950"],
                         Dark = (Color)__root.Resources["Gray200"]
-                    }
+                    })
                 });
                 disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
                 commonStates.States.Add(disabled);
@@ -36,17 +36,17 @@ namespace SelvoLio.Views {
                 VisualState pressed = new VisualState { Name = "Pressed" };
                 pressed.Setters.Add(new Setter {
                     Property = Button.TextColorProperty,
-                    Value = new AppThemeBinding {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray950"],
                         Dark = (Color)__root.Resources["Gray200"]
-                    }
+                    })
                 });
                 pressed.Setters.Add(new Setter {
                     Property = VisualElement.BackgroundColorProperty,
-                    Value = new AppThemeBinding {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Ripple"],
                         Dark = (Color)__root.Resources["Ripple"]
-                    }
+                    })
                 });
                 commonStates.States.Add(pressed);
 

@@ -154,10 +154,7 @@ namespace SelvoLio.Views
 					Light = light,
 					Dark = dark
 				};
-				// ProvideValue is called with a null service provider, so this only works while
-				// the extension reads nothing but Light and Dark; adding a binding-context or
-				// resource lookup here would fail.
-				return ((IMarkupExtension<BindingBase>)appThemeBindingExtension).ProvideValue(null!);
+				return AppThemeBindings.Create(appThemeBindingExtension);
 			}
 		}
 	}

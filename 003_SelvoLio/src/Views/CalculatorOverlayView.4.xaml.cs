@@ -115,7 +115,7 @@ public partial class CalculatorOverlayView : ContentView
         };
         // The result is a theme binding, so key colours follow a light/dark switch at runtime
         // without rebuilding the style.
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+        return AppThemeBindings.Create(extension);
     }
 
     /// <summary>

@@ -14,11 +14,11 @@ public partial class CalculatorOverlayView : ContentView
 	Style CreateKeypadButtonStyle() {
 		var s = new Style(typeof(Button)) { 
 			Setters = {
-			new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray700"] } },
-			new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] } },
+			new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray700"] }) },
+			new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }) },
 			new Setter { Property = Button.CornerRadiusProperty, Value = 6 },
 			new Setter { Property = Button.BorderWidthProperty, Value = 1.0 },
-			new Setter { Property = Button.BorderColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] } },
+			new Setter { Property = Button.BorderColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] }) },
 			new Setter { Property = Button.FontSizeProperty, Value = new OnIdiom<double> {Default=22.0,Phone=20.0} },
 			new Setter { Property = Button.FontAttributesProperty, Value = FontAttributes.Bold },
 			new Setter { Property = Button.PaddingProperty, Value = new Thickness(0.0) },
@@ -35,13 +35,13 @@ public partial class CalculatorOverlayView : ContentView
 			new VisualState {
 			Name="Pressed",
 			Setters = {
-			new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] } }}
+			new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] }) }}
 			},
 			new VisualState {
 			Name="Disabled",
 			Setters = {
-			new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] } },
-			new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray500"] } }}
+			new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] }) },
+			new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray500"] }) }}
 			}
 
 			}

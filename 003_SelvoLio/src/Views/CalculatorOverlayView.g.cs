@@ -30,7 +30,7 @@ public partial class CalculatorOverlayView : ContentView
         const double fontSizeNormal = 14d;
         const string iconClose = "\uE5CD";
 
-        AppThemeBinding Themed(object light, object dark) => new AppThemeBinding { Light = light, Dark = dark };
+        global::Microsoft.Maui.Controls.BindingBase Themed(object light, object dark) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 
         resources.Add("StringToBrushConverter", new StringToBrushConverter());
         resources.Add("DefaultFontFamily", defaultFontFamily);

@@ -6,18 +6,16 @@ public partial class CameraInputDialog : global::Microsoft.Maui.Controls.Content
 	{
 		internal global::Microsoft.Maui.Controls.Style CreateLabelStyle()
 		{
-			var textColor = new global::Microsoft.Maui.Controls.AppThemeBinding()
-			{
+			var textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				// The resource lookups and casts run each time this method is called; a missing
 				// key or a value that is not a Color throws here, not when the style is applied.
 				Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"],
 				Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"]
-			};
-			var disabledTextColor = new global::Microsoft.Maui.Controls.AppThemeBinding()
-			{
+			});
+			var disabledTextColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"],
 				Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"]
-			};
+			});
 			// The empty "Normal" state lets the visual state manager return to the base setters,
 			// restoring textColor after the label is re-enabled.
 			var normalState = new global::Microsoft.Maui.Controls.VisualState() { Name = "Normal" };
@@ -47,11 +45,10 @@ public partial class CameraInputDialog : global::Microsoft.Maui.Controls.Content
 
 		internal global::Microsoft.Maui.Controls.Style CreatePageStyle()
 		{
-			var backgroundColor = new global::Microsoft.Maui.Controls.AppThemeBinding()
-			{
+			var backgroundColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"],
 				Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Black"]
-			};
+			});
 
 			return new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Page))
 			{
@@ -68,11 +65,10 @@ public partial class CameraInputDialog : global::Microsoft.Maui.Controls.Content
 
 		internal global::Microsoft.Maui.Controls.Style CreateBorderStyle()
 		{
-			var strokeColor = new global::Microsoft.Maui.Controls.AppThemeBinding()
-			{
+			var strokeColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"],
 				Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray500"]
-			};
+			});
 
 			return new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Border))
 			{

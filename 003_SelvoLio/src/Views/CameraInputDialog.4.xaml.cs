@@ -20,20 +20,18 @@ public partial class CameraInputDialog : ContentPage
 			buttonStyle.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Black"],
 					Dark = (Color)__root.Resources["White"]
-				}
+				})
 			});
 			buttonStyle.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray100"],
 					Dark = (Color)__root.Resources["Gray600"]
-				}
+				})
 			});
 			buttonStyle.Setters.Add(new Setter
 			{
@@ -75,20 +73,18 @@ public partial class CameraInputDialog : ContentPage
 			disabled.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray400"],
 					Dark = (Color)__root.Resources["Gray200"]
-				}
+				})
 			});
 			disabled.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray200"],
 					Dark = (Color)__root.Resources["Gray600"]
-				}
+				})
 			});
 			commonStates.States.Add(disabled);
 
@@ -96,22 +92,20 @@ public partial class CameraInputDialog : ContentPage
 			pressed.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray950"],
 					Dark = (Color)__root.Resources["Gray200"]
-				}
+				})
 			});
 			// Both themes use the same Ripple colour, so the pressed background does not change
 			// with the theme.
 			pressed.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Ripple"],
 					Dark = (Color)__root.Resources["Ripple"]
-				}
+				})
 			});
 			commonStates.States.Add(pressed);
 

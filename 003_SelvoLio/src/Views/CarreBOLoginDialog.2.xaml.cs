@@ -47,7 +47,7 @@ public partial class CarreBOLoginDialog : ContentPage
         };
         // The AppThemeBinding switches the close icon between black on the light theme and white
         // on the dark theme, so it stays visible when the system theme changes at runtime.
-        icon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+        icon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
         // BaseResourceKey resolves HeaderButtonStyle dynamically from resources, so this style
         // only inherits those setters once that key is present in scope.

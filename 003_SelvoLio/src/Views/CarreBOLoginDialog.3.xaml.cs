@@ -21,11 +21,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = Border.StrokeProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray200"],
                         Dark = (Color)__root.Resources["Gray200"],
-                    },
+                    }),
                 });
                 // The 8-unit corner radius shapes both the stroke and the clipped background, so
                 // the 1-unit border and the fill share the same rounded outline.
@@ -52,11 +51,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = VisualElement.BackgroundColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["White"],
                         Dark = (Color)__root.Resources["Gray900"],
-                    },
+                    }),
                 });
                 return style;
             }
@@ -71,11 +69,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = VisualElement.BackgroundColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray025"],
                         Dark = (Color)__root.Resources["Gray600"],
-                    },
+                    }),
                 });
                 style.Setters.Add(new Setter
                 {

@@ -17,11 +17,10 @@ public partial class CarreBOLoginDialog : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -36,11 +35,10 @@ public partial class CarreBOLoginDialog : ContentPage
         disabled.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray300"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         commonStates.States.Add(disabled);
 
@@ -73,11 +71,10 @@ public partial class CarreBOLoginDialog : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["White"],
                 Dark = (Color)Resources["Black"]
-            }
+            })
         });
 
         return style;
@@ -90,11 +87,10 @@ public partial class CarreBOLoginDialog : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray200"],
                 Dark = (Color)Resources["Gray500"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });

@@ -51,12 +51,11 @@ public partial class CarreBOLoginDialog
     /// Resolves both colours once at call time; a missing key or a non-Color resource fails here
     /// rather than on theme change.
     /// </summary>
-    private AppThemeBinding CreateThemeColor(string lightKey, string darkKey)
+    private global::Microsoft.Maui.Controls.BindingBase CreateThemeColor(string lightKey, string darkKey)
     {
-        return new AppThemeBinding
-        {
+        return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources[lightKey],
             Dark = (Color)Resources[darkKey]
-        };
+        });
     }
 }

@@ -385,7 +385,7 @@ public partial class CarreBOLoginDialog : ContentPage
 	/// </summary>
 	private static BindingBase ThemedValue(object light, object dark)
 	{
-		return new AppThemeBinding { Light = light, Dark = dark };
+		return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 	}
 
 	private static VisualState VisualStateWithSetters(string name, params Setter[] setters)

@@ -16,13 +16,13 @@ public partial class CarreTabLoginOverlayView : ContentView
     /// Looks up both keys in this view's own resource dictionary and casts to Color, so a missing
     /// key throws and a non-Color value fails the cast.
     /// </summary>
-    private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+    private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
     {
         // Both lookups happen before the binding is built, so either key failing stops the style
         // from being created.
         var light = (Color)Resources[lightKey];
         var dark = (Color)Resources[darkKey];
-        return new AppThemeBinding { Light = light, Dark = dark };
+        return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
     }
 
     private Style CreateBorderStyle()

@@ -36,11 +36,10 @@ public partial class CarreTabLoginOverlayView : ContentView
 			disabledState.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray950"],
 					Dark = (Color)__root.Resources["Gray200"]
-				}
+				})
 			});
 			disabledState.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
 			commonStates.States.Add(disabledState);
@@ -49,22 +48,20 @@ public partial class CarreTabLoginOverlayView : ContentView
 			pressedState.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray950"],
 					Dark = (Color)__root.Resources["Gray200"]
-				}
+				})
 			});
 			// Both theme branches use Ripple, so the pressed background is the same in light and
 			// dark themes.
 			pressedState.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Ripple"],
 					Dark = (Color)__root.Resources["Ripple"]
-				}
+				})
 			});
 			commonStates.States.Add(pressedState);
 

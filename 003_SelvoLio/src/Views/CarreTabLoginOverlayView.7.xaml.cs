@@ -21,7 +21,7 @@ public partial class CarreTabLoginOverlayView : global::Microsoft.Maui.Controls.
       __styleRoot.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
       {
         Property = Microsoft.Maui.Controls.Label.TextColorProperty,
-        Value = new global::Microsoft.Maui.Controls.AppThemeBinding() { Light = textLight, Dark = textDark }
+        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = textLight, Dark = textDark })
       });
 
       __styleRoot.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
@@ -49,7 +49,7 @@ public partial class CarreTabLoginOverlayView : global::Microsoft.Maui.Controls.
       disabled.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
       {
         Property = Microsoft.Maui.Controls.Label.TextColorProperty,
-        Value = new global::Microsoft.Maui.Controls.AppThemeBinding() { Light = disabledLight, Dark = disabledDark }
+        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = disabledLight, Dark = disabledDark })
       });
       commonStates.States.Add(disabled);
 
@@ -70,7 +70,7 @@ public partial class CarreTabLoginOverlayView : global::Microsoft.Maui.Controls.
       __styleRoot.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
       {
         Property = Microsoft.Maui.Controls.Border.StrokeProperty,
-        Value = new global::Microsoft.Maui.Controls.AppThemeBinding() { Light = strokeLight, Dark = strokeDark }
+        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = strokeLight, Dark = strokeDark })
       });
 
       __styleRoot.Setters.Add(new global::Microsoft.Maui.Controls.Setter()

@@ -16,11 +16,10 @@ public partial class CarreTabLoginOverlayView : ContentView
             checkBoxStyle.Setters.Add(new Setter
             {
                 Property = CheckBox.ColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Primary"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
 
             // Normal has no setters, so leaving Disabled drops the grey and the checkbox falls
@@ -31,11 +30,10 @@ public partial class CarreTabLoginOverlayView : ContentView
             disabledState.Setters.Add(new Setter
             {
                 Property = CheckBox.ColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray300"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
 
             // The group and state names must stay "CommonStates", "Normal" and "Disabled", because

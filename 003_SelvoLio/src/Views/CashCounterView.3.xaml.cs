@@ -28,7 +28,7 @@ public partial class CashCounterView : ContentPage
 			Glyph = "\uE5D2",
 			Size = 36d
 		};
-		icon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+		icon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
 		// Inherits the shared HeaderButtonStyle and only adds the menu icon.
 		var style = new Style(typeof(Button)) { BaseResourceKey = "HeaderButtonStyle" };
@@ -77,11 +77,10 @@ public partial class CashCounterView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray900"],
 				Dark = (Color)Resources["White"]
-			}
+			})
 		});
 		return style;
 	}

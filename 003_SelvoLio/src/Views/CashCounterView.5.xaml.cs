@@ -6,7 +6,7 @@ public partial class CashCounterView : global::Microsoft.Maui.Controls.ContentPa
 		var __style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Border));
 		// The colors are read from Resources when the style is built, so a missing or non-Color
 		// entry fails here with a lookup or cast exception.
-		var strokeColor = new global::Microsoft.Maui.Controls.AppThemeBinding {Light = (global::Microsoft.Maui.Graphics.Color)Resources["Gray200"], Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray500"]};
+		var strokeColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (global::Microsoft.Maui.Graphics.Color)Resources["Gray200"], Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray500"]});
 		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Border.StrokeProperty, Value = strokeColor});
 		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Border.StrokeShapeProperty, Value = new global::Microsoft.Maui.Controls.Shapes.StrokeShapeTypeConverter().ConvertFromInvariantString("Rectangle") as global::Microsoft.Maui.Graphics.IShape});
 		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.View.MarginProperty, Value = new global::Microsoft.Maui.Thickness(0.0)});
@@ -28,7 +28,7 @@ public partial class CashCounterView : global::Microsoft.Maui.Controls.ContentPa
 		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Page.PaddingProperty, Value = new global::Microsoft.Maui.Controls.Internals.DynamicResource("PageSafeAreaPadding")});
 		var lightBackground = (global::Microsoft.Maui.Graphics.Color)Resources["White"];
 		var darkBackground = (global::Microsoft.Maui.Graphics.Color)Resources["Black"];
-		var backgroundColor = new global::Microsoft.Maui.Controls.AppThemeBinding {Light = lightBackground, Dark = darkBackground};
+		var backgroundColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = lightBackground, Dark = darkBackground});
 		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = backgroundColor});
 		return __style;
 	}

@@ -23,7 +23,7 @@ public partial class CashCounterView : ContentPage
         disabledState.Setters.Add(new Setter
         {
             Property = RadioButton.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray300"], Dark = Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray300"], Dark = Resources["Gray600"] })
         });
 
         // The group must be named CommonStates so the platform's Normal and Disabled transitions
@@ -45,12 +45,12 @@ public partial class CashCounterView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = RadioButton.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Black"], Dark = Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Black"], Dark = Resources["White"] })
         });
         style.Setters.Add(new Setter
         {
             Property = RadioButton.BorderColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Black"], Dark = Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Black"], Dark = Resources["White"] })
         });
         style.Setters.Add(new Setter
         {

@@ -24,20 +24,18 @@ namespace SelvoLio.Views
                 buttonStyle.Setters.Add(new Setter
                 {
                     Property = Button.TextColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)resources["Black"],
                         Dark = (Color)resources["White"]
-                    }
+                    })
                 });
                 buttonStyle.Setters.Add(new Setter
                 {
                     Property = VisualElement.BackgroundColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)resources["Gray100"],
                         Dark = (Color)resources["Gray600"]
-                    }
+                    })
                 });
                 buttonStyle.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = "OpenSansRegular" });
                 buttonStyle.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = (double)resources["FontSizeNormal"] });
@@ -58,22 +56,20 @@ namespace SelvoLio.Views
                 disabledState.Setters.Add(new Setter
                 {
                     Property = Button.TextColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)resources["Gray400"],
                         Dark = (Color)resources["Gray200"]
-                    }
+                    })
                 });
                 // In dark theme the disabled background equals the normal one, so only the text
                 // colour marks a disabled button.
                 disabledState.Setters.Add(new Setter
                 {
                     Property = VisualElement.BackgroundColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)resources["Gray200"],
                         Dark = (Color)resources["Gray600"]
-                    }
+                    })
                 });
                 commonStates.States.Add(disabledState);
 
@@ -81,22 +77,20 @@ namespace SelvoLio.Views
                 pressedState.Setters.Add(new Setter
                 {
                     Property = Button.TextColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)resources["Gray950"],
                         Dark = (Color)resources["Gray200"]
-                    }
+                    })
                 });
                 // Both themes use the same key, so the pressed background does not change with the
                 // app theme.
                 pressedState.Setters.Add(new Setter
                 {
                     Property = VisualElement.BackgroundColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)resources["Ripple"],
                         Dark = (Color)resources["Ripple"]
-                    }
+                    })
                 });
                 commonStates.States.Add(pressedState);
 

@@ -14,7 +14,7 @@ partial class CashCounterView
 	{
 		Color color = (Color)Resources["White"];
 		Color color2 = (Color)Resources["Black"];
-		AppThemeBinding appThemeBinding = new() { Light = color, Dark = color2 };
+		global::Microsoft.Maui.Controls.BindingBase appThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = color, Dark = color2 });
 		Style style = new(typeof(SwipeItem));
 		style.Setters.Add(new Setter { Property = SwipeItem.BackgroundColorProperty, Value = appThemeBinding });
 		return style;

@@ -53,6 +53,6 @@ public partial class CashCounterWithoutScanView : ContentPage
             Light = Resources[lightKey],
             Dark = Resources[darkKey]
         };
-        return ((IMarkupExtension<BindingBase>)themeBinding).ProvideValue(null);
+        return AppThemeBindings.Create(themeBinding);
     }
 }

@@ -21,11 +21,10 @@ public partial class CashCounterWithoutScanView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = SwipeItem.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["White"],
                 Dark = (Color)Resources["Black"]
-            }
+            })
         });
         return style;
     }

@@ -11,10 +11,10 @@ namespace SelvoLio.Views {
                 global::Microsoft.Maui.Graphics.Color strokeDark=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray200"];
                 // AppThemeBinding picks Light or Dark from the current app theme and updates again
                 // when the theme changes at run time.
-                global::Microsoft.Maui.Controls.AppThemeBinding strokeColor=new global::Microsoft.Maui.Controls.AppThemeBinding{
+                global::Microsoft.Maui.Controls.BindingBase strokeColor=AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light=strokeLight,
                     Dark=strokeDark
-                };
+                });
                 borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter{
                     Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
                     Value = strokeColor
@@ -42,10 +42,10 @@ namespace SelvoLio.Views {
                 // stands out against the grid's Gray050 and Gray750.
                 global::Microsoft.Maui.Graphics.Color backgroundLight=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["White"];
                 global::Microsoft.Maui.Graphics.Color backgroundDark=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Black"];
-                global::Microsoft.Maui.Controls.AppThemeBinding backgroundColor=new global::Microsoft.Maui.Controls.AppThemeBinding{
+                global::Microsoft.Maui.Controls.BindingBase backgroundColor=AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light=backgroundLight,
                     Dark=backgroundDark
-                };
+                });
                 borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter{
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
                     Value = backgroundColor
@@ -60,10 +60,10 @@ namespace SelvoLio.Views {
                 global::Microsoft.Maui.Controls.Style gridStyle=new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Grid));
                 global::Microsoft.Maui.Graphics.Color backgroundLight=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray050"];
                 global::Microsoft.Maui.Graphics.Color backgroundDark=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray750"];
-                global::Microsoft.Maui.Controls.AppThemeBinding backgroundColor=new global::Microsoft.Maui.Controls.AppThemeBinding{
+                global::Microsoft.Maui.Controls.BindingBase backgroundColor=AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light=backgroundLight,
                     Dark=backgroundDark
-                };
+                });
                 gridStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter{
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
                     Value = backgroundColor

@@ -19,7 +19,7 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = VisualElement.BackgroundColorProperty,
-                    Value = new AppThemeBinding { Light = lightBackground, Dark = darkBackground }
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = lightBackground, Dark = darkBackground })
                 });
                 style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
                 style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
@@ -54,7 +54,7 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = Label.TextColorProperty,
-                    Value = new AppThemeBinding { Light = lightText, Dark = darkText }
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = lightText, Dark = darkText })
                 });
                 style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
                 style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -76,7 +76,7 @@ namespace SelvoLio.Views
                 disabled.Setters.Add(new Setter
                 {
                     Property = Label.TextColorProperty,
-                    Value = new AppThemeBinding { Light = lightDisabledText, Dark = darkDisabledText }
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = lightDisabledText, Dark = darkDisabledText })
                 });
                 commonStates.States.Add(disabled);
 

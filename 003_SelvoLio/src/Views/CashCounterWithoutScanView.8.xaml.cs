@@ -42,11 +42,10 @@ namespace SelvoLio.Views
                     var Dark = (global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Black"];
                     // AppThemeBinding switches between the two colours whenever the app theme
                     // changes, without rebuilding the style.
-                    var ThemeBinding = new global::Microsoft.Maui.Controls.AppThemeBinding
-                    {
+                    var ThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = Light,
                         Dark = Dark
-                    };
+                    });
                     var Setter2 = new global::Microsoft.Maui.Controls.Setter
                     {
                         Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
@@ -66,11 +65,10 @@ namespace SelvoLio.Views
                     // once, as in the page style.
                     var Light = (global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray200"];
                     var Dark = (global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray500"];
-                    var ThemeBinding = new global::Microsoft.Maui.Controls.AppThemeBinding
-                    {
+                    var ThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = Light,
                         Dark = Dark
-                    };
+                    });
                     var Setter0 = new global::Microsoft.Maui.Controls.Setter
                     {
                         Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,

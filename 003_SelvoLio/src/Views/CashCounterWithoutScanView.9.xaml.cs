@@ -27,21 +27,19 @@ public partial class CashCounterWithoutScanView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = RadioButton.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Black"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
 
             style.Setters.Add(new Setter
             {
                 Property = RadioButton.BorderColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Black"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
 
             style.Setters.Add(new Setter
@@ -67,11 +65,10 @@ public partial class CashCounterWithoutScanView : ContentPage
             disabledState.Setters.Add(new Setter
             {
                 Property = RadioButton.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray300"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabledState);
 

@@ -50,11 +50,10 @@ public partial class ChoiceOverlayView : ContentView
         labelStyle.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = gray900,
                 Dark = white,
-            }
+            })
         });
         labelStyle.Setters.Add(new Setter
         {
@@ -87,11 +86,10 @@ public partial class ChoiceOverlayView : ContentView
         disabledState.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = gray300,
                 Dark = gray600,
-            }
+            })
         });
         commonStates.States.Add(disabledState);
         VisualStateGroupList stateGroups = new VisualStateGroupList();
@@ -113,11 +111,10 @@ public partial class ChoiceOverlayView : ContentView
         borderStyle.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = gray200,
                 Dark = gray500,
-            }
+            })
         });
         // The converter returns a fresh Rectangle shape; if conversion yields something not an
         // IShape, the "as" cast leaves the stroke shape null.

@@ -22,7 +22,7 @@ namespace SelvoLio.Views
 			Color gray600=(Color)Resources["Gray600"];
 
 			return new Style(typeof(Label)){Setters={
-				new Setter(){Property=Label.TextColorProperty,Value=new AppThemeBinding{Light=gray900,Dark=white}},
+				new Setter(){Property=Label.TextColorProperty,Value=AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light=gray900,Dark=white})},
 				new Setter(){Property=Label.FontFamilyProperty,Value="OpenSansRegular"},
 				new Setter(){Property=Label.PaddingProperty,Value=new Thickness(0)},
 				new Setter(){Property=Label.MarginProperty,Value=new Thickness(0)},
@@ -37,8 +37,8 @@ namespace SelvoLio.Views
 							new VisualState
 							{
 								Name="Disabled",
-								Setters={ new Setter{ Property=Label.TextColorProperty, Value=new AppThemeBinding{
-			Light=gray300, Dark=gray600}}}
+								Setters={ new Setter{ Property=Label.TextColorProperty, Value=AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
+			Light=gray300, Dark=gray600})}}
 							}
 						}
 					}
@@ -57,7 +57,7 @@ namespace SelvoLio.Views
 			return new Style(typeof(Page)){ApplyToDerivedTypes=true,Setters={
 				new Setter(){Property=Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty,Value=false},
 				new Setter(){Property=Page.PaddingProperty,Value=new DynamicResource("PageSafeAreaPadding")},
-				new Setter(){Property=VisualElement.BackgroundColorProperty,Value=new AppThemeBinding{Light=white,Dark=black}}
+				new Setter(){Property=VisualElement.BackgroundColorProperty,Value=AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light=white,Dark=black})}
 			}};
 		}
 	}

@@ -16,13 +16,12 @@ public partial class ColorSelectDialog
             style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     // AppThemeBinding picks Light or Dark from the current app theme and
                     // re-applies when the theme changes, so one style serves both themes.
                     Light = lightStroke,
                     Dark = darkStroke,
-                },
+                }),
             });
             style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
@@ -54,11 +53,10 @@ public partial class ColorSelectDialog
             style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.BoxView.ColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = lightColor,
                     Dark = darkColor,
-                },
+                }),
             });
             return style;
         }

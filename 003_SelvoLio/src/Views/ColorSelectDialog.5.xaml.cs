@@ -20,11 +20,10 @@ public partial class ColorSelectDialog : ContentPage
                     new Setter
                     {
                         Property = VisualElement.BackgroundColorProperty,
-                        Value = new AppThemeBinding()
-                        {
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                             Light = (Color)Resources["Gray100"],
                             Dark = (Color)Resources["Gray600"],
-                        }
+                        })
                     },
                     new Setter
                     {
@@ -73,11 +72,10 @@ public partial class ColorSelectDialog : ContentPage
                                                 // Gray600, so a disabled button looks the same as an
                                                 // enabled one there.
                                                 Property = VisualElement.BackgroundColorProperty,
-                                                Value = new AppThemeBinding()
-                                                {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     Light = (Color)Resources["Gray200"],
                                                     Dark = (Color)Resources["Gray600"],
-                                                }
+                                                })
                                             }
                                         }
                                     },
@@ -91,11 +89,10 @@ public partial class ColorSelectDialog : ContentPage
                                                 // Both themes use "Ripple", so the pressed colour is
                                                 // the same in light and dark.
                                                 Property = VisualElement.BackgroundColorProperty,
-                                                Value = new AppThemeBinding()
-                                                {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     Light = (Color)Resources["Ripple"],
                                                     Dark = (Color)Resources["Ripple"],
-                                                }
+                                                })
                                             }
                                         }
                                     }
@@ -126,11 +123,10 @@ public partial class ColorSelectDialog : ContentPage
                     new Setter
                     {
                         Property = Label.TextColorProperty,
-                        Value = new AppThemeBinding()
-                        {
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                             Light = (Color)Resources["Gray500"],
                             Dark = (Color)Resources["Gray300"],
-                        }
+                        })
                     },
                 }
         };

@@ -22,7 +22,7 @@ public partial class ColorSelectDialog : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Border.StrokeProperty,
-			Value = ((IMarkupExtension<BindingBase>)stroke).ProvideValue(null)
+			Value = AppThemeBindings.Create(stroke)
 		});
 		return style;
 	}

@@ -21,12 +21,12 @@ namespace SelvoLio.Views
 				style.Setters.Add(new Setter
 				{
 					Property = Button.TextColorProperty,
-					Value = new AppThemeBinding { Light = (Color)resources["Black"], Dark = (Color)resources["White"] }
+					Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Black"], Dark = (Color)resources["White"] })
 				});
 				style.Setters.Add(new Setter
 				{
 					Property = VisualElement.BackgroundColorProperty,
-					Value = new AppThemeBinding { Light = (Color)resources["Gray100"], Dark = (Color)resources["Gray600"] }
+					Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Gray100"], Dark = (Color)resources["Gray600"] })
 				});
 				style.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = "OpenSansRegular" });
 				style.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = (double)resources["FontSizeNormal"] });
@@ -47,12 +47,12 @@ namespace SelvoLio.Views
 				disabled.Setters.Add(new Setter
 				{
 					Property = Button.TextColorProperty,
-					Value = new AppThemeBinding { Light = (Color)resources["Gray400"], Dark = (Color)resources["Gray200"] }
+					Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Gray400"], Dark = (Color)resources["Gray200"] })
 				});
 				disabled.Setters.Add(new Setter
 				{
 					Property = VisualElement.BackgroundColorProperty,
-					Value = new AppThemeBinding { Light = (Color)resources["Gray200"], Dark = (Color)resources["Gray600"] }
+					Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Gray200"], Dark = (Color)resources["Gray600"] })
 				});
 				commonStates.States.Add(disabled);
 
@@ -60,14 +60,14 @@ namespace SelvoLio.Views
 				pressed.Setters.Add(new Setter
 				{
 					Property = Button.TextColorProperty,
-					Value = new AppThemeBinding { Light = (Color)resources["Gray950"], Dark = (Color)resources["Gray200"] }
+					Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Gray950"], Dark = (Color)resources["Gray200"] })
 				});
 				// Both themes use the same Ripple colour, so the pressed background does not
 				// change with the theme.
 				pressed.Setters.Add(new Setter
 				{
 					Property = VisualElement.BackgroundColorProperty,
-					Value = new AppThemeBinding { Light = (Color)resources["Ripple"], Dark = (Color)resources["Ripple"] }
+					Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Ripple"], Dark = (Color)resources["Ripple"] })
 				});
 				commonStates.States.Add(pressed);
 

@@ -24,11 +24,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray900"],
                     Dark = (Color)Resources["White"]
-                }
+                })
             });
 
             // Normal resets opacity to 1 so a button leaving the Disabled state does not stay at
@@ -48,22 +47,20 @@ namespace SelvoLio.Views
             pressed.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray950"],
                     Dark = (Color)Resources["Gray200"]
-                }
+                })
             });
             // Ripple is used for both themes, so the pressed background does not change with the
             // theme.
             pressed.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Ripple"],
                     Dark = (Color)Resources["Ripple"]
-                }
+                })
             });
 
             // The group must be named CommonStates for the state names Normal, Disabled and

@@ -20,7 +20,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
     private Style CreateDialogTransactionChargeStyle()
     {
         var style = new Style(typeof(Label));
-        style.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = Resources["Gray900"], Dark = Resources["White"] } });
+        style.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray900"], Dark = Resources["White"] }) });
         style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0) });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
@@ -44,7 +44,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
                             Name = "Disabled",
                             Setters =
                             {
-                                new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = Resources["Gray300"], Dark = Resources["Gray600"] } }
+                                new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray300"], Dark = Resources["Gray600"] }) }
                             }
                         }
                     }
@@ -57,7 +57,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
     private Style CreateDialogTransactionHeaderChipStyle()
     {
         var style = new Style(typeof(Border));
-        style.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = new AppThemeBinding { Light = Resources["Gray200"], Dark = Resources["Gray500"] } });
+        style.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray200"], Dark = Resources["Gray500"] }) });
         // The converter returns object; "as" gives null if the result is not an IShape.
         style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new StrokeShapeTypeConverter().ConvertFromInvariantString("Rectangle") as Microsoft.Maui.Graphics.IShape });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });

@@ -56,15 +56,14 @@ namespace SelvoLio.Views
 				return style;
 			}
 
-			private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+			private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
 			{
 				// Both keys must exist in the root's Resources and hold a Color; a missing key or
 				// another type throws while the style is built.
-				return new AppThemeBinding
-				{
+				return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)((VisualElement)__root).Resources[lightKey],
 					Dark = (Color)((VisualElement)__root).Resources[darkKey]
-				};
+				});
 			}
 		}
 	}

@@ -9,7 +9,7 @@ namespace SelvoLio.Views
 			var setter0 =
 			new global::Microsoft.Maui.Controls.Setter {
 				Property = global::Microsoft.Maui.Controls.ActivityIndicator.ColorProperty,
-				Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					// AppThemeBinding picks Light or Dark from the current app theme, so the
 					// spinner recolours on a theme switch without rebuilding the style; both keys
 					// must exist in Resources or the lookup throws.
@@ -18,7 +18,7 @@ namespace SelvoLio.Views
 					), Dark = (global::Microsoft.Maui.Graphics.Color)(
 					((global::Microsoft.Maui.Controls.ResourceDictionary)this.Resources)["White"]
 					)
-				}
+				})
 			};
 			result.Setters.Add(setter0);
 			return result;

@@ -14,7 +14,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
 	/// </summary>
 	private void InitializeComponent()
 	{
-		static AppThemeBinding Themed(Color light, Color dark) => new AppThemeBinding { Light = light, Dark = dark };
+		static global::Microsoft.Maui.Controls.BindingBase Themed(Color light, Color dark) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 
 		var resourceDictionary = new ResourceDictionary();
 		Resources = resourceDictionary;

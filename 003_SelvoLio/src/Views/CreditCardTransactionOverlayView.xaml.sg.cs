@@ -36,11 +36,10 @@ public partial class CreditCardTransactionOverlayView : ContentView
             disabledState.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)resources["Gray950"],
                     Dark = (Color)resources["Gray200"],
-                },
+                }),
             });
             // Disabled forces a transparent background so a button disabled while pressed does not
             // keep the ripple colour.
@@ -51,20 +50,18 @@ public partial class CreditCardTransactionOverlayView : ContentView
             pressedState.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)resources["Gray950"],
                     Dark = (Color)resources["Gray200"],
-                },
+                }),
             });
             pressedState.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)resources["Ripple"],
                     Dark = (Color)resources["Ripple"],
-                },
+                }),
             });
             commonStates.States.Add(pressedState);
 

@@ -32,7 +32,7 @@ public partial class CreditCartTransactionFormDialog : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding { Light = gray200Light, Dark = gray200Dark }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray200Light, Dark = gray200Dark })
         });
 
         // The radius-8 shape object lives in the style, so every bordered card using it gets that
@@ -49,7 +49,7 @@ public partial class CreditCartTransactionFormDialog : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = backgroundLight, Dark = backgroundDark }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = backgroundLight, Dark = backgroundDark })
         });
 
         return style;
@@ -69,7 +69,7 @@ public partial class CreditCartTransactionFormDialog : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = textLight, Dark = textDark }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = textLight, Dark = textDark })
         });
 
         // OnIdiom converts implicitly to the value for the running idiom, so the size is fixed

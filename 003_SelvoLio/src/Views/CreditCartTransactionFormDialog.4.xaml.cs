@@ -20,7 +20,7 @@ public partial class CreditCartTransactionFormDialog
 		};
 		// The binding is resolved here, without a service provider, so the color follows later
 		// theme switches.
-		return themeBinding.ProvideValue(null);
+		return AppThemeBindings.Create(themeBinding);
 	}
 
 	/// <summary>

@@ -30,14 +30,13 @@ namespace SelvoLio.Views
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         // The indexer throws if the key is absent, and the cast throws if the
                         // entry is not a Color, so these resources must exist before the style is
                         // built.
                         Light = (global::Microsoft.Maui.Graphics.Color)this.__root.Resources["White"],
                         Dark = (global::Microsoft.Maui.Graphics.Color)this.__root.Resources["Black"]
-                    }
+                    })
                 });
                 return style;
             }
@@ -48,11 +47,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (global::Microsoft.Maui.Graphics.Color)this.__root.Resources["Gray200"],
                         Dark = (global::Microsoft.Maui.Graphics.Color)this.__root.Resources["Gray500"]
-                    }
+                    })
                 });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {

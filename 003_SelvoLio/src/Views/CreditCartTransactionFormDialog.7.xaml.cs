@@ -15,18 +15,16 @@ public partial class CreditCartTransactionFormDialog : ContentPage {
 			return new Style(typeof(Button)) {
 				Setters = { new Setter {
 						Property = Button.TextColorProperty,
-						Value = new AppThemeBinding
-						{
+						Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 							Light = ((VisualElement)__root).Resources["Black"], 
 							Dark = ((VisualElement)__root).Resources["White"]
-						}
+						})
 					}, new Setter {
 						Property = Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-						Value = new AppThemeBinding
-						{
+						Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 							Light = ((VisualElement)__root).Resources["Gray100"], 
 							Dark = ((VisualElement)__root).Resources["Gray600"]
-						}
+						})
 					}, new Setter {
 						Property = Button.FontFamilyProperty,
 						Value = "OpenSansRegular"
@@ -54,35 +52,31 @@ public partial class CreditCartTransactionFormDialog : ContentPage {
 										Name = "Disabled",
 										Setters = { new Setter {
 												Property = Button.TextColorProperty,
-												Value = new AppThemeBinding
-												{
+												Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 													Light = ((VisualElement)__root).Resources["Gray400"], 
 													Dark = ((VisualElement)__root).Resources["Gray200"]
-												}
+												})
 											}, new Setter {
 												Property = Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-												Value = new AppThemeBinding
-												{
+												Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 													Light = ((VisualElement)__root).Resources["Gray200"], 
 													Dark = ((VisualElement)__root).Resources["Gray600"]
-												}
+												})
 											} }
 									}, new VisualState {
 										Name = "Pressed",
 										Setters = { new Setter {
 												Property = Button.TextColorProperty,
-												Value = new AppThemeBinding
-												{
+												Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 													Light = ((VisualElement)__root).Resources["Gray950"], 
 													Dark = ((VisualElement)__root).Resources["Gray200"]
-												}
+												})
 											}, new Setter {
 												Property = Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-												Value = new AppThemeBinding
-												{
+												Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 													Light = ((VisualElement)__root).Resources["Ripple"], 
 													Dark = ((VisualElement)__root).Resources["Ripple"]
-												}
+												})
 											} }
 									} }
 							}

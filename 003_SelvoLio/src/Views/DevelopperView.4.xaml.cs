@@ -18,11 +18,10 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             gridStyle.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray025"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             // Zero margin and padding let the page grid fill the whole content area edge to edge.
             gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0.0) });
@@ -57,11 +56,10 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             LabelLight.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
             LabelLight.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
             LabelLight.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0.0) });
@@ -77,11 +75,10 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             disabledState.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray300"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabledState);
             VisualStateGroupList stateGroups = new VisualStateGroupList();

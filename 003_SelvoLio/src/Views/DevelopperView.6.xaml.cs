@@ -20,12 +20,12 @@ public partial class DevelopperView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding { Light = (Color)resources["Black"], Dark = (Color)resources["White"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Black"], Dark = (Color)resources["White"] })
             });
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = (Color)resources["Gray100"], Dark = (Color)resources["Gray600"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Gray100"], Dark = (Color)resources["Gray600"] })
             });
             style.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = "OpenSansRegular" });
             style.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = fontSizeNormal });
@@ -47,12 +47,12 @@ public partial class DevelopperView : ContentPage
             disabled.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding { Light = (Color)resources["Gray400"], Dark = (Color)resources["Gray200"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Gray400"], Dark = (Color)resources["Gray200"] })
             });
             disabled.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = (Color)resources["Gray200"], Dark = (Color)resources["Gray600"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Gray200"], Dark = (Color)resources["Gray600"] })
             });
             commonStates.States.Add(disabled);
 
@@ -60,13 +60,13 @@ public partial class DevelopperView : ContentPage
             pressed.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding { Light = (Color)resources["Gray950"], Dark = (Color)resources["Gray200"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Gray950"], Dark = (Color)resources["Gray200"] })
             });
             // Pressed uses the same Ripple colour in both themes.
             pressed.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = (Color)resources["Ripple"], Dark = (Color)resources["Ripple"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)resources["Ripple"], Dark = (Color)resources["Ripple"] })
             });
             commonStates.States.Add(pressed);
 

@@ -13,9 +13,7 @@ public partial class DeviceDiagnosticsView : ContentPage
     private static BindingBase CreateThemeBinding(object light, object dark)
     {
         var extension = new AppThemeBindingExtension { Light = light, Dark = dark };
-        // ProvideValue is called with a null service provider, so the binding is built outside any
-        // XAML parse context; the result is applied through SetBinding or a Setter value.
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+        return AppThemeBindings.Create(extension);
     }
 
     private static Style CreateBackButtonStyle()

@@ -26,11 +26,10 @@ public partial class DeviceDiagnosticsView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"],
-                },
+                }),
             });
 
             style.Setters.Add(new Setter

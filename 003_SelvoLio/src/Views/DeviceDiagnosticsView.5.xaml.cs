@@ -16,11 +16,10 @@ public partial class DeviceDiagnosticsView : global::Microsoft.Maui.Controls.Con
             labelStyle.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"],
-                },
+                }),
             });
             labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
             labelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Microsoft.Maui.Thickness(0d) });
@@ -33,11 +32,10 @@ public partial class DeviceDiagnosticsView : global::Microsoft.Maui.Controls.Con
             disabledState.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray300"],
                     Dark = (Color)__root.Resources["Gray600"],
-                },
+                }),
             });
 
             var commonStates = new VisualStateGroup { Name = "CommonStates" };
@@ -72,11 +70,10 @@ public partial class DeviceDiagnosticsView : global::Microsoft.Maui.Controls.Con
             pageStyle.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["White"],
                     Dark = (Color)__root.Resources["Black"],
-                },
+                }),
             });
             return pageStyle;
         }
@@ -88,11 +85,10 @@ public partial class DeviceDiagnosticsView : global::Microsoft.Maui.Controls.Con
             borderStyle.Setters.Add(new Setter
             {
                 Property = Border.StrokeProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray200"],
                     Dark = (Color)__root.Resources["Gray500"],
-                },
+                }),
             });
             // A plain Rectangle gives square corners for the one-unit frame.
             borderStyle.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new global::Microsoft.Maui.Controls.Shapes.Rectangle() });

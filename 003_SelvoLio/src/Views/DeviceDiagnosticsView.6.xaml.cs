@@ -17,14 +17,14 @@ public partial class DeviceDiagnosticsView : ContentPage
                 new Setter
                 {
                     Property = BoxView.ColorProperty,
-                    Value = ((IMarkupExtension<BindingBase>)new AppThemeBindingExtension
+                    Value = AppThemeBindings.Create(new AppThemeBindingExtension
                     {
                         // Light and Dark are read once from the page resources here, so the keys
                         // must exist when this runs; later edits to those entries don't reach the
                         // style.
                         Light = Resources["Gray950"],
                         Dark = Resources["Gray200"]
-                    }).ProvideValue(null)
+                    })
                 }
             }
         };

@@ -16,20 +16,18 @@ public partial class DeviceDiagnosticsView : global::Microsoft.Maui.Controls.Con
             style.Setters.Add(new Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                Value = new Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = __root.Resources["Black"],
                     Dark = __root.Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = __root.Resources["Gray100"],
                     Dark = __root.Resources["Gray600"]
-                }
+                })
             });
             style.Setters.Add(new Microsoft.Maui.Controls.Setter
             {
@@ -73,20 +71,18 @@ public partial class DeviceDiagnosticsView : global::Microsoft.Maui.Controls.Con
             disabled.Setters.Add(new Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                Value = new Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = __root.Resources["Gray400"],
                     Dark = __root.Resources["Gray200"]
-                }
+                })
             });
             disabled.Setters.Add(new Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = __root.Resources["Gray200"],
                     Dark = __root.Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabled);
 
@@ -97,20 +93,18 @@ public partial class DeviceDiagnosticsView : global::Microsoft.Maui.Controls.Con
             pressed.Setters.Add(new Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                Value = new Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = __root.Resources["Gray950"],
                     Dark = __root.Resources["Gray200"]
-                }
+                })
             });
             pressed.Setters.Add(new Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = __root.Resources["Ripple"],
                     Dark = __root.Resources["Ripple"]
-                }
+                })
             });
             commonStates.States.Add(pressed);
 

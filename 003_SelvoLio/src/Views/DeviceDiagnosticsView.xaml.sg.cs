@@ -42,13 +42,12 @@ namespace SelvoLio.Views
 				});
 
 				// Text colour follows the app theme
-				global::Microsoft.Maui.Controls.AppThemeBinding textColor = new global::Microsoft.Maui.Controls.AppThemeBinding
-				{
+				global::Microsoft.Maui.Controls.BindingBase textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					// Resource lookups use the indexer on __root.Resources, so a missing key
 					// throws when the style is built, not when it is first drawn.
 					Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"],
 					Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"]
-				};
+				});
 				__Style1.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 				{
 					Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
@@ -92,25 +91,23 @@ namespace SelvoLio.Views
 					Property = global::Microsoft.Maui.Controls.VisualElement.OpacityProperty,
 					Value = 1D
 				});
-				global::Microsoft.Maui.Controls.AppThemeBinding pressedTextColor = new global::Microsoft.Maui.Controls.AppThemeBinding
-				{
+				global::Microsoft.Maui.Controls.BindingBase pressedTextColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					// Pressed text is a shade darker in the light theme and lighter in the dark
 					// theme, which gives feedback without a border.
 					Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray950"],
 					Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"]
-				};
+				});
 				__VisualState3.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 				{
 					Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
 					Value = pressedTextColor
 				});
-				global::Microsoft.Maui.Controls.AppThemeBinding pressedBackground = new global::Microsoft.Maui.Controls.AppThemeBinding
-				{
+				global::Microsoft.Maui.Controls.BindingBase pressedBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					// Both themes use the same Ripple colour, so the binding never changes value;
 					// it keeps the setter in the same form as the other themed setters.
 					Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Ripple"],
 					Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Ripple"]
-				};
+				});
 				__VisualState3.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 				{
 					Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,

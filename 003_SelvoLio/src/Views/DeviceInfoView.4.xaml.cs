@@ -24,11 +24,10 @@ public partial class DeviceInfoView : ContentPage
             defaultRippleButton.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
 
             // The group and state names must match the ones VisualStateManager uses for buttons,
@@ -53,22 +52,20 @@ public partial class DeviceInfoView : ContentPage
             pressed.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray950"],
                     Dark = (Color)__root.Resources["Gray200"]
-                }
+                })
             });
             // Ripple is the same in both themes; the binding keeps the setter shaped like the
             // other theme-aware ones.
             pressed.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Ripple"],
                     Dark = (Color)__root.Resources["Ripple"]
-                }
+                })
             });
             commonStates.States.Add(pressed);
 
@@ -87,11 +84,10 @@ public partial class DeviceInfoView : ContentPage
             defaultViewGroup.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray025"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             defaultViewGroup.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0.0) });
             defaultViewGroup.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0.0) });

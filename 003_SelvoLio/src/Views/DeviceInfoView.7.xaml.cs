@@ -17,11 +17,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = ActivityIndicator.ColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = light,
                     Dark = dark
-                }
+                })
             });
             return style;
         }

@@ -18,11 +18,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Border.StrokeProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray200"],
                     Dark = (Color)Resources["Gray500"]
-                }
+                })
             });
             // A plain Rectangle keeps the outline's corners square.
             style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Microsoft.Maui.Controls.Shapes.Rectangle() });
@@ -39,11 +38,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = BoxView.ColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray950"],
                     Dark = (Color)Resources["Gray200"]
-                }
+                })
             });
             return style;
         }

@@ -65,7 +65,7 @@ public partial class FontSizeSettingsDialog : ContentPage
 		borderStyle.Setters.Add(new Setter
 		{
 			Property = Border.StrokeProperty,
-			Value = new AppThemeBinding { Light = borderStroke, Dark = borderStroke }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = borderStroke, Dark = borderStroke })
 		});
 		borderStyle.Setters.Add(new Setter
 		{
@@ -77,7 +77,7 @@ public partial class FontSizeSettingsDialog : ContentPage
 		borderStyle.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding { Light = GetResourceValue("White"), Dark = GetResourceValue("Gray900") }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = GetResourceValue("White"), Dark = GetResourceValue("Gray900") })
 		});
 		Resources["DialogBorderStyle"] = borderStyle;
 

@@ -57,7 +57,7 @@ public partial class FontSizeSettingsDialog : ContentPage
             buttonStyle.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding { Light = textLight, Dark = textDark }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = textLight, Dark = textDark })
             });
 
             var backgroundLight = (Color)__root.Resources["White"];
@@ -67,7 +67,7 @@ public partial class FontSizeSettingsDialog : ContentPage
             buttonStyle.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = backgroundLight, Dark = backgroundDark }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = backgroundLight, Dark = backgroundDark })
             });
             return buttonStyle;
         }

@@ -20,7 +20,7 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = Border.StrokeProperty,
-                    Value = new AppThemeBinding { Light = gray200, Dark = gray500 }
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray200, Dark = gray500 })
                 });
                 style.Setters.Add(new Setter
                 {

@@ -17,12 +17,12 @@ public partial class FontSizeSettingsDialog : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Black"], Dark = Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Black"], Dark = Resources["White"] })
         });
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray100"], Dark = Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray100"], Dark = Resources["Gray600"] })
         });
         style.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = Resources["FontSizeNormal"] });
@@ -43,12 +43,12 @@ public partial class FontSizeSettingsDialog : ContentPage
         disabled.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray400"], Dark = Resources["Gray200"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray400"], Dark = Resources["Gray200"] })
         });
         disabled.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray200"], Dark = Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray200"], Dark = Resources["Gray600"] })
         });
         commonStates.States.Add(disabled);
 
@@ -56,12 +56,12 @@ public partial class FontSizeSettingsDialog : ContentPage
         pressed.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray950"], Dark = Resources["Gray200"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray950"], Dark = Resources["Gray200"] })
         });
         pressed.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Ripple"], Dark = Resources["Ripple"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Ripple"], Dark = Resources["Ripple"] })
         });
         commonStates.States.Add(pressed);
 

@@ -19,11 +19,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = ActivityIndicator.ColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Primary"],
                     Dark = (Color)Resources["White"]
-                }
+                })
             });
             return style;
         }

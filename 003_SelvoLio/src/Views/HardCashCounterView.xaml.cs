@@ -17,11 +17,10 @@ public partial class CashCounterView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray025"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             style.Setters.Add(new Setter
             {
@@ -65,11 +64,10 @@ public partial class CashCounterView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Setter
             {
@@ -100,11 +98,10 @@ public partial class CashCounterView : ContentPage
             disabledState.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray300"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
 
             // The group must be named CommonStates, because the VisualStateManager raises the

@@ -311,7 +311,7 @@ public partial class HubPairingView : ContentPage
         return new Setter
         {
             Property = property,
-            Value = new AppThemeBinding { Light = light, Dark = dark },
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark }),
         };
     }
 }

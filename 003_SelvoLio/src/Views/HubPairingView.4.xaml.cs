@@ -20,11 +20,10 @@ public partial class HubPairingView : Microsoft.Maui.Controls.ContentPage
             new Microsoft.Maui.Controls.Setter()
             {
                 Property = Microsoft.Maui.Controls.Label.TextColorProperty,
-                Value = new Microsoft.Maui.Controls.AppThemeBinding()
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Microsoft.Maui.Graphics.Color)this.Resources["Gray900"],
                     Dark = (Microsoft.Maui.Graphics.Color)this.Resources["White"]
-                }
+                })
             },
             new Microsoft.Maui.Controls.Setter()
             {
@@ -69,11 +68,10 @@ public partial class HubPairingView : Microsoft.Maui.Controls.ContentPage
             new Microsoft.Maui.Controls.Setter()
             {
                 Property = Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new Microsoft.Maui.Controls.AppThemeBinding()
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Microsoft.Maui.Graphics.Color)this.Resources["Gray025"],
                     Dark = (Microsoft.Maui.Graphics.Color)this.Resources["Gray600"]
-                }
+                })
             },
             new Microsoft.Maui.Controls.Setter()
             {

@@ -13,9 +13,9 @@ public partial class HubPairingView
             var style = new Style(typeof(Label));
             // The resource lookups run once when the style is built, so later changes to these
             // keys are not picked up.
-            style.Setters.Add(new Setter {Property = Label.TextColorProperty, Value = new AppThemeBinding {
+            style.Setters.Add(new Setter {Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)__root.Resources["Gray900"],
-                Dark = (Color)__root.Resources["White"]}});
+                Dark = (Color)__root.Resources["White"]})});
             style.Setters.Add(new Setter {Property = Label.FontFamilyProperty, Value = "OpenSansRegular"});
             style.Setters.Add(new Setter {Property = Label.PaddingProperty, Value = new global::Microsoft.Maui.Thickness(0.0)});
             style.Setters.Add(new Setter {Property = View.MarginProperty, Value = new global::Microsoft.Maui.Thickness(0.0)});
@@ -31,9 +31,9 @@ public partial class HubPairingView
                             Name = "Normal"},
                         new VisualState {
                             Name = "Disabled", Setters = {
-                                new Setter {Property = Label.TextColorProperty, Value = new AppThemeBinding {
+                                new Setter {Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                     Light = (Color)__root.Resources["Gray300"],
-                                    Dark = (Color)__root.Resources["Gray600"]}}
+                                    Dark = (Color)__root.Resources["Gray600"]})}
                             }}
                     }
                 }
@@ -50,9 +50,9 @@ public partial class HubPairingView
             // UseSafeArea is off, so the iOS safe-area inset is not added automatically; the
             // padding below supplies it instead, and turning this back on would pad twice.
             style.Setters.Add(new Setter {Property = Page.PaddingProperty, Value = new DynamicResource("PageSafeAreaPadding")});
-            style.Setters.Add(new Setter {Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding {
+            style.Setters.Add(new Setter {Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)__root.Resources["White"],
-                Dark = (Color)__root.Resources["Black"]}});
+                Dark = (Color)__root.Resources["Black"]})});
             return style;
         }
     }

@@ -12,11 +12,10 @@ namespace SelvoLio.Views
         private Style CreateActivityIndicatorStyle()
         {
             var style = new Style(typeof(ActivityIndicator));
-            var themeColor = new AppThemeBinding
-            {
+            var themeColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Primary"],
                 Dark = (Color)Resources["White"]
-            };
+            });
             style.Setters.Add(new Setter
             {
                 Property = ActivityIndicator.ColorProperty,

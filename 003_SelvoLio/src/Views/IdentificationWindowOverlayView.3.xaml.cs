@@ -16,10 +16,8 @@ namespace SelvoLio.Views
     public partial class IdentificationWindowOverlayView : global::Microsoft.Maui.Controls.ContentView {
         
         private static BindingBase ThemeColor(Color light, Color dark) {
-            // Calls the markup extension directly so a theme-following binding can be built in
-            // code; the null service provider is passed because this extension does not read it
-            // here.
-            return ((IMarkupExtension<BindingBase>)new AppThemeBindingExtension { Light = light, Dark = dark }).ProvideValue(null!);
+            // Calls the markup extension directly so a theme-following binding can be built in code.
+            return AppThemeBindings.Create(new AppThemeBindingExtension { Light = light, Dark = dark });
         }
         
         private static Color CreateBackdropColor() {

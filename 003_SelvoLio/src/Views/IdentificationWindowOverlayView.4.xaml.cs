@@ -19,7 +19,7 @@ public partial class IdentificationWindowOverlayView : ContentView
                 // not a double for FontSizeNormal). The AppThemeBinding then switches between the
                 // two looked-up colours when the theme changes.
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"] })
             },
 
             // Property = "BackgroundColor"
@@ -27,7 +27,7 @@ public partial class IdentificationWindowOverlayView : ContentView
             new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] })
             },
 
             // Property = "FontFamily" Value = "{StaticResource DefaultFontFamily}"
@@ -68,14 +68,14 @@ public partial class IdentificationWindowOverlayView : ContentView
                                         // the same as the normal one, so only the text colour
                                         // marks a disabled button there.
                                         Property = Button.TextColorProperty,
-                                        Value = new AppThemeBinding { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"] }
+                                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"] })
                                     },
 
                                     // Property = "BackgroundColor" Value = "{AppThemeBinding Light={StaticResource Gray200}, Dark={StaticResource Gray600}}"
                                     new Setter
                                     {
                                         Property = VisualElement.BackgroundColorProperty,
-                                        Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] }
+                                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] })
                                     },
                                 }
                             },
@@ -92,13 +92,13 @@ public partial class IdentificationWindowOverlayView : ContentView
                                         // Ripple, so the pressed background does not change with
                                         // the theme; only the pressed text colour does.
                                         Property = Button.TextColorProperty,
-                                        Value = new AppThemeBinding { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] }
+                                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] })
                                     },
 
                                     new Setter
                                     {
                                         Property = VisualElement.BackgroundColorProperty,
-                                        Value = new AppThemeBinding { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] }
+                                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] })
                                     },
                                 }
                             },

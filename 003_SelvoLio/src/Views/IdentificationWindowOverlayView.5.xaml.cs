@@ -15,21 +15,19 @@ public partial class IdentificationWindowOverlayView
 
         // AppThemeBinding re-evaluates on light/dark theme change, so the field follows the system
         // theme without rebuilding the style.
-        AppThemeBinding textColor = new()
-        {
+        global::Microsoft.Maui.Controls.BindingBase textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Black"],
             Dark = (Color)Resources["White"]
-        };
+        });
         style.Setters.Add(new Setter { Property = Entry.TextColorProperty, Value = textColor });
         style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
         style.Setters.Add(new Setter { Property = Entry.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Entry.FontSizeProperty, Value = fontSizeNormal });
 
-        AppThemeBinding placeholderColor = new()
-        {
+        global::Microsoft.Maui.Controls.BindingBase placeholderColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray400"],
             Dark = (Color)Resources["Gray500"]
-        };
+        });
         style.Setters.Add(new Setter { Property = Entry.PlaceholderColorProperty, Value = placeholderColor });
 
         // The group and state names must match MAUI's built-in "CommonStates", "Normal" and
@@ -41,11 +39,10 @@ public partial class IdentificationWindowOverlayView
         commonStates.States.Add(normal);
 
         VisualState disabled = new() { Name = "Disabled" };
-        AppThemeBinding disabledTextColor = new()
-        {
+        global::Microsoft.Maui.Controls.BindingBase disabledTextColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray300"],
             Dark = (Color)Resources["Gray600"]
-        };
+        });
         disabled.Setters.Add(new Setter { Property = Entry.TextColorProperty, Value = disabledTextColor });
         commonStates.States.Add(disabled);
 

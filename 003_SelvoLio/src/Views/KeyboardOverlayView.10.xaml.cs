@@ -16,11 +16,10 @@ namespace SelvoLio.Views
             editorStyle.Setters.Add(new Setter
             {
                 Property = Editor.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Black"],
                     Dark = (Color)Resources["White"]
-                }
+                })
             });
 
             editorStyle.Setters.Add(new Setter
@@ -44,11 +43,10 @@ namespace SelvoLio.Views
             editorStyle.Setters.Add(new Setter
             {
                 Property = Editor.PlaceholderColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray200"],
                     Dark = (Color)Resources["Gray500"]
-                }
+                })
             });
 
             // The group must be named "CommonStates" and its states "Normal" and "Disabled",
@@ -61,11 +59,10 @@ namespace SelvoLio.Views
             disabledState.Setters.Add(new Setter
             {
                 Property = Editor.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray300"],
                     Dark = (Color)Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabledState);
 

@@ -17,8 +17,8 @@ public partial class KeyboardOverlayView
             var resources = __root.Resources;
 
             var keyStyle = new Style(typeof(Button));
-            keyStyle.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = resources["Black"], Dark = resources["White"] } });
-            keyStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = resources["Gray100"], Dark = resources["Gray600"] } });
+            keyStyle.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = resources["Black"], Dark = resources["White"] }) });
+            keyStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = resources["Gray100"], Dark = resources["Gray600"] }) });
             keyStyle.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = "OpenSansRegular" });
             keyStyle.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = resources["FontSizeNormal"] });
             keyStyle.Setters.Add(new Setter { Property = Button.CornerRadiusProperty, Value = 8 });
@@ -35,15 +35,15 @@ public partial class KeyboardOverlayView
             commonStates.States.Add(normalState);
 
             var disabledState = new VisualState { Name = "Disabled" };
-            disabledState.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = resources["Gray400"], Dark = resources["Gray200"] } });
-            disabledState.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = resources["Gray200"], Dark = resources["Gray600"] } });
+            disabledState.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = resources["Gray400"], Dark = resources["Gray200"] }) });
+            disabledState.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = resources["Gray200"], Dark = resources["Gray600"] }) });
             commonStates.States.Add(disabledState);
 
             var pressedState = new VisualState { Name = "Pressed" };
-            pressedState.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = resources["Gray950"], Dark = resources["Gray200"] } });
+            pressedState.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = resources["Gray950"], Dark = resources["Gray200"] }) });
             // Ripple is used for both themes, so a pressed key looks the same in light and dark
             // mode.
-            pressedState.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = resources["Ripple"], Dark = resources["Ripple"] } });
+            pressedState.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = resources["Ripple"], Dark = resources["Ripple"] }) });
             commonStates.States.Add(pressedState);
 
             var stateGroups = new VisualStateGroupList();

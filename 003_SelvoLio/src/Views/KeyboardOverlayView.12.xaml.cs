@@ -17,11 +17,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Entry.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Black"],
                     Dark = (Color)Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Setter
             {
@@ -42,11 +41,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Entry.PlaceholderColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray400"],
                     Dark = (Color)Resources["Gray500"]
-                }
+                })
             });
 
             // Only the Normal and Disabled states are declared, so Focused and other states set
@@ -59,11 +57,10 @@ namespace SelvoLio.Views
             disabled.Setters.Add(new Setter
             {
                 Property = Entry.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray300"],
                     Dark = (Color)Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabled);
 

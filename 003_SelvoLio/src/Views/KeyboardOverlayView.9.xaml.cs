@@ -49,7 +49,7 @@ namespace SelvoLio.Views
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = textLight, Dark = textDark }
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = textLight, Dark = textDark })
                 });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
@@ -83,7 +83,7 @@ namespace SelvoLio.Views
                 disabled.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = disabledLight, Dark = disabledDark }
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = disabledLight, Dark = disabledDark })
                 });
                 commonStates.States.Add(disabled);
 
@@ -112,7 +112,7 @@ namespace SelvoLio.Views
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = strokeLight, Dark = strokeDark }
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = strokeLight, Dark = strokeDark })
                 });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {

@@ -55,14 +55,14 @@ namespace SelvoLio.Views
             return style;
         }
 
-        private AppThemeBinding CreateThemeColor(string lightKey, string darkKey)
+        private global::Microsoft.Maui.Controls.BindingBase CreateThemeColor(string lightKey, string darkKey)
         {
             // Resources[key] throws if a key is missing, and the cast throws if the entry is not a
             // Color, so both keys must resolve to Color resources.
             var light = (Color)Resources[lightKey];
             var dark = (Color)Resources[darkKey];
             // The colour follows the app theme at runtime without rebuilding the style.
-            return new AppThemeBinding { Light = light, Dark = dark };
+            return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
         }
     }
 }

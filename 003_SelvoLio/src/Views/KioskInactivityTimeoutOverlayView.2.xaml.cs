@@ -56,7 +56,7 @@ public partial class KioskInactivityTimeoutOverlayView : ContentView
 
         // Implicit Label style
         var labelStyle = new Style(typeof(Label));
-        labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = gray900, Dark = white } });
+        labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray900, Dark = white }) });
         labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = fontFamily });
         labelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
         labelStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
@@ -64,7 +64,7 @@ public partial class KioskInactivityTimeoutOverlayView : ContentView
         var labelStates = new VisualStateGroup { Name = "CommonStates" };
         labelStates.States.Add(new VisualState { Name = "Normal" });
         var labelDisabled = new VisualState { Name = "Disabled" };
-        labelDisabled.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = gray300, Dark = gray600 } });
+        labelDisabled.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray300, Dark = gray600 }) });
         labelStates.States.Add(labelDisabled);
         labelStyle.Setters.Add(new Setter { Property = VisualStateManager.VisualStateGroupsProperty, Value = new VisualStateGroupList { labelStates } });
         resources.Add(labelStyle);
@@ -79,7 +79,7 @@ public partial class KioskInactivityTimeoutOverlayView : ContentView
 
         // Implicit Border style
         var borderStyle = new Style(typeof(Border));
-        borderStyle.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = new AppThemeBinding { Light = gray200, Dark = gray500 } });
+        borderStyle.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray200, Dark = gray500 }) });
         borderStyle.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });
         borderStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
         borderStyle.Setters.Add(new Setter { Property = Border.StrokeThicknessProperty, Value = 1d });
@@ -87,8 +87,8 @@ public partial class KioskInactivityTimeoutOverlayView : ContentView
 
         // Implicit Button style
         var buttonStyle = new Style(typeof(Button));
-        buttonStyle.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = black, Dark = white } });
-        buttonStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = gray100, Dark = gray600 } });
+        buttonStyle.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = black, Dark = white }) });
+        buttonStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray100, Dark = gray600 }) });
         buttonStyle.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = fontFamily });
         buttonStyle.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = fontSize });
         buttonStyle.Setters.Add(new Setter { Property = Button.CornerRadiusProperty, Value = 8 });
@@ -97,12 +97,12 @@ public partial class KioskInactivityTimeoutOverlayView : ContentView
         var buttonStates = new VisualStateGroup { Name = "CommonStates" };
         buttonStates.States.Add(new VisualState { Name = "Normal" });
         var buttonDisabled = new VisualState { Name = "Disabled" };
-        buttonDisabled.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = gray400, Dark = gray200 } });
-        buttonDisabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = gray200, Dark = gray600 } });
+        buttonDisabled.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray400, Dark = gray200 }) });
+        buttonDisabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray200, Dark = gray600 }) });
         buttonStates.States.Add(buttonDisabled);
         var buttonPressed = new VisualState { Name = "Pressed" };
-        buttonPressed.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = gray950, Dark = gray200 } });
-        buttonPressed.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = ripple, Dark = ripple } });
+        buttonPressed.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray950, Dark = gray200 }) });
+        buttonPressed.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = ripple, Dark = ripple }) });
         buttonStates.States.Add(buttonPressed);
         buttonStyle.Setters.Add(new Setter { Property = VisualStateManager.VisualStateGroupsProperty, Value = new VisualStateGroupList { buttonStates } });
         resources.Add(buttonStyle);
@@ -111,7 +111,7 @@ public partial class KioskInactivityTimeoutOverlayView : ContentView
 
         // Dimmed full-screen layer
         var overlayGrid = new Grid();
-        overlayGrid.SetBinding(VisualElement.BackgroundColorProperty, new AppThemeBinding { Light = opacityLight, Dark = opacityDark, Default = opacityLight });
+        overlayGrid.SetBinding(VisualElement.BackgroundColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = opacityLight, Dark = opacityDark, Default = opacityLight }));
         var topRow = new RowDefinition();
         topRow.SetBinding(RowDefinition.HeightProperty, new Binding("OverlayLayout.TopRow"));
         overlayGrid.RowDefinitions.Add(topRow);

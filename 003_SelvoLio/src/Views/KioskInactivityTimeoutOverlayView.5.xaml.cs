@@ -14,12 +14,12 @@ public partial class KioskInactivityTimeoutOverlayView : global::Microsoft.Maui.
 			// Setters
 			style.Setters.Add(new global::Microsoft.Maui.Controls.Setter() {
 				Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-				Value = new global::Microsoft.Maui.Controls.AppThemeBinding() {
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					// The resource keys are read from __root's own Resources, so each key must
 					// resolve there when the style is built or the lookup throws.
 					Light = (global::Microsoft.Maui.Graphics.Color)(((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray900"]),
 					Dark = (global::Microsoft.Maui.Graphics.Color)(((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["White"]),
-				}
+				})
 			});
 			style.Setters.Add(new global::Microsoft.Maui.Controls.Setter() {
 				Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty,
@@ -50,10 +50,10 @@ public partial class KioskInactivityTimeoutOverlayView : global::Microsoft.Maui.
 			// back to the style's base text colour when it is re-enabled.
 			disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter() {
 				Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-				Value = new global::Microsoft.Maui.Controls.AppThemeBinding() {
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (global::Microsoft.Maui.Graphics.Color)(((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray300"]),
 					Dark = (global::Microsoft.Maui.Graphics.Color)(((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray600"]),
-				}
+				})
 			});
 
 			var commonStates = new global::Microsoft.Maui.Controls.VisualStateGroup() {
@@ -85,10 +85,10 @@ public partial class KioskInactivityTimeoutOverlayView : global::Microsoft.Maui.
 			// Setters
 			style.Setters.Add(new global::Microsoft.Maui.Controls.Setter() {
 				Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-				Value = new global::Microsoft.Maui.Controls.AppThemeBinding() {
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (global::Microsoft.Maui.Graphics.Color)(((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray200"]),
 					Dark = (global::Microsoft.Maui.Graphics.Color)(((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray500"]),
-				}
+				})
 			});
 			style.Setters.Add(new global::Microsoft.Maui.Controls.Setter() {
 				// The shape is parsed from the same "Rectangle" string XAML would accept; the

@@ -19,20 +19,18 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Black"],
                     Dark = (Color)Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray100"],
                     Dark = (Color)Resources["Gray600"]
-                }
+                })
             });
             style.Setters.Add(new Setter
             {
@@ -72,20 +70,18 @@ namespace SelvoLio.Views
             disabled.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray400"],
                     Dark = (Color)Resources["Gray200"]
-                }
+                })
             });
             disabled.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray200"],
                     Dark = (Color)Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabled);
 
@@ -93,22 +89,20 @@ namespace SelvoLio.Views
             pressed.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray950"],
                     Dark = (Color)Resources["Gray200"]
-                }
+                })
             });
             // Pressed uses the same Ripple colour in both themes; the AppThemeBinding keeps it the
             // same kind of value as the other background setters.
             pressed.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Ripple"],
                     Dark = (Color)Resources["Ripple"]
-                }
+                })
             });
             commonStates.States.Add(pressed);
 

@@ -46,12 +46,12 @@ public partial class LaunchView : ContentPage, IPosWebViewChange, IDisposable
 		labelStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center });
 		labelStyle.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
 		labelStyle.Setters.Add(new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Start });
-		labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = gray900, Dark = white } });
+		labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray900, Dark = white }) });
 		Resources.Add("LaunchLabelStyle", labelStyle);
 
 		var titleStyle = new Style(typeof(Label));
 		titleStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "NunitoRegular" });
-		titleStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = gray900, Dark = white } });
+		titleStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray900, Dark = white }) });
 		titleStyle.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
 		titleStyle.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
 		titleStyle.Setters.Add(new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center });

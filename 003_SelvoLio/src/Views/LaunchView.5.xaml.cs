@@ -12,7 +12,7 @@ public partial class LaunchView : ContentPage
             var pageGridStyle = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Grid))
             {
                 Setters = {
-                    new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray025"], Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"] } },
+                    new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray025"], Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"] }) },
                     new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.View.MarginProperty, Value = new global::Microsoft.Maui.Thickness(0) },
                     new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new global::Microsoft.Maui.Thickness(0) },
                 }
@@ -49,7 +49,7 @@ public partial class LaunchView : ContentPage
                 // The text colour follows the theme: Gray900 in light and White in dark. Every
                 // colour key used here must already exist in the root resources.
                 Setters = {
-                    new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"], Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"] } },
+                    new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"], Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"] }) },
                     new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty, Value = "OpenSansRegular" },
                     new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty, Value = (double1) },
                     new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Label.PaddingProperty, Value = new global::Microsoft.Maui.Thickness(0) },
@@ -59,7 +59,7 @@ public partial class LaunchView : ContentPage
             };
             // The disabled colour is added after the style is built and still takes effect,
             // because the style's setter holds this same group list.
-            disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"], Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"] } });
+            disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter { Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"], Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"] }) });
             return labelStyle;
         }
     }

@@ -34,11 +34,10 @@ public partial class LaunchView
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Microsoft.Maui.Graphics.Color)Resources["White"],
                 Dark = (Microsoft.Maui.Graphics.Color)Resources["Black"]
-            }
+            })
         });
         return style;
     }
@@ -52,11 +51,10 @@ public partial class LaunchView
         style.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Microsoft.Maui.Graphics.Color)Resources["Gray200"],
                 Dark = (Microsoft.Maui.Graphics.Color)Resources["Gray500"]
-            }
+            })
         });
         style.Setters.Add(new Setter
         {

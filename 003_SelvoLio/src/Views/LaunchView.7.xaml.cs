@@ -14,20 +14,20 @@ namespace SelvoLio.Views
                 Setters = {
                     new global::Microsoft.Maui.Controls.Setter {
                         Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                        Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                             // AppThemeBinding keeps both colours and switches between them when
                             // the theme changes, so this style doesn't need to be rebuilt for
                             // that.
                             Light = __root.Resources["Black"],
                             Dark = __root.Resources["White"],
-                        },
+                        }),
                     },
                     new global::Microsoft.Maui.Controls.Setter {
                         Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                        Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                             Light = __root.Resources["Gray100"],
                             Dark = __root.Resources["Gray600"],
-                        },
+                        }),
                     },
                     new global::Microsoft.Maui.Controls.Setter {
                         // This font name has to match an alias registered with the app's fonts, or
@@ -74,20 +74,20 @@ namespace SelvoLio.Views
                                         Setters = {
                                             new global::Microsoft.Maui.Controls.Setter {
                                                 Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                                                Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     Light = __root.Resources["Gray400"],
                                                     Dark = __root.Resources["Gray200"],
-                                                },
+                                                }),
                                             },
                                             new global::Microsoft.Maui.Controls.Setter {
                                                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                                                Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     // In the dark theme the disabled background matches
                                                     // the normal one, so only the dimmer text marks a
                                                     // disabled button.
                                                     Light = __root.Resources["Gray200"],
                                                     Dark = __root.Resources["Gray600"],
-                                                },
+                                                }),
                                             },
                                         },
                                     },
@@ -96,19 +96,19 @@ namespace SelvoLio.Views
                                         Setters = {
                                             new global::Microsoft.Maui.Controls.Setter {
                                                 Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                                                Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     Light = __root.Resources["Gray950"],
                                                     Dark = __root.Resources["Gray200"],
-                                                },
+                                                }),
                                             },
                                             new global::Microsoft.Maui.Controls.Setter {
                                                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                                                Value = new global::Microsoft.Maui.Controls.AppThemeBinding {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     // Both themes use the same resource, so the pressed
                                                     // background stays the same when the theme changes.
                                                     Light = __root.Resources["Ripple"],
                                                     Dark = __root.Resources["Ripple"],
-                                                },
+                                                }),
                                             },
                                         },
                                     },

@@ -54,7 +54,7 @@ public partial class MultiSelectChoiceOverlayView : ContentView
                                             // light or dark theme. The Disabled and Pressed states
                                             // use the same pair of colours.
                                             Property = Button.TextColorProperty,
-                                             Value = new AppThemeBinding { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] }
+                                             Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] })
                                         },
                                         new Setter
                                         {
@@ -74,7 +74,7 @@ public partial class MultiSelectChoiceOverlayView : ContentView
                                             // colour as the highlight, and the text colour matches
                                             // the Disabled state.
                                             Property = Button.TextColorProperty,
-                                             Value = new AppThemeBinding { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] }
+                                             Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] })
                                         },
                                         new Setter
                                         {

@@ -11,11 +11,10 @@ public partial class MultiSelectChoiceOverlayView : ContentView
     {
         var style = new Microsoft.Maui.Controls.Style(typeof(Microsoft.Maui.Controls.Label));
 
-        var textColor = new Microsoft.Maui.Controls.AppThemeBinding
-        {
+        var textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Microsoft.Maui.Graphics.Color)Resources["Gray900"],
             Dark = (Microsoft.Maui.Graphics.Color)Resources["White"]
-        };
+        });
         style.Setters.Add(new Microsoft.Maui.Controls.Setter { Property = Microsoft.Maui.Controls.Label.TextColorProperty, Value = textColor });
         style.Setters.Add(new Microsoft.Maui.Controls.Setter { Property = Microsoft.Maui.Controls.Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Microsoft.Maui.Controls.Setter { Property = Microsoft.Maui.Controls.Label.PaddingProperty, Value = new Microsoft.Maui.Thickness(0.0) });
@@ -30,11 +29,10 @@ public partial class MultiSelectChoiceOverlayView : ContentView
         commonStates.States.Add(new Microsoft.Maui.Controls.VisualState { Name = "Normal" });
 
         var disabledState = new Microsoft.Maui.Controls.VisualState { Name = "Disabled" };
-        var disabledTextColor = new Microsoft.Maui.Controls.AppThemeBinding
-        {
+        var disabledTextColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Microsoft.Maui.Graphics.Color)Resources["Gray300"],
             Dark = (Microsoft.Maui.Graphics.Color)Resources["Gray600"]
-        };
+        });
         disabledState.Setters.Add(new Microsoft.Maui.Controls.Setter { Property = Microsoft.Maui.Controls.Label.TextColorProperty, Value = disabledTextColor });
         commonStates.States.Add(disabledState);
 
@@ -54,11 +52,10 @@ public partial class MultiSelectChoiceOverlayView : ContentView
     {
         var style = new Microsoft.Maui.Controls.Style(typeof(Microsoft.Maui.Controls.Border));
 
-        var strokeColor = new Microsoft.Maui.Controls.AppThemeBinding
-        {
+        var strokeColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Microsoft.Maui.Graphics.Color)Resources["Gray200"],
             Dark = (Microsoft.Maui.Graphics.Color)Resources["Gray500"]
-        };
+        });
         style.Setters.Add(new Microsoft.Maui.Controls.Setter { Property = Microsoft.Maui.Controls.Border.StrokeProperty, Value = strokeColor });
         // A Rectangle shape gives square corners instead of any rounded default.
         style.Setters.Add(new Microsoft.Maui.Controls.Setter { Property = Microsoft.Maui.Controls.Border.StrokeShapeProperty, Value = new Microsoft.Maui.Controls.Shapes.Rectangle() });

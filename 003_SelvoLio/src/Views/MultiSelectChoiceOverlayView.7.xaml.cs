@@ -52,13 +52,12 @@ public partial class MultiSelectChoiceOverlayView
 		/// Light and dark colours are read once here; replacing a resource entry afterwards does
 		/// not change a binding already made.
 		/// </summary>
-		private static AppThemeBinding ThemeColor(ResourceDictionary resources, string lightKey, string darkKey)
+		private static global::Microsoft.Maui.Controls.BindingBase ThemeColor(ResourceDictionary resources, string lightKey, string darkKey)
 		{
-			return new AppThemeBinding
-			{
+			return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)resources[lightKey],
 				Dark = (Color)resources[darkKey]
-			};
+			});
 		}
 	}
 }

@@ -14,11 +14,10 @@ public partial class MultiTextItemsDialog : global::Microsoft.Maui.Controls.Cont
     style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
     {
       Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-      Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-      {
+      Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
         Light = strokeLight,
         Dark = strokeDark
-      }
+      })
     });
     style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
     {
@@ -43,11 +42,10 @@ public partial class MultiTextItemsDialog : global::Microsoft.Maui.Controls.Cont
     style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
     {
       Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-      Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-      {
+      Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
         Light = white,
         Dark = gray900
-      }
+      })
     });
     return style;
   }

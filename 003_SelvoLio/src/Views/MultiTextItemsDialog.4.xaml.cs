@@ -10,10 +10,10 @@ public partial class MultiTextItemsDialog : ContentPage {
 		// resources must already exist.
 		style.Setters.Add(new Setter {
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding {
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Microsoft.Maui.Graphics.Color)Resources["Gray050"],
 				Dark = (Microsoft.Maui.Graphics.Color)Resources["Gray750"]
-			}
+			})
 		});
 		style.Setters.Add(new Setter {
 			Property = View.MarginProperty,

@@ -20,7 +20,7 @@ public partial class MultiTextItemsDialog : global::Microsoft.Maui.Controls.Cont
         new global::Microsoft.Maui.Controls.Setter() {
 // Every resource key looked up in __root.Resources must exist when the style is built, or the
 // lookup throws before the dialog shows.
-Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = __root.Resources["Gray900"],Dark = __root.Resources["White"]}
+Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Gray900"],Dark = __root.Resources["White"]})
 }
 , new global::Microsoft.Maui.Controls.Setter() {
 Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty, Value = "OpenSansRegular"
@@ -42,7 +42,7 @@ Name = "Normal"                }
 // Only the disabled state sets a colour; "Normal" is empty so the base TextColor setter applies
 // again when the label is re-enabled.
 Name = "Disabled", Setters = {new global::Microsoft.Maui.Controls.Setter() {
-Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = __root.Resources["Gray300"],Dark = __root.Resources["Gray600"]}
+Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Gray300"],Dark = __root.Resources["Gray600"]})
 }
 }}}}}
 }
@@ -64,13 +64,13 @@ Property = global::Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Pag
 Property = global::Microsoft.Maui.Controls.Page.PaddingProperty, Value = new global::Microsoft.Maui.Controls.Internals.DynamicResource("PageSafeAreaPadding")
 }
 , new global::Microsoft.Maui.Controls.Setter() {
-Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = __root.Resources["White"],Dark = __root.Resources["Black"]}
+Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["White"],Dark = __root.Resources["Black"]})
 }
 }};
 
         internal global::Microsoft.Maui.Controls.Style SelvoLio_Views_MultiTextItemsDialogXaml2() => new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Border)) { Setters = {
         new global::Microsoft.Maui.Controls.Setter() {
-Property = global::Microsoft.Maui.Controls.Border.StrokeProperty, Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = __root.Resources["Gray200"],Dark = __root.Resources["Gray500"]}
+Property = global::Microsoft.Maui.Controls.Border.StrokeProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Gray200"],Dark = __root.Resources["Gray500"]})
 }
 , new global::Microsoft.Maui.Controls.Setter() {
 // Rectangle gives square corners; the converter result is cast to IShape, so an unparsable string

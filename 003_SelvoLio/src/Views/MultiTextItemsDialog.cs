@@ -19,12 +19,12 @@ public partial class MultiTextItemsDialog : ContentPage
 			style.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding { Light = Resource("Black"), Dark = Resource("White") }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resource("Black"), Dark = Resource("White") })
 			});
 			style.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding { Light = Resource("Gray100"), Dark = Resource("Gray600") }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resource("Gray100"), Dark = Resource("Gray600") })
 			});
 			style.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = "OpenSansRegular" });
 			// double0 is used as given; no size is fixed here.
@@ -44,12 +44,12 @@ public partial class MultiTextItemsDialog : ContentPage
 			disabled.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding { Light = Resource("Gray400"), Dark = Resource("Gray200") }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resource("Gray400"), Dark = Resource("Gray200") })
 			});
 			disabled.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding { Light = Resource("Gray200"), Dark = Resource("Gray600") }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resource("Gray200"), Dark = Resource("Gray600") })
 			});
 			commonStates.States.Add(disabled);
 
@@ -57,14 +57,14 @@ public partial class MultiTextItemsDialog : ContentPage
 			pressed.Setters.Add(new Setter
 			{
 				Property = Button.TextColorProperty,
-				Value = new AppThemeBinding { Light = Resource("Gray950"), Dark = Resource("Gray200") }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resource("Gray950"), Dark = Resource("Gray200") })
 			});
 			// Pressed uses the same Ripple colour for light and dark, so only its text colour
 			// follows the theme.
 			pressed.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding { Light = Resource("Ripple"), Dark = Resource("Ripple") }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resource("Ripple"), Dark = Resource("Ripple") })
 			});
 			commonStates.States.Add(pressed);
 

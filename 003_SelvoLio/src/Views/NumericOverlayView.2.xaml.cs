@@ -327,8 +327,8 @@ public partial class NumericOverlayView : ContentView
         }
     }
 
-    private static AppThemeBinding Themed(Color light, Color dark) =>
-        new AppThemeBinding { Light = light, Dark = dark };
+    private static global::Microsoft.Maui.Controls.BindingBase Themed(Color light, Color dark) =>
+        AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 
     private static void AddSetter(Style style, BindableProperty property, object value) =>
         style.Setters.Add(new Setter { Property = property, Value = value });

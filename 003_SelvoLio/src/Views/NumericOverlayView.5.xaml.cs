@@ -26,11 +26,10 @@ public partial class NumericOverlayView : ContentView
 
         // AppThemeBinding re-resolves when the system theme switches, so labels follow light or
         // dark without rebuilding the style.
-        var textColor = new AppThemeBinding
-        {
+        var textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray900"],
             Dark = (Color)Resources["White"]
-        };
+        });
         style.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = textColor });
         style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -43,11 +42,10 @@ public partial class NumericOverlayView : ContentView
         commonStates.States.Add(new VisualState { Name = "Normal" });
 
         var disabledState = new VisualState { Name = "Disabled" };
-        var disabledTextColor = new AppThemeBinding
-        {
+        var disabledTextColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray300"],
             Dark = (Color)Resources["Gray600"]
-        };
+        });
         disabledState.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = disabledTextColor });
         commonStates.States.Add(disabledState);
 
@@ -64,11 +62,10 @@ public partial class NumericOverlayView : ContentView
     {
         var style = new Style(typeof(Border));
 
-        var strokeColor = new AppThemeBinding
-        {
+        var strokeColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray200"],
             Dark = (Color)Resources["Gray500"]
-        };
+        });
         style.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = strokeColor });
         // A plain Rectangle gives square corners, unlike the rounded keypad buttons.
         style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Microsoft.Maui.Controls.Shapes.Rectangle() });

@@ -42,11 +42,11 @@ public partial class NumericOverlayView : global::Microsoft.Maui.Controls.Conten
             return style;
         }
 
-        private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+        private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
         {
             var light = (Color)__root.Resources[lightKey];
             var dark = (Color)__root.Resources[darkKey];
-            return new AppThemeBinding { Light = light, Dark = dark };
+            return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
         }
     }
 }

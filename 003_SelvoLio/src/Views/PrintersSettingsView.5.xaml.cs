@@ -21,7 +21,7 @@ public partial class PrintersSettingsView : ContentPage
 
 			Color lightTextColor = (Color)__root.Resources["Gray900"];
 			Color darkTextColor = (Color)__root.Resources["White"];
-			AppThemeBinding textColor = new AppThemeBinding { Light = lightTextColor, Dark = darkTextColor };
+			global::Microsoft.Maui.Controls.BindingBase textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = lightTextColor, Dark = darkTextColor });
 			style.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = textColor });
 
 			style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
@@ -51,7 +51,7 @@ public partial class PrintersSettingsView : ContentPage
 
 			Color lightBackground = (Color)__root.Resources["White"];
 			Color darkBackground = (Color)__root.Resources["Black"];
-			AppThemeBinding backgroundColor = new AppThemeBinding { Light = lightBackground, Dark = darkBackground };
+			global::Microsoft.Maui.Controls.BindingBase backgroundColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = lightBackground, Dark = darkBackground });
 			style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = backgroundColor });
 
 			// The stroke colour ignores the app theme, unlike the background above.

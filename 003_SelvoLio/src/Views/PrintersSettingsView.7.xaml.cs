@@ -23,13 +23,13 @@ public partial class PrintersSettingsView :  global::Microsoft.Maui.Controls.Con
 						 
 						 // Stroke follows the app theme, Gray200 in light and Gray500 in dark.
 						 Property = global::Microsoft.Maui.Controls.Border.StrokeProperty, 
-						 Value =  new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension 
+						 Value =  AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension 
 						 {
 							 // The casts require both resources to be Color values; a brush or
 							 // string under these keys fails here.
 							 Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"], 
 							 Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray500"]
-						 }.ProvideValue(null)
+						 })
 					 }, 
 					 
 					 new PairedStyleSetter 

@@ -17,15 +17,15 @@ public partial class PrintersSettingsView : ContentPage
                         // AppThemeBinding re-evaluates when the system theme changes, so text and
                         // background follow light or dark mode without rebuilding the style.
                         Property = Button.TextColorProperty,
-                        Value = new AppThemeBinding {
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                             Light = (Color)Resources["Black"],
-                            Dark = (Color)Resources["White"] }
+                            Dark = (Color)Resources["White"] })
                     },
                     new Setter {
                         Property = Button.BackgroundColorProperty,
-                        Value = new AppThemeBinding {
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                             Light = (Color)Resources["Gray100"],
-                            Dark = (Color)Resources["Gray600"] }
+                            Dark = (Color)Resources["Gray600"] })
                     },
                     new Setter {
                         Property = Button.FontFamilyProperty,
@@ -72,20 +72,18 @@ public partial class PrintersSettingsView : ContentPage
                                                 // so an unavailable printer action reads differently
                                                 // from an active one.
                                                 Property = Button.TextColorProperty,
-                                                Value = new AppThemeBinding
-                                                {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     Light = (Color)Resources["Gray400"],
                                                     Dark = (Color)Resources["Gray200"]
-                                                }
+                                                })
                                             },
                                             new Setter
                                             {
                                                 Property = VisualElement.BackgroundColorProperty,
-                                                Value = new AppThemeBinding
-                                                {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     Light = (Color)Resources["Gray200"],
                                                     Dark = (Color)Resources["Gray600"]
-                                                }
+                                                })
                                             }
                                         }
                                     },
@@ -99,20 +97,18 @@ public partial class PrintersSettingsView : ContentPage
                                                 // in both themes; only the text colour changes with
                                                 // the theme.
                                                 Property = Button.TextColorProperty,
-                                                Value = new AppThemeBinding
-                                                {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     Light = (Color)Resources["Gray950"],
                                                     Dark = (Color)Resources["Gray200"]
-                                                }
+                                                })
                                             },
                                             new Setter
                                             {
                                                 Property = VisualElement.BackgroundColorProperty,
-                                                Value = new AppThemeBinding
-                                                {
+                                                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                     Light = (Color)Resources["Ripple"],
                                                     Dark = (Color)Resources["Ripple"]
-                                                }
+                                                })
                                             }
                                         }
                                     }

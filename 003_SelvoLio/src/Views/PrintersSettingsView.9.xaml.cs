@@ -20,11 +20,10 @@ public partial class PrintersSettingsView : ContentPage
             Color white = (Color)((VisualElement)__root).Resources["White"];
 
             // AppThemeBinding re-applies the colour when the app theme switches at runtime.
-            AppThemeBinding color = new AppThemeBinding()
-            {
+            global::Microsoft.Maui.Controls.BindingBase color = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = primary,
                 Dark = white,
-            };
+            });
 
             Setter setter = new Setter()
             {

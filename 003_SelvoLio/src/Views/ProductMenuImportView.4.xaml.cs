@@ -33,7 +33,7 @@ namespace SelvoLio.Views
             };
             // The icon's colour follows the app theme, so the arrow stays visible on both light
             // and dark backgrounds.
-            headerIcon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+            headerIcon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
             // This is added under the same key as its BaseResourceKey. Header buttons on this page
             // keep the inherited style's settings and also get the icon.
@@ -55,7 +55,7 @@ namespace SelvoLio.Views
                 Setters =
                 {
                     new Setter { Property = VisualElement.HeightRequestProperty, Value = 1d },
-                    new Setter { Property = BoxView.ColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray200"] } }
+                    new Setter { Property = BoxView.ColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray200"] }) }
                 }
             });
 
@@ -63,11 +63,11 @@ namespace SelvoLio.Views
             {
                 Setters =
                 {
-                    new Setter { Property = Border.StrokeProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray200"] } },
+                    new Setter { Property = Border.StrokeProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray200"] }) },
                     new Setter { Property = Border.StrokeShapeProperty, Value = new Microsoft.Maui.Controls.Shapes.RoundRectangle { CornerRadius = new CornerRadius(8) } },
                     new Setter { Property = Border.StrokeThicknessProperty, Value = 1d },
                     new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["White"], Dark = (Color)Resources["Gray900"] } }
+                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["White"], Dark = (Color)Resources["Gray900"] }) }
                 }
             });
         }

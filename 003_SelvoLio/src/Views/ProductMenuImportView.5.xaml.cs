@@ -19,7 +19,7 @@ public partial class ProductMenuImportView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = light, Dark = dark }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark })
             });
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
             style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
@@ -58,7 +58,7 @@ public partial class ProductMenuImportView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding { Light = light, Dark = dark }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark })
             });
             style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
             style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });

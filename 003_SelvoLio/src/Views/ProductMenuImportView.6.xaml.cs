@@ -23,7 +23,7 @@ public partial class ProductMenuImportView : ContentPage
         labelStyle.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray900"], Dark = Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray900"], Dark = Resources["White"] })
         });
         labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         labelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0) });
@@ -39,7 +39,7 @@ public partial class ProductMenuImportView : ContentPage
         disabledState.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray300"], Dark = Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray300"], Dark = Resources["Gray600"] })
         });
         commonStates.States.Add(disabledState);
 
@@ -70,7 +70,7 @@ public partial class ProductMenuImportView : ContentPage
         pageStyle.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = Resources["White"], Dark = Resources["Black"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["White"], Dark = Resources["Black"] })
         });
 
         return pageStyle;

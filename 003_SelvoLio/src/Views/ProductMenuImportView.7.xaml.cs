@@ -104,12 +104,11 @@ public partial class ProductMenuImportView : ContentPage
     /// Reads both colours from the page's Resources when the style is built; a missing key throws,
     /// and a value that is not a Color fails the cast.
     /// </summary>
-    private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+    private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
     {
-        return new AppThemeBinding
-        {
+        return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources[lightKey],
             Dark = (Color)Resources[darkKey]
-        };
+        });
     }
 }

@@ -74,7 +74,7 @@ public partial class ProductMenuImportView : ContentPage
             return style;
         }
 
-        private AppThemeBinding CreateThemeColor(string lightKey, string darkKey)
+        private global::Microsoft.Maui.Controls.BindingBase CreateThemeColor(string lightKey, string darkKey)
         {
             // Resources lookup throws KeyNotFoundException when a key is absent, and the cast
             // throws when the entry is not a Color, so every key passed here must name a Color
@@ -83,7 +83,7 @@ public partial class ProductMenuImportView : ContentPage
             var dark = (Color)__root.Resources[darkKey];
             // Both colours are resolved once, when the style is built; later changes to those
             // resource entries do not reach styles already created.
-            return new AppThemeBinding { Light = light, Dark = dark };
+            return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
         }
     }
 }

@@ -22,11 +22,10 @@ namespace SelvoLio.Views
                         new Setter
                         {
                             Property = Label.TextColorProperty,
-                            Value = new AppThemeBinding
-                            {
+                            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                 Light = __root.Resources["Gray500"],
                                 Dark = __root.Resources["Gray300"],
-                            },
+                            }),
                         },
                     },
                 };

@@ -38,7 +38,7 @@ namespace SelvoLio.Views
                 var disabled = new VisualState { Name = "Disabled" };
                 var disabledTextLight = (Color)__root.Resources["Gray950"];
                 var disabledTextDark = (Color)__root.Resources["Gray200"];
-                var disabledText = new AppThemeBinding { Light = disabledTextLight, Dark = disabledTextDark };
+                var disabledText = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = disabledTextLight, Dark = disabledTextDark });
                 disabled.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = disabledText });
                 disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
                 commonStates.States.Add(disabled);
@@ -46,13 +46,13 @@ namespace SelvoLio.Views
                 var pressed = new VisualState { Name = "Pressed" };
                 var pressedTextLight = (Color)__root.Resources["Gray950"];
                 var pressedTextDark = (Color)__root.Resources["Gray200"];
-                var pressedText = new AppThemeBinding { Light = pressedTextLight, Dark = pressedTextDark };
+                var pressedText = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = pressedTextLight, Dark = pressedTextDark });
                 pressed.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = pressedText });
                 var pressedBackgroundLight = (Color)__root.Resources["Ripple"];
                 // Both themes use the same Ripple colour, so the pressed background does not
                 // change with the theme; only the text colour does.
                 var pressedBackgroundDark = (Color)__root.Resources["Ripple"];
-                var pressedBackground = new AppThemeBinding { Light = pressedBackgroundLight, Dark = pressedBackgroundDark };
+                var pressedBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = pressedBackgroundLight, Dark = pressedBackgroundDark });
                 pressed.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = pressedBackground });
                 commonStates.States.Add(pressed);
 

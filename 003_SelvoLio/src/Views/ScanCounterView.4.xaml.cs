@@ -25,7 +25,7 @@ public partial class ScanCounterView : ContentPage
             };
             // ProvideValue ignores the service provider here, so null is passed; the result is a
             // binding that switches between the two values when the app theme changes.
-            return extension.ProvideValue(null);
+            return AppThemeBindings.Create(extension);
         }
 
         public Style HeaderButton()

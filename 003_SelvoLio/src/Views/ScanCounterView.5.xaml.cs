@@ -64,7 +64,7 @@ public partial class ScanCounterView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray200"], Dark = Resources["Gray200"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray200"], Dark = Resources["Gray200"] })
         });
         style.Setters.Add(new Setter
         {
@@ -76,7 +76,7 @@ public partial class ScanCounterView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = Resources["White"], Dark = Resources[darkBackgroundKey] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["White"], Dark = Resources[darkBackgroundKey] })
         });
 
         return style;

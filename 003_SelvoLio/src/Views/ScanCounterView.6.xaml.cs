@@ -90,6 +90,6 @@ public partial class ScanCounterView : ContentPage
     private static BindingBase CreateThemeBinding(Color light, Color dark)
     {
         var extension = new AppThemeBindingExtension { Light = light, Dark = dark };
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null!);
+        return AppThemeBindings.Create(extension);
     }
 }

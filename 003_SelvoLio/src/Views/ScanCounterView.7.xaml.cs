@@ -18,11 +18,10 @@ public partial class ScanCounterView
 			style.Setters.Add(new Setter
 			{
 				Property = Border.StrokeProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"],
 					Dark = (Microsoft.Maui.Graphics.Color)__root.Resources["Gray500"]
-				}
+				})
 			});
 			style.Setters.Add(new Setter
 			{
@@ -53,20 +52,18 @@ public partial class ScanCounterView
 			style.Setters.Add(new Setter
 			{
 				Property = RadioButton.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Microsoft.Maui.Graphics.Color)__root.Resources["Black"],
 					Dark = (Microsoft.Maui.Graphics.Color)__root.Resources["White"]
-				}
+				})
 			});
 			style.Setters.Add(new Setter
 			{
 				Property = RadioButton.BorderColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Microsoft.Maui.Graphics.Color)__root.Resources["Black"],
 					Dark = (Microsoft.Maui.Graphics.Color)__root.Resources["White"]
-				}
+				})
 			});
 			style.Setters.Add(new Setter
 			{
@@ -87,11 +84,10 @@ public partial class ScanCounterView
 			disabled.Setters.Add(new Setter
 			{
 				Property = RadioButton.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"],
 					Dark = (Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"]
-				}
+				})
 			});
 
 			// VisualStateManager matches the group name "CommonStates" and the state names

@@ -100,13 +100,12 @@ public partial class ScanCounterView : ContentPage
 		/// <summary>
 		/// Both keys must resolve to Color resources; the cast throws otherwise.
 		/// </summary>
-		private AppThemeBinding ThemeBinding(string lightKey, string darkKey)
+		private global::Microsoft.Maui.Controls.BindingBase ThemeBinding(string lightKey, string darkKey)
 		{
-			return new AppThemeBinding
-			{
+			return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)__root.Resources[lightKey],
 				Dark = (Color)__root.Resources[darkKey]
-			};
+			});
 		}
 	}
 }

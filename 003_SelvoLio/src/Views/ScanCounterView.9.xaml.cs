@@ -11,7 +11,7 @@ public partial class ScanCounterView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = SwipeItem.BackgroundColorProperty,
-			Value = new AppThemeBinding { Light = Resources["White"], Dark = Resources["Black"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["White"], Dark = Resources["Black"] })
 		});
 		return style;
 	}
@@ -32,7 +32,7 @@ public partial class ScanCounterView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = Resources["Gray900"], Dark = Resources["White"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray900"], Dark = Resources["White"] })
 		});
 		style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
 		style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });

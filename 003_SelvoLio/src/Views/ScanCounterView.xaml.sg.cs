@@ -10,7 +10,7 @@ namespace SelvoLio.Views {
             var dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray750"];
             style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {
                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = light, Dark = dark }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark })
             });
             // Zero margin and padding replace any inherited spacing, so the background fills the
             // whole grid.
@@ -76,7 +76,7 @@ namespace SelvoLio.Views {
             var dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray600"];
             style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {
                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = light, Dark = dark }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark })
             });
             style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {
                 Property = global::Microsoft.Maui.Controls.View.MarginProperty,

@@ -14,7 +14,7 @@ public partial class SecuritySettingsView : ContentPage {
                     new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center },
                     new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center },
                     new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Start },
-                    new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = __root.Resources["Gray900"], Dark = __root.Resources["White"] } },
+                    new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Gray900"], Dark = __root.Resources["White"] }) },
                 }
             };
 
@@ -29,7 +29,7 @@ public partial class SecuritySettingsView : ContentPage {
             Style monospaceLabelStyle = new Style(typeof(Label)) {
                 Setters = {
                     new Setter { Property = Label.FontFamilyProperty, Value = "NunitoRegular" },
-                    new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = __root.Resources["Gray900"], Dark = __root.Resources["White"] } },
+                    new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Gray900"], Dark = __root.Resources["White"] }) },
                     new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold },
                     new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center },
                     new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center },
@@ -47,7 +47,7 @@ public partial class SecuritySettingsView : ContentPage {
         internal object CreateGridStyle() {
             Style gridStyle = new Style(typeof(Grid)) {
                 Setters = {
-                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = __root.Resources["Gray025"], Dark = __root.Resources["Gray600"] } },
+                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Gray025"], Dark = __root.Resources["Gray600"] }) },
                     new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
                     new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
                 }

@@ -15,20 +15,18 @@ public partial class SecuritySettingsView : Microsoft.Maui.Controls.ContentPage
 		buttonStyle.Setters.Add(new Setter
 		{
 			Property = Button.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Black"],
 				Dark = (Color)Resources["White"]
-			}
+			})
 		});
 		buttonStyle.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray100"],
 				Dark = (Color)Resources["Gray600"]
-			}
+			})
 		});
 		buttonStyle.Setters.Add(new Setter
 		{
@@ -67,41 +65,37 @@ public partial class SecuritySettingsView : Microsoft.Maui.Controls.ContentPage
 		disabledState.Setters.Add(new Setter
 		{
 			Property = Button.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray400"],
 				Dark = (Color)Resources["Gray200"]
-			}
+			})
 		});
 		disabledState.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray200"],
 				Dark = (Color)Resources["Gray600"]
-			}
+			})
 		});
 
 		VisualState pressedState = new VisualState { Name = "Pressed" };
 		pressedState.Setters.Add(new Setter
 		{
 			Property = Button.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray950"],
 				Dark = (Color)Resources["Gray200"]
-			}
+			})
 		});
 		// Both themes use Ripple, so the pressed background is the same in light and dark.
 		pressedState.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Ripple"],
 				Dark = (Color)Resources["Ripple"]
-			}
+			})
 		});
 
 		// Visual state manager only switches states in a group named CommonStates whose state

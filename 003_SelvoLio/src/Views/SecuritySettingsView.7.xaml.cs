@@ -48,6 +48,6 @@ public partial class SecuritySettingsView : ContentPage {
     /// Resolves both keys when the binding is built, so a missing key fails here, not at theme
     /// switch.
     /// </summary>
-    private AppThemeBinding ThemeColor(string lightKey, string darkKey) =>
-        new AppThemeBinding { Light = (Color)Resources[lightKey], Dark = (Color)Resources[darkKey] };
+    private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey) =>
+        AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources[lightKey], Dark = (Color)Resources[darkKey] });
 }

@@ -10,15 +10,14 @@ namespace SelvoLio.Views
             internal object CreatePageGridStyle()
             {
                 global::Microsoft.Maui.Controls.Style d = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Grid));
-                global::Microsoft.Maui.Controls.AppThemeBinding g = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                {
+                global::Microsoft.Maui.Controls.BindingBase g = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     // Both colors are read from the dictionary once, when the style is built. A
                     // theme switch only chooses between these two captured values. Replacing
                     // "Gray025" or "Gray600" afterwards does not reach grids already styled. A
                     // missing key or a non-Color value throws.
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray025"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"]
-                };
+                });
                 d.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
@@ -73,11 +72,10 @@ namespace SelvoLio.Views
                 // Every label given this style starts with zero padding and margin. Spacing has to
                 // come from the label itself or its container.
                 global::Microsoft.Maui.Controls.Style di = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Label));
-                global::Microsoft.Maui.Controls.AppThemeBinding v = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                {
+                global::Microsoft.Maui.Controls.BindingBase v = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"]
-                };
+                });
                 di.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
@@ -113,11 +111,10 @@ namespace SelvoLio.Views
                 global::Microsoft.Maui.Controls.VisualState o = new global::Microsoft.Maui.Controls.VisualState() { Name = "Disabled" };
                 // The disabled colors are captured the same way as the normal ones. Each theme
                 // gets its own dimmed shade, Gray300 on light and Gray600 on dark.
-                global::Microsoft.Maui.Controls.AppThemeBinding ct = new global::Microsoft.Maui.Controls.AppThemeBinding()
-                {
+                global::Microsoft.Maui.Controls.BindingBase ct = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"]
-                };
+                });
                 o.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,

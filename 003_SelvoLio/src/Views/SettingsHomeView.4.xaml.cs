@@ -119,6 +119,6 @@ public partial class SettingsHomeView : ContentPage
         // The markup extension yields a binding that switches between the two colours when the app
         // theme changes.
         var extension = new AppThemeBindingExtension { Light = light, Dark = dark };
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null!);
+        return AppThemeBindings.Create(extension);
     }
 }

@@ -283,9 +283,9 @@ public partial class SettingsView : ContentPage
         return new Setter { Property = property, Value = value };
     }
 
-    private static AppThemeBinding Themed(object light, object dark)
+    private static global::Microsoft.Maui.Controls.BindingBase Themed(object light, object dark)
     {
-        return new AppThemeBinding { Light = light, Dark = dark };
+        return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
     }
 
     private static Style CreateStyle(Type targetType, params Setter[] setters)

@@ -22,7 +22,7 @@ public partial class SettingsView
         style.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray900"], Dark = Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray900"], Dark = Resources["White"] })
         });
 
         var normal = new VisualState { Name = "Normal" };
@@ -38,14 +38,14 @@ public partial class SettingsView
         pressed.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray950"], Dark = Resources["Gray200"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray950"], Dark = Resources["Gray200"] })
         });
         // The same Ripple resource is used for both themes, so the pressed tint does not change
         // with the theme.
         pressed.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Ripple"], Dark = Resources["Ripple"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Ripple"], Dark = Resources["Ripple"] })
         });
 
         // The group and state names must match the ones the visual state manager raises, or these
@@ -72,7 +72,7 @@ public partial class SettingsView
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray025"], Dark = Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray025"], Dark = Resources["Gray600"] })
         });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });

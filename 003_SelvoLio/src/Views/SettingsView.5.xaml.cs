@@ -36,11 +36,10 @@ public partial class SettingsView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray900"],
 				Dark = (Color)Resources["White"]
-			}
+			})
 		});
 		style.Setters.Add(new Setter
 		{
@@ -74,11 +73,10 @@ public partial class SettingsView : ContentPage
 		disabledState.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray300"],
 				Dark = (Color)Resources["Gray600"]
-			}
+			})
 		});
 		commonStates.States.Add(disabledState);
 
@@ -118,11 +116,10 @@ public partial class SettingsView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["White"],
 				Dark = (Color)Resources["Black"]
-			}
+			})
 		});
 
 		return style;

@@ -27,11 +27,11 @@ public partial class SettingsView : ContentPage
                         // FontSizeNormal, a string for DefaultFontFamily). A resource of another
                         // type throws when the page is constructed.
                         Property = Button.TextColorProperty,
-                        Value = new AppThemeBinding { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"] }
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"] })
                     },
                     new Setter {
                         Property = Button.BackgroundColorProperty,
-                        Value = new AppThemeBinding { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] }
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] })
                     },
                     new Setter {
                         Property = Button.FontFamilyProperty,
@@ -68,15 +68,15 @@ public partial class SettingsView : ContentPage
                                     new VisualState {
                                         Name = "Disabled",
                                         Setters = {
-                                            new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"] } },
-                                            new Setter { Property = Button.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] } }
+                                            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"] }) },
+                                            new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] }) }
                                         }
                                     },
                                     new VisualState {
                                         Name = "Pressed",
                                         Setters = {
-                                            new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] } },
-                                            new Setter { Property = Button.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] } }
+                                            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] }) },
+                                            new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] }) }
                                         }
                                     }
                                 }

@@ -27,11 +27,10 @@ namespace SelvoLio.Views
 			style.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)Resources["Gray900"],
 					Dark = (Color)Resources["White"]
-				}
+				})
 			});
 			return style;
 		}
@@ -43,11 +42,10 @@ namespace SelvoLio.Views
 			style.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)Resources["Gray900"],
 					Dark = (Color)Resources["White"]
-				}
+				})
 			});
 			style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
 			style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });

@@ -19,11 +19,10 @@ namespace SelvoLio.Views
         /// </summary>
         private void InitializeComponent()
         {
-            AppThemeBinding ThemeColor(string lightKey, string darkKey) => new AppThemeBinding
-            {
+            global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = Resources[lightKey],
                 Dark = Resources[darkKey],
-            };
+            });
 
             Resources = new ResourceDictionary();
             Resources.Add("StringToImageSourceConverter", new StringToImageSourceConverter());
@@ -52,11 +51,10 @@ namespace SelvoLio.Views
                 Glyph = (string)Resources["IconArrowBack"],
                 Size = 36d,
             };
-            arrowBackImage.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding
-            {
+            arrowBackImage.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = Colors.Black,
                 Dark = Colors.White,
-            });
+            }));
             var headerGoBackwardButtonStyle = new Style(typeof(Button))
             {
                 BaseResourceKey = "HeaderButtonStyle",

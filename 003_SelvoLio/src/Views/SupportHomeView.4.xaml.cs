@@ -46,14 +46,13 @@ namespace SelvoLio.Views
 						new global::Microsoft.Maui.Controls.Setter()
 						{
 							Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-							Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-							{
+							Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 								// Resources are read and cast when the style is built, so a
 								// missing key throws here, and each colour is a snapshot; changing
 								// the resource later does not update this style.
 								Light = (global::Microsoft.Maui.Graphics.Color)((VisualElement)__root).Resources["Gray900"],
 								Dark = (global::Microsoft.Maui.Graphics.Color)((VisualElement)__root).Resources["White"]
-							}
+							})
 						}
 					}
 				};
@@ -78,11 +77,10 @@ namespace SelvoLio.Views
 						new global::Microsoft.Maui.Controls.Setter()
 						{
 							Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-							Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-							{
+							Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 								Light = (global::Microsoft.Maui.Graphics.Color)((VisualElement)__root).Resources["Gray900"],
 								Dark = (global::Microsoft.Maui.Graphics.Color)((VisualElement)__root).Resources["White"]
-							}
+							})
 						},
 						new global::Microsoft.Maui.Controls.Setter()
 						{
@@ -129,11 +127,10 @@ namespace SelvoLio.Views
 							// Only the background follows the app theme; spacing is the same in
 							// light and dark.
 							Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-							Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-							{
+							Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 								Light = (global::Microsoft.Maui.Graphics.Color)((VisualElement)__root).Resources["Gray025"],
 								Dark = (global::Microsoft.Maui.Graphics.Color)((VisualElement)__root).Resources["Gray600"]
-							}
+							})
 						},
 						new global::Microsoft.Maui.Controls.Setter()
 						{

@@ -20,11 +20,10 @@ public partial class SupportHomeView : ContentPage
 
         // AppThemeBinding re-evaluates when the app theme changes, so the stroke colour follows
         // light and dark mode at runtime.
-        var strokeColor = new AppThemeBinding
-        {
+        var strokeColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray200"],
             Dark = (Color)Resources["Gray500"]
-        };
+        });
 
         style.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = strokeColor });
         style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });

@@ -17,7 +17,7 @@ public partial class SysAdminSettingsView : ContentPage
     private void InitializeComponent()
     {
         static Setter CreateSetter(BindableProperty property, object value) => new Setter { Property = property, Value = value };
-        static AppThemeBinding CreateThemeBinding(object light, object dark) => new AppThemeBinding { Light = light, Dark = dark };
+        static global::Microsoft.Maui.Controls.BindingBase CreateThemeBinding(object light, object dark) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 
         const double fontSizeMedium = 18d;
         const double fontSizeSmall = 12d;

@@ -19,7 +19,7 @@ public partial class SysAdminSettingsView : global::Microsoft.Maui.Controls.Cont
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
         });
         return style;
     }
@@ -31,7 +31,7 @@ public partial class SysAdminSettingsView : global::Microsoft.Maui.Controls.Cont
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
         });
         style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
         style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
@@ -61,7 +61,7 @@ public partial class SysAdminSettingsView : global::Microsoft.Maui.Controls.Cont
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["Gray025"], Dark = (Color)Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray025"], Dark = (Color)Resources["Gray600"] })
         });
         // Zero margin and padding keep grid contents flush with the grid edges.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });

@@ -42,7 +42,7 @@ public partial class SysAdminSettingsView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
 		});
 		style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
 		style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -60,7 +60,7 @@ public partial class SysAdminSettingsView : ContentPage
 		disabled.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Gray300"], Dark = (Color)Resources["Gray600"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray300"], Dark = (Color)Resources["Gray600"] })
 		});
 		commonStates.States.Add(disabled);
 
@@ -85,7 +85,7 @@ public partial class SysAdminSettingsView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] })
 		});
 		return style;
 	}

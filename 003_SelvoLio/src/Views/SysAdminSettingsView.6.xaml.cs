@@ -52,7 +52,7 @@ public partial class SysAdminSettingsView : ContentPage
     /// Resolves both colours from Resources when the style is built, so a missing key throws here
     /// and a non-Color entry fails the cast.
     /// </summary>
-    private AppThemeBinding ThemeColor(string lightKey, string darkKey) =>
-        new AppThemeBinding { Light = (Color)Resources[lightKey], Dark = (Color)Resources[darkKey] };
+    private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey) =>
+        AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources[lightKey], Dark = (Color)Resources[darkKey] });
     #endregion Button Style
 }

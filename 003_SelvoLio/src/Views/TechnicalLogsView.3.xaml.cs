@@ -45,20 +45,18 @@ public partial class TechnicalLogsView : ContentPage
 	    var disabled = new VisualState { Name = "Disabled" };
 	    // Resources is looked up on this page when the method runs, so Gray200 and Gray600 must be
 	    // reachable by then, or the indexer throws.
-	    var disabledColor = new AppThemeBinding
-	    {
+	    var disabledColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 	        Light = (Color)Resources["Gray200"],
 	        Dark = (Color)Resources["Gray600"]
-	    };
+	    });
 	    disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = disabledColor });
 	    commonStates.States.Add(disabled);
 
 	    var pressed = new VisualState { Name = "Pressed" };
-	    var pressedColor = new AppThemeBinding
-	    {
+	    var pressedColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 	        Light = (Color)Resources["Ripple"],
 	        Dark = (Color)Resources["Ripple"]
-	    };
+	    });
 	    pressed.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = pressedColor });
 	    commonStates.States.Add(pressed);
 

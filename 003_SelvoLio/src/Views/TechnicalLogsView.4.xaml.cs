@@ -11,7 +11,7 @@ public partial class TechnicalLogsView : ContentPage
     {
         this.InitializeComponent();
         {
-            Style headerGridStyle = new Style(typeof(Grid)) { Setters = { new Setter() { Property = Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = new Microsoft.Maui.Controls.AppThemeBinding() { Light = (Microsoft.Maui.Graphics.Color)Resources["Gray025"], Dark = (Microsoft.Maui.Graphics.Color)Resources["Gray600"] } }, new Setter() { Property = Microsoft.Maui.Controls.View.MarginProperty, Value = new Microsoft.Maui.Thickness() { Left = 0.0, Top = 0.0, Right = 0.0, Bottom = 0.0 } }, new Setter() { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Microsoft.Maui.Thickness() { Left = 0.0, Top = 0.0, Right = 0.0, Bottom = 0.0 } } } };
+            Style headerGridStyle = new Style(typeof(Grid)) { Setters = { new Setter() { Property = Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Microsoft.Maui.Graphics.Color)Resources["Gray025"], Dark = (Microsoft.Maui.Graphics.Color)Resources["Gray600"] }) }, new Setter() { Property = Microsoft.Maui.Controls.View.MarginProperty, Value = new Microsoft.Maui.Thickness() { Left = 0.0, Top = 0.0, Right = 0.0, Bottom = 0.0 } }, new Setter() { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Microsoft.Maui.Thickness() { Left = 0.0, Top = 0.0, Right = 0.0, Bottom = 0.0 } } } };
             if (this.Resources==null) this.Resources = new Microsoft.Maui.Controls.ResourceDictionary();
             // Add throws if the key already exists in this dictionary.
             this.Resources.Add("HeaderGridStyle", headerGridStyle);

@@ -39,11 +39,10 @@ public partial class TechnicalLogsView : ContentPage
                     // AppThemeBinding re-resolves when the system theme changes, so the text
                     // colour follows light or dark without rebuilding the style.
                     Property = SearchBar.TextColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)Resources["Gray900"],
                         Dark = (Color)Resources["White"],
-                    }
+                    })
                 },
                 new Setter
                 {
@@ -100,20 +99,18 @@ public partial class TechnicalLogsView : ContentPage
                                         // (light) or Gray600 (dark), overriding the Gray900/White
                                         // and Gray500 base values.
                                         Property = SearchBar.TextColorProperty,
-                                        Value = new AppThemeBinding
-                                        {
+                                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                             Light = (Color)Resources["Gray300"],
                                             Dark = (Color)Resources["Gray600"],
-                                        }
+                                        })
                                     },
                                     new Setter
                                     {
                                         Property = SearchBar.PlaceholderColorProperty,
-                                        Value = new AppThemeBinding
-                                        {
+                                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                             Light = (Color)Resources["Gray300"],
                                             Dark = (Color)Resources["Gray600"],
-                                        }
+                                        })
                                     },
                                 }
                             }

@@ -21,11 +21,10 @@ public partial class TechnicalLogsView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Setter
             {
@@ -56,11 +55,10 @@ public partial class TechnicalLogsView : ContentPage
             disabledState.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray300"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
 
             var commonStates = new VisualStateGroup { Name = "CommonStates" };
@@ -107,11 +105,10 @@ public partial class TechnicalLogsView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["White"],
                     Dark = (Color)__root.Resources["Black"]
-                }
+                })
             });
 
             return style;
@@ -124,11 +121,10 @@ public partial class TechnicalLogsView : ContentPage
             style.Setters.Add(new Setter
             {
                 Property = Border.StrokeProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray200"],
                     Dark = (Color)__root.Resources["Gray500"]
-                }
+                })
             });
             // The shape is parsed from the same text XAML would use. The "as" cast yields null
             // rather than throwing if the result is not an IShape.

@@ -38,11 +38,10 @@ public partial class TechnicalLogsView : ContentPage
         boxViewStyle.Setters.Add( new Setter
         {
             Property = BoxView.ColorProperty ,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray950"] ,
                 Dark = (Color)Resources["Gray200"]
-            }
+            })
         } );
 
         return boxViewStyle;

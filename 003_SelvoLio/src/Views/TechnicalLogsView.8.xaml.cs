@@ -17,8 +17,8 @@ public partial class TechnicalLogsView : ContentPage
                 // does not set its own Style.
                 Setters =
                 {
-                    new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"]} },
-                    new Setter { Property = Button.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] } },
+                    new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"]}) },
+                    new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] }) },
                     new Setter { Property = Button.FontFamilyProperty, Value = (string)Resources["DefaultFontFamily"] },
                     new Setter { Property = Button.FontSizeProperty, Value = (double)Resources["FontSizeNormal"] },
                     new Setter { Property = Button.CornerRadiusProperty, Value = 8 },
@@ -49,8 +49,8 @@ public partial class TechnicalLogsView : ContentPage
                                         Name = "Disabled",
                                         Setters =
                                         {
-                                            new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"]} },
-                                            new Setter { Property = Button.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] } },
+                                            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"]}) },
+                                            new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] }) },
                                         }
                                     },
                                     new VisualState
@@ -58,8 +58,8 @@ public partial class TechnicalLogsView : ContentPage
                                         Name = "Pressed",
                                         Setters =
                                         {
-                                            new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] } },
-                                            new Setter { Property = Button.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] } },
+                                            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] }) },
+                                            new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] }) },
                                         }
                                     }
                                 }

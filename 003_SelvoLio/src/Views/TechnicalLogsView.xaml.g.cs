@@ -11,7 +11,7 @@ public partial class TechnicalLogsView : ContentPage
         {
             var style = new Style(typeof(ImageButton));
 
-            var background = new AppThemeBinding { Light = __root.Resources["Gray100"], Dark = __root.Resources["Gray600"] };
+            var background = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Gray100"], Dark = __root.Resources["Gray600"] });
             style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = background });
             style.Setters.Add(new Setter { Property = ImageButton.CornerRadiusProperty, Value = 8 });
             style.Setters.Add(new Setter { Property = ImageButton.PaddingProperty, Value = new Thickness(10d) });
@@ -21,12 +21,12 @@ public partial class TechnicalLogsView : ContentPage
             commonStates.States.Add(new VisualState { Name = "Normal" });
 
             var disabled = new VisualState { Name = "Disabled" };
-            var disabledBackground = new AppThemeBinding { Light = __root.Resources["Gray200"], Dark = __root.Resources["Gray600"] };
+            var disabledBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Gray200"], Dark = __root.Resources["Gray600"] });
             disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = disabledBackground });
             commonStates.States.Add(disabled);
 
             var pressed = new VisualState { Name = "Pressed" };
-            var pressedBackground = new AppThemeBinding { Light = __root.Resources["Ripple"], Dark = __root.Resources["Ripple"] };
+            var pressedBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Ripple"], Dark = __root.Resources["Ripple"] });
             pressed.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = pressedBackground });
             commonStates.States.Add(pressed);
 
@@ -41,7 +41,7 @@ public partial class TechnicalLogsView : ContentPage
         {
             var style = new Style(typeof(ActivityIndicator));
 
-            var color = new AppThemeBinding { Light = __root.Resources["Primary"], Dark = __root.Resources["White"] };
+            var color = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = __root.Resources["Primary"], Dark = __root.Resources["White"] });
             style.Setters.Add(new Setter { Property = ActivityIndicator.ColorProperty, Value = color });
 
             return style;

@@ -43,11 +43,10 @@ public partial class TextItemsOverlayView : ContentView
         disabled.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Microsoft.Maui.Graphics.Color)Resources["Gray950"],
                 Dark = (Microsoft.Maui.Graphics.Color)Resources["Gray200"]
-            }
+            })
         });
         // Restates the transparent background so a disabled button never keeps a pressed ripple.
         disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
@@ -57,22 +56,20 @@ public partial class TextItemsOverlayView : ContentView
         pressed.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Microsoft.Maui.Graphics.Color)Resources["Gray950"],
                 Dark = (Microsoft.Maui.Graphics.Color)Resources["Gray200"]
-            }
+            })
         });
         // Both theme branches use the same "Ripple" colour, so the pressed background is the same
         // in light and dark themes.
         pressed.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Microsoft.Maui.Graphics.Color)Resources["Ripple"],
                 Dark = (Microsoft.Maui.Graphics.Color)Resources["Ripple"]
-            }
+            })
         });
         commonStates.States.Add(pressed);
 

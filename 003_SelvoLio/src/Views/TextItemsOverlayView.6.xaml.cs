@@ -55,11 +55,10 @@ namespace SelvoLio.Views {
                 var darkColor = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray750"];
                 // The binding keeps the background following the app theme at runtime, switching
                 // between the two colours on a light or dark change without rebuilding the style.
-                var appThemeBinding = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                var appThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = lightColor,
                     Dark = darkColor,
-                };
+                });
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,

@@ -25,11 +25,10 @@ public partial class TextItemsOverlayView : ContentView
         {
             Setters =
             {
-                new Setter { Property = ActivityIndicator.ColorProperty, Value = new AppThemeBinding
-                    {
+                new Setter { Property = ActivityIndicator.ColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)Resources["Primary"],
                         Dark = (Color)Resources["White"]
-                    } }
+                    }) }
             }
         };
     }

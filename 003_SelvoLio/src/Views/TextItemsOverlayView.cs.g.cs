@@ -11,11 +11,10 @@ namespace SelvoLio.Views
                 root.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"],
                         Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"]
-                    }
+                    })
                 });
                 root.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
@@ -44,11 +43,10 @@ namespace SelvoLio.Views
                 disabled.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"],
                         Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"]
-                    }
+                    })
                 });
                 commonStates.States.Add(disabled);
 
@@ -70,11 +68,10 @@ namespace SelvoLio.Views
                 root.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {
                     Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"],
                         Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray500"]
-                    }
+                    })
                 });
                 root.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {

@@ -9,11 +9,11 @@ namespace SelvoLio.Views {
         /// Both keys are read once, when called, so the binding holds fixed Color values and only
         /// picks between them when the app theme changes.
         /// </summary>
-        private static AppThemeBinding ThemeColor(VisualElement root, string lightKey, string darkKey) {
-            return new AppThemeBinding() {
+        private static global::Microsoft.Maui.Controls.BindingBase ThemeColor(VisualElement root, string lightKey, string darkKey) {
+            return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)root.Resources[lightKey],
                 Dark = (Color)root.Resources[darkKey]
-            };
+            });
         }
 
         /// <summary>

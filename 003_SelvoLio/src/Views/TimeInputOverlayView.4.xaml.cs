@@ -28,11 +28,10 @@ public partial class TimeInputOverlayView : ContentView
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0) });
@@ -49,11 +48,10 @@ public partial class TimeInputOverlayView : ContentView
         disabled.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray300"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         commonStates.States.Add(disabled);
 
@@ -73,11 +71,10 @@ public partial class TimeInputOverlayView : ContentView
         style.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray200"],
                 Dark = (Color)Resources["Gray500"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });

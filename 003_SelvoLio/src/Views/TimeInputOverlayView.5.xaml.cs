@@ -17,22 +17,20 @@ public partial class TimeInputOverlayView : global::Microsoft.Maui.Controls.Cont
 		style.Setters.Add(new Setter
 		{
 			Property = Button.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Black"],
 				Dark = (Color)Resources["White"]
-			}
+			})
 		});
 		// The dark background matches the disabled dark background, so in dark theme only the text
 		// colour marks a disabled button.
 		style.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray100"],
 				Dark = (Color)Resources["Gray600"]
-			}
+			})
 		});
 		style.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = "OpenSansRegular" });
 		style.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = (double)Resources["FontSizeNormal"] });
@@ -51,20 +49,18 @@ public partial class TimeInputOverlayView : global::Microsoft.Maui.Controls.Cont
 		disabled.Setters.Add(new Setter
 		{
 			Property = Button.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray400"],
 				Dark = (Color)Resources["Gray200"]
-			}
+			})
 		});
 		disabled.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray200"],
 				Dark = (Color)Resources["Gray600"]
-			}
+			})
 		});
 		commonStates.States.Add(disabled);
 
@@ -72,21 +68,19 @@ public partial class TimeInputOverlayView : global::Microsoft.Maui.Controls.Cont
 		pressed.Setters.Add(new Setter
 		{
 			Property = Button.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray950"],
 				Dark = (Color)Resources["Gray200"]
-			}
+			})
 		});
 		// Pressed uses the same colour in both themes.
 		pressed.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Ripple"],
 				Dark = (Color)Resources["Ripple"]
-			}
+			})
 		});
 		commonStates.States.Add(pressed);
 

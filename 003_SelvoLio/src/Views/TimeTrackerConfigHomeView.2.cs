@@ -43,11 +43,11 @@ namespace SelvoLio.Views {
             /// between two fixed colours; a resource swapped in later is not picked up. A key that
             /// resolves to a non-Color value throws InvalidCastException here.
             /// </summary>
-            private global::Microsoft.Maui.Controls.AppThemeBinding ThemeColor(string lightKey, string darkKey) {
-                return new global::Microsoft.Maui.Controls.AppThemeBinding {
+            private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey) {
+                return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)Resource(lightKey),
                     Dark = (global::Microsoft.Maui.Graphics.Color)Resource(darkKey)
-                };
+                });
             }
 
             private object Resource(string key) {

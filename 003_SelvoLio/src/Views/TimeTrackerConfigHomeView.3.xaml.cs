@@ -12,10 +12,10 @@ public partial class TimeTrackerConfigHomeView : global::Microsoft.Maui.Controls
             var style = new Style(typeof(Grid));
             style.Setters.Add(new Setter {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray025"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
             style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
@@ -42,10 +42,10 @@ public partial class TimeTrackerConfigHomeView : global::Microsoft.Maui.Controls
             var style = new Style(typeof(Label));
             style.Setters.Add(new Setter {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
             style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -59,10 +59,10 @@ public partial class TimeTrackerConfigHomeView : global::Microsoft.Maui.Controls
             var disabled = new VisualState { Name = "Disabled" };
             disabled.Setters.Add(new Setter {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray300"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabled);
             var groups = new VisualStateGroupList { commonStates };

@@ -25,7 +25,7 @@ public partial class TimeTrackerConfigHomeView : ContentPage
             // built without these resources.
             var light = (Color)__root.Resources["White"];
             var dark = (Color)__root.Resources["Black"];
-            var background = new AppThemeBinding { Light = light, Dark = dark };
+            var background = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
             style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = background });
 
             return style;
@@ -37,7 +37,7 @@ public partial class TimeTrackerConfigHomeView : ContentPage
 
             var light = (Color)__root.Resources["Gray200"];
             var dark = (Color)__root.Resources["Gray500"];
-            var stroke = new AppThemeBinding { Light = light, Dark = dark };
+            var stroke = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
             style.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = stroke });
 
             // The string is converted through the same converter XAML uses, so "Rectangle" gives

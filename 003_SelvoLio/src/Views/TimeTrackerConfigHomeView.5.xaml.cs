@@ -22,11 +22,10 @@ global::Microsoft.Maui.Graphics.Color white = (global::Microsoft.Maui.Graphics.C
 entryStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
 {
   Property = global::Microsoft.Maui.Controls.Entry.TextColorProperty,
-  Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-  {
+  Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
     Light = black,
     Dark = white
-  }
+  })
 });
 
 entryStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
@@ -52,11 +51,10 @@ global::Microsoft.Maui.Graphics.Color gray500 = (global::Microsoft.Maui.Graphics
 entryStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
 {
   Property = global::Microsoft.Maui.Controls.Entry.PlaceholderColorProperty,
-  Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-  {
+  Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
     Light = gray400,
     Dark = gray500
-  }
+  })
 });
 
 // The group must be named "CommonStates" and its states "Normal" and "Disabled", because the
@@ -77,11 +75,10 @@ global::Microsoft.Maui.Graphics.Color gray600 = (global::Microsoft.Maui.Graphics
 disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter()
 {
   Property = global::Microsoft.Maui.Controls.Entry.TextColorProperty,
-  Value = new global::Microsoft.Maui.Controls.AppThemeBinding()
-  {
+  Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
     Light = gray300,
     Dark = gray600
-  }
+  })
 });
 commonStates.States.Add(disabledState);
 global::Microsoft.Maui.Controls.VisualStateGroupList visualStateGroups = new global::Microsoft.Maui.Controls.VisualStateGroupList();

@@ -42,11 +42,10 @@ namespace SelvoLio.Views
                         new Setter
                         {
                             Property = Label.TextColorProperty,
-                            Value = new AppThemeBinding
-                            {
+                            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                 Light = (Color)__root.Resources["Black"],
                                 Dark = (Color)__root.Resources["White"],
-                            },
+                            }),
                         },
                         new Setter
                         {
@@ -87,11 +86,10 @@ namespace SelvoLio.Views
                         new Setter
                         {
                             Property = Border.StrokeProperty,
-                            Value = new AppThemeBinding
-                            {
+                            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                 Light = (Color)__root.Resources["Gray200"],
                                 Dark = (Color)__root.Resources["Gray200"],
-                            },
+                            }),
                         },
                         new Setter
                         {
@@ -106,11 +104,10 @@ namespace SelvoLio.Views
                         new Setter
                         {
                             Property = VisualElement.BackgroundColorProperty,
-                            Value = new AppThemeBinding
-                            {
+                            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                 Light = (Color)__root.Resources["White"],
                                 Dark = (Color)__root.Resources["Black"],
-                            },
+                            }),
                         },
                     },
                 };

@@ -13,11 +13,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = ActivityIndicator.ColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Primary"],
                         Dark = (Color)__root.Resources["White"]
-                    }
+                    })
                 });
                 return style;
             }
@@ -28,11 +27,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = Entry.TextColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Black"],
                         Dark = (Color)__root.Resources["White"]
-                    }
+                    })
                 });
                 style.Setters.Add(new Setter
                 {
@@ -54,11 +52,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = Entry.PlaceholderColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray400"],
                         Dark = (Color)__root.Resources["Gray500"]
-                    }
+                    })
                 });
 
                 // The group must be named "CommonStates" and its states "Normal" and "Disabled",
@@ -72,11 +69,10 @@ namespace SelvoLio.Views
                 disabled.Setters.Add(new Setter
                 {
                     Property = Entry.TextColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray300"],
                         Dark = (Color)__root.Resources["Gray600"]
-                    }
+                    })
                 });
                 commonStates.States.Add(disabled);
 

@@ -39,7 +39,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 			style.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding { Light = lightColor, Dark = darkColor }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = lightColor, Dark = darkColor })
 			});
 			return style;
 		}

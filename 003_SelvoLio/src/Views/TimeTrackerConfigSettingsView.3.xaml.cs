@@ -17,7 +17,7 @@ static Style LabelStyle = new Style(typeof(Label))
 Setters =
 {
 new Setter { Property = Label.FontFamilyProperty, Value = "NunitoRegular"},
-new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding {Dark = (Color)Application.Current.Resources["White"] , Light = (Color)Application.Current.Resources["Gray900"] }},
+new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Dark = (Color)Application.Current.Resources["White"] , Light = (Color)Application.Current.Resources["Gray900"] })},
 new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold},
 new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center},
 new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center},

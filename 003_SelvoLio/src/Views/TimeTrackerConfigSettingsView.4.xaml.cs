@@ -46,7 +46,7 @@ public partial class TimeTrackerConfigSettingsView
                     new Setter
                     {
                         Property = Label.TextColorProperty,
-                        Value = new AppThemeBinding { Dark = (Color)Resources["White"], Light = (Color)Resources["Black"] }
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Dark = (Color)Resources["White"], Light = (Color)Resources["Black"] })
                     },
                     new Setter
                     {
@@ -64,7 +64,7 @@ public partial class TimeTrackerConfigSettingsView
                         // The divider stays Gray200 in both themes. A HeightRequest of 1 gives a
                         // one-unit line.
                         Property = BoxView.ColorProperty,
-                        Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray200"] }
+                        Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray200"] })
                     },
                     new Setter
                     {

@@ -36,10 +36,10 @@ namespace SelvoLio.Views
 					},
 					new Setter {
 						Property = Label.TextColorProperty,
-						Value = new AppThemeBinding {
+						Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 							Dark = (Color)this.Resources["White"],
 							Light = (Color)this.Resources["Black"]
-						}
+						})
 					},
 					new Setter {
 						Property = Label.FontSizeProperty,
@@ -61,11 +61,10 @@ namespace SelvoLio.Views
 					new global::Microsoft.Maui.Controls.Setter
 					{
 						Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-						Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-						{
+						Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 							Light = (global::Microsoft.Maui.Graphics.Color)this.Resources["Gray025"],
 							Dark = (global::Microsoft.Maui.Graphics.Color)this.Resources["Gray600"],
-						},
+						}),
 					},
 					new global::Microsoft.Maui.Controls.Setter
 					{

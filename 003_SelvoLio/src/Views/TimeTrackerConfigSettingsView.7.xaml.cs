@@ -23,11 +23,10 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -44,11 +43,10 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
         disabled.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray300"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         commonStates.States.Add(disabled);
 
@@ -81,11 +79,10 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["White"],
                 Dark = (Color)Resources["Black"]
-            }
+            })
         });
 
         return style;

@@ -10,13 +10,12 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	/// Both keys must exist in this page's Resources and hold Color values, or the lookup or cast
 	/// throws when the style is built.
 	/// </summary>
-	private AppThemeBinding CreateThemeColor(string lightKey, string darkKey)
+	private global::Microsoft.Maui.Controls.BindingBase CreateThemeColor(string lightKey, string darkKey)
 	{
-		return new AppThemeBinding
-		{
+		return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 			Light = (Color)Resources[lightKey],
 			Dark = (Color)Resources[darkKey]
-		};
+		});
 	}
 
 	private Style CreateButtonStyle()

@@ -12,11 +12,10 @@ namespace SelvoLio.Views
 
             // Resource lookups throw if the Gray keys are missing from this view's resources, so
             // call this only after they are loaded.
-            var stroke = new AppThemeBinding
-            {
+            var stroke = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)this.Resources["Gray200"],
                 Dark = (Color)this.Resources["Gray500"]
-            };
+            });
 
             borderStyle.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = stroke });
             // The stroke shape comes from the same converter XAML uses for "Rectangle", so the
@@ -34,11 +33,10 @@ namespace SelvoLio.Views
 
             // The divider is dark on a light theme and light on a dark theme, so it stays visible
             // in both.
-            var color = new AppThemeBinding
-            {
+            var color = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)this.Resources["Gray950"],
                 Dark = (Color)this.Resources["Gray200"]
-            };
+            });
 
             boxViewStyle.Setters.Add(new Setter { Property = BoxView.ColorProperty, Value = color });
 

@@ -35,7 +35,7 @@ namespace SelvoLio.Views
             pageStyle.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] })
             });
             return pageStyle;
         }
@@ -46,7 +46,7 @@ namespace SelvoLio.Views
             borderStyle.Setters.Add(new Setter
             {
                 Property = Border.StrokeProperty,
-                Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray500"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray500"] })
             });
             // A plain Rectangle gives the border square corners.
             borderStyle.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });
@@ -63,7 +63,7 @@ namespace SelvoLio.Views
             shadowStyle.Setters.Add(new Setter
             {
                 Property = Shadow.BrushProperty,
-                Value = new AppThemeBinding { Light = (Color)Resources["White"], Dark = (Color)Resources["White"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["White"], Dark = (Color)Resources["White"] })
             });
             // An offset of (10, 10) moves the shadow 10 units right and 10 units down.
             shadowStyle.Setters.Add(new Setter { Property = Shadow.OffsetProperty, Value = new Point(10d, 10d) });
@@ -76,7 +76,7 @@ namespace SelvoLio.Views
             boxViewStyle.Setters.Add(new Setter
             {
                 Property = BoxView.ColorProperty,
-                Value = new AppThemeBinding { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] })
             });
             return boxViewStyle;
         }

@@ -14,12 +14,12 @@ namespace SelvoLio.Views
             buttonStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = Resources["Black"], Dark = Resources["White"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Black"], Dark = Resources["White"] })
             });
             buttonStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = Resources["Gray100"], Dark = Resources["Gray600"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray100"], Dark = Resources["Gray600"] })
             });
             buttonStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
@@ -63,14 +63,14 @@ namespace SelvoLio.Views
             disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = Resources["Gray400"], Dark = Resources["Gray200"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray400"], Dark = Resources["Gray200"] })
             });
             disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 // In dark mode Disabled keeps the Gray600 background of the base style, so only
                 // the text colour marks the button as disabled there.
                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = Resources["Gray200"], Dark = Resources["Gray600"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray200"], Dark = Resources["Gray600"] })
             });
             commonStates.States.Add(disabledState);
 
@@ -78,14 +78,14 @@ namespace SelvoLio.Views
             pressedState.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Button.TextColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = Resources["Gray950"], Dark = Resources["Gray200"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray950"], Dark = Resources["Gray200"] })
             });
             pressedState.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 // Pressed uses the same Ripple resource for both themes, so a press looks the same
                 // in light and dark mode.
                 Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding { Light = Resources["Ripple"], Dark = Resources["Ripple"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Ripple"], Dark = Resources["Ripple"] })
             });
             commonStates.States.Add(pressedState);
 

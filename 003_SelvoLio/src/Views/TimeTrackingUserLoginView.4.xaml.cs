@@ -24,11 +24,10 @@ public partial class TimeTrackingUserLoginView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray025"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         // Zero margin and padding keep the grid full-bleed.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
@@ -79,11 +78,10 @@ public partial class TimeTrackingUserLoginView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         return style;
     }

@@ -20,11 +20,10 @@ namespace SelvoLio.Views
 
         // AppThemeBinding re-resolves when the system theme switches, so the colour follows light
         // or dark without rebuilding the style.
-        AppThemeBinding textColor = new AppThemeBinding ()
-        {
+        global::Microsoft.Maui.Controls.BindingBase textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
           Light = (Color) __root.Resources ["Gray900"],
           Dark = (Color) __root.Resources ["White"]
-        };
+        });
         labelStyle.Setters.Add (new Setter () {Property = Label.TextColorProperty, Value = textColor});
         labelStyle.Setters.Add (new Setter () {Property = Label.FontFamilyProperty, Value = "OpenSansRegular"});
         labelStyle.Setters.Add (new Setter () {Property = Label.PaddingProperty, Value = new Thickness (0d)});
@@ -40,11 +39,10 @@ namespace SelvoLio.Views
 
         VisualState disabledState = new VisualState ();
         disabledState.Name = "Disabled";
-        AppThemeBinding disabledTextColor = new AppThemeBinding ()
-        {
+        global::Microsoft.Maui.Controls.BindingBase disabledTextColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
           Light = (Color) __root.Resources ["Gray300"],
           Dark = (Color) __root.Resources ["Gray600"]
-        };
+        });
         // The Disabled state overrides only the text colour; leaving the state sets its base value
         // back to the style's setter.
         disabledState.Setters.Add (new Setter () {Property = Label.TextColorProperty, Value = disabledTextColor});
@@ -70,11 +68,10 @@ namespace SelvoLio.Views
         pageStyle.Setters.Add (new Setter () {Property = iOSPage.UseSafeAreaProperty, Value = false});
         pageStyle.Setters.Add (new Setter () {Property = Page.PaddingProperty, Value = new DynamicResource ("PageSafeAreaPadding")});
 
-        AppThemeBinding backgroundColor = new AppThemeBinding ()
-        {
+        global::Microsoft.Maui.Controls.BindingBase backgroundColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
           Light = (Color) __root.Resources ["White"],
           Dark = (Color) __root.Resources ["Black"]
-        };
+        });
         pageStyle.Setters.Add (new Setter () {Property = VisualElement.BackgroundColorProperty, Value = backgroundColor});
 
         return pageStyle;

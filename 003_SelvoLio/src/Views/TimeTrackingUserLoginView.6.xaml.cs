@@ -14,11 +14,10 @@ public partial class TimeTrackingUserLoginView : ContentPage
     {
         // AppThemeBinding re-evaluates when the system theme changes, so the stroke follows
         // light/dark without rebuilding the style.
-        var stroke = new AppThemeBinding
-        {
+        var stroke = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray200"],
             Dark = (Color)Resources["Gray500"]
-        };
+        });
 
         var style = new Style(typeof(Border));
         style.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = stroke });
@@ -33,11 +32,10 @@ public partial class TimeTrackingUserLoginView : ContentPage
     {
         // Dark separators on light theme, light separators on dark, keeping contrast against the
         // page.
-        var color = new AppThemeBinding
-        {
+        var color = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray950"],
             Dark = (Color)Resources["Gray200"]
-        };
+        });
 
         var style = new Style(typeof(BoxView));
         style.Setters.Add(new Setter { Property = BoxView.ColorProperty, Value = color });

@@ -12,8 +12,8 @@ public partial class TimeTrackingUserLoginView : ContentPage
         Resources.Add(new Style(typeof(Button))
         {
             Setters = {
-            new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"] } },
-            new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] } },
+            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"] }) },
+            new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] }) },
             new Setter { Property = Button.FontFamilyProperty, Value = (string)Resources["DefaultFontFamily"] },
             new Setter { Property = Button.FontSizeProperty, Value = (double)Resources["FontSizeNormal"] },
             new Setter { Property = Button.CornerRadiusProperty, Value = 8 },
@@ -38,8 +38,8 @@ public partial class TimeTrackingUserLoginView : ContentPage
                                 Name = "Disabled",
                                 Setters =
                                 {
-                                    new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"] } },
-                                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] } }
+                                    new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"] }) },
+                                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] }) }
                                 }
                             },
                             new VisualState
@@ -47,8 +47,8 @@ public partial class TimeTrackingUserLoginView : ContentPage
                                 Name = "Pressed",
                                 Setters =
                                 {
-                                    new Setter { Property = Button.TextColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] } },
-                                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = new AppThemeBinding { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] } }
+                                    new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] }) },
+                                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] }) }
                                 }
                             },
                         }

@@ -52,8 +52,6 @@ public partial class TpeTechAdminView : ContentPage
             Light = (Color)Resources[lightKey],
             Dark = (Color)Resources[darkKey]
         };
-        // ProvideValue is called with a null service provider; this only works while the extension
-        // never asks the provider for anything, since the Light and Dark colours are already set.
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+        return AppThemeBindings.Create(extension);
     }
 }

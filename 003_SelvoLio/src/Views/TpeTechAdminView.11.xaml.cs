@@ -17,7 +17,7 @@ namespace SelvoLio.Views
         private Style CreateSwitchStyle() => new Style(typeof(Switch))
         {
             Setters = {
-                new Setter { Property = Switch.OnColorProperty, Value = new AppThemeBinding { Light = ((Color)Resources["Primary"]), Dark = ((Color)Resources["White"])} },
+                new Setter { Property = Switch.OnColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = ((Color)Resources["Primary"]), Dark = ((Color)Resources["White"])}) },
                 new Setter { Property = Switch.ThumbColorProperty, Value = ((Color)Resources["White"]), },
                 new Setter {
                     Property = VisualStateManager.VisualStateGroupsProperty,
@@ -37,8 +37,8 @@ namespace SelvoLio.Views
                                 new VisualState {
                                                         Name = "Disabled",
                                     Setters = {
-                                        new Setter { Property = Switch.OnColorProperty, Value = new AppThemeBinding { Light = ((Color)Resources["Gray300"]), Dark = ((Color)Resources["Gray600"])} },
-                                        new Setter { Property = Switch.ThumbColorProperty, Value = new AppThemeBinding { Light = ((Color)Resources["Gray300"]), Dark = ((Color)Resources["Gray600"])} },
+                                        new Setter { Property = Switch.OnColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = ((Color)Resources["Gray300"]), Dark = ((Color)Resources["Gray600"])}) },
+                                        new Setter { Property = Switch.ThumbColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = ((Color)Resources["Gray300"]), Dark = ((Color)Resources["Gray600"])}) },
                                     }
 
 
@@ -46,8 +46,8 @@ namespace SelvoLio.Views
                                 new VisualState {
                                                         Name = "On",
                                     Setters = {
-                                        new Setter { Property = Switch.OnColorProperty, Value = new AppThemeBinding { Light = ((Color)Resources["Secondary"]), Dark = ((Color)Resources["Gray200"])} },
-                                        new Setter { Property = Switch.ThumbColorProperty, Value = new AppThemeBinding { Light = ((Color)Resources["Primary"]), Dark = ((Color)Resources["White"])} },
+                                        new Setter { Property = Switch.OnColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = ((Color)Resources["Secondary"]), Dark = ((Color)Resources["Gray200"])}) },
+                                        new Setter { Property = Switch.ThumbColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = ((Color)Resources["Primary"]), Dark = ((Color)Resources["White"])}) },
                                     }
 
 
@@ -55,7 +55,7 @@ namespace SelvoLio.Views
                                 new VisualState {
                                                         Name = "Off",
                                     Setters = {
-                                        new Setter { Property = Switch.ThumbColorProperty, Value = new AppThemeBinding { Light = ((Color)Resources["Gray400"]), Dark = ((Color)Resources["Gray500"])} },
+                                        new Setter { Property = Switch.ThumbColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = ((Color)Resources["Gray400"]), Dark = ((Color)Resources["Gray500"])}) },
                                     }
 
 

@@ -57,11 +57,10 @@ public partial class TpeTechAdminView : global::Microsoft.Maui.Controls.ContentP
         // Gray900 and White are never added in AddPageResources, so this indexer lookup only
         // succeeds if the page or an ancestor dictionary already holds them; otherwise it throws
         // KeyNotFoundException. Hence AddPageResources must run after those keys are reachable.
-        var textColor = new AppThemeBinding
-        {
+        var textColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray900"],
             Dark = (Color)Resources["White"]
-        };
+        });
         style.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = textColor });
         return style;
     }

@@ -14,7 +14,7 @@ public partial class TpeTechAdminView : Microsoft.Maui.Controls.ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
 		});
 		style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
 		style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
@@ -34,7 +34,7 @@ public partial class TpeTechAdminView : Microsoft.Maui.Controls.ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"] })
 		});
 		style.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = GetIdiomFontSize("FontSizeLarge", "FontSizeNormal") });
 		return style;

@@ -33,7 +33,7 @@ public partial class TpeTechAdminView : ContentPage
 			baseLabelStyle.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding { Light = gray900, Dark = white }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray900, Dark = white })
 			});
 			baseLabelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
 			baseLabelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -51,7 +51,7 @@ public partial class TpeTechAdminView : ContentPage
 			disabled.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding { Light = gray300, Dark = gray600 }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray300, Dark = gray600 })
 			});
 			commonStates.States.Add(disabled);
 
@@ -86,7 +86,7 @@ public partial class TpeTechAdminView : ContentPage
 			pageStyle.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding { Light = white, Dark = black }
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = white, Dark = black })
 			});
 
 			return pageStyle;

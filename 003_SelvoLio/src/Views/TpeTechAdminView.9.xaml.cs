@@ -18,11 +18,10 @@ public partial class TpeTechAdminView : ContentPage
         {
             var borderStyle = new Style(typeof(Border));
 
-            var stroke = new AppThemeBinding
-            {
+            var stroke = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)__root.Resources["Gray200"],
                 Dark = (Color)__root.Resources["Gray500"]
-            };
+            });
             borderStyle.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = stroke });
             borderStyle.Setters.Add(new Setter
             {
@@ -39,11 +38,10 @@ public partial class TpeTechAdminView : ContentPage
         {
             var checkBoxStyle = new Style(typeof(CheckBox));
 
-            var color = new AppThemeBinding
-            {
+            var color = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)__root.Resources["Primary"],
                 Dark = (Color)__root.Resources["White"]
-            };
+            });
             checkBoxStyle.Setters.Add(new Setter { Property = CheckBox.ColorProperty, Value = color });
 
             // The group and state names must match the ones the visual state manager uses, or the
@@ -54,11 +52,10 @@ public partial class TpeTechAdminView : ContentPage
             commonStates.States.Add(normal);
 
             var disabled = new VisualState { Name = "Disabled" };
-            var disabledColor = new AppThemeBinding
-            {
+            var disabledColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)__root.Resources["Gray300"],
                 Dark = (Color)__root.Resources["Gray600"]
-            };
+            });
             disabled.Setters.Add(new Setter { Property = CheckBox.ColorProperty, Value = disabledColor });
             commonStates.States.Add(disabled);
 

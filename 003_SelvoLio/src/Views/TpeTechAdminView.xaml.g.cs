@@ -22,7 +22,7 @@ namespace SelvoLio.Views
 
                 var white = (Color)__root.Resources["White"];
                 var black = (Color)__root.Resources["Black"];
-                var border_backgroundcolor = new AppThemeBinding { Light = white, Dark = black };
+                var border_backgroundcolor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = white, Dark = black });
                 border_controlTemplate.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = border_backgroundcolor });
 
                 border_controlTemplate.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = new BrushTypeConverter().ConvertFromInvariantString("#E5E5E5") as Brush });
@@ -40,7 +40,7 @@ namespace SelvoLio.Views
 
                 var white = (Color)__root.Resources["White"];
                 var black = (Color)__root.Resources["Black"];
-                var label_textcolor = new AppThemeBinding { Light = black, Dark = white };
+                var label_textcolor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = black, Dark = white });
                 label_controlTemplate.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = label_textcolor });
 
                 double label_fontsize = new OnIdiom<double> { Default = double2, Phone = double1, Tablet = double2 };
@@ -54,7 +54,7 @@ namespace SelvoLio.Views
 
                 var gray025 = (Color)__root.Resources["Gray025"];
                 var gray600 = (Color)__root.Resources["Gray600"];
-                var grid_backgroundcolor = new AppThemeBinding { Light = gray025, Dark = gray600 };
+                var grid_backgroundcolor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray025, Dark = gray600 });
                 grid_controlTemplate.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = grid_backgroundcolor });
 
                 grid_controlTemplate.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });

@@ -17,7 +17,7 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = ActivityIndicator.ColorProperty,
-                Value = new AppThemeBinding { Light = primary, Dark = white }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = primary, Dark = white })
             });
             return style;
         }

@@ -49,22 +49,20 @@ public partial class UIChoiceEntryView : ContentView
         disabled.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray200"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
 
         var pressed = new VisualState { Name = "Pressed" };
         pressed.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Ripple"],
                 Dark = (Color)Resources["Ripple"]
-            }
+            })
         });
 
         var commonStates = new VisualStateGroup { Name = "CommonStates" };

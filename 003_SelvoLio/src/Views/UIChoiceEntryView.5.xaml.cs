@@ -19,11 +19,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray900"],
                     Dark = (Color)Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Setter
             {
@@ -54,11 +53,10 @@ namespace SelvoLio.Views
             disabledState.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray300"],
                     Dark = (Color)Resources["Gray600"]
-                }
+                })
             });
 
             // The group must be named CommonStates, because the visual state manager moves
@@ -88,11 +86,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Border.StrokeProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray200"],
                     Dark = (Color)Resources["Gray500"]
-                }
+                })
             });
             // A plain rectangle keeps the outline square-cornered.
             style.Setters.Add(new Setter

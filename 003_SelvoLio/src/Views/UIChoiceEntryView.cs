@@ -23,8 +23,8 @@ namespace SelvoLio.Views
             Self = this;
             Resources = resourceDictionary;
 
-            AppThemeBinding Themed(string lightKey, string darkKey) =>
-                new AppThemeBinding { Light = Resources[lightKey], Dark = Resources[darkKey] };
+            global::Microsoft.Maui.Controls.BindingBase Themed(string lightKey, string darkKey) =>
+                AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources[lightKey], Dark = Resources[darkKey] });
 
             resourceDictionary["IconClose"] = "\uE5CD";
             resourceDictionary["IconArrowDropDown"] = "\uE5C5";

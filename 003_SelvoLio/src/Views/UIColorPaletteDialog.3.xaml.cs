@@ -19,11 +19,10 @@ public partial class UIColorPaletteDialog : ContentPage
 			Color dark = (Color)((VisualElement)__root).Resources["Gray500"];
 			// The binding re-evaluates when the app theme switches, so one style serves both
 			// modes.
-			AppThemeBinding appThemeBinding = new AppThemeBinding
-			{
+			global::Microsoft.Maui.Controls.BindingBase appThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = light,
 				Dark = dark
-			};
+			});
 			Style style = new Style(typeof(Border));
 			style.Setters.Add(new Setter
 			{
@@ -55,11 +54,10 @@ public partial class UIColorPaletteDialog : ContentPage
 		{
 			Color light = (Color)((VisualElement)__root).Resources["Gray950"];
 			Color dark = (Color)((VisualElement)__root).Resources["Gray200"];
-			AppThemeBinding appThemeBinding = new AppThemeBinding
-			{
+			global::Microsoft.Maui.Controls.BindingBase appThemeBinding = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = light,
 				Dark = dark
-			};
+			});
 			Style style = new Style(typeof(BoxView));
 			style.Setters.Add(new Setter
 			{

@@ -54,11 +54,11 @@ namespace SelvoLio.Views
       /// Reads both keys from the root element's own Resources at call time; a missing key throws,
       /// and a resource that is not a Color fails the cast.
       /// </summary>
-      private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+      private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
       {
         Color light = (Color)((VisualElement)__root).Resources[lightKey];
         Color dark = (Color)((VisualElement)__root).Resources[darkKey];
-        return new AppThemeBinding { Light = light, Dark = dark };
+        return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
       }
     }
   }

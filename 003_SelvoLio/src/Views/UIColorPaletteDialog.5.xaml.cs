@@ -23,11 +23,10 @@ public partial class UIColorPaletteDialog : ContentPage
 		entryStyle.Setters.Add(new Setter
 		{
 			Property = Entry.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Black"],
 				Dark = (Color)Resources["White"]
-			}
+			})
 		});
 		entryStyle.Setters.Add(new Setter
 		{
@@ -47,11 +46,10 @@ public partial class UIColorPaletteDialog : ContentPage
 		entryStyle.Setters.Add(new Setter
 		{
 			Property = Entry.PlaceholderColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray400"],
 				Dark = (Color)Resources["Gray500"]
-			}
+			})
 		});
 
 		// The group and state names must match what MAUI's VisualStateManager uses. Keeping an
@@ -64,11 +62,10 @@ public partial class UIColorPaletteDialog : ContentPage
 		disabledState.Setters.Add(new Setter
 		{
 			Property = Entry.TextColorProperty,
-			Value = new AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)Resources["Gray300"],
 				Dark = (Color)Resources["Gray600"]
-			}
+			})
 		});
 		commonStates.States.Add(disabledState);
 

@@ -12,13 +12,13 @@ namespace SelvoLio.Views {
                     Setters = {
                         new global::Microsoft.Maui.Controls.Setter() {
                             Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                            Value = new global::Microsoft.Maui.Controls.AppThemeBinding() {
+                            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                 // Colours are read from the resources once, when the style is
                                 // built, so later changes to these entries are not picked up. A
                                 // missing key or a non-Color value throws here.
                                 Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"],
                                 Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"],
-                            }
+                            })
                         },
                         new global::Microsoft.Maui.Controls.Setter() {
                             Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty,
@@ -55,10 +55,10 @@ namespace SelvoLio.Views {
                                             Setters = {
                                                 new global::Microsoft.Maui.Controls.Setter() {
                                                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                                                    Value = new global::Microsoft.Maui.Controls.AppThemeBinding() {
+                                                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                         Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"],
                                                         Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"],
-                                                    }
+                                                    })
                                                 },
                                             }
                                         },
@@ -95,10 +95,10 @@ namespace SelvoLio.Views {
                         },
                         new global::Microsoft.Maui.Controls.Setter() {
                             Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                            Value = new global::Microsoft.Maui.Controls.AppThemeBinding() {
+                            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                 Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"],
                                 Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Black"],
-                            }
+                            })
                         },
                     },
                 };

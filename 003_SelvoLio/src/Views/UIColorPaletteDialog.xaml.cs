@@ -30,7 +30,7 @@ public partial class UIColorPaletteDialog : ContentPage
     private static BindingBase ThemeBinding(object light, object dark)
     {
         var extension = new AppThemeBindingExtension { Light = light, Dark = dark };
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+        return AppThemeBindings.Create(extension);
     }
 
     private Style CreateCardBorderStyle()

@@ -13,11 +13,10 @@ namespace SelvoLio.Views
             Setter textColorSetter = new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray900"],
                     Dark = (Color)Resources["White"]
-                }
+                })
             };
             style.Setters.Add(textColorSetter);
 
@@ -63,11 +62,10 @@ namespace SelvoLio.Views
             disabledState.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray300"],
                     Dark = (Color)Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabledState);
 

@@ -111,13 +111,12 @@ namespace SelvoLio.Views
         /// cast throws while the style is being built; the binding then swaps colours when the app
         /// theme changes.
         /// </summary>
-        private AppThemeBinding CreateThemeColor(string lightKey, string darkKey)
+        private global::Microsoft.Maui.Controls.BindingBase CreateThemeColor(string lightKey, string darkKey)
         {
-            return new AppThemeBinding
-            {
+            return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources[lightKey],
                 Dark = (Color)Resources[darkKey]
-            };
+            });
         }
 
         #endregion

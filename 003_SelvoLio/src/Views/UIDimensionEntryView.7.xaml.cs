@@ -15,11 +15,10 @@ public partial class UIDimensionEntryView : ContentView
     {
         Style style = new Style(typeof(ImageButton));
 
-        AppThemeBinding normalBackground = new AppThemeBinding
-        {
+        global::Microsoft.Maui.Controls.BindingBase normalBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray100"],
             Dark = (Color)Resources["Gray600"]
-        };
+        });
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
@@ -49,11 +48,10 @@ public partial class UIDimensionEntryView : ContentView
         VisualState disabled = new VisualState { Name = "Disabled" };
         // Dark uses Gray600, the same as the normal background, so in dark theme a disabled button
         // keeps its normal colour.
-        AppThemeBinding disabledBackground = new AppThemeBinding
-        {
+        global::Microsoft.Maui.Controls.BindingBase disabledBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Gray200"],
             Dark = (Color)Resources["Gray600"]
-        };
+        });
         disabled.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
@@ -64,11 +62,10 @@ public partial class UIDimensionEntryView : ContentView
         VisualState pressed = new VisualState { Name = "Pressed" };
         // Both themes resolve to the same Ripple colour, so pressing looks identical in light and
         // dark.
-        AppThemeBinding pressedBackground = new AppThemeBinding
-        {
+        global::Microsoft.Maui.Controls.BindingBase pressedBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources["Ripple"],
             Dark = (Color)Resources["Ripple"]
-        };
+        });
         pressed.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,

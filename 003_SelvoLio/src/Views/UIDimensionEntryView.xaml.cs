@@ -33,7 +33,7 @@ namespace SelvoLio.Views
 			var ripple = new Color(0f, 0f, 0f, 0.2509804f);
 			var primary = new Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
 
-			static AppThemeBinding Theme(object light, object dark) => new AppThemeBinding { Light = light, Dark = dark };
+			static global::Microsoft.Maui.Controls.BindingBase Theme(object light, object dark) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 			static Setter Set(BindableProperty property, object value) => new Setter { Property = property, Value = value };
 
 			var nameScope = NameScope.GetNameScope(this) ?? new NameScope();

@@ -109,11 +109,10 @@ namespace SelvoLio.Views
 			disabledState.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)FindResource("Gray200"),
 					Dark = (Color)FindResource("Gray600")
-				}
+				})
 			});
 			commonStates.States.Add(disabledState);
 
@@ -122,11 +121,10 @@ namespace SelvoLio.Views
 			pressedState.Setters.Add(new Setter
 			{
 				Property = VisualElement.BackgroundColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)FindResource("Ripple"),
 					Dark = (Color)FindResource("Ripple")
-				}
+				})
 			});
 			commonStates.States.Add(pressedState);
 

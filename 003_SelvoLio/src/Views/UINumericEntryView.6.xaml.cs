@@ -19,7 +19,7 @@ public partial class UINumericEntryView : ContentView
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = normalLight, Dark = normalDark }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = normalLight, Dark = normalDark })
         });
         style.Setters.Add(new Setter { Property = ImageButton.CornerRadiusProperty, Value = 8 });
         style.Setters.Add(new Setter { Property = ImageButton.PaddingProperty, Value = new Thickness(10d) });
@@ -41,7 +41,7 @@ public partial class UINumericEntryView : ContentView
         disabledState.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = disabledLight, Dark = disabledDark }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = disabledLight, Dark = disabledDark })
         });
         commonStates.States.Add(disabledState);
 
@@ -52,7 +52,7 @@ public partial class UINumericEntryView : ContentView
         pressedState.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = pressedLight, Dark = pressedDark }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = pressedLight, Dark = pressedDark })
         });
         commonStates.States.Add(pressedState);
 

@@ -31,7 +31,7 @@ public partial class UINumericEntryView : ContentView
         var gray500 = Color.FromArgb("#6E6E6E");
         var fontSizeMedium = 18d;
 
-        AppThemeBinding Themed(object light, object dark) => new AppThemeBinding { Light = light, Dark = dark };
+        global::Microsoft.Maui.Controls.BindingBase Themed(object light, object dark) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 
         VisualStateGroupList CommonStates(BindableProperty property, object disabledValue, object pressedValue)
         {

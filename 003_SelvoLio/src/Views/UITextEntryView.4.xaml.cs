@@ -55,20 +55,18 @@ public partial class UITextEntryView : ContentView
             commonStates.States.Add(normal);
 
             var disabled = new VisualState { Name = "Disabled" };
-            var disabledBackground = new AppThemeBinding
-            {
+            var disabledBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)__root.Resources["Gray200"],
                 Dark = (Color)__root.Resources["Gray600"]
-            };
+            });
             disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = disabledBackground });
             commonStates.States.Add(disabled);
 
             var pressed = new VisualState { Name = "Pressed" };
-            var pressedBackground = new AppThemeBinding
-            {
+            var pressedBackground = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)__root.Resources["Ripple"],
                 Dark = (Color)__root.Resources["Ripple"]
-            };
+            });
             pressed.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = pressedBackground });
             commonStates.States.Add(pressed);
 

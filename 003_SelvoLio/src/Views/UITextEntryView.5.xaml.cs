@@ -16,7 +16,7 @@ public partial class UITextEntryView : ContentView
         {
             Setters =
             {
-                new Setter {Property = Label.TextColorProperty, Value = new AppThemeBinding {Light = (Color)this.Resources["Gray900"], Dark = (Color)this.Resources["White"]} },
+                new Setter {Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (Color)this.Resources["Gray900"], Dark = (Color)this.Resources["White"]}) },
                 new Setter {Property = Label.FontFamilyProperty, Value = "OpenSansRegular"  },
                 new Setter {Property = Label.PaddingProperty, Value = new Thickness(0) },
                 new Setter {Property = Label.MarginProperty, Value = new Thickness(0) },
@@ -49,11 +49,10 @@ public partial class UITextEntryView : ContentView
                                             // Overrides the base text colour only while disabled,
                                             // still switching with the light or dark theme.
                                             Property=Label.TextColorProperty,
-                                            Value = new AppThemeBinding 
-                                            {
+                                            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                                 Light=(Color)Resources["Gray300"],
                                                 Dark=(Color)Resources["Gray600"]
-                                            }
+                                            })
                                         }
                                     }
                                 }

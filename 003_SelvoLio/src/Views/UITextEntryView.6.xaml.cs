@@ -23,11 +23,10 @@ public partial class UITextEntryView : ContentView
 						new Setter
 						{
 							Property = ImageButton.BackgroundColorProperty,
-							Value = new AppThemeBinding
-							{
+							Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 								Light = (Color)this.Resources["Gray100"],
 								Dark = (Color)this.Resources["Gray600"]
-							}
+							})
 						},
 						new Setter
 						{
@@ -67,11 +66,10 @@ public partial class UITextEntryView : ContentView
 												Setters = { new Setter
 															{
 																Property = ImageButton.BackgroundColorProperty,
-																Value = new AppThemeBinding
-																{
+																Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 																	Light = (Color)this.Resources["Gray200"],
 																	Dark = (Color)this.Resources["Gray600"]
-																}
+																})
 															}
 														  }
 											},
@@ -81,11 +79,10 @@ public partial class UITextEntryView : ContentView
 												Setters = { new Setter
 															{
 																Property = ImageButton.BackgroundColorProperty,
-																Value = new AppThemeBinding
-																{
+																Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 																	Light = (Color)this.Resources["Ripple"],
 																	Dark = (Color)this.Resources["Ripple"]
-																}
+																})
 															}
 														  }
 											},

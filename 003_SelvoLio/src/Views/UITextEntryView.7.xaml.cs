@@ -17,11 +17,10 @@ public partial class UITextEntryView : ContentView
         entryStyle.Setters.Add(new Setter
         {
             Property = Entry.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = Resources["Black"],
                 Dark = Resources["White"]
-            }
+            })
         });
 
         entryStyle.Setters.Add(new Setter
@@ -46,11 +45,10 @@ public partial class UITextEntryView : ContentView
         entryStyle.Setters.Add(new Setter
         {
             Property = Entry.PlaceholderColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = Resources["Gray400"],
                 Dark = Resources["Gray500"]
-            }
+            })
         });
 
         var commonStates = new VisualStateGroup { Name = "CommonStates" };
@@ -64,11 +62,10 @@ public partial class UITextEntryView : ContentView
         disabledState.Setters.Add(new Setter
         {
             Property = Entry.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = Resources["Gray300"],
                 Dark = Resources["Gray600"]
-            }
+            })
         });
         commonStates.States.Add(disabledState);
 

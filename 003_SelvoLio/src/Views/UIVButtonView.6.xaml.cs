@@ -15,11 +15,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = Label.TextColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray900"],
                         Dark = (Color)__root.Resources["White"]
-                    }
+                    })
                 });
                 style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
                 style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -33,11 +32,10 @@ namespace SelvoLio.Views
                 disabled.Setters.Add(new Setter
                 {
                     Property = Label.TextColorProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray300"],
                         Dark = (Color)__root.Resources["Gray600"]
-                    }
+                    })
                 });
 
                 // The visual state manager matches these group and state names as spelled, so
@@ -63,11 +61,10 @@ namespace SelvoLio.Views
                 style.Setters.Add(new Setter
                 {
                     Property = Border.StrokeProperty,
-                    Value = new AppThemeBinding
-                    {
+                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                         Light = (Color)__root.Resources["Gray200"],
                         Dark = (Color)__root.Resources["Gray500"]
-                    }
+                    })
                 });
                 // A plain rectangle gives square corners, and the stroke stays one unit wide in
                 // both themes.

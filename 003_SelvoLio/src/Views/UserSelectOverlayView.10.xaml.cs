@@ -143,10 +143,10 @@ public partial class UserSelectOverlayView : ContentView
     /// KeyNotFoundException when it is absent. Every key used here must therefore be defined or
     /// merged into this view's Resources before the style is built.
     /// </summary>
-    private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+    private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
     {
         // AppThemeBinding picks Light or Dark from the current app theme and updates when the
         // theme changes at run time, so no re-styling is needed.
-        return new AppThemeBinding { Light = Resources[lightKey], Dark = Resources[darkKey] };
+        return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources[lightKey], Dark = Resources[darkKey] });
     }
 }

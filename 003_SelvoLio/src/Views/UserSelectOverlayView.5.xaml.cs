@@ -45,9 +45,7 @@ namespace SelvoLio.Views
                 Light = (global::Microsoft.Maui.Graphics.Color)this.Resources[lightKey],
                 Dark = (global::Microsoft.Maui.Graphics.Color)this.Resources[darkKey]
             };
-            // ProvideValue is given a null service provider, so this extension must not need one
-            // to build its binding.
-            return ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)themeBinding).ProvideValue(null);
+            return AppThemeBindings.Create(themeBinding);
         }
 
         private global::Microsoft.Maui.Controls.Style CreateBorderStyle()

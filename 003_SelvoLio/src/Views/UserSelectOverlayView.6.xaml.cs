@@ -40,11 +40,10 @@ public partial class UserSelectOverlayView : ContentView
         disabled.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray950"],
                 Dark = (Color)Resources["Gray200"]
-            }
+            })
         });
         // Disabled keeps a transparent background so only the text colour marks the state.
         disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
@@ -54,22 +53,20 @@ public partial class UserSelectOverlayView : ContentView
         pressed.Setters.Add(new Setter
         {
             Property = Button.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray950"],
                 Dark = (Color)Resources["Gray200"]
-            }
+            })
         });
         // Both theme branches use Ripple, so the pressed background looks the same in light and
         // dark themes.
         pressed.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Ripple"],
                 Dark = (Color)Resources["Ripple"]
-            }
+            })
         });
         commonStates.States.Add(pressed);
 

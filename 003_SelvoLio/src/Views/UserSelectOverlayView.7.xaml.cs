@@ -98,13 +98,12 @@ public partial class UserSelectOverlayView : global::Microsoft.Maui.Controls.Con
 				new global::Microsoft.Maui.Controls.Setter
 				{
 					Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-					Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-					{
+					Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 						// Both themes use the same Gray200 stroke, so only the background below
 						// changes with the theme.
 						Light = (global::Microsoft.Maui.Graphics.Color)Resources["Gray200"],
 						Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray200"]
-					}
+					})
 				},
 				new global::Microsoft.Maui.Controls.Setter
 				{
@@ -129,13 +128,12 @@ public partial class UserSelectOverlayView : global::Microsoft.Maui.Controls.Con
 				new global::Microsoft.Maui.Controls.Setter
 				{
 					Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-					Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-					{
+					Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 						// The card background switches between White and Black as the app theme
 						// changes.
 						Light = (global::Microsoft.Maui.Graphics.Color)Resources["White"],
 						Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Black"]
-					}
+					})
 				}
 			}
 		};

@@ -21,11 +21,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Border.StrokeProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["Gray200"],
                     Dark = (Color)Resources["Gray200"],
-                },
+                }),
             });
 
             style.Setters.Add(new Setter
@@ -51,11 +50,10 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Resources["White"],
                     Dark = (Color)Resources["Black"],
-                },
+                }),
             });
 
             return style;

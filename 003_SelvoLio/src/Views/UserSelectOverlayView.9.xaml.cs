@@ -15,11 +15,10 @@ public partial class UserSelectOverlayView : ContentView
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0) });
@@ -53,11 +52,10 @@ public partial class UserSelectOverlayView : ContentView
                                 new Setter
                                 {
                                     Property = Label.TextColorProperty,
-                                    Value = new AppThemeBinding
-                                    {
+                                    Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                                         Light = (Color)Resources["Gray300"],
                                         Dark = (Color)Resources["Gray600"]
-                                    }
+                                    })
                                 }
                             }
                         }
@@ -76,11 +74,10 @@ public partial class UserSelectOverlayView : ContentView
         style.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray200"],
                 Dark = (Color)Resources["Gray500"]
-            }
+            })
         });
         // The `as` cast yields null rather than throwing if the converter returns something other
         // than an IShape.

@@ -24,7 +24,7 @@ public partial class UserTaskFormOverlayView : ContentView
         disabledState.Setters.Add(new Setter
         {
             Property = Entry.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray300"], Dark = Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray300"], Dark = Resources["Gray600"] })
         });
 
         // Both states must share the CommonStates group, since the visual state manager switches
@@ -42,7 +42,7 @@ public partial class UserTaskFormOverlayView : ContentView
         style.Setters.Add(new Setter
         {
             Property = Entry.TextColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Black"], Dark = Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Black"], Dark = Resources["White"] })
         });
         // A transparent background lets the surrounding form container show through.
         style.Setters.Add(new Setter { Property = BackgroundColorProperty, Value = Colors.Transparent });
@@ -52,7 +52,7 @@ public partial class UserTaskFormOverlayView : ContentView
         style.Setters.Add(new Setter
         {
             Property = Entry.PlaceholderColorProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray400"], Dark = Resources["Gray500"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray400"], Dark = Resources["Gray500"] })
         });
         style.Setters.Add(new Setter { Property = VisualStateManager.VisualStateGroupsProperty, Value = visualStateGroups });
 

@@ -127,7 +127,7 @@ namespace SelvoLio.Views
 
 				// Light and Dark both use Gray200, so the stroke stays the same across themes
 				// while the AppThemeBinding keeps the shape of the other styles.
-				var stroke = new AppThemeBinding {Light = (Color)Root.Resources["Gray200"], Dark = (Color)Root.Resources["Gray200"]};
+				var stroke = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (Color)Root.Resources["Gray200"], Dark = (Color)Root.Resources["Gray200"]});
 				var strokeSetter = new Setter {Property = Border.StrokeProperty, Value = stroke};
 				style.Setters.Add(strokeSetter);
 
@@ -143,7 +143,7 @@ namespace SelvoLio.Views
 				var thicknessSetter = new Setter {Property = Border.StrokeThicknessProperty, Value = 1d};
 				style.Setters.Add(thicknessSetter);
 
-				var background = new AppThemeBinding {Light = (Color)Root.Resources["White"], Dark = (Color)Root.Resources["Gray900"]};
+				var background = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (Color)Root.Resources["White"], Dark = (Color)Root.Resources["Gray900"]});
 				var backgroundSetter = new Setter {Property = VisualElement.BackgroundColorProperty, Value = background};
 				style.Setters.Add(backgroundSetter);
 				return style;
@@ -154,7 +154,7 @@ namespace SelvoLio.Views
 				var style = new Style (typeof (Grid));
 
 				// Requires Gray025 and Gray600 in Root.Resources before this call.
-				var background = new AppThemeBinding {Light = (Color)Root.Resources["Gray025"], Dark = (Color)Root.Resources["Gray600"]};
+				var background = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (Color)Root.Resources["Gray025"], Dark = (Color)Root.Resources["Gray600"]});
 				var backgroundSetter = new Setter {Property = VisualElement.BackgroundColorProperty, Value = background};
 				style.Setters.Add(backgroundSetter);
 

@@ -39,7 +39,7 @@ namespace SelvoLio.Views
             disabled.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding { Light = gray950, Dark = gray200 }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray950, Dark = gray200 })
             });
             // Kept transparent so a disabled button shows no background.
             disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
@@ -51,12 +51,12 @@ namespace SelvoLio.Views
             pressed.Setters.Add(new Setter
             {
                 Property = Button.TextColorProperty,
-                Value = new AppThemeBinding { Light = gray950, Dark = gray200 }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray950, Dark = gray200 })
             });
             pressed.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = ripple, Dark = ripple }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = ripple, Dark = ripple })
             });
             commonStates.States.Add(pressed);
 

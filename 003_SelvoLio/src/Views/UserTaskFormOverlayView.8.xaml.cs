@@ -20,11 +20,10 @@ public partial class UserTaskFormOverlayView : ContentView
 			labelStyle.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray900"],
 					Dark = (Color)__root.Resources["White"]
-				}
+				})
 			});
 			labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
 			labelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -41,11 +40,10 @@ public partial class UserTaskFormOverlayView : ContentView
 			disabledState.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray300"],
 					Dark = (Color)__root.Resources["Gray600"]
-				}
+				})
 			});
 			commonStates.States.Add(disabledState);
 			VisualStateGroupList stateGroups = new VisualStateGroupList();
@@ -62,11 +60,10 @@ public partial class UserTaskFormOverlayView : ContentView
 			borderStyle.Setters.Add(new Setter
 			{
 				Property = Border.StrokeProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray200"],
 					Dark = (Color)__root.Resources["Gray500"]
-				}
+				})
 			});
 			// A plain Rectangle gives square corners.
 			borderStyle.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });
@@ -81,11 +78,10 @@ public partial class UserTaskFormOverlayView : ContentView
 			boxViewStyle.Setters.Add(new Setter
 			{
 				Property = BoxView.ColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray950"],
 					Dark = (Color)__root.Resources["Gray200"]
-				}
+				})
 			});
 			return boxViewStyle;
 		}

@@ -51,12 +51,11 @@ public partial class UserTaskFormOverlayView : global::Microsoft.Maui.Controls.C
     /// Each key must resolve in Resources to a Color, or the indexer or cast throws while the style
     /// is built; the binding then switches between the two colours as the theme changes.
     /// </summary>
-    private AppThemeBinding ThemeColor(string lightKey, string darkKey)
+    private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
     {
-        return new AppThemeBinding
-        {
+        return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
             Light = (Color)Resources[lightKey],
             Dark = (Color)Resources[darkKey]
-        };
+        });
     }
 }

@@ -17,11 +17,10 @@ namespace SelvoLio.Views
 					new global::Microsoft.Maui.Controls.Setter
 					{
 						Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-						Value = new AppThemeBinding
-						{
+						Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 							Light = (Color)Resources["Gray900"],
 							Dark = (Color)Resources["White"],
-						},
+						}),
 					},
 					new global::Microsoft.Maui.Controls.Setter
 					{
@@ -68,11 +67,10 @@ namespace SelvoLio.Views
 											new global::Microsoft.Maui.Controls.Setter
 											{
 												Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-												Value = new AppThemeBinding
-												{
+												Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 													Light = (Color)Resources["Gray300"],
 													Dark = (Color)Resources["Gray600"],
-												},
+												}),
 											},
 										},
 									},
@@ -108,11 +106,10 @@ namespace SelvoLio.Views
 					new global::Microsoft.Maui.Controls.Setter
 					{
 						Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-						Value = new AppThemeBinding
-						{
+						Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 							Light = (Color)Resources["White"],
 							Dark = (Color)Resources["Black"],
-						},
+						}),
 					},
 				},
 			};

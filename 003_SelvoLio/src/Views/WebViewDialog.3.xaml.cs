@@ -21,7 +21,7 @@ public partial class WebViewDialog : ContentPage
             var light = (Color)Owner.Resources["Gray200"];
             var dark = (Color)Owner.Resources["Gray500"];
             // The binding picks the light or dark grey as the app theme changes.
-            var stroke = new AppThemeBinding { Light = light, Dark = dark };
+            var stroke = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 
             style.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = stroke });
             style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });

@@ -57,6 +57,6 @@ public partial class WebViewDialog : ContentPage
         // Calls ProvideValue directly with no service provider, so the binding is built outside
         // XAML; it yields one binding that switches between the two colours when the app theme
         // changes.
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+        return AppThemeBindings.Create(extension);
     }
 }

@@ -35,8 +35,8 @@ public partial class WebViewDialog : ContentPage
 		resources.Add("TitleFontFamily", "NunitoRegular");
 		resources.Add("IconClose", "\uE5CD");
 
-		AppThemeBinding Themed(string lightKey, string darkKey) =>
-			new AppThemeBinding { Light = resources[lightKey], Dark = resources[darkKey] };
+		global::Microsoft.Maui.Controls.BindingBase Themed(string lightKey, string darkKey) =>
+			AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = resources[lightKey], Dark = resources[darkKey] });
 
 		// Keyed styles
 		var formBorderStyle = new Style(typeof(Border));
@@ -66,7 +66,7 @@ public partial class WebViewDialog : ContentPage
 		closeIcon.SetValue(FontImageSource.FontFamilyProperty, "MaterialIcons");
 		closeIcon.SetValue(FontImageSource.GlyphProperty, resources["IconClose"]);
 		closeIcon.SetValue(FontImageSource.SizeProperty, 36d);
-		closeIcon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+		closeIcon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 		headerCloseButtonStyle.Setters.Add(new Setter { Property = Button.ImageSourceProperty, Value = closeIcon });
 		resources.Add("HeaderCloseButtonStyle", headerCloseButtonStyle);
 
@@ -147,12 +147,11 @@ public partial class WebViewDialog : ContentPage
 		resources.Add(buttonStyle);
 
 		// Page
-		SetBinding(VisualElement.BackgroundColorProperty, new AppThemeBinding
-		{
+		SetBinding(VisualElement.BackgroundColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 			Light = resources["OpacityLight"],
 			Dark = resources["OpacityDark"],
 			Default = resources["OpacityLight"]
-		});
+		}));
 		Shell.SetNavBarIsVisible(this, false);
 
 		// Layout

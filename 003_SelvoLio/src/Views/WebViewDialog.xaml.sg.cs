@@ -10,13 +10,12 @@ public partial class WebViewDialog : global::Microsoft.Maui.Controls.ContentPage
         style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
         {
             Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-            Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 // Light and Dark both use Gray200, so the stroke colour stays the same in either
                 // theme. Only the background below follows the theme.
                 Light = (global::Microsoft.Maui.Graphics.Color)Resources["Gray200"],
                 Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray200"]
-            }
+            })
         });
         style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
         {
@@ -40,13 +39,12 @@ public partial class WebViewDialog : global::Microsoft.Maui.Controls.ContentPage
         style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
         {
             Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-            Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 // The fill follows the app theme, White in light mode and Gray900 in dark, while
                 // the stroke keeps its single colour.
                 Light = (global::Microsoft.Maui.Graphics.Color)Resources["White"],
                 Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray900"]
-            }
+            })
         });
         return style;
     }

@@ -73,9 +73,7 @@ public partial class WebViewView : ContentPage
             Light = Resources[lightKey],
             Dark = Resources[darkKey]
         };
-        // ProvideValue is given no service provider; the Light and Dark values are already fixed
-        // above, so the binding is built from them alone.
-        return extension.ProvideValue(null!);
+        return AppThemeBindings.Create(extension);
     }
 
     #endregion

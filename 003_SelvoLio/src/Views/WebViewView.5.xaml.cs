@@ -13,13 +13,12 @@ namespace SelvoLio.Views
 			style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 			{
 				Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-				Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					// The indexer throws if the key is missing and the cast throws if the value is
 					// not a Color, so these resources must exist before the style is built.
 					Light = (global::Microsoft.Maui.Graphics.Color)Resources["Gray900"],
 					Dark = (global::Microsoft.Maui.Graphics.Color)Resources["White"]
-				}
+				})
 			});
 			style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 			{
@@ -62,11 +61,10 @@ namespace SelvoLio.Views
 			disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 			{
 				Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-				Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (global::Microsoft.Maui.Graphics.Color)Resources["Gray300"],
 					Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray600"]
-				}
+				})
 			});
 			visualStateGroup.States.Add(disabledState);
 
@@ -102,11 +100,10 @@ namespace SelvoLio.Views
 			style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 			{
 				Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-				Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (global::Microsoft.Maui.Graphics.Color)Resources["White"],
 					Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Black"]
-				}
+				})
 			});
 			return style;
 		}

@@ -23,20 +23,18 @@ public partial class WebViewView :
 				// AppThemeBinding re-resolves when the system theme changes, so the text colour
 				// follows light and dark mode without rebuilding the style. The cast throws if the
 				// "Black" or "White" resource is missing or is not a Color.
-				setter.Value = new AppThemeBinding
-				{
+				setter.Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Black"],
 					Dark = (Color)__root.Resources["White"]
-				};
+				});
 				style.Setters.Add(setter);
 
 				setter = new global::Microsoft.Maui.Controls.Setter();
 				setter.Property = VisualElement.BackgroundColorProperty;
-				setter.Value = new AppThemeBinding
-				{
+				setter.Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray100"],
 					Dark = (Color)__root.Resources["Gray600"]
-				};
+				});
 				style.Setters.Add(setter);
 
 				setter = new global::Microsoft.Maui.Controls.Setter();
@@ -81,19 +79,17 @@ public partial class WebViewView :
 				visualState1.Name = "Disabled";
 				var stateSetter = new global::Microsoft.Maui.Controls.Setter();
 				stateSetter.Property = Button.TextColorProperty;
-				stateSetter.Value = new AppThemeBinding
-				{
+				stateSetter.Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray400"],
 					Dark = (Color)__root.Resources["Gray200"]
-				};
+				});
 				visualState1.Setters.Add(stateSetter);
 				stateSetter = new global::Microsoft.Maui.Controls.Setter();
 				stateSetter.Property = VisualElement.BackgroundColorProperty;
-				stateSetter.Value = new AppThemeBinding
-				{
+				stateSetter.Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray200"],
 					Dark = (Color)__root.Resources["Gray600"]
-				};
+				});
 				// In dark mode the Disabled background equals the base Gray600, so only the text
 				// colour signals the disabled state there.
 				visualState1.Setters.Add(stateSetter);
@@ -103,19 +99,17 @@ public partial class WebViewView :
 				visualState2.Name = "Pressed";
 				stateSetter = new global::Microsoft.Maui.Controls.Setter();
 				stateSetter.Property = Button.TextColorProperty;
-				stateSetter.Value = new AppThemeBinding
-				{
+				stateSetter.Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Gray950"],
 					Dark = (Color)__root.Resources["Gray200"]
-				};
+				});
 				visualState2.Setters.Add(stateSetter);
 				stateSetter = new global::Microsoft.Maui.Controls.Setter();
 				stateSetter.Property = VisualElement.BackgroundColorProperty;
-				stateSetter.Value = new AppThemeBinding
-				{
+				stateSetter.Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)__root.Resources["Ripple"],
 					Dark = (Color)__root.Resources["Ripple"]
-				};
+				});
 				visualState2.Setters.Add(stateSetter);
 				visualStateGroup.States.Add(visualState2);
 				visualStateGroupList.Add(visualStateGroup);

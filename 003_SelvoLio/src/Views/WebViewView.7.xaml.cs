@@ -20,11 +20,10 @@ public partial class WebViewView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = ActivityIndicator.ColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = Resources["Primary"],
                 Dark = Resources["White"]
-            }
+            })
         });
         return style;
     }

@@ -9,11 +9,10 @@ public partial class InactivityTimeoutDialog : global::CommunityToolkit.Maui.Vie
 		style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 		{
 			Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-			Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = FindStyleResource("Gray900"),
 				Dark = FindStyleResource("White")
-			}
+			})
 		});
 		style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 		{
@@ -56,11 +55,10 @@ public partial class InactivityTimeoutDialog : global::CommunityToolkit.Maui.Vie
 		disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 		{
 			Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-			Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-			{
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = FindStyleResource("Gray300"),
 				Dark = FindStyleResource("Gray600")
-			}
+			})
 		});
 		visualStateGroup.States.Add(disabledState);
 

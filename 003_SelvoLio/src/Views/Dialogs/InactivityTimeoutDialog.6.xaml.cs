@@ -55,9 +55,9 @@ public partial class InactivityTimeoutDialog : Popup
         /// Both theme keys are resolved immediately, so each must exist even when that theme is
         /// never shown.
         /// </summary>
-        private static AppThemeBinding ThemeValue(string lightKey, string darkKey)
+        private static global::Microsoft.Maui.Controls.BindingBase ThemeValue(string lightKey, string darkKey)
         {
-            return new AppThemeBinding { Light = FindResource(lightKey), Dark = FindResource(darkKey) };
+            return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = FindResource(lightKey), Dark = FindResource(darkKey) });
         }
 
         /// <summary>

@@ -16,8 +16,8 @@ public partial class ChoiceMachineOverlayView : ContentView
     /// </summary>
     private void InitializeComponent()
     {
-        AppThemeBinding ThemeColor(string lightKey, string darkKey) =>
-            new AppThemeBinding { Light = (Color)Resources[lightKey], Dark = (Color)Resources[darkKey] };
+        global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey) =>
+            AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources[lightKey], Dark = (Color)Resources[darkKey] });
 
         RelativeBindingSource ViewModelSource() =>
             new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ChoiceMachineOverlayViewModel), 1);
@@ -52,7 +52,7 @@ public partial class ChoiceMachineOverlayView : ContentView
             Glyph = (string)Resources["IconClose"],
             Size = 36
         };
-        closeIcon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+        closeIcon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
         var headerCloseButtonStyle = new Style(typeof(Button)) { BaseResourceKey = "HeaderButtonStyle" };
         headerCloseButtonStyle.Setters.Add(new Setter { Property = Button.ImageSourceProperty, Value = closeIcon });
         Resources.Add("HeaderCloseButtonStyle", headerCloseButtonStyle);

@@ -13,11 +13,10 @@ public partial class ChoiceMachineOverlayView
             global::Microsoft.Maui.Graphics.Color color5 = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"];
             // AppThemeBinding re-evaluates when the system theme changes, so the text switches
             // between dark gray on light and white on dark without rebuilding the style.
-            global::Microsoft.Maui.Controls.AppThemeBinding appTheme1 = new()
-            {
+            global::Microsoft.Maui.Controls.BindingBase appTheme1 = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = color4,
                 Dark = color5
-            };
+            });
             global::Microsoft.Maui.Controls.Setter setter29 = new()
             {
                 Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
@@ -49,11 +48,10 @@ public partial class ChoiceMachineOverlayView
             };
             global::Microsoft.Maui.Graphics.Color color6 = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"];
             global::Microsoft.Maui.Graphics.Color color7 = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"];
-            global::Microsoft.Maui.Controls.AppThemeBinding appTheme2 = new()
-            {
+            global::Microsoft.Maui.Controls.BindingBase appTheme2 = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = color6,
                 Dark = color7
-            };
+            });
             // Only the Disabled state overrides TextColor, giving the dimmed theme-dependent gray;
             // leaving Normal empty makes the label fall back to the base setter when re-enabled.
             global::Microsoft.Maui.Controls.Setter setter34 = new()
@@ -107,11 +105,10 @@ public partial class ChoiceMachineOverlayView
         {
             global::Microsoft.Maui.Graphics.Color color61 = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"];
             global::Microsoft.Maui.Graphics.Color color62 = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray500"];
-            global::Microsoft.Maui.Controls.AppThemeBinding appTheme3 = new()
-            {
+            global::Microsoft.Maui.Controls.BindingBase appTheme3 = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = color61,
                 Dark = color62
-            };
+            });
             global::Microsoft.Maui.Controls.Setter setter52 = new()
             {
                 Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,

@@ -18,11 +18,10 @@ public partial class ChoiceMachineOverlayView : ContentView
 
 			// Every key must exist in the resources and hold a Color, or the lookup or the cast
 			// throws while the style is built.
-			AppThemeBinding ThemeColor(string lightKey, string darkKey) => new AppThemeBinding
-			{
+			global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 				Light = (Color)resources[lightKey],
 				Dark = (Color)resources[darkKey]
-			};
+			});
 
 			Style style = new Style(typeof(Button));
 			style.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = ThemeColor("Black", "White") });

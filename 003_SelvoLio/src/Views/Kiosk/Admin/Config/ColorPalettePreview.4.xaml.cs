@@ -14,13 +14,12 @@ public partial class ColorPalettePreview : global::Microsoft.Maui.Controls.Conte
             labelStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     // Colours are read from the root resources when the style is built; a missing
                     // key throws here and a wrong type fails the cast.
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray900"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["White"],
-                },
+                }),
             });
             labelStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
@@ -52,11 +51,10 @@ public partial class ColorPalettePreview : global::Microsoft.Maui.Controls.Conte
             disabledState.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray300"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray600"],
-                },
+                }),
             });
 
             // The group must be named CommonStates for the visual state manager to drive Normal
@@ -88,11 +86,10 @@ public partial class ColorPalettePreview : global::Microsoft.Maui.Controls.Conte
             borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {
                 Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-                Value = new global::Microsoft.Maui.Controls.AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray200"],
                     Dark = (global::Microsoft.Maui.Graphics.Color)__root.Resources["Gray500"],
-                },
+                }),
             });
             borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
             {

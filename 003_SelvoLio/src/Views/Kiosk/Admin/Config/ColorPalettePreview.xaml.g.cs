@@ -44,14 +44,14 @@ namespace SelvoLio.Views.Kiosk.Admin.Config {
 			resources.Add("Gray500", gray500);
 
 			Style labelStyle = new Style(typeof(Label));
-			labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = gray900, Dark = white } });
+			labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray900, Dark = white }) });
 			labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = defaultFontFamily });
 			labelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
 			labelStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
 			labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = fontSizeNormal });
 			VisualState normalState = new VisualState { Name = "Normal" };
 			VisualState disabledState = new VisualState { Name = "Disabled" };
-			disabledState.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = gray300, Dark = gray600 } });
+			disabledState.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray300, Dark = gray600 }) });
 			VisualStateGroup commonStates = new VisualStateGroup { Name = "CommonStates" };
 			commonStates.States.Add(normalState);
 			commonStates.States.Add(disabledState);
@@ -68,7 +68,7 @@ namespace SelvoLio.Views.Kiosk.Admin.Config {
 			resources.Add(gridStyle);
 
 			Style borderStyle = new Style(typeof(Border));
-			borderStyle.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = new AppThemeBinding { Light = gray200, Dark = gray500 } });
+			borderStyle.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = gray200, Dark = gray500 }) });
 			borderStyle.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Microsoft.Maui.Controls.Shapes.Rectangle() });
 			borderStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
 			borderStyle.Setters.Add(new Setter { Property = Border.StrokeThicknessProperty, Value = 1d });
