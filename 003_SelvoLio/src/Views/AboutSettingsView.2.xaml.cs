@@ -57,7 +57,7 @@ public partial class AboutSettingsView : ContentPage {
 	{
 		var style = new Style(typeof(Grid));
 		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+		style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
 		style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
 		style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
 		return style;
@@ -67,7 +67,7 @@ public partial class AboutSettingsView : ContentPage {
 	/// These typed lambda bindings need the binding context to be an AboutSettingsViewModel.
 	/// </summary>
 	private static BindingBase CreateValidCommandBinding() =>
-		BindingBase.Create(static (AboutSettingsViewModel source) => source.ValidCommand);
+		new Binding(nameof(AboutSettingsViewModel.ValidCommand));
 
 	private static BindingBase CreateIsViewModelNameVisibleBinding() =>
 		BindingBase.Create(static (AboutSettingsViewModel source) => source.IsViewModelNameVisible);
@@ -76,5 +76,5 @@ public partial class AboutSettingsView : ContentPage {
 		BindingBase.Create(static (AboutSettingsViewModel source) => source.ViewModelName);
 
 	private static BindingBase CreateDisplayViewModelNameCommandBinding() =>
-		BindingBase.Create(static (AboutSettingsViewModel source) => source.DisplayViewModelNameCommand);
+		new Binding(nameof(AboutSettingsViewModel.DisplayViewModelNameCommand));
 }

@@ -74,7 +74,7 @@ public partial class AboutSettingsView : ContentPage
         });
         // Zero margin and padding let the grid background fill the page edge to edge.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0.0) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0.0) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0.0) });
         return style;
     }
 }

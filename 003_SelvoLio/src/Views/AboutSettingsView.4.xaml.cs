@@ -25,7 +25,7 @@ public partial class AboutSettingsView : global::Microsoft.Maui.Controls.Content
             // DynamicResource keeps margin and padding tracking later changes to the safe-area
             // resources, where a plain value would be read once and frozen.
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
             return style;
         }
 

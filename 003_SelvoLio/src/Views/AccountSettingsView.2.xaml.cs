@@ -12,7 +12,7 @@ namespace SelvoLio.Views
         /// stay a plain member access for the path to be derived from it.
         /// </summary>
         internal static BindingBase ValidCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.ValidCommand);
+            => new Binding(nameof(AccountSettingsViewModel.ValidCommand));
 
         /// <summary>
         /// Each call returns a new binding object; a BindingBase should not be shared between
@@ -25,10 +25,10 @@ namespace SelvoLio.Views
             => Binding.Create(static (AccountSettingsViewModel source) => source.ViewModelName);
 
         internal static BindingBase DisplayViewModelNameCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.DisplayViewModelNameCommand);
+            => new Binding(nameof(AccountSettingsViewModel.DisplayViewModelNameCommand));
 
         internal static BindingBase OptionsCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.OptionsCommand);
+            => new Binding(nameof(AccountSettingsViewModel.OptionsCommand));
 
         /// <summary>
         /// The source is cast to AccountSettingsViewModel, so the page's BindingContext must be
@@ -41,19 +41,19 @@ namespace SelvoLio.Views
             => Binding.Create(static (AccountSettingsViewModel source) => source.IsWebApiMode);
 
         internal static BindingBase LogoutCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.LogoutCommand);
+            => new Binding(nameof(AccountSettingsViewModel.LogoutCommand));
 
         internal static BindingBase SelectThemeCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.SelectThemeCommand);
+            => new Binding(nameof(AccountSettingsViewModel.SelectThemeCommand));
 
         internal static BindingBase SelectCultureCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.SelectCultureCommand);
+            => new Binding(nameof(AccountSettingsViewModel.SelectCultureCommand));
 
         internal static BindingBase OpenColorPaletteConfigurationCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.OpenColorPaletteConfigurationCommand);
+            => new Binding(nameof(AccountSettingsViewModel.OpenColorPaletteConfigurationCommand));
 
         internal static BindingBase SelectTimeToReloadKioskCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.SelectTimeToReloadKioskCommand);
+            => new Binding(nameof(AccountSettingsViewModel.SelectTimeToReloadKioskCommand));
 
         /// <summary>
         /// Items shown only in developer mode bind their visibility here.
@@ -62,9 +62,9 @@ namespace SelvoLio.Views
             => Binding.Create(static (AccountSettingsViewModel source) => source.IsDevMode);
 
         internal static BindingBase ReconnectCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.ReconnectCommand);
+            => new Binding(nameof(AccountSettingsViewModel.ReconnectCommand));
 
         internal static BindingBase ResetPosMachineCommandBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.ResetPosMachineCommand);
+            => new Binding(nameof(AccountSettingsViewModel.ResetPosMachineCommand));
     }
 }

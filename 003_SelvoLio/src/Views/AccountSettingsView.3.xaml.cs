@@ -91,7 +91,7 @@ public partial class AccountSettingsView : ContentPage
             var style = new Style(typeof(Grid));
             // Explicit zeros override any implicit Grid style, so children sit edge to edge.
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
             style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
             return style;

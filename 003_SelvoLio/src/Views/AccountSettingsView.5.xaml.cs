@@ -136,7 +136,7 @@ namespace SelvoLio.Views
                     Property = global::Microsoft.Maui.Controls.View.MarginProperty,
                     Value = new global::Microsoft.Maui.Thickness(0.0)
                 });
-                // Layout.PaddingProperty is used here instead of a Button or Border property
+                // Microsoft.Maui.Controls.Layout.PaddingProperty is used here instead of a Button or Border property
                 // because Grid derives from Layout.
                 style.Setters.Add(new global::Microsoft.Maui.Controls.Setter
                 {

@@ -30,7 +30,7 @@ public partial class AccountSettingsView : ContentPage
             })
         });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         return style;
     }
 
@@ -49,7 +49,7 @@ public partial class AccountSettingsView : ContentPage
         });
         style.Setters.Add(new Setter
         {
-            Property = Layout.PaddingProperty,
+            Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
             Value = new DynamicResource("PageHeaderSafeAreaPadding")
         });
         return style;

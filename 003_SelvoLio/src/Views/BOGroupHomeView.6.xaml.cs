@@ -17,7 +17,7 @@ public partial class BOGroupHomeView : ContentPage
 			{
 				new Setter { Property = BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray050"], Dark = (Color)Resources["Gray750"] }) },
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) }
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) }
 			}
 		});
 
@@ -43,7 +43,7 @@ public partial class BOGroupHomeView : ContentPage
 			{
 				new Setter { Property = BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray025"], Dark = (Color)Resources["Gray600"] }) },
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) }
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) }
 			}
 		});
 
@@ -55,7 +55,7 @@ public partial class BOGroupHomeView : ContentPage
 			Setters =
 			{
 				new Setter { Property = View.MarginProperty, Value = new Microsoft.Maui.Controls.Internals.DynamicResource("PageHeaderSafeAreaMargin") },
-				new Setter { Property = Layout.PaddingProperty, Value = new Microsoft.Maui.Controls.Internals.DynamicResource("PageHeaderSafeAreaPadding") }
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Microsoft.Maui.Controls.Internals.DynamicResource("PageHeaderSafeAreaPadding") }
 			}
 		});
 	}

@@ -1,6 +1,4 @@
 using System;
-using RenriLia.Kiosk.ViewModels.Common.CardTransaction;
-using RenriLia.Kiosk.ViewModels.Common.Overlays;
 using CommunityToolkit.Maui.Extensions;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;

@@ -17,7 +17,7 @@ public partial class CalculatorOverlayView : ContentView
         Binding.Create(static (CalculatorOverlayViewModel source) => (IRelayCommand)source.CharCommand);
 
     internal static BindingBase CreateValidCommandBinding() =>
-        Binding.Create(static (CalculatorOverlayViewModel source) => source.ValidCommand);
+        new Binding(nameof(CalculatorOverlayViewModel.ValidCommand));
 
     // ═══════════════════════════════════════════════════════════
     // Resources
@@ -71,7 +71,7 @@ public partial class CalculatorOverlayView : ContentView
         // Zeroing margin, padding and both spacings lets child cells sit edge to edge, so any gaps
         // come only from the children themselves.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         return style;

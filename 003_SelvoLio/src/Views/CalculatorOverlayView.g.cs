@@ -8,6 +8,9 @@ using SelvoLio.Converters;
 
 public partial class CalculatorOverlayView : ContentView
 {
+    private Border SheetBorder;
+    private RoundRectangle SheetShape;
+
     [System.Diagnostics.CodeAnalysis.MemberNotNull("SheetBorder")]
     [System.Diagnostics.CodeAnalysis.MemberNotNull("SheetShape")]
     private void InitializeComponent()
@@ -147,7 +150,7 @@ public partial class CalculatorOverlayView : ContentView
 
         var gridStyle = new Style(typeof(Grid));
         gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         resources.Add(gridStyle);

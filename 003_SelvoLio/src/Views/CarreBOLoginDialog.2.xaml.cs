@@ -63,7 +63,7 @@ public partial class CarreBOLoginDialog : ContentPage
     {
         var style = new Style(typeof(Grid));
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         return style;
@@ -74,11 +74,11 @@ public partial class CarreBOLoginDialog : ContentPage
     /// for these command bindings to resolve.
     /// </summary>
     private static BindingBase CreateDisplayViewModelNameCommandBinding() =>
-        Binding.Create(static (CarreBOLoginDialogModel vm) => vm.DisplayViewModelNameCommand);
+        new Binding(nameof(CarreBOLoginDialogModel.DisplayViewModelNameCommand));
 
     private static BindingBase CreateCancelCommandBinding() =>
-        Binding.Create(static (CarreBOLoginDialogModel vm) => vm.CancelCommand);
+        new Binding(nameof(CarreBOLoginDialogModel.CancelCommand));
 
     private static BindingBase CreateValidCommandBinding() =>
-        Binding.Create(static (CarreBOLoginDialogModel vm) => vm.ValidCommand);
+        new Binding(nameof(CarreBOLoginDialogModel.ValidCommand));
 }

@@ -81,7 +81,7 @@ namespace SelvoLio.Views
                 });
                 style.Setters.Add(new Setter
                 {
-                    Property = Layout.PaddingProperty,
+                    Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
                     Value = new Thickness(0),
                 });
                 return style;

@@ -85,7 +85,7 @@ public partial class CarreBOLoginDialog : ContentPage
 			{
 				new Setter { Property = VisualElement.BackgroundColorProperty, Value = ThemedValue(gray025, gray600) },
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0d) },
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) },
 			}
 		};
 		resourceDictionary["HeaderGridStyle"] = headerGridStyle;
@@ -178,7 +178,7 @@ public partial class CarreBOLoginDialog : ContentPage
 			Setters =
 			{
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0d) },
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) },
 				new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
 				new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
 			}

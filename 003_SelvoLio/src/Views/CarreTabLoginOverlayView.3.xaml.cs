@@ -66,7 +66,7 @@ public partial class CarreTabLoginOverlayView : ContentView
         var style = new Style(typeof(Grid));
         // Zeroed margin, padding and spacing let nested grids sit flush.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         return style;

@@ -44,7 +44,7 @@ namespace SelvoLio.Views
             gridStyle.Setters.Add(backgroundSetter);
 
             gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
 
             return gridStyle;
         }

@@ -22,7 +22,7 @@ namespace SelvoLio.Views
                     Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = lightBackground, Dark = darkBackground })
                 });
                 style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-                style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+                style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
                 return style;
             }
 
@@ -39,7 +39,7 @@ namespace SelvoLio.Views
                 });
                 style.Setters.Add(new Setter
                 {
-                    Property = Layout.PaddingProperty,
+                    Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
                     Value = new DynamicResource("PageHeaderSafeAreaPadding")
                 });
                 return style;

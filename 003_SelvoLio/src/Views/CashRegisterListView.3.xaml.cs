@@ -18,18 +18,18 @@ public partial class CashRegisterListView : ContentPage
 
         // Static lambdas give compiled, typed bindings. Renaming a view model member breaks the
         // build instead of failing silently at runtime.
-        ValidButton.SetBinding(Button.CommandProperty, static (CashRegisterListViewModel o) => o.ValidCommand);
+        ValidButton.SetBinding(Button.CommandProperty, nameof(CashRegisterListViewModel.ValidCommand));
         HeaderPanel.SetBinding(VisualElement.IsEnabledProperty, static (CashRegisterListViewModel o) => o.IsEnabled, BindingMode.TwoWay);
         ViewModelNameLabel.SetBinding(VisualElement.IsVisibleProperty, static (CashRegisterListViewModel o) => o.IsViewModelNameVisible, BindingMode.TwoWay);
         ViewModelNameLabel.SetBinding(Label.TextProperty, static (CashRegisterListViewModel o) => o.ViewModelName);
-        ViewModelNameGesture.SetBinding(TapGestureRecognizer.CommandProperty, static (CashRegisterListViewModel o) => o.DisplayViewModelNameCommand);
-        ShowOptionsGesture.SetBinding(TapGestureRecognizer.CommandProperty, static (CashRegisterListViewModel o) => o.ShowOptionsCommand);
+        ViewModelNameGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CashRegisterListViewModel.DisplayViewModelNameCommand));
+        ShowOptionsGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CashRegisterListViewModel.ShowOptionsCommand));
         FilterPanel.SetBinding(VisualElement.IsEnabledProperty, static (CashRegisterListViewModel o) => o.IsEnabled, BindingMode.TwoWay);
         // The tap gesture and ActiveOnlyButton both run SelectActiveDialogCommand, so either one
         // opens the same choice.
-        ActiveOnlyGesture.SetBinding(TapGestureRecognizer.CommandProperty, static (CashRegisterListViewModel o) => o.SelectActiveDialogCommand);
+        ActiveOnlyGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CashRegisterListViewModel.SelectActiveDialogCommand));
         ActiveOnlyEntry.SetBinding(Entry.TextProperty, static (CashRegisterListViewModel o) => o.ActiveOnly, BindingMode.TwoWay);
-        ActiveOnlyButton.SetBinding(Button.CommandProperty, static (CashRegisterListViewModel o) => o.SelectActiveDialogCommand);
+        ActiveOnlyButton.SetBinding(Button.CommandProperty, nameof(CashRegisterListViewModel.SelectActiveDialogCommand));
         NameFilterEntry.SetBinding(Entry.TextProperty, static (CashRegisterListViewModel o) => o.NameFilter, BindingMode.TwoWay);
         PosMachinesList.SetBinding(ItemsView.ItemsSourceProperty, static (CashRegisterListViewModel o) => o.PosMachines, BindingMode.TwoWay);
         EmptyCollectionView.SetBinding(VisualElement.IsVisibleProperty, static (CashRegisterListViewModel o) => o.IsCollectionEmpty, BindingMode.TwoWay);
@@ -43,11 +43,11 @@ public partial class CashRegisterListView : ContentPage
         OptionsPanel.SetBinding(VisualElement.IsVisibleProperty, static (CashRegisterListViewModel o) => o.OptionsVisible, BindingMode.TwoWay);
         // HideOptionsGesture reuses ShowOptionsCommand. That command therefore has to toggle
         // OptionsVisible for the panel to close.
-        HideOptionsGesture.SetBinding(TapGestureRecognizer.CommandProperty, static (CashRegisterListViewModel o) => o.ShowOptionsCommand);
+        HideOptionsGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CashRegisterListViewModel.ShowOptionsCommand));
         // Both developer actions are shown only while IsDevMode is true.
         AddNewMachineButton.SetBinding(VisualElement.IsVisibleProperty, static (CashRegisterListViewModel o) => o.IsDevMode);
-        AddNewMachineButton.SetBinding(Button.CommandProperty, static (CashRegisterListViewModel o) => o.AddNewMachineCommand);
+        AddNewMachineButton.SetBinding(Button.CommandProperty, nameof(CashRegisterListViewModel.AddNewMachineCommand));
         PosMachineProfilesButton.SetBinding(VisualElement.IsVisibleProperty, static (CashRegisterListViewModel o) => o.IsDevMode);
-        PosMachineProfilesButton.SetBinding(Button.CommandProperty, static (CashRegisterListViewModel o) => o.GoToPosMachineProfilListCommand);
+        PosMachineProfilesButton.SetBinding(Button.CommandProperty, nameof(CashRegisterListViewModel.GoToPosMachineProfilListCommand));
     }
 }

@@ -27,12 +27,6 @@ public partial class ChoiceOverlayView : ContentView
     /// </summary>
     private static readonly Color ShadowColor = Color.FromRgba(0, 0, 0, 64);
 
-    public ChoiceOverlayView()
-    {
-        
-        InitializeComponent();
-    }
-
     private static StringToColorConverter CreateStringToColorConverter()
     {
         return new StringToColorConverter();
@@ -79,7 +73,7 @@ public partial class ChoiceOverlayView : ContentView
     {
         var style = new Style(typeof(Grid));
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         return style;

@@ -45,7 +45,7 @@ public partial class ChoiceOverlayView : ContentView
     /// targets. The same holds for BindChoiceItems and BindValue.
     /// </summary>
     internal static BindingBase BindCancelCommand(BindingExtension extension) =>
-        Binding.Create(static (ChoiceOverlayViewModel source) => source.CancelCommand);
+        new Binding(nameof(ChoiceOverlayViewModel.CancelCommand));
 
     internal static BindingBase BindMessage(BindingExtension extension) =>
         Binding.Create(static (ChoiceOverlayViewModel source) => source.Message, mode: extension.Mode);

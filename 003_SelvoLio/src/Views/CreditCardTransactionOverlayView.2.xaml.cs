@@ -61,7 +61,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
         };
         // The command binding carries no colour, so when CancelCommand's CanExecute is false MAUI
         // disables the button on its own.
-        cancelButton.SetBinding(Button.CommandProperty, static (CreditCardTransactionOverlayViewModel vm) => vm.CancelCommand);
+        cancelButton.SetBinding(Button.CommandProperty, nameof(CreditCardTransactionOverlayViewModel.CancelCommand));
         cancelButton.SetBinding(Button.TextColorProperty, static (CreditCardTransactionOverlayViewModel vm) => vm.ColorPalette?.OnPrimary, BindingMode.OneWay);
         // Column 1 is Auto-sized, so the Cancel button keeps its natural width and the title in
         // the Star column takes the rest.

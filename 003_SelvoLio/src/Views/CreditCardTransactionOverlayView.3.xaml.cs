@@ -43,7 +43,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
 
 	internal static BindingBase CreatePrimaryColorBinding(BindingExtension extension) => BindingBase.Create(static (CreditCardTransactionOverlayViewModel source) => source.ColorPalette?.Primary, mode: extension.Mode);
 
-	internal static BindingBase CreateCancelCommandBinding(BindingExtension extension) => BindingBase.Create(static (CreditCardTransactionOverlayViewModel source) => source.CancelCommand);
+	internal static BindingBase CreateCancelCommandBinding(BindingExtension extension) => new Binding(nameof(CreditCardTransactionOverlayViewModel.CancelCommand));
 
 	/// <summary>
 	/// Both of these are the same Primary binding as CreatePrimaryColorBinding, kept as separate
@@ -53,7 +53,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
 
 	internal static BindingBase CreateThirdPrimaryColorBinding(BindingExtension extension) => BindingBase.Create(static (CreditCardTransactionOverlayViewModel source) => source.ColorPalette?.Primary, mode: extension.Mode);
 
-	internal static BindingBase CreateManualValidationCommandBinding(BindingExtension extension) => BindingBase.Create(static (CreditCardTransactionOverlayViewModel source) => source.ManualValidationCommand);
+	internal static BindingBase CreateManualValidationCommandBinding(BindingExtension extension) => new Binding(nameof(CreditCardTransactionOverlayViewModel.ManualValidationCommand));
 
 	internal static BindingBase CreateIsManualValidationVisibleBinding(BindingExtension extension) => BindingBase.Create(static (CreditCardTransactionOverlayViewModel source) => source.IsManualValidationVisible);
 

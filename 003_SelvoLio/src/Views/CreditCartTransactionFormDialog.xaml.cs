@@ -52,7 +52,7 @@ public partial class BOGroupLaunchView : ContentPage
         // one colour.
         style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = backgroundColor.GetBinding() });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
         return style;
     }
 
@@ -67,7 +67,7 @@ public partial class BOGroupLaunchView : ContentPage
         // DynamicResource keeps margin and padding tracking later changes to these keys,
         // overriding the zero values inherited from the base style.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
         return style;
     }
 }

@@ -25,7 +25,7 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             });
             // Zero margin and padding let the page grid fill the whole content area edge to edge.
             gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0.0) });
-            gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0.0) });
+            gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0.0) });
             return gridStyle;
         }
 
@@ -44,7 +44,7 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             });
             headerStyle.Setters.Add(new Setter
             {
-                Property = Layout.PaddingProperty,
+                Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
                 Value = new global::Microsoft.Maui.Controls.Internals.DynamicResource("PageHeaderSafeAreaPadding")
             });
             return headerStyle;

@@ -39,7 +39,7 @@ public partial class DeviceDiagnosticsView : ContentPage
     {
         var style = new Style(typeof(Grid));
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         // Zero spacing and zero margin or padding let child cells sit edge to edge across the full
         // width.
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
@@ -68,7 +68,7 @@ public partial class DeviceDiagnosticsView : ContentPage
         var dark = (Color)Resources["Gray600"];
         style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = CreateThemeBinding(light, dark) });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         return style;
     }
 }

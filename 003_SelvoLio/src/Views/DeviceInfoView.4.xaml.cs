@@ -90,7 +90,7 @@ public partial class DeviceInfoView : ContentPage
                 })
             });
             defaultViewGroup.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0.0) });
-            defaultViewGroup.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0.0) });
+            defaultViewGroup.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0.0) });
             return defaultViewGroup;
         }
     }

@@ -29,7 +29,7 @@ public partial class CashCounterView : ContentPage
             });
             style.Setters.Add(new Setter
             {
-                Property = Layout.PaddingProperty,
+                Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
                 Value = new Thickness(0.0)
             });
             return style;
@@ -52,7 +52,7 @@ public partial class CashCounterView : ContentPage
             });
             style.Setters.Add(new Setter
             {
-                Property = Layout.PaddingProperty,
+                Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
                 Value = new DynamicResource("PageHeaderSafeAreaPadding")
             });
             return style;

@@ -80,7 +80,7 @@ public partial class HubPairingView : ContentPage
             {
                 CreateThemeSetter(VisualElement.BackgroundColorProperty, gray025, gray600),
                 new Setter { Property = View.MarginProperty, Value = new Thickness(0d) },
-                new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+                new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) },
             },
         };
 
@@ -90,7 +90,7 @@ public partial class HubPairingView : ContentPage
             Setters =
             {
                 new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") },
-                new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") },
+                new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") },
             },
         };
 
@@ -145,7 +145,7 @@ public partial class HubPairingView : ContentPage
             Setters =
             {
                 new Setter { Property = View.MarginProperty, Value = new Thickness(0d) },
-                new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+                new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) },
                 new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
                 new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
             },
@@ -244,7 +244,7 @@ public partial class HubPairingView : ContentPage
         Shell.SetBackButtonBehavior(this, new BackButtonBehavior { IsEnabled = false, IsVisible = false });
 
         var validButton = new Button { Style = headerGoBackwardButtonStyle };
-        validButton.SetBinding(Button.CommandProperty, static (HubPairingViewModel vm) => vm.ValidCommand);
+        validButton.SetBinding(Button.CommandProperty, nameof(HubPairingViewModel.ValidCommand));
 
         var titleLabel = new Label { Style = labelTitleStyle, Text = "Appairage Hub" };
         Grid.SetColumn(titleLabel, 1);
@@ -269,7 +269,7 @@ public partial class HubPairingView : ContentPage
         errorLabel.SetBinding(Label.TextProperty, "Error");
 
         var scanButton = new Button { Text = "Scanner le QR de CarréPOS Plus" };
-        scanButton.SetBinding(Button.CommandProperty, static (HubPairingViewModel vm) => vm.ScanCommand);
+        scanButton.SetBinding(Button.CommandProperty, nameof(HubPairingViewModel.ScanCommand));
 
         var cameraView = new CameraView { HeightRequest = 300d };
         cameraView.SetBinding(CameraView.CameraEnabledProperty, static (HubPairingViewModel vm) => vm.IsScanning);
@@ -277,7 +277,7 @@ public partial class HubPairingView : ContentPage
         cameraView.OnDetectionFinished += OnDetectionFinished;
 
         var unpairButton = new Button { Text = "Désappairer" };
-        unpairButton.SetBinding(Button.CommandProperty, static (HubPairingViewModel vm) => vm.UnpairCommand);
+        unpairButton.SetBinding(Button.CommandProperty, nameof(HubPairingViewModel.UnpairCommand));
         unpairButton.SetBinding(VisualElement.IsVisibleProperty, "IsPaired");
 
         var busyIndicator = new ActivityIndicator();

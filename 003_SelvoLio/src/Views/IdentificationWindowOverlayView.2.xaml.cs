@@ -9,6 +9,9 @@ namespace SelvoLio.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class IdentificationWindowOverlayView : ContentView
 	{
+		private Border BorderCounter;
+		private Entry HiddenEntry;
+
 		/// <summary>
 		/// Builds the overlay in code; every colour binding resolves against the inherited
 		/// BindingContext's ColorPalette.
@@ -54,6 +57,7 @@ namespace SelvoLio.Views
 			cancelButton.SetBinding(Button.BorderColorProperty, new Binding("ColorPalette.Outline"));
 
 			HiddenEntry = new Entry { Opacity = 0 };
+			HiddenEntry.Completed += OnHiddenEntryCompleted;
 			HiddenEntry.SetBinding(Entry.TextColorProperty, new Binding("ColorPalette.OnSurface"));
 
 			card.Content = new VerticalStackLayout

@@ -58,7 +58,7 @@ namespace SelvoLio.Views
         private static Style CreateGridStyle() {
             var style = new Style(typeof(Grid));
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             // Zero spacing means gaps come only from explicit margins on children.
             style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
             style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });

@@ -1,4 +1,3 @@
-using Brimera.ApplicationObjects.Services;
 using Brimera.Objects;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
@@ -95,13 +94,13 @@ public partial class IdentificationWindowOverlayView : ContentView
 		
 		switch (outcome)
 		{
-			case EIdentificationOutcome.Success:
+			case EIdentificationOutcome.Authorized:
 				ViewModel.Confirm(user);
 				break;
 
 			default:
 				// Any outcome other than Success and UnknownCode is shown as insufficient rights.
-				ViewModel.Information = outcome == EIdentificationOutcome.UnknownCode
+				ViewModel.Information = outcome == EIdentificationOutcome.UnknownKey
 						? "CODE INCONNU"
 						: "ACCÈS REFUSÉ (DROITS INSUFFISANTS)";
 				break;

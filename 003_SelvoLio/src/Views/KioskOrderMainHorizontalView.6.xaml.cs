@@ -44,7 +44,7 @@ public partial class KioskOrderMainHorizontalView : ContentPage
             itemBorder.SetBinding(Border.StrokeShapeProperty, static (KioskProductItemModel item) => item.BorderCornerRadius);
 
             var touchGesture = new TapGestureRecognizer();
-            touchGesture.SetBinding(TapGestureRecognizer.CommandProperty, static (KioskProductItemModel item) => item.TouchItemCommand);
+            touchGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(KioskProductItemModel.TouchItemCommand));
             // Binding to the item itself passes the tapped product model to TouchItemCommand, so
             // one shared command can tell which tile was touched.
             touchGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, static (KioskProductItemModel item) => item);
@@ -95,14 +95,14 @@ public partial class KioskOrderMainHorizontalView : ContentPage
             // The grid gets its own tap recognizer, so a tap on the info area around the button
             // also runs ShowInfoProductCommand with the item as parameter.
             var infoGesture = new TapGestureRecognizer();
-            infoGesture.SetBinding(TapGestureRecognizer.CommandProperty, static (KioskProductItemModel item) => item.ShowInfoProductCommand);
+            infoGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(KioskProductItemModel.ShowInfoProductCommand));
             infoGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, static (KioskProductItemModel item) => item);
             infoGrid.GestureRecognizers.Add(infoGesture);
 
             var infoButton = new Button();
             // Only the command is bound here, with no CommandParameter, unlike the two tap
             // recognizers, which pass the item.
-            infoButton.SetBinding(Button.CommandProperty, static (KioskProductItemModel item) => item.ShowInfoProductCommand);
+            infoButton.SetBinding(Button.CommandProperty, nameof(KioskProductItemModel.ShowInfoProductCommand));
             infoButton.SetBinding(VisualElement.BackgroundColorProperty, static (KioskProductItemModel item) => item.ProductInfoLogoColorValue);
             infoGrid.Add(infoButton);
             // Added to row 0 last, so it sits above the picture and the unavailable overlay. With

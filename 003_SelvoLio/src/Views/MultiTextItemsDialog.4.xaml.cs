@@ -20,7 +20,7 @@ public partial class MultiTextItemsDialog : ContentPage {
 			Value = new Thickness(0.0)
 		});
 		style.Setters.Add(new Setter {
-			Property = Layout.PaddingProperty,
+			Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
 			Value = new Thickness(0.0)
 		});
 		return style;

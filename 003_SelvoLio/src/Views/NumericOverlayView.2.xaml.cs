@@ -100,7 +100,7 @@ public partial class NumericOverlayView : ContentView
         // Implicit grid style
         var gridStyle = new Style(typeof(Grid));
         AddSetter(gridStyle, View.MarginProperty, new Thickness(0d));
-        AddSetter(gridStyle, Layout.PaddingProperty, new Thickness(0d));
+        AddSetter(gridStyle, Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0d));
         AddSetter(gridStyle, Grid.ColumnSpacingProperty, 0d);
         AddSetter(gridStyle, Grid.RowSpacingProperty, 0d);
         resources.Add(gridStyle);

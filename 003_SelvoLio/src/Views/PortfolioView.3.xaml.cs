@@ -12,14 +12,14 @@ public partial class PortfolioView : ContentPage
     private void InitializeComponent()
     {
         var goBackwardButton = new Button();
-        goBackwardButton.SetBinding(Button.CommandProperty, static (PortfolioViewModel vm) => vm.GoBackwardCommand);
+        goBackwardButton.SetBinding(Button.CommandProperty, nameof(PortfolioViewModel.GoBackwardCommand));
 
         var viewModelNameText = new Label();
         viewModelNameText.SetBinding(VisualElement.IsVisibleProperty, static (PortfolioViewModel vm) => vm.IsViewModelNameVisible);
         viewModelNameText.SetBinding(Label.TextProperty, static (PortfolioViewModel vm) => vm.ViewModelName);
 
         var displayViewModelNameButton = new Button();
-        displayViewModelNameButton.SetBinding(Button.CommandProperty, static (PortfolioViewModel vm) => vm.DisplayViewModelNameCommand);
+        displayViewModelNameButton.SetBinding(Button.CommandProperty, nameof(PortfolioViewModel.DisplayViewModelNameCommand));
 
         var boolExample1Switch = new Switch();
         boolExample1Switch.SetBinding(Switch.IsToggledProperty, static (PortfolioViewModel vm) => vm.BoolExample1);
@@ -37,10 +37,10 @@ public partial class PortfolioView : ContentPage
         textExample1Entry.SetBinding(Entry.TextProperty, static (PortfolioViewModel vm) => vm.TextExample1);
 
         var clearText1Button = new Button();
-        clearText1Button.SetBinding(Button.CommandProperty, static (PortfolioViewModel vm) => vm.ClearText1Command);
+        clearText1Button.SetBinding(Button.CommandProperty, nameof(PortfolioViewModel.ClearText1Command));
 
         var showKeyboardForTextButton = new Button();
-        showKeyboardForTextButton.SetBinding(Button.CommandProperty, static (PortfolioViewModel vm) => vm.ShowKeyboardForTextCommand);
+        showKeyboardForTextButton.SetBinding(Button.CommandProperty, nameof(PortfolioViewModel.ShowKeyboardForTextCommand));
 
         var textExample2Label = new Label();
         textExample2Label.SetBinding(Label.TextProperty, static (PortfolioViewModel vm) => vm.TextExample2);
@@ -49,13 +49,13 @@ public partial class PortfolioView : ContentPage
         editorExample1Editor.SetBinding(Editor.TextProperty, static (PortfolioViewModel vm) => vm.EditorExample1);
 
         var clearEditor1Button = new Button();
-        clearEditor1Button.SetBinding(Button.CommandProperty, static (PortfolioViewModel vm) => vm.ClearEditor1Command);
+        clearEditor1Button.SetBinding(Button.CommandProperty, nameof(PortfolioViewModel.ClearEditor1Command));
 
         var editorExample2Editor = new Editor();
         editorExample2Editor.SetBinding(Editor.TextProperty, static (PortfolioViewModel vm) => vm.EditorExample2);
 
         var clearEditor2Button = new Button();
-        clearEditor2Button.SetBinding(Button.CommandProperty, static (PortfolioViewModel vm) => vm.ClearEditor2Command);
+        clearEditor2Button.SetBinding(Button.CommandProperty, nameof(PortfolioViewModel.ClearEditor2Command));
 
         var autoCompleteTextLabel = new Label();
         autoCompleteTextLabel.SetBinding(Label.TextProperty, static (PortfolioViewModel vm) => vm.AutoCompleteText);
@@ -64,7 +64,7 @@ public partial class PortfolioView : ContentPage
         autoCompleteSelectedItemLabel.SetBinding(Label.TextProperty, static (PortfolioViewModel vm) => vm.AutoCompleteSelectedItem);
 
         var clearAutoCompleteButton = new Button();
-        clearAutoCompleteButton.SetBinding(Button.CommandProperty, static (PortfolioViewModel vm) => vm.ClearAutoCompleteCommand);
+        clearAutoCompleteButton.SetBinding(Button.CommandProperty, nameof(PortfolioViewModel.ClearAutoCompleteCommand));
 
         var autoCompleteEntry = new Entry();
         autoCompleteEntry.SetBinding(Entry.TextProperty, static (PortfolioViewModel vm) => vm.AutoCompleteText);

@@ -32,34 +32,34 @@ namespace SelvoLio.Views
             this.SetBinding(TitleProperty, static (PosMachineProfilFormDialogModel vm) => vm.Title);
 
             // VALID COMMAND
-            Valid.SetBinding(Button.CommandProperty, static (PosMachineProfilFormDialogModel vm) => vm.ValidCommand);
+            Valid.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.ValidCommand));
 
             // NEW FORM
             New.SetBinding(Label.TextProperty, static (PosMachineProfilFormDialogModel vm) => vm.Title);
 
             // VIEW MODEL NAME COMMAND
-            ViewModelName.SetBinding(Button.CommandProperty, static (PosMachineProfilFormDialogModel vm) => vm.DisplayViewModelNameCommand);
+            ViewModelName.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.DisplayViewModelNameCommand));
 
             // REVEAL COMMAND
-            Reveal.SetBinding(Button.CommandProperty, static (PosMachineProfilFormDialogModel vm) => vm.ShowOptionsCommand);
+            Reveal.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.ShowOptionsCommand));
 
             // GENERAL TAB
             GeneralTabIndicator.SetBinding(VisualElement.IsVisibleProperty, static (PosMachineProfilFormDialogModel vm) => vm.IsGeneralSelected);
 
             // GENERAL TAB COMMAND
-            GeneralTab.SetBinding(Button.CommandProperty, static (PosMachineProfilFormDialogModel vm) => vm.SelectTabCommand);
+            GeneralTab.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.SelectTabCommand));
 
             // MANAGER TAB
             ManagerTabIndicator.SetBinding(VisualElement.IsVisibleProperty, static (PosMachineProfilFormDialogModel vm) => vm.IsManagerSelected);
 
             // MANAGER TAB COMMAND
-            ManagerTab.SetBinding(Button.CommandProperty, static (PosMachineProfilFormDialogModel vm) => vm.SelectTabCommand);
+            ManagerTab.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.SelectTabCommand));
 
             // OTHER TAB
             OtherTabIndicator.SetBinding(VisualElement.IsVisibleProperty, static (PosMachineProfilFormDialogModel vm) => vm.IsOtherSelected);
 
             // OTHER TAB COMMAND
-            OtherTab.SetBinding(Button.CommandProperty, static (PosMachineProfilFormDialogModel vm) => vm.SelectTabCommand);
+            OtherTab.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.SelectTabCommand));
 
             // GENERAL CONTENT
             GeneralContent.SetBinding(VisualElement.IsVisibleProperty, static (PosMachineProfilFormDialogModel vm) => vm.IsGeneralSelected);
@@ -106,10 +106,10 @@ namespace SelvoLio.Views
             Options.SetBinding(VisualElement.IsVisibleProperty, static (PosMachineProfilFormDialogModel vm) => vm.OptionsVisible);
 
             // EXPANDED
-            Expanded.SetBinding(Button.CommandProperty, static (PosMachineProfilFormDialogModel vm) => vm.ShowOptionsCommand);
+            Expanded.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.ShowOptionsCommand));
 
             // CANCEL
-            Cancel.SetBinding(Button.CommandProperty, static (PosMachineProfilFormDialogModel vm) => vm.CancelCommand);
+            Cancel.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.CancelCommand));
 
             #endregion
         }

@@ -41,23 +41,23 @@ namespace SelvoLio.Views
         /// setter, so they only read from the view model.
         /// </summary>
         internal static BindingBase CreateSelectUsbPrinterCommandBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.SelectUSBPrinterNameCommand);
+            new Binding(nameof(PrintersSettingsViewModel.SelectUSBPrinterNameCommand));
 
         internal static BindingBase CreateTestMainPrinterCommandBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.TestMainPrinterCommand);
+            new Binding(nameof(PrintersSettingsViewModel.TestMainPrinterCommand));
 
         internal static BindingBase CreateIsBluetoothTabSelectedBinding() =>
             Binding.Create(static (PrintersSettingsViewModel vm) => vm.IsBluetoothSettingsTabSelected);
 
         internal static BindingBase CreateSelectBluetoothPrinterCommandBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.SelectBluetoothPrinterNameCommand);
+            new Binding(nameof(PrintersSettingsViewModel.SelectBluetoothPrinterNameCommand));
 
         internal static BindingBase CreateBluetoothPrinterNameBinding() =>
             Binding.Create(static (PrintersSettingsViewModel vm) => vm.BluetoothPrinterName,
                 setter: static (vm, value) => vm.BluetoothPrinterName = value);
 
         internal static BindingBase CreateTestBluetoothPrinterCommandBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.TestBluetoothPrinterCommand);
+            new Binding(nameof(PrintersSettingsViewModel.TestBluetoothPrinterCommand));
 
         internal static BindingBase CreateIsBusyBinding() =>
             Binding.Create(static (PrintersSettingsViewModel vm) => vm.IsBusy,

@@ -22,7 +22,7 @@ public partial class ProductMenuImportView : ContentPage
                 Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark })
             });
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             return style;
         }
 
@@ -43,7 +43,7 @@ public partial class ProductMenuImportView : ContentPage
             });
             style.Setters.Add(new Setter
             {
-                Property = Layout.PaddingProperty,
+                Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
                 Value = new DynamicResource("PageHeaderSafeAreaPadding")
             });
             return style;

@@ -39,20 +39,20 @@ public partial class ScanCounterView : ContentPage
     private void InitializeComponent()
     {
         var backButton = new Button { Text = "<" };
-        backButton.SetBinding(Button.CommandProperty, static (ScanCounterViewModel vm) => vm.GoBackwardCommand);
+        backButton.SetBinding(Button.CommandProperty, nameof(ScanCounterViewModel.GoBackwardCommand));
 
         var nameLabel = new Label { VerticalOptions = LayoutOptions.Center };
         nameLabel.SetBinding(VisualElement.IsVisibleProperty, static (ScanCounterViewModel vm) => vm.IsViewModelNameVisible, BindingMode.TwoWay);
         nameLabel.SetBinding(Label.TextProperty, static (ScanCounterViewModel vm) => vm.ViewModelName);
         var nameTap = new TapGestureRecognizer();
-        nameTap.SetBinding(TapGestureRecognizer.CommandProperty, static (ScanCounterViewModel vm) => vm.DisplayViewModelNameCommand);
+        nameTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(ScanCounterViewModel.DisplayViewModelNameCommand));
         nameLabel.GestureRecognizers.Add(nameTap);
 
         var displayNameButton = new Button { Text = "i" };
-        displayNameButton.SetBinding(Button.CommandProperty, static (ScanCounterViewModel vm) => vm.DisplayViewModelNameCommand);
+        displayNameButton.SetBinding(Button.CommandProperty, nameof(ScanCounterViewModel.DisplayViewModelNameCommand));
 
         var optionsButton = new Button { Text = "..." };
-        optionsButton.SetBinding(Button.CommandProperty, static (ScanCounterViewModel vm) => vm.ShowOptionsCommand);
+        optionsButton.SetBinding(Button.CommandProperty, nameof(ScanCounterViewModel.ShowOptionsCommand));
 
         var header = new Grid
         {
@@ -77,7 +77,7 @@ public partial class ScanCounterView : ContentPage
         ScanCollectionView.SetBinding(ItemsView.ItemsSourceProperty, static (ScanCounterViewModel vm) => vm.ScanItems);
 
         var launchScanButton = new Button { Text = "Scan" };
-        launchScanButton.SetBinding(Button.CommandProperty, static (ScanCounterViewModel vm) => vm.LaunchScanCommand);
+        launchScanButton.SetBinding(Button.CommandProperty, nameof(ScanCounterViewModel.LaunchScanCommand));
         launchScanButton.SetBinding(VisualElement.IsVisibleProperty, static (ScanCounterViewModel vm) => vm.IsCameraInput);
 
         GridValues = new Grid
@@ -99,13 +99,13 @@ public partial class ScanCounterView : ContentPage
         GridValues.SetBinding(VisualElement.IsVisibleProperty, static (ScanCounterViewModel vm) => vm.IsKeyboardInput);
 
         var backSpaceButton = new Button { Text = "<-" };
-        backSpaceButton.SetBinding(Button.CommandProperty, static (ScanCounterViewModel vm) => vm.BackSpaceCharCommand);
+        backSpaceButton.SetBinding(Button.CommandProperty, nameof(ScanCounterViewModel.BackSpaceCharCommand));
 
         string[] keys = { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0" };
         for (int i = 0; i < keys.Length; i++)
         {
             var keyButton = new Button { Text = keys[i], CommandParameter = keys[i] };
-            keyButton.SetBinding(Button.CommandProperty, static (ScanCounterViewModel vm) => vm.CharCommand);
+            keyButton.SetBinding(Button.CommandProperty, nameof(ScanCounterViewModel.CharCommand));
 
             if (i < 9)
             {

@@ -96,7 +96,7 @@ public partial class ScanCounterView : ContentPage
                 Setters =
                 {
                     new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+                    new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) },
                     new Setter { Property = Grid.ColumnSpacingProperty, Value = 0.0 },
                     new Setter { Property = Grid.RowSpacingProperty, Value = 0.0 }
                 }

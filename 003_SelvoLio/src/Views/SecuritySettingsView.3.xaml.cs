@@ -59,7 +59,7 @@ public partial class SecuritySettingsView : ContentPage {
     private static Style CreateGridStyle() {
         var style = new Style(typeof(Grid));
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         return style;
@@ -70,7 +70,7 @@ public partial class SecuritySettingsView : ContentPage {
     /// SecuritySettingsViewModel.
     /// </summary>
     internal static BindingBase ValidCommandBinding() =>
-        BindingBase.Create(static (SecuritySettingsViewModel source) => source.ValidCommand);
+        new Binding(nameof(SecuritySettingsViewModel.ValidCommand));
 
     internal static BindingBase IsViewModelNameVisibleBinding() =>
         BindingBase.Create(static (SecuritySettingsViewModel source) => source.IsViewModelNameVisible);
@@ -79,5 +79,5 @@ public partial class SecuritySettingsView : ContentPage {
         BindingBase.Create(static (SecuritySettingsViewModel source) => source.ViewModelName);
 
     internal static BindingBase DisplayViewModelNameCommandBinding() =>
-        BindingBase.Create(static (SecuritySettingsViewModel source) => source.DisplayViewModelNameCommand);
+        new Binding(nameof(SecuritySettingsViewModel.DisplayViewModelNameCommand));
 }

@@ -18,7 +18,7 @@ public partial class SecuritySettingsView
         // DynamicResource lets the margin follow later replacement of the safe-area resource
         // without rebuilding the style.
         headerGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-        headerGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+        headerGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
         // Adding a style without a key makes it implicit for that exact type; a second implicit
         // Grid style added here would throw as a duplicate.
         this.Resources.Add(headerGridStyle);

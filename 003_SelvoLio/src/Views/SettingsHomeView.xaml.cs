@@ -226,7 +226,7 @@ public partial class SettingsHomeView : ContentPage
             {
                 Set (VisualElement.BackgroundColorProperty, Themed (ColorOf ("Gray025"), ColorOf ("Gray600"))),
                 Set (View.MarginProperty, new Thickness (0)),
-                Set (Layout.PaddingProperty, new Thickness (0))
+                Set (Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness (0))
             }
         };
         resources.Add ("HeaderGridStyle", headerGridStyle);
@@ -239,7 +239,7 @@ public partial class SettingsHomeView : ContentPage
             Setters =
             {
                 Set (View.MarginProperty, new Microsoft.Maui.Controls.Internals.DynamicResource ("PageHeaderSafeAreaMargin")),
-                Set (Layout.PaddingProperty, new Microsoft.Maui.Controls.Internals.DynamicResource ("PageHeaderSafeAreaPadding"))
+                Set (Microsoft.Maui.Controls.Layout.PaddingProperty, new Microsoft.Maui.Controls.Internals.DynamicResource ("PageHeaderSafeAreaPadding"))
             }
         });
 
@@ -294,7 +294,7 @@ public partial class SettingsHomeView : ContentPage
             Setters =
             {
                 Set (View.MarginProperty, new Thickness (0)),
-                Set (Layout.PaddingProperty, new Thickness (0)),
+                Set (Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness (0)),
                 Set (Grid.ColumnSpacingProperty, 0d),
                 Set (Grid.RowSpacingProperty, 0d)
             }

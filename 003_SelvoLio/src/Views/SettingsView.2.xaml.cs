@@ -110,12 +110,12 @@ public partial class SettingsView : ContentPage
         var headerGridStyle = CreateStyle(typeof(Grid),
             Set(VisualElement.BackgroundColorProperty, Themed(gray025, gray600)),
             Set(View.MarginProperty, new Thickness(0d)),
-            Set(Layout.PaddingProperty, new Thickness(0d)));
+            Set(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0d)));
         resources["HeaderGridStyle"] = headerGridStyle;
 
         var pageHeaderGridStyle = CreateStyle(typeof(Grid),
             Set(View.MarginProperty, new DynamicResource("PageHeaderSafeAreaMargin")),
-            Set(Layout.PaddingProperty, new DynamicResource("PageHeaderSafeAreaPadding")));
+            Set(Microsoft.Maui.Controls.Layout.PaddingProperty, new DynamicResource("PageHeaderSafeAreaPadding")));
         pageHeaderGridStyle.BasedOn = headerGridStyle;
         resources["PageHeaderGridStyle"] = pageHeaderGridStyle;
 
@@ -139,7 +139,7 @@ public partial class SettingsView : ContentPage
 
         resources.Add(CreateStyle(typeof(Grid),
             Set(View.MarginProperty, new Thickness(0d)),
-            Set(Layout.PaddingProperty, new Thickness(0d)),
+            Set(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0d)),
             Set(Grid.ColumnSpacingProperty, 0d),
             Set(Grid.RowSpacingProperty, 0d)));
 

@@ -63,7 +63,7 @@ public partial class SettingsView : ContentPage
     /// BindingContext must be that view model.
     /// </summary>
     internal static BindingBase ValidCommandBinding() =>
-        Binding.Create(static (SettingsViewModel vm) => vm.ValidCommand);
+        new Binding(nameof(SettingsViewModel.ValidCommand));
 
     internal static BindingBase IsViewModelNameVisibleBinding() =>
         Binding.Create(static (SettingsViewModel vm) => vm.IsViewModelNameVisible);
@@ -72,13 +72,13 @@ public partial class SettingsView : ContentPage
         Binding.Create(static (SettingsViewModel vm) => vm.ViewModelName);
 
     internal static BindingBase DisplayViewModelNameCommandBinding() =>
-        Binding.Create(static (SettingsViewModel vm) => vm.DisplayViewModelNameCommand);
+        new Binding(nameof(SettingsViewModel.DisplayViewModelNameCommand));
 
     internal static BindingBase GotoSysAdminCommandBinding() =>
-        Binding.Create(static (SettingsViewModel vm) => vm.GotoSysAdminCommand);
+        new Binding(nameof(SettingsViewModel.GotoSysAdminCommand));
 
     internal static BindingBase GotoAccountSettingsCommandBinding() =>
-        Binding.Create(static (SettingsViewModel vm) => vm.GotoAccountSettingsCommand);
+        new Binding(nameof(SettingsViewModel.GotoAccountSettingsCommand));
 
     /// <summary>
     /// Unlike the others, the caller picks the binding mode for the security entry's visibility.
@@ -87,11 +87,11 @@ public partial class SettingsView : ContentPage
         Binding.Create(static (SettingsViewModel vm) => vm.IsSecuritySettingsVisible, mode);
 
     internal static BindingBase GotoSecuritySettingsCommandBinding() =>
-        Binding.Create(static (SettingsViewModel vm) => vm.GotoSecuritySettingsCommand);
+        new Binding(nameof(SettingsViewModel.GotoSecuritySettingsCommand));
 
     internal static BindingBase GotoAboutSettingsCommandBinding() =>
-        Binding.Create(static (SettingsViewModel vm) => vm.GotoAboutSettingsCommand);
+        new Binding(nameof(SettingsViewModel.GotoAboutSettingsCommand));
 
     internal static BindingBase GotoTechnicalLogsCommandBinding() =>
-        Binding.Create(static (SettingsViewModel vm) => vm.GotoTechnicalLogsCommand);
+        new Binding(nameof(SettingsViewModel.GotoTechnicalLogsCommand));
 }

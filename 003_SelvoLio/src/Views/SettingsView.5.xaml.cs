@@ -22,7 +22,7 @@ public partial class SettingsView : ContentPage
 		});
 		style.Setters.Add(new Setter
 		{
-			Property = Layout.PaddingProperty,
+			Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
 			Value = new DynamicResource("PageHeaderSafeAreaPadding")
 		});
 

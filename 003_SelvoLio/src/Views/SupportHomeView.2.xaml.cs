@@ -91,7 +91,7 @@ namespace SelvoLio.Views
             var headerGridStyle = new Style(typeof(Grid));
             headerGridStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = ThemeColor("Gray025", "Gray600") });
             headerGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            headerGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            headerGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             Resources.Add("HeaderGridStyle", headerGridStyle);
 
             var pageHeaderGridStyle = new Style(typeof(Grid))
@@ -99,7 +99,7 @@ namespace SelvoLio.Views
                 BasedOn = (Style)Resources["HeaderGridStyle"],
             };
             pageHeaderGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-            pageHeaderGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+            pageHeaderGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
             Resources.Add("PageHeaderGridStyle", pageHeaderGridStyle);
 
             var labelDisabledState = new VisualState { Name = "Disabled" };
@@ -129,7 +129,7 @@ namespace SelvoLio.Views
 
             var gridStyle = new Style(typeof(Grid));
             gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
             gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
             Resources.Add(gridStyle);

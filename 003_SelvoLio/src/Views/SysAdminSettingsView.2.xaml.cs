@@ -90,12 +90,12 @@ public partial class SysAdminSettingsView : ContentPage
         var headerGridStyle = new Style(typeof(Grid));
         headerGridStyle.Setters.Add(CreateSetter(VisualElement.BackgroundColorProperty, CreateThemeBinding(gray025, gray600)));
         headerGridStyle.Setters.Add(CreateSetter(View.MarginProperty, new Thickness(0d)));
-        headerGridStyle.Setters.Add(CreateSetter(Layout.PaddingProperty, new Thickness(0d)));
+        headerGridStyle.Setters.Add(CreateSetter(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0d)));
         resources.Add("HeaderGridStyle", headerGridStyle);
 
         var pageHeaderGridStyle = new Style(typeof(Grid)) { BasedOn = headerGridStyle };
         pageHeaderGridStyle.Setters.Add(CreateSetter(View.MarginProperty, new DynamicResource("PageHeaderSafeAreaMargin")));
-        pageHeaderGridStyle.Setters.Add(CreateSetter(Layout.PaddingProperty, new DynamicResource("PageHeaderSafeAreaPadding")));
+        pageHeaderGridStyle.Setters.Add(CreateSetter(Microsoft.Maui.Controls.Layout.PaddingProperty, new DynamicResource("PageHeaderSafeAreaPadding")));
         resources.Add("PageHeaderGridStyle", pageHeaderGridStyle);
 
         var labelStates = new VisualStateGroup { Name = "CommonStates" };
@@ -120,7 +120,7 @@ public partial class SysAdminSettingsView : ContentPage
 
         var gridStyle = new Style(typeof(Grid));
         gridStyle.Setters.Add(CreateSetter(View.MarginProperty, new Thickness(0d)));
-        gridStyle.Setters.Add(CreateSetter(Layout.PaddingProperty, new Thickness(0d)));
+        gridStyle.Setters.Add(CreateSetter(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0d)));
         gridStyle.Setters.Add(CreateSetter(Grid.ColumnSpacingProperty, 0d));
         gridStyle.Setters.Add(CreateSetter(Grid.RowSpacingProperty, 0d));
         resources.Add(gridStyle);

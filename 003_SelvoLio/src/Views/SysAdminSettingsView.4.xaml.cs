@@ -65,7 +65,7 @@ public partial class SysAdminSettingsView : global::Microsoft.Maui.Controls.Cont
         });
         // Zero margin and padding keep grid contents flush with the grid edges.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         return style;
     }
 }

@@ -28,7 +28,7 @@ public partial class SysAdminSettingsView : ContentPage
 		// DynamicResource lets margin and padding follow later changes to the safe-area resources
 		// without rebuilding the style.
 		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-		style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+		style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
 		return style;
 	}
 

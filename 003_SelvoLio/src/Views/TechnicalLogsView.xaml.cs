@@ -73,16 +73,16 @@ public partial class TechnicalLogsView : ContentPage
     /// time. It resolves only when the source is a TechnicalLogsViewModel.
     /// </summary>
     internal static BindingBase CreateOptionsCommandBinding() =>
-        Binding.Create(static (TechnicalLogsViewModel source) => source.OptionsCommand);
+        new Binding(nameof(TechnicalLogsViewModel.OptionsCommand));
 
     internal static BindingBase CreateRefreshCommandBinding() =>
-        Binding.Create(static (TechnicalLogsViewModel source) => source.RefreshCommand);
+        new Binding(nameof(TechnicalLogsViewModel.RefreshCommand));
 
     internal static BindingBase CreateSendMailCommandBinding() =>
-        Binding.Create(static (TechnicalLogsViewModel source) => source.SendMailCommand);
+        new Binding(nameof(TechnicalLogsViewModel.SendMailCommand));
 
     internal static BindingBase CreateOpenLogFolderCommandBinding() =>
-        Binding.Create(static (TechnicalLogsViewModel source) => source.OpenLogFolderCommand);
+        new Binding(nameof(TechnicalLogsViewModel.OpenLogFolderCommand));
 
     /// <summary>
     /// The running and visibility bindings both read IsBusy, so the indicator shows and spins

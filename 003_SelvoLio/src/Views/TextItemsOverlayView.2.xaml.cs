@@ -329,7 +329,7 @@ public partial class TextItemsOverlayView : ContentView
 		var menuGridStyle = new Style(typeof(Grid));
 		menuGridStyle.Setters.Add(ThemeSetter(VisualElement.BackgroundColorProperty, gray050, gray750));
 		menuGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-		menuGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+		menuGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
 		resources.Add("MenuGrid", menuGridStyle);
 
 		var labelMenuOption = new Style(typeof(Label));
@@ -357,7 +357,7 @@ public partial class TextItemsOverlayView : ContentView
 
 		var gridStyle = new Style(typeof(Grid));
 		gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-		gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+		gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
 		gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
 		gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
 		// The implicit Grid style zeroes spacing so that the fixed 60-unit rows and columns in the

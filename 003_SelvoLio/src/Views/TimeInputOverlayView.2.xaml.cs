@@ -15,7 +15,7 @@ public partial class TimeInputOverlayView : ContentView
     private Button CreateDecrementHourButton()
     {
         var button = new Button { Text = "▼", BackgroundColor = Colors.Transparent };
-        button.SetBinding(Button.CommandProperty, static (TimeInputOverlayViewModel vm) => vm.DecrementHourCommand);
+        button.SetBinding(Button.CommandProperty, nameof(TimeInputOverlayViewModel.DecrementHourCommand));
         // The ?. means a null ColorPalette yields a null colour rather than an exception, and
         // OneWay means the button never writes back to the palette.
         button.SetBinding(Button.TextColorProperty, static (TimeInputOverlayViewModel vm) => vm.ColorPalette?.OnSurface, BindingMode.OneWay);
@@ -41,14 +41,14 @@ public partial class TimeInputOverlayView : ContentView
     private VerticalStackLayout CreateMinuteColumn(IValueConverter selectionStrokeConverter)
     {
         var incrementButton = new Button { Text = "▲", BackgroundColor = Colors.Transparent };
-        incrementButton.SetBinding(Button.CommandProperty, static (TimeInputOverlayViewModel vm) => vm.IncrementMinuteCommand);
+        incrementButton.SetBinding(Button.CommandProperty, nameof(TimeInputOverlayViewModel.IncrementMinuteCommand));
         incrementButton.SetBinding(Button.TextColorProperty, static (TimeInputOverlayViewModel vm) => vm.ColorPalette?.OnSurface, BindingMode.OneWay);
 
         var minutePicker = new Picker { HorizontalTextAlignment = TextAlignment.Center };
         minutePicker.SetBinding(Picker.ItemsSourceProperty, static (TimeInputOverlayViewModel vm) => vm.Minutes);
         // TwoWay lets a pick in the list write SelectedMinuteIndex back to the view model, so the
         // step commands and the list stay in step on the same index.
-        minutePicker.SetBinding(Picker.SelectedIndexProperty, static (TimeInputOverlayViewModel vm) => vm.SelectedMinuteIndex, BindingMode.TwoWay);
+        minutePicker.SetBinding(Picker.SelectedIndexProperty, nameof(TimeInputOverlayViewModel.SelectedMinuteIndex), BindingMode.TwoWay);
         minutePicker.SetBinding(Picker.TextColorProperty, static (TimeInputOverlayViewModel vm) => vm.ColorPalette?.OnSurface, BindingMode.OneWay);
         minutePicker.SetBinding(Picker.TitleColorProperty, static (TimeInputOverlayViewModel vm) => vm.ColorPalette?.OnSurface, BindingMode.OneWay);
 
@@ -64,7 +64,7 @@ public partial class TimeInputOverlayView : ContentView
         selectionBorder.SetBinding(Border.BackgroundColorProperty, static (TimeInputOverlayViewModel vm) => vm.ColorPalette?.Surface, BindingMode.OneWay);
 
         var decrementButton = new Button { Text = "▼", BackgroundColor = Colors.Transparent };
-        decrementButton.SetBinding(Button.CommandProperty, static (TimeInputOverlayViewModel vm) => vm.DecrementMinuteCommand);
+        decrementButton.SetBinding(Button.CommandProperty, nameof(TimeInputOverlayViewModel.DecrementMinuteCommand));
         decrementButton.SetBinding(Button.TextColorProperty, static (TimeInputOverlayViewModel vm) => vm.ColorPalette?.OnSurface, BindingMode.OneWay);
 
         return new VerticalStackLayout
@@ -79,7 +79,7 @@ public partial class TimeInputOverlayView : ContentView
         // BorderWidth 1 with a transparent background draws an outlined button, so the outline
         // only shows through the Outline binding.
         var button = new Button { Text = "Annuler", BackgroundColor = Colors.Transparent, BorderWidth = 1 };
-        button.SetBinding(Button.CommandProperty, static (TimeInputOverlayViewModel vm) => vm.CancelCommand);
+        button.SetBinding(Button.CommandProperty, nameof(TimeInputOverlayViewModel.CancelCommand));
         button.SetBinding(Button.TextColorProperty, static (TimeInputOverlayViewModel vm) => vm.ColorPalette?.Primary, BindingMode.OneWay);
         button.SetBinding(Button.BorderColorProperty, static (TimeInputOverlayViewModel vm) => vm.ColorPalette?.Outline, BindingMode.OneWay);
         return button;

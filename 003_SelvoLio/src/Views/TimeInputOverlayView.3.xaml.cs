@@ -51,7 +51,7 @@ public partial class TimeInputOverlayView : ContentView
         Setters =
         {
             new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-            new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+            new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) },
             new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
             new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
         }
@@ -62,7 +62,7 @@ public partial class TimeInputOverlayView : ContentView
     /// will not resolve.
     /// </summary>
     private static BindingBase CreateValidCommandBinding() =>
-        BindingBase.Create(static (TimeInputOverlayViewModel source) => source.ValidCommand);
+        new Binding(nameof(TimeInputOverlayViewModel.ValidCommand));
 
     /// <summary>
     /// The null-conditional yields null while ColorPalette is unset instead of throwing.

@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using SelvoLio.ViewModels;
- using DalmevoFrameworkPlus.Traduction;
 using SelvoLio.Views;
 using Microsoft.Maui.Media;
 using Plugin.Maui.Biometric;
@@ -15,10 +14,6 @@ namespace SelvoLio.Views;
 
 public partial class TimeInputOverlayView : ContentView
 {
-    public TimeInputOverlayView()
-    {
-        this.LoadFromXaml(typeof(TimeInputOverlayView));
-    }
 
     private Style CreateLabelStyle(double fontSizeNormal)
     {

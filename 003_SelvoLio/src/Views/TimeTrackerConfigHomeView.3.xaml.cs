@@ -18,7 +18,7 @@ public partial class TimeTrackerConfigHomeView : global::Microsoft.Maui.Controls
                 })
             });
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             return style;
         }
 
@@ -34,7 +34,7 @@ public partial class TimeTrackerConfigHomeView : global::Microsoft.Maui.Controls
             // DynamicResource keeps the header tracking later changes to the safe-area margin and
             // padding resources, unlike the colours here, which are read once.
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
             return style;
         }
 

@@ -67,7 +67,7 @@ public partial class TimeTrackingUserHomeView : ContentPage
 
         var gridStyle = new Style(typeof(Grid));
         gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         // Implicit as well, so every Grid here starts with no margin, padding or spacing.

@@ -31,7 +31,7 @@ public partial class TimeTrackingUserLoginView : ContentPage
         });
         // Zero margin and padding keep the grid full-bleed.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
         return style;
     }
 
@@ -59,7 +59,7 @@ public partial class TimeTrackingUserLoginView : ContentPage
         });
         style.Setters.Add(new Setter
         {
-            Property = Layout.PaddingProperty,
+            Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
             Value = new DynamicResource("PageHeaderSafeAreaPadding")
         });
         return style;

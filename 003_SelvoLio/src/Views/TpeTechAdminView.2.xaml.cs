@@ -27,7 +27,7 @@ public partial class TpeTechAdminView : ContentPage
         var backButton = new Button { Text = "<" };
         // Compiled static lambda bindings resolve against the BindingContext, which must be a
         // TpeTechAdminViewModel for any of these bindings to apply.
-        backButton.SetBinding(Button.CommandProperty, static (TpeTechAdminViewModel vm) => vm.GoBackwardCommand);
+        backButton.SetBinding(Button.CommandProperty, nameof(TpeTechAdminViewModel.GoBackwardCommand));
 
         var viewModelNameLabel = new Label();
         viewModelNameLabel.SetBinding(VisualElement.IsVisibleProperty, static (TpeTechAdminViewModel vm) => vm.IsViewModelNameVisible);
@@ -38,7 +38,7 @@ public partial class TpeTechAdminView : ContentPage
         // A tap anywhere on the header, back button included, is routed to
         // DisplayViewModelNameCommand; the label itself appears only once IsViewModelNameVisible
         // is true.
-        headerTap.SetBinding(TapGestureRecognizer.CommandProperty, static (TpeTechAdminViewModel vm) => vm.DisplayViewModelNameCommand);
+        headerTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TpeTechAdminViewModel.DisplayViewModelNameCommand));
         header.GestureRecognizers.Add(headerTap);
 
         // TCP/IP peripheral
@@ -52,7 +52,7 @@ public partial class TpeTechAdminView : ContentPage
         tcpIpLabel.SetBinding(VisualElement.IsVisibleProperty, static (TpeTechAdminViewModel vm) => vm.IsCarreTab);
         var tcpIpRow = new HorizontalStackLayout { tcpIpCheck, tcpIpLabel };
         var tcpIpTap = new TapGestureRecognizer();
-        tcpIpTap.SetBinding(TapGestureRecognizer.CommandProperty, static (TpeTechAdminViewModel vm) => vm.TcpIpPeriphericCommand);
+        tcpIpTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TpeTechAdminViewModel.TcpIpPeriphericCommand));
         tcpIpRow.GestureRecognizers.Add(tcpIpTap);
 
         // COM peripheral
@@ -60,7 +60,7 @@ public partial class TpeTechAdminView : ContentPage
         comCheck.SetBinding(Image.SourceProperty, static (TpeTechAdminViewModel vm) => vm.IsComPeripheric, converter: selectionConverter);
         var comRow = new HorizontalStackLayout { comCheck, new Label { Text = "COM" } };
         var comTap = new TapGestureRecognizer();
-        comTap.SetBinding(TapGestureRecognizer.CommandProperty, static (TpeTechAdminViewModel vm) => vm.ComPeriphericCommand);
+        comTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TpeTechAdminViewModel.ComPeriphericCommand));
         comRow.GestureRecognizers.Add(comTap);
 
         // Belorder peripheral
@@ -68,7 +68,7 @@ public partial class TpeTechAdminView : ContentPage
         belorderCheck.SetBinding(Image.SourceProperty, static (TpeTechAdminViewModel vm) => vm.IsBelorderPeripheric, converter: selectionConverter);
         var belorderRow = new HorizontalStackLayout { belorderCheck, new Label { Text = "Belorder" } };
         var belorderTap = new TapGestureRecognizer();
-        belorderTap.SetBinding(TapGestureRecognizer.CommandProperty, static (TpeTechAdminViewModel vm) => vm.BelorderPeriphericCommand);
+        belorderTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TpeTechAdminViewModel.BelorderPeriphericCommand));
         belorderRow.GestureRecognizers.Add(belorderTap);
 
         // Nepting peripheral
@@ -76,7 +76,7 @@ public partial class TpeTechAdminView : ContentPage
         neptingCheck.SetBinding(Image.SourceProperty, static (TpeTechAdminViewModel vm) => vm.IsNeptingPeripheric, converter: selectionConverter);
         var neptingRow = new HorizontalStackLayout { neptingCheck, new Label { Text = "Nepting" } };
         var neptingTap = new TapGestureRecognizer();
-        neptingTap.SetBinding(TapGestureRecognizer.CommandProperty, static (TpeTechAdminViewModel vm) => vm.NeptingPeriphericCommand);
+        neptingTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TpeTechAdminViewModel.NeptingPeriphericCommand));
         neptingRow.GestureRecognizers.Add(neptingTap);
 
         // Nepting app-to-app
@@ -88,14 +88,14 @@ public partial class TpeTechAdminView : ContentPage
         neptingAppToAppLabel.SetBinding(VisualElement.IsVisibleProperty, static (TpeTechAdminViewModel vm) => vm.IsCarreKiosk, converter: kioskConverter);
         var neptingAppToAppRow = new HorizontalStackLayout { neptingAppToAppCheck, neptingAppToAppLabel };
         var neptingAppToAppTap = new TapGestureRecognizer();
-        neptingAppToAppTap.SetBinding(TapGestureRecognizer.CommandProperty, static (TpeTechAdminViewModel vm) => vm.NeptingAppToAppCommand);
+        neptingAppToAppTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TpeTechAdminViewModel.NeptingAppToAppCommand));
         neptingAppToAppRow.GestureRecognizers.Add(neptingAppToAppTap);
 
         // COM settings
         var portNameButton = new Button { Text = "Port" };
-        portNameButton.SetBinding(Button.CommandProperty, static (TpeTechAdminViewModel vm) => vm.SelectPortNameCommand);
+        portNameButton.SetBinding(Button.CommandProperty, nameof(TpeTechAdminViewModel.SelectPortNameCommand));
         var baudrateButton = new Button { Text = "Baudrate" };
-        baudrateButton.SetBinding(Button.CommandProperty, static (TpeTechAdminViewModel vm) => vm.SelectBaudrateCommand);
+        baudrateButton.SetBinding(Button.CommandProperty, nameof(TpeTechAdminViewModel.SelectBaudrateCommand));
         var comSettings = new VerticalStackLayout { portNameButton, baudrateButton };
         // Visibility binds to the same IsComPeripheric flag as the COM check image, so port and
         // baudrate are offered exactly when COM is marked selected.

@@ -18,7 +18,7 @@ public partial class TpeTechAdminView : ContentPage
 			// DynamicResource keeps the margin tied to the resource key, so a later change to
 			// PageHeaderSafeAreaMargin updates the header without rebuilding the style.
 			headerGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-			headerGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+			headerGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
 			return headerGridStyle;
 		}
 

@@ -58,7 +58,7 @@ namespace SelvoLio.Views
                 grid_controlTemplate.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = grid_backgroundcolor });
 
                 grid_controlTemplate.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-                grid_controlTemplate.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+                grid_controlTemplate.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
                 return grid_controlTemplate;
             }
         }

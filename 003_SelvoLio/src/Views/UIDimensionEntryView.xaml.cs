@@ -115,7 +115,7 @@ namespace SelvoLio.Views
 
 			var gridStyle = new Style(typeof(Grid));
 			gridStyle.Setters.Add(Set(View.MarginProperty, new Thickness(0)));
-			gridStyle.Setters.Add(Set(Layout.PaddingProperty, new Thickness(0)));
+			gridStyle.Setters.Add(Set(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0)));
 			gridStyle.Setters.Add(Set(Grid.ColumnSpacingProperty, 0d));
 			gridStyle.Setters.Add(Set(Grid.RowSpacingProperty, 0d));
 			resources.Add(gridStyle);

@@ -114,7 +114,7 @@ public partial class UINumericEntryView : ContentView
             Setters =
             {
                 new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-                new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+                new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) },
                 new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
                 new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
             }

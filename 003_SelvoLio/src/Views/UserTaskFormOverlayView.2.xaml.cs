@@ -68,7 +68,7 @@ public partial class UserTaskFormOverlayView : ContentView
         titleLabel.SetBinding(Label.TextColorProperty, static (UserTaskFormOverlayViewModel vm) => vm.ColorPalette?.OnPrimary, BindingMode.OneWay);
 
         var titleTap = new TapGestureRecognizer();
-        titleTap.SetBinding(TapGestureRecognizer.CommandProperty, static (UserTaskFormOverlayViewModel vm) => vm.DisplayViewModelNameCommand);
+        titleTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(UserTaskFormOverlayViewModel.DisplayViewModelNameCommand));
         titleLabel.GestureRecognizers.Add(titleTap);
 
         var closeButton = new Button
@@ -78,7 +78,7 @@ public partial class UserTaskFormOverlayView : ContentView
             BackgroundColor = Colors.Transparent,
             VerticalOptions = LayoutOptions.Center
         };
-        closeButton.SetBinding(Button.CommandProperty, static (UserTaskFormOverlayViewModel vm) => vm.CancelCommand);
+        closeButton.SetBinding(Button.CommandProperty, nameof(UserTaskFormOverlayViewModel.CancelCommand));
         closeButton.SetBinding(Button.TextColorProperty, static (UserTaskFormOverlayViewModel vm) => vm.ColorPalette?.OnPrimary, BindingMode.OneWay);
 
         header.Add(titleLabel, 0, 0);

@@ -41,7 +41,7 @@ public partial class UserTaskFormOverlayView : ContentView
 	/// The cancel command binding takes no mode argument, so it uses the default binding mode.
 	/// </summary>
 	internal static BindingBase CreateCancelCommandBinding() =>
-		BindingBase.Create(static (UserTaskFormOverlayViewModel source) => source.CancelCommand);
+		new Binding(nameof(UserTaskFormOverlayViewModel.CancelCommand));
 
 	internal static BindingBase CreatePrimaryBinding(BindingMode mode) =>
 		BindingBase.Create(static (UserTaskFormOverlayViewModel source) => source.ColorPalette?.Primary, mode);

@@ -85,7 +85,7 @@ namespace SelvoLio.Views
 				var marginSetter = new Setter {Property = View.MarginProperty, Value = new Thickness (0d)};
 				style.Setters.Add(marginSetter);
 
-				var paddingSetter = new Setter {Property = Layout.PaddingProperty, Value = new Thickness (0d)};
+				var paddingSetter = new Setter {Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness (0d)};
 				style.Setters.Add(paddingSetter);
 
 				var columnSpacingSetter = new Setter {Property = Grid.ColumnSpacingProperty, Value = 0d};
@@ -161,7 +161,7 @@ namespace SelvoLio.Views
 				var marginSetter = new Setter {Property = View.MarginProperty, Value = new Thickness (0d)};
 				style.Setters.Add(marginSetter);
 
-				var paddingSetter = new Setter {Property = Layout.PaddingProperty, Value = new Thickness (0d)};
+				var paddingSetter = new Setter {Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness (0d)};
 				style.Setters.Add(paddingSetter);
 				return style;
 			}

@@ -54,7 +54,7 @@ public partial class WebViewDialog : ContentPage
 
     var noSpacingGridStyle = new Style(typeof (Grid));
     noSpacingGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-    noSpacingGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+    noSpacingGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
     noSpacingGridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
     noSpacingGridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
     Resources.Add("NoSpacingGridStyle", noSpacingGridStyle);

@@ -136,7 +136,7 @@ public partial class WebViewView : ContentPage
             {
                 new Setter { Property = VisualElement.BackgroundColorProperty, Value = ThemeBinding(gray025, gray600) },
                 new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-                new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+                new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) },
             },
         };
 
@@ -152,7 +152,7 @@ public partial class WebViewView : ContentPage
                 },
                 new Setter
                 {
-                    Property = Layout.PaddingProperty,
+                    Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
                     Value = new Microsoft.Maui.Controls.Internals.DynamicResource("PageHeaderSafeAreaPadding"),
                 },
             },
@@ -217,7 +217,7 @@ public partial class WebViewView : ContentPage
             Setters =
             {
                 new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-                new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+                new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) },
                 new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
                 new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
             },

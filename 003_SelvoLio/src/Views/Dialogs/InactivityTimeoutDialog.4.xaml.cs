@@ -185,7 +185,7 @@ namespace SelvoLio.Views.Dialogs
             // Margin is set through View and padding through Layout because those are the types
             // that own those bindable properties. Grid only owns the spacing properties.
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
             style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
             return style;

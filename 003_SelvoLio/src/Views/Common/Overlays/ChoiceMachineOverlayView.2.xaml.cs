@@ -73,7 +73,7 @@ public partial class ChoiceMachineOverlayView : ContentView
 
         var gridStyle = new Style(typeof(Grid));
         gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-        gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+        gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
         gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         Resources.Add(gridStyle);

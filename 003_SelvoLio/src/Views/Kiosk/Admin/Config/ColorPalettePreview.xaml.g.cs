@@ -62,7 +62,7 @@ namespace SelvoLio.Views.Kiosk.Admin.Config {
 
 			Style gridStyle = new Style(typeof(Grid));
 			gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-			gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+			gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
 			gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
 			gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
 			resources.Add(gridStyle);

@@ -11,7 +11,7 @@ public partial class CartTabContent : ScrollView
 
 		// Bindings are compiled lambda paths, so they resolve against KioskConfigDialogModel and
 		// take effect only when the tab's BindingContext is that model.
-		KioskCartBackButtonBorderConfigButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel d) => d.OpenUIBorderConfigurationCommand);
+		KioskCartBackButtonBorderConfigButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
 		// If any link in the null-conditional chain is null, the parameter becomes null and the
 		// editor receives nothing to edit.
 		KioskCartBackButtonBorderConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Border);
@@ -19,10 +19,10 @@ public partial class CartTabContent : ScrollView
 		// Only the parameter is bound here; this button's command is not set in this constructor.
 		KioskCartBackButtonConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton);
 
-		KioskCartBackButtonImageConfigButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel d) => d.OpenUIImageConfigurationCommand);
+		KioskCartBackButtonImageConfigButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
 		KioskCartBackButtonImageConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Image);
 
-		KioskCartBackButtonTextConfigButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel d) => d.OpenUITextConfigurationCommand);
+		KioskCartBackButtonTextConfigButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 		KioskCartBackButtonTextConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Text);
 	}
 }

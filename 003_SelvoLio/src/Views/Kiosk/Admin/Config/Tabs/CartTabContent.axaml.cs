@@ -15,7 +15,7 @@ public partial class CartTabContent
     private View CreateCartBorderSection()
     {
         var borderButton = new Button();
-        borderButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIBorderConfigurationCommand);
+        borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         // The parameter is the Border object itself, so the opened border editor works on the same
         // instance that the preview and the capacity picker show.
         borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Border, BindingMode.TwoWay);
@@ -39,7 +39,7 @@ public partial class CartTabContent
     private View CreateCartTitleSection()
     {
         var titleButton = new Button();
-        titleButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUITextConfigurationCommand);
+        titleButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 
         var titleColorEntry = new Entry();
         titleColorEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Title.ForeColor, BindingMode.TwoWay);
@@ -56,7 +56,7 @@ public partial class CartTabContent
 
         // Tapping the text entry runs the same command as the title button.
         var titleEditTap = new TapGestureRecognizer();
-        titleEditTap.SetBinding(TapGestureRecognizer.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUITextConfigurationCommand);
+        titleEditTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
         titleTextEntry.GestureRecognizers.Add(titleEditTap);
 
         return new VerticalStackLayout
@@ -68,7 +68,7 @@ public partial class CartTabContent
     private View CreateCartPriceSection()
     {
         var priceButton = new Button();
-        priceButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUITextConfigurationCommand);
+        priceButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 
         var priceColorEntry = new Entry();
         priceColorEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Price.ForeColor, BindingMode.TwoWay);
@@ -92,7 +92,7 @@ public partial class CartTabContent
     private View CreateCartQtySection()
     {
         var qtyButton = new Button();
-        qtyButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUITextConfigurationCommand);
+        qtyButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 
         var qtyColorEntry = new Entry();
         qtyColorEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Qty.ForeColor, BindingMode.TwoWay);

@@ -15,11 +15,11 @@ public partial class CheckoutUpSellAppearanceTabContent : ScrollView
         var declineImageButton = new Button();
         // Image and text of the decline button share the generic image and text editor commands.
         // Only the CommandParameter tells the editor which config object to edit.
-        declineImageButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIImageConfigurationCommand);
+        declineImageButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
         declineImageButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.CheckoutUpSell.DeclineButton.Image);
 
         var declineTextButton = new Button();
-        declineTextButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUITextConfigurationCommand);
+        declineTextButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
         declineTextButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.CheckoutUpSell.DeclineButton.Text);
 
         var productItemNameEntry = new Entry();
@@ -36,7 +36,7 @@ public partial class CheckoutUpSellAppearanceTabContent : ScrollView
         productItemCapacityPicker.SetBinding(Picker.SelectedItemProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.CheckoutUpSell.ProductItemButton.Capacity);
 
         var productItemBorderButton = new Button();
-        productItemBorderButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIBorderConfigurationCommand);
+        productItemBorderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         productItemBorderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.CheckoutUpSell.ProductItemButton.Border);
 
         var productItemPreview = new ContentView();
@@ -45,11 +45,11 @@ public partial class CheckoutUpSellAppearanceTabContent : ScrollView
         productItemPreview.SetBinding(BindableObject.BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.CheckoutUpSell.ProductItemButton);
 
         var productItemImageButton = new Button();
-        productItemImageButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIImageConfigurationCommand);
+        productItemImageButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
         productItemImageButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.CheckoutUpSell.ProductItemButton.Image);
 
         var productItemTextButton = new Button();
-        productItemTextButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUITextConfigurationCommand);
+        productItemTextButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
         productItemTextButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.CheckoutUpSell.ProductItemButton.Text);
 
         return new VerticalStackLayout

@@ -20,13 +20,13 @@ public partial class GeneralAppearanceTabContent : ScrollView
         paletteView.SetBinding(BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Palette);
 
         var paletteButton = new Button();
-        paletteButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenColorPaletteConfigurationCommand);
+        paletteButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenColorPaletteConfigurationCommand));
 
         var wallPaperConfigButton = new Button();
         // The config, select and reset buttons share one command each and tell wallpaper from
         // banner only by the CommandParameter, so the parameter binding must stay paired with its
         // command.
-        wallPaperConfigButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIImageConfigurationCommand);
+        wallPaperConfigButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
         wallPaperConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.WallPaper);
 
         var wallPaperCapacityPicker = new Picker();
@@ -39,18 +39,18 @@ public partial class GeneralAppearanceTabContent : ScrollView
         wallPaperView.SetBinding(BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.WallPaper);
 
         var wallPaperResetButton = new Button();
-        wallPaperResetButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.ResetUIImageCommand);
+        wallPaperResetButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.ResetUIImageCommand));
         wallPaperResetButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.WallPaper);
 
         var wallPaperSelectButton = new Button();
-        wallPaperSelectButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.SelectUIImageCommand);
+        wallPaperSelectButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.SelectUIImageCommand));
         wallPaperSelectButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.WallPaper);
 
         var bannerNameLabel = new Label();
         bannerNameLabel.SetBinding(Label.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Banner.ConfigName);
 
         var bannerConfigButton = new Button();
-        bannerConfigButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIImageConfigurationCommand);
+        bannerConfigButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
         bannerConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Banner);
 
         var bannerCapacityPicker = new Picker();
@@ -60,7 +60,7 @@ public partial class GeneralAppearanceTabContent : ScrollView
         bannerView.SetBinding(BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Banner);
 
         var bannerSelectButton = new Button();
-        bannerSelectButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.SelectUIImageCommand);
+        bannerSelectButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.SelectUIImageCommand));
         bannerSelectButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Banner);
 
         var borderNameLabel = new Label();

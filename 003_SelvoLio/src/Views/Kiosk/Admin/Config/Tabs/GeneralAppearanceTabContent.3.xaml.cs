@@ -17,7 +17,7 @@ public partial class GeneralAppearanceTabContent : ScrollView
     private View CreateGeneralBorderSection()
     {
         var borderButton = new Button();
-        borderButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIBorderConfigurationCommand);
+        borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         // The parameter hands the editor the general border object rather than the OK button
         // border; the same command is reused in the OK button section with a different parameter.
         borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Border);
@@ -51,7 +51,7 @@ public partial class GeneralAppearanceTabContent : ScrollView
         nameLabel.SetBinding(Label.FontSizeProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Text.FontSizeOrDefault);
 
         var textButton = new Button();
-        textButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUITextConfigurationCommand);
+        textButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
         textButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Text);
 
         var textEntry = new Entry();
@@ -72,7 +72,7 @@ public partial class GeneralAppearanceTabContent : ScrollView
         nameLabel.SetBinding(Label.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.OkButton.ConfigName);
 
         var borderButton = new Button();
-        borderButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIBorderConfigurationCommand);
+        borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.OkButton.Border);
 
         var okButtonPreview = new ContentView();
@@ -88,7 +88,7 @@ public partial class GeneralAppearanceTabContent : ScrollView
 
         var imageButton = new Button();
         // No CommandParameter is bound, so the image editor command runs with a null parameter.
-        imageButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIImageConfigurationCommand);
+        imageButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
 
         return new VerticalStackLayout
         {

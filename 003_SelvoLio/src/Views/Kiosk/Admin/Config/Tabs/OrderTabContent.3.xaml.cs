@@ -56,7 +56,7 @@ public partial class OrderTabContent : ScrollView
         layout.Add(nameEntry);
 
         var borderButton = new Button();
-        borderButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIBorderConfigurationCommand);
+        borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         // The command gets the Border object itself, so edits made in the border dialog land
         // directly on this button's config.
         borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton?.Border);
@@ -75,12 +75,12 @@ public partial class OrderTabContent : ScrollView
         layout.Add(capacityPicker);
 
         var imageButton = new Button();
-        imageButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIImageConfigurationCommand);
+        imageButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
         imageButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton?.Image);
         layout.Add(imageButton);
 
         var textButton = new Button();
-        textButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUITextConfigurationCommand);
+        textButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
         textButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton?.Text);
         layout.Add(textButton);
     }
@@ -109,7 +109,7 @@ public partial class OrderTabContent : ScrollView
         layout.Add(nameEntry);
 
         var borderButton = new Button();
-        borderButton.SetBinding(Button.CommandProperty, static (KioskConfigDialogModel vm) => vm.OpenUIBorderConfigurationCommand);
+        borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductItemButton?.Border);
         layout.Add(borderButton);
 

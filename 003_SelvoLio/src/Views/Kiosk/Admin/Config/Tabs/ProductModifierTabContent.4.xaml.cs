@@ -16,7 +16,7 @@ public partial class ProductModifierTabContent : ScrollView
     /// OpenUIImageConfigurationCommand, so the command parameter must tell it which image to edit.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Image_OpenUIImageConfigurationAsyncCommand =>
-        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUIImageConfigurationCommand);
+        new Binding(nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
 
     /// <summary>
     /// Button's icon.
@@ -29,7 +29,7 @@ public partial class ProductModifierTabContent : ScrollView
     /// not the binding, picks the target.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Text_OpenUITextConfigurationAsyncCommand =>
-        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUITextConfigurationCommand);
+        new Binding(nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 
     /// <summary>
     /// Button's text configuration.
@@ -48,7 +48,7 @@ public partial class ProductModifierTabContent : ScrollView
     /// parameter must carry the border to edit.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Border_OpenUIBorderConfigurationAsyncCommand =>
-        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUIBorderConfigurationCommand);
+        new Binding(nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
 
     /// <summary>
     /// Each '?.' step yields null while KioskAppearanceConfig or any level below it is unset; a
@@ -75,7 +75,7 @@ public partial class ProductModifierTabContent : ScrollView
     /// plus/minus button's; the target differs only by what the view passes along.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Image_OpenUIImageConfigurationAsyncCommand =>
-        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUIImageConfigurationCommand);
+        new Binding(nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
 
     /// <summary>
     /// Button's icon.
@@ -87,7 +87,7 @@ public partial class ProductModifierTabContent : ScrollView
     /// Same command as the plus/minus button's text binding; the target comes from the parameter.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Text_OpenUITextConfigurationAsyncCommand =>
-        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUITextConfigurationCommand);
+        new Binding(nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 
     /// <summary>
     /// Button's text configuration.
@@ -105,5 +105,5 @@ public partial class ProductModifierTabContent : ScrollView
     /// Same command as the quantity badge's border binding; the target comes from the parameter.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_StepIndicator_Border_OpenUIBorderConfigurationAsyncCommand =>
-        BindingBase.Create(static (KioskConfigDialogModel model) => model.OpenUIBorderConfigurationCommand);
+        new Binding(nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
 }
