@@ -19,7 +19,7 @@ namespace SelvoLio.Views
         /// </summary>
         private void InitializeComponent()
         {
-            var fontAttributesConverter = new FontAttributesConverter();
+            var fontAttributesConverter = new SelvoLio.Converters.FontAttributesConverter();
             var textDecorationsConverter = new TextDecorationsConverter();
             Resources = new ResourceDictionary();
             Resources.Add("FontAttributesConverter", fontAttributesConverter);

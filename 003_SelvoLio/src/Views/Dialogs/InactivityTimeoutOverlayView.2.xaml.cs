@@ -10,11 +10,6 @@ using Microsoft.Maui.ApplicationModel;
 
 namespace SelvoLio.Views.Dialogs
 {
-    public enum InactivityTimeoutDialogResult
-    {
-        Cancelled,
-        Timeout
-    }
 
     public partial class InactivityTimeoutOverlayViewModel : BaseViewModel
     {

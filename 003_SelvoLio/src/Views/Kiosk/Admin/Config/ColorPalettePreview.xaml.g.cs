@@ -10,6 +10,8 @@ namespace SelvoLio.Views.Kiosk.Admin.Config {
 
 	public partial class ColorPalettePreview : ContentView {
 
+		private ColorPalettePreview Root;
+
 		private void InitializeComponent() {
 			INameScope nameScope = NameScope.GetNameScope(this) ?? new NameScope();
 			NameScope.SetNameScope(this, nameScope);
