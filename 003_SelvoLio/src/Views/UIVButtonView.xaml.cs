@@ -169,7 +169,7 @@ public partial class UIVButtonView : ContentView
     {
         // Only applies when the root content is a Border; other content is left unchanged.
         if (Content is Border bd)
-            bd.BackgroundColor = StringToColorConverter.ToColor(ButtonConfig?.Border?.BackColor);
+            bd.BackgroundColor = (Color)new StringToColorConverter().Convert(ButtonConfig?.Border?.BackColor, typeof(Color), null, System.Globalization.CultureInfo.InvariantCulture);
     }
  
     private void SubscribeToConfig()
