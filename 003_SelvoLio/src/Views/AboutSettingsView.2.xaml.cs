@@ -51,19 +51,6 @@ public partial class AboutSettingsView : ContentPage {
 	}
 
 	/// <summary>
-	/// All four setters are zero so a Grid adds no space of its own between or around its children.
-	/// </summary>
-	private static Style CreateGridStyle()
-	{
-		var style = new Style(typeof(Grid));
-		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
-		style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
-		return style;
-	}
-
-	/// <summary>
 	/// These typed lambda bindings need the binding context to be an AboutSettingsViewModel.
 	/// </summary>
 	private static BindingBase CreateValidCommandBinding() =>

@@ -15,10 +15,6 @@ public partial class BlobDataListMinView : ContentPage
     #endregion
 
     #region Builder && Destructor
-    public BlobDataListMinView()
-    {
-        InitializeComponent();
-    }
     #endregion
 
     protected override async void OnAppearing()

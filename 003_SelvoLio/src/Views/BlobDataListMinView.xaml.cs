@@ -14,19 +14,6 @@ public partial class BlobDataListMinView : ContentPage
         BindingContext = viewModel;
 	}
 	private bool isFirstTime = true;
-    protected override void OnAppearing()
-    {
-        base.OnAppearing();
-
-        // OnAppearing fires on every return to this page; the flag limits Loaded to the first
-        // appearance so the list isn't reloaded each time.
-        if (isFirstTime)
-        {
-            // Execute on very first load only
-            ((BlobDataListMinViewModel)BindingContext).Loaded();
-            isFirstTime = false;
-        }
-    }
     protected override void OnDisappearing()
     {
         base.OnDisappearing();

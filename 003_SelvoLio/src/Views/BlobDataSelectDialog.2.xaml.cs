@@ -7,10 +7,6 @@ namespace SelvoLio.Views;
 
 public partial class BlobDataSelectDialog : ContentPage
 {
-    public BlobDataSelectDialog()
-    {
-        InitializeComponent();
-    }
 
     private void InitializeComponent()
     {

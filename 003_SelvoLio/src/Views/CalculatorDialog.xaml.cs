@@ -14,10 +14,6 @@ public partial class CalculatorDialog : ContentPage
     #endregion
 
     #region Constructors
-    public CalculatorDialog()
-    {
-        InitializeComponent();
-    }
 
 
     #endregion

@@ -49,18 +49,6 @@ public partial class CarreTabLoginOverlayView : ContentView
         Resources[typeof(Grid).FullName] = CreateGridStyle();
     }
 
-    private static Style CreateButtonStyle()
-    {
-        var style = new Style(typeof(Button));
-        // Font size is copied only when the app defines FontSizeMedium; otherwise buttons keep
-        // their default size.
-        if (Application.Current?.Resources.TryGetValue("FontSizeMedium", out var fontSize) == true)
-        {
-            style.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = fontSize });
-        }
-        return style;
-    }
-
     private static Style CreateGridStyle()
     {
         var style = new Style(typeof(Grid));

@@ -7,23 +7,6 @@ namespace SelvoLio.Views;
 
 public partial class CarreTabLoginOverlayView : ContentView
 {
-    public CarreTabLoginOverlayView()
-    {
-        InitializeComponent();
-    }
-
-    /// <summary>
-    /// Looks up both keys in this view's own resource dictionary and casts to Color, so a missing
-    /// key throws and a non-Color value fails the cast.
-    /// </summary>
-    private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
-    {
-        // Both lookups happen before the binding is built, so either key failing stops the style
-        // from being created.
-        var light = (Color)Resources[lightKey];
-        var dark = (Color)Resources[darkKey];
-        return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
-    }
 
     private Style CreateBorderStyle()
     {
@@ -38,12 +21,4 @@ public partial class CarreTabLoginOverlayView : ContentView
         return style;
     }
 
-    private Style CreateGridStyle()
-    {
-        var style = new Style(typeof(Grid));
-        style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = ThemeColor("Gray025", "Gray600") });
-        style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
-        return style;
-    }
 }

@@ -37,19 +37,6 @@ public partial class CashCounterView : ContentPage
 	}
 
 	/// <summary>
-	/// Zeroes margin, padding and both spacings so grid cells touch with no gaps.
-	/// </summary>
-	private static Style CreateGridStyle()
-	{
-		var style = new Style(typeof(Grid));
-		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
-		style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
-		return style;
-	}
-
-	/// <summary>
 	/// Instance method because it reads page Resources; it needs the FontSizeTitle entry to exist
 	/// and to be a double, or the lookup or cast throws.
 	/// </summary>
@@ -63,25 +50,4 @@ public partial class CashCounterView : ContentPage
 		return style;
 	}
 
-	/// <summary>
-	/// Gray900 and White must be Color resources; the label text switches between them with the
-	/// light or dark theme.
-	/// </summary>
-	private Style CreateLabelStyle()
-	{
-		var style = new Style(typeof(Label));
-		style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
-		style.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center });
-		style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
-		style.Setters.Add(new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Start });
-		style.Setters.Add(new Setter
-		{
-			Property = Label.TextColorProperty,
-			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-				Light = (Color)Resources["Gray900"],
-				Dark = (Color)Resources["White"]
-			})
-		});
-		return style;
-	}
 }

@@ -49,30 +49,6 @@ namespace SelvoLio.Views
             return gridStyle;
         }
 
-        private Style CreateLabelStyle()
-        {
-            Style labelStyle = new Style(typeof(Label));
-
-            labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
-            // Each label using this style is placed in row 0, column 1 unless it sets its own Grid
-            // position.
-            labelStyle.Setters.Add(new Setter { Property = Grid.RowProperty, Value = 0 });
-            labelStyle.Setters.Add(new Setter { Property = Grid.ColumnProperty, Value = 1 });
-            labelStyle.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
-            labelStyle.Setters.Add(new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center });
-
-            // OnIdiom converts implicitly to double, so the idiom is fixed when the style is
-            // built. Phones get FontSizeNormal and every other idiom gets FontSizeMedium.
-            double fontSize = new OnIdiom<double>
-            {
-                Default = (double)Resources["FontSizeMedium"],
-                Phone = (double)Resources["FontSizeNormal"]
-            };
-            labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = fontSize });
-
-            return labelStyle;
-        }
-
         /// <summary>
         /// Evaluates a theme markup extension in code the way the XAML parser would, so the setter
         /// gets the same value XAML would assign. The target chain is setter, style, then page,

@@ -6,13 +6,6 @@ using Microsoft.Maui.Controls.Xaml;
 namespace SelvoLio.Views;
 public partial class CashCounterWithoutScanView : ContentPage
 {
-    public CashCounterWithoutScanView()
-    {
-        this.InitializeComponent();
-#if WINDOWS
-        this.SetEncodingConsole();
-#endif
-    }
 
     private Style CreateButtonStyle()
     {

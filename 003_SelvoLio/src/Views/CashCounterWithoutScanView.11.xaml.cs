@@ -10,10 +10,6 @@ namespace SelvoLio.Views;
 [XamlCompilation(XamlCompilationOptions.Skip)]
 public partial class CashCounterWithoutScanView : ContentPage
 {
-    public CashCounterWithoutScanView()
-    {
-        InitializeComponent();
-    }
 
     private Style CreateSwipeItemStyle()
     {

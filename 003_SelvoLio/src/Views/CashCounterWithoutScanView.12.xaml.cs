@@ -5,11 +5,6 @@ namespace SelvoLio.Views;
 
 public partial class CashCounterWithoutScanView : ContentPage
 {
-    public CashCounterWithoutScanView(CashCounterWithoutScanViewModel viewModel)
-    {
-        InitializeComponent();
-        BindingContext = viewModel;
-    }
 
     /// <summary>
     /// The factory runs once per realised item, so each line gets its own controls and bindings.

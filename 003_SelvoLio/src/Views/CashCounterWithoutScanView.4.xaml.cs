@@ -9,10 +9,6 @@ namespace SelvoLio.Views
 {
     public partial class CashCounterWithoutScanView : ContentPage
     {
-        public CashCounterWithoutScanView()
-        {
-            InitializeComponent();
-        }
 
         protected override bool OnBackButtonPressed()
         {
@@ -53,16 +49,6 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
             style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
-            return style;
-        }
-
-        private Style CreateButtonStyle()
-        {
-            var style = new Style(typeof(Button));
-            style.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = FindResource<double>("FontSizeTitle") });
-            style.Setters.Add(new Setter { Property = Button.CornerRadiusProperty, Value = 8 });
-            style.Setters.Add(new Setter { Property = Button.PaddingProperty, Value = new Thickness(0d) });
-            style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(2d) });
             return style;
         }
 

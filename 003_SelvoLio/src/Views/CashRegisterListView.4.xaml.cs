@@ -11,13 +11,6 @@ public partial class CashRegisterListView : ContentPage
     /// </summary>
     private static readonly DataTemplate PosMachineTemplate = new DataTemplate(CreatePosMachineCard);
 
-    public CashRegisterListView(CashRegisterListViewModel viewModel)
-    {
-        InitializeComponent();
-        this.BindingContext = viewModel;
-
-    }
-
     private static object GetResource(string key)
     {
         return Application.Current.Resources.TryGetValue(key, out var value) ? value : null;

@@ -10,13 +10,6 @@ namespace SelvoLio.Views;
 
 public partial class CashRegisterListView : ContentPage
 {
-    public CashRegisterListView()
-    {
-        InitializeComponent();
-        // The view model comes from the app's service provider; GetRequiredService throws if
-        // CashRegisterListViewModel is not registered, so the page cannot be built without it.
-        BindingContext = ((App)Application.Current).ServiceProvider.GetRequiredService<CashRegisterListViewModel>();
-    }
 
     /// <summary>
     /// Each access builds a new DataTemplate, and each item gets its own grid and bindings; the

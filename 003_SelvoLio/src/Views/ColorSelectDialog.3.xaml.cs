@@ -7,10 +7,6 @@ namespace SelvoLio.Views
 {
 	public partial class ColorSelectDialog : ContentPage
 	{
-		public ColorSelectDialog()
-		{
-			InitializeComponent();
-		}
 
 		Style CreateLabelStyle(double fontSizeNormal)
 		{

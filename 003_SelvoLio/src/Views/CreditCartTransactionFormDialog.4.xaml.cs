@@ -64,12 +64,4 @@ public partial class CreditCartTransactionFormDialog
 		return style;
 	}
 
-	private Style CreateGridStyle()
-	{
-		var style = new Style(typeof(Grid));
-		style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = CreateThemeColor("Gray050", "Gray750") });
-		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
-		return style;
-	}
 }

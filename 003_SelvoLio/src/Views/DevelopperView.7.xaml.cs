@@ -35,11 +35,6 @@ namespace SelvoLio.Views
     {
         #region Constructors
 
-        public DevelopperView()
-        {
-            InitializeComponent();
-        }
-
         #endregion
 
         #region Templates

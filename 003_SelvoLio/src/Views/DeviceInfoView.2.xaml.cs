@@ -12,10 +12,6 @@ namespace SelvoLio.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class DeviceInfoView : ContentPage
 {
-    public DeviceInfoView()
-    {
-        InitializeComponent();
-    }
 
     /// <summary>
     /// Builds a typed binding rooted at DeviceInfoViewModel; a null setter leaves the binding

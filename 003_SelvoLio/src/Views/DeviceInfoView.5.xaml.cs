@@ -26,10 +26,6 @@ namespace SelvoLio.Views
 {
     public partial class DeviceInfoView : ContentPage
     {
-        public DeviceInfoView()
-        {
-            InitializeComponent();
-        }
 
         private Style CreateHeaderGridStyle()
         {

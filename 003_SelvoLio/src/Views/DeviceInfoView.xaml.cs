@@ -9,18 +9,6 @@ namespace SelvoLio.Views;
 
 public partial class DeviceInfoView : ContentPage
 {
-    /// <summary>
-    /// The page holds no view model of its own, so every binding here resolves against whatever
-    /// BindingContext is assigned from outside; until one is set, the buttons have no commands and
-    /// the labels stay empty.
-    /// </summary>
-    public DeviceInfoView()
-    {
-        InitializeComponent();
-        // Runs after InitializeComponent because assigning Content here replaces any content set
-        // by the XAML part.
-        BuildLayout();
-    }
 
     private void BuildLayout()
     {

@@ -5,13 +5,6 @@ using SelvoLio.ViewModels;
 
 public partial class FontSizeSettingsDialog : ContentPage
 {
-    public FontSizeSettingsDialog(FontSizeSettingsDialogModel viewModel)
-    {
-        // The bindings made in BuildLayout are relative to the binding context. They take their
-        // values once the view model is assigned on the next line.
-        BuildLayout();
-        BindingContext = viewModel;
-    }
 
     private void BuildLayout()
     {

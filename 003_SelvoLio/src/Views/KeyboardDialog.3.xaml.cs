@@ -51,15 +51,4 @@ public partial class KeyboardDialog : ContentPage
         yield return validButton;
     }
 
-    private static Button CreateCharKey(string keyPath)
-    {
-        // For keyPath "R3C3" this gives "R3C3.Value", the one path that drives both the label and
-        // the typed character.
-        var valuePath = $"{keyPath}.{nameof(KeyItem.Value)}";
-        var button = new Button();
-        button.SetBinding(Button.CommandProperty, nameof(KeyboardDialogModel.CharCommand));
-        button.SetBinding(Button.TextProperty, valuePath);
-        button.SetBinding(Button.CommandParameterProperty, valuePath);
-        return button;
-    }
 }

@@ -27,17 +27,6 @@ namespace SelvoLio.Views
             return new Binding(nameof(KeyboardOverlayViewModel.CharCommand));
         }
 
-        static Button CreateCharKey(string key)
-        {
-            var button = new Button();
-            button.SetBinding(Button.TextProperty, KeyCode(key));
-            // The parameter uses the same path as the text, so a press sends exactly the character
-            // the key shows.
-            button.SetBinding(Button.CommandParameterProperty, Key(key));
-            button.SetBinding(Button.CommandProperty, KeyCommand());
-            return button;
-        }
-
         /// <summary>
         /// This is an iterator: every enumeration creates fresh buttons, so enumerate it once per
         /// layout.

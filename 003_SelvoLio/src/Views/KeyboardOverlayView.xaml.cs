@@ -10,18 +10,6 @@ public partial class KeyboardOverlayView : ContentView
 {
     private View? _DeferredKeyPad;
 
-    public KeyboardOverlayView()
-    {
-        InitializeComponent();
-
-        // Extract the keypad before the first layout pass
-        DetachKeyPad();
-
-        // Réajoute le keypad après le chargement, ce qui replace le conteneur
-        // dans le flux de layout normal.
-        Loaded += OnLoaded;
-    }
-
     private void DetachKeyPad()
     {
         // If KeyPad has no Layout parent, nothing is detached and the loaded step does nothing.

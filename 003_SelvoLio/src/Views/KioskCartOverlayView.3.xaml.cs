@@ -13,7 +13,6 @@ namespace SelvoLio.Views
     /// </summary>
     public partial class KioskCartOverlayView : ContentView
     {
-        public KioskCartOverlayViewModel OverlayViewModel { get; set; }
 
         /// <summary>
         /// The callback casts both values before passing them on, so OnOverlayViewModelChanged gets

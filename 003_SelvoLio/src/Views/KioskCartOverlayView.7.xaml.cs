@@ -5,13 +5,6 @@ namespace SelvoLio.Views;
 [XamlFilePath("Views\\Kiosk\\Overlays\\KioskCartOverlayView.xaml")]
 public partial class KioskCartOverlayView : ContentView
 {
-    public KioskCartOverlayView()
-    {
-        InitializeComponent();
-        // Runs after InitializeComponent, because the named labels and buttons only exist once it
-        // has run.
-        ApplyBindings();
-    }
 
     private void ApplyBindings()
     {

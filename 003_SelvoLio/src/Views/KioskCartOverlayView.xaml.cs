@@ -11,15 +11,6 @@ public partial class KioskCartOverlayView : ContentView
     private VisualElement? _TotalPriceElement;
     private KioskCartOverlayViewModel? _CurrentViewModel;
     
-    // Propriété Bindable pour accepter le ViewModel du Parent
-    public static readonly BindableProperty OverlayViewModelProperty = 
-        BindableProperty.Create(
-            nameof(OverlayViewModel), 
-            typeof(KioskCartOverlayViewModel), 
-            typeof(KioskCartOverlayView),
-            propertyChanged: (bindable, oldValue, newValue) => 
-                ((KioskCartOverlayView)bindable).OnOverlayViewModelChanged((KioskCartOverlayViewModel?)oldValue, (KioskCartOverlayViewModel?)newValue));
-    
     public KioskCartOverlayViewModel? OverlayViewModel
     {
         get => (KioskCartOverlayViewModel?)GetValue(OverlayViewModelProperty);

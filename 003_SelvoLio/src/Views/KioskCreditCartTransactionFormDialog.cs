@@ -10,10 +10,6 @@ namespace SelvoLio.Views
 {
     public partial class KioskCreditCartTransactionFormDialog : ContentPage
     {
-        public KioskCreditCartTransactionFormDialog()
-        {
-            this.InitializeComponent();
-        }
 
         private DataTemplate CreateSettingsLabelTemplate()
         {

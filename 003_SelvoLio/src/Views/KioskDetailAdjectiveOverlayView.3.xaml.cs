@@ -5,7 +5,6 @@ namespace SelvoLio.Views;
 
 public partial class KioskDetailAdjectiveOverlayView : ContentView
 {
-    public KioskDetailAdjectiveOverlayViewModel? OverlayViewModel { get; set; }
 
     /// <summary>
     /// When the bindable value changes, only the inner Content takes the view model as its

@@ -18,20 +18,6 @@ namespace SelvoLio.Views
             { KioskTerms.RED, Colors.Red }
         };
 
-        /// <summary>
-        /// Looks the key up in this view's own resources first, so a local converter overrides an
-        /// application-wide one with the same key. Returns null when neither has it or the entry is
-        /// not an IValueConverter, and the binding then passes the raw value through.
-        /// </summary>
-        private IValueConverter FindConverter(string key)
-        {
-            if (Resources.TryGetValue(key, out var value))
-                return value as IValueConverter;
-            if (Application.Current?.Resources.TryGetValue(key, out value) == true)
-                return value as IValueConverter;
-            return null;
-        }
-
         private DataTemplate CreateAdjectiveStepTemplate()
         {
             // The factory runs once for each item the template renders. Every step gets its own

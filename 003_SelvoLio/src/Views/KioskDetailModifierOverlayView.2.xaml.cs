@@ -4,10 +4,6 @@ namespace SelvoLio.Views;
 
 public partial class KioskDetailModifierOverlayView : ContentView
 {
-	public KioskDetailModifierOverlayView()
-	{
-		InitializeComponent();
-	}
 
 	/// <summary>
 	/// Throws KeyNotFoundException at build time if the app resources lack the key.

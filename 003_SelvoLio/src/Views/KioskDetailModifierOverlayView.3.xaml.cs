@@ -9,11 +9,6 @@ namespace SelvoLio.Views;
 
 public partial class KioskDetailModifierOverlayView : ContentView
 {
-    /// <summary>
-    /// This plain auto-property is separate from the bindable value, so assigning it never updates
-    /// Content.
-    /// </summary>
-    public KioskDetailModifierOverlayViewModel OverlayViewModel { get; set; }
 
     /// <summary>
     /// Setting this assigns the new value as the BindingContext of Content, so Content must already

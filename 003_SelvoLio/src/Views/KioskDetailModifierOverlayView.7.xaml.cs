@@ -23,11 +23,6 @@ public partial class KioskDetailModifierOverlayView : ContentView
     /// </summary>
     public static DataTemplate ModifierItemTemplate { get; } = CreateModifierItemTemplate();
 
-    public KioskDetailModifierOverlayView()
-    {
-        this.InitializeComponent();
-    }
-
     /// <summary>
     /// Use this for any binding under a host whose BindingContext was changed to an
     /// appearance-config path. A plain path there would resolve against the config object instead

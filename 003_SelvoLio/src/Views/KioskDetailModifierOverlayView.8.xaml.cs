@@ -9,10 +9,6 @@ using SelvoLio.Views.Components.UI;
 
 public partial class KioskDetailModifierOverlayView : ContentView
 {
-    public KioskDetailModifierOverlayView()
-    {
-        InitializeComponent();
-    }
 
     /// <summary>
     /// Tap handler for one extra; ignores taps whose sender is not a Grid bound to a

@@ -4,12 +4,6 @@ namespace SelvoLio.Views;
 
 public partial class KioskDetailModifierOverlayView : ContentView
 {
-    /// <summary>
-    /// There is no change callback, so setting OverlayViewModel alone does not reach the inner page
-    /// until the next binding context change.
-    /// </summary>
-    public static readonly BindableProperty OverlayViewModelProperty =
-        BindableProperty.Create(nameof(OverlayViewModel), typeof(KioskDetailModifierOverlayViewModel), typeof(KioskDetailModifierOverlayView));
 
     public KioskDetailModifierOverlayViewModel OverlayViewModel
     {

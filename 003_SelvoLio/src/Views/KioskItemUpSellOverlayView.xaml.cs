@@ -2,10 +2,6 @@ namespace SelvoLio.Views;
 
 public partial class KioskItemUpSellOverlayView : ContentView
 {
-    public KioskItemUpSellOverlayView()
-    {
-        InitializeComponent();
-    }
 
     /// <summary>
     /// async void so it can await the two scale steps; tap handlers must return void.

@@ -158,18 +158,4 @@ public partial class KioskListView : ContentPage
         return (double)GetResource(defaultKey);
     }
 
-    /// <summary>
-    /// Page resources win over application resources with the same key.
-    /// </summary>
-    private object GetResource(string key)
-    {
-        if (Resources.TryGetValue(key, out var value))
-            return value;
-
-        // If the key is in neither dictionary, value stays null, and the casts at the call sites
-        // then throw (an unboxing cast to double, for example), so every key used here must exist
-        // in page or application resources.
-        Application.Current?.Resources.TryGetValue(key, out value);
-        return value;
-    }
 }

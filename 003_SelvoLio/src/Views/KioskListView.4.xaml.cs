@@ -7,10 +7,6 @@ namespace SelvoLio.Views;
 
 public partial class KioskListView : ContentPage
 {
-    public KioskListView()
-    {
-        InitializeComponent();
-    }
 
     private static DataTemplate CreateMachineTemplate()
     {

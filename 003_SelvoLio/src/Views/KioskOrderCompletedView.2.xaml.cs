@@ -12,11 +12,6 @@ public partial class KioskOrderCompletedView : ContentPage
 {
     private ContentView FallbackReceiptOverlayContent;
 
-    public KioskOrderCompletedView()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// Builds the whole page in code, replacing generated XAML.
     /// </summary>

@@ -35,16 +35,6 @@ public partial class KioskOrderCompletedView : ContentPage
         });
     }
 
-    protected override void OnDisappearing()
-    {
-        base.OnDisappearing();
-        if (BindingContext is KioskOrderCompletedViewModel vm)
-        {
-            // Polling stops on every disappearance and restarts on the next appearance.
-            vm.StopHandoffPolling();
-        }
-    }
-
     private void OnMediaToolsMenuClicked(object sender, EventArgs e)
     {
         if (BindingContext is not KioskOrderCompletedViewModel vm || vm.IsBusy)

@@ -10,30 +10,11 @@ public partial class KioskOrderCompletedView : ContentPage
 {
 	private KioskOrderCompletedViewModel _ViewModel;
 
-	public KioskOrderCompletedView(KioskOrderCompletedViewModel viewModel)
-	{
-		InitializeComponent();
-		BindingContext = viewModel;
-		_ViewModel = viewModel;
-	}
-
 	/// <summary>
 	/// The cast throws if BindingContext is not a BasePageViewModel, and it is null while bindings
 	/// are refreshed.
 	/// </summary>
 	private BasePageViewModel ViewModel => (BasePageViewModel)base.BindingContext;
-
-	protected override void OnAppearing()
-	{
-		base.OnAppearing();
-		// Subscribing here and unsubscribing on disappearing keeps the view model from holding
-		// this page while it is off screen, and avoids double handlers after repeated appearances.
-		if (_ViewModel != null)
-		{
-			_ViewModel.PropertyChanged += OnViewModelPropertyChanged;
-		}
-		ViewModel.OnAppearing();
-	}
 
 	protected override void OnNavigatedTo(NavigatedToEventArgs args)
 	{

@@ -8,7 +8,6 @@ namespace SelvoLio.Views;
 
 public partial class KioskOrderMainHorizontalView : ContentPage
 {
-    private DataTemplate CreateProductItemTemplate() => new DataTemplate(CreateProductItemView);
 
     /// <summary>
     /// Builds one product tile. Most bindings are OneTime because the product's look is fixed once

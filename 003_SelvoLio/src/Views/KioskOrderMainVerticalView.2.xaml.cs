@@ -58,11 +58,6 @@ public partial class KioskOrderMainVerticalView : ContentPage
     _shortcuts.RegisterShortcuts();
   }
 
-  /// <summary>
-  /// View Model
-  /// </summary>
-  public KioskOrderMainViewModel? ViewModel { get; private set; }
-
   // PayModal Closed
   private void OnKioskOrderSummaryModalClose(object? sender, EventArgs e)
   {

@@ -4,7 +4,6 @@ namespace SelvoLio.Views;
 
 public partial class KioskProductDescriptionOverlayView : ContentView
 {
-	public KioskProductDescriptionOverlayViewModel OverlayViewModel	{ get; set; }
 
 	/// <summary>
 	/// Each new view model becomes the content's binding context, so content bindings follow the

@@ -12,11 +12,6 @@ public partial class KioskProductDescriptionOverlayView : ContentView
         set => SetValue(OverlayViewModelProperty, value);
     }
 
-    public KioskProductDescriptionOverlayView()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// MAUI pushes the parent's BindingContext into Content here, so it is overwritten with the
     /// overlay's own view model after base has run; otherwise the description binds to the

@@ -30,7 +30,6 @@ public partial class KioskSalesOrderDetailSetOverlayView : ContentView
     #endregion
 
     #region // ------ private methods ------
-    private static void OnOverlayViewModelChanged(BindableObject bindable, object oldValue, object newValue) => ((KioskSalesOrderDetailSetOverlayView)bindable).OnOverlayViewModelChanged(oldValue as KioskSalesOrderDetailSetOverlayViewModel, newValue as KioskSalesOrderDetailSetOverlayViewModel);
     private void OnOverlayViewModelChanged(KioskSalesOrderDetailSetOverlayViewModel? oldValue, KioskSalesOrderDetailSetOverlayViewModel? newValue)
     {
         // Detach from the previous view model first, so it no longer raises appearance refreshes

@@ -28,11 +28,6 @@ namespace SelvoLio.Views;
 
 public partial class LaunchView : ContentPage, IPosWebViewChange, IDisposable
 {
-    public LaunchView()
-	{
-		InitializeComponent();
-		AddLaunchStyles();
-	}
 
 	private void AddLaunchStyles()
 	{

@@ -10,14 +10,6 @@ namespace SelvoLio.Views;
 
 public partial class PadListView : ContentPage
 {
-    public PadListView(PadListViewModel viewModel)
-    {
-        InitializeComponent();
-
-        // Every binding built above is path-only, so nothing resolves until this context is
-        // assigned.
-        BindingContext = viewModel;
-    }
 
     private void InitializeComponent()
     {

@@ -9,15 +9,6 @@ namespace SelvoLio.Views
 {
     public partial class PrintersSettingsView : ContentPage
     {
-        public PrintersSettingsView()
-        {
-            InitializeComponent();
-
-            // This runs after InitializeComponent so that a BindingContext set in XAML is already
-            // in place. The constructor does not wait for it, so the page appears while USB setup
-            // is still running.
-            AttemptUsbAutoSetup();
-        }
         private async void AttemptUsbAutoSetup()
         {
             try

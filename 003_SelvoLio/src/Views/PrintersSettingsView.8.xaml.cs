@@ -119,13 +119,4 @@ public partial class PrintersSettingsView : ContentPage
                 },
             };
 
-	public PrintersSettingsView(PrintersSettingsViewModel viewModel)
-	{
-		// The page's XAML, and any resources it declares, only exist after this call. Lookups of
-		// those keys must therefore come after it.
-		InitializeComponent();
-		// Set after InitializeComponent, so the XAML bindings resolve against the view model once
-		// they are in place.
-		BindingContext = viewModel;
-	}
 }

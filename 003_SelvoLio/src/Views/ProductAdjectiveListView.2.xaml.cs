@@ -11,11 +11,6 @@ namespace SelvoLio.Views;
 
 public partial class ProductAdjectiveListView : ContentPage
 {
-    public ProductAdjectiveListView(ProductAdjectiveListViewModel viewModel)
-    {
-        InitializeComponent();
-        BindingContext = viewModel;
-    }
 
     /// <summary>
     /// Throws if no application is running or the key is missing from the app-level resources.

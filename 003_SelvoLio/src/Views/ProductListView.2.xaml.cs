@@ -6,12 +6,6 @@ namespace SelvoLio.Views;
 
 public partial class ProductListView : ContentPage
 {
-	public ProductListView(ProductListViewModel mainViewModel)
-	{
-		InitializeComponent();
-
-		BindingContext = mainViewModel;
-	}
 
 	/// <summary>
 	/// Builds each product row in code: a checkbox column beside a details grid, with a one-unit

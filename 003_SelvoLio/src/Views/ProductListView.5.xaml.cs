@@ -5,11 +5,6 @@ namespace SelvoLio.Views;
 
 public partial class ProductListView : ContentPage
 {
-    public ProductListView(ProductListViewModel viewModel)
-    {
-        InitializeComponent();
-        this.BindingContext = viewModel;
-    }
 
     /// <summary>
     /// Builds one row per list item; the row's binding context is the item itself, so every path

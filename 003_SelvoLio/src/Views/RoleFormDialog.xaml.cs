@@ -4,13 +4,6 @@ namespace SelvoLio.Views;
 
 public partial class RoleFormDialog : ContentPage
 {
-	public RoleFormDialog()
-	{
-		InitializeComponent();
-		// Content is replaced after InitializeComponent, so anything declared in the XAML content
-		// is discarded.
-		Content = CreateLayout();
-	}
 
 	private View CreateLayout()
 	{

@@ -9,11 +9,6 @@ namespace SelvoLio.Views;
 
 public partial class ScanCounterView : ContentPage
 {
-	public ScanCounterView()
-	{
-		InitializeComponent();
-		BindingContext = ViewModelServices.GetViewModel<ScanCounterViewModel>();
-	}
 
 	private DataTemplate CreateScanLineTemplate()
 	{

@@ -5,17 +5,6 @@ namespace SelvoLio.Views;
 
 public partial class ScanCounterView : ContentPage
 {
-    /// <summary>
-    /// Resolved with its view model through constructor injection; the page keeps no other
-    /// reference, so all commands and data reach the XAML only through BindingContext.
-    /// </summary>
-    public ScanCounterView(ScanCounterViewModel viewModel)
-    {
-        InitializeComponent();
-        // Set after InitializeComponent so the bindings created while loading the XAML pick up the
-        // view model once it is assigned.
-        BindingContext = viewModel;
-    }
 
     private static Color Gray900Color => Color.FromArgb("#212121");
 

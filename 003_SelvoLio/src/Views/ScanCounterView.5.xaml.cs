@@ -35,8 +35,6 @@ public partial class ScanCounterView : ContentPage
         }
     }
 
-    private ScanCounterViewModel ViewModel { get; }
-
     public ScanCounterView(ILoggerFactory loggerFactory, IProductService productService)
     {
         InitializeComponent();

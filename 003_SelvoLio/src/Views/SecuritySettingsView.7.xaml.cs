@@ -3,7 +3,6 @@ using Brimera.Util;
 
 namespace SelvoLio.Views;
 public partial class SecuritySettingsView : ContentPage {
-    public SecuritySettingsView() => InitializeComponent();
 
     /// <summary>
     /// Builds one Switch style whose colours track the light or dark theme. Each named resource

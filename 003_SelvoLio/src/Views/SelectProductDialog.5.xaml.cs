@@ -26,10 +26,6 @@ public partial class SelectProductDialog : ContentPage
     public ProductModel? DefaultSelected => (ProductModel)GetValue(DefaultElementProperty);
     public ICommand SelectCommand => (ICommand)GetValue(SelectCommandProperty);
     public static SelectProductDialog _instance;
-    public SelectProductDialog()
-    {
-        this.InitializeComponent();
-    }
 
     public SelectProductDialog(List<Product> source, string title, string titleDialog, 
         ICommand selectCommand, ProductModel defaultElement)

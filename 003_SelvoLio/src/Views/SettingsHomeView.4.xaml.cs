@@ -23,17 +23,6 @@ public partial class SettingsHomeView : ContentPage
 {
     private AppSettingsDto? _appSettings;
 
-    public SettingsHomeView()
-    {
-        InitializeComponent();
-
-        // The three loads are started without awaiting, so they run concurrently and the page can
-        // show before any of them finishes. Their completion order is not fixed.
-        _ = LoadAppSettingsAsync();
-        _ = LoadVersionInfo();
-        _ = LoadConfiguration();
-    }
-
     /// <summary>
     /// Charge la configuration via SettingManager (multi-onglets).
     /// </summary>

@@ -6,14 +6,6 @@ namespace SelvoLio.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class SettingsView : ContentPage
 {
-    public SettingsView()
-    {
-        // Merged before InitializeComponent so the page's StaticResource lookups for the grey
-        // palette and BackButtonStyle resolve while the XAML is loaded; adding them afterwards
-        // would leave those lookups unresolved.
-        Resources.MergedDictionaries.Add(CreatePageResources());
-        InitializeComponent();
-    }
 
     /// <summary>
     /// Builds the grey palette and back-button style used by this page only; keys must match the

@@ -8,13 +8,6 @@ namespace SelvoLio.Views;
 
 public partial class SettingsView : ContentView
 {
-    public SettingsView()
-    {
-        InitializeComponent();
-
-        Loaded += OnLoaded;
-        Unloaded += OnUnloaded;
-    }
 
     /// <summary>
     /// Layout and the one-second timer are set up only when a SettingsViewModel is bound.

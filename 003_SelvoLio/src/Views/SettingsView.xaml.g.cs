@@ -7,15 +7,6 @@ namespace SelvoLio.Views
 {
 	public partial class SettingsView : ContentPage
 	{
-		private static Style CreateGridStyle()
-		{
-			var style = new Style(typeof(Grid));
-			style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-			style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
-			style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
-			style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
-			return style;
-		}
 
 		private Style CreateLabelStyle()
 		{

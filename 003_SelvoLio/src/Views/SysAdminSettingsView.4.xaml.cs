@@ -6,23 +6,6 @@ namespace SelvoLio.Views;
 
 public partial class SysAdminSettingsView : global::Microsoft.Maui.Controls.ContentPage
 {
-    private Style CreateLabelStyle()
-    {
-        var style = new Style(typeof(Label));
-        style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
-        style.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center });
-        style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
-        style.Setters.Add(new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Start });
-        // AppThemeBinding follows light/dark switches at runtime. The resource indexer throws if a
-        // key is missing from this page's dictionary, so these resources must exist before the
-        // style is created.
-        style.Setters.Add(new Setter
-        {
-            Property = Label.TextColorProperty,
-            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
-        });
-        return style;
-    }
 
     private Style CreateTitleLabelStyle()
     {

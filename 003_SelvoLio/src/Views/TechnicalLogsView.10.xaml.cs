@@ -8,11 +8,6 @@ namespace SelvoLio.Views;
 
 public partial class TechnicalLogsView : ContentPage
 {
-    public TechnicalLogsView()
-    {
-        InitializeComponent();
-        BindingContext = ObjectHelper.GetLocator().Resolve<TechnicalLogsViewModel>();
-    }
 
     /// <summary>
     /// Builds one log row; the caller supplies the two font sizes, and every binding path resolves

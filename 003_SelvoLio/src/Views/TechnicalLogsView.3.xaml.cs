@@ -17,15 +17,6 @@ public partial class TechnicalLogsView : ContentPage
 	    set => SetValue(NavigatorProperty, value);
 	}
 
-	public TechnicalLogsView(TechnicalLogsViewModel vm)
-	{
-	    InitializeComponent();
-	    BindingContext = vm;
-	    // Copies the view model's navigator once, so a later change to vm.Navigator is not
-	    // reflected here.
-	    Navigator = vm.Navigator;
-	}
-
 	private Style CreateImageButtonStyle()
 	{
 	    var style = new Style(typeof(ImageButton));

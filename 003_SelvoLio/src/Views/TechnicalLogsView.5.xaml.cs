@@ -7,21 +7,6 @@ namespace SelvoLio.Views;
 
 public partial class TechnicalLogsView : ContentPage
 {
-    public TechnicalLogsView(TechnicalLogsViewModel viewModel)
-	{
-
-		InitializeComponent();
-
-		BindingContext = viewModel;
-	}
-    /// <summary>
-    /// Parameterless constructor leaves BindingContext unset, so bindings resolve to nothing until
-    /// one is assigned.
-    /// </summary>
-    public TechnicalLogsView()
-    {   
-        InitializeComponent();
-    }
 
     /// <summary>
     /// Builds the search bar style in code. Each Resources["..."] lookup runs when this is called,

@@ -6,12 +6,6 @@ using SelvoLio.Converters;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class TechnicalLogsView : ContentPage
 {
-    public TechnicalLogsView()
-    {
-        InitializeComponent();
-
-        BindingContext = this;
-    }
 
     /// <summary>
     /// XAML resolves these entries by key, so renaming a key breaks every lookup that uses it. Most

@@ -5,16 +5,6 @@ namespace SelvoLio.Views;
 public partial class TimeTrackerListView : ContentPage
 {
     #region -------------------- Constructor
-    /// <summary>
-    /// Initializes a new instance of <see cref="TimeTrackerListView"/>.
-    /// </summary>
-    /// <param name="viewModel">List view model.</param>
-    public TimeTrackerListView(TimeTrackerListViewModel viewModel)
-    {
-        this.InitializeComponent();
-
-        this.BindingContext = viewModel;
-    }
     #endregion
 
     #region -------------------- Layout

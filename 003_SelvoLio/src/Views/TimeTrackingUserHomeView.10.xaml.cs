@@ -15,10 +15,6 @@ namespace SelvoLio.Views;
 /// </summary>
 public partial class TimeTrackingUserHomeView : ContentPage
 {
-	public TimeTrackingUserHomeView()
-	{
-		InitializeComponent();
-	}
 
 	/// <summary>
 	/// Builds the work-time card in code; it reads page resources, so it must run after

@@ -9,10 +9,6 @@ namespace SelvoLio.Views;
 
 public partial class TimeTrackingUserHomeView : ContentPage
 {
-    public TimeTrackingUserHomeView()
-    {
-        InitializeComponent();
-    }
 
     /// <summary>
     /// Builds the collapsible "today's clock-ins" card in code; every Resources lookup casts

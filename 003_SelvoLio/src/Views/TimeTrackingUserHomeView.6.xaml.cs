@@ -7,10 +7,6 @@ namespace SelvoLio.Views;
 
 public partial class TimeTrackingUserHomeView : ContentPage
 {
-    public TimeTrackingUserHomeView()
-    {
-        InitializeComponent();
-    }
 
     private ControlTemplate CreateClockCardTemplate()
     {

@@ -11,12 +11,6 @@ public partial class TimeTrackingUserHomeView : ContentPage
     /// </summary>
     private bool _FirstTimeAppearing = true;
 
-    public TimeTrackingUserHomeView(TimeTrackingUserHomeViewModel viewModel)
-    {
-        InitializeComponent();
-        BindingContext = viewModel;
-    }
-
     protected override void OnAppearing()
     {
         base.OnAppearing();

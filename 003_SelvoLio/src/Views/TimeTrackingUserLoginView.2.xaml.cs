@@ -8,14 +8,6 @@ namespace SelvoLio.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class TimeTrackingUserLoginView : ContentPage
 {
-    public TimeTrackingUserLoginView()
-    {
-        InitializeComponent();
-        // Replaces whatever InitializeComponent set as Content; the layout below is the only tree
-        // shown, and its bindings resolve against the page's BindingContext, which is set outside
-        // this file.
-        Content = BuildLayout();
-    }
 
     private View BuildLayout()
     {

@@ -32,11 +32,6 @@ public partial class TimeTrackingUserLoginView : ContentPage
     private static readonly Color ShadowColor = Color.FromRgba(0, 0, 0, 64);
     private static readonly Color TranslucentWhiteOverlayColor = Color.FromRgba(255, 255, 255, 48);
 
-    public TimeTrackingUserLoginView()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// Builds the back button style in code. It inherits every setter from the "HeaderButtonStyle"
     /// resource, which must be resolvable where this style is applied.

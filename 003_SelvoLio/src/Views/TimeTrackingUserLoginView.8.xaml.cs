@@ -14,11 +14,6 @@ namespace SelvoLio.Views
     /// </summary>   
     public partial class TimeTrackingUserLoginView : ContentPage
     {
-        public TimeTrackingUserLoginView()
-        {
-            // InitializeComponent charge le visuel défini dans le XAML
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Gabarit de l'horloge : heure et date courantes dans un cadre vitré.

@@ -8,15 +8,6 @@ namespace SelvoLio.Views;
 /// </summary>
 public partial class TpeTechAdminView : ContentPage
 {
-    /// <summary>
-    /// Initializes a new instance of the <see cref="TpeTechAdminView"/> class.
-    /// </summary>
-    public TpeTechAdminView()
-    {
-        // InitializeComponent runs before anything else so XAML-declared resources exist when
-        // CreatePeripheralSettingsContent is later called.
-        this.InitializeComponent();
-    }
 
     /// <summary>
     /// Builds the header and the peripheral selection area bound to the <see cref="TpeTechAdminViewModel"/>.

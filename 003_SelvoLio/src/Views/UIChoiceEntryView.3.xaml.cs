@@ -23,50 +23,6 @@ namespace SelvoLio.Views
             return Colors.Black;
         }
 
-        private Style CreateBorderStyle()
-        {
-            var style = new Style(typeof(Border));
-
-            // A missing key or a non-Color value throws when the style is built, so these
-            // resources must be present in this view's resources.
-            var strokeColor = (Color)Resources["Gray200"];
-            style.Setters.Add(new Setter { Property = Border.StrokeProperty, Value = strokeColor });
-
-            var shape = new RoundRectangle();
-            // This gives a 5-unit radius on all four corners.
-            shape.SetValue(RoundRectangle.CornerRadiusProperty, new CornerRadius(5d));
-            style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = shape });
-
-            style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            style.Setters.Add(new Setter { Property = Border.StrokeThicknessProperty, Value = 1d });
-
-            var lightBackground = (Color)Resources["White"];
-            var darkBackground = (Color)Resources["Black"];
-            // The theme is read once, when the style is built, so the background stays as chosen
-            // then; a null Application.Current counts as the light theme.
-            var isDark = Application.Current?.RequestedTheme == AppTheme.Dark;
-            style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = isDark ? darkBackground : lightBackground });
-
-            return style;
-        }
-
-        private Style CreateLabelStyle()
-        {
-            var style = new Style(typeof(Label));
-
-            style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
-            // The resource must be stored as a double, because unboxing an int or any other type
-            // here throws InvalidCastException.
-            style.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = (double)Resources["FontSizeNormal"] });
-            style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Start });
-            // Captions sit at the bottom of their cell, next to the field below them.
-            style.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.End });
-            style.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Start });
-            style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d, 0d, 0d, 0d) });
-
-            return style;
-        }
-
         private Style CreateGridStyle()
         {
             var style = new Style(typeof(Grid));

@@ -12,15 +12,6 @@ public partial class UINumericEntryView : ContentView
         nameof(LabelText), typeof(string), typeof(UINumericEntryView), string.Empty, BindingMode.TwoWay);
 
     /// <summary>
-    /// Text binds OneWay by default, so a value set inside this view does not flow back to the
-    /// host's source unless the host binding asks for TwoWay. Every change, including the initial
-    /// set from a binding, runs OnTextChanged.
-    /// </summary>
-    public static readonly BindableProperty TextProperty = BindableProperty.Create(
-        nameof(Text), typeof(string), typeof(UINumericEntryView), string.Empty, BindingMode.OneWay,
-        propertyChanged: OnTextChanged);
-
-    /// <summary>
     /// Swapping the command runs OnKeyboardCommandChanged, so the keypad button follows whichever
     /// command is current rather than the first one bound.
     /// </summary>
@@ -50,9 +41,6 @@ public partial class UINumericEntryView : ContentView
         nameof(IsPassword), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay,
         propertyChanged: OnIsPasswordChanged);
 
-    public static readonly BindableProperty IsReadOnlyProperty = BindableProperty.Create(
-        nameof(IsReadOnly), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay);
-
     public static readonly BindableProperty LabelFontSizeProperty = BindableProperty.Create(
         nameof(LabelFontSize), typeof(double), typeof(UINumericEntryView), 12.0, BindingMode.TwoWay);
 
@@ -61,9 +49,6 @@ public partial class UINumericEntryView : ContentView
     /// </summary>
     public static readonly BindableProperty EntryFontSizeProperty = BindableProperty.Create(
         nameof(EntryFontSize), typeof(double), typeof(UINumericEntryView), -1.0, BindingMode.TwoWay);
-
-    public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(
-        nameof(FontAttributes), typeof(FontAttributes), typeof(UITextEntryView), default(FontAttributes), BindingMode.TwoWay);
 
     public static readonly BindableProperty ShouldShowFloatingLabelProperty = BindableProperty.Create(
         nameof(ShouldShowFloatingLabel), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay);

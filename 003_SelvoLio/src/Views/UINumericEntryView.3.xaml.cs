@@ -232,11 +232,6 @@ namespace SelvoLio.Views
         }
 
 
-        // IsPassword
-        public static readonly BindableProperty IsPasswordProperty = BindableProperty.Create(
-          nameof(IsPassword), typeof(bool), typeof(UINumericEntryView), defaultValue: false,
-          propertyChanged: OnIsPasswordChanged);
-
         public bool IsPassword
         {
             get => (bool)GetValue(IsPasswordProperty);

@@ -14,14 +14,6 @@ public partial class UITextEntryView : ContentView
     public static readonly BindableProperty ShouldShowKeyboardButtonProperty = BindableProperty.Create(nameof(ShouldShowKeyboardButton), typeof(bool), typeof(UITextEntryView), propertyChanged: OnShouldShowKeyboardButtonChanged);
     #endregion
 
-    public UITextEntryView()
-    {
-        InitializeComponent();
-        // Callers need at least 60 units of height to fit the 50-unit entry and the floating label
-        // above it.
-        MinimumHeightRequest = 60;
-    }
-
     /// <summary>
     /// Builds the visual tree in code. Keyed styles are applied explicitly. Unkeyed styles become
     /// implicit defaults for every Label, Grid, ImageButton and Entry in this view.

@@ -7,21 +7,6 @@ namespace SelvoLio.Views;
 
 public partial class UserListView : ContentPage
 {
-    public UserListView(UserListViewModel viewModel)
-    {
-        InitializeComponent();
-       
-        BindingContext = viewModel;
-        viewModel.Loaded();
-    }
-    protected override void OnAppearing()
-    {
-        base.OnAppearing();
-        // Subscribed only while visible and removed in OnDisappearing, so a hidden page neither
-        // rebuilds its layout nor stays referenced by the static event.
-        DeviceDisplay.MainDisplayInfoChanged += OnMainDisplayInfoChanged;
-        UpdateContentView();
-    }
 
     protected override void OnDisappearing()
     {

@@ -23,11 +23,6 @@ namespace SelvoLio.Views
         /// </summary>
         private SeatLayout? _lastLayout;
 
-        public UserSelectOverlayView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the header (refresh, title, cancel), the message and the filter controls in code;
         /// every colour and action comes from bindings on the BindingContext.

@@ -6,10 +6,6 @@ namespace SelvoLio.Views;
 
 public partial class UserTaskFormOverlayView : ContentView
 {
-    public UserTaskFormOverlayView()
-    {
-        InitializeComponentRuntime();
-    }
 
     /// <summary>
     /// Builds the view in code; all content depends on the inherited BindingContext.

@@ -108,19 +108,6 @@ namespace SelvoLio.Views
 			public StyleResources(){}
 
 
-			/// <summary>
-			/// FontSizeMedium is read when the style is built, so it must be assigned before this
-			/// call; later changes do not reach the style.
-			/// </summary>
-			internal object CreateButtonStyle ()
-			{
-				var style = new Style (typeof (Button));
-
-				var fontSizeSetter = new Setter {Property = Button.FontSizeProperty, Value = FontSizeMedium};
-				style.Setters.Add(fontSizeSetter);
-				return style;
-			}
-
 			internal object CreateBorderStyle ()
 			{
 				var style = new Style (typeof (Border));

@@ -16,11 +16,6 @@ public partial class UserTaskFormOverlayView : ContentView
 
     private VisualElement? _Host;
 
-    public UserTaskFormOverlayView()
-    {
-        InitializeComponent();
-    }
-
     protected override void OnParentSet()
     {
         base.OnParentSet();

@@ -6,11 +6,6 @@ namespace SelvoLio.Views;
 
 public partial class UserTaskListDialog : ContentPage
 {
-    public UserTaskListDialog(UserTaskListDialogModel viewModel)
-	{
-		InitializeComponent();
-        BindingContext = viewModel;
-    }
 
     private DataTemplate CreateUserTaskTemplate()
     {

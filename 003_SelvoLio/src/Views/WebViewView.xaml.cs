@@ -69,13 +69,6 @@ public partial class WebViewView : ContentPage
         WebView.HandlerChanged += OnWebViewHandlerChanged;
     }
 
-    protected override void OnAppearing()
-    {
-        base.OnAppearing();
-        _ViewModel.OnAppearing();
-        ApplyWebViewSource();
-    }
-
     protected override void OnDisappearing()
     {
         // Unsubscribe from WebView events

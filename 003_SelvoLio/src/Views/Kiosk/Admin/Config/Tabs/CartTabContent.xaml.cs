@@ -14,11 +14,6 @@ public partial class CartTabContent : ScrollView
 	/// </summary>
 	private const string CartPath = "KioskAppearanceConfig.Cart";
 
-	public CartTabContent()
-	{
-		InitializeComponent();
-	}
-
 	private void InitializeComponent()
 	{
 		Padding = new Thickness(10);

@@ -5,10 +5,6 @@ namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
 
 public partial class GeneralAppearanceTabContent : ScrollView
 {
-    public GeneralAppearanceTabContent()
-    {
-        InitializeComponent();
-    }
 
     /// <summary>
     /// Static lambdas in SetBinding resolve against the inherited BindingContext, which must be a

@@ -10,10 +10,6 @@ namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
 
 public partial class OrderCompletedTabContent : ScrollView
 {
-    public OrderCompletedTabContent()
-    {
-        InitializeComponent();
-    }
 
     private KioskConfigDialogModel? ViewModel => BindingContext as KioskConfigDialogModel;
 

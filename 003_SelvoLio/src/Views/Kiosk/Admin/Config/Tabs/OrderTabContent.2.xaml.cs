@@ -11,10 +11,6 @@ namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class OrderTabContent : ScrollView
 {
-    public OrderTabContent()
-    {
-        InitializeComponent();
-    }
 
     private static View CreateOrderPanels()
     {

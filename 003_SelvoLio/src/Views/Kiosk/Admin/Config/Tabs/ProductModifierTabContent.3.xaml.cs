@@ -4,11 +4,6 @@ namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
 
 public partial class ProductModifierTabContent : ScrollView
 {
-    /// <summary>
-    /// Paths are resolved against the BindingContext at runtime, so a typo or a renamed config
-    /// property fails silently (the control just shows nothing) rather than breaking the build.
-    /// </summary>
-    private const string ProductModifierPath = "KioskAppearanceConfig.ProductModifier";
     private const string PreviousSelectionsLabelPath = ProductModifierPath + ".PreviousSelectionsLabel";
     private const string ValidationButtonPath = ProductModifierPath + ".ValidationButton";
     private const string PlusMinusQuantityButtonPath = ProductModifierPath + ".PlusMinusQuantityButton";
