@@ -41,7 +41,7 @@ public partial class AboutSettingsView : ContentPage {
 		};
 		// AppThemeBinding makes the icon colour follow the current light or dark theme at runtime,
 		// so it changes without rebuilding the style.
-		icon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+		icon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
 		// BaseResourceKey looks up HeaderButtonStyle as a dynamic resource, so this style only
 		// adds the icon on top of whatever that resource defines.
@@ -51,23 +51,10 @@ public partial class AboutSettingsView : ContentPage {
 	}
 
 	/// <summary>
-	/// All four setters are zero so a Grid adds no space of its own between or around its children.
-	/// </summary>
-	private static Style CreateGridStyle()
-	{
-		var style = new Style(typeof(Grid));
-		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
-		style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
-		return style;
-	}
-
-	/// <summary>
 	/// These typed lambda bindings need the binding context to be an AboutSettingsViewModel.
 	/// </summary>
 	private static BindingBase CreateValidCommandBinding() =>
-		BindingBase.Create(static (AboutSettingsViewModel source) => source.ValidCommand);
+		new Binding(nameof(AboutSettingsViewModel.ValidCommand));
 
 	private static BindingBase CreateIsViewModelNameVisibleBinding() =>
 		BindingBase.Create(static (AboutSettingsViewModel source) => source.IsViewModelNameVisible);
@@ -76,5 +63,5 @@ public partial class AboutSettingsView : ContentPage {
 		BindingBase.Create(static (AboutSettingsViewModel source) => source.ViewModelName);
 
 	private static BindingBase CreateDisplayViewModelNameCommandBinding() =>
-		BindingBase.Create(static (AboutSettingsViewModel source) => source.DisplayViewModelNameCommand);
+		new Binding(nameof(AboutSettingsViewModel.DisplayViewModelNameCommand));
 }

@@ -9,15 +9,6 @@ namespace SelvoLio.Views
 {
     public partial class PrintersSettingsView : ContentPage
     {
-        public PrintersSettingsView()
-        {
-            InitializeComponent();
-
-            // This runs after InitializeComponent so that a BindingContext set in XAML is already
-            // in place. The constructor does not wait for it, so the page appears while USB setup
-            // is still running.
-            AttemptUsbAutoSetup();
-        }
         private async void AttemptUsbAutoSetup()
         {
             try
@@ -41,23 +32,23 @@ namespace SelvoLio.Views
         /// setter, so they only read from the view model.
         /// </summary>
         internal static BindingBase CreateSelectUsbPrinterCommandBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.SelectUSBPrinterNameCommand);
+            new Binding(nameof(PrintersSettingsViewModel.SelectUSBPrinterNameCommand));
 
         internal static BindingBase CreateTestMainPrinterCommandBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.TestMainPrinterCommand);
+            new Binding(nameof(PrintersSettingsViewModel.TestMainPrinterCommand));
 
         internal static BindingBase CreateIsBluetoothTabSelectedBinding() =>
             Binding.Create(static (PrintersSettingsViewModel vm) => vm.IsBluetoothSettingsTabSelected);
 
         internal static BindingBase CreateSelectBluetoothPrinterCommandBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.SelectBluetoothPrinterNameCommand);
+            new Binding(nameof(PrintersSettingsViewModel.SelectBluetoothPrinterNameCommand));
 
         internal static BindingBase CreateBluetoothPrinterNameBinding() =>
             Binding.Create(static (PrintersSettingsViewModel vm) => vm.BluetoothPrinterName,
                 setter: static (vm, value) => vm.BluetoothPrinterName = value);
 
         internal static BindingBase CreateTestBluetoothPrinterCommandBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.TestBluetoothPrinterCommand);
+            new Binding(nameof(PrintersSettingsViewModel.TestBluetoothPrinterCommand));
 
         internal static BindingBase CreateIsBusyBinding() =>
             Binding.Create(static (PrintersSettingsViewModel vm) => vm.IsBusy,

@@ -28,7 +28,7 @@ public partial class SysAdminSettingsView : ContentPage
 		// DynamicResource lets margin and padding follow later changes to the safe-area resources
 		// without rebuilding the style.
 		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-		style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+		style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
 		return style;
 	}
 
@@ -42,7 +42,7 @@ public partial class SysAdminSettingsView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
 		});
 		style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
 		style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -60,7 +60,7 @@ public partial class SysAdminSettingsView : ContentPage
 		disabled.Setters.Add(new Setter
 		{
 			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["Gray300"], Dark = (Color)Resources["Gray600"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray300"], Dark = (Color)Resources["Gray600"] })
 		});
 		commonStates.States.Add(disabled);
 
@@ -85,7 +85,7 @@ public partial class SysAdminSettingsView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] })
 		});
 		return style;
 	}

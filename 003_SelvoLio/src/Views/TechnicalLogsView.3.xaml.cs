@@ -17,15 +17,6 @@ public partial class TechnicalLogsView : ContentPage
 	    set => SetValue(NavigatorProperty, value);
 	}
 
-	public TechnicalLogsView(TechnicalLogsViewModel vm)
-	{
-	    InitializeComponent();
-	    BindingContext = vm;
-	    // Copies the view model's navigator once, so a later change to vm.Navigator is not
-	    // reflected here.
-	    Navigator = vm.Navigator;
-	}
-
 	private Style CreateImageButtonStyle()
 	{
 	    var style = new Style(typeof(ImageButton));
@@ -45,20 +36,18 @@ public partial class TechnicalLogsView : ContentPage
 	    var disabled = new VisualState { Name = "Disabled" };
 	    // Resources is looked up on this page when the method runs, so Gray200 and Gray600 must be
 	    // reachable by then, or the indexer throws.
-	    var disabledColor = new AppThemeBinding
-	    {
+	    var disabledColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 	        Light = (Color)Resources["Gray200"],
 	        Dark = (Color)Resources["Gray600"]
-	    };
+	    });
 	    disabled.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = disabledColor });
 	    commonStates.States.Add(disabled);
 
 	    var pressed = new VisualState { Name = "Pressed" };
-	    var pressedColor = new AppThemeBinding
-	    {
+	    var pressedColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 	        Light = (Color)Resources["Ripple"],
 	        Dark = (Color)Resources["Ripple"]
-	    };
+	    });
 	    pressed.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = pressedColor });
 	    commonStates.States.Add(pressed);
 

@@ -33,7 +33,7 @@ namespace SelvoLio.Views
 			var ripple = new Color(0f, 0f, 0f, 0.2509804f);
 			var primary = new Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
 
-			static AppThemeBinding Theme(object light, object dark) => new AppThemeBinding { Light = light, Dark = dark };
+			static global::Microsoft.Maui.Controls.BindingBase Theme(object light, object dark) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 			static Setter Set(BindableProperty property, object value) => new Setter { Property = property, Value = value };
 
 			var nameScope = NameScope.GetNameScope(this) ?? new NameScope();
@@ -115,7 +115,7 @@ namespace SelvoLio.Views
 
 			var gridStyle = new Style(typeof(Grid));
 			gridStyle.Setters.Add(Set(View.MarginProperty, new Thickness(0)));
-			gridStyle.Setters.Add(Set(Layout.PaddingProperty, new Thickness(0)));
+			gridStyle.Setters.Add(Set(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0)));
 			gridStyle.Setters.Add(Set(Grid.ColumnSpacingProperty, 0d));
 			gridStyle.Setters.Add(Set(Grid.RowSpacingProperty, 0d));
 			resources.Add(gridStyle);

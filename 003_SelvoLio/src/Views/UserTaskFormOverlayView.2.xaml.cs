@@ -6,10 +6,6 @@ namespace SelvoLio.Views;
 
 public partial class UserTaskFormOverlayView : ContentView
 {
-    public UserTaskFormOverlayView()
-    {
-        InitializeComponentRuntime();
-    }
 
     /// <summary>
     /// Builds the view in code; all content depends on the inherited BindingContext.
@@ -68,7 +64,7 @@ public partial class UserTaskFormOverlayView : ContentView
         titleLabel.SetBinding(Label.TextColorProperty, static (UserTaskFormOverlayViewModel vm) => vm.ColorPalette?.OnPrimary, BindingMode.OneWay);
 
         var titleTap = new TapGestureRecognizer();
-        titleTap.SetBinding(TapGestureRecognizer.CommandProperty, static (UserTaskFormOverlayViewModel vm) => vm.DisplayViewModelNameCommand);
+        titleTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(UserTaskFormOverlayViewModel.DisplayViewModelNameCommand));
         titleLabel.GestureRecognizers.Add(titleTap);
 
         var closeButton = new Button
@@ -78,7 +74,7 @@ public partial class UserTaskFormOverlayView : ContentView
             BackgroundColor = Colors.Transparent,
             VerticalOptions = LayoutOptions.Center
         };
-        closeButton.SetBinding(Button.CommandProperty, static (UserTaskFormOverlayViewModel vm) => vm.CancelCommand);
+        closeButton.SetBinding(Button.CommandProperty, nameof(UserTaskFormOverlayViewModel.CancelCommand));
         closeButton.SetBinding(Button.TextColorProperty, static (UserTaskFormOverlayViewModel vm) => vm.ColorPalette?.OnPrimary, BindingMode.OneWay);
 
         header.Add(titleLabel, 0, 0);
