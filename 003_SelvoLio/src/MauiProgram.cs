@@ -18,10 +18,9 @@ using SelvoLio.TechnicalServices;
 using SelvoLio.Views;
 using SelvoLio.Views.PosHost;
 using Brimera.Infrastructure.Logging;
-using Brimera.Objects.ApiClient.Logger.Services;
 using Brimera.Objects.Permissions;
 using Brimera.Objects.Services.ApiServices;
-using RenriLia.Plus.ApiClient.Services;
+using RenriLia.Plus.ApiClient;
 #if WINDOWS
 using Windows.System;
 using Microsoft.UI.Xaml;

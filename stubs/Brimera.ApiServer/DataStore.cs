@@ -120,7 +120,6 @@ public static class Entities
     private static readonly Dictionary<string, string> S_Keys = new(StringComparer.Ordinal)
     {
         ["Role"] = "RoleId",
-        ["PaymentType"] = "Type",
         ["CashFund"] = "CashDrawerCode",
         ["Setting"] = "Name",
         ["PairingToken"] = "Token",
