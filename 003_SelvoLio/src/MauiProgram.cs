@@ -18,6 +18,7 @@ using SelvoLio.TechnicalServices;
 using SelvoLio.Views;
 using SelvoLio.Views.PosHost;
 using Brimera.Infrastructure.Logging;
+using Brimera.Infrastructure.Extensions;
 using Brimera.Objects.Permissions;
 using Brimera.Objects.Services.ApiServices;
 using RenriLia.Plus.ApiClient;
@@ -72,6 +73,8 @@ public static class MauiProgram
         var services = builder.Services;
         services.AddMauiBlazorWebView();
         services.AddMudServices();
+        services.AddInfrastructure(nameof(SelvoLio));
+        RegisterTransport(services);
         RegisterTechnicalServices(services);
         RegisterBusinessServices(services);
         RegisterViewsAndViewModels(services);
@@ -124,6 +127,28 @@ public static class MauiProgram
     }
 
     /// <summary>
+    /// The transport every *ApiService sends through: 008's UniversalApiService (AddBusinessServicesSingleton registers
+    /// it as IUniversalApiService) hands each request to UniversalRequestProvider, which sends it to the till server
+    /// (PosRequestProvider, at the server-address setting), the web API (ApiRequestProvider) or the cloud
+    /// (CloudRequestProvider), as the business context says. The request providers take their HttpClient from the
+    /// factory under the name of the EHttpClientConfiguration a call asks for.
+    /// </summary>
+    private static void RegisterTransport(IServiceCollection services)
+    {
+        foreach (EHttpClientConfiguration configuration in Enum.GetValues<EHttpClientConfiguration>())
+        {
+            services.AddHttpClient(configuration.ToString(), client => client.Timeout = configuration switch
+            {
+                EHttpClientConfiguration.Short => TimeSpan.FromSeconds(15),
+                EHttpClientConfiguration.Long => TimeSpan.FromMinutes(5),
+                EHttpClientConfiguration.VeryLong => TimeSpan.FromMinutes(15),
+                _ => TimeSpan.FromSeconds(100),
+            });
+        }
+        services.AddSingleton<ICloudRequestProvider, Brimera.Infrastructure.Web.RequestProvider.CloudRequestProvider>();
+    }
+
+    /// <summary>
     /// All technical services are singletons, so each holds one shared state for the app lifetime;
     /// the sales queues and lock service rely on that to serialize work across screens.
     /// </summary>
@@ -152,7 +177,7 @@ public static class MauiProgram
             string inno_appId = "RenriLia_Kiosk";
             return new UpdateManager(versionUrl, currentVersion, inno_appId);
         });
-        services.AddSingleton<IApiRequestProvider, ApiRequestProvider>();
+        services.AddSingleton<IApiRequestProvider, Brimera.Infrastructure.Web.RequestProvider.ApiRequestProvider>();
         services.AddSingleton<IPosRequestProvider, PosRequestProvider>();
         services.AddSingleton<HubRequestProvider>();
         services.AddSingleton<HubPairingService>();

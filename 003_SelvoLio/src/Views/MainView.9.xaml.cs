@@ -1,8 +1,5 @@
 using SelvoLio.ViewModels;
-using SelvoLio.Renderers;
 using RenriLia.Plus.ApiClient;
-using RenriLia.Plus.ApiClient.Models;
-using RenriLia.Plus.ApiClient.Models.Refunds;
 using BarcodeScanning;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -41,13 +38,13 @@ public partial class MainView : ContentPage
     /// Both keys must exist in this page's Resources and hold Color values, or the lookup or cast
     /// throws.
     /// </summary>
-    private AppThemeBinding CreateThemeColor(string lightKey, string darkKey)
+    private BindingBase CreateThemeColor(string lightKey, string darkKey)
     {
-        return new AppThemeBinding
+        return AppThemeBindings.Create(new Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension
         {
             Light = (Color)Resources[lightKey],
             Dark = (Color)Resources[darkKey]
-        };
+        });
     }
 
     private Style CreateButtonStyle(double fontSizeNormal)
