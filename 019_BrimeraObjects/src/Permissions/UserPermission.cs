@@ -41,6 +41,18 @@ namespace Brimera.Objects.Permissions
         Admin = CanManageUsers,
         BackOfficeAdmin = CanConfigure,
         TaxOptions = CanConfigure,
+        ModificationEntreprise = CanConfigure,
         ReadCurrentReport = CanViewStatistics,
+        Administration = CanConfigure,
+        PosParameterManagement = CanConfigure,
+        DbSplit = CanConfigure,
+        BackOfficeBasic = CanConfigure,
+        Customers = CanAccessToCustomers,
+        CRM_Customer = CanAccessToCustomers,
+        OpenCustomerMaintenance = CanAccessToCustomers,
+        CirculationAdministration = CanAccessToCustomers,
+        SalesOrderSearch = CanReprintReceipt,
+        ChangeProductStandardUnitSellPrice = CanEditProductPrice,
+        ProductTransfertConfiguration = CanEditProductPrice,
     }
 }
