@@ -204,6 +204,8 @@ public static class MauiProgram
     private static void RegisterBusinessServices(in IServiceCollection services)
     {
         services.AddSingleton<ISettingsService, SettingsService>();
+        // The machine the till is paired as: the settings keep its id, name, order numbering and configuration.
+        services.AddSingleton<IPosMachineContext>(sp => (IPosMachineContext)sp.GetRequiredService<ISettingsService>());
         services.AddSingleton<INetworkInfoService, NetworkInfoService>();
         services.AddSingleton<ServerAddressStore>();
         services.AddSingleton<INetworkDiagnosticService, NetworkDiagnosticService>();
