@@ -48,7 +48,7 @@ public class Main : ComponentBase, IDisposable
     private static readonly Assembly[] S_AdditionalAssemblies =
     [
         typeof(BackOfficeChanges).Assembly,
-        typeof(Agent).Assembly,
+        typeof(Brimera.CarreWebComponents.Agent.Pages.Agent).Assembly,
     ];
 
     #endregion
@@ -61,7 +61,7 @@ public class Main : ComponentBase, IDisposable
     /// </summary>
     private static Type LayoutFor(RouteData routeData)
     {
-        if (routeData.PageType.Assembly == typeof(Agent).Assembly)
+        if (routeData.PageType.Assembly == typeof(Brimera.CarreWebComponents.Agent.Pages.Agent).Assembly)
             return typeof(AgentLayout);
         return routeData.PageType.Assembly == typeof(Main).Assembly
             ? typeof(AdminLayout)

@@ -18,7 +18,7 @@ public class AgentLayout : LayoutComponentBase
     // Only the theme, with no popover, dialog or snackbar providers, so tool components rendered
     // here cannot open those surfaces.
     builder.OpenComponent<MudThemeProvider>(0);
-    builder.AddComponentParameter(1, "Theme", CarreTheme.DefaultTheme);
+    builder.AddComponentParameter(1, "Theme", DalmevoTheme.DefaultTheme);
     builder.CloseComponent();
     builder.AddContent(3, Body);
     }

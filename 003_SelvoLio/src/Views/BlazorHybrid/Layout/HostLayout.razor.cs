@@ -141,7 +141,7 @@ public class HostLayout : LayoutComponentBase, IDisposable
     // The theme provider and the other providers come before the page content so that popovers,
     // dialogs and snackbars opened by the page find their hosts.
     builder.OpenComponent<MudThemeProvider>(0);
-    builder.AddComponentParameter(1, "Theme", CarreTheme.DefaultTheme);
+    builder.AddComponentParameter(1, "Theme", DalmevoTheme.DefaultTheme);
     // Passed on every render, so a theme change only needs StateHasChanged.
     builder.AddComponentParameter(2, "IsDarkMode", _IsDark);
     builder.CloseComponent();

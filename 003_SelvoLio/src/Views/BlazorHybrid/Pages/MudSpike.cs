@@ -12,6 +12,8 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
 using Color = MudBlazor.Color;
+using SelectionMode = MudBlazor.SelectionMode;
+using Size = MudBlazor.Size;
 
 namespace SelvoLio.Views.BlazorHybrid.Pages;
 
@@ -43,17 +45,17 @@ public class MudSpike : ComponentBase
     /// selected chip would disagree with the table until the first change.
     /// </summary>
     private List<SpikeRow> _Rows = BuildRows(25);
-    private EVirtualKeyboardLayout _KeyboardLayout = EVirtualKeyboardLayout.Pin;
+    private EVirtualKeyboardLayout _KeyboardLayout = EVirtualKeyboardLayout.Numeric;
     private bool _KeyboardNewLine;
     private string _KeyboardValue = string.Empty;
     private string _LastKey = "—";
-    private EVirtualKeyboardLayout _DialogLayout = EVirtualKeyboardLayout.Pin;
+    private EVirtualKeyboardLayout _DialogLayout = EVirtualKeyboardLayout.Numeric;
     /// <summary>
     /// This is true for every layout except Standard, so Decimal is treated as PIN entry too. It
     /// drives the title, the message, the four-character limit, the masking and the auto-confirm of
     /// the keyboard dialog all together.
     /// </summary>
-    private bool _DialogPin => _DialogLayout != EVirtualKeyboardLayout.Standard;
+    private bool _DialogPin => _DialogLayout != EVirtualKeyboardLayout.Azerty;
 
     private bool _DialogVisible;
 
@@ -341,8 +343,8 @@ public class MudSpike : ComponentBase
         builder.AddComponentParameter(72, "SelectedValueChanged", EventCallback.Factory.Create<EVirtualKeyboardLayout>(this, value => _KeyboardLayout = value));
         builder.AddComponentParameter(73, "ChildContent", new RenderFragment(chips =>
         {
-            AddValueChip(chips, 0, EVirtualKeyboardLayout.Standard, "AZERTY");
-            AddValueChip(chips, 1, EVirtualKeyboardLayout.Pin, "Numérique");
+            AddValueChip(chips, 0, EVirtualKeyboardLayout.Azerty, "AZERTY");
+            AddValueChip(chips, 1, EVirtualKeyboardLayout.Numeric, "Numérique");
             AddValueChip(chips, 2, EVirtualKeyboardLayout.Decimal, "Décimal");
         }));
         builder.CloseComponent();
@@ -370,8 +372,8 @@ public class MudSpike : ComponentBase
         AddText(builder, 84, Typo.subtitle2, TextContent("6. Dialogues tactiles (Blazor.Core)"));
         builder.OpenElement(85, "div");
         builder.AddAttribute(86, "class", "spike-dialog-grid mb-4");
-        AddButton(builder, 87, Variant.Filled, Color.Primary, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialog(EVirtualKeyboardLayout.Standard)), "Texte");
-        AddButton(builder, 88, Variant.Filled, Color.Primary, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialog(EVirtualKeyboardLayout.Pin)), "PIN");
+        AddButton(builder, 87, Variant.Filled, Color.Primary, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialog(EVirtualKeyboardLayout.Azerty)), "Texte");
+        AddButton(builder, 88, Variant.Filled, Color.Primary, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialog(EVirtualKeyboardLayout.Numeric)), "PIN");
         AddButton(builder, 89, Variant.Outlined, null, EventCallback.Factory.Create<MouseEventArgs>(this, () => _InfoVisible = true), "Message");
         AddButton(builder, 90, Variant.Outlined, null, EventCallback.Factory.Create<MouseEventArgs>(this, () => _ConfirmVisible = true), "Confirmation");
         AddButton(builder, 91, Variant.Outlined, null, EventCallback.Factory.Create<MouseEventArgs>(this, () => _ChoiceVisible = true), "Choix simple");
@@ -410,7 +412,7 @@ public class MudSpike : ComponentBase
         builder.OpenComponent<TouchDateTimeDialog>(113);
         builder.AddComponentParameter(114, "Visible", _DateTimeVisible);
         builder.AddComponentParameter(115, "Title", "Rendez-vous");
-        builder.AddComponentParameter(116, "Mode", EDateTimeDialogMode.DateTime);
+        builder.AddComponentParameter(116, "Mode", EDateTimeDialogMode.DateAndTime);
         // Evaluated on every render, so the initial value shown is whatever time it was at the
         // last render, not when the button was pressed.
         builder.AddComponentParameter(117, "Value", DateTime.Now);

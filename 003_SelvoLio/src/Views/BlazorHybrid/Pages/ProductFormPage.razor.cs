@@ -3,6 +3,7 @@ using SelvoLio.Views.BlazorShared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
+using Color = MudBlazor.Color;
 
 namespace SelvoLio.Views.BlazorHybrid.Pages;
 
@@ -100,7 +101,7 @@ public class ProductFormPage : ComponentBase
 
         // The TVA select is only rendered while the product is not off-sales. Switching Hors CA on
         // hides it but leaves TaxCode as it was.
-        if (!form.Product!.OffSales)
+        if (form.Product!.OffSales != true)
             AddSelect(builder, 23, "TVA", form.Product!.TaxCode, form.SelectTax, form.Taxes);
 
         // The goods type list is the static ProductFormModel.PropertyTypes, not data loaded per
@@ -111,7 +112,7 @@ public class ProductFormPage : ComponentBase
         builder.OpenComponent<MudSwitch<bool>>(25);
         builder.AddComponentParameter(26, "Color", Color.Primary);
         builder.AddComponentParameter(27, "Label", "Hors CA");
-        builder.AddComponentParameter(28, "Value", form.Product!.OffSales);
+        builder.AddComponentParameter(28, "Value", form.Product!.OffSales == true);
         // Toggling this re-renders the form and shows or hides the TVA select above.
         builder.AddComponentParameter(29, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => form.Product!.OffSales = value));
         builder.CloseComponent();

@@ -14,7 +14,7 @@ public sealed class KioskReceiptModel : KioskOverlayModel<bool>, ICancellableOve
         List<TextItem> textLines = [];
         // Only text lines are kept; other print item types have no display in this overlay.
         textLines.AddRange(lines.Where(l => l.PrintItemType == EPrintItemType.Text));
-        Lines = new ObservableList<TextItem>(textLines);
+        Lines = new System.Collections.ObjectModel.ObservableCollection<TextItem>(textLines);
         Title = KioskTranslation.Get("ReceiptOverlayTitle");
     }
 

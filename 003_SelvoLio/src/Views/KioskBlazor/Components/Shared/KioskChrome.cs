@@ -303,8 +303,8 @@ public class KioskDialogBridge : ComponentBase, IDisposable
             // example, "Paiement refusé" plus "Carte expirée" gives "Paiement refusé\nCarte
             // expirée".
             var text = string.IsNullOrEmpty(message.Detail) ? message.Message : $"{message.Message}\n{message.Detail}";
-            var overlay = new KioskConfirmationModel(confirmation, text ?? string.Empty, message.Title ?? string.Empty, EMessageImage.InformationCircle,
-                confirmText: message.ConfirmText, cancelText: message.ShowCancel ? message.CancelText : null);
+            var overlay = new KioskConfirmationModel(confirmation, text ?? string.Empty, message.Title ?? string.Empty, 0,
+                primaryText: message.ConfirmText, secondaryText: message.ShowCancel ? message.CancelText : null);
             _ShownOverlay = overlay;
             // This await holds until the overlay closes. Other host changes can run
             // ShowPendingAsync again in the meantime, and the reference check against _Shown stops
@@ -354,7 +354,7 @@ public class KioskDialogBridge : ComponentBase, IDisposable
                 __builder.AddComponentParameter(9, "Layout", m.Layout);
                 // A "0" placeholder appears only on numeric layouts. Password fields never get a
                 // placeholder.
-                __builder.AddComponentParameter(10, "Placeholder", !m.IsPassword && m.Layout is EVirtualKeyboardLayout.NumericDecimal or EVirtualKeyboardLayout.NumericInteger ? "0" : string.Empty);
+                __builder.AddComponentParameter(10, "Placeholder", !m.IsPassword && m.Layout is EVirtualKeyboardLayout.Decimal or EVirtualKeyboardLayout.Numeric ? "0" : string.Empty);
                 // The labels follow the business context language, not the kiosk session language.
                 // Every language other than French gets English.
                 __builder.AddComponentParameter(11, "ConfirmText", BusinessContext.Current.CurrentLanguage == EAppLanguage.French ? "Valider" : "Confirm");

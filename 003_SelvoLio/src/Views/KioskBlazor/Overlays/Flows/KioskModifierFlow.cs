@@ -143,7 +143,7 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
                 }
                 else if (addInfo.Details.Count == 0)
                 {
-                    item.Qty = itemProduct.IsActive ? pm.IDefQty : 0;
+                    item.Qty = itemProduct.IsActive == true ? pm.IDefQty : 0;
                 }
 
                 items.Add(item);
@@ -331,7 +331,7 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
 
     public override void Cancel() => Complete(null);
 
-    public Task ShowItemInfoAsync(KioskModifierItem item) => Session.ShowProductDescriptionAsync(item.Product);
+    public Task ShowItemInfoAsync(KioskModifierItem item) => Session.ShowProductDescriptionAsync(item.Product, false);
 
     /// <summary>
     /// Item tap: a selected item goes back to unselected; otherwise it is

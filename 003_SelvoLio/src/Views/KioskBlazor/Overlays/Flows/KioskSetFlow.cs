@@ -289,11 +289,11 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
     {
         if (await Session.ConfirmAsync(EConfirmationScenario.OrderAbandonment) == true)
         {
-            Complete();
+            Complete(null);
         }
     }
 
-    public override void Cancel() => Complete();
+    public override void Cancel() => Complete(null);
 
     public async Task ItemTouchAsync(KioskSetItem item)
     {
@@ -355,7 +355,7 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
         }
         else if (item.HasAdjectives)
         {
-            var adjectiveResult = await Session.RunAdjectiveFlowAsync(new AddSalesOrderDetailInfo { ProductId = item.Product.ProductId, Qty = 1, UnitPrice = item.UnitPrice, ForceNewSalesOrderDetail = true }, item.Product, asRemoval: false);
+            var adjectiveResult = await Session.RunAdjectiveFlowAsync(new AddSalesOrderDetailInfo { ProductId = item.Product.ProductId, Qty = 1, UnitPrice = item.UnitPrice, ForceNewSalesOrderDetail = true }, item.Product);
             if (adjectiveResult is null)
             {
                 return;
@@ -381,7 +381,7 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
         Session.ResetInactivityTimer();
         // The description offers a confirm button only for items that can still be selected;
         // confirming behaves like a tap.
-        var confirmed = await Session.ShowProductDescriptionAsync(item.Product, showConfirmation: !item.IsUnavailable && !item.IsSelected);
+        var confirmed = await Session.ShowProductDescriptionAsync(item.Product, showAddButton: !item.IsUnavailable && !item.IsSelected);
         if (confirmed)
         {
             await ItemTouchAsync(item);

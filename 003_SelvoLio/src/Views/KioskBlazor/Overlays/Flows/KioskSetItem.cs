@@ -42,7 +42,7 @@ public sealed class KioskSetItem
     /// <summary>Modifier costs summed over the nested details of each configured detail.</summary>
     public decimal ModifiersTotal =>
         ConfiguredDetails.SelectMany(detail => detail.Details ?? new List<Brimera.Objects.AddSalesOrderDetailInfo>())
-                         .Sum(d => d.Qty * (d.UnitPrice + d.DiscountValue));
+                         .Sum(d => (decimal)d.Qty * (d.UnitPrice + d.DiscountValue));
 
     /// <summary>
     /// Replaced wholesale rather than cleared in Reset, so a list reference captured earlier keeps

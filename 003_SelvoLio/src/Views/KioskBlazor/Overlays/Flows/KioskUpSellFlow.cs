@@ -121,7 +121,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
                     UnitPrice = unitPrice,
                     UnitPriceText = SystemConfig.FormatAmount(unitPrice),
                     ImageUrl = session.Theme.ProductImageUrl(product, Theming.EKioskImageSize.Thumbnail),
-                    IsUnavailable = !product.IsActive,
+                    IsUnavailable = product.IsActive != true,
                     IsComplicated = false
                 };
             }).ToList();
@@ -300,7 +300,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
 
         public Task ShowInfoAsync(KioskUpSellItem item)
         {
-            return _Session.ShowProductDescriptionAsync(item.Product);
+            return _Session.ShowProductDescriptionAsync(item.Product, false);
         }
 
         public void Decline()
