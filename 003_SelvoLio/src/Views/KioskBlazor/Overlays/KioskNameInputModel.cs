@@ -78,7 +78,7 @@ public sealed class KioskNameInputModel : KioskOverlayModel<string>, ICancellabl
 			// An invalid name keeps this dialog open after showing the warning; 0 disables the
 			// warning's auto-close.
 			await _Session.ConfirmAsync(
-				Brimera.Objects.Kiosk.EConfirmationScenario.InvalidData,
+				Brimera.Objects.Kiosk.EConfirmationScenario.Info,
 				KioskTranslation.Get("InvalidTableMarkerNameMessage", MinLength, MaxLength),
 				KioskTranslation.Get("InvalidTableMarkerNameTitle"),
 				0);

@@ -75,7 +75,7 @@ public sealed class KioskNumberInputModel : KioskOverlayModel<string>, ICancella
         if (int.TryParse(InputText, out int value)
             && ((_MinValue.HasValue && value < _MinValue.Value) || (_MaxValue.HasValue && value > _MaxValue.Value)))
         {
-            await _Session.ConfirmAsync(EConfirmationScenario.Information,
+            await _Session.ConfirmAsync(EConfirmationScenario.Info,
                 KioskTranslation.Get("InvalidTableMarkerMessage"),
                 KioskTranslation.Get("InvalidTableMarkerTitle"));
             return;

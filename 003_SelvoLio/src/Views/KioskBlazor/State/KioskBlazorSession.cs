@@ -243,7 +243,7 @@ public sealed class KioskBlazorSession
             var stockBalance = await _ViewModelService.SalesOrderService.CheckQty(KioskContext.OpSalesOrder, line.SalesOrderDetail.ProductId, 1);
             if (stockBalance.HasValue && stockBalance.Value < 0)
             {
-                ShowToast(EKioskToastType.ProductOutOfStock);
+                ShowToast(EKioskToastType.StockInsufficient);
                 return;
             }
 
@@ -531,7 +531,7 @@ public sealed class KioskBlazorSession
     {
         if (KioskContext?.OpSalesOrder == null || IsCartEmpty)
         {
-            ShowToast(EKioskToastType.EmptyCart);
+            ShowToast(EKioskToastType.CartEmpty);
             return;
         }
 
@@ -552,7 +552,7 @@ public sealed class KioskBlazorSession
         // all stock is sufficient. Payment is blocked in both the null and insufficient cases.
         if (insufficientItems == null)
         {
-            await ConfirmAsync(EConfirmationScenario.KioskError, KioskTranslation.Get("StockCheckError"), KioskTranslation.Get("ErrorTitle"));
+            await ConfirmAsync(EConfirmationScenario.Info, KioskTranslation.Get("StockCheckError"), KioskTranslation.Get("ErrorTitle"));
             return;
         }
 
@@ -563,7 +563,7 @@ public sealed class KioskBlazorSession
             var itemList = string.Join("\n- ", insufficientItems.Select(item => item.StockBalance > 0
                 ? $"{item.Detail.Name} {KioskTranslation.Get("StockOrderedSuffix", item.StockBalance.ToString("0"), item.Detail.Qty.ToString("0"))}"
                 : $"{item.Detail.Name} {KioskTranslation.Get("OutOfStockSuffix")}"));
-            await ConfirmAsync(EConfirmationScenario.KioskError, KioskTranslation.Get("InsufficientStockMessage", itemList), KioskTranslation.Get("InsufficientStockTitle"));
+            await ConfirmAsync(EConfirmationScenario.Info, KioskTranslation.Get("InsufficientStockMessage", itemList), KioskTranslation.Get("InsufficientStockTitle"));
             // The cart is rebuilt after the message so the user returns to an up-to-date cart to
             // adjust quantities.
             await RefreshCartAsync();
@@ -685,7 +685,7 @@ public sealed class KioskBlazorSession
         RefreshPaymentAvailability();
         if (!IsKioskPaymentAvailable)
         {
-            await ConfirmAsync(EConfirmationScenario.KioskPaymentError, "Le terminal de paiement n'est pas prêt. Veuillez contacter le responsable");
+            await ConfirmAsync(EConfirmationScenario.PaymentError, "Le terminal de paiement n'est pas prêt. Veuillez contacter le responsable");
             return;
         }
 
@@ -718,11 +718,11 @@ public sealed class KioskBlazorSession
         {
             // The error dialog is not awaited. The method returns at once and leaves the kiosk on
             // the current screen with the dialog open.
-            _ = ConfirmAsync(EConfirmationScenario.KioskPaymentError, workflow.LastErrorMessage);
+            _ = ConfirmAsync(EConfirmationScenario.PaymentError, workflow.LastErrorMessage);
             return;
         }
 
-        KioskContext.OrderCompletedScenario = EOrderCompletedScenario.OrderAcceptedPayAtPos;
+        KioskContext.OrderCompletedScenario = EOrderCompletedScenario.PayAtPOS;
         KioskContext.IsPrintingFailed = workflow.PrintFailed;
         KioskContext.ReceiptTextItems = workflow.ReceiptTextItems;
         if (!HasReceiptTextItems)
@@ -745,7 +745,7 @@ public sealed class KioskBlazorSession
 
     private Task ShowLicenceErrorAsync()
     {
-        return ConfirmAsync(EConfirmationScenario.KioskError, "Licence ou machine invalide.\nImpossible de finir la commande.", "PROBLÈME DE LICENCE");
+        return ConfirmAsync(EConfirmationScenario.Info, "Licence ou machine invalide.\nImpossible de finir la commande.", "PROBLÈME DE LICENCE");
     }
 
     /// <summary>
@@ -825,7 +825,7 @@ public sealed class KioskBlazorSession
 
     public bool IsPaymentSuccessfull => KioskContext?.OrderCompletedScenario == EOrderCompletedScenario.PaymentSuccessfull;
 
-    public bool IsPayAtPos => KioskContext?.OrderCompletedScenario == EOrderCompletedScenario.OrderAcceptedPayAtPos;
+    public bool IsPayAtPos => KioskContext?.OrderCompletedScenario == EOrderCompletedScenario.PayAtPOS;
 
     public bool IsPaymentSuccessfullOrPayAtPos => IsPaymentSuccessfull || IsPayAtPos;
 
@@ -854,7 +854,7 @@ public sealed class KioskBlazorSession
     public SalesType CurrentSalesType { get; private set; }
 
     /// <summary>Type des pages produits affichées pour le type de commande.</summary>
-    public EProductPageType CurrentPageType { get; private set; } = EProductPageType.Takeaways;
+    public EProductPageType CurrentPageType { get; private set; } = EProductPageType.Standard;
 
     /// <summary>Page de catalogue affichée actuellement (null tant qu'aucune page n'est chargée).</summary>
     public KioskBlazorPage CurrentPage { get; private set; }
@@ -942,10 +942,10 @@ public sealed class KioskBlazorSession
             var productPageOptions = _ViewModelService.ConfigDataStore.GetProductPageOptions();
 
             var pageType = keyboardManager.Config.GetEnum(keyboardName, productPageOptions);
-            // The keyboard is used when it maps to a page type other than Takeaways, or when it
-            // really is the Takeaways keyboard. A name resolving to Takeaways only by fallback
+            // The keyboard is used when it maps to a page type other than Standard, or when it
+            // really is the Standard keyboard. A name resolving to Standard only by fallback
             // moves on to pricing rules.
-            if (pageType != EProductPageType.Takeaways || keyboardName == keyboardManager.Config.GetName(EProductPageType.Takeaways, productPageOptions))
+            if (pageType != EProductPageType.Standard || keyboardName == keyboardManager.Config.GetName(EProductPageType.Standard, productPageOptions))
             {
                 CurrentPriceType = PriceTypeMode.SaleTariff(salesType);
                 CurrentPageType = pageType;
@@ -1160,7 +1160,7 @@ public sealed class KioskBlazorSession
         if (tile.IsUnavailable)
         {
             ShowToast(tile.IsOutOfStock
-                ? EKioskToastType.ProductOutOfStock
+                ? EKioskToastType.StockInsufficient
                 : EKioskToastType.ProductUnavailable);
             return;
         }
@@ -1213,8 +1213,8 @@ public sealed class KioskBlazorSession
             var failureToastType = workflow.FailureReason switch
             {
                 EKioskSalesOrderDetailAddFailureReason.ProductUnavailable => EKioskToastType.ProductUnavailable,
-                EKioskSalesOrderDetailAddFailureReason.StockInsufficient => EKioskToastType.ProductOutOfStock,
-                _ => EKioskToastType.GenericError
+                EKioskSalesOrderDetailAddFailureReason.StockInsufficient => EKioskToastType.StockInsufficient,
+                _ => EKioskToastType.OrderError
             };
             ShowToast(failureToastType);
             return;
@@ -1856,7 +1856,7 @@ public sealed class KioskBlazorSession
             var opSalesOrder = salesType == null ? null : await CreateSalesOrderAsync(salesType);
             if (salesType == null || opSalesOrder == null)
             {
-                ShowToast(EKioskToastType.GenericError);
+                ShowToast(EKioskToastType.OrderError);
                 return;
             }
 
@@ -1875,7 +1875,7 @@ public sealed class KioskBlazorSession
         catch (Exception e)
         {
             _ViewModelService.Logger.LogError(e, "[{ClassName}.{MethodName}] Échec du démarrage de la commande", nameof(KioskBlazorSession), nameof(SelectOrderModeAsync));
-            ShowToast(EKioskToastType.GenericError);
+            ShowToast(EKioskToastType.OrderError);
         }
         finally
         {
@@ -1894,7 +1894,7 @@ public sealed class KioskBlazorSession
 
     public async Task CancelOrderAsync()
     {
-        var answer = await ConfirmAsync(EConfirmationScenario.OrderInProgressLeave);
+        var answer = await ConfirmAsync(EConfirmationScenario.CancelOrder);
         if (answer == true)
         {
             ReturnToWelcome();
@@ -1990,7 +1990,7 @@ public sealed class KioskBlazorSession
     /// <summary>Intervalle entre deux consultations de l'état de transaction du TPE Concert v3.</summary>
     private static readonly TimeSpan S_TpePollInterval = TimeSpan.FromSeconds(4);
 
-    private KioskInactivityDialogConfig InactivityDialogConfig => KioskAppearanceConfig?.InactivityDialog ?? KioskInactivityDialogConfig.CreateDefault(EKioskAppearanceMode.Standard);
+    private KioskInactivityDialogConfig InactivityDialogConfig => KioskAppearanceConfig?.InactivityDialog ?? KioskInactivityDialogConfig.CreateDefault(EKioskAppearanceMode.Layout1);
 
     /// <summary>Minuteur d'inactivité : avertissement puis retour à l'accueil en cas d'inactivité.</summary>
     private void StartInactivityWatch()
@@ -2009,7 +2009,7 @@ public sealed class KioskBlazorSession
     private async Task<InactivityTimeoutDialogResult> ShowInactivityWarningAsync(int countdownSeconds)
     {
         var continues = await ShowOverlayAsync(new KioskInactivityModel(InactivityDialogConfig, countdownSeconds));
-        return continues ? InactivityTimeoutDialogResult.Continue : InactivityTimeoutDialogResult.Cancel;
+        return continues ? InactivityTimeoutDialogResult.Cancelled : InactivityTimeoutDialogResult.Timeout;
     }
 
     public void ResetInactivityTimer()
@@ -2459,7 +2459,7 @@ public sealed class KioskBlazorSession
         catch (Exception e)
         {
             _ViewModelService.Logger.LogError(e, "[{ClassName}.{MethodName}]", nameof(KioskBlazorSession), nameof(RunTpePaymentAsync));
-            SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Failure, PaymentLanguageCode)
+            SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Error, PaymentLanguageCode)
                                  + ": " + e.Message);
         }
     }
@@ -2565,7 +2565,7 @@ public sealed class KioskBlazorSession
         }
         catch (Exception e)
         {
-            SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Failure, PaymentLanguageCode)
+            SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Error, PaymentLanguageCode)
                                  + ": " + e.Message);
         }
     }
@@ -2595,10 +2595,10 @@ public sealed class KioskBlazorSession
                 return;
             }
 
-            if (tpe.TransactionStatus is ETpeTransactionStatus.Cancelled
-                or ETpeTransactionStatus.TransactionRejected
-                or ETpeTransactionStatus.TransactionRefused
-                or ETpeTransactionStatus.Error)
+            if (tpe.TransactionStatus is ETpeTransactionStatus.Aborded
+                or ETpeTransactionStatus.Unavailable
+                or ETpeTransactionStatus.ArgumentException
+                or ETpeTransactionStatus.Unknown)
             {
                 SetPaymentStatus(EPaymentStatus.Cancelled);
                 // The cancelled status stays on screen for 3 s before returning to the payment
@@ -2629,14 +2629,14 @@ public sealed class KioskBlazorSession
                     }
                 }
             }
-            SetPaymentStatus(EPaymentStatus.Success);
+            SetPaymentStatus(EPaymentStatus.Approved);
             // The operation code from the terminal is passed as the receipt commands argument, and
             // the operation code argument is left null.
             await AddPaymentAsync(paymentType, PaymentAmount, string.Empty, null, operationCode);
         }
         catch (Exception e)
         {
-            SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Failure, PaymentLanguageCode)
+            SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Error, PaymentLanguageCode)
                                  + ": " + e.Message);
         }
     }
@@ -2656,7 +2656,7 @@ public sealed class KioskBlazorSession
             return;
         }
 
-        SetPaymentStatus(EPaymentStatus.WaitingCardEntry);
+        SetPaymentStatus(EPaymentStatus.Processing);
         Task<NepTransactionResult> transactionTask = null;
 
         try
@@ -2721,7 +2721,7 @@ public sealed class KioskBlazorSession
                     {
                         return;
                     }
-                    SetPaymentStatus(EPaymentStatus.Failure);
+                    SetPaymentStatus(EPaymentStatus.Error);
                     await Task.Delay(3000);
                     ReturnToPaymentMode();
                     return;
@@ -2760,7 +2760,7 @@ public sealed class KioskBlazorSession
             // Les messages du TPE alimentent le statut de transaction affiché.
             _NepService.InteractionHandler = new NepStatusCallbackInteractionHandler(SetTransactionStatus);
 
-            SetPaymentStatus(EPaymentStatus.WaitingCardEntry);
+            SetPaymentStatus(EPaymentStatus.Processing);
             _ViewModelService.Logger.LogInformation("[NEP] Démarrage transaction : EftAddress={Eft} Type={Type} Amount={Amount}cts MerchantTxId={MtxId} PosNumber={Pos}",
                 options.EftAddress, options.Type, amountInCents, options.MerchantTransactionId, options.PosNumber);
             // The transaction runs with CancellationToken.None, so leaving the payment screen does
@@ -2816,7 +2816,7 @@ public sealed class KioskBlazorSession
                 {
                     _ViewModelService.Logger.LogWarning("[NEP] Montant final ({Final}) différent du montant demandé ({Asked})", txResult.PosFinalAmount, amountInCents);
                 }
-                SetPaymentStatus(EPaymentStatus.Success);
+                SetPaymentStatus(EPaymentStatus.Approved);
                 await AddPaymentAsync(
                     txResult.ConvertSchemeToPaymentType(txResult.Scheme, "CB BORNE"),
                     PaymentAmount,
@@ -2830,8 +2830,8 @@ public sealed class KioskBlazorSession
                 // cancelled.
                 var paymentStatus = txResult.GlobalStatus switch
                 {
-                    3 => EPaymentStatus.Refused,
-                    4 => EPaymentStatus.Failure,
+                    3 => EPaymentStatus.Declined,
+                    4 => EPaymentStatus.Error,
                     _ => EPaymentStatus.Cancelled
                 };
                 SetPaymentStatus(paymentStatus);
@@ -2841,7 +2841,7 @@ public sealed class KioskBlazorSession
                 // The failure dialog closes by itself after 30 s, so an unattended kiosk does not
                 // stay stuck on it.
                 await ConfirmAsync(
-                    EConfirmationScenario.KioskPaymentError,
+                    EConfirmationScenario.PaymentError,
                     failureMessage,
                     TranslationService.GetPaymentStatusText(paymentStatus, PaymentLanguageCode),
                     autoCloseSeconds: 30);
@@ -2856,7 +2856,7 @@ public sealed class KioskBlazorSession
             {
                 return;
             }
-            SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Failure, PaymentLanguageCode)
+            SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Error, PaymentLanguageCode)
                                  + ": " + e.Message);
             await Task.Delay(3000);
             ReturnToPaymentMode();
@@ -2935,7 +2935,7 @@ public sealed class KioskBlazorSession
             var salesOrderRefusal = workflow.BusinessRefusal;
             if (salesOrderRefusal != null)
             {
-                SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Failure, PaymentLanguageCode) + ": " + salesOrderRefusal);
+                SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Error, PaymentLanguageCode) + ": " + salesOrderRefusal);
             }
             return;
         }
@@ -2988,7 +2988,7 @@ public sealed class KioskBlazorSession
         }
         else
         {
-            (receiptPrintsConfirmed, bankReceiptPrintsConfirmed) = await ShowOverlayAsync(new KioskPrintChoiceModel(KioskAppearanceConfig?.Confirmation?.GetConfig(EConfirmationScenario.KioskPrintTicket), HasReceiptTextItems, bankReceiptTextItems != null, 30));
+            (receiptPrintsConfirmed, bankReceiptPrintsConfirmed) = await ShowOverlayAsync(new KioskPrintChoiceModel(KioskAppearanceConfig?.Confirmation?.GetConfig(EConfirmationScenario.Print), HasReceiptTextItems, bankReceiptTextItems != null, 30));
         }
 
         var receiptTextItems = new List<TextItem>();

@@ -224,7 +224,6 @@ namespace SelvoLio.Views.KioskBlazor.Theming
         public static string ImageFit(EStretchMode? stretchMode) => stretchMode switch
         {
             EStretchMode.Fill => "fill",
-            EStretchMode.Cover => "cover",
             _ => "contain",
         };
 

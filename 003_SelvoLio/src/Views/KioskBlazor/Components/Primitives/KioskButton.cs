@@ -51,7 +51,7 @@ public class KioskButton : KioskPrimitiveBase
 	/// <summary>
 	/// A label shows without a config, for the default capacity, and for every capacity that includes the text.
 	/// </summary>
-	private bool HasText => this.Config is null || this.Config.Capacity == default || this.Config.Capacity.HasFlag(UIButtonCapacity.Text);
+	private bool HasText => this.Config is null || this.Config.Capacity == default || this.Config.Capacity.HasFlag(UIButtonCapacity.CanEditText);
 
 	/// <summary>
 	/// The label actually rendered: none for an image-only capacity, else the explicit override, else the design text --
@@ -68,7 +68,7 @@ public class KioskButton : KioskPrimitiveBase
 	/// A button with neither label nor child content fills itself edge to edge with its image; otherwise the configured image style applies.
 	/// </summary>
 	private string EffectiveImageStyle => string.IsNullOrEmpty(this.EffectiveText) && this.ChildContent is null
-		? $"width:100%;height:100%;flex:1 1 100%;object-fit:{(this.Config?.Image?.StretchMode == EStretchMode.Contain ? "contain" : "cover")};{(string.IsNullOrEmpty(this.Config?.Image?.BackColor) ? "" : $"background-color:{this.Config!.Image!.BackColor};")}"
+		? $"width:100%;height:100%;flex:1 1 100%;object-fit:{(this.Config?.Image?.StretchMode == EStretchMode.Uniform ? "contain" : "cover")};{(string.IsNullOrEmpty(this.Config?.Image?.BackColor) ? "" : $"background-color:{this.Config!.Image!.BackColor};")}"
 		: this.Theme.Image(this.Config?.Image);
 
 	/// <summary>

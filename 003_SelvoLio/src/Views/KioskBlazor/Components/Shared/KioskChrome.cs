@@ -292,7 +292,7 @@ public class KioskDialogBridge : ComponentBase, IDisposable
         if (!Host.IsKioskAttached)
             return;
 
-        var confirmation = Session.KioskAppearanceConfig?.Confirmation?.GetConfig(EConfirmationScenario.Common);
+        var confirmation = Session.KioskAppearanceConfig?.Confirmation?.GetConfig(EConfirmationScenario.Info);
         // Message wins over Choice. A pending choice is only shown on a later host change, once no
         // unshown message is waiting.
         if (Host.Message is { } message && !ReferenceEquals(_Shown, message))

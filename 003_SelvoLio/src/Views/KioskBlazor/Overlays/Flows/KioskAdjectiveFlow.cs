@@ -233,7 +233,7 @@ public sealed class KioskAdjectiveFlow : KioskStepFlowBase<AddSalesOrderDetailIn
     public async Task CancelAsync()
     {
         // Sur le récap ou en édition depuis le récap : demande confirmation avant d'abandonner.
-        if ((IsOnSummary || _ReturnToSummary) && await Session.ConfirmAsync(EConfirmationScenario.CancelOrderConfirmation) != true)
+        if ((IsOnSummary || _ReturnToSummary) && await Session.ConfirmAsync(EConfirmationScenario.CancelInput) != true)
             return;
 
         Complete(null);

@@ -325,7 +325,7 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
 
     public async Task CancelAsync()
     {
-        if (await Session.ConfirmAsync(EConfirmationScenario.Cancel) == true)
+        if (await Session.ConfirmAsync(EConfirmationScenario.CancelInput) == true)
             Complete(null);
     }
 
@@ -375,7 +375,7 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
     {
         if (IsStockExhausted(item))
         {
-            Session.ShowToast(EKioskToastType.OutOfStock);
+            Session.ShowToast(EKioskToastType.StockInsufficient);
             return;
         }
 
@@ -406,7 +406,7 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
         ValidationMessage = string.Empty;
         if (IsStockExhausted(item))
         {
-            Session.ShowToast(EKioskToastType.OutOfStock);
+            Session.ShowToast(EKioskToastType.StockInsufficient);
             return;
         }
 

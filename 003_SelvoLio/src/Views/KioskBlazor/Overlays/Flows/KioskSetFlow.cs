@@ -287,7 +287,7 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
 
     public async Task CancelAsync()
     {
-        if (await Session.ConfirmAsync(EConfirmationScenario.OrderAbandonment) == true)
+        if (await Session.ConfirmAsync(EConfirmationScenario.CancelInput) == true)
         {
             Complete(null);
         }
@@ -305,7 +305,7 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
         }
         if (item.IsUnavailable)
         {
-            Session.ShowToast(EKioskToastType.IconMessage, null);
+            Session.ShowToast(EKioskToastType.ProductUnavailable, null);
             return;
         }
         if (item.IsSelected)

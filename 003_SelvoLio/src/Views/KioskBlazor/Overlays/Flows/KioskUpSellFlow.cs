@@ -242,7 +242,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
 
             if (item.IsUnavailable)
             {
-                _Session.ShowToast(item.IsOutOfStock ? EKioskToastType.OutOfStock : EKioskToastType.UnavailableProduct);
+                _Session.ShowToast(item.IsOutOfStock ? EKioskToastType.StockInsufficient : EKioskToastType.ProductUnavailable);
 
                 return;
             }
