@@ -85,7 +85,7 @@ public partial class CarreBOLoginDialog : ContentPage
 			{
 				new Setter { Property = VisualElement.BackgroundColorProperty, Value = ThemedValue(gray025, gray600) },
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0d) },
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) },
 			}
 		};
 		resourceDictionary["HeaderGridStyle"] = headerGridStyle;
@@ -178,7 +178,7 @@ public partial class CarreBOLoginDialog : ContentPage
 			Setters =
 			{
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0d) },
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) },
 				new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
 				new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
 			}
@@ -385,7 +385,7 @@ public partial class CarreBOLoginDialog : ContentPage
 	/// </summary>
 	private static BindingBase ThemedValue(object light, object dark)
 	{
-		return new AppThemeBinding { Light = light, Dark = dark };
+		return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 	}
 
 	private static VisualState VisualStateWithSetters(string name, params Setter[] setters)

@@ -14,7 +14,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
 	/// </summary>
 	private void InitializeComponent()
 	{
-		static AppThemeBinding Themed(Color light, Color dark) => new AppThemeBinding { Light = light, Dark = dark };
+		static global::Microsoft.Maui.Controls.BindingBase Themed(Color light, Color dark) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 
 		var resourceDictionary = new ResourceDictionary();
 		Resources = resourceDictionary;
@@ -221,7 +221,7 @@ public partial class CreditCardTransactionOverlayView : ContentView
 			Setters =
 			{
 				new Setter { Property = View.MarginProperty, Value = new Thickness(0d) },
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) },
 				new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
 				new Setter { Property = Grid.RowSpacingProperty, Value = 0d }
 			}

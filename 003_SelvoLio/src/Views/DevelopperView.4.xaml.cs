@@ -18,15 +18,14 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             gridStyle.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray025"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             // Zero margin and padding let the page grid fill the whole content area edge to edge.
             gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0.0) });
-            gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0.0) });
+            gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0.0) });
             return gridStyle;
         }
 
@@ -45,7 +44,7 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             });
             headerStyle.Setters.Add(new Setter
             {
-                Property = Layout.PaddingProperty,
+                Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
                 Value = new global::Microsoft.Maui.Controls.Internals.DynamicResource("PageHeaderSafeAreaPadding")
             });
             return headerStyle;
@@ -57,11 +56,10 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             LabelLight.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray900"],
                     Dark = (Color)__root.Resources["White"]
-                }
+                })
             });
             LabelLight.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
             LabelLight.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0.0) });
@@ -77,11 +75,10 @@ public partial class DevelopperView : global::Microsoft.Maui.Controls.ContentPag
             disabledState.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)__root.Resources["Gray300"],
                     Dark = (Color)__root.Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabledState);
             VisualStateGroupList stateGroups = new VisualStateGroupList();

@@ -16,10 +16,8 @@ namespace SelvoLio.Views
     public partial class IdentificationWindowOverlayView : global::Microsoft.Maui.Controls.ContentView {
         
         private static BindingBase ThemeColor(Color light, Color dark) {
-            // Calls the markup extension directly so a theme-following binding can be built in
-            // code; the null service provider is passed because this extension does not read it
-            // here.
-            return ((IMarkupExtension<BindingBase>)new AppThemeBindingExtension { Light = light, Dark = dark }).ProvideValue(null!);
+            // Calls the markup extension directly so a theme-following binding can be built in code.
+            return AppThemeBindings.Create(new AppThemeBindingExtension { Light = light, Dark = dark });
         }
         
         private static Color CreateBackdropColor() {
@@ -60,7 +58,7 @@ namespace SelvoLio.Views
         private static Style CreateGridStyle() {
             var style = new Style(typeof(Grid));
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             // Zero spacing means gaps come only from explicit margins on children.
             style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
             style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });

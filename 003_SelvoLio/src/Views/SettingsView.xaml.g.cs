@@ -7,15 +7,6 @@ namespace SelvoLio.Views
 {
 	public partial class SettingsView : ContentPage
 	{
-		private static Style CreateGridStyle()
-		{
-			var style = new Style(typeof(Grid));
-			style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-			style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
-			style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
-			style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
-			return style;
-		}
 
 		private Style CreateLabelStyle()
 		{
@@ -27,11 +18,10 @@ namespace SelvoLio.Views
 			style.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)Resources["Gray900"],
 					Dark = (Color)Resources["White"]
-				}
+				})
 			});
 			return style;
 		}
@@ -43,11 +33,10 @@ namespace SelvoLio.Views
 			style.Setters.Add(new Setter
 			{
 				Property = Label.TextColorProperty,
-				Value = new AppThemeBinding
-				{
+				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
 					Light = (Color)Resources["Gray900"],
 					Dark = (Color)Resources["White"]
-				}
+				})
 			});
 			style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
 			style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });

@@ -85,7 +85,7 @@ namespace SelvoLio.Views
 				var marginSetter = new Setter {Property = View.MarginProperty, Value = new Thickness (0d)};
 				style.Setters.Add(marginSetter);
 
-				var paddingSetter = new Setter {Property = Layout.PaddingProperty, Value = new Thickness (0d)};
+				var paddingSetter = new Setter {Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness (0d)};
 				style.Setters.Add(paddingSetter);
 
 				var columnSpacingSetter = new Setter {Property = Grid.ColumnSpacingProperty, Value = 0d};
@@ -108,26 +108,13 @@ namespace SelvoLio.Views
 			public StyleResources(){}
 
 
-			/// <summary>
-			/// FontSizeMedium is read when the style is built, so it must be assigned before this
-			/// call; later changes do not reach the style.
-			/// </summary>
-			internal object CreateButtonStyle ()
-			{
-				var style = new Style (typeof (Button));
-
-				var fontSizeSetter = new Setter {Property = Button.FontSizeProperty, Value = FontSizeMedium};
-				style.Setters.Add(fontSizeSetter);
-				return style;
-			}
-
 			internal object CreateBorderStyle ()
 			{
 				var style = new Style (typeof (Border));
 
 				// Light and Dark both use Gray200, so the stroke stays the same across themes
 				// while the AppThemeBinding keeps the shape of the other styles.
-				var stroke = new AppThemeBinding {Light = (Color)Root.Resources["Gray200"], Dark = (Color)Root.Resources["Gray200"]};
+				var stroke = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (Color)Root.Resources["Gray200"], Dark = (Color)Root.Resources["Gray200"]});
 				var strokeSetter = new Setter {Property = Border.StrokeProperty, Value = stroke};
 				style.Setters.Add(strokeSetter);
 
@@ -143,7 +130,7 @@ namespace SelvoLio.Views
 				var thicknessSetter = new Setter {Property = Border.StrokeThicknessProperty, Value = 1d};
 				style.Setters.Add(thicknessSetter);
 
-				var background = new AppThemeBinding {Light = (Color)Root.Resources["White"], Dark = (Color)Root.Resources["Gray900"]};
+				var background = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (Color)Root.Resources["White"], Dark = (Color)Root.Resources["Gray900"]});
 				var backgroundSetter = new Setter {Property = VisualElement.BackgroundColorProperty, Value = background};
 				style.Setters.Add(backgroundSetter);
 				return style;
@@ -154,14 +141,14 @@ namespace SelvoLio.Views
 				var style = new Style (typeof (Grid));
 
 				// Requires Gray025 and Gray600 in Root.Resources before this call.
-				var background = new AppThemeBinding {Light = (Color)Root.Resources["Gray025"], Dark = (Color)Root.Resources["Gray600"]};
+				var background = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (Color)Root.Resources["Gray025"], Dark = (Color)Root.Resources["Gray600"]});
 				var backgroundSetter = new Setter {Property = VisualElement.BackgroundColorProperty, Value = background};
 				style.Setters.Add(backgroundSetter);
 
 				var marginSetter = new Setter {Property = View.MarginProperty, Value = new Thickness (0d)};
 				style.Setters.Add(marginSetter);
 
-				var paddingSetter = new Setter {Property = Layout.PaddingProperty, Value = new Thickness (0d)};
+				var paddingSetter = new Setter {Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness (0d)};
 				style.Setters.Add(paddingSetter);
 				return style;
 			}

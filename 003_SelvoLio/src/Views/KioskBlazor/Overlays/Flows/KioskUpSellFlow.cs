@@ -121,7 +121,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
                     UnitPrice = unitPrice,
                     UnitPriceText = SystemConfig.FormatAmount(unitPrice),
                     ImageUrl = session.Theme.ProductImageUrl(product, Theming.EKioskImageSize.Thumbnail),
-                    IsUnavailable = !product.IsActive,
+                    IsUnavailable = product.IsActive != true,
                     IsComplicated = false
                 };
             }).ToList();
@@ -242,7 +242,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
 
             if (item.IsUnavailable)
             {
-                _Session.ShowToast(item.IsOutOfStock ? EKioskToastType.OutOfStock : EKioskToastType.UnavailableProduct);
+                _Session.ShowToast(item.IsOutOfStock ? EKioskToastType.StockInsufficient : EKioskToastType.ProductUnavailable);
 
                 return;
             }
@@ -300,7 +300,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
 
         public Task ShowInfoAsync(KioskUpSellItem item)
         {
-            return _Session.ShowProductDescriptionAsync(item.Product);
+            return _Session.ShowProductDescriptionAsync(item.Product, false);
         }
 
         public void Decline()
