@@ -242,7 +242,7 @@ public partial class FactoryPage : ComponentBase, IDisposable
     {
         // The period offered by default starts on the selected day and ends three days later.
         if (await DateRangeDialog.AskAsync(DialogService, L["ChoosePeriod"], (_Day, _Day.AddDays(3)), true) is { } period)
-            NavigationManager.NavigateTo(ProductionUrl(Factory!.PosId, _Sites.Select(site => site.PosId), period.Begin, period.End));
+            NavigationManager.NavigateTo(ProductionUrl(Factory!.PosId, _Sites.Select(site => site.PosId), period.From, period.To));
     }
 
     private async Task ExportAsync()
