@@ -15,4 +15,7 @@ public enum EProductStatus
     // Names another version gives to a product taken off sale.
     Removed = Deactivated,
     Historic = Deactivated,
+    Obsolete = Deactivated,
+    Archived = Deactivated,
+    STATUS_PENDING = Pending,
 }

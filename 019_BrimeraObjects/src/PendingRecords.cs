@@ -9,11 +9,11 @@ namespace Brimera.Objects
     public class BrimeraInstance { }
     public class CancelledDetailLine { }
     public class GiftCardOperationLine { }
-    public class OptionForCustomer { }
+    public class OptionForCustomer { public Guid OptionForCustomerId { get; set; } public string Name { get; set; } }
     public class PlanifiedProductLine { }
     public class PosMachineProfil { public Guid PosMachineProfilId { get; set; } }
     public class Recipe { }
-    public class ProductColor { }
+    public class ProductColor { public Guid ProductColorId { get; set; } public string Name { get; set; } public string Description { get; set; } }
 }
 namespace Brimera.Objects.Accounting
 {
@@ -30,7 +30,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
 {
     public class CloudAdminBucket { }
     public class FactoryStore { }
-    public class FiscalConfigurationSalesType { }
+    public class FiscalConfigurationSalesType { public Guid SalesTypeId { get; set; } public string Name { get; set; } public bool IsOnSite { get; set; } }
     public class InventoryLineSkipped { }
 }
 namespace Brimera.Apaleo

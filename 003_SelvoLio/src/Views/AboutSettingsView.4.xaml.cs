@@ -25,7 +25,7 @@ public partial class AboutSettingsView : global::Microsoft.Maui.Controls.Content
             // DynamicResource keeps margin and padding tracking later changes to the safe-area
             // resources, where a plain value would be read once and frozen.
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
             return style;
         }
 
@@ -38,11 +38,10 @@ public partial class AboutSettingsView : global::Microsoft.Maui.Controls.Content
             style.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Root.Resources["Gray900"],
                     Dark = (Color)Root.Resources["White"]
-                }
+                })
             });
             style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
             style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -60,11 +59,10 @@ public partial class AboutSettingsView : global::Microsoft.Maui.Controls.Content
             disabled.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Root.Resources["Gray300"],
                     Dark = (Color)Root.Resources["Gray600"]
-                }
+                })
             });
             commonStates.States.Add(disabled);
 
@@ -92,11 +90,10 @@ public partial class AboutSettingsView : global::Microsoft.Maui.Controls.Content
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding
-                {
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                     Light = (Color)Root.Resources["White"],
                     Dark = (Color)Root.Resources["Black"]
-                }
+                })
             });
             return style;
         }

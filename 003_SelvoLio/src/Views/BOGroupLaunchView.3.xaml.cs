@@ -52,24 +52,15 @@ namespace SelvoLio.Views
 			return style;
 		}
 
-		private Style CreateGridStyle()
-		{
-			var style = new Style(typeof(Grid));
-			style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = CreateThemeColor("Gray050", "Gray750") });
-			style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-			style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
-			return style;
-		}
-
 		/// <summary>
 		/// Both keys must exist in this page's Resources and hold a Color; a missing key or a
 		/// non-Color value throws here.
 		/// </summary>
-		private AppThemeBinding CreateThemeColor(string lightKey, string darkKey)
+		private global::Microsoft.Maui.Controls.BindingBase CreateThemeColor(string lightKey, string darkKey)
 		{
 			var light = (Color)Resources[lightKey];
 			var dark = (Color)Resources[darkKey];
-			return new AppThemeBinding { Light = light, Dark = dark };
+			return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 		}
 	}
 }

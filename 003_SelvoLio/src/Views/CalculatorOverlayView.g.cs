@@ -8,6 +8,9 @@ using SelvoLio.Converters;
 
 public partial class CalculatorOverlayView : ContentView
 {
+    private Border SheetBorder;
+    private RoundRectangle SheetShape;
+
     [System.Diagnostics.CodeAnalysis.MemberNotNull("SheetBorder")]
     [System.Diagnostics.CodeAnalysis.MemberNotNull("SheetShape")]
     private void InitializeComponent()
@@ -30,7 +33,7 @@ public partial class CalculatorOverlayView : ContentView
         const double fontSizeNormal = 14d;
         const string iconClose = "\uE5CD";
 
-        AppThemeBinding Themed(object light, object dark) => new AppThemeBinding { Light = light, Dark = dark };
+        global::Microsoft.Maui.Controls.BindingBase Themed(object light, object dark) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark });
 
         resources.Add("StringToBrushConverter", new StringToBrushConverter());
         resources.Add("DefaultFontFamily", defaultFontFamily);
@@ -147,7 +150,7 @@ public partial class CalculatorOverlayView : ContentView
 
         var gridStyle = new Style(typeof(Grid));
         gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         resources.Add(gridStyle);

@@ -49,24 +49,12 @@ public partial class CarreTabLoginOverlayView : ContentView
         Resources[typeof(Grid).FullName] = CreateGridStyle();
     }
 
-    private static Style CreateButtonStyle()
-    {
-        var style = new Style(typeof(Button));
-        // Font size is copied only when the app defines FontSizeMedium; otherwise buttons keep
-        // their default size.
-        if (Application.Current?.Resources.TryGetValue("FontSizeMedium", out var fontSize) == true)
-        {
-            style.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = fontSize });
-        }
-        return style;
-    }
-
     private static Style CreateGridStyle()
     {
         var style = new Style(typeof(Grid));
         // Zeroed margin, padding and spacing let nested grids sit flush.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         return style;

@@ -28,24 +28,11 @@ public partial class CashCounterView : ContentPage
 			Glyph = "\uE5D2",
 			Size = 36d
 		};
-		icon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+		icon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
 		// Inherits the shared HeaderButtonStyle and only adds the menu icon.
 		var style = new Style(typeof(Button)) { BaseResourceKey = "HeaderButtonStyle" };
 		style.Setters.Add(new Setter { Property = Button.ImageSourceProperty, Value = icon });
-		return style;
-	}
-
-	/// <summary>
-	/// Zeroes margin, padding and both spacings so grid cells touch with no gaps.
-	/// </summary>
-	private static Style CreateGridStyle()
-	{
-		var style = new Style(typeof(Grid));
-		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
-		style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
-		style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
 		return style;
 	}
 
@@ -63,26 +50,4 @@ public partial class CashCounterView : ContentPage
 		return style;
 	}
 
-	/// <summary>
-	/// Gray900 and White must be Color resources; the label text switches between them with the
-	/// light or dark theme.
-	/// </summary>
-	private Style CreateLabelStyle()
-	{
-		var style = new Style(typeof(Label));
-		style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
-		style.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center });
-		style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
-		style.Setters.Add(new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Start });
-		style.Setters.Add(new Setter
-		{
-			Property = Label.TextColorProperty,
-			Value = new AppThemeBinding
-			{
-				Light = (Color)Resources["Gray900"],
-				Dark = (Color)Resources["White"]
-			}
-		});
-		return style;
-	}
 }

@@ -13,9 +13,7 @@ public partial class DeviceDiagnosticsView : ContentPage
     private static BindingBase CreateThemeBinding(object light, object dark)
     {
         var extension = new AppThemeBindingExtension { Light = light, Dark = dark };
-        // ProvideValue is called with a null service provider, so the binding is built outside any
-        // XAML parse context; the result is applied through SetBinding or a Setter value.
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+        return AppThemeBindings.Create(extension);
     }
 
     private static Style CreateBackButtonStyle()
@@ -41,7 +39,7 @@ public partial class DeviceDiagnosticsView : ContentPage
     {
         var style = new Style(typeof(Grid));
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         // Zero spacing and zero margin or padding let child cells sit edge to edge across the full
         // width.
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
@@ -70,7 +68,7 @@ public partial class DeviceDiagnosticsView : ContentPage
         var dark = (Color)Resources["Gray600"];
         style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = CreateThemeBinding(light, dark) });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         return style;
     }
 }

@@ -26,10 +26,6 @@ namespace SelvoLio.Views
 {
     public partial class DeviceInfoView : ContentPage
     {
-        public DeviceInfoView()
-        {
-            InitializeComponent();
-        }
 
         private Style CreateHeaderGridStyle()
         {
@@ -42,7 +38,7 @@ namespace SelvoLio.Views
             // Margin and padding are DynamicResource values, so they follow later changes to the
             // safe-area resources without rebuilding the style.
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-            style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+            style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
             return style;
         }
 
@@ -55,7 +51,7 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding { Light = Resources["Gray900"], Dark = Resources["White"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray900"], Dark = Resources["White"] })
             });
             style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
             style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
@@ -69,7 +65,7 @@ namespace SelvoLio.Views
             disabledState.Setters.Add(new Setter
             {
                 Property = Label.TextColorProperty,
-                Value = new AppThemeBinding { Light = Resources["Gray300"], Dark = Resources["Gray600"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray300"], Dark = Resources["Gray600"] })
             });
 
             var commonStates = new VisualStateGroup { Name = "CommonStates" };
@@ -103,7 +99,7 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = new AppThemeBinding { Light = Resources["White"], Dark = Resources["Black"] }
+                Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["White"], Dark = Resources["Black"] })
             });
             return style;
         }

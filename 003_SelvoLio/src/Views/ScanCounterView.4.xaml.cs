@@ -25,7 +25,7 @@ public partial class ScanCounterView : ContentPage
             };
             // ProvideValue ignores the service provider here, so null is passed; the result is a
             // binding that switches between the two values when the app theme changes.
-            return extension.ProvideValue(null);
+            return AppThemeBindings.Create(extension);
         }
 
         public Style HeaderButton()
@@ -96,7 +96,7 @@ public partial class ScanCounterView : ContentPage
                 Setters =
                 {
                     new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+                    new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) },
                     new Setter { Property = Grid.ColumnSpacingProperty, Value = 0.0 },
                     new Setter { Property = Grid.RowSpacingProperty, Value = 0.0 }
                 }

@@ -3,7 +3,6 @@ using Brimera.Util;
 
 namespace SelvoLio.Views;
 public partial class SecuritySettingsView : ContentPage {
-    public SecuritySettingsView() => InitializeComponent();
 
     /// <summary>
     /// Builds one Switch style whose colours track the light or dark theme. Each named resource
@@ -48,6 +47,6 @@ public partial class SecuritySettingsView : ContentPage {
     /// Resolves both keys when the binding is built, so a missing key fails here, not at theme
     /// switch.
     /// </summary>
-    private AppThemeBinding ThemeColor(string lightKey, string darkKey) =>
-        new AppThemeBinding { Light = (Color)Resources[lightKey], Dark = (Color)Resources[darkKey] };
+    private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey) =>
+        AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources[lightKey], Dark = (Color)Resources[darkKey] });
 }

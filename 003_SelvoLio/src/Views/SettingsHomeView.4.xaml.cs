@@ -23,17 +23,6 @@ public partial class SettingsHomeView : ContentPage
 {
     private AppSettingsDto? _appSettings;
 
-    public SettingsHomeView()
-    {
-        InitializeComponent();
-
-        // The three loads are started without awaiting, so they run concurrently and the page can
-        // show before any of them finishes. Their completion order is not fixed.
-        _ = LoadAppSettingsAsync();
-        _ = LoadVersionInfo();
-        _ = LoadConfiguration();
-    }
-
     /// <summary>
     /// Charge la configuration via SettingManager (multi-onglets).
     /// </summary>
@@ -119,6 +108,6 @@ public partial class SettingsHomeView : ContentPage
         // The markup extension yields a binding that switches between the two colours when the app
         // theme changes.
         var extension = new AppThemeBindingExtension { Light = light, Dark = dark };
-        return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null!);
+        return AppThemeBindings.Create(extension);
     }
 }

@@ -19,11 +19,10 @@ namespace SelvoLio.Views
         /// </summary>
         private void InitializeComponent()
         {
-            AppThemeBinding ThemeColor(string lightKey, string darkKey) => new AppThemeBinding
-            {
+            global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey) => AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = Resources[lightKey],
                 Dark = Resources[darkKey],
-            };
+            });
 
             Resources = new ResourceDictionary();
             Resources.Add("StringToImageSourceConverter", new StringToImageSourceConverter());
@@ -52,11 +51,10 @@ namespace SelvoLio.Views
                 Glyph = (string)Resources["IconArrowBack"],
                 Size = 36d,
             };
-            arrowBackImage.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding
-            {
+            arrowBackImage.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = Colors.Black,
                 Dark = Colors.White,
-            });
+            }));
             var headerGoBackwardButtonStyle = new Style(typeof(Button))
             {
                 BaseResourceKey = "HeaderButtonStyle",
@@ -93,7 +91,7 @@ namespace SelvoLio.Views
             var headerGridStyle = new Style(typeof(Grid));
             headerGridStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = ThemeColor("Gray025", "Gray600") });
             headerGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            headerGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            headerGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             Resources.Add("HeaderGridStyle", headerGridStyle);
 
             var pageHeaderGridStyle = new Style(typeof(Grid))
@@ -101,7 +99,7 @@ namespace SelvoLio.Views
                 BasedOn = (Style)Resources["HeaderGridStyle"],
             };
             pageHeaderGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-            pageHeaderGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+            pageHeaderGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
             Resources.Add("PageHeaderGridStyle", pageHeaderGridStyle);
 
             var labelDisabledState = new VisualState { Name = "Disabled" };
@@ -131,7 +129,7 @@ namespace SelvoLio.Views
 
             var gridStyle = new Style(typeof(Grid));
             gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-            gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
             gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
             gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
             Resources.Add(gridStyle);

@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using SelvoLio.ViewModels;
- using DalmevoFrameworkPlus.Traduction;
 using SelvoLio.Views;
 using Microsoft.Maui.Media;
 using Plugin.Maui.Biometric;
@@ -15,10 +14,6 @@ namespace SelvoLio.Views;
 
 public partial class TimeInputOverlayView : ContentView
 {
-    public TimeInputOverlayView()
-    {
-        this.LoadFromXaml(typeof(TimeInputOverlayView));
-    }
 
     private Style CreateLabelStyle(double fontSizeNormal)
     {
@@ -28,11 +23,10 @@ public partial class TimeInputOverlayView : ContentView
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         style.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0) });
@@ -49,11 +43,10 @@ public partial class TimeInputOverlayView : ContentView
         disabled.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray300"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         commonStates.States.Add(disabled);
 
@@ -73,11 +66,10 @@ public partial class TimeInputOverlayView : ContentView
         style.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray200"],
                 Dark = (Color)Resources["Gray500"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = Border.StrokeShapeProperty, Value = new Rectangle() });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });

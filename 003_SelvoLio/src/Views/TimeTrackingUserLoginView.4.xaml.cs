@@ -24,15 +24,14 @@ public partial class TimeTrackingUserLoginView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray025"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         // Zero margin and padding keep the grid full-bleed.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
         return style;
     }
 
@@ -60,7 +59,7 @@ public partial class TimeTrackingUserLoginView : ContentPage
         });
         style.Setters.Add(new Setter
         {
-            Property = Layout.PaddingProperty,
+            Property = Microsoft.Maui.Controls.Layout.PaddingProperty,
             Value = new DynamicResource("PageHeaderSafeAreaPadding")
         });
         return style;
@@ -79,11 +78,10 @@ public partial class TimeTrackingUserLoginView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["Gray900"],
                 Dark = (Color)Resources["White"]
-            }
+            })
         });
         return style;
     }

@@ -23,8 +23,8 @@ namespace SelvoLio.Views
             Self = this;
             Resources = resourceDictionary;
 
-            AppThemeBinding Themed(string lightKey, string darkKey) =>
-                new AppThemeBinding { Light = Resources[lightKey], Dark = Resources[darkKey] };
+            global::Microsoft.Maui.Controls.BindingBase Themed(string lightKey, string darkKey) =>
+                AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources[lightKey], Dark = Resources[darkKey] });
 
             resourceDictionary["IconClose"] = "\uE5CD";
             resourceDictionary["IconArrowDropDown"] = "\uE5C5";
@@ -157,7 +157,7 @@ namespace SelvoLio.Views
                 Setters =
                 {
                     new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+                    new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) },
                     new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
                     new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
                 }

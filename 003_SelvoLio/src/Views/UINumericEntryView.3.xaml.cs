@@ -57,7 +57,7 @@ namespace SelvoLio.Views
 
             var gridStyle = new Style(typeof(Grid));
             gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-            gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+            gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
             gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
             gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
             Resources.Add("NumericEntryGridStyle", gridStyle);
@@ -231,11 +231,6 @@ namespace SelvoLio.Views
             }
         }
 
-
-        // IsPassword
-        public static readonly BindableProperty IsPasswordProperty = BindableProperty.Create(
-          nameof(IsPassword), typeof(bool), typeof(UINumericEntryView), defaultValue: false,
-          propertyChanged: OnIsPasswordChanged);
 
         public bool IsPassword
         {

@@ -143,7 +143,7 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
                 }
                 else if (addInfo.Details.Count == 0)
                 {
-                    item.Qty = itemProduct.IsActive ? pm.IDefQty : 0;
+                    item.Qty = itemProduct.IsActive == true ? pm.IDefQty : 0;
                 }
 
                 items.Add(item);
@@ -325,13 +325,13 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
 
     public async Task CancelAsync()
     {
-        if (await Session.ConfirmAsync(EConfirmationScenario.Cancel) == true)
+        if (await Session.ConfirmAsync(EConfirmationScenario.CancelInput) == true)
             Complete(null);
     }
 
     public override void Cancel() => Complete(null);
 
-    public Task ShowItemInfoAsync(KioskModifierItem item) => Session.ShowProductDescriptionAsync(item.Product);
+    public Task ShowItemInfoAsync(KioskModifierItem item) => Session.ShowProductDescriptionAsync(item.Product, false);
 
     /// <summary>
     /// Item tap: a selected item goes back to unselected; otherwise it is
@@ -375,7 +375,7 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
     {
         if (IsStockExhausted(item))
         {
-            Session.ShowToast(EKioskToastType.OutOfStock);
+            Session.ShowToast(EKioskToastType.StockInsufficient);
             return;
         }
 
@@ -406,7 +406,7 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
         ValidationMessage = string.Empty;
         if (IsStockExhausted(item))
         {
-            Session.ShowToast(EKioskToastType.OutOfStock);
+            Session.ShowToast(EKioskToastType.StockInsufficient);
             return;
         }
 
