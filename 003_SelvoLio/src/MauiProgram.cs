@@ -74,6 +74,8 @@ public static class MauiProgram
         services.AddMauiBlazorWebView();
         services.AddMudServices();
         services.AddInfrastructure(nameof(SelvoLio));
+        // What the till's home and the about board show of this build: the app's own assembly.
+        services.AddSingleton(new Brimera.Blazor.Core.Build.BuildInfo(typeof(MauiProgram).Assembly));
         RegisterTransport(services);
         RegisterTechnicalServices(services);
         RegisterBusinessServices(services);

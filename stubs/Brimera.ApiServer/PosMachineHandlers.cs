@@ -22,6 +22,8 @@ public sealed partial class Handlers
             ? call.Ok(PairingToken(machine))
             : Call.Refuse(ApiResponseStatusCodes.NotFound, "Machine not found"));
         Map("/PosMachine/PairDevice", PairDevice);
+        // The server's version, which the app's connection check shows: this stand-in's own.
+        Map("/PosMachine/AppVersion", call => call.Ok(JToken.FromObject(typeof(Handlers).Assembly.GetName().Version!.ToString())));
 
         Map("/PosMachine/GetLicence", GetLicence);
         Map("/PosMachine/LicenceOptions", call => call.Ok(new JObject
