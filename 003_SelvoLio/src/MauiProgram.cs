@@ -270,6 +270,20 @@ public static class MauiProgram
         services.AddTransientWithShellRoute<BOGroupLaunchView, BOGroupLaunchViewModel>("BOGroupLaunchView");
         services.AddTransientWithShellRoute<KioskHomeView, KioskHomeViewModel>("KioskHomeView");
         services.AddSingleton<Views.BlazorShared.BlazorHostSession>();
+        // What the shared Blazor components take from their host.
+        services.AddSingleton<Brimera.CarreWebComponents.Services.IPosContext, Views.BlazorShared.BusinessPosContext>();
+        services.AddSingleton<Brimera.CarreWebComponents.Services.BlazorDialogService>();
+        // One navigation per connection, under both names (AddCarreWebBackOffice puts the back office's in its place).
+        services.AddScoped<Brimera.CarreWebComponents.Services.NavigationOrchestratorService>();
+        services.AddScoped<Brimera.CarreWebComponents.Services.INavigationService>(sp => sp.GetRequiredService<Brimera.CarreWebComponents.Services.NavigationOrchestratorService>());
+        Brimera.CarreWebComponents.Services.EmbeddedJsonLocalizationExtensions.AddEmbeddedJsonLocalizer<Brimera.CarreWebComponents.Resources.Shared>(services);
+        services.AddSingleton<IBackOfficeRole, Views.BlazorShared.TillBackOfficeRole>();
+        // The back office's stores, settings and scope are the app's: one host under each of its names.
+        services.AddSingleton<BackOfficeCloudHost>();
+        services.AddSingleton<IBackOfficeStores>(sp => sp.GetRequiredService<BackOfficeCloudHost>());
+        services.AddSingleton<IBackOfficeAppSettings>(sp => sp.GetRequiredService<BackOfficeCloudHost>());
+        services.AddSingleton<IBackOfficeScope>(sp => sp.GetRequiredService<BackOfficeCloudHost>());
+        services.AddSingleton<IBackOfficeStoreApi>(sp => sp.GetRequiredService<BackOfficeCloudHost>());
         services.AddSingleton<BlazorHybridView>();
         services.AddSingleton<BlazorHybridViewViewModel>();
 
