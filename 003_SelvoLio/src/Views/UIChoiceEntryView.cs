@@ -7,6 +7,8 @@ namespace SelvoLio.Views
 {
     public partial class UIChoiceEntryView : ContentView
     {
+        private UIChoiceEntryView Self;
+
         /// <summary>
         /// Assigns Self here so the nullable checker treats Self as set afterward; resource keys
         /// must exist before Themed reads them.

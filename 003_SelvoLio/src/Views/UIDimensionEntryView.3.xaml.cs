@@ -1,7 +1,5 @@
 using System;
 using SelvoLio.ViewModels;
-using SelvoLio.ViewModels.Common;
-using RenriLia.Plus.ApiClient.Models;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;

@@ -9,6 +9,9 @@ namespace SelvoLio.Views
 {
 	public partial class UIDimensionEntryView : ContentView
 	{
+		private UIDimensionEntryView Self;
+		private Slider PART_Slider;
+
 		/// <summary>
 		/// Builds the view tree in code; Self and PART_Slider are assigned before it returns.
 		/// </summary>
