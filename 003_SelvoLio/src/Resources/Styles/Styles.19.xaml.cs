@@ -8,7 +8,7 @@ namespace SelvoLio.Resources.Styles {
             // This throws if the dictionary holds no EntryFieldStyle, so that style must be added
             // before this is called.
             var style = new Style(typeof(Entry)) {
-                BasedOn = (Style)this["EntryFieldStyle"]
+                BasedOn = (Style)FindResource("EntryFieldStyle")
             };
             style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0, 0, 0, 0) });
             style.Setters.Add(new Setter { Property = InputView.IsReadOnlyProperty, Value = true });
@@ -35,7 +35,7 @@ namespace SelvoLio.Resources.Styles {
                                 Setters = {
                                     new Setter {
                                         Property = Entry.TextColorProperty,
-                                        Value = AppThemeValue.Binding(this["Black"], this["White"])
+                                        Value = AppThemeValue.Binding(FindResource("Black"), FindResource("White"))
                                     }
                                 }
                             }
@@ -48,7 +48,7 @@ namespace SelvoLio.Resources.Styles {
 
         internal Style CreateKeywordEntryStyle() {
             var style = new Style(typeof(Entry));
-            style.Setters.Add(new Setter { Property = Entry.FontFamilyProperty, Value = this["DefaultFontFamily"] });
+            style.Setters.Add(new Setter { Property = Entry.FontFamilyProperty, Value = FindResource("DefaultFontFamily") });
             // The placeholder is read once when the style is built and does not follow later
             // culture changes.
             style.Setters.Add(new Setter { Property = Entry.PlaceholderProperty, Value = AppRes.Keyword });

@@ -66,14 +66,8 @@ namespace SelvoLio.Resources.Styles
 
 		private BindingBase CreateThemeColorBinding(string lightKey, string darkKey)
 		{
-			var extension = new AppThemeBindingExtension
-			{
-				Light = FindStaticResource(lightKey),
-				Dark = FindStaticResource(darkKey)
-			};
-			// The extension is asked for its binding directly, with no service provider, so the
-			// light or dark colour follows theme changes at run time.
-			return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+			// The light or dark colour follows theme changes at run time.
+			return AppThemeValue.Binding(FindStaticResource(lightKey), FindStaticResource(darkKey));
 		}
 
 	}

@@ -24,7 +24,7 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 				Property = global::Microsoft.Maui.Controls.Shadow.BrushProperty,
 				// Both theme branches resolve the same "White" key, so the shadow colour stays
 				// white whichever theme is active.
-				Value = AppThemeValue.Binding(jsk["White"], jsk["White"])
+				Value = AppThemeValue.Binding(FindResource("White"), FindResource("White"))
 			});
 			shadowStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter
 			{

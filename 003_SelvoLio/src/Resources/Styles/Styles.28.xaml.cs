@@ -27,17 +27,12 @@ namespace SelvoLio.Resources.Styles
                     Application.Current?.Resources.TryGetValue("Black", out black);
                 }
 
-                var backgroundColor = new AppThemeBindingExtension
-                {
-                    Light = white,
-                    Dark = black
-                };
 
                 var style = new Style(typeof(SwipeItem));
                 style.Setters.Add(new Setter
                 {
                     Property = SwipeItem.BackgroundColorProperty,
-                    Value = ((IMarkupExtension<BindingBase>)backgroundColor).ProvideValue(null)
+                    Value = AppThemeValue.Binding(white, black)
                 });
                 return style;
             }

@@ -12,28 +12,24 @@ namespace SelvoLio.Resources.Styles
 
         // Indexer throws if the key is absent, so these resources must be added before this method
         // runs.
-        style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = this["DefaultFontFamily"] });
+        style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = FindResource("DefaultFontFamily") });
         style.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.Center });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(6, 0, 0, 0) });
 
         // Resolved once here, so the light and dark colours come from the dictionary at style
         // creation; changing "Black" or "White" later does not reach this binding.
-        var textColor = new AppThemeBindingExtension
-        {
-          Light = this["Black"],
-          Dark = this["White"]
-        };
+        var textColor = AppThemeValue.Binding(FindResource("Black"), FindResource("White"));
         style.Setters.Add(new Setter
         {
           Property = Label.TextColorProperty,
-          Value = ((IMarkupExtension<BindingBase>)textColor).ProvideValue(null)
+          Value = textColor
         });
 
         // Idiom is read once when the style is built, so phones get FontSizeNormal and every other
         // idiom FontSizeLarge.
         var fontSize = DeviceInfo.Idiom == DeviceIdiom.Phone
-          ? this["FontSizeNormal"]
-          : this["FontSizeLarge"];
+          ? FindResource("FontSizeNormal")
+          : FindResource("FontSizeLarge");
         style.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = fontSize });
 
         return style;

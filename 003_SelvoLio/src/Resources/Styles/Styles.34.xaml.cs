@@ -12,12 +12,11 @@ namespace SelvoLio.Resources.Styles
             /// </summary>
             internal object CreateButtonStyle()
             {
-                var resources = (ResourceDictionary)__root;
 
                 // Looks up both colours now, so a missing key throws here rather than when the
                 // theme changes.
                 BindingBase Themed(string lightKey, string darkKey) =>
-                    AppThemeValue.Binding(resources[lightKey], resources[darkKey]);
+                    AppThemeValue.Binding(__root.FindResource(lightKey), __root.FindResource(darkKey));
 
                 var style = new Style(typeof(Button));
                 style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Themed("Gray100", "Gray700") });

@@ -16,7 +16,7 @@ public partial class StylesDictionary
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = AppThemeValue.Binding(this["Gray100"], this["Gray600"])
+            Value = AppThemeValue.Binding(FindResource("Gray100"), FindResource("Gray600"))
         });
         style.Setters.Add(new Setter { Property = ImageButton.CornerRadiusProperty, Value = 8 });
         style.Setters.Add(new Setter { Property = ImageButton.PaddingProperty, Value = new Thickness(10.0) });
@@ -31,7 +31,7 @@ public partial class StylesDictionary
         disabled.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = AppThemeValue.Binding(this["Gray200"], this["Gray600"])
+            Value = AppThemeValue.Binding(FindResource("Gray200"), FindResource("Gray600"))
         });
         commonStates.States.Add(disabled);
 
@@ -39,7 +39,7 @@ public partial class StylesDictionary
         pressed.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = AppThemeValue.Binding(this["Ripple"], this["Ripple"])
+            Value = AppThemeValue.Binding(FindResource("Ripple"), FindResource("Ripple"))
         });
         commonStates.States.Add(pressed);
 

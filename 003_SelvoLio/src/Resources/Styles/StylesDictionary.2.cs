@@ -33,7 +33,7 @@ namespace SelvoLio.Resources.Styles {
             // The text follows the app theme, dark text on light and white text on dark.
             style.Setters.Add(new Setter {
                 Property = Button.TextColorProperty,
-                Value = AppThemeValue.Binding(this["Gray900"], this["White"]),
+                Value = AppThemeValue.Binding(FindResource("Gray900"), FindResource("White")),
             });
 
             VisualStateGroup commonStates = new VisualStateGroup {
@@ -77,13 +77,13 @@ namespace SelvoLio.Resources.Styles {
             });
             pressed.Setters.Add(new Setter {
                 Property = Button.TextColorProperty,
-                Value = AppThemeValue.Binding(this["Gray950"], this["Gray200"]),
+                Value = AppThemeValue.Binding(FindResource("Gray950"), FindResource("Gray200")),
             });
             // The same ripple resource serves both themes, so only the text colour changes with
             // the theme when pressed.
             pressed.Setters.Add(new Setter {
                 Property = VisualElement.BackgroundColorProperty,
-                Value = AppThemeValue.Binding(this["Ripple"], this["Ripple"]),
+                Value = AppThemeValue.Binding(FindResource("Ripple"), FindResource("Ripple")),
             });
             commonStates.States.Add(pressed);
 

@@ -17,12 +17,12 @@ public partial class StylesDictionary : ResourceDictionary
         style.Setters.Add(new Setter
         {
             Property = SearchHandler.TextColorProperty,
-            Value = AppThemeValue.Binding(this["Gray900"], this["White"])
+            Value = AppThemeValue.Binding(FindResource("Gray900"), FindResource("White"))
         });
         style.Setters.Add(new Setter
         {
             Property = SearchHandler.PlaceholderColorProperty,
-            Value = this["Gray500"]
+            Value = FindResource("Gray500")
         });
         style.Setters.Add(new Setter
         {
@@ -32,12 +32,12 @@ public partial class StylesDictionary : ResourceDictionary
         style.Setters.Add(new Setter
         {
             Property = SearchHandler.FontFamilyProperty,
-            Value = this["DefaultFontFamily"]
+            Value = FindResource("DefaultFontFamily")
         });
         style.Setters.Add(new Setter
         {
             Property = SearchHandler.FontSizeProperty,
-            Value = this["FontSizeNormal"]
+            Value = FindResource("FontSizeNormal")
         });
 
         VisualState normalState = new VisualState { Name = "Normal" };
@@ -48,12 +48,12 @@ public partial class StylesDictionary : ResourceDictionary
         disabledState.Setters.Add(new Setter
         {
             Property = SearchHandler.TextColorProperty,
-            Value = AppThemeValue.Binding(this["Gray300"], this["Gray600"])
+            Value = AppThemeValue.Binding(FindResource("Gray300"), FindResource("Gray600"))
         });
         disabledState.Setters.Add(new Setter
         {
             Property = SearchHandler.PlaceholderColorProperty,
-            Value = AppThemeValue.Binding(this["Gray300"], this["Gray600"])
+            Value = AppThemeValue.Binding(FindResource("Gray300"), FindResource("Gray600"))
         });
 
         // The group must be named "CommonStates" and the states "Normal" and "Disabled" for the

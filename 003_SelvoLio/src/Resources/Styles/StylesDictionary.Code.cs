@@ -70,7 +70,6 @@ public partial class StylesDictionary
         Add("SelectableGrid", gr.juy());
         Add("SelectableBorder", CreateSelectableBorderStyle());
         Add("EntryFieldStyle", gr.CreateEntryStyle());
-        Add("EntryKeywordFilterStyle", CreateKeywordEntryStyle());
 
         // The borderless entry and editor take the field look (the entry on EntryFieldStyle).
         Add((Style)gr.jvq());
