@@ -31,8 +31,11 @@ public enum ECashInStatus
     Archived,
     // The name another version gives to an order left to be billed.
     Abandoned = ToBill,
+    // The name the back office gives to orders still to be cashed in.
+    NeedCashIn = ToCashIn,
     // The names another version gives: a paid order is locked, and reopened as partly paid when
     // a line is added.
     Locked = Paid,
     InProgress = Partial,
+    Cashed = Paid,
 }

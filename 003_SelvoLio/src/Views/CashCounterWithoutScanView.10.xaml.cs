@@ -6,13 +6,6 @@ using Microsoft.Maui.Controls.Xaml;
 namespace SelvoLio.Views;
 public partial class CashCounterWithoutScanView : ContentPage
 {
-    public CashCounterWithoutScanView()
-    {
-        this.InitializeComponent();
-#if WINDOWS
-        this.SetEncodingConsole();
-#endif
-    }
 
     private Style CreateButtonStyle()
     {
@@ -53,6 +46,6 @@ public partial class CashCounterWithoutScanView : ContentPage
             Light = Resources[lightKey],
             Dark = Resources[darkKey]
         };
-        return ((IMarkupExtension<BindingBase>)themeBinding).ProvideValue(null);
+        return AppThemeBindings.Create(themeBinding);
     }
 }

@@ -10,10 +10,6 @@ namespace SelvoLio.Views;
 [XamlCompilation(XamlCompilationOptions.Skip)]
 public partial class CashCounterWithoutScanView : ContentPage
 {
-    public CashCounterWithoutScanView()
-    {
-        InitializeComponent();
-    }
 
     private Style CreateSwipeItemStyle()
     {
@@ -21,11 +17,10 @@ public partial class CashCounterWithoutScanView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = SwipeItem.BackgroundColorProperty,
-            Value = new AppThemeBinding
-            {
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
                 Light = (Color)Resources["White"],
                 Dark = (Color)Resources["Black"]
-            }
+            })
         });
         return style;
     }

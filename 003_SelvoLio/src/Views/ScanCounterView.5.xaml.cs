@@ -35,8 +35,6 @@ public partial class ScanCounterView : ContentPage
         }
     }
 
-    private ScanCounterViewModel ViewModel { get; }
-
     public ScanCounterView(ILoggerFactory loggerFactory, IProductService productService)
     {
         InitializeComponent();
@@ -64,7 +62,7 @@ public partial class ScanCounterView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = Border.StrokeProperty,
-            Value = new AppThemeBinding { Light = Resources["Gray200"], Dark = Resources["Gray200"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["Gray200"], Dark = Resources["Gray200"] })
         });
         style.Setters.Add(new Setter
         {
@@ -76,7 +74,7 @@ public partial class ScanCounterView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = Resources["White"], Dark = Resources[darkBackgroundKey] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Resources["White"], Dark = Resources[darkBackgroundKey] })
         });
 
         return style;

@@ -18,7 +18,7 @@ public partial class SecuritySettingsView
         // DynamicResource lets the margin follow later replacement of the safe-area resource
         // without rebuilding the style.
         headerGridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-        headerGridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+        headerGridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
         // Adding a style without a key makes it implicit for that exact type; a second implicit
         // Grid style added here would throw as a duplicate.
         this.Resources.Add(headerGridStyle);
@@ -28,7 +28,7 @@ public partial class SecuritySettingsView
         labelStyle.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
         });
         labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         labelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0) });
@@ -43,7 +43,7 @@ public partial class SecuritySettingsView
         disabledState.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["Gray300"], Dark = (Color)Resources["Gray600"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray300"], Dark = (Color)Resources["Gray600"] })
         });
         commonStates.States.Add(disabledState);
         var visualStateGroups = new VisualStateGroupList();
@@ -62,7 +62,7 @@ public partial class SecuritySettingsView
         pageStyle.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] }
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["White"], Dark = (Color)Resources["Black"] })
         });
         this.Resources.Add(pageStyle);
     }
