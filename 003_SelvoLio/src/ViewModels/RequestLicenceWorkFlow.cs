@@ -583,20 +583,20 @@ namespace SelvoLio.ViewModels
         private async Task GetCustomerVendoAPI(string vendorCode, Action<bool?> callback)
         {
             await CallApiAsync<CustomerLine>(
-                CallAPI: () => ViewModelService.PosMachineService.GetCustomerVendor(vendorCode),
-                methodName: nameof(GetCustomerVendoAPI),
-                onOk: (data) =>
+                apiCall: () => ViewModelService.PosMachineService.GetCustomerVendor(vendorCode),
+                callMethodName: nameof(GetCustomerVendoAPI),
+                onSuccess: (data) =>
                 {
                     CustomerLine = data;
                 },
-                onErr: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     ViewModelService.ShowInfoDialog("Attention", "Mauvais code de revendeur", "OK", dialogResult =>
                     {
                         return;
                     });
                 },
-                         withProcessLabelTranslation: AppRes.Processing
+                         busyMessage: AppRes.Processing
                          );
         }
 

@@ -65,15 +65,15 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
         // CashIn decision.
         return new(pageViewModel, "ENCAISSER", salesOrder, new[]
         {
-            new SecurityRequirement(ESalesTypeRoleFlag1.CashIn, null, true)
-        }, false, true, UserPermission.CashIn);
+            new SecurityRequirement(ESalesTypeRoleFlag1.SalesOrderViewCash, null, true)
+        }, false, true, UserPermission.CanCashIn);
     }
 
     public static SecurityCheckWorkflow ForSplitSalesOrder(BaseBusinessPageViewModel pageViewModel, SalesOrder salesOrder)
     {
         return new(pageViewModel, "SEPARER LA COMMANDE", salesOrder, new[]
         {
-            new SecurityRequirement(ESalesTypeRoleFlag1.SeparateSalesOrder, null, true)
+            new SecurityRequirement(ESalesTypeRoleFlag1.SalesOrderViewSplit, null, true)
         }, false, true);
     }
 
@@ -81,7 +81,7 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
     {
         return new(pageViewModel, "IMPRIMER LA NOTE", salesOrder, new[]
         {
-            new SecurityRequirement(ESalesTypeRoleFlag1.PrintNote, null, true),
+            new SecurityRequirement(ESalesTypeRoleFlag1.SalesOrderPrintNote, null, true),
             new SecurityRequirement(null, FunctionSecurityLock.PrintNote(GetOptions(pageViewModel), salesOrder?.SalesOrderNoteCount), true)
         }, isAdmin, true);
     }
@@ -93,7 +93,7 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
             ? salesOrderDetail.IsFree ? "RETIRER L'OFFERT" : "OFFRIR"
             : salesOrderDetail.IsFree ? "REMOVE COMPLIMENTARY STATUS" : "MAKE COMPLIMENTARY";
 
-        return ForLinePriceChange(pageViewModel, salesOrder, salesOrderDetail, title, ESalesTypeRoleFlag1.Offer, isAdmin);
+        return ForLinePriceChange(pageViewModel, salesOrder, salesOrderDetail, title, ESalesTypeRoleFlag1.SalesOrderDetailChangeFreeViewTicket, isAdmin);
     }
 
     public static SecurityCheckWorkflow ForPriceTypeChange(BaseBusinessPageViewModel pageViewModel, SalesOrder salesOrder, bool isAdmin = false)
@@ -106,14 +106,14 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
 
     public static SecurityCheckWorkflow ForDiscount(BaseBusinessPageViewModel pageViewModel, SalesOrder salesOrder, SalesOrderDetail salesOrderDetail, bool isAdmin = false)
     {
-        return ForLinePriceChange(pageViewModel, salesOrder, salesOrderDetail, "REMISE", ESalesTypeRoleFlag1.DiscountRow, isAdmin);
+        return ForLinePriceChange(pageViewModel, salesOrder, salesOrderDetail, "REMISE", ESalesTypeRoleFlag1.SalesOrderDetailChangeDiscountViewPercent, isAdmin);
     }
 
     public static SecurityCheckWorkflow ForUnitPrice(BaseBusinessPageViewModel pageViewModel, SalesOrder salesOrder, SalesOrderDetail salesOrderDetail, decimal newUnitPrice, bool isAdmin = false)
     {
         // Negative prices need the NegativePriceRow role. Any other new price is treated as a
         // discount.
-        var role = newUnitPrice < 0 ? ESalesTypeRoleFlag1.NegativePriceRow : ESalesTypeRoleFlag1.DiscountRow;
+        var role = newUnitPrice < 0 ? ESalesTypeRoleFlag1.CanSetNegativePrice : ESalesTypeRoleFlag1.SalesOrderDetailChangeDiscountViewPercent;
         return ForLinePriceChange(pageViewModel, salesOrder, salesOrderDetail, "CHANGER PRIX", role, isAdmin);
     }
 
@@ -124,21 +124,21 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
                     pageViewModel.ViewModelService
                   , salesOrder != null
                   , salesOrder?.SalesTypeName
-                  , ESalesTypeRoleFlag1.DiscountRow
+                  , ESalesTypeRoleFlag1.SalesOrderDetailChangeDiscountViewPercent
                 ) == true;
 
         // A user who holds DiscountRow for the order's sales type is checked against DiscountRow;
         // everyone else is checked against NegativePriceRow.
-        var role = forceSecurity ? ESalesTypeRoleFlag1.DiscountRow : ESalesTypeRoleFlag1.NegativePriceRow;
+        var role = forceSecurity ? ESalesTypeRoleFlag1.SalesOrderDetailChangeDiscountViewPercent : ESalesTypeRoleFlag1.CanSetNegativePrice;
         return ForLinePriceChange(pageViewModel, salesOrder, salesOrderDetail, "CHANGER PRIX", role, isAdmin);
     }
     public static SecurityCheckWorkflow ForFreeLine(BaseBusinessPageViewModel pageViewModel, SalesOrder salesOrder, bool isAdmin = false)
     {
         var isFrench = BusinessContext.Current.CurrentLanguage == EAppLanguage.French;
         var title = isFrench ? "LIGNE LIBRE" : "FREE LINE";
-        // The free-line role comes from the barcode-not-found gesture rights. .Value throws if no
+        // The free-line role comes from the free-line gesture rights. .Value throws if no
         // sales role is set there.
-        var role = GestureRights.Of(Gesture.BarcodeNotFound).SalesRole.Value;
+        var role = GestureRights.Of(Gesture.FreeLine).SalesRole.Value;
 
         return ForLinePriceChange(pageViewModel, salesOrder, null, title, role, isAdmin);
     }
@@ -154,11 +154,11 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
         var options = GetOptions(pageViewModel);
         // Offer maps to MakeComplimentary and NegativePriceRow to ChangePrice. Every other role,
         // DiscountRow included, is recorded as AddFreeLine.
-        var permission = role == ESalesTypeRoleFlag1.Offer
-            ? UserPermission.MakeComplimentary
-            : role == ESalesTypeRoleFlag1.NegativePriceRow
-                ? UserPermission.ChangePrice
-                : UserPermission.AddFreeLine;
+        var permission = role == ESalesTypeRoleFlag1.SalesOrderDetailChangeFreeViewTicket
+            ? UserPermission.CanFree
+            : role == ESalesTypeRoleFlag1.CanSetNegativePrice
+                ? UserPermission.CanSetNegativePrice
+                : UserPermission.CanDiscount;
 
         return new(
             pageViewModel,
@@ -185,8 +185,8 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
     {
         return new(pageViewModel, "ABANDONNER LA COMMANDE", salesOrder, new[]
         {
-            new SecurityRequirement(ESalesTypeRoleFlag1.AbandonSalesOrder, FunctionSecurityLock.CancelSalesOrder(GetOptions(pageViewModel)), true)
-        }, isAdmin, false, UserPermission.CancelOrder);
+            new SecurityRequirement(ESalesTypeRoleFlag1.SalesOrderDeleteAll, FunctionSecurityLock.CancelSalesOrder(GetOptions(pageViewModel)), true)
+        }, isAdmin, false, UserPermission.CanVoidOrder);
     }
 
     public static SecurityCheckWorkflow ForDeclareLost(BaseBusinessPageViewModel pageViewModel, SalesOrder salesOrder, bool isAdmin = false)
@@ -221,26 +221,26 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
         return new(pageViewModel, "MODIFIER LA QUANTITE", salesOrder,
         [
             new SecurityRequirement(
-                ESalesTypeRoleFlag1.ChangeQty,
+                ESalesTypeRoleFlag1.SalesOrderDetailReduceBeforeSend,
                 FunctionSecurityLock.ChangeQty(options),
-                isQuantityDecrease && salesOrderDetail.Status >= ESalesStatus.Abandoned),
+                isQuantityDecrease && salesOrderDetail.Status >= ESalesStatus.Started),
             new SecurityRequirement(
-                ESalesTypeRoleFlag1.ChangePreparingQty,
+                ESalesTypeRoleFlag1.SalesOrderDetailReduceAfterSend,
                 FunctionSecurityLock.ChangePreparingQty(options),
                 isQuantityDecrease && salesOrderDetail.SendStatus >= 1),
             new SecurityRequirement(
-                ESalesTypeRoleFlag1.ChangeBec,
+                ESalesTypeRoleFlag1.SalesOrderDetailReduceAfterPrint,
                 null,
-                isQuantityDecrease && salesOrderDetail.Status >= ESalesStatus.Payment)
-        ], isAdmin, false, salesOrderDetail.SendStatus >= 1 ? UserPermission.SplitLine : UserPermission.ChangeQuantity, salesOrderDetail, isQuantityDecrease);
+                isQuantityDecrease && salesOrderDetail.Status >= ESalesStatus.PendingPayment)
+        ], isAdmin, false, salesOrderDetail.SendStatus >= 1 ? UserPermission.CanReduceQuantityAfterSend : UserPermission.CanReduceQuantity, salesOrderDetail, isQuantityDecrease);
     }
 
     public static SecurityCheckWorkflow ForEditLine(BaseBusinessPageViewModel pageViewModel, SalesOrder salesOrder, SalesOrderDetail salesOrderDetail, bool isAdmin = false)
     {
         return new(pageViewModel, "MODIFIER LA LIGNE", salesOrder, new[]
         {
-            new SecurityRequirement(ESalesTypeRoleFlag1.ChangePreparingQty, FunctionSecurityLock.ChangePreparingQty(GetOptions(pageViewModel)), salesOrderDetail.SendStatus >= 1),
-            new SecurityRequirement(ESalesTypeRoleFlag1.ChangeBec, null, salesOrderDetail.Status >= ESalesStatus.Payment)
+            new SecurityRequirement(ESalesTypeRoleFlag1.SalesOrderDetailReduceAfterSend, FunctionSecurityLock.ChangePreparingQty(GetOptions(pageViewModel)), salesOrderDetail.SendStatus >= 1),
+            new SecurityRequirement(ESalesTypeRoleFlag1.SalesOrderDetailReduceAfterPrint, null, salesOrderDetail.Status >= ESalesStatus.PendingPayment)
         }, isAdmin);
     }
 
@@ -325,7 +325,7 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
 
         // For a ChangePrice observation, a denial is recorded only when the failed role is
         // NegativePriceRow. All other observed permissions record every role denial.
-        if (ObservedPermission != UserPermission.ChangePrice || requirement.Role.Value == ESalesTypeRoleFlag1.NegativePriceRow)
+        if (ObservedPermission != UserPermission.CanSetNegativePrice || requirement.Role.Value == ESalesTypeRoleFlag1.CanSetNegativePrice)
             ObserveDecision(false);
 
         // The denial message is awaited before the callback receives false. Errors go to the same
@@ -403,7 +403,7 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
 
         var user = viewModelService.UserService.GetCurrentUser() ?? new User();
         return HasSalesManagement(viewModelService, user)
-               && RoleRights.HasSalesTypeRole1(user, salesType ?? viewModelService.SalesTypeService.GetDefaultSalesType(), ESalesTypeRoleFlag1.SalesTypeRole101);
+               && RoleRights.HasSalesTypeRole1(user, salesType ?? viewModelService.SalesTypeService.GetDefaultSalesType(), ESalesTypeRoleFlag1.CanOrder);
     }
 
     /// <summary>
@@ -435,9 +435,9 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
                     functionLock.Check == ESecurityCodeCheck.SalesCode ? options.SalesCode : null), next, callback);
                 break;
 
-            case ESecurityCodeCheck.AdminIdentification:
-            case ESecurityCodeCheck.ManagerIdentification:
-            case ESecurityCodeCheck.SalesManIdentification:
+            case ESecurityCodeCheck.AdminId:
+            case ESecurityCodeCheck.ManagerId:
+            case ESecurityCodeCheck.UserId:
                 // A successful identification records the identified login for AuthorizedByText
                 // and then continues. Any other dialog result cancels the flow.
                 ViewModelService.ShowIdentificationWindowsOverlayAsync(Title, functionLock.Check, (dialogResult, identifiedUser) =>

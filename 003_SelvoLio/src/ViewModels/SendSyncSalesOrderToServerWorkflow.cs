@@ -89,9 +89,9 @@ namespace SelvoLio.ViewModels
         private async Task PostStepAsync(Action<bool?>? callback)
         {
             await CallApiAsync(
-                setData: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, bulk: false), 
-                setWhat: nameof(PostStepAsync), 
-                setValue: data =>
+                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, bulk: false), 
+                callMethodName: nameof(PostStepAsync), 
+                onSuccess: data =>
                     {
                         ServerSalesOrderMobileObject = data;
 

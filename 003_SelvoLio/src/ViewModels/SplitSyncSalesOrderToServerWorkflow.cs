@@ -48,9 +48,9 @@ namespace SelvoLio.ViewModels
         private void PostStepAsync(Action<bool?>? callback)
         {
             CallApiAsync(
-                setData: () => ViewModelService.SalesOrderService.PostSalesOrderMobileSplitObjectApiAsync(LocalSalesOrderMobileSplitObject),
-                setWhat: nameof(PostStepAsync),
-                setValue: data =>
+                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileSplitObjectApiAsync(LocalSalesOrderMobileSplitObject),
+                callMethodName: nameof(PostStepAsync),
+                onSuccess: data =>
                 {
                     // A non-zero result or a missing target counts as failure; result 1 means the
                     // source order failed to save, 2 the split itself failed.

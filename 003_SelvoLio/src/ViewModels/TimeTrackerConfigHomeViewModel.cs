@@ -140,10 +140,10 @@ namespace SelvoLio.ViewModels
 
                     
                     await this.CallApiAsync<BlobData>(
-                    func: () => ViewModelService.BlobDataService.SaveBlobDataApiAsync(blobData, false),  //Les fichiers images peuvent être très importante lors de la cration des environnemrnts des clients. Afin de pallier un eventuel timeout on utilise la méthode asynchrone ---
-                    callerName: nameof(SelectImg),
+                    apiCall: () => ViewModelService.BlobDataService.SaveBlobDataApiAsync(blobData, false),  //Les fichiers images peuvent être très importante lors de la cration des environnemrnts des clients. Afin de pallier un eventuel timeout on utilise la méthode asynchrone ---
+                    callMethodName: nameof(SelectImg),
                     onSuccess: null,
-                    onFail: (errorMessage, error) =>
+                    onFailure: (errorMessage, error) =>
                     {
                         // Retrying calls SelectImg again, which reopens the file picker instead of
                         // resending the same bytes.
@@ -154,7 +154,7 @@ namespace SelvoLio.ViewModels
                                 await SelectImg(selectedImageType);
                         });
                     },
-                    showApiProcess: true, loadingMessage: AppRes.Loading);
+                    isBusy: true, busyMessage: AppRes.Loading);
 
                     // Runs after CallApiAsync returns, whether the upload succeeded or failed.
                     await ViewModelService.BlobDataService.SyncCategory(blobData.Category);
@@ -175,12 +175,12 @@ namespace SelvoLio.ViewModels
         private async Task SaveTimeTrackerConfigAndGoBackward()
         {
             await this.CallApiAsync<TimeTrackerSystemConfigurationManager>(
-            func: () => ViewModelService.SystemConfigurationStateService.SaveTimeTrackerSystemConfigurationApiAsync(),
-            callerName: nameof(SaveTimeTrackerConfigAndGoBackward),
+            apiCall: () => ViewModelService.SystemConfigurationStateService.SaveTimeTrackerSystemConfigurationApiAsync(),
+            callMethodName: nameof(SaveTimeTrackerConfigAndGoBackward),
             onSuccess: async (data) => {
                 await ViewModelService.GoBackwardAsync();
             },
-            onFail: (errorMessage, error) =>
+            onFailure: (errorMessage, error) =>
             {
                 ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false,
                 async (result) =>
@@ -193,7 +193,7 @@ namespace SelvoLio.ViewModels
                         await ViewModelService.GoBackwardAsync();
                     
                 });
-            },showApiProcess: true, loadingMessage: AppRes.Loading);
+            },isBusy: true, busyMessage: AppRes.Loading);
         }
         #endregion
 

@@ -93,12 +93,12 @@ namespace SelvoLio.ViewModels
         private async Task SaveTimeTrackerConfigAndGoBackward()
         {
             await this.CallApiAsync<TimeTrackerSystemConfigurationManager>(
-            func: () => ViewModelService.SystemConfigurationStateService.SaveTimeTrackerSystemConfigurationApiAsync(),
-            callerName: nameof(SaveTimeTrackerConfigAndGoBackward),
+            apiCall: () => ViewModelService.SystemConfigurationStateService.SaveTimeTrackerSystemConfigurationApiAsync(),
+            callMethodName: nameof(SaveTimeTrackerConfigAndGoBackward),
             onSuccess: async (data) => { 
                 await ViewModelService.GoBackwardAsync(); 
             },
-            onFail: (errorMessage, error) =>
+            onFailure: (errorMessage, error) =>
             {
                 ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false,
                 async (result) =>
@@ -109,7 +109,7 @@ namespace SelvoLio.ViewModels
                         await ViewModelService.GoBackwardAsync();
                     
                 });
-            },showApiProcess: true, loadingMessage: AppRes.Loading);
+            },isBusy: true, busyMessage: AppRes.Loading);
         }
 
         [RelayCommand]

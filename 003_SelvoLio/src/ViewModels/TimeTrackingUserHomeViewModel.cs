@@ -320,8 +320,8 @@ namespace SelvoLio.ViewModels
             };
 
             await CallApiAsync(
-                apiAction: () => this.ViewModelService.UserTaskService.GetUserTasksApiAsync(filter),
-                caller: nameof(RefreshTaskStateAsync),
+                apiCall: () => this.ViewModelService.UserTaskService.GetUserTasksApiAsync(filter),
+                callMethodName: nameof(RefreshTaskStateAsync),
                 onSuccess: data =>
                 {
                     var filteredTasks = data.Where(it => it.CreateDate.Date == BusinessContext.Current.ServerDateTimeNow.Date).ToList();
@@ -336,7 +336,7 @@ namespace SelvoLio.ViewModels
                     // The last task of today decides the screen state.
                     UpdateState(UserTaskModel.UserTasks.LastOrDefault());
                 },
-                onError: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     // On error, show default UI with buttons visible and allow retry
                     UpdateState(null);  // Shows buttons with no active task
@@ -635,8 +635,8 @@ namespace SelvoLio.ViewModels
             };
 
             await CallApiAsync(
-                apiAction: () => this.ViewModelService.UserTaskService.GetUserTasksApiAsync(filter),
-                caller: nameof(RefreshTaskStateAsync),
+                apiCall: () => this.ViewModelService.UserTaskService.GetUserTasksApiAsync(filter),
+                callMethodName: nameof(RefreshTaskStateAsync),
                 onSuccess: async (data) =>
                 {
                     if (data == null || !data.Any())
@@ -654,7 +654,7 @@ namespace SelvoLio.ViewModels
 
                     await SelectHistoryUserTaskModel(result);
                 },
-                onError: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     ConfirmRetry(
                         AppRes.ConfirmRetry,
@@ -680,15 +680,15 @@ namespace SelvoLio.ViewModels
             var retryTcs = new TaskCompletionSource<bool>();
 
             await CallApiAsync(
-                apiAction: () => this.ViewModelService.UserTaskService.SaveUserTaskApiAsync(taskToSave),
-                caller: nameof(SaveTaskAsync),
+                apiCall: () => this.ViewModelService.UserTaskService.SaveUserTaskApiAsync(taskToSave),
+                callMethodName: nameof(SaveTaskAsync),
                 onSuccess: data =>
                 {
                     // On success the flag is set, so the wait below is skipped.
                     success = true;
                     retryTcs.SetResult(true); // Signal retry path completed with success
                 },
-                onError: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     ConfirmRetry(
                         AppRes.ConfirmRetry,

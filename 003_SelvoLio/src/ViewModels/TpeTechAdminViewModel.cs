@@ -345,10 +345,10 @@ namespace SelvoLio.ViewModels
         private async Task SaveTpeSystemConfigurationAndGoBackward()
         {
             await CallApiAsync(
-            apiAction: () => ViewModelService!.SystemConfigurationStateService.SaveTpeSystemConfigurationApiAsync(),
-            callerName: nameof(SaveTpeSystemConfigurationAndGoBackward),
-            onApiResponseAsync: async (result) => await ViewModelService.GoBackwardAsync(),
-            onError: (errorMessage, error) =>
+            apiCall: () => ViewModelService!.SystemConfigurationStateService.SaveTpeSystemConfigurationApiAsync(),
+            callMethodName: nameof(SaveTpeSystemConfigurationAndGoBackward),
+            onSuccess: async (result) => await ViewModelService.GoBackwardAsync(),
+            onFailure: (errorMessage, error) =>
             { // Confirmer l'enregistrement retry
                 ConfirmRetry(AppRes.ConfirmRetry,
                   message: errorMessage,
@@ -366,8 +366,8 @@ namespace SelvoLio.ViewModels
                       }
                   });
             },
-            isConfirmationNeeded: true,
-            message: AppRes.Loading);
+            isBusy: true,
+            busyMessage: AppRes.Loading);
         }
 
         [RelayCommand]

@@ -157,7 +157,7 @@ public partial class UpdateLicenceWorkFlow : BaseBusinessWorkFlow
                                     }
                                 });
                         });
-                    }, wait: true, message: AppRes.Processing);
+                    }, isBusy: true, busyMessage: AppRes.Processing);
             }
             catch
             {
@@ -263,7 +263,7 @@ public partial class UpdateLicenceWorkFlow : BaseBusinessWorkFlow
                         });
                 });
             }
-        , wait: true, message: AppRes.Processing);
+        , isBusy: true, busyMessage: AppRes.Processing);
     }
      
     private async Task ManageLicenceErrorAsync(Action<bool?>? callback, LicenceErrorCode errorCode)
@@ -410,7 +410,7 @@ public partial class UpdateLicenceWorkFlow : BaseBusinessWorkFlow
                         }
                     });
             },
-             wait: true, message: AppRes.Processing);
+             isBusy: true, busyMessage: AppRes.Processing);
         return savedMachine;
     }
 
@@ -445,7 +445,7 @@ public partial class UpdateLicenceWorkFlow : BaseBusinessWorkFlow
                                   }
                               });
                       },
-                   wait: true, message: AppRes.Processing);
+                   isBusy: true, busyMessage: AppRes.Processing);
         return NewposMachine;
     }
 }

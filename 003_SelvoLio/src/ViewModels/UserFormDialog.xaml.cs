@@ -161,8 +161,8 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
                     }
                 }
             ),
-            forceReload: true,
-            messageLoading: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
     }
 
     [RelayCommand]
@@ -206,8 +206,8 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
                     }
                 }),
                        
-            forceReload: true,
-            messageLoading: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
     }
 
     [RelayCommand]
@@ -395,8 +395,8 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
                     }
                 }
             ),
-            forceReload: true,
-            messageLoading: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
     }
 
     [RelayCommand]
@@ -497,8 +497,8 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
                         await CopyUser();
                     }
                 }),
-            forceReload: true,
-            messageLoading: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
     }
 
     [RelayCommand]

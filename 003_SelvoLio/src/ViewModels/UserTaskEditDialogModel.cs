@@ -138,15 +138,15 @@ namespace SelvoLio.ViewModels
             // Enregistrement côté back-office
             await CallApiAsync<UserTask>(
                   () => { return ViewModelService.UserTaskService.SaveUserTaskApiAsync(UserTask); },
-                  name: "SaveUserTask",
-                  complete: async data =>
+                  callMethodName: "SaveUserTask",
+                  onSuccess: async data =>
                   {
                       // The dialog closes and the callback fires only after the API call succeeds,
                       // passing the same UserTask instance that was sent.
                       await ViewModelService.CloseDialogAsync();
                       Callback?.Invoke(true, UserTask);
                   },
-                  failed: (string errorMessage, Exception error) =>
+                  onFailure: (string errorMessage, Exception error) =>
                   {
                       // Each accepted retry calls SaveUserTask again with the current UserTask,
                       // and nothing limits how many times the user can retry.

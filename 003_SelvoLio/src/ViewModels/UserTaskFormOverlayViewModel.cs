@@ -153,7 +153,7 @@ public partial class UserTaskFormOverlayViewModel : BaseBusinessDialogViewModel
                     }
                 });
             },
-            loadingMessage: AppRes.Loading);
+            busyMessage: AppRes.Loading);
     }
     public async Task SaveDrawingAsync(Stream drawingStream)
     {
@@ -241,7 +241,7 @@ public partial class UserTaskFormOverlayViewModel : BaseBusinessDialogViewModel
                 }
             });
         },
-        loadingMessage: AppRes.Loading);
+        busyMessage: AppRes.Loading);
     }
     private void UpdateArrivedDate()
     {

@@ -251,7 +251,7 @@ namespace SelvoLio.ViewModels
 
             await CallApiAsync(
                 apiCall: async () => await ViewModelService.UserTaskService.GetUserTasksApiAsync(filter),
-                operationName: nameof(RefreshUserTasks),
+                callMethodName: nameof(RefreshUserTasks),
                 onSuccess: (data) =>
                 {
                     // A null result leaves the current list and totals as they were.
@@ -277,7 +277,7 @@ namespace SelvoLio.ViewModels
                     }
                     UpdateAll();
                 },
-                 onError: (errorMessage, error) =>
+                 onFailure: (errorMessage, error) =>
                  {
                      ConfirmRetry(
                      message: SelvoLio.Resources.Languages.AppRes.ConfirmRetry,
@@ -291,8 +291,8 @@ namespace SelvoLio.ViewModels
                          }
                      });
                  },
-                showDialog: true,
-                 loadingMessage: SelvoLio.Resources.Languages.AppRes.Loading);
+                isBusy: true,
+                 busyMessage: SelvoLio.Resources.Languages.AppRes.Loading);
         }
 
         /// <summary>
@@ -333,13 +333,13 @@ namespace SelvoLio.ViewModels
         {
             await CallApiAsync(
            apiCall: async () => await ViewModelService.UserTaskService.SaveUserTaskApiAsync(userTask),
-           operationName: nameof(SaveUserTask),
+           callMethodName: nameof(SaveUserTask),
            onSuccess: async (data) =>
            {
 
                ViewModelService.ShowPopupAsync("Modification enregistrée", 2000, "#323232", "White");
            },
-            onError: (errorMessage, error) =>
+            onFailure: (errorMessage, error) =>
             {
                 ConfirmRetry(
                 message: SelvoLio.Resources.Languages.AppRes.ConfirmRetry,
@@ -353,8 +353,8 @@ namespace SelvoLio.ViewModels
                     }
                 });
             },
-            showDialog: true,
-            loadingMessage: SelvoLio.Resources.Languages.AppRes.Loading);
+            isBusy: true,
+            busyMessage: SelvoLio.Resources.Languages.AppRes.Loading);
         }
         static DateTime GetWeekStart(DateTime date)
         {

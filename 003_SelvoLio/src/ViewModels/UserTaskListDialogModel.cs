@@ -161,7 +161,7 @@ public partial class UserTaskListDialogModel : BaseBusinessDialogViewModel
 					await SaveUserTask(userTask);
 				}
 			});
-		}, showLoading: true);
+		}, isBusy: true);
 	}
 
 	private IEnumerable<ChoiceItem> GetValidationStatusChoices()

@@ -188,11 +188,11 @@ public partial class UserTaskListOverlayViewModel : BaseBusinessDialogViewModel
         await CallApiAsync<UserTask>(
             () => ViewModelService.UserTaskService.SaveUserTaskApiAsync(userTask),
             nameof(SaveUserTask),
-            onApiSuccess: async _ =>
+            onSuccess: async _ =>
             {
                 await ViewModelService.ShowToastAsync("Modification enregistrée", 2000, "#323232", "White");
             },
-            onApiFail: (errorMessage, error) =>
+            onFailure: (errorMessage, error) =>
             {
                 ConfirmRetry(
                     AppRes.ConfirmRetry,
@@ -206,8 +206,8 @@ public partial class UserTaskListOverlayViewModel : BaseBusinessDialogViewModel
 
                     });
             },
-            isLoading: true,
-            loadingMessage: AppRes.Loading
+            isBusy: true,
+            busyMessage: AppRes.Loading
         );
     }
 

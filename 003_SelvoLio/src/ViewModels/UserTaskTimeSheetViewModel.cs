@@ -144,7 +144,7 @@ namespace SelvoLio.ViewModels
                         RefreshUserTasks();
                     }
                 }),
-                indicatorIsBusy: true, AppRes.Loading);
+                isBusy: true, AppRes.Loading);
         }
 
         private void UpdateAll()
@@ -196,7 +196,7 @@ namespace SelvoLio.ViewModels
                        await SaveUserTask(userTask);
                    }
                }),
-               indicatorIsBusy: true, AppRes.Loading);
+               isBusy: true, AppRes.Loading);
         }
 
         #region Date In/Out Picker
