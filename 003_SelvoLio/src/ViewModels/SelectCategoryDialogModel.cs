@@ -97,7 +97,7 @@ public partial class SelectCategoryDialogModel : BaseBusinessPageViewModel
         }
         catch (Exception e)
         {
-            _ = ViewModelService.ShowPopupAsync(e.ToString());
+            ViewModelService.ShowPopupAsync(e.ToString());
         }
     }
 

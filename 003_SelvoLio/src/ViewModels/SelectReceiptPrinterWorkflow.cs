@@ -26,7 +26,7 @@ namespace SelvoLio.ViewModels
 
         protected override void Execute(Action<bool?>? callback)
         {
-            _ = SelectReceiptPrinter(callback).Forget(callback);
+            SelectReceiptPrinter(callback).Forget(callback);
         }
 
         private async Task SelectReceiptPrinter(Action<bool?>? callback)

@@ -83,7 +83,7 @@ namespace SelvoLio.ViewModels
                 return;
             }
 
-            _ = PostStepAsync(callback).Forget(callback);
+            PostStepAsync(callback).Forget(callback);
         }
 
         private async Task PostStepAsync(Action<bool?>? callback)
@@ -109,7 +109,7 @@ namespace SelvoLio.ViewModels
                         LastExecutionResult = true;
                         // Printing and result alerts run after the order is updated; FinalStep is
                         // reached through EmbeddedPrintStep, not here.
-                        _ = EmbeddedPrintStep(callback).Forget(callback);
+                        EmbeddedPrintStep(callback).Forget(callback);
                     },
                     
                     onFailure: async (errorMessage, error) =>
@@ -121,7 +121,7 @@ namespace SelvoLio.ViewModels
                         // A level request passes no retry text; other sends show the
                         // cash-register-unreachable message.
                         if (await AskRetryAsync(What, errorMessage, LevelToRequest is > 0 ? (string?)null : RetryText))
-                            _ = PostStepAsync(callback).Forget(callback);
+                            PostStepAsync(callback).Forget(callback);
                         else
                             FinalStep(callback);
                     },

@@ -123,7 +123,7 @@ namespace SelvoLio.ViewModels
                 return;
             }
 
-            _ = PostStepAsync(callback).Forget(callback);
+            PostStepAsync(callback).Forget(callback);
         }
 
         private async Task PostStepAsync(Action<bool?>? callback)
@@ -185,7 +185,7 @@ namespace SelvoLio.ViewModels
                     ConfirmRetry(SelvoLio.Resources.Languages.AppRes.ConfirmRetry, errorMessage, error, false, result =>
                     {
                         if (result == true)
-                            _ = PostStepAsync(callback).Forget(callback);
+                            PostStepAsync(callback).Forget(callback);
                         else
                         {
                             // Only a declined retry leaves LastExecutionResult false.

@@ -351,10 +351,10 @@ namespace SelvoLio.ViewModels
             onFailure: (errorMessage, error) =>
             { // Confirmer l'enregistrement retry
                 ConfirmRetry(AppRes.ConfirmRetry,
-                  message: errorMessage,
+                  confirmRetryText: errorMessage,
                   error: error,
-                  isConfirmationNeeded: false,
-                  onResult: async (result) =>
+                  autoRetry: false,
+                  callback: async (result) =>
                   {
                       switch (result)
                       {
@@ -570,7 +570,7 @@ namespace SelvoLio.ViewModels
                 msg = $"Echec." + "\n" + msg;
 
             IsBusy = false;
-            await ViewModelService.ShowInfoDialog("NEP Init + Login", msg, "OK");
+            await ViewModelService.ShowInfoDialog("NEP Init + Login", msg, "OK", null);
         }
 
         [RelayCommand]
@@ -611,7 +611,7 @@ namespace SelvoLio.ViewModels
                     await this.ViewModelService.ShowInfoDialog(
                         "NEP Paiement test",
                         $"Login échoué (code={loginResult.GlobalStatus}).\n{loginResult.ExtendedResult}",
-                        "OK");
+                        "OK", null);
                     return;
                 }
 
@@ -651,7 +651,7 @@ namespace SelvoLio.ViewModels
                     $"{descr}\n" +
                     $"Auth: {result.AuthorizationNumber}\n" +
                     $"Montant: {result.Amount}",
-                    "OK");
+                    "OK", null);
             }
             finally
             {
@@ -680,7 +680,7 @@ namespace SelvoLio.ViewModels
 
             IsBusy = false;
             var infos = result.IsSuccess ? "OK" : "KO";
-            await ViewModelService.ShowInfoDialog("NEP Ping: "+infos, msg, "OK");
+            await ViewModelService.ShowInfoDialog("NEP Ping: "+infos, msg, "OK", null);
         }
 
         [RelayCommand]
@@ -699,7 +699,7 @@ namespace SelvoLio.ViewModels
                 msg = $"Succès." + "\n" + msg;
             else
                 msg = $"Echec." + "\n" + msg;
-            await ViewModelService.ShowInfoDialog("NEP Login", msg, "OK");
+            await ViewModelService.ShowInfoDialog("NEP Login", msg, "OK", null);
         }
 
         #endregion

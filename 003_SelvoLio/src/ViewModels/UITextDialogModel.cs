@@ -1,3 +1,4 @@
+using Brimera.Objects;
 using Brimera.Objects.UIConfig;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -70,7 +71,7 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         {
             // ShowInfoDialog is not awaited here, so the method returns while the message is still
             // open.
-            ViewModelService.ShowInfoDialog("Information", $"La taille de police maximale est de {MaxSize}");
+            ViewModelService.ShowInfoDialog("Information", $"La taille de police maximale est de {MaxSize}", "OK", null);
             return;
         }
         // The bound is checked before the step, so a size of exactly 96 still passes and becomes
@@ -84,7 +85,7 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         const int MinSize = 4;
         if (TextConfig.FontSize < MinSize)
         {
-            ViewModelService.ShowInfoDialog("Information", "La taille de police minimal est de 2");
+            ViewModelService.ShowInfoDialog("Information", "La taille de police minimal est de 2", "OK", null);
             return;
         }
         // Checked before the step, so sizes 4 and 5 still pass: 4 becomes 2 and 5 becomes 3. The
@@ -285,8 +286,8 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         {
             new ChoiceItem
             {
-                Name = EHorizontalAlignment.Start.GetDisplayName(),
-                Value = EHorizontalAlignment.Start.ToString()
+                Name = EHorizontalAlignment.Left.GetDisplayName(),
+                Value = EHorizontalAlignment.Left.ToString()
             },
             new ChoiceItem
             {
@@ -295,8 +296,8 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
             },
             new ChoiceItem
             {
-                Name = EHorizontalAlignment.End.GetDisplayName(),
-                Value = EHorizontalAlignment.End.ToString()
+                Name = EHorizontalAlignment.Right.GetDisplayName(),
+                Value = EHorizontalAlignment.Right.ToString()
             }
         };
         await ViewModelService.ShowChoiceDialog("Position horizontale",
@@ -323,8 +324,8 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         {
             new ChoiceItem
             {
-                Name = EVerticalAlignment.Start.GetDisplayName(),
-                Value = EVerticalAlignment.Start.ToString()
+                Name = EVerticalAlignment.Top.GetDisplayName(),
+                Value = EVerticalAlignment.Top.ToString()
             },
             new ChoiceItem
             {
@@ -333,8 +334,8 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
             },
             new ChoiceItem
             {
-                Name = EVerticalAlignment.End.GetDisplayName(),
-                Value = EVerticalAlignment.End.ToString()
+                Name = EVerticalAlignment.Bottom.GetDisplayName(),
+                Value = EVerticalAlignment.Bottom.ToString()
             }
         };
         await ViewModelService.ShowChoiceDialog("Position verticale",
@@ -394,7 +395,7 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         // other languages are filled in from the assistant's reply.
         if (string.IsNullOrWhiteSpace(TextConfig.TextFR))
         {
-            await ViewModelService.ShowInfoDialog("Information", "Veuillez d'abord saisir le texte en français", "OK");
+            await ViewModelService.ShowInfoDialog("Information", "Veuillez d'abord saisir le texte en français", "OK", null);
             return;
         }
 

@@ -195,7 +195,7 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
             (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry,
                 errorMessage,
                 error,
-                autoReDispatch: false,
+                autoRetry: false,
                 async (result) =>
                 {
                     // Only an explicit retry runs the save again; any other answer leaves the
@@ -489,7 +489,7 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
             (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry,
                 errorMessage,
                 error,
-                autoReDispatch: false,
+                autoRetry: false,
                 async (result) =>
                 {
                     if (result == true)

@@ -280,10 +280,10 @@ namespace SelvoLio.ViewModels
                  onFailure: (errorMessage, error) =>
                  {
                      ConfirmRetry(
-                     message: SelvoLio.Resources.Languages.AppRes.ConfirmRetry,
+                     confirmRetryText: SelvoLio.Resources.Languages.AppRes.ConfirmRetry,
                      errorMessage: errorMessage,
-                     exception: error,
-                     onDecision: result =>
+                     error: error, autoRetry: false,
+                     callback: result =>
                      {
                          if (result == true)
                          {
@@ -342,10 +342,10 @@ namespace SelvoLio.ViewModels
             onFailure: (errorMessage, error) =>
             {
                 ConfirmRetry(
-                message: SelvoLio.Resources.Languages.AppRes.ConfirmRetry,
+                confirmRetryText: SelvoLio.Resources.Languages.AppRes.ConfirmRetry,
                 errorMessage: errorMessage,
-                exception: error,
-                onDecision: async result =>
+                error: error, autoRetry: false,
+                callback: async result =>
                 {
                     if (result == true)
                     {

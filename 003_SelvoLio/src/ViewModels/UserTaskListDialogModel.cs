@@ -154,7 +154,7 @@ public partial class UserTaskListDialogModel : BaseBusinessDialogViewModel
 		{
 			// On failure the user may retry; a retry saves only this session, while the loop goes
 			// on with the rest.
-			ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, retryToCancel: false, async delegate(bool? result)
+			ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, autoRetry: false, async delegate(bool? result)
 			{
 				if (result.GetValueOrDefault())
 				{

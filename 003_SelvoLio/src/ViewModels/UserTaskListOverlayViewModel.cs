@@ -199,7 +199,7 @@ public partial class UserTaskListOverlayViewModel : BaseBusinessDialogViewModel
                     errorMessage,
                     error,
                     false,
-                    onConfirm: async result =>
+                    callback: async result =>
                     {
                         if (result.GetValueOrDefault())
                             await SaveUserTask(userTask);

@@ -137,7 +137,7 @@ namespace SelvoLio.ViewModels
                     // match the displayed rows.
                     UpdateAll();
                 }),
-                (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, callback: result =>
+                (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, callback: result =>
                 {
                     if (result == true)
                     {
@@ -189,7 +189,7 @@ namespace SelvoLio.ViewModels
             await CallApiAsync(() => ViewModelService.UserTaskService.SaveUserTaskApiAsync(userTask),
                "SaveUserTask",
                (data => { ViewModelService.ShowPopupAsync("Modification enregistrée", 2000, "#323232", "White"); }),
-               (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, callback: async result =>
+               (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, callback: async result =>
                {
                    if (result == true)
                    {
