@@ -7,11 +7,17 @@ namespace SelvoLio.ViewModels;
 public class QuotationSalesOrderWorkflow : BaseBusinessWorkFlow
 {
     /// <summary>
-    /// Must be set before Run. PostStepAsync dereferences it without a null check.
+    /// Set by the constructor. PostStepAsync dereferences it without a null check.
     /// </summary>
-    private OpSalesOrder _OpSalesOrder;
+    private readonly OpSalesOrder _OpSalesOrder;
 
     private DateTime _QuotationEndDate;
+
+    public QuotationSalesOrderWorkflow(ViewModelService viewModelService, OpSalesOrder opSalesOrder, DateTime quotationEndDate) : base(viewModelService)
+    {
+        _OpSalesOrder = opSalesOrder;
+        _QuotationEndDate = quotationEndDate;
+    }
 
     protected override void Execute(Action<bool?> callback)
     {

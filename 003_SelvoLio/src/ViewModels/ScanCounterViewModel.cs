@@ -138,9 +138,7 @@ namespace SelvoLio.ViewModels
 
             foreach (var item in ScanItems)
             {
-                // Quantity is read with .Value, so a line whose Quantity is null throws here;
-                // every line added in this class starts at 1.
-                TotalCount += item.Quantity.Value;
+                TotalCount += item.Quantity;
             }
         }
 

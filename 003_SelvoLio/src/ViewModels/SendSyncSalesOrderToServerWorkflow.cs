@@ -32,8 +32,8 @@ namespace SelvoLio.ViewModels
             LocalSalesOrderMobileObject.LevelToRequest = LevelToRequest;
 
             LocalSalesOrderMobileObject.CloseSalesOrder = false;
-            // Only MergeNew asks the server to merge; every other mode posts as a plain send.
-            LocalSalesOrderMobileObject.IsMergeMode = MergeMode == EMergeMode.MergeNew;
+            // Only Merge asks the server to merge; every other mode posts as a plain send.
+            LocalSalesOrderMobileObject.IsMergeMode = MergeMode == EMergeMode.Merge;
 
             LocalSalesOrderMobileObject.ProfilId = ViewModelService.PosMachineService.GetPreparationProfilId(OpSalesOrder.SalesOrder);
 

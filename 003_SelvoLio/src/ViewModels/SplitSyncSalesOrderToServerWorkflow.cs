@@ -80,8 +80,8 @@ namespace SelvoLio.ViewModels
                         OpSalesOrder.SalesOrderPayments = sourceSalesOrderMobileObject.SalesOrderPayments.ToList();
 
                     var targetSalesOrderMobileObject = data.TargetSalesOrderMobileObject;
-                    // The new order starts in Default merge mode whatever the source used.
-                    var targetOpSalesOrder = new OpSalesOrder(targetSalesOrderMobileObject.SalesOrder) { MergeMode = EMergeMode.Default };
+                    // The new order starts in New merge mode (the default) whatever the source used.
+                    var targetOpSalesOrder = new OpSalesOrder(targetSalesOrderMobileObject.SalesOrder) { MergeMode = EMergeMode.New };
                     if (targetSalesOrderMobileObject.SalesOrderDetails is not null)
                         targetOpSalesOrder.SalesOrderDetails = targetSalesOrderMobileObject.SalesOrderDetails.ToDictionary(it => it.SalesOrderDetailId);
                     if (targetSalesOrderMobileObject.SalesOrderPayments is not null)

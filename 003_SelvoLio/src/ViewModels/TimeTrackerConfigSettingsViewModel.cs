@@ -124,10 +124,10 @@ namespace SelvoLio.ViewModels
 
             await ViewModelService.ShowChoiceDialog(
                     title: "Choisir un thème",
-                    confirmText: null,
-                    cancelText: null,
-                    items: choiceItems,
-                    selectedValue: 1,
+                    message: null,
+                    initialValue: null,
+                    choices: choiceItems,
+                    columnCount: 1,
                     callback: (dialogResult, choice) =>
                     {
                         // A cancelled dialog or a missing choice leaves the stored theme

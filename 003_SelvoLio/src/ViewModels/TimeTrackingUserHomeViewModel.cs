@@ -777,11 +777,11 @@ namespace SelvoLio.ViewModels
         [RelayCommand]
         private void Print(UserTask userTask)
         {
-            var textItems = TextItemsHelperForApp.Default.GetTextItemsForTimeTrackerResumeTracking(userTask, forceOpen: false, StoreName, isEntryReport: true);
+            var textItems = TextItemsHelperForApp.Default.GetTextItemsForTimeTrackerResumeTracking(userTask, compactMode: false, StoreName, isCheckOut: true);
             // The entry report is kept only for closed tasks. An open task gets the running report
             // instead.
             if (userTask.TaskStatus != EUserTaskStatus.Closed)
-                textItems = TextItemsHelperForApp.Default.GetTextItemsForTimeTrackerResumeTracking(userTask, forceOpen: false, StoreName, false);
+                textItems = TextItemsHelperForApp.Default.GetTextItemsForTimeTrackerResumeTracking(userTask, compactMode: false, StoreName, false);
             PosComPeripheric peripheric = ViewModelService.SystemConfigurationStateService.GetReceiptPrinterSystemConfigurationStateManager().Peripheric;
             var escPos = TextItemsEscPosHelper.GetEscPosCmds(textItems);
             // The ESC/POS commands go to the receipt printer set up in system configuration. The

@@ -235,9 +235,9 @@ namespace SelvoLio.ViewModels
             ViewModelService.ShowChoiceDialog(
                 title: "CHOISIR LE PROTOCOLE CONCERT",
                 message: string.Empty,
-                items: items,
-                currentValue: Manager.Options.ConcertVersion,
-                columns: 1,
+                choices: items,
+                initialValue: Manager.Options.ConcertVersion,
+                columnCount: 1,
                 callback: (dialogResult, choice) =>
                 {
                     if (dialogResult == true && choice != null)

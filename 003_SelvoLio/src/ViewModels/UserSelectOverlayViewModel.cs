@@ -364,7 +364,7 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
     {
         var tcs = new TaskCompletionSource<bool>();
 
-        await _ViewModelService.ShowNumericOverlayAsync(title: "Entrer votre mot de passe",
+        await _ViewModelService.ShowNumericOverlayAsync(title: "Entrer votre mot de passe", message: string.Empty,
             callback: async (dialogResult, value) =>
             {
                 if (dialogResult == true && !string.IsNullOrEmpty(value))

@@ -125,7 +125,7 @@ public partial class UserTaskResumeOverlayViewModel : BasePageViewModel
     [RelayCommand]
     private void Print()
     {
-        var texts = BusinessServices.TextItemsHelperForApp.Default.GetTextItemsForTimeTrackerResumeTracking(UserTask, noReceipt: false, StoreName, IsCheckOut);
+        var texts = BusinessServices.TextItemsHelperForApp.Default.GetTextItemsForTimeTrackerResumeTracking(UserTask, compactMode: false, StoreName, IsCheckOut);
         var printer = ViewModelService.SystemConfigurationStateService.GetReceiptPrinterSystemConfigurationStateManager().Peripheric;
         var escPos = TextItemsEscPosHelper.GetEscPosCmds(texts);
         var printWorkflow = new PrintEscPosCmdsWorkFlow(
