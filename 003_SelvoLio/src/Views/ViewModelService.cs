@@ -463,7 +463,7 @@ public class ViewModelService : CommonDialogService
         model.Close = _PadDialogHost.CloseHosted;
         // usePalette is false here, so no palette is applied for this panel. A refusal is only
         // logged: no XAML fallback exists and the caller is not told.
-        if (!_PadDialogHost.TryShowHosted(typeof(PadExtrasModal), () => model, _ => _PadDialogHost.CloseHosted(), usePalette: false))
+        if (!_PadDialogHost.TryShowHosted(typeof(PadExtrasModal), () => model, _ => _PadDialogHost.CloseHosted()))
         {
             Logger.LogWarning("[Suppléments] Écran non affiché : {Reasons}", _PadDialogHost.CannotTakeReasons());
         }
@@ -483,8 +483,7 @@ public class ViewModelService : CommonDialogService
                 vm.Loaded();
                 return vm;
             },
-            fontSize => fontSize.CancelCommand.Execute(null),
-            usePalette: true))
+            fontSize => fontSize.CancelCommand.Execute(null)))
         {
             // The XAML dialog receives the callback through its constructor, not through
             // vm.Callback.
@@ -700,8 +699,7 @@ public class ViewModelService : CommonDialogService
                         callback?.Invoke(dialogResult, color);
                     }
                 },
-                selector => selector.Callback?.Invoke(false, null),
-                usePalette: false))
+                selector => selector.Callback?.Invoke(false, null)))
             {
                 return Task.CompletedTask;
             }
@@ -767,8 +765,7 @@ public class ViewModelService : CommonDialogService
                     _PadDialogHost.CloseHosted();
                     callback?.Invoke(dialogResult);
                 }, allowManualColorEdit),
-                palette => palette.Callback?.Invoke(true),
-                usePalette: false))
+                palette => palette.Callback?.Invoke(true)))
             {
                 return Task.CompletedTask;
             }
@@ -1184,8 +1181,7 @@ public class ViewModelService : CommonDialogService
                     _PadDialogHost.CloseHosted();
                     callback?.Invoke(result);
                 }, colorPalette),
-                resume => resume.CloseCommand.Execute(null),
-                usePalette: false))
+                resume => resume.CloseCommand.Execute(null)))
         {
             return Task.CompletedTask;
         }
@@ -1454,6 +1450,60 @@ public class ViewModelService : CommonDialogService
         return OpenDialogAsync(new SelectCategoryDialog { BindingContext = viewModel });
     }
 
+    // Sélection d'utilisateur : le panneau de sélection de la caisse (mêmes résultats que l'ancien dialogue :
+    // true et l'utilisateur, false à l'annulation, null/null pour revenir au choix précédent).
+    // The other arguments are taken for the callers' form; the panel has no setting for them.
+    public Task ShowUserSelectDialog(string title, string message, Action<bool?, User?> callback
+                                     , bool hideTypeSelection = false, bool hasHourCredit = false, bool hasVacationCredit = false
+                                     , bool isMultiSelection = false, bool showAllSimulationOption = false, bool excludeCurrentUser = false)
+    {
+        return ShowUserSelectOverlayAsync(new UserSelectOptions { Title = title, Message = message }, callback);
+    }
+
+    public Task ShowBlobDataSelectDialog(string blobDataCategory, Action<bool, BlobDataLine> callback)
+    {
+        var viewModel = new BlobDataSelectDialogModel(this, BlobDataService, blobDataCategory);
+        return OpenDialogAsync(new BlobDataSelectDialog(viewModel, callback));
+    }
+
+    // Ordre des pages du clavier.
+    public Task ShowReorderProductPage(string title, System.Collections.ObjectModel.ObservableCollection<ProductPage> productPages, Action<bool?> callback)
+    {
+        var viewModel = new ProductPageReorderDialogModel(this, title, productPages);
+        return OpenDialogAsync(new ProductPageReorderDialog(viewModel, callback));
+    }
+
+    // Édition d'une page du clavier ; le rappel reçoit la page, ou null quand elle a été supprimée.
+    public Task ShowEditProductPage(string title, ProductPageService productPageService, ProductPage productPage, Action<bool?, ProductPage> callback)
+    {
+        var viewModel = new KeyboardSettingsFormDialogModel(this, productPageService, BlobDataService, title, productPage);
+        return OpenDialogAsync(new KeyboardSettingsFormDialog(viewModel, callback));
+    }
+
+    // Menu d'une touche du clavier : le rappel dit quoi faire de la touche (EKeyMenu).
+    public Task ShowKeyMenuDialog(string title, string message, bool isKeyExisting, ProductItemHolder productItemHolder, ProductPage productPage
+                                  , Action<bool?, EKeyMenu, ProductItemHolder> callback)
+    {
+        var viewModel = new KeyMenuFormDialogModel(this, title, message, isKeyExisting, productItemHolder, productPage)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new KeyMenuFormDialog { BindingContext = viewModel });
+    }
+
+    // Choix de plusieurs noms : sourceItems à gauche, targetItems (déjà choisis) à droite.
+    // Without multiple selection a name moved to the right leaves the left list.
+    public Task ShowMultiSelectionListDialog(string title, string message, IEnumerable<string> sourceItems, IEnumerable<string> targetItems
+                                             , bool multipleSelect, bool isReOrderVisible, Action<bool?, List<string>?> callback
+                                             , int? maxSelectionCount = null)
+    {
+        var viewModel = new MultiSelectionListDialogModel(this, title, message, isReOrderVisible, sourceItems, targetItems, !multipleSelect, null, maxSelectionCount)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new MultiSelectionListDialog { BindingContext = viewModel });
+    }
+
     public Task ShowProductModifierOpeAdminDialog(string title, Product product, Action<bool, Product> callback)
     {
         var viewModel = new ProductModifierOpeAdminDialogModel(this, title, product)
@@ -1523,8 +1573,7 @@ public class ViewModelService : CommonDialogService
                     PadHost.CloseHosted();
                     callback?.Invoke(dialogResult, value);
                 }, _PosMachineService, colorPalette),
-                machines => machines.CancelCommand.Execute(null),
-                usePalette: false))
+                machines => machines.CancelCommand.Execute(null)))
             {
                 return Task.CompletedTask;
             }
