@@ -58,7 +58,7 @@ namespace SelvoLio.ViewModels
             if (!string.IsNullOrEmpty(additionnalMessage))
             {
                 // Cancellation is reported only after the user closes the message.
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", additionnalMessage, null, positiveButtonText: "OK");
+                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", additionnalMessage, null, confirmButtonText: "OK");
                 callback?.Invoke(false);
             }
             else
@@ -89,8 +89,8 @@ namespace SelvoLio.ViewModels
                 "NON ENVOYÉ",
                 message ?? $"{what} n'est pas parti : caisse injoignable.",
                 errorMessage,
-                positiveButtonText: "Réessayer",
-                negativeButtonText: "Plus tard");
+                confirmButtonText: "Réessayer",
+                cancelButtonText: "Plus tard");
             // Any other answer, including dismissal, counts as "later".
             return result == true;
         }
@@ -105,7 +105,7 @@ namespace SelvoLio.ViewModels
                 "REFUSÉ PAR LA CAISSE",
                 $"{what} a été refusé par la caisse (code {result}).",
                 errorMessage,
-                positiveButtonText: null);
+                confirmButtonText: null);
         }
     }
 

@@ -131,7 +131,7 @@ public sealed class CustomerTicketsCashIn
         }
 
         var confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(
-            MessageBoxType.Question,
+            MessageBoxType.Confirm,
             title,
             French
                 ? $"ENCAISSER {SystemConfig.FormatAmount(total)} {paymentChoice.Name} POUR {selectedOrders.Length} TICKET(S) DU COMPTE {line.Login} ?\n{string.Join(", ", selectedOrders.Select(order => order.ReceiptNumber))}"

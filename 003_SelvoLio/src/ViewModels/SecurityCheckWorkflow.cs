@@ -41,7 +41,7 @@ public sealed partial class SecurityCheckWorkflow : BaseBusinessWorkFlow
     /// observedPermission: the decision recorded once every requirement passed, in the context of
     /// the order's sales type and of the line.
     /// </summary>
-    private SecurityCheckWorkflow(BaseBusinessPageViewModel pageViewModel, string title, SalesOrder salesOrder,
+    public SecurityCheckWorkflow(BaseBusinessPageViewModel pageViewModel, string title, SalesOrder salesOrder,
         IReadOnlyList<SecurityRequirement> requirements, bool isAdmin, bool checkLicence = false,
         UserPermission? observedPermission = null, SalesOrderDetail observedLine = null, bool isQuantityDecrease = true)
         : base(pageViewModel.ViewModelService)

@@ -91,6 +91,8 @@ public class ViewModelService : CommonDialogService
 
     public IPrinterService PrinterService => _PrinterService;
     public IServiceProvider ServiceProvider => _ServiceProvider;
+    public IPosRequestProvider PosRequestProvider => _ServiceProvider.GetRequiredService<IPosRequestProvider>();
+    public ICloudRequestProvider CloudRequestProvider => _ServiceProvider.GetRequiredService<ICloudRequestProvider>();
 
     // Surcharges de la navigation : ouverture dans l'hôte Blazor quand la
     // route y est prise en charge, sinon navigation standard.
@@ -417,6 +419,9 @@ public class ViewModelService : CommonDialogService
         _KioskInactivityTimeoutService.NavigateAction = async route => await GotoAsync(route);
 
     }
+
+    // Information sans suite : l'appelant n'attend pas la réponse.
+    public Task ShowInfoDialog(string title, string message, string textValid = "OK") => ShowInfoDialog(title, message, textValid, null);
 
     public string GetStoreName()
     {
