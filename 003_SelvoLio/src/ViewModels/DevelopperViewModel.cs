@@ -229,7 +229,7 @@ namespace SelvoLio.ViewModels
                         bool? r = await ViewModelService.ShowMessageBoxOverlayAsync(
                             MessageBoxType.Success, "SUCCES",
                             "Êtes-vous sûr de vouloir continuer ?", "indice",
-                            yesText: "FERMER");
+                            confirmButtonText: "FERMER");
                         await ViewModelService.ShowToastAsync(r == true ? "Confirmé ✓" : "Annulé", 2000);
                     }),
                 new ApplicationObject("Overlay · Utilisateur", false, "devoption_noir.png", "devoption_blanc.png",

@@ -55,9 +55,9 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 	public static string ThemeLabel(string theme)
 	=> theme switch
 	{
-		nameof(AppTheme.Light) => PosHost.PadRes.ThemeLight,
-		nameof(AppTheme.Dark) => PosHost.PadRes.ThemeDark,
-		_ => PosHost.PadRes.ThemeAuto,
+		nameof(AppTheme.Light) => Views.PosHost.PadRes.ThemeLight,
+		nameof(AppTheme.Dark) => Views.PosHost.PadRes.ThemeDark,
+		_ => Views.PosHost.PadRes.ThemeAuto,
 	};
 
 	public EPadAppearanceMode SelectedMode
@@ -133,8 +133,8 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 		{
 			await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
 				MessageBoxType.Warning,
-				PosHost.PadRes.GeneralSettingsTitle,
-				PosHost.PadRes.ProfilesNotLoaded,
+				Views.PosHost.PadRes.GeneralSettingsTitle,
+				Views.PosHost.PadRes.ProfilesNotLoaded,
 				null,
 				AppRes.Ok);
 			await ViewModelService.GoBackwardAsync();
@@ -191,7 +191,7 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 		{
 			// Only a successful save moves the revert point.
 			_SavedMode = Manager.ConfigGeneral.AppearanceMode;
-			PosHost.PadTheme.Set(ViewModelService.PadConfigBlobService.GetCurrentPadAppearanceConfig().PadTheme);
+			Views.PosHost.PadTheme.Set(ViewModelService.PadConfigBlobService.GetCurrentPadAppearanceConfig().PadTheme);
 			return Task.CompletedTask;
 		},
 		(errorMessage, exception) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, exception, false, async (result) =>
@@ -237,8 +237,8 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 			if (then is not null)
 				await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
 					MessageBoxType.Warning,
-					PosHost.PadRes.ActionButtons,
-					PosHost.PadRes.AtLeastOneFunction,
+					Views.PosHost.PadRes.ActionButtons,
+					Views.PosHost.PadRes.AtLeastOneFunction,
 					null,
 					AppRes.Ok);
 			return;
@@ -265,7 +265,7 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 			_Baseline = Brimera.Objects.ObjectHelper.SerializeObject(Appearance);
 			_Appearances = written;
 			RefreshProfiles();
-			PosHost.PadTheme.Set(Appearance.PadTheme);
+			Views.PosHost.PadTheme.Set(Appearance.PadTheme);
 			if (then is not null) await then();
 		},
 		(errorMessage, exception) =>

@@ -39,7 +39,7 @@ namespace SelvoLio.ViewModels
         public PadTypeCodesSettingsViewModel(ViewModelService viewModelService) : base(viewModelService) { }
 
         public bool IsPayment { get; private set; }
-        public string Title => IsPayment ? PosHost.PadRes.PaymentTypes : PosHost.PadRes.SalesTypes;
+        public string Title => IsPayment ? Views.PosHost.PadRes.PaymentTypes : Views.PosHost.PadRes.SalesTypes;
 
         /// <summary>Snapshot canonique de la sélection, pour détecter les changements.</summary>
         private string Snapshot => string.Join(",", Selected.Order(StringComparer.OrdinalIgnoreCase));
@@ -79,7 +79,7 @@ namespace SelvoLio.ViewModels
                 {
                     IsBusy = false;
                     await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Warning, Title,
-                        PosHost.PadRes.ProfilesNotLoaded, null, SelvoLio.Resources.Languages.AppRes.Ok);
+                        Views.PosHost.PadRes.ProfilesNotLoaded, null, SelvoLio.Resources.Languages.AppRes.Ok);
                     await ViewModelService.GoBackwardAsync();
                     return;
                 }
@@ -140,7 +140,7 @@ namespace SelvoLio.ViewModels
             if (Selected.Count == 0)
             {
                 await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Warning, Title,
-                    PosHost.PadRes.AtLeastOneType, null, SelvoLio.Resources.Languages.AppRes.Ok);
+                    Views.PosHost.PadRes.AtLeastOneType, null, SelvoLio.Resources.Languages.AppRes.Ok);
                 return;
             }
             await CallApiAsync(

@@ -698,7 +698,7 @@ public partial class PendingSalesOrdersViewModel : BasePosPageViewModel
         {
             return false;
         }
-        await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", refusal, okText: "OK");
+        await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", refusal, confirmButtonText: "OK");
         return true;
     }
 

@@ -296,7 +296,7 @@ namespace SelvoLio.ViewModels
         [RelayCommand]
         private async Task Cancel()
         {
-            var confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, "Attention", "Vous allez annuler la saisie en cours", okButtonText: "Confirmer", cancelButtonText: "Annuler", palette: this.PosAppearanceConfig?.General.Palette);
+            var confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, "Attention", "Vous allez annuler la saisie en cours", confirmButtonText: "Confirmer", cancelButtonText: "Annuler", colorPalette: this.PosAppearanceConfig?.General.Palette);
             // Only an explicit confirmation closes the overlay. Dismissing the box keeps the
             // current entry.
             if (confirmed == true)

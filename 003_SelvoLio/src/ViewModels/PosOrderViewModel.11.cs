@@ -304,7 +304,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                     $"{chain.Action} {rank}/{chain.Total}", line.OrderName + "\n" + Tr(
                     "ANNULATION AVEC ACOMPTE OU RÈGLEMENT : OUVRIR LA COMMANDE POUR L'ANNULER.",
                     "CANCELLATION WITH DEPOSIT OR PAYMENT: OPEN THE ORDER TO CANCEL IT."),
-                    okText: Tr("OUVRIR", "OPEN"), cancelText: Tr("ARRÊTER", "STOP"),
+                    confirmButtonText: Tr("OUVRIR", "OPEN"), cancelButtonText: Tr("ARRÊTER", "STOP"),
                     color: PosAppearanceConfig?.General?.Palette);
                 if (!go.GetValueOrDefault()) break;
 
@@ -420,7 +420,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
     /// <summary>
     /// Remise sur la commande entière : commande en ligne avec des lignes
     /// </summary>
-    public bool CanDiscountOrder => PosHost.AppHost.HasTableGestures
+    public bool CanDiscountOrder => Views.PosHost.AppHost.HasTableGestures
         && SalesOrder is SalesOrder order && !order.IsOffline && CartItems.Count > 0;
 
     [RelayCommand]
@@ -476,7 +476,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
     }
 
     /// <summary>Offrir la note : commande en ligne avec des lignes</summary>
-    public bool CanFreeOrder => PosHost.AppHost.HasTableGestures
+    public bool CanFreeOrder => Views.PosHost.AppHost.HasTableGestures
         && SalesOrder is SalesOrder order && !order.IsOffline && CartItems.Count > 0;
 
     [RelayCommand]
@@ -507,7 +507,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             if (reason == null) return;
         }
         else if (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, title, message,
-            okText: AppRes.Yes, cancelText: AppRes.No, color: PosAppearanceConfig.General.Palette) != true) return;
+            confirmButtonText: AppRes.Yes, cancelButtonText: AppRes.No, color: PosAppearanceConfig.General.Palette) != true) return;
 
         var request = new FreeSalesOrderRequest()
         {
@@ -524,7 +524,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         await FinishAfterCashInAsync(settled);
     }
 
-    public bool CanComputeOffers => PosHost.AppHost.HasTableGestures
+    public bool CanComputeOffers => Views.PosHost.AppHost.HasTableGestures
         && SalesOrder is SalesOrder order && !order.IsOffline && CartItems.Count > 0;
 
     #endregion

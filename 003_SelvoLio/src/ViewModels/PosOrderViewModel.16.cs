@@ -614,7 +614,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         {
             await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, title,
                 Tr("LA COMMANDE EST VIDE", "THE ORDER IS EMPTY"),
-                palette: PosAppearanceConfig?.General?.Palette);
+                colorPalette: PosAppearanceConfig?.General?.Palette);
             return;
         }
 

@@ -67,7 +67,7 @@ using Microsoft.Extensions.Logging;
             if (planData.ReverseOnly)
             {
                 if (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, "Annulation du ticket",
-                    planData.InfoMessage, confirmText: "CONTINUER", cancelText: "ANNULER") != true)
+                    planData.InfoMessage, confirmButtonText: "CONTINUER", cancelButtonText: "ANNULER") != true)
                     return "Annulation abandonnée";
             }
             else if (planData.HasHotelTransfer)
@@ -87,7 +87,7 @@ using Microsoft.Extensions.Logging;
                 // Declining stops the cancellation before a payment type is chosen.
                 if (refund && planData.IsMixed
                     && await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, "Annulation du ticket",
-                        planData.GetMixedMessage(SystemConfig.FormatAmount), confirmText: "CONTINUER", cancelText: "ANNULER") != true)
+                        planData.GetMixedMessage(SystemConfig.FormatAmount), confirmButtonText: "CONTINUER", cancelButtonText: "ANNULER") != true)
                     return "Annulation abandonnée";
             }
             ChoiceItem? mode = null;
@@ -459,8 +459,8 @@ using Microsoft.Extensions.Logging;
                     customer is null
                         ? (french ? "Détacher le client de ce ticket ?" : "Unlink this order's customer?")
                         : (french ? $"Rattacher ce ticket au client {customer.Login} ?" : $"Link this order to customer {customer.Login}?"),
-                    confirmText: french ? "Oui" : "Yes", cancelText: french ? "Non" : "No",
-                    palette: PosAppearanceConfig.General.Palette) != true
+                    confirmButtonText: french ? "Oui" : "Yes", cancelButtonText: french ? "Non" : "No",
+                    colorPalette: PosAppearanceConfig.General.Palette) != true
                 || OpSalesOrder != order)
                 return;
             // Rattachement d'abord ; en cas d'échec ou de détachement, rien de plus

@@ -20,7 +20,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
    /// </summary>
    private async Task<bool> TryCancelCustomerOrderWithDepositsAsync(OpSalesOrder order)
    {
-      if(!PosHost.AppHost.HasCustomerButton)
+      if(!Views.PosHost.AppHost.HasCustomerButton)
       {
          return false;
       }

@@ -258,7 +258,7 @@ namespace SelvoLio.ViewModels
             // paths return earlier.
             await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, "ABANDON",
                 "LA CAISSE N'A PAS PU ENREGISTRER LA TRACE DE L'ABANDON",
-                yesText: "OK", palette: PosAppearanceConfig.General.Palette);
+                confirmButtonText: "OK", colorPalette: PosAppearanceConfig.General.Palette);
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace SelvoLio.ViewModels
             if (order == null || order.MergeMode != EMergeMode.None)
             {
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, CancelTitle,
-                    "Cette commande n'est pas encore sur la caisse : abandonnez la saisie.", yesText: "OK");
+                    "Cette commande n'est pas encore sur la caisse : abandonnez la saisie.", confirmButtonText: "OK");
                 return;
             }
             var security = SecurityCheckWorkflow.ForCancelSalesOrder(this, order.SalesOrder, IsAdmin);
@@ -285,7 +285,7 @@ namespace SelvoLio.ViewModels
                 bool? confirm = await ViewModelService.ShowMessageBoxOverlayAsync(
                     MessageBoxType.Warning, CancelTitle,
                     "LA COMMANDE A ÉTÉ VALIDÉE.\nCONFIRMEZ-VOUS L'ABANDON ?",
-                    yesText: AppRes.Yes, noText: AppRes.No, palette: PosAppearanceConfig.General.Palette);
+                    confirmButtonText: AppRes.Yes, cancelButtonText: AppRes.No, colorPalette: PosAppearanceConfig.General.Palette);
                 if (confirm != true) return;
             }
             // When this path handles the order, which by its name is a customer order with
@@ -315,7 +315,7 @@ namespace SelvoLio.ViewModels
                     });
                 if (!result.IsSuccess || result.Data is not { } done)
                 {
-                    await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, CancelTitle, "Annulation indisponible", yesText: "OK");
+                    await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, CancelTitle, "Annulation indisponible", confirmButtonText: "OK");
                     return;
                 }
                 // A successful call can still report a refusal; ShowActionsAsync runs only when
@@ -323,14 +323,14 @@ namespace SelvoLio.ViewModels
                 if (!done.IsCancelled)
                 {
                     await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, CancelTitle,
-                        done.ErrorMessage ?? "Annulation refusée par la caisse.", yesText: "OK");
+                        done.ErrorMessage ?? "Annulation refusée par la caisse.", confirmButtonText: "OK");
                     return;
                 }
             }
             catch (Exception ex)
             {
                 ViewModelService.Logger.LogError(ex, "Annulation de la commande {SalesOrderId}", order.SalesOrder.SalesOrderId);
-                await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, CancelTitle, "Annulation indisponible", yesText: "OK");
+                await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, CancelTitle, "Annulation indisponible", confirmButtonText: "OK");
                 return;
             }
             await ViewModelService.ShowToastAsync("Commande annulée", 3000);

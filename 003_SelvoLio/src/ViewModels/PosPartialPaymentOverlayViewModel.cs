@@ -187,7 +187,7 @@ namespace SelvoLio.ViewModels
         {
             if (_OtherPaymentTypes.Count == 0)
             {
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, "AUTRE", AppRes.NoOtherPaymentType, null, okButtonText: "OK", palette: ColorPalette);
+                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, "AUTRE", AppRes.NoOtherPaymentType, null, confirmButtonText: "OK", colorPalette: ColorPalette);
                 return;
             }
 
@@ -274,8 +274,8 @@ namespace SelvoLio.ViewModels
                         ? $"Ces parts valent {SystemConfig.FormatAmount(TargetAmount)} : un montant inférieur ne les solde pas. Pour encaisser moins, créer une part en MONTANT LIBRE."
                         : $"These parts total {SystemConfig.FormatAmount(TargetAmount)}: a lower amount does not settle them. To take less, create a CUSTOM AMOUNT part.",
                     null,
-                    okButtonText: "OK",
-                    palette: ColorPalette);
+                    confirmButtonText: "OK",
+                    colorPalette: ColorPalette);
                 return;
             }
 

@@ -33,7 +33,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Error,
                 title: fr ? "Moyen de paiement indisponible" : "Payment method unavailable",
-                message1: paymentTypeCode, okText: "OK", colorPalette: ColorPalette);
+                message: paymentTypeCode, confirmButtonText: "OK", colorPalette: ColorPalette);
             EndPayment();
             return;
         }
@@ -159,8 +159,8 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                                 await ViewModelService.ShowMessageBoxOverlayAsync(
                                     MessageBoxType.Info,
                                     title: "AVOIR INVALIDE",
-                                    message1: "Avoir déjà utilisé",
-                                    okText: "OK",
+                                    message: "Avoir déjà utilisé",
+                                    confirmButtonText: "OK",
                                     colorPalette: ColorPalette);
                                 EndPayment();
                                 return false;
@@ -177,8 +177,8 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                                 await ViewModelService.ShowMessageBoxOverlayAsync(
                                     MessageBoxType.Info,
                                     title: "AVOIR INVALIDE",
-                                    message1: checkResult.ErrorMessage ?? "Avoir non reconnu ou expiré",
-                                    okText: "OK",
+                                    message: checkResult.ErrorMessage ?? "Avoir non reconnu ou expiré",
+                                    confirmButtonText: "OK",
                                     colorPalette: ColorPalette);
                                 EndPayment();
                             }
@@ -220,8 +220,8 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                         await ViewModelService.ShowMessageBoxOverlayAsync(
                             MessageBoxType.Info,
                             title: "TICKET-RESTAURANT",
-                            message1: result.Refusal,
-                            okText: "OK",
+                            message: result.Refusal,
+                            confirmButtonText: "OK",
                             colorPalette: ColorPalette);
                         EndPayment();
                     }
@@ -285,10 +285,10 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                 await ViewModelService.ShowMessageBoxOverlayAsync(
                     MessageBoxType.Warning,
                     title: fr ? "Remboursement non autorisé" : "Refund not allowed",
-                    message1: fr
+                    message: fr
                         ? "Un retour produit ne peut pas déclencher de remboursement ou d'émission d'avoir dans le parcours Pad/Tab."
                         : "A product return cannot trigger a refund or credit note in the Pad/Tab flow.",
-                    okText: "OK",
+                    confirmButtonText: "OK",
                     colorPalette: ColorPalette);
 
                 return;
@@ -396,10 +396,10 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Error,
                 title: Title,
-                message1: fr
+                message: fr
                     ? "Le reste à payer n'est plus nul : préparer à nouveau le règlement."
                     : "The remaining balance is no longer zero: prepare payment again.",
-                okText: "OK",
+                confirmButtonText: "OK",
                 colorPalette: ColorPalette);
             return;
         }
@@ -454,9 +454,9 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                 bool? answer = await ViewModelService.ShowMessageBoxOverlayAsync(
                     MessageBoxType.Info,
                     title: fr ? "TICKET" : "RECEIPT",
-                    message1: fr ? "IMPRIMER LE TICKET ?" : "PRINT THE RECEIPT?",
-                    yesText: fr ? "Oui" : "Yes",
-                    noText: fr ? "Non" : "No",
+                    message: fr ? "IMPRIMER LE TICKET ?" : "PRINT THE RECEIPT?",
+                    confirmButtonText: fr ? "Oui" : "Yes",
+                    cancelButtonText: fr ? "Non" : "No",
                     colorPalette: ColorPalette);
                 receiptRequested = answer == true;
             }
@@ -519,10 +519,10 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Warning,
                 title: fr ? "TOTAL DIFFÉRENT" : "TOTAL DIFFERS",
-                message1: fr
+                message: fr
                     ? $"La caisse a enregistré {SystemConfig.FormatAmount(OpSalesOrder?.SalesOrder?.TotalDue ?? 0)} : le total du ticket n'est pas celui affiché sur le Pad. Imprimez le ticket pour le vérifier."
                     : $"The POS recorded {SystemConfig.FormatAmount(OpSalesOrder?.SalesOrder?.TotalDue ?? 0)}: the receipt total is not the one shown on the Pad. Print the receipt to check it.",
-                okText: "OK",
+                confirmButtonText: "OK",
                 colorPalette: ColorPalette);
         }
 

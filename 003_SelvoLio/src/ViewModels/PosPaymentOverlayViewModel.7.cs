@@ -99,7 +99,7 @@ namespace SelvoLio.ViewModels
                     }
                     // Tip allocation is only offered outside partial mode, and only when table
                     // gestures are enabled.
-                    if (PosHost.AppHost.HasTableGestures && !IsPartialMode
+                    if (Views.PosHost.AppHost.HasTableGestures && !IsPartialMode
                         && lastExcessPayment != null && lastExcessValue > 0)
                     {
                         excessPaymentForTipsPayment = lastExcessPayment;
@@ -177,8 +177,8 @@ namespace SelvoLio.ViewModels
                             AutoValidateSeconds = countdownSeconds,
                             CanMoneyBack = ViewModelService.PaymentTypeService.CanMoneyBack(excessPaymentForTipsPayment.Type),
                             IsTipVisible = tipsVisible,
-                            CanEmitCreditNote = IsZero && PosHost.AppHost.HasGiftCardsAndCreditNotes,
-                            CanDepositOnAccount = IsZero && PosHost.AppHost.HasBillLater && CanDepositOnCustomerAccount(opSalesOrder.SalesOrder),
+                            CanEmitCreditNote = IsZero && Views.PosHost.AppHost.HasGiftCardsAndCreditNotes,
+                            CanDepositOnAccount = IsZero && Views.PosHost.AppHost.HasBillLater && CanDepositOnCustomerAccount(opSalesOrder.SalesOrder),
                             DefaultTip = ExcessAllocation.DefaultTip(excessValueForTips, ExcessAllocation.IsCardPayment(excessPaymentForTipsPayment.Type), tipsVisible),
                             CanPrintReceipt = showPrintReceiptOption
                         };

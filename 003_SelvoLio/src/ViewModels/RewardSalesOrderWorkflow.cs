@@ -271,7 +271,7 @@ public sealed class RewardSalesOrderWorkflow : BaseBusinessWorkFlow
         if (exceeded > 0 && await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, Title,
                 Tr($"LA RÉDUCTION DÉPASSE LE TICKET : {exceeded:0.00} NE SERA PAS DÉDUIT",
                    $"THE REDUCTION EXCEEDS THE TICKET: {exceeded:0.00} WILL NOT BE DEDUCTED"),
-                confirmText: Tr("CONTINUER", "CONTINUE"), cancelText: Tr("ANNULER", "CANCEL")) != true)
+                confirmButtonText: Tr("CONTINUER", "CONTINUE"), cancelButtonText: Tr("ANNULER", "CANCEL")) != true)
         {
             return false;
         }
@@ -492,8 +492,8 @@ public sealed class RewardSalesOrderWorkflow : BaseBusinessWorkFlow
                     {
                         bool? resume = await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
                             MessageBoxType.Warning, Title, Translate(result.Refusal),
-                            confirmText: Tr("Garder la reprise", "Keep the retry"),
-                            cancelText: Tr("Abandonner la reprise", "Drop the retry"));
+                            confirmButtonText: Tr("Garder la reprise", "Keep the retry"),
+                            cancelButtonText: Tr("Abandonner la reprise", "Drop the retry"));
 
                         // Anything but an explicit confirm, including a dismissed dialog returning
                         // null, drops the pending retry.

@@ -483,8 +483,8 @@ namespace SelvoLio.ViewModels
             // A null dialog result counts as false, the same as Cancel. On an auto start there is
             // no Cancel button, so only confirmation is offered.
             return (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, "Nepting TPE",
-                "Le TPE n'est pas configuré.", cancelText: null,
-                okText: "Démarrer sans TPE", otherOkText: _IsAutoStart ? null : "Annuler",
+                "Le TPE n'est pas configuré.", cancelButtonText: null,
+                confirmButtonText: "Démarrer sans TPE", otherOkText: _IsAutoStart ? null : "Annuler",
                 autoClickSeconds: 0, useBlurBehind: true)).GetValueOrDefault();
         }
 
@@ -502,7 +502,7 @@ namespace SelvoLio.ViewModels
             // From the fourth error on, the popup waits for a manual choice.
             int autoClickSeconds = dialogNumber <= MaxAutoRetries ? AutoRetrySeconds : 0;
             return (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, "Nepting TPE",
-                message, cancelText: null, okText: "Réessayer",
+                message, cancelButtonText: null, confirmButtonText: "Réessayer",
                 otherOkText: "Continuer sans TPE", autoClickSeconds: autoClickSeconds, useBlurBehind: true)).GetValueOrDefault();
         }
 

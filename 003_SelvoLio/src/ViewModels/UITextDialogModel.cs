@@ -1,3 +1,4 @@
+using Brimera.Objects;
 using Brimera.Objects.UIConfig;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
