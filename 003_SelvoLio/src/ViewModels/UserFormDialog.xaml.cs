@@ -161,8 +161,8 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
                     }
                 }
             ),
-            forceReload: true,
-            messageLoading: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
     }
 
     [RelayCommand]
@@ -195,7 +195,7 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
             (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry,
                 errorMessage,
                 error,
-                autoReDispatch: false,
+                autoRetry: false,
                 async (result) =>
                 {
                     // Only an explicit retry runs the save again; any other answer leaves the
@@ -206,8 +206,8 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
                     }
                 }),
                        
-            forceReload: true,
-            messageLoading: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
     }
 
     [RelayCommand]
@@ -395,8 +395,8 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
                     }
                 }
             ),
-            forceReload: true,
-            messageLoading: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
     }
 
     [RelayCommand]
@@ -489,7 +489,7 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
             (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry,
                 errorMessage,
                 error,
-                autoReDispatch: false,
+                autoRetry: false,
                 async (result) =>
                 {
                     if (result == true)
@@ -497,8 +497,8 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
                         await CopyUser();
                     }
                 }),
-            forceReload: true,
-            messageLoading: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
     }
 
     [RelayCommand]

@@ -137,14 +137,14 @@ namespace SelvoLio.ViewModels
                     // match the displayed rows.
                     UpdateAll();
                 }),
-                (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, callback: result =>
+                (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, callback: result =>
                 {
                     if (result == true)
                     {
                         RefreshUserTasks();
                     }
                 }),
-                indicatorIsBusy: true, AppRes.Loading);
+                isBusy: true, AppRes.Loading);
         }
 
         private void UpdateAll()
@@ -189,14 +189,14 @@ namespace SelvoLio.ViewModels
             await CallApiAsync(() => ViewModelService.UserTaskService.SaveUserTaskApiAsync(userTask),
                "SaveUserTask",
                (data => { ViewModelService.ShowPopupAsync("Modification enregistrée", 2000, "#323232", "White"); }),
-               (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, callback: async result =>
+               (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, callback: async result =>
                {
                    if (result == true)
                    {
                        await SaveUserTask(userTask);
                    }
                }),
-               indicatorIsBusy: true, AppRes.Loading);
+               isBusy: true, AppRes.Loading);
         }
 
         #region Date In/Out Picker
