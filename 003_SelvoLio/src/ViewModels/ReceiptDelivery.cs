@@ -116,7 +116,7 @@ public sealed class ReceiptDelivery
                 : result.Data.DocumentName;
             var services = Microsoft.Maui.IPlatformApplication.Current?.Services
                 ?? throw new InvalidOperationException("Services indisponibles");
-            await services.GetRequiredService<Brimera.CarreWebComponents.BackOffice.IFileDelivery>()
+            await services.GetRequiredService<Brimera.CarreWebComponents.BackOffice.Components.IFileDelivery>()
                 .DeliverAsync(name.Replace(' ', '_') + ".pdf", pdf, "application/pdf");
             return "Ticket PDF remis";
         }

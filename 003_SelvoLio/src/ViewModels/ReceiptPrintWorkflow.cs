@@ -31,6 +31,13 @@ public partial class ReceiptPrintWorkflow : BaseBusinessWorkFlow
         }
     }
 
+    public ReceiptPrintWorkflow(List<TextItem> textItems, BaseBusinessPageViewModel viewModel, bool showErrors = true) : base(viewModel.ViewModelService)
+    {
+        TextItems = textItems;
+        ViewModel = viewModel;
+        _displayErrors = showErrors;
+    }
+
     /// <summary>
     /// The empty item list makes the preset commands the only content to print.
     /// </summary>
@@ -84,7 +91,7 @@ public partial class ReceiptPrintWorkflow : BaseBusinessWorkFlow
                 result = await ViewModelService.PrinterService.PrintAsync(peripheric.Ip, peripheric.TcpIpPort, escPos);
             }
             // A null result is treated as success; only an explicit non-success code fails.
-            if (result != null && result.Code != PrintCode.Success)
+            if (result != null && result.Code != 0)
             {
                 await Fail(result.Message);
                 return false;

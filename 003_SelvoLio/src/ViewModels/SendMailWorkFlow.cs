@@ -48,7 +48,7 @@ namespace SelvoLio.ViewModels
             try
             {
                 ViewModel.IsBusy      = true;
-                ViewModel.BusyMessage = AppRes.Sending;
+                ViewModel.BusyMessage = AppRes.Processing;
 
                 var message = new EmailMessage
                 {

@@ -168,7 +168,7 @@ namespace SelvoLio.ViewModels
 
         private Task ReceiptPrint(List<TextItem> textItems)
         {
-            var receiptPrintWorkflow = new ReceiptPrintWorkflow(textItems, PageViewModel, detachedPrint: true);
+            var receiptPrintWorkflow = new ReceiptPrintWorkflow(textItems, PageViewModel);
 
             return receiptPrintWorkflow.RunTask();
         }

@@ -1,3 +1,4 @@
+using SelvoLio.Views.TimeTrackingManager;
 using Brimera;
 using Brimera.ApplicationObjects;
 using Brimera.Objects;

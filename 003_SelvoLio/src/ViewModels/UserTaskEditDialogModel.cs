@@ -1,3 +1,4 @@
+using SelvoLio.Views.TimeTrackingManager;
 using Brimera.Objects;
 using Brimera.TechnicalServices;
 using SelvoLio.Resources.Languages;
@@ -104,10 +105,10 @@ namespace SelvoLio.ViewModels
         private async Task ShowProofDialog()
         {
             //Chargement des photos des logs de tâches
-            await ViewModelService.BlobDataService.SyncCategory(nameof(BlobCategory.CheckOut));
+            await ViewModelService.BlobDataService.SyncCategory("CheckOut");
             // Both photo categories are synced before the proof dialog opens, so the check-in and
             // check-out pictures can be found locally.
-            await ViewModelService.BlobDataService.SyncCategory(nameof(BlobCategory.CheckIn));
+            await ViewModelService.BlobDataService.SyncCategory("CheckIn");
 
             await ViewModelService.ShowUserTaskProofDialog(UserTask, ashow: (dialogResult) => { });
         }

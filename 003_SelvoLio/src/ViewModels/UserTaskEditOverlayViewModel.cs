@@ -117,8 +117,8 @@ public partial class UserTaskEditOverlayViewModel : BaseBusinessDialogViewModel
     {
         // Both proof categories are synced before the dialog opens, so it can show images taken on
         // other devices. The awaits run in sequence.
-        await ViewModelService.BlobDataService.SyncCategory(EBlobDataCategory.CheckOut.ToString());
-        await ViewModelService.BlobDataService.SyncCategory(EBlobDataCategory.CheckIn.ToString());
+        await ViewModelService.BlobDataService.SyncCategory("CheckOut");
+        await ViewModelService.BlobDataService.SyncCategory("CheckIn");
         await ViewModelService.ShowUserTaskProofDialog(UserTask, (value) => { });
     }
     [RelayCommand]
@@ -147,7 +147,7 @@ public partial class UserTaskEditOverlayViewModel : BaseBusinessDialogViewModel
             UserTask.HourlyRate = 0;
         }
         // Any successful validation marks the entry Valid, whatever status it had before.
-        UserTask.TaskStatus = EUserTaskStatus.Valid;
+        UserTask.TaskStatus = EUserTaskStatus.Validated;
         // The accumulated change log is copied onto the task only at save time. Cancelling
         // discards it.
         UserTask.AdditionalInfo = _ModifiedInfoBuilder.ToString();

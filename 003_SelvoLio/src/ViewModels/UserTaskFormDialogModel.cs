@@ -97,7 +97,7 @@ namespace SelvoLio.ViewModels
             {
                 if (Mode == EUserTaskMode.Finish)
                 {
-                    UserTask.TaskStatus = Brimera.Objects.EUserTaskStatus.FINISHED;
+                    UserTask.TaskStatus = Brimera.Objects.EUserTaskStatus.Ended;
                     // The server clock replaces the local time set in the constructor, so the
                     // stored end date follows the server. Status and end date are set before the
                     // upload, so they stay set even if the upload fails.

@@ -1,3 +1,4 @@
+using Brimera.ApplicationObjects;
 using SelvoLio.Models;
 using SelvoLio.Views;
 using SelvoLio.Views.Dialogs;

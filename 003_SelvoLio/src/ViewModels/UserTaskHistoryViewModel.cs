@@ -1,3 +1,4 @@
+using SelvoLio.Views.TimeTrackingManager;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -199,8 +200,8 @@ namespace SelvoLio.ViewModels
             await ViewModelService.ShowUserTaskListOverlayAsync(userTaskModel, dialogResult =>
             {
                 userTaskModel.Refresh();
-                // The model is removed once every one of its tasks is Terminé.
-                if (!userTaskModel.UserTasks.Any(t => !(t.TaskStatus == Brimera.Objects.EUserTaskStatus.Terminé)))
+                // The model is removed once every one of its tasks is Ended.
+                if (!userTaskModel.UserTasks.Any(t => !(t.TaskStatus == Brimera.Objects.EUserTaskStatus.Ended)))
                 {
                     UserTaskModels.Remove(userTaskModel);
 

@@ -1,3 +1,4 @@
+using SelvoLio.Views.TimeTrackingManager;
 using System;
 using System.Collections.Generic;
 using System.IO;

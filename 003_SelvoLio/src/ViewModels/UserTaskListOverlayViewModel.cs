@@ -1,3 +1,4 @@
+using SelvoLio.Views.TimeTrackingManager;
 using Brimera.Objects;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.Objects.UIConfig;

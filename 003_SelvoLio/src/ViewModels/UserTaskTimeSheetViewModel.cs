@@ -1,3 +1,4 @@
+using SelvoLio.Views.TimeTrackingManager;
 using Brimera.Common;
 using Brimera.Objects;
 using Brimera.Objects.UIConfig;
