@@ -86,7 +86,7 @@ namespace SelvoLio.ViewModels
         {
             // Only a "Oui" answer closes the dialog and reports cancellation. "Non" keeps the
             // dialog open with the pending edits.
-            await ViewModelService.ShowConfirmDialog("Confirmation", "Voulez-vous vraiment annuler les modifications en cours ?", "", "Non", "Oui", ashow: async (dialogResult) =>
+            await ViewModelService.ShowConfirmDialog("Confirmation", "Voulez-vous vraiment annuler les modifications en cours ?", "", "Non", "Oui", callback: async (dialogResult) =>
             {
                 if (dialogResult == true)
                 {
@@ -173,7 +173,7 @@ namespace SelvoLio.ViewModels
         [RelayCommand]
         private async Task DeleteUserTask()
         {
-            await ViewModelService.ShowConfirmDialog("Attention", "Confirmer la suppression ?", "", "Annuler", "Valider", ashow: async (dialogResult) =>
+            await ViewModelService.ShowConfirmDialog("Attention", "Confirmer la suppression ?", "", "Annuler", "Valider", callback: async (dialogResult) =>
             {
                 if (dialogResult == true)
                 {
@@ -193,7 +193,7 @@ namespace SelvoLio.ViewModels
         {
             // The current rate is passed as text to prefill the calculator. The result is cast to
             // decimal only when the user confirms a value.
-            ViewModelService.ShowCalculatorDialog(title: IsAddingMode ? "Modifier le taux horaire" : "Entrer le taux horaire", subtitle: "", UserTask.HourlyRate.ToString() ?? "0", callback: (dialogResult, value) =>
+            ViewModelService.ShowCalculatorDialog(title: IsAddingMode ? "Modifier le taux horaire" : "Entrer le taux horaire", message: "", UserTask.HourlyRate.ToString() ?? "0", callback: (dialogResult, value) =>
             {
                 if (dialogResult == true && value != null)
                 {
@@ -211,7 +211,7 @@ namespace SelvoLio.ViewModels
         {
             // The picked value replaces BeginDate as a whole. Its time part does not matter
             // because Valid rebuilds BeginDate from its date plus ArrivalTime.
-            ViewModelService.ShowDateDialog(title: ManagerDashboardRes.InputDateArrival, subTitle: "", UserTask.BeginDate, callback: (dialogResult, value) =>
+            ViewModelService.ShowDateDialog(title: ManagerDashboardRes.InputDateArrival, message: "", UserTask.BeginDate, callback: (dialogResult, value) =>
             {
                 if (dialogResult == true && value != null)
                 {
@@ -229,7 +229,7 @@ namespace SelvoLio.ViewModels
         {
             // Only ArrivalTime changes here. BeginDate keeps its old time until Valid merges the
             // two.
-            ViewModelService.ShowTimeInputDialog(title: ManagerDashboardRes.InputDateArrival, subTitle: "", ArrivalTime, 1, callback: (dialogResult, value) =>
+            ViewModelService.ShowTimeInputDialog(title: ManagerDashboardRes.InputDateArrival, message: "", ArrivalTime, 1, callback: (dialogResult, value) =>
             {
                 if (dialogResult == true && value != null)
                 {
@@ -246,7 +246,7 @@ namespace SelvoLio.ViewModels
         {
             // Confirming sets DepartureTime, but EndDate must also be set for the departure to be
             // kept. A null EndDate still stays null at Valid.
-            ViewModelService.ShowTimeInputDialog(title: ManagerDashboardRes.InputDateDeparture, subTitle: "", DepartureTime ?? TimeSpan.Zero, 1, callback: (dialogResult, value) =>
+            ViewModelService.ShowTimeInputDialog(title: ManagerDashboardRes.InputDateDeparture, message: "", DepartureTime ?? TimeSpan.Zero, 1, callback: (dialogResult, value) =>
             {
                 if (dialogResult == true && value != null)
                 {
@@ -296,7 +296,7 @@ namespace SelvoLio.ViewModels
         private void SelectDepartureDateKeyboard()
         {
             // The picker starts at the existing EndDate, or today when there is none.
-            ViewModelService.ShowDateDialog(title: ManagerDashboardRes.InputDateDeparture, subTitle: "", UserTask.EndDate ?? DateTime.Now, callback: (dialogResult, value) =>
+            ViewModelService.ShowDateDialog(title: ManagerDashboardRes.InputDateDeparture, message: "", UserTask.EndDate ?? DateTime.Now, callback: (dialogResult, value) =>
             {
                 if (dialogResult == true && value != null)
                 {
