@@ -1,5 +1,6 @@
 using Brimera.Objects;
 using Brimera.TechnicalServices;
+using SelvoLio.Views;
 
 namespace SelvoLio.ViewModels;
 

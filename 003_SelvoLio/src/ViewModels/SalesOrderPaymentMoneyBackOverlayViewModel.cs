@@ -108,11 +108,9 @@ public partial class SalesOrderPaymentMoneyBackOverlayViewModel : BaseBusinessPa
                     _ = ViewModelService.ShowToastAsync("MONTANT POURBOIRE NON VALIDE");
                 }
             },
-            withDecimalPart: false,
+            withDecimalChar: false,
             colorPalette: ColorPalette,
-            currentText: SelectedTip.ToString("0.##", CultureInfo.CurrentCulture),
-            preSelectText: true,
-            showHistory: false
+            initialValue: SelectedTip.ToString("0.##", CultureInfo.CurrentCulture)
         );
     }
 

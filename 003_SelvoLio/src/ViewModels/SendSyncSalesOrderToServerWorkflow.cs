@@ -89,7 +89,7 @@ namespace SelvoLio.ViewModels
         private async Task PostStepAsync(Action<bool?>? callback)
         {
             await CallApiAsync(
-                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, bulk: false), 
+                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, keepInPending: false), 
                 callMethodName: nameof(PostStepAsync), 
                 onSuccess: data =>
                     {

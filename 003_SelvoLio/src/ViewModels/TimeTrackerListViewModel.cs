@@ -103,7 +103,7 @@ public partial class TimeTrackerListViewModel : BaseBusinessPageViewModel
         // other filters say.
         var filtered = AllPosMachines
             .AsQueryable()
-            .Where(it => it.PosMachine.PosMachineIndex != -1 && it.PosMachine.DeviceType == DeviceType.TimeTracker.Code);
+            .Where(it => it.PosMachine.PosMachineIndex != -1 && it.PosMachine.DeviceType == Brimera.Objects.DeviceType.TimeTracker.Code);
 
         // Compared by exact string; any other value leaves only the device filter above.
         if (isActive == "les appareils actifs")
@@ -181,7 +181,7 @@ public partial class TimeTrackerListViewModel : BaseBusinessPageViewModel
     {
         // A fresh id and the time-tracker type are set up front so the new device passes the list
         // filter after saving.
-        PosMachine newMachine = new() { DeviceType = DeviceType.TimeTracker.Code, PosMachineId = Guid.NewGuid() };
+        PosMachine newMachine = new() { DeviceType = Brimera.Objects.DeviceType.TimeTracker.Code, PosMachineId = Guid.NewGuid() };
         IsEnabled = false;
         ViewModelService.ShowMachineConfigDialog("Ajouter une nouvelle caisse serveur", newMachine, true, (bool? dialogResult, Brimera.Objects.PosMachine? value) =>
         {

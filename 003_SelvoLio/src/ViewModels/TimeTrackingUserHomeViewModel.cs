@@ -220,7 +220,7 @@ namespace SelvoLio.ViewModels
                         UpdateStopwatchDisplay();
                     }
                     // Only update CurrentPauseDurationString in the refresh loop if we're on break.
-                    if (UserTask != null && UserTask.TaskStatus == EUserTaskStatus.Pause && UserTask.EndDate != null)
+                    if (UserTask != null && UserTask.TaskStatus == EUserTaskStatus.Paused && UserTask.EndDate != null)
                     {
                         // The break is counted from the paused task's EndDate, which
                         // StartPauseAsync sets when the break starts.
@@ -269,12 +269,12 @@ namespace SelvoLio.ViewModels
             (IsStartService, IsTogglePause) = activeTask?.TaskStatus switch
             {
                 EUserTaskStatus.Started => (true, false), // Guard: service is working
-                EUserTaskStatus.Pause => (true, true),    // Break state
+                EUserTaskStatus.Paused => (true, true),    // Break state
                 _ => (false, false)                       // Default state
             };
 
             // Update timing display
-            bool isWorkingState = activeTask?.TaskStatus is EUserTaskStatus.Started or EUserTaskStatus.Pause;
+            bool isWorkingState = activeTask?.TaskStatus is EUserTaskStatus.Started or EUserTaskStatus.Paused;
             if (isWorkingState)
             {
                 StartWorkingTime = activeTask!.BeginDate;
@@ -291,7 +291,7 @@ namespace SelvoLio.ViewModels
             }
 
             // Clean up inactive tasks from display
-            if (activeTask?.TaskStatus is not EUserTaskStatus.Started and not EUserTaskStatus.Pause)
+            if (activeTask?.TaskStatus is not EUserTaskStatus.Started and not EUserTaskStatus.Paused)
             {
                 UserTask = null;
             }
@@ -362,7 +362,7 @@ namespace SelvoLio.ViewModels
             string? currentTaskCode = null;
             // When the latest task is a break, the new task reuses its TaskCode. This ties the
             // resumed work to the same shift.
-            if (UserTaskModel != null && UserTaskModel.UserTasks.Last().TaskStatus == EUserTaskStatus.Pause)
+            if (UserTaskModel != null && UserTaskModel.UserTasks.Last().TaskStatus == EUserTaskStatus.Paused)
             {
                 currentTaskCode = UserTaskModel.UserTasks.Last().TaskCode;
             }
@@ -492,7 +492,7 @@ namespace SelvoLio.ViewModels
                 {
                     success = await StartPauseAsync();
                 }
-                else if (UserTask.TaskStatus == EUserTaskStatus.Pause)
+                else if (UserTask.TaskStatus == EUserTaskStatus.Paused)
                 {
                     success = await EndPauseAndResumeServiceAsync();
                 }
@@ -516,7 +516,7 @@ namespace SelvoLio.ViewModels
             if (UserTask == null) return false;
             // The break is recorded by turning the running task into Pause, with EndDate marking
             // when the break began.
-            UserTask.TaskStatus = EUserTaskStatus.Pause;
+            UserTask.TaskStatus = EUserTaskStatus.Paused;
             UserTask.EndDate = BusinessContext.Current.ServerDateTimeNow;
             bool success = await SaveTaskAsync(UserTask);
             if (success)

@@ -351,7 +351,7 @@ namespace SelvoLio.ViewModels
             onFailure: (errorMessage, error) =>
             { // Confirmer l'enregistrement retry
                 ConfirmRetry(AppRes.ConfirmRetry,
-                  confirmRetryText: errorMessage,
+                  errorMessage: errorMessage,
                   error: error,
                   autoRetry: false,
                   callback: async (result) =>
