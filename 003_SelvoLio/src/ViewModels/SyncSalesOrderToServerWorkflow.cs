@@ -129,7 +129,7 @@ namespace SelvoLio.ViewModels
         private async Task PostStepAsync(Action<bool?>? callback)
         {
             await CallApiAsync(
-                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, keepInPending: false),
+                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, keepInPendingOpSalesOrders: false),
                 callMethodName: nameof(PostStepAsync),
                 onSuccess: data =>
                 {

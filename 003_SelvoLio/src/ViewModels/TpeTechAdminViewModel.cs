@@ -151,16 +151,16 @@ namespace SelvoLio.ViewModels
             ViewModelService.ShowNumberInputDialog(title: "ENTRER LE MONTANT A DEBITER",
                 message: string.Empty,
                 initialValue: "0",
-                isInteger: false,
-                enableDecimalPart: false,
-                showCancel: false,
+                withDecimalChar: false,
+                withMinusChar: false,
+                isPassword: false,
                 (dialogResult, value) =>
                 {
                     if (dialogResult == true)
                     {
                         // Convert.ToDecimal on a null value gives 0, so the transaction dialog
                         // opens even with no amount entered.
-                        ViewModelService.ShowCreditCartTransactionDialog(Convert.ToDecimal(value));
+                        ViewModelService.ShowCreditCartTransactionDialog(Convert.ToDecimal(value), null, null);
                     }
                 });
         }
@@ -189,9 +189,9 @@ namespace SelvoLio.ViewModels
             ViewModelService.ShowNumberInputDialog(title: "ENTRER PORT",
                 message: string.Empty,
                 initialValue: Manager.Peripheric.TcpIpPort.ToString(),
-                isInteger: false,
-                enableDecimalPart: false,
-                showCancel: false,
+                withDecimalChar: false,
+                withMinusChar: false,
+                isPassword: false,
                 callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value.HasValue)
@@ -560,9 +560,9 @@ namespace SelvoLio.ViewModels
                 return;
             }
 
-            // logOut: true forces a fresh session instead of reusing an existing login; machine
+            // forceInit: true forces a fresh session instead of reusing an existing login; machine
             // index 1 is used when no POS machine is current.
-            NepTransactionResult result = await _NepService.ForceLoginAsync(CurrentPosMachine?.PosMachineIndex ?? 1, logOut: true);
+            NepTransactionResult result = await _NepService.ForceLoginAsync(CurrentPosMachine?.PosMachineIndex ?? 1, forceInit: true);
             string msg = $"State: {_NepService.State}\nCode: {result.GlobalStatus}.\n{result.ExtendedResult}";
             if (result.IsSuccess)
                 msg = $"Succès." + "\n" + msg;
@@ -580,9 +580,9 @@ namespace SelvoLio.ViewModels
                 title: "MONTANT TEST A DEBITER (EUR)",
                 message: string.Empty,
                 initialValue: "1",
-                isInteger: false,
-                enableDecimalPart: false,
-                showCancel: false,
+                withDecimalChar: false,
+                withMinusChar: false,
+                isPassword: false,
                 callback: async (dialogResult, value) =>
                 {
                     if (dialogResult == true && value.HasValue)
@@ -693,7 +693,7 @@ namespace SelvoLio.ViewModels
 
             // Same forced login as NeptingInit but without setting IsBusy, so no busy indicator is
             // shown while it runs.
-            NepTransactionResult result = await _NepService.ForceLoginAsync(CurrentPosMachine?.PosMachineIndex ?? 1, logOut: true);
+            NepTransactionResult result = await _NepService.ForceLoginAsync(CurrentPosMachine?.PosMachineIndex ?? 1, forceInit: true);
             string msg = $"State: {_NepService.State}\nCode: {result.GlobalStatus}.\n{result.ExtendedResult}";
             if (result.IsSuccess)
                 msg = $"Succès." + "\n" + msg;

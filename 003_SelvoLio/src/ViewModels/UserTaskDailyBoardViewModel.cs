@@ -259,7 +259,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
             $"Nom : {UserTaskModel.Name} \n Montant : {UserTaskModel.TotalCurrentAmount:C}",
             UserTaskModel.UserTaskValidationStatus.ToString(),
             choices,
-            displayLines: 1,
+            columnCount: 1,
             async (dialogResult, selectedChoice) =>
             {
                 if (dialogResult == true && selectedChoice?.Value != null)
@@ -289,7 +289,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
                 "",
                 "",
                 choices,
-                displayLines: 1,
+                columnCount: 1,
                 async (dialogResult, selectedChoice) =>
                 {
                     if (dialogResult == true && selectedChoice?.Value != null)
@@ -334,7 +334,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
                nameof(SaveUserTask),
                async _ =>
                {
-                   ViewModelService.ShowPopupAsync("Modification enregistrée", duration: 2000, bgColor: "#323232", txtColor: "White");
+                   ViewModelService.ShowPopupAsync("Modification enregistrée", durationInMS: 2000, backColor: "#323232", textColor: "White");
                },
                (errorMessage, error) =>
                {
