@@ -383,7 +383,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
             decimal totalCost = (decimal)UserTaskModels.Sum(item => item.TotalCurrentAmount);
 
             
-            _PdfService.CreatePdfForManagerDashboard(UserTaskModels.ToList(), CurrentDateTime, filePath, totalCheck, totalCost);
+            _PdfService.CreatePdfForManagerDashboard(DashboardRows(UserTaskModels), CurrentDateTime, filePath, totalCheck, totalCost);
             await OpenPdfAsync(filePath); 
              callback?.Invoke(true);
         }
@@ -431,5 +431,11 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
     }
 
     #endregion Commands
+
+
+    // The PDF service takes plain rows: the first non-empty additional info of a model's tasks
+    // stands for the model, as in the back office's daily board export.
+    private static List<(string Name, DateTime BeginDate, DateTime? EndDate, string DurationString, decimal CurrentAmount, bool IsFinish, string AdditionalInfo)> DashboardRows(IEnumerable<UserTaskModel> models)
+        => models.Select(m => (m.Name ?? string.Empty, m.BeginDate, m.EndDate, m.TotalDurationString, m.TotalCurrentAmount, m.IsFinish, m.UserTasks.Select(t => t.AdditionalInfo).FirstOrDefault(i => !string.IsNullOrEmpty(i)) ?? string.Empty)).ToList();
 
 }

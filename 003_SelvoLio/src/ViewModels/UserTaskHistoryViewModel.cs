@@ -436,7 +436,7 @@ namespace SelvoLio.ViewModels
 
                 // A copy of the list is passed so later refreshes don't change the collection
                 // being rendered.
-                _PdfService.CreatePdfForUserTaskHistory(UserTaskModels.ToList(), DateMin, DateMax, filePath);
+                _PdfService.CreatePdfForUserTaskHistory(HistoryRows(UserTaskModels), DateMin, DateMax, filePath);
                 await OpenPdfAsync(filePath);
                 callback?.Invoke(true);
 
@@ -456,7 +456,7 @@ namespace SelvoLio.ViewModels
                 // Only models whose start falls on the given calendar day are exported.
                 var filteredByDate = UserTaskModels.Where(it => it.BeginDate.Date == date.Date).ToList();
 
-                _PdfService.CreatePdfForUserTaskHistory(filteredByDate, date, date, filePath);
+                _PdfService.CreatePdfForUserTaskHistory(HistoryRows(filteredByDate), date, date, filePath);
                 await OpenPdfAsync(filePath);
             }
             catch (Exception ex)
@@ -479,7 +479,7 @@ namespace SelvoLio.ViewModels
                 string filePath = Path.Combine(FileSystem.Current.AppDataDirectory, fileName);
                 // The count and hours passed in are the on-screen totals, which reflect the
                 // current filters.
-                _PdfService.CreatePdfForUserTaskTimeSheet(UserTaskModels.ToList(), NameFilter ?? string.Empty, DateMin, DateMax, filePath, TotalCheck, Totalhours);
+                _PdfService.CreatePdfForUserTaskTimeSheet(TimeSheetRows(UserTaskModels), NameFilter ?? string.Empty, DateMin, DateMax, filePath, TotalCheck, Totalhours);
 
                 await OpenPdfAsync(filePath);
                 callback?.Invoke(true);
@@ -498,7 +498,7 @@ namespace SelvoLio.ViewModels
             {
                 string fileName = $"CarreTAB_SyntheseEmployes_{DateTime.Now:ddddMMMMyyyy}_{DateTime.Now:HHmmss}.pdf";
                 string filePath = Path.Combine(FileSystem.Current.AppDataDirectory, fileName);
-                _PdfService.CreatePdfForEmployeeSummary(UserTaskModels.ToList(), DateMin, DateMax, filePath);
+                _PdfService.CreatePdfForEmployeeSummary(EmployeeSummaryRows(UserTaskModels), DateMin, DateMax, filePath);
 
                 await OpenPdfAsync(filePath);
                 callback?.Invoke(true);
@@ -559,5 +559,19 @@ namespace SelvoLio.ViewModels
         }
 
         #endregion
+
+        // The PDF service takes plain rows: the first non-empty additional info of a model's
+        // tasks stands for the model, as in the back office's exports.
+        private static string FirstAdditionalInfo(UserTaskModel m) => m.UserTasks.Select(t => t.AdditionalInfo).FirstOrDefault(i => !string.IsNullOrEmpty(i)) ?? string.Empty;
+
+        private static List<(string Name, DateTime BeginDate, DateTime? EndDate, string DurationString, string AdditionalInfo)> HistoryRows(IEnumerable<UserTaskModel> models)
+            => models.Select(m => (m.Name ?? string.Empty, m.BeginDate, m.EndDate, m.TotalDurationString, FirstAdditionalInfo(m))).ToList();
+
+        private static List<(DateTime BeginDate, DateTime? EndDate, string DurationString, string AdditionalInfo, string Comment)> TimeSheetRows(IEnumerable<UserTaskModel> models)
+            => models.Select(m => (m.BeginDate, m.EndDate, m.TotalDurationString, FirstAdditionalInfo(m),
+                string.Join(" | ", m.UserTasks.Where(t => !string.IsNullOrEmpty(t.Comment)).Select(t => t.Comment)))).ToList();
+
+        private static List<(string Name, int Count, TimeSpan Duration, decimal Amount)> EmployeeSummaryRows(IEnumerable<UserTaskModel> models)
+            => models.Select(m => (m.Name ?? string.Empty, m.UserTasks.Count, m.TotalDuration, m.TotalCurrentAmount)).ToList();
     }
 }
