@@ -170,7 +170,7 @@ public partial class AddUserTimeTrackingManagerWorkFlow : BaseBusinessWorkFlow
                     AddUserTaskStep(callback);
 
                 },
-                errorAction: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     ConfirmRetry(
                         AppRes.ConfirmRetry,
@@ -219,7 +219,7 @@ public partial class AddUserTimeTrackingManagerWorkFlow : BaseBusinessWorkFlow
                     ViewModelService.ShowPopupAsync("Utilisateur ajouté :" + UserTask.AffectedUserLogin,
                    2000, "#323232", "White");
                 },
-                errorAction: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     ConfirmRetry(
                         AppRes.ConfirmRetry,

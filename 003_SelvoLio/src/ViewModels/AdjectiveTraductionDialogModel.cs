@@ -240,8 +240,8 @@ namespace SelvoLio.ViewModels
                 {
                     ViewModelService.ShowPopupAsync("Erreur de sauvegarde : " + (errorMessage ?? "Erreur inconnue"), 2000, "#323232", "White");
                 },
-                withLoader: false,
-                popupMessage: "Sauvegarde...");
+                isBusy: false,
+                busyMessage: "Sauvegarde...");
         }
 
         private void RefreshPrompt()

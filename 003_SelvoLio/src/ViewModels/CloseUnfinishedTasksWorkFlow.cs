@@ -164,7 +164,7 @@ public partial class CloseUnfinishedTasksWorkFlow : BaseBusinessWorkFlow
                 ViewModelService.ShowPopupAsync("Clôturé : " + task.AffectedUserLogin,
                     2000, "#323232", "White");
             },
-            errorAction: (errorMessage, error) =>
+            onFailure: (errorMessage, error) =>
             {
                 ConfirmRetry(
                     AppRes.ConfirmRetry,

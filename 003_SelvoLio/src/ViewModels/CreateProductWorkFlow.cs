@@ -142,7 +142,7 @@ namespace SelvoLio.ViewModels
 
             await CallApiAsync(
                apiCall: () => ViewModelService.ProductService.CreateProductApiAsync(CreateProductRequest),
-               stepName: "CreateStep",
+               callMethodName: "CreateStep",
                onSuccess: (data) =>
                {
                    // The server's returned product replaces the local one, so FinalStep sees what
@@ -150,7 +150,7 @@ namespace SelvoLio.ViewModels
                    CreateProductRequest.ProductToCreate = data;
                    FinalStep(callback);
                },
-               onError: (errorMessage, error) =>
+               onFailure: (errorMessage, error) =>
                {
                    ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false,
                             (result) =>
@@ -166,7 +166,7 @@ namespace SelvoLio.ViewModels
                                  CancelStep(callback);
                              });
                },
-               showLoading: true, loadingText: AppRes.Loading
+               isBusy: true, busyMessage: AppRes.Loading
             );
         }
 

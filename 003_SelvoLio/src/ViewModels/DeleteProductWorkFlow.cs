@@ -69,12 +69,12 @@ namespace SelvoLio.ViewModels
                             Product.Deactivate(ProductToDelete);
                             return ViewModelService.ProductService.SaveProductApiAsync(ProductToDelete);
                         },
-               stepName: "DeactivateStep",
+               callMethodName: "DeactivateStep",
                onSuccess: (data) =>
                {
                    FinalStep(callback);
                },
-               onError: (errorMessage, error) =>
+               onFailure: (errorMessage, error) =>
                {
                    ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false,
                             async (result) =>
@@ -91,7 +91,7 @@ namespace SelvoLio.ViewModels
                                  CancelStep(callback);
                              });
                },
-               showLoading: true, loadingText:AppRes.Processing
+               isBusy: true, busyMessage:AppRes.Processing
             );
         }
 
@@ -118,12 +118,12 @@ namespace SelvoLio.ViewModels
 
             await CallApiAsync(
                apiCall: () => ViewModelService.ProductService.DeleteProductApiAsync(ProductToDelete),
-               stepName: "DeleteStep",
+               callMethodName: "DeleteStep",
                onSuccess: (data) =>
                {
                    FinalStep(callback);
                },
-               onError: (errorMessage, error) =>
+               onFailure: (errorMessage, error) =>
                {
                    ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false,
                             async (result) =>
@@ -137,7 +137,7 @@ namespace SelvoLio.ViewModels
                                  CancelStep(callback);
                              });
                },
-               showLoading: true, loadingText:AppRes.Processing
+               isBusy: true, busyMessage:AppRes.Processing
             );
         }
 

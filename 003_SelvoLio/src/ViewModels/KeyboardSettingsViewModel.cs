@@ -576,9 +576,9 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
         {
             await this.CallApiAsync(
               apiCall: () => ViewModelService.ProductItemService.SaveProductItemFromKeyboardsApiAsync(productItemHolder.ProductItem),
-              actionName: nameof(SaveProductItem),
+              callMethodName: nameof(SaveProductItem),
               onSuccess: data => productItemHolder.ProductItem = data,
-              onError: (errorMessage, error) => ConfirmRetryAbord(
+              onFailure: (errorMessage, error) => ConfirmRetryAbord(
                   AppRes.ConfirmRetry,
                   errorMessage,
                   error,
@@ -587,7 +587,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
                       if (result == true) SaveProductItem(productItemHolder); else if (result == false) { }
                   }),
               isBusy: true,
-              loadingMessage: AppRes.Processing
+              busyMessage: AppRes.Processing
           );
         }
     }
@@ -600,9 +600,9 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
     {
         await this.CallApiAsync(
           apiCall: () => ViewModelService.ProductPageService.SaveProductPageApiAsync(productPage),
-          actionName: nameof(SaveProductPage),
+          callMethodName: nameof(SaveProductPage),
           onSuccess: data => { },
-          onError: (errorMessage, error) => ConfirmRetryAbord(
+          onFailure: (errorMessage, error) => ConfirmRetryAbord(
               AppRes.ConfirmRetry,
               errorMessage,
               error,
@@ -611,7 +611,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
                   if (result == true) await SaveProductPage(productPage); else if (result == false) { }
               }),
           isBusy: true,
-          loadingMessage: AppRes.Processing
+          busyMessage: AppRes.Processing
       );
 
     }
@@ -620,9 +620,9 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
     {
         await this.CallApiAsync(
           apiCall: () => ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync(),
-          actionName: nameof(ReloadConfigObject),
+          callMethodName: nameof(ReloadConfigObject),
           onSuccess: data => { },
-          onError: (errorMessage, error) => ConfirmRetryAbord(
+          onFailure: (errorMessage, error) => ConfirmRetryAbord(
               AppRes.ConfirmRetry,
               errorMessage,
               error,
@@ -631,7 +631,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
                   if (result == true) ReloadConfigObject(); else if (result == false) { }
               }),
           isBusy: true,
-          loadingMessage: AppRes.Processing
+          busyMessage: AppRes.Processing
       );
 
     }

@@ -363,7 +363,7 @@ public partial class KioskHomeViewModel : BaseBusinessPageViewModel
         {
             await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, "Erreur", errMsg ?? "Échec de sauvegarde");
         },
-        showLoader: true);
+        isBusy: true);
     }
 
     partial void OnIsConfigChangeTrackerEnabledChanged(bool value)

@@ -76,8 +76,8 @@ public partial class KioskListViewModel : BaseBusinessPageViewModel
                 ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false,
                     result => { if (result ?? false) RefreshPosMachineAsync(); });
             },
-            indicateProcessing: true,
-            processingMessage: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
 
     }
 

@@ -371,8 +371,8 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
         
         await CallApiAsync(
             apiCall: () => UserTaskService.GetUserTasksApiAsync(filter),
-            operationName: "RefreshUserTasks",
-            successAction: (data) =>
+            callMethodName: "RefreshUserTasks",
+            onSuccess: (data) =>
             {
                 if ((data == null)) return;
                 // The list is cleared only after a non-null result arrives, so a failed call keeps
@@ -423,7 +423,7 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
                             RefreshUserTasks();
                         }
                     });
-            }, showLoading: true, message: AppRes.Loading);
+            }, isBusy: true, message: AppRes.Loading);
     }
 
     #endregion

@@ -86,9 +86,9 @@ namespace SelvoLio.ViewModels
         {
             await CallApiAsync(
                 apiCall:      () => ViewModelService.UserTaskService.SaveUserTaskApiAsync(task),
-                callerName:   nameof(SaveTaskAsync),
+                callMethodName:   nameof(SaveTaskAsync),
                 onSuccess:    _ => ViewModelService.ShowPopupAsync($"Payé : {task.AffectedUserLogin}", 2000),
-                onError:      (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, async result => { if (result == true) await SaveTaskAsync(task); }),
+                onFailure:      (errorMessage, error) => ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, async result => { if (result == true) await SaveTaskAsync(task); }),
                 true,
                 AppRes.Loading
             );

@@ -112,7 +112,7 @@ namespace SelvoLio.ViewModels
                         () => ViewModelService.BlobDataService.SaveBlobDataApiAsync(blobData, false),
                         nameof(SelectImg),
                         onSuccess: null,
-                        onError: (errorMessage, error) =>
+                        onFailure: (errorMessage, error) =>
                         {
                             ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, onResult: async (result) =>
                             {
@@ -155,7 +155,7 @@ namespace SelvoLio.ViewModels
                     // The page is left only after the save succeeds.
                     await ViewModelService.GoBackwardAsync();
                 },
-                onError: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, onResult: async (result) =>
                     {

@@ -62,8 +62,8 @@ public partial class PadListViewModel : BaseBusinessPageViewModel
         // shows nothing until a retry succeeds.
         AllPosMachines.Clear();
         await CallApiAsync<PosMachine[]>(
-            taskProvider: () => ViewModelService.PosMachineService.GetPosMachinesApiAsync(),
-            taskName: nameof(RefreshPosMachineAsync),
+            apiCall: () => ViewModelService.PosMachineService.GetPosMachinesApiAsync(),
+            callMethodName: nameof(RefreshPosMachineAsync),
             onSuccess: (data) =>
             {
                 if (data is null) return;

@@ -158,8 +158,8 @@ namespace SelvoLio.ViewModels
                     else Appearance.SalesTypeCodes = Value;
                 }),
                 nameof(Valid),
-                success: async _ => await ViewModelService.GoBackwardAsync(),
-                fail: (errorMessage, error) => ConfirmRetry(SelvoLio.Resources.Languages.AppRes.ConfirmRetry,
+                onSuccess: async _ => await ViewModelService.GoBackwardAsync(),
+                onFailure: (errorMessage, error) => ConfirmRetry(SelvoLio.Resources.Languages.AppRes.ConfirmRetry,
                     errorMessage, error, false, async result => { if (result == true) await Valid(); }),
                 true, SelvoLio.Resources.Languages.AppRes.Loading);
         }

@@ -120,7 +120,7 @@ public partial class ProductBrandFormDialogModel : BaseBusinessDialogViewModel
                         Callback?.Invoke(false, null);
                     }
                 });
-            }, showProgress:true, progressMessage:AppRes.Processing);
+            }, isBusy:true, busyMessage:AppRes.Processing);
     }
 
     [RelayCommand]
@@ -147,6 +147,6 @@ public partial class ProductBrandFormDialogModel : BaseBusinessDialogViewModel
                         await Valid();
                     }
                 });
-            }, showProgress:true, progressMessage:AppRes.Loading);
+            }, isBusy:true, busyMessage:AppRes.Loading);
     }
 }

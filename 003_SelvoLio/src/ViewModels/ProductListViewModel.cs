@@ -1148,7 +1148,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                    }
                });
            },
-           isVisiblyBusyScreen: true, loadingMessage: AppRes.Loading
+           isBusy: true, busyMessage: AppRes.Loading
         );
     }
 

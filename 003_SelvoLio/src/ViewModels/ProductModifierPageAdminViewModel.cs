@@ -343,7 +343,7 @@ public partial class ProductModifierPageAdminViewModel : BaseBusinessPageViewMod
                                  SaveProductItem(productItemHolder);
                              }
                          });
-        }, true, EnableOverlay: AppRes.Processing);
+        }, true, isBusy: AppRes.Processing);
         }
     }
 
@@ -369,7 +369,7 @@ public partial class ProductModifierPageAdminViewModel : BaseBusinessPageViewMod
                                  DeleteProductItem(productItemHolder);
                              }
                          });
-        }, true, EnableOverlay: AppRes.Processing);
+        }, true, isBusy: AppRes.Processing);
         }
     }
 }

@@ -113,7 +113,7 @@ namespace SelvoLio.ViewModels
         {
             await CallApiAsync<ProductSubCategory>(
                 apiCall: () => ViewModelService.ProductSubCategoryService.CancelChangesSubCategoryApiAsync(SubCategory),
-                apiName: "Cancel",
+                callMethodName: "Cancel",
                 onSuccess: async data =>
                 {
                     // The order is replace, close, then notify. The caller receives the instance
@@ -123,7 +123,7 @@ namespace SelvoLio.ViewModels
                     await this.ViewModelService.CloseDialogAsync();
                     Callback?.Invoke(false, SubCategory);
                 },
-                onError: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     // A null result leaves the dialog open with no callback. True repeats the
                     // whole cancel call, and false closes the dialog as if the cancel had worked.
@@ -141,8 +141,8 @@ namespace SelvoLio.ViewModels
                             }
                         });
                 },
-                isBlocking: true,
-                loadingMessage: AppRes.Processing
+                isBusy: true,
+                busyMessage: AppRes.Processing
             );
         }
 
@@ -152,7 +152,7 @@ namespace SelvoLio.ViewModels
         {
             await CallApiAsync<ProductSubCategory>(
                 apiCall: () => ViewModelService.ProductSubCategoryService.SaveProductSubCategoryApiAsync(SubCategory),
-                apiName: "Valid",
+                callMethodName: "Valid",
                 onSuccess: async data =>
                 {
                     // The server's copy replaces the local one before the caller gets it, so the
@@ -161,7 +161,7 @@ namespace SelvoLio.ViewModels
                     await this.ViewModelService.CloseDialogAsync();
                     Callback?.Invoke(true, SubCategory);
                 },
-                onError: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     // The abort choice is hidden, so the user can only retry or give up. Giving up
                     // closes the dialog and reports false, meaning nothing was saved.
@@ -182,8 +182,8 @@ namespace SelvoLio.ViewModels
                             }
                         });
                 },
-                isBlocking: true,
-                loadingMessage: AppRes.Processing
+                isBusy: true,
+                busyMessage: AppRes.Processing
             );
         }
 

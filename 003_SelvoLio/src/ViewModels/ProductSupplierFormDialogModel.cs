@@ -99,7 +99,7 @@ namespace SelvoLio.ViewModels
             // closes before the callback so the caller sees it already dismissed.
             await CallApiAsync(
                 apiCall: () => ViewModelService.SupplierService.CancelChangesApiAsync(Supplier),
-                actionName: nameof(Cancel),
+                callMethodName: nameof(Cancel),
                 onSuccess: async (data) =>
                 {
                     Supplier = data;
@@ -107,7 +107,7 @@ namespace SelvoLio.ViewModels
 
                     Callback?.Invoke(false, Supplier);
                 },
-                onError: (errorMessage, error) =>
+                onFailure: (errorMessage, error) =>
                 {
                     ConfirmRetryAbord(
                         AppRes.ConfirmRetry,
@@ -132,7 +132,7 @@ namespace SelvoLio.ViewModels
                         });
                 },
                 canReEntry: true,
-                processingMessage: AppRes.Processing);
+                busyMessage: AppRes.Processing);
         }
 
         [RelayCommand]
@@ -140,7 +140,7 @@ namespace SelvoLio.ViewModels
         {
             await CallApiAsync(
                 apiCall: () => ViewModelService.SupplierService.SaveSupplierApiAsync(Supplier),
-                actionName: nameof(Valid),
+                callMethodName: nameof(Valid),
                 onSuccess: async (data) =>
                 {
                     Supplier = data;
@@ -150,7 +150,7 @@ namespace SelvoLio.ViewModels
                     // the discard path, with the saved supplier.
                     Callback?.Invoke(false, Supplier);                    
                 },
-                onError: (errorMessage, error) => ConfirmRetry(
+                onFailure: (errorMessage, error) => ConfirmRetry(
                     AppRes.ConfirmRetry,
                     errorMessage,
                     error,
@@ -165,7 +165,7 @@ namespace SelvoLio.ViewModels
                         }
                     }),
                 canReEntry: true,
-                processingMessage: AppRes.Processing);
+                busyMessage: AppRes.Processing);
         }
 
     }
