@@ -19,6 +19,7 @@ using Brimera.Objects;
 using System.Diagnostics;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
+using AppTheme = Microsoft.Maui.ApplicationModel.AppTheme;
 
 namespace SelvoLio.ViewModels;
 

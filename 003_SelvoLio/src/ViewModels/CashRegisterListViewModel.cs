@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
+using DeviceType = Brimera.Objects.DeviceType;
 using static SelvoLio.ViewModels.CategoryViewModel;
 namespace SelvoLio.ViewModels;
 

@@ -5,6 +5,7 @@ using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using DeviceType = Brimera.Objects.DeviceType;
 
 namespace SelvoLio.ViewModels;
 

@@ -9,6 +9,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Security.Cryptography;
 using System.Text;
+using DeviceType = Brimera.Objects.DeviceType;
 
 namespace SelvoLio.ViewModels;
 

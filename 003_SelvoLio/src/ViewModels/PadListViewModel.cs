@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using DeviceType = Brimera.Objects.DeviceType;
 
 
 namespace SelvoLio.ViewModels;

@@ -6,6 +6,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;
 using System.Collections.ObjectModel;
+using DeviceType = Brimera.Objects.DeviceType;
 
 namespace SelvoLio.ViewModels
 {
