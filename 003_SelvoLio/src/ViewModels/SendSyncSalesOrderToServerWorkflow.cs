@@ -32,8 +32,8 @@ namespace SelvoLio.ViewModels
             LocalSalesOrderMobileObject.LevelToRequest = LevelToRequest;
 
             LocalSalesOrderMobileObject.CloseSalesOrder = false;
-            // Only MergeNew asks the server to merge; every other mode posts as a plain send.
-            LocalSalesOrderMobileObject.IsMergeMode = MergeMode == EMergeMode.MergeNew;
+            // Only Merge asks the server to merge; every other mode posts as a plain send.
+            LocalSalesOrderMobileObject.IsMergeMode = MergeMode == EMergeMode.Merge;
 
             LocalSalesOrderMobileObject.ProfilId = ViewModelService.PosMachineService.GetPreparationProfilId(OpSalesOrder.SalesOrder);
 
@@ -89,7 +89,7 @@ namespace SelvoLio.ViewModels
         private async Task PostStepAsync(Action<bool?>? callback)
         {
             await CallApiAsync(
-                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, bulk: false), 
+                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, keepInPending: false), 
                 callMethodName: nameof(PostStepAsync), 
                 onSuccess: data =>
                     {
@@ -168,7 +168,7 @@ namespace SelvoLio.ViewModels
 
         private Task ReceiptPrint(List<TextItem> textItems)
         {
-            var receiptPrintWorkflow = new ReceiptPrintWorkflow(textItems, PageViewModel, detachedPrint: true);
+            var receiptPrintWorkflow = new ReceiptPrintWorkflow(textItems, PageViewModel);
 
             return receiptPrintWorkflow.RunTask();
         }
