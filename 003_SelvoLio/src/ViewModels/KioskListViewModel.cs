@@ -5,6 +5,7 @@ using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using DeviceType = Brimera.Objects.DeviceType;
 
 namespace SelvoLio.ViewModels;
 
@@ -76,8 +77,8 @@ public partial class KioskListViewModel : BaseBusinessPageViewModel
                 ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false,
                     result => { if (result ?? false) RefreshPosMachineAsync(); });
             },
-            indicateProcessing: true,
-            processingMessage: AppRes.Processing);
+            isBusy: true,
+            busyMessage: AppRes.Processing);
 
     }
 

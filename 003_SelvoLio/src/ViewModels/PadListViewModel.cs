@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using DeviceType = Brimera.Objects.DeviceType;
 
 
 namespace SelvoLio.ViewModels;
@@ -62,8 +63,8 @@ public partial class PadListViewModel : BaseBusinessPageViewModel
         // shows nothing until a retry succeeds.
         AllPosMachines.Clear();
         await CallApiAsync<PosMachine[]>(
-            taskProvider: () => ViewModelService.PosMachineService.GetPosMachinesApiAsync(),
-            taskName: nameof(RefreshPosMachineAsync),
+            apiCall: () => ViewModelService.PosMachineService.GetPosMachinesApiAsync(),
+            callMethodName: nameof(RefreshPosMachineAsync),
             onSuccess: (data) =>
             {
                 if (data is null) return;
