@@ -505,7 +505,7 @@ namespace SelvoLio.ViewModels
             builder.AppendFormat("{0} / {1} / {2} / {3}",
             LicenceLevel.GetDisplayName(),
             LicenceSubType,
-            BusinessEntity.Profil.ToString(),
+            BusinessEntity.BusinessEntityProfil,
             GetFullLicenceObject()
             );
 
@@ -521,7 +521,7 @@ namespace SelvoLio.ViewModels
             // either. Vendor is filled in later, once the reseller is found.
             if (BusinessEntity.BusinessEntityHeader != null)
             {
-                result.PrimaryLicenceProfilName = BusinessEntity.Profil.ToString();
+                result.PrimaryLicenceProfilName = BusinessEntity.BusinessEntityProfil;
                 result.AddressLine1 = BusinessEntity.BusinessEntityHeader.AddressLine1;
                 result.AddressLine2 = BusinessEntity.BusinessEntityHeader.AddressLine2;
                 result.AltId1 = BusinessEntity.AltId1;
