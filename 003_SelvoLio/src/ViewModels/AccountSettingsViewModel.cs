@@ -311,7 +311,7 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
         if (_ViewModelService.ImageJobService.HasRunningJob)
         {
             _ViewModelService.ImageJobService.CancelAll("changement de connexion");
-            _ = _ViewModelService.ShowPopupAsync("Traitement des images interrompu par la reconnexion.", 2000, "#323232", "White");
+            _ViewModelService.ShowPopupAsync("Traitement des images interrompu par la reconnexion.", 2000, "#323232", "White");
         }
         // Runs last so that the next request gets a token with the credentials and connection mode
         // just saved.
@@ -385,7 +385,7 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
     [RelayCommand]
     async Task Reconnect()
     {
-        _ = _ViewModelService.ShowPopupAsync("Fonction non implémentée", 2000, "#323232", "White");
+        _ViewModelService.ShowPopupAsync("Fonction non implémentée", 2000, "#323232", "White");
     }
 
     [RelayCommand]

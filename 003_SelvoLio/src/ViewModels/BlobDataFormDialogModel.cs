@@ -318,7 +318,7 @@ public partial class BlobDataFormDialogModel : BaseBusinessPageViewModel
 
 			if (BlobData is null)
 			{
-				_ = ViewModelService.ShowPopupAsync("Erreur : aucune donnée Blob");
+				ViewModelService.ShowPopupAsync("Erreur : aucune donnée Blob");
 				return;
 			}
 

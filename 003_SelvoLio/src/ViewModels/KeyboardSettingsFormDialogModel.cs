@@ -430,7 +430,7 @@ namespace SelvoLio.ViewModels
 						// blob instead of reusing the locally modified store; on success the cache
 						// is replaced with the saved store.
 						ProductPageTraductionService.InvalidateCache();
-						_ = ViewModelService.ShowPopupAsync("ERREUR SAUVEGARDE TRADUCTIONS", 2000);
+						ViewModelService.ShowPopupAsync("ERREUR SAUVEGARDE TRADUCTIONS", 2000);
 					}
 					else
 					{

@@ -646,7 +646,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         pim.IsUnavailable = false;
     }
 
-    internal virtual async Task RefreshStockProperties(bool fresh)
+    internal virtual async Task RefreshStockProperties(bool fresh = false)
     {
         // The TotalQuantity notification is queued on the main thread and is not awaited before
         // the stock update.

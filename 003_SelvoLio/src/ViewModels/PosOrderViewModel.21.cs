@@ -49,7 +49,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         }
         // The stock refresh is started without awaiting it, so the method can return before the
         // stock figures are updated.
-        FireAndForget.Forget(RefreshStockProperties(bRefreshVisual: false), nameof(EditProductSet));
+        FireAndForget.Forget(RefreshStockProperties(false), nameof(EditProductSet));
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             // Totals are recalculated before the line models are rebuilt, so the cart shows the
             // amounts after the restore. The stock refresh is not awaited.
             ViewModelService.SalesOrderService.RefreshPropertiesOffline(PosContext.OpSalesOrder);
-            FireAndForget.Forget(RefreshStockProperties(bRefreshVisual: false), nameof(DeleteInternalAsync));
+            FireAndForget.Forget(RefreshStockProperties(false), nameof(DeleteInternalAsync));
             RefreshSalesOrderDetailModels();
         }
         catch (Exception ex)

@@ -448,7 +448,7 @@ namespace SelvoLio.ViewModels
             }
             // The popup is not awaited, so leaving the order is not held up on a failed release;
             // it runs only when the release failed or threw.
-            _ = ViewModelService.ShowPopupAsync(
+            ViewModelService.ShowPopupAsync(
                 BusinessContext.Current.CurrentLanguage == EAppLanguage.French
                     ? "Commande enregistrée, mais non libérée : la rouvrir la libérera."
                     : "Order saved but not released: reopening it will release it.", 2000, "#323232", "White");

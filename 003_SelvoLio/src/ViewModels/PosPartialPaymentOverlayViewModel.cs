@@ -163,7 +163,7 @@ namespace SelvoLio.ViewModels
             }
             else
             {
-                _ = ViewModelService.ShowPopupAsync("Expression invalide");
+                ViewModelService.ShowPopupAsync("Expression invalide");
             }
         }
 

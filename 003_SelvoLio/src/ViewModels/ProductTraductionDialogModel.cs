@@ -214,7 +214,7 @@ namespace SelvoLio.ViewModels
 				},
 				(errorMessage, error) =>
 				{
-					_ = ViewModelService.ShowPopupAsync("Erreur de sauvegarde :" + (errorMessage ?? "Erreur inconnue"), 2000, "#323232", "White");
+					ViewModelService.ShowPopupAsync("Erreur de sauvegarde :" + (errorMessage ?? "Erreur inconnue"), 2000, "#323232", "White");
 				},
 					false,
 					"Sauvegarde du produit..."
@@ -270,7 +270,7 @@ namespace SelvoLio.ViewModels
 						// On failure the cache is dropped so the next GetCachedStore reloads from
 						// the server instead of keeping unsaved edits as if they were stored.
 						ProductTraductionService.InvalidateCache();
-						_ = ViewModelService.ShowPopupAsync("ERREUR SAUVEGARDE TRADUCTIONS", 2000, "#323232", "White");
+						ViewModelService.ShowPopupAsync("ERREUR SAUVEGARDE TRADUCTIONS", 2000, "#323232", "White");
 					}
 				});
 			});

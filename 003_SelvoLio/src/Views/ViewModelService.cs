@@ -420,6 +420,10 @@ public class ViewModelService : CommonDialogService
 
     }
 
+    // Saisie d'un nombre en clair (pas de code masqué).
+    public Task<double?> AskNumberAsync(string title, string message, string initialValue, bool withDecimalChar = false, bool withMinusChar = false)
+        => AskNumberAsync(title, message, initialValue, withDecimalChar, withMinusChar, isPassword: false);
+
     // Information sans suite : l'appelant n'attend pas la réponse.
     public Task ShowInfoDialog(string title, string message, string textValid = "OK") => ShowInfoDialog(title, message, textValid, null);
 
