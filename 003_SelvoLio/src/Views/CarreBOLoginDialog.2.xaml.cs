@@ -47,7 +47,7 @@ public partial class CarreBOLoginDialog : ContentPage
         };
         // The AppThemeBinding switches the close icon between black on the light theme and white
         // on the dark theme, so it stays visible when the system theme changes at runtime.
-        icon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+        icon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
         // BaseResourceKey resolves HeaderButtonStyle dynamically from resources, so this style
         // only inherits those setters once that key is present in scope.
@@ -63,7 +63,7 @@ public partial class CarreBOLoginDialog : ContentPage
     {
         var style = new Style(typeof(Grid));
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         return style;
@@ -74,11 +74,11 @@ public partial class CarreBOLoginDialog : ContentPage
     /// for these command bindings to resolve.
     /// </summary>
     private static BindingBase CreateDisplayViewModelNameCommandBinding() =>
-        Binding.Create(static (CarreBOLoginDialogModel vm) => vm.DisplayViewModelNameCommand);
+        new Binding(nameof(CarreBOLoginDialogModel.DisplayViewModelNameCommand));
 
     private static BindingBase CreateCancelCommandBinding() =>
-        Binding.Create(static (CarreBOLoginDialogModel vm) => vm.CancelCommand);
+        new Binding(nameof(CarreBOLoginDialogModel.CancelCommand));
 
     private static BindingBase CreateValidCommandBinding() =>
-        Binding.Create(static (CarreBOLoginDialogModel vm) => vm.ValidCommand);
+        new Binding(nameof(CarreBOLoginDialogModel.ValidCommand));
 }

@@ -12,10 +12,6 @@ namespace SelvoLio.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class DeviceInfoView : ContentPage
 {
-    public DeviceInfoView()
-    {
-        InitializeComponent();
-    }
 
     /// <summary>
     /// Builds a typed binding rooted at DeviceInfoViewModel; a null setter leaves the binding
@@ -133,7 +129,7 @@ public partial class DeviceInfoView : ContentPage
     {
         var style = new Style(typeof(Grid));
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0d) });
         style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
         style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
         return style;

@@ -65,7 +65,7 @@ public partial class FontSizeSettingsDialog : ContentPage
 		borderStyle.Setters.Add(new Setter
 		{
 			Property = Border.StrokeProperty,
-			Value = new AppThemeBinding { Light = borderStroke, Dark = borderStroke }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = borderStroke, Dark = borderStroke })
 		});
 		borderStyle.Setters.Add(new Setter
 		{
@@ -77,13 +77,13 @@ public partial class FontSizeSettingsDialog : ContentPage
 		borderStyle.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding { Light = GetResourceValue("White"), Dark = GetResourceValue("Gray900") }
+			Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = GetResourceValue("White"), Dark = GetResourceValue("Gray900") })
 		});
 		Resources["DialogBorderStyle"] = borderStyle;
 
 		var gridStyle = new Style(typeof(Grid));
 		gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-		gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+		gridStyle.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
 		gridStyle.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
 		gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
 		Resources["DialogGridStyle"] = gridStyle;
