@@ -16,5 +16,7 @@ namespace Brimera.Objects
         New,
         [EnumMember]
         Disconnect,
+        // The name the till gives to staying in sales mode: a new order of the same type opens.
+        SalesMode = New,
     }
 }

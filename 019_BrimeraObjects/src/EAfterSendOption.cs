@@ -13,5 +13,8 @@ namespace Brimera.Objects
         Note,
         [EnumMember]
         Prompt = 99,
+        // Names another version gives: no option, and asking at each send (the till offers Nothing or Note).
+        None = Nothing,
+        Choice = Prompt,
     }
 }

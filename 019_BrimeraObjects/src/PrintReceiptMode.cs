@@ -19,5 +19,9 @@ namespace Brimera.Objects
 
         public int Id { get; }
         public string Name { get; }
+
+        public static PrintReceiptMode GetById(int id) => System.Linq.Enumerable.FirstOrDefault(PrintReceiptModes, it => it.Id == id) ?? AUTO;
+
+        public static PrintReceiptMode GetByName(string name) => System.Linq.Enumerable.FirstOrDefault(PrintReceiptModes, it => it.Name == name);
     }
 }
