@@ -1,8 +1,8 @@
 // Stand-in for MAUI's platform host, Microsoft.Maui.MauiApplication, which exists only in the
 // platform builds of MAUI (no workload here). Run gives MAUI a UI thread and the Essentials the app
 // uses, builds the app through CreateMauiApp, makes it the current platform application, creates
-// its window and the shell's pages, serves the web views they hold on 127.0.0.1 (printing each
-// address), and blocks until the process is asked to stop.
+// its window and the shell's pages, starts the app and activates the window, serves the web views
+// they hold on 127.0.0.1 (printing each address), and blocks until the process is asked to stop.
 using Microsoft.AspNetCore.Components.WebView.Maui;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
@@ -31,7 +31,11 @@ public abstract class MauiApplication : IPlatformApplication
             IPlatformApplication.Current = this;
             Application = Services.GetService<IApplication>();
             var window = Application?.CreateWindow(new ActivationState(new MauiContext(Services)));
-            return ShownPages(window as Window).ToList();
+            var pages = ShownPages(window as Window).ToList();
+            // As a platform does once the window is on screen: the app starts (OnStart) and the window is activated.
+            window?.Created();
+            window?.Activated();
+            return pages;
         });
         foreach (var page in pages)
         {
