@@ -393,8 +393,6 @@ namespace SelvoLio.Models
         {
             _CurrentPriceType = priceType;
             OnPropertyChanged(nameof(CurrentPriceType));
-            OnPropertyChanged(nameof(DisplayedPriceType));
-            OnPropertyChanged(nameof(IsStandardPriceType));
         }
 
         int _CurrentPriceType;

@@ -209,7 +209,7 @@ public sealed class HubSalesQueue
         {
             case 0:
                 // Reçu : la vente part dans le journal local comme les ventes live.
-                _SalesDocumentStore.Save(sale, received);
+                _SalesDocumentStore.Save(sale, received, null);
                 Delete(item);
                 break;
             // 1 / 7 : caisse atteinte, le ticket est à relire
@@ -242,7 +242,7 @@ public sealed class HubSalesQueue
         }
         // The stored document is built from the register's copy of the order, not from the posted
         // response.
-        _SalesDocumentStore.Save(item.Sale, new SalesOrderMobileObject { SalesOrder = result.Data });
+        _SalesDocumentStore.Save(item.Sale, new SalesOrderMobileObject { SalesOrder = result.Data }, null);
         Delete(item);
     }
 

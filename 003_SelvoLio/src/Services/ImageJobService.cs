@@ -375,7 +375,7 @@ public class ImageJobService : IImageJobService
     {
         try
         {
-            var result = await _AIService.DescribeImageAsync(imageBytes, cancellationToken: cancellationToken);
+            var result = await _AIService.DescribeImageAsync(imageBytes, null, cancellationToken: cancellationToken);
             // A null result counts as no description and is not counted as a failure.
             if (result == null)
             {
@@ -444,7 +444,7 @@ public class ImageJobService : IImageJobService
             }
 
             // Enregistrement distant puis copie locale.
-            var saveResult = await _BlobDataService.SaveBlobDataApiAsync(blobData, overrideData: true);
+            var saveResult = await _BlobDataService.SaveBlobDataApiAsync(blobData);
             // The local copy is written only after the server accepted the save, so the local
             // cache never shows an image the server rejected.
             if (saveResult.IsSuccess)

@@ -220,7 +220,7 @@ public sealed class KioskPackageService( BlobDataService blobDataService,
                 // is saved with its data.
                 var saved = item.Category == "KioskConfig"
                     ? await _BlobDataService.SaveKioskConfigBlobDataApiAsync( blob )
-                    : await _BlobDataService.SaveBlobDataApiAsync( blob, saveData: true );
+                    : await _BlobDataService.SaveBlobDataApiAsync( blob );
 
                 // Only successful saves are counted. A failed save adds its message and does not
                 // stop the remaining items.
