@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls;
 
 namespace SelvoLio.Views;
 
-[XamlCompilation(XamlCompilationOptions.Skip)]
 public partial class BOGroupHomeView : Microsoft.Maui.Controls.ContentPage
 {
 }

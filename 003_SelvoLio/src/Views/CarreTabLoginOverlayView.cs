@@ -15,8 +15,6 @@ using global::Microsoft.Maui.Controls.Xaml;
 using global::SelvoLio.ViewModels;
 namespace SelvoLio.Views
 {
-	[global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Views\\Common\\Overlays\\CarreTabLoginOverlayView.xaml")]
-	[global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Maui.Controls.SourceGen, Version=11.0.0.0, Culture=neutral, PublicKeyToken=null", "11.0.0.0")]
 	[global::WinRT.WinRTExposedTypeAttribute(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_Views_CreditCartTransactionFormDialogWinRTTypeDetails))]
 	[global::WinRT.WinRTRuntimeClassNameAttribute("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]

@@ -2,17 +2,6 @@ using Microsoft.Maui.Controls;
 namespace SelvoLio.Views;
 public partial class CashCounterView : global::Microsoft.Maui.Controls.ContentPage
 {
-	Microsoft.Maui.Controls.Style CreateBorderStyle() {
-		var __style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Border));
-		// The colors are read from Resources when the style is built, so a missing or non-Color
-		// entry fails here with a lookup or cast exception.
-		var strokeColor = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {Light = (global::Microsoft.Maui.Graphics.Color)Resources["Gray200"], Dark = (global::Microsoft.Maui.Graphics.Color)Resources["Gray500"]});
-		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Border.StrokeProperty, Value = strokeColor});
-		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Border.StrokeShapeProperty, Value = new global::Microsoft.Maui.Controls.Shapes.StrokeShapeTypeConverter().ConvertFromInvariantString("Rectangle") as global::Microsoft.Maui.Graphics.IShape});
-		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.View.MarginProperty, Value = new global::Microsoft.Maui.Thickness(0.0)});
-		__style.Setters.Add(new global::Microsoft.Maui.Controls.Setter {Property = global::Microsoft.Maui.Controls.Border.StrokeThicknessProperty, Value = (global::System.Double)1.0});
-		return __style;
-	}
 
 	Microsoft.Maui.Controls.Style CreatePageStyle() {
 		var __style = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Page));

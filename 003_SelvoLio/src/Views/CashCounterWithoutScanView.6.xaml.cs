@@ -2,56 +2,6 @@ namespace SelvoLio.Views {
 
     public partial class CashCounterWithoutScanView : global::Microsoft.Maui.Controls.ContentPage {
         private sealed partial class StyleFactory {
-            internal object CreateBorderStyle() {
-                global::Microsoft.Maui.Controls.Style borderStyle=new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Border));
-                // Both stroke colors come from the same resource key, so the border outline does
-                // not change when the app theme switches; only the background below follows the
-                // theme.
-                global::Microsoft.Maui.Graphics.Color strokeLight=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray200"];
-                global::Microsoft.Maui.Graphics.Color strokeDark=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Gray200"];
-                // AppThemeBinding picks Light or Dark from the current app theme and updates again
-                // when the theme changes at run time.
-                global::Microsoft.Maui.Controls.BindingBase strokeColor=AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-                    Light=strokeLight,
-                    Dark=strokeDark
-                });
-                borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter{
-                    Property = global::Microsoft.Maui.Controls.Border.StrokeProperty,
-                    Value = strokeColor
-                });
-                // The same RoundRectangle instance becomes the value of the StrokeShape setter, so
-                // every border that uses this style receives that one shape object.
-                global::Microsoft.Maui.Controls.Shapes.RoundRectangle strokeShape=new global::Microsoft.Maui.Controls.Shapes.RoundRectangle();
-                // A uniform radius of 5 rounds all four corners equally.
-                strokeShape.SetValue(global::Microsoft.Maui.Controls.Shapes.RoundRectangle.CornerRadiusProperty, new global::Microsoft.Maui.CornerRadius(5.0));
-                borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter{
-                    Property = global::Microsoft.Maui.Controls.Border.StrokeShapeProperty,
-                    Value = strokeShape
-                });
-                // Zero margin and a 1.0 stroke keep neighbouring framed panels edge to edge,
-                // separated only by a one-unit outline.
-                borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter{
-                    Property = global::Microsoft.Maui.Controls.View.MarginProperty,
-                    Value = new global::Microsoft.Maui.Thickness(0.0)
-                });
-                borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter{
-                    Property = global::Microsoft.Maui.Controls.Border.StrokeThicknessProperty,
-                    Value = 1.0
-                });
-                // The frame fill is White in the light theme and Black in the dark theme, so it
-                // stands out against the grid's Gray050 and Gray750.
-                global::Microsoft.Maui.Graphics.Color backgroundLight=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["White"];
-                global::Microsoft.Maui.Graphics.Color backgroundDark=(global::Microsoft.Maui.Graphics.Color)((global::Microsoft.Maui.Controls.VisualElement)__root).Resources["Black"];
-                global::Microsoft.Maui.Controls.BindingBase backgroundColor=AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-                    Light=backgroundLight,
-                    Dark=backgroundDark
-                });
-                borderStyle.Setters.Add(new global::Microsoft.Maui.Controls.Setter{
-                    Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,
-                    Value = backgroundColor
-                });
-                return borderStyle;
-            }
             /// <summary>
             /// Builds an implicit-looking style for Grid with no margin and no padding, so content
             /// sits flush with the grid's edges.

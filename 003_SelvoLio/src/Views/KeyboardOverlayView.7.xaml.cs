@@ -5,7 +5,6 @@ using CommunityToolkit.Mvvm.Messaging;
 
 namespace SelvoLio.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class KeyboardOverlayView : ContentView
 {
     public KeyboardOverlayView()

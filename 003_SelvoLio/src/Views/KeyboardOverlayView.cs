@@ -1,6 +1,5 @@
 namespace SelvoLio.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class KeyboardOverlayView : ContentView
 {
 }

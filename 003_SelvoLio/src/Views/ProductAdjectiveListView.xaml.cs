@@ -12,14 +12,6 @@ public partial class ProductAdjectiveListView : ContentPage
         viewModel.Loaded();
     }
 
-    private void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
-    {
-        if (sender is CollectionView collectionView)
-        {
-            this.ScrollToSelectedItem(collectionView);
-        }
-    }
-
     private void ScrollToSelectedItem(CollectionView collectionView)
     {
         try

@@ -4,7 +4,6 @@ using Microsoft.Maui.Graphics;
 
 namespace SelvoLio.Views;
 
-[XamlCompilation(XamlCompilationOptions.Skip)]
 public partial class TextItemsOverlayView : ContentView
 {
     public TextItemsOverlayView()

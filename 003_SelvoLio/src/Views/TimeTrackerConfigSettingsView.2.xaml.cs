@@ -8,21 +8,6 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 {
 	private sealed partial class bso
 	{
-		internal object CreateEntryStyle()
-		{
-			var style = new Style(typeof(Entry));
-			style.Setters.Add(new Setter { Property = Entry.FontFamilyProperty, Value = "OpenSansRegular" });
-			style.Setters.Add(new Setter
-			{
-				Property = Entry.FontSizeProperty,
-				Value = (double)new OnIdiom<double> { Default = double0, Phone = double1, Tablet = double0 }
-			});
-			style.Setters.Add(new Setter { Property = Entry.HorizontalTextAlignmentProperty, Value = TextAlignment.Start });
-			style.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 50d });
-			// All four sides are zero.
-			style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d, 0d, 0d, 0d) });
-			return style;
-		}
 
 		internal object CreateLabelStyle()
 		{

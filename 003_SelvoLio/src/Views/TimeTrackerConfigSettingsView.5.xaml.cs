@@ -6,7 +6,6 @@ using Microsoft.Maui.Graphics;
 
 namespace SelvoLio.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class TimeTrackerConfigSettingsView : ContentPage
 {
     private Style CreateReadOnlyEntryStyle()

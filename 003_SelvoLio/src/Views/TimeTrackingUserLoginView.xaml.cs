@@ -27,7 +27,6 @@ using SelvoLio.AppManager;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Devices;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class TimeTrackingUserLoginView : ContentPage
 {
     #region ====================================================    CONSTRUCTOR    =========================================================

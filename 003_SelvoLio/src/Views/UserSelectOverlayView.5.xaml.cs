@@ -7,32 +7,6 @@ namespace SelvoLio.Views
 {
     public partial class UserSelectOverlayView : global::Microsoft.Maui.Controls.ContentView
     {
-        /// <summary>
-        /// Colours are added before the styles because ThemeColor reads them from this.Resources by
-        /// key; adding a style first would throw KeyNotFoundException.
-        /// </summary>
-        private void InitializeComponent()
-        {
-            var resourceDictionary = this.Resources;
-
-            resourceDictionary.Add("ToLowerCaseConverter", new global::SelvoLio.Converters.ToLowerCaseConverter());
-
-            resourceDictionary.Add("Gray300", new global::Microsoft.Maui.Graphics.Color(0.6745098f, 0.6745098f, 0.6745098f, 1f));
-            resourceDictionary.Add("Gray600", new global::Microsoft.Maui.Graphics.Color(0.2509804f, 0.2509804f, 0.2509804f, 1f));
-            resourceDictionary.Add("Gray900", new global::Microsoft.Maui.Graphics.Color(0.12941177f, 0.12941177f, 0.12941177f, 1f));
-            resourceDictionary.Add("White", global::Microsoft.Maui.Graphics.Colors.White);
-            resourceDictionary.Add("Gray200", new global::Microsoft.Maui.Graphics.Color(0.78431374f, 0.78431374f, 0.78431374f, 1f));
-            resourceDictionary.Add("Gray500", new global::Microsoft.Maui.Graphics.Color(0.43137255f, 0.43137255f, 0.43137255f, 1f));
-            resourceDictionary.Add("Black", global::Microsoft.Maui.Graphics.Colors.Black);
-            resourceDictionary.Add("Gray100", new global::Microsoft.Maui.Graphics.Color(0.88235295f, 0.88235295f, 0.88235295f, 1f));
-            resourceDictionary.Add("Gray400", new global::Microsoft.Maui.Graphics.Color(0.5686275f, 0.5686275f, 0.5686275f, 1f));
-            resourceDictionary.Add("Gray950", new global::Microsoft.Maui.Graphics.Color(0.078431375f, 0.078431375f, 0.078431375f, 1f));
-            resourceDictionary.Add("ShadowColor", new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.2509804f));
-            resourceDictionary.Add("Gray025", new global::Microsoft.Maui.Graphics.Color(0.972549f, 0.972549f, 0.972549f, 1f));
-
-            resourceDictionary.Add(CreateBorderStyle());
-            resourceDictionary.Add(CreateGridStyle());
-        }
 
         /// <summary>
         /// Both keys must already be in this.Resources and hold a Color, otherwise the indexer

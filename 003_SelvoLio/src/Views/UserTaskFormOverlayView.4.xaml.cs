@@ -4,7 +4,6 @@ using SelvoLio.Converters;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Graphics;
 
-[XamlCompilation(XamlCompilationOptions.Skip)]
 public partial class UserTaskFormOverlayView : ContentView
 {
 	public UserTaskFormOverlayView()

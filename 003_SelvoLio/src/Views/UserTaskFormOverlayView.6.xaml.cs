@@ -4,7 +4,6 @@ using Microsoft.Maui.Devices;
 
 namespace SelvoLio.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class UserTaskFormOverlayView : ContentView
 {
     private Style CreateTitleLabelStyle()

@@ -4,8 +4,6 @@ using Microsoft.Maui.Graphics;
 
 namespace SelvoLio.Views;
 
-[Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
-[global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Views\\TimeTracking\\UserTaskFormOverlayView.xaml")]
 public partial class UserTaskFormOverlayView : global::Microsoft.Maui.Controls.ContentView
 {
 
