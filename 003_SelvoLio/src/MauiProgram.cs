@@ -195,6 +195,7 @@ public static class MauiProgram
         services.AddSingleton<IDialogService, DialogService>();
         services.AddSingleton<IHardwareService, HardwareService>();
         services.AddSingleton<IPrinterService, PrinterService>();
+        services.AddSingleton<IPrinterDiscoveryService, PrinterDiscoveryService>();
         services.AddSingleton<IUniversalRequestProvider, UniversalRequestProvider>();
         services.AddSingleton<IQnABotRequestProvider, QnABotRequestProvider>();
         services.AddSingleton<MessageProcessor>();
@@ -219,6 +220,7 @@ public static class MauiProgram
         services.AddSingleton<MachineService>();
         services.AddSingleton<PadDialogHost>();
         services.AddSingleton<CommonDialogService>();
+        services.AddSingleton<MauiUserPermissions>();
         services.AddSingleton<ViewModelService>();
         services.AddSingleton<PdfServiceForTimeTrackingManager>();
         services.AddBusinessServicesSingleton();
