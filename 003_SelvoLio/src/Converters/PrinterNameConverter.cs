@@ -123,18 +123,18 @@ public class PrinterNameConverter : IValueConverter
     {
         return 
         [
-            new() { Tag = EPrintLocation.CUISINE1, Name = PrintLocation.CUISINE1.DisplayName},
-            new() { Tag = EPrintLocation.CUISINE2, Name = PrintLocation.CUISINE2.DisplayName },
-            new() { Tag = EPrintLocation.CUISINE3, Name = PrintLocation.CUISINE3.DisplayName },
-            new() { Tag = EPrintLocation.CUISINE4, Name = PrintLocation.CUISINE4.DisplayName },
-            new() { Tag = EPrintLocation.BAR1, Name = PrintLocation.BAR1.DisplayName },
-            new() { Tag = EPrintLocation.BAR2, Name = PrintLocation.BAR2.DisplayName },
-            new() { Tag = EPrintLocation.BAR3, Name = PrintLocation.BAR3.DisplayName },
-            new() { Tag = EPrintLocation.BAR4, Name = PrintLocation.BAR4.DisplayName },
-            new() { Tag = EPrintLocation.PREPA1, Name = PrintLocation.PREPA1.DisplayName },
-            new() { Tag = EPrintLocation.PREPA2, Name = PrintLocation.PREPA2.DisplayName },
-            new() { Tag = EPrintLocation.PREPA3, Name = PrintLocation.PREPA3.DisplayName },
-            new() { Tag = EPrintLocation.PREPA4, Name = PrintLocation.PREPA4.DisplayName }
+            new() { Tag = EPrintLocation.KitchenPrinter1, Name = PrintLocation.CUISINE1.DisplayName},
+            new() { Tag = EPrintLocation.KitchenPrinter2, Name = PrintLocation.CUISINE2.DisplayName },
+            new() { Tag = EPrintLocation.KitchenPrinter3, Name = PrintLocation.CUISINE3.DisplayName },
+            new() { Tag = EPrintLocation.KitchenPrinter4, Name = PrintLocation.CUISINE4.DisplayName },
+            new() { Tag = EPrintLocation.BarPrinter1, Name = PrintLocation.BAR1.DisplayName },
+            new() { Tag = EPrintLocation.BarPrinter2, Name = PrintLocation.BAR2.DisplayName },
+            new() { Tag = EPrintLocation.BarPrinter3, Name = PrintLocation.BAR3.DisplayName },
+            new() { Tag = EPrintLocation.BarPrinter4, Name = PrintLocation.BAR4.DisplayName },
+            new() { Tag = EPrintLocation.PrepaPrinter1, Name = PrintLocation.PREPA1.DisplayName },
+            new() { Tag = EPrintLocation.PrepaPrinter2, Name = PrintLocation.PREPA2.DisplayName },
+            new() { Tag = EPrintLocation.PrepaPrinter3, Name = PrintLocation.PREPA3.DisplayName },
+            new() { Tag = EPrintLocation.PrepaPrinter4, Name = PrintLocation.PREPA4.DisplayName }
         ];
     }
 
@@ -146,19 +146,19 @@ public class PrinterNameConverter : IValueConverter
     {
         return
         [
-            new() { Value = EPrintLocation.AUCUNE.ToString(), Tag = EPrintLocation.AUCUNE, Name = "AUCUNE" },
-            new() { Value = EPrintLocation.CUISINE1.ToString(), Tag = EPrintLocation.CUISINE1, Name = PrintLocation.CUISINE1.DisplayName },
-            new() { Value = EPrintLocation.CUISINE2.ToString(), Tag = EPrintLocation.CUISINE2, Name = PrintLocation.CUISINE2.DisplayName },
-            new() { Value = EPrintLocation.CUISINE3.ToString(), Tag = EPrintLocation.CUISINE3, Name = PrintLocation.CUISINE3.DisplayName },
-            new() { Value = EPrintLocation.CUISINE4.ToString(), Tag = EPrintLocation.CUISINE4, Name = PrintLocation.CUISINE4.DisplayName },
-            new() { Value = EPrintLocation.BAR1.ToString(), Tag = EPrintLocation.BAR1, Name = PrintLocation.BAR1.DisplayName },
-            new() { Value = EPrintLocation.BAR2.ToString(), Tag = EPrintLocation.BAR2, Name = PrintLocation.BAR2.DisplayName },
-            new() { Value = EPrintLocation.BAR3.ToString(), Tag = EPrintLocation.BAR3, Name = PrintLocation.BAR3.DisplayName },
-            new() { Value = EPrintLocation.BAR4.ToString(), Tag = EPrintLocation.BAR4, Name = PrintLocation.BAR4.DisplayName },
-            new() { Value = EPrintLocation.PREPA1.ToString(), Tag = EPrintLocation.PREPA1, Name = PrintLocation.PREPA1.DisplayName },
-            new() { Value = EPrintLocation.PREPA2.ToString(), Tag = EPrintLocation.PREPA2, Name = PrintLocation.PREPA2.DisplayName },
-            new() { Value = EPrintLocation.PREPA3.ToString(), Tag = EPrintLocation.PREPA3, Name = PrintLocation.PREPA3.DisplayName },
-            new() { Value = EPrintLocation.PREPA4.ToString(), Tag = EPrintLocation.PREPA4, Name = PrintLocation.PREPA4.DisplayName }
+            new() { Value = EPrintLocation.None.ToString(), Tag = EPrintLocation.None, Name = "AUCUNE" },
+            new() { Value = EPrintLocation.KitchenPrinter1.ToString(), Tag = EPrintLocation.KitchenPrinter1, Name = PrintLocation.CUISINE1.DisplayName },
+            new() { Value = EPrintLocation.KitchenPrinter2.ToString(), Tag = EPrintLocation.KitchenPrinter2, Name = PrintLocation.CUISINE2.DisplayName },
+            new() { Value = EPrintLocation.KitchenPrinter3.ToString(), Tag = EPrintLocation.KitchenPrinter3, Name = PrintLocation.CUISINE3.DisplayName },
+            new() { Value = EPrintLocation.KitchenPrinter4.ToString(), Tag = EPrintLocation.KitchenPrinter4, Name = PrintLocation.CUISINE4.DisplayName },
+            new() { Value = EPrintLocation.BarPrinter1.ToString(), Tag = EPrintLocation.BarPrinter1, Name = PrintLocation.BAR1.DisplayName },
+            new() { Value = EPrintLocation.BarPrinter2.ToString(), Tag = EPrintLocation.BarPrinter2, Name = PrintLocation.BAR2.DisplayName },
+            new() { Value = EPrintLocation.BarPrinter3.ToString(), Tag = EPrintLocation.BarPrinter3, Name = PrintLocation.BAR3.DisplayName },
+            new() { Value = EPrintLocation.BarPrinter4.ToString(), Tag = EPrintLocation.BarPrinter4, Name = PrintLocation.BAR4.DisplayName },
+            new() { Value = EPrintLocation.PrepaPrinter1.ToString(), Tag = EPrintLocation.PrepaPrinter1, Name = PrintLocation.PREPA1.DisplayName },
+            new() { Value = EPrintLocation.PrepaPrinter2.ToString(), Tag = EPrintLocation.PrepaPrinter2, Name = PrintLocation.PREPA2.DisplayName },
+            new() { Value = EPrintLocation.PrepaPrinter3.ToString(), Tag = EPrintLocation.PrepaPrinter3, Name = PrintLocation.PREPA3.DisplayName },
+            new() { Value = EPrintLocation.PrepaPrinter4.ToString(), Tag = EPrintLocation.PrepaPrinter4, Name = PrintLocation.PREPA4.DisplayName }
         ];
     }
 
@@ -167,7 +167,7 @@ public class PrinterNameConverter : IValueConverter
         // Null and empty keys are returned as they are, so a null key stays null.
         if (string.IsNullOrEmpty(key)) return key;
         // AUCUNE means no printer and shows as blank.
-        if (key == EPrintLocation.AUCUNE.ToString()) return string.Empty;
+        if (key == EPrintLocation.None.ToString()) return string.Empty;
 
         // Gère les valeurs composites séparées par virgule, ex: "CUISINE1, BAR2"
         if (key.Contains(","))
