@@ -26,5 +26,6 @@ public class StylesDictionaryTests
         Assert.Contains(form.Setters, s => s.Property == Border.StrokeThicknessProperty && Equals(s.Value, 1d));
         Assert.Equal("HeaderButtonStyle", ((Style)styles["HeaderCloseButtonStyle"]).BaseResourceKey);
         Assert.Same(app.Resources["HeaderGridStyle"], ((Style)styles["PageHeaderGridStyle"]).BasedOn);
+        Assert.Same(styles["TransparentButton"], ((Style)styles["InnerSelectButtonStyle"]).BasedOn);
     }
 }

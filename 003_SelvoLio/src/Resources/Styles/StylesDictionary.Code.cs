@@ -58,6 +58,9 @@ public partial class StylesDictionary
         // Keyed styles.
         Add("FormBorderStyle", gr.jsq());
         Add("TransparentButton", CreateTransparentButtonStyle());
+        Add("InnerSelectButtonStyle", gr.CreateDropDownButtonStyle());
+        Add("OutlinedButtonStyle", new ButtonStyleFactory().CreateOutlineButtonStyle());
+        Add("OkButtonStyle", gr.jtm());
         Add("TransparentImageButton", gr.CreateImageButtonStyle());
         Add("HeaderCloseButtonStyle", gr.CreateCloseButtonStyle());
         Add("HeaderGoBackwardButtonStyle", gr.CreateBackButtonStyle());
