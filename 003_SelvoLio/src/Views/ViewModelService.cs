@@ -91,6 +91,8 @@ public class ViewModelService : CommonDialogService
 
     public IPrinterService PrinterService => _PrinterService;
     public IServiceProvider ServiceProvider => _ServiceProvider;
+    public IPosRequestProvider PosRequestProvider => _ServiceProvider.GetRequiredService<IPosRequestProvider>();
+    public ICloudRequestProvider CloudRequestProvider => _ServiceProvider.GetRequiredService<ICloudRequestProvider>();
 
     // Surcharges de la navigation : ouverture dans l'hôte Blazor quand la
     // route y est prise en charge, sinon navigation standard.
@@ -418,9 +420,12 @@ public class ViewModelService : CommonDialogService
 
     }
 
+    // Information sans suite : l'appelant n'attend pas la réponse.
+    public Task ShowInfoDialog(string title, string message, string textValid = "OK") => ShowInfoDialog(title, message, textValid, null);
+
     public string GetStoreName()
     {
-        Configuration configuration = ConfigDataStore.GetConfigObject();
+        ConfigObject configuration = ConfigDataStore.GetConfigObject();
         // An empty string is returned when there are no business entities. The first entity is
         // used when there are several.
         return configuration.BusinessEntities.FirstOrDefault()?.DisplayName ?? string.Empty;
@@ -463,7 +468,7 @@ public class ViewModelService : CommonDialogService
         model.Close = _PadDialogHost.CloseHosted;
         // usePalette is false here, so no palette is applied for this panel. A refusal is only
         // logged: no XAML fallback exists and the caller is not told.
-        if (!_PadDialogHost.TryShowHosted(typeof(PadExtrasModal), () => model, _ => _PadDialogHost.CloseHosted(), usePalette: false))
+        if (!_PadDialogHost.TryShowHosted(typeof(PadExtrasModal), () => model, _ => _PadDialogHost.CloseHosted()))
         {
             Logger.LogWarning("[Suppléments] Écran non affiché : {Reasons}", _PadDialogHost.CannotTakeReasons());
         }
@@ -483,8 +488,7 @@ public class ViewModelService : CommonDialogService
                 vm.Loaded();
                 return vm;
             },
-            fontSize => fontSize.CancelCommand.Execute(null),
-            usePalette: true))
+            fontSize => fontSize.CancelCommand.Execute(null)))
         {
             // The XAML dialog receives the callback through its constructor, not through
             // vm.Callback.
@@ -623,7 +627,7 @@ public class ViewModelService : CommonDialogService
                                                            , colorPalette
                                                            , startScanning
                                                            , localPairingOnly
-                                                           , attachNativeScan: true);
+                                                           , nativeScanOverlay: true);
 
                 // Scanning starts only after the panel is shown, so a scan result always has a
                 // visible panel to land in.
@@ -700,8 +704,7 @@ public class ViewModelService : CommonDialogService
                         callback?.Invoke(dialogResult, color);
                     }
                 },
-                selector => selector.Callback?.Invoke(false, null),
-                usePalette: false))
+                selector => selector.Callback?.Invoke(false, null)))
             {
                 return Task.CompletedTask;
             }
@@ -732,7 +735,7 @@ public class ViewModelService : CommonDialogService
         // Sans édition manuelle : choix parmi les palettes prédéfinies.
         if (!allowManualColorEdit && _PadDialogHost.CanTake)
         {
-            string[] paletteNames = ColorPalette.AvailablePaletteNames;
+            string[] paletteNames = ColorPalette.AvailablePaletteNames.ToArray();
             // The current palette name is the preselected value, and the user picks one of the
             // available names.
             return ShowChoiceOverlayAsync($"{title} / Color palette", null, colorPalette.Name,
@@ -767,8 +770,7 @@ public class ViewModelService : CommonDialogService
                     _PadDialogHost.CloseHosted();
                     callback?.Invoke(dialogResult);
                 }, allowManualColorEdit),
-                palette => palette.Callback?.Invoke(true),
-                usePalette: false))
+                palette => palette.Callback?.Invoke(true)))
             {
                 return Task.CompletedTask;
             }
@@ -881,7 +883,7 @@ public class ViewModelService : CommonDialogService
     {
         // The route name is passed to ShowInPadHostAsync. The lambda returns whether the host took
         // the panel, and the last lambda reports a failure as (false, null).
-        return ShowInPadHostAsync(nameof(EBoModalRoute.Adjective),
+        return ShowInPadHostAsync("Adjective",
             () => _PadDialogHost.CanTakeAdjective
                   && _PadDialogHost.TryShowAdjective(new PosDetailAdjectiveOverlayViewModel(this
                                                                                             , posContext
@@ -928,7 +930,7 @@ public class ViewModelService : CommonDialogService
         _PadDialogHost.UsePalette(colorPalette);
         // There is no separate capacity check here: TryShowComment alone decides, and a refusal
         // ends as (false, null).
-        return ShowInPadHostAsync(nameof(EBoModalRoute.Comment),
+        return ShowInPadHostAsync("Comment",
             () => _PadDialogHost.TryShowComment(new PosCommentOverlayViewModel(
                 this,
                 posContext,
@@ -951,17 +953,18 @@ public class ViewModelService : CommonDialogService
         , ColorPalette? colorPalette, IReadOnlyList<string> requiredCategories, bool isFreeMode)
     {
         _PadDialogHost.UsePalette(colorPalette);
-        return ShowInPadHostAsync(nameof(EBoModalRoute.Comment),
+        return ShowInPadHostAsync("Comment",
             () => _PadDialogHost.TryShowComment(new PosCommentOverlayViewModel(
                 this,
                 posContext,
                 posAppearanceConfig,
                 salesOrderDetail,
                 product,
+                callback: null,
                 requiredCategories: requiredCategories,
                 isFreeMode: isFreeMode,
                 unitCount: unitCount,
-                commentTabsCallback: (result, sets) =>
+                linesCallback: (result, sets) =>
                 {
                     // Single and per-unit comments share the same hosted comment slot.
                     _PadDialogHost.CloseComment();
@@ -976,7 +979,7 @@ public class ViewModelService : CommonDialogService
     /// </summary>
     public Task ShowPosDetailModifierOverlayAsync(PosContext posContext, PosAppearanceConfig posAppearanceConfig, AddSalesOrderDetailInfo addInfo, Product product, Action<bool, AddSalesOrderDetailInfo?> callback, ColorPalette? colorPalette = null, decimal? parentFormulaTotal = null)
     {
-        return ShowInPadHostAsync(nameof(EBoModalRoute.Modifier),
+        return ShowInPadHostAsync("Modifier",
             () => _PadDialogHost.CanTakeModifier
                   && _PadDialogHost.TryShowModifier(new PosDetailModifierOverlayViewModel(this
                                                                                           , posContext
@@ -1027,7 +1030,7 @@ public class ViewModelService : CommonDialogService
                 , fr
                     ? "Un devis ne s'encaisse pas. Transformez-le en commande (acompte) depuis la liste des devis de la caisse."
                     : "A quotation cannot be paid. Turn it into an order (deposit) from the quotation list on the till."
-                , null, "OK", null, posAppearanceConfig?.General?.Palette, autoCloseDelay: 0, message2AutoSize: true);
+                , null, "OK", null, posAppearanceConfig?.General?.Palette, autoSeconds: 0);
             // The callback is called directly, without the null check used elsewhere, so a null
             // callback throws here.
             callback(false);
@@ -1041,7 +1044,7 @@ public class ViewModelService : CommonDialogService
             await ShowMessageBoxOverlayAsync(MessageBoxType.Warning
                 , fr ? "Remboursement non autorisé" : "Refund not allowed"
                 , fr ? "Ce ticket a un total négatif. Le parcours Pad/Tab ne réalise ni remboursement ni émission d'avoir." : "This order has a negative total. The Pad/Tab flow does not perform refunds or issue credit notes."
-                , null, "OK", null, posAppearanceConfig?.General?.Palette, autoCloseDelay: 0, message2AutoSize: true);
+                , null, "OK", null, posAppearanceConfig?.General?.Palette, autoSeconds: 0);
             callback(false);
             return;
         }
@@ -1064,7 +1067,7 @@ public class ViewModelService : CommonDialogService
                       _ = vm.PayWithScannedCodeAsync(scannedBarCode);
                   }
                   return true;
-              });
+              }, null);
     }
 
     // Variante await.
@@ -1089,7 +1092,7 @@ public class ViewModelService : CommonDialogService
                   {
                       _PadDialogHost.ClosePaymentSplit();
                       callback?.Invoke(result);
-                  })));
+                  })), null);
     }
 
     // Variante await.
@@ -1108,13 +1111,13 @@ public class ViewModelService : CommonDialogService
     {
         // Same pattern with no failure action. cashInBehind is passed to the view model, with true
         // as the default.
-        return ShowInPadHostAsync(nameof(EBoModalRoute.OrderSplit),
+        return ShowInPadHostAsync("OrderSplit",
             () => _PadDialogHost.CanTakeOrderSplit
                   && _PadDialogHost.TryShowOrderSplit(new PosOrderSplitOverlayViewModel(this, opSalesOrder, posContext, posAppearanceConfig, result =>
                   {
                       _PadDialogHost.CloseOrderSplit();
                       callback?.Invoke(result);
-                  }, cashInBehind)));
+                  }, cashInBehind)), null);
     }
 
     // Variante await.
@@ -1137,7 +1140,7 @@ public class ViewModelService : CommonDialogService
                   {
                       _PadDialogHost.ClosePartialPayment();
                       callback?.Invoke(success, amount, code);
-                  }, requireFullTarget)));
+                  }, requireFullTarget)), null);
     }
 
     // Variante await.
@@ -1183,8 +1186,7 @@ public class ViewModelService : CommonDialogService
                     _PadDialogHost.CloseHosted();
                     callback?.Invoke(result);
                 }, colorPalette),
-                resume => resume.CloseCommand.Execute(null),
-                usePalette: false))
+                resume => resume.CloseCommand.Execute(null)))
         {
             return Task.CompletedTask;
         }
@@ -1453,6 +1455,60 @@ public class ViewModelService : CommonDialogService
         return OpenDialogAsync(new SelectCategoryDialog { BindingContext = viewModel });
     }
 
+    // Sélection d'utilisateur : le panneau de sélection de la caisse (mêmes résultats que l'ancien dialogue :
+    // true et l'utilisateur, false à l'annulation, null/null pour revenir au choix précédent).
+    // The other arguments are taken for the callers' form; the panel has no setting for them.
+    public Task ShowUserSelectDialog(string title, string message, Action<bool?, User?> callback
+                                     , bool hideTypeSelection = false, bool hasHourCredit = false, bool hasVacationCredit = false
+                                     , bool isMultiSelection = false, bool showAllSimulationOption = false, bool excludeCurrentUser = false)
+    {
+        return ShowUserSelectOverlayAsync(new UserSelectOptions { Title = title, Message = message }, callback);
+    }
+
+    public Task ShowBlobDataSelectDialog(string blobDataCategory, Action<bool, BlobDataLine> callback)
+    {
+        var viewModel = new BlobDataSelectDialogModel(this, BlobDataService, blobDataCategory);
+        return OpenDialogAsync(new BlobDataSelectDialog(viewModel, callback));
+    }
+
+    // Ordre des pages du clavier.
+    public Task ShowReorderProductPage(string title, System.Collections.ObjectModel.ObservableCollection<ProductPage> productPages, Action<bool?> callback)
+    {
+        var viewModel = new ProductPageReorderDialogModel(this, title, productPages);
+        return OpenDialogAsync(new ProductPageReorderDialog(viewModel, callback));
+    }
+
+    // Édition d'une page du clavier ; le rappel reçoit la page, ou null quand elle a été supprimée.
+    public Task ShowEditProductPage(string title, ProductPageService productPageService, ProductPage productPage, Action<bool?, ProductPage> callback)
+    {
+        var viewModel = new KeyboardSettingsFormDialogModel(this, productPageService, BlobDataService, title, productPage);
+        return OpenDialogAsync(new KeyboardSettingsFormDialog(viewModel, callback));
+    }
+
+    // Menu d'une touche du clavier : le rappel dit quoi faire de la touche (EKeyMenu).
+    public Task ShowKeyMenuDialog(string title, string message, bool isKeyExisting, ProductItemHolder productItemHolder, ProductPage productPage
+                                  , Action<bool?, EKeyMenu, ProductItemHolder> callback)
+    {
+        var viewModel = new KeyMenuFormDialogModel(this, title, message, isKeyExisting, productItemHolder, productPage)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new KeyMenuFormDialog { BindingContext = viewModel });
+    }
+
+    // Choix de plusieurs noms : sourceItems à gauche, targetItems (déjà choisis) à droite.
+    // Without multiple selection a name moved to the right leaves the left list.
+    public Task ShowMultiSelectionListDialog(string title, string message, IEnumerable<string> sourceItems, IEnumerable<string> targetItems
+                                             , bool multipleSelect, bool isReOrderVisible, Action<bool?, List<string>?> callback
+                                             , int? maxSelectionCount = null)
+    {
+        var viewModel = new MultiSelectionListDialogModel(this, title, message, isReOrderVisible, sourceItems, targetItems, !multipleSelect, null, maxSelectionCount)
+        {
+            Callback = callback
+        };
+        return OpenDialogAsync(new MultiSelectionListDialog { BindingContext = viewModel });
+    }
+
     public Task ShowProductModifierOpeAdminDialog(string title, Product product, Action<bool, Product> callback)
     {
         var viewModel = new ProductModifierOpeAdminDialogModel(this, title, product)
@@ -1522,8 +1578,7 @@ public class ViewModelService : CommonDialogService
                     PadHost.CloseHosted();
                     callback?.Invoke(dialogResult, value);
                 }, _PosMachineService, colorPalette),
-                machines => machines.CancelCommand.Execute(null),
-                usePalette: false))
+                machines => machines.CancelCommand.Execute(null)))
             {
                 return Task.CompletedTask;
             }
@@ -1571,12 +1626,12 @@ public class ViewModelService : CommonDialogService
         if (withSalesTypes)
         {
             // Sales types are loaded only when asked for, and stay null otherwise.
-            salesTypes = SalesTypeService.GetDefaultSalesTypes(livraisonFirst: true);
+            salesTypes = SalesTypeService.GetDefaultSalesTypes().OrderByDescending(salesType => salesType.Code == "LIV").ToArray();
         }
 
         _PadDialogHost.UsePalette(colorPalette);
 
-        return ShowInPadHostAsync(nameof(EBoModalRoute.OrderName),
+        return ShowInPadHostAsync("OrderName",
             () => _PadDialogHost.CanTake
                   && _PadDialogHost.TryShowOrderName(new SalesOrderNameInputOverlayViewModel(
                    title,
@@ -1606,7 +1661,7 @@ public class ViewModelService : CommonDialogService
         // calls the callback.
         _PadDialogHost.UsePalette(colorPalette);
 
-        return ShowInPadHostAsync(nameof(EBoModalRoute.MoneyBack),
+        return ShowInPadHostAsync("MoneyBack",
             () => _PadDialogHost.CanTake
                   && _PadDialogHost.TryShowMoneyBack(new SalesOrderPaymentMoneyBackOverlayViewModel(
                       this,
@@ -1620,7 +1675,7 @@ public class ViewModelService : CommonDialogService
                           callback?.Invoke(dialogResult);
                       },
                       colorPalette,
-                      options)));
+                      options)), null);
     }
 
     // Variante await.
