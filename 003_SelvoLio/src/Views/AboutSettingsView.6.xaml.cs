@@ -1,5 +1,3 @@
-using SelvoLio.Strings;
-using SelvoLio.ViewModels.Settings;
 using Microsoft.Maui.Controls.Xaml;
 
 namespace SelvoLio.Views;

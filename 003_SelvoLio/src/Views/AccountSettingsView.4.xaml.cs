@@ -1,10 +1,3 @@
-using Brimera.Application.Cashiers;
-using Brimera.Application.Customers;
-using Brimera.Application.Sales;
-using Brimera.Objects.DigitalSignatures;
-using Brimera.Objects.Printings;
-using RenriLia.Kiosk.Languages;
-using RenriLia.Kiosk.Views.Dialogs.CardPayment;
 
 namespace SelvoLio.Views;
 

@@ -1,6 +1,3 @@
-using SelvoLio.Pages;
-using SelvoLio.ViewModels.Settings;
-using BrimeraObjects.Objects.ModelServices;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Internals;

@@ -1,12 +1,4 @@
-using RenriLia.Kiosk.ApiClients;
-using RenriLia.Kiosk.Controls;
-using RenriLia.Kiosk.Dto.Cloud;
-using RenriLia.Kiosk.Interfaces;
-using RenriLia.Kiosk.Models;
-using RenriLia.Kiosk.Resources.Strings;
 using RenriLia.Kiosk.Services;
-using RenriLia.Kiosk.Utilities;
-using RenriLia.Plus.ApiClient.Modeles;
 using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Views;

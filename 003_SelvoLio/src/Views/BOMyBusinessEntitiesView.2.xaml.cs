@@ -1,5 +1,3 @@
-using SelvoLio.Services.Mvvm;
-using SelvoLio.ViewModels.Cloud;
 
 namespace SelvoLio.Views;
 

@@ -1,6 +1,5 @@
 using Brimera.ApplicationObjects;
 using CommunityToolkit.Mvvm.ComponentModel;
-using SelvoLio.Models.Generator;
 using SelvoLio.Services;
 using SelvoLio;
 using SelvoLio.ViewModels;

@@ -1,7 +1,4 @@
 using Brimera.SuperApp;
-using SelvoLio.Constants;
-using SelvoLio.Utility;
-using SelvoLio.ViewModelBase;
 using SelvoLio.ViewModels;
 using SelvoLio.Views.Dialogs;
 using CommunityToolkit.Mvvm.Input;

@@ -3,9 +3,6 @@ using SelvoLio.ViewModels;
 using Brimera.Objects;
 using Brimera.Common;
 using Brimera;
-using BrimeraSyncManager;
-using Brimera.CarreWebComponents.DataGrid;
-using CarreCommonObjects.Objects;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace SelvoLio.Views;

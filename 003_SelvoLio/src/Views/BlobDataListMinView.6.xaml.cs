@@ -1,5 +1,4 @@
 using SelvoLio.ViewModels;
-using RenriLia.CarreWebComponents.KioskManager.Controllers;
 using RenriLia.Kiosk;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Maui.Views;

@@ -1,5 +1,3 @@
-using RenriLia.Kiosk.Controls;
-using Brimera.Infrastructure.Services;
 using Brimera.Objects;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;

@@ -3,7 +3,9 @@ using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Layouts;
+#if WINDOWS
 using Microsoft.UI.Windowing;
+#endif
 
 namespace SelvoLio.Views;
 

@@ -1,4 +1,3 @@
-using RenriLia.Plus.ApiClient.Models;
 using Microsoft.Maui.Controls;
 
 namespace SelvoLio.Views;

@@ -1,5 +1,4 @@
 using SelvoLio.ViewModels;
-using RenriLia.Data;
 using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;

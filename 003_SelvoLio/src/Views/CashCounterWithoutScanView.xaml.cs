@@ -1,5 +1,3 @@
-using SelvoLio.Helpers;
-using SelvoLio.ValueConverters;
 using SelvoLio.ViewModels;
 using SelvoLio.Views.CashCounter;
 using Microsoft.Maui.Devices;

@@ -1,8 +1,6 @@
 using SelvoLio.Behaviors;
 using SelvoLio.Converters;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Settings.Administration.Print.Customer;
-using SelvoLio.Views.Settings.UserInterface.Customization.Hmi;
 
 namespace SelvoLio.Views;
 

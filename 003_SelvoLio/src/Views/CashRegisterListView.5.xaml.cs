@@ -1,9 +1,6 @@
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
 using Brimera.CarreWebComponents;
-using Brimera.CarreWebComponents.Providers;
-using Brimera.Common.Factories.License;
-using Brimera.SuperApp.Services.Settings;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace SelvoLio.Views;

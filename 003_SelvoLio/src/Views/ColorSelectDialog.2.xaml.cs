@@ -1,5 +1,3 @@
-using Brimera.CarreWebComponents.BackOffice.ColorSelect;
-using Brimera.CarreWebComponents.BackOffice.Colors;
 using Microsoft.Maui.Controls.Xaml;
 
 namespace SelvoLio.Views;

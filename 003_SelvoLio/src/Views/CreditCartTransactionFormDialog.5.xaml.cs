@@ -1,11 +1,7 @@
 using System.Runtime.CompilerServices;
 
-using Brimera.Objects.ViewModelObjects;
 
-using RenriLia.Enums;
-using RenriLia.Objects.DocumentObjects.Tpe;
 using RenriLia.Plus.ApiClient;
-using RenriLia.Translations;
 
 
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -17,7 +13,9 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
 
+#if WINDOWS
 using WinRT;
+#endif
 
 namespace SelvoLio.Views;
 

@@ -1,5 +1,4 @@
 using SelvoLio.ViewModels;
-using RenriLia.Components;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using System.Diagnostics;

@@ -5,11 +5,8 @@ using Brimera.CarreWebComponents;
 using Brimera.CarreWebComponents.Agent;
 using Brimera.CarreWebComponents.BackOffice;
 using Brimera.CarreWebComponents.KioskManager;
-using Brimera.CarreWebComponents.KioskManager.Model;
-using Brimera.CarreWebComponents.Views;
 using Brimera.Objects;
 using Brimera.Objects.Services;
-using RenriLia.Kiosk.Common;
 using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Views;
@@ -19,7 +16,6 @@ using Microsoft.Extensions.Http;
 using Microsoft.Maui.Controls.Internals;
 using MudBlazor;
 using System.Text.Json;
-using static Brimera.ZalneRex.Agent.Contracts.PrintingRequest;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace SelvoLio.Views

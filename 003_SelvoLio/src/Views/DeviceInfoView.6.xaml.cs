@@ -1,11 +1,5 @@
 using System;
-using Framework.Kiosk.Helpers;
 using System.Threading.Tasks;
-using Framework.Kiosk.Models.Constants;
-using Framework.Kiosk.ViewModels;
-using Framework.Kiosk.Models;
-using Framework.Kiosk.DataProviders;
-using Framework.Kiosk.ApiServices;
 using static System.String;
 
 namespace SelvoLio.Views;

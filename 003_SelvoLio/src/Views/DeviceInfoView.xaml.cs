@@ -1,6 +1,4 @@
 using RenriLia.Plus.ApiClient;
-using RenriLia.Plus.ApiClient.Common;
-using SelvoLio.KioskControl.ControlsManager;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui;

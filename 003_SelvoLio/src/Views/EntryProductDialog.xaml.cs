@@ -1,4 +1,3 @@
-using SelvoLio.Services.Interfaces;
 using SelvoLio.ViewModels;
 
 

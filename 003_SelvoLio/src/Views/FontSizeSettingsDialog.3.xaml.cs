@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using RenriLia.Kiosk.Models;
 using RenriLia.Kiosk.Services;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;

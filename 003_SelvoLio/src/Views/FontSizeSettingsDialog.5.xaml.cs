@@ -1,6 +1,4 @@
-using Brimera.CarreWebComponents.KioskManager.Plugins;
 using Brimera.CarreWebComponents.KioskManager.Services;
-using SelvoLio.Mobile.Services;
 using CommunityToolkit.Maui.Layouts;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;

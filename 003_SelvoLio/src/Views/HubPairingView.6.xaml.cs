@@ -1,10 +1,3 @@
-using SelvoLio.Services.Payments;
-using SelvoLio.ViewModels.Settings;
-using BrimeraObjects;
-using BrimeraObjects.ApiClients;
-using BrimeraObjects.Models;
-using BrimeraObjects.Services;
-using BrimeraWebApp.Agent.Contracts;
 
 namespace SelvoLio.Views;
 

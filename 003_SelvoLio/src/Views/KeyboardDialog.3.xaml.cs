@@ -1,6 +1,4 @@
-using Brimera.Common.Services;
 using SelvoLio.ViewModels;
-using SelvoLio.ViewModels.ValueObjects;
 using CommunityToolkit.Maui.Converters;
 
 namespace SelvoLio.Views;

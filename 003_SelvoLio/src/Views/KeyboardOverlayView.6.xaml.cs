@@ -1,8 +1,4 @@
 using SelvoLio.ViewModels;
-using BrimeraObjects.Extensions;
-using BrimeraObjects.Interfaces;
-using RenriLia.Plus.ViewModels.Common;
-using RenriLia.Plus.ViewModels.Common.Interfaces;
 using CommunityToolkit.Maui.Converters;
 using System.Globalization;
 

@@ -1,7 +1,6 @@
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
-using static SelvoLio.Utils.ToolkitHelper;
 
 namespace SelvoLio.Views;
 

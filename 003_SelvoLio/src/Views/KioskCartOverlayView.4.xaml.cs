@@ -1,11 +1,7 @@
-using Brimera.Common.Helpers;
-using Brimera.Objects.Base.Enumerations;
 using Brimera.Objects.UIConfig;
-using Brimera.WinDesktop.Helper;
 using SelvoLio;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
-using RenriLia.Shared.Objects;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;

@@ -5,8 +5,6 @@ using Brimera.Common;
 using Microsoft.Maui.Controls;
 
 using Brimera.Objects.UIConfig;
-using RenriLia.App.Extensions;
-using RenriLia_Kiosk.Extensions;
 namespace SelvoLio.Views;
 
 public partial class KioskCartOverlayView : global::Microsoft.Maui.Controls.ContentView

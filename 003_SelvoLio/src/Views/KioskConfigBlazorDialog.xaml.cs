@@ -2,8 +2,6 @@ using SelvoLio.Services.Kiosk;
 using SelvoLio.ViewModels;
 using Brimera.Objects.Kiosk;
 using Brimera.CarreWebComponents.KioskManager.Services;
-using Brimera.Objects.Items.Labels;
-using Brimera.Objects.Items.ProductPages;
 using Brimera.Objects.UIConfig;
 using Microsoft.AspNetCore.Components.WebView;
 using Microsoft.Extensions.DependencyInjection;

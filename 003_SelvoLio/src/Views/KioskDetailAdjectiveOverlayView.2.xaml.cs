@@ -1,7 +1,5 @@
-using RenriLia.Framework.Services;
 using SelvoLio.ViewModels;
 using Brimera.Objects.UIConfig;
-using Brimera.CarreWebComponents.KApplicationFramework;
 
 #if WINDOWS
 using RenriLia.Kiosk.Windows.Views;

@@ -1,6 +1,5 @@
 using Brimera.Objects.UIConfig;
 using SelvoLio.Services;
-using SelvoLio.Services.Translation;
 using SelvoLio.ViewModels;
 using Camera.MAUI;
 using CommunityToolkit.Maui.Converters;

@@ -1,5 +1,4 @@
 #nullable disable
-using SelvoLio.Views.Controls;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;

@@ -1,11 +1,9 @@
 using Brimera.Objects.Kiosk;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Controls;
-using Platform = Brimera.Objects.UIConfig.UIPlatform;
 
 namespace SelvoLio.Views;
 using Brimera.Objects.UIConfig;
-using SelvoLio.Views.Components.UI;
 
 public partial class KioskDetailModifierOverlayView : ContentView
 {

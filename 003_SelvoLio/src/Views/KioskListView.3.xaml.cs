@@ -4,14 +4,12 @@ using SelvoLio.Behaviors;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Extensions.Logging;
 using CommunityToolkit.Maui.Alerts;
-using SelvoLio.Helpers;
 using CommunityToolkit.Maui.Core;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
 using System.Windows.Input;
 
-using SelvoLio.Messages;
 
 namespace SelvoLio.Views;
 

@@ -1,4 +1,3 @@
-using Brimera.Objects.Kiosks;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Core.Views;

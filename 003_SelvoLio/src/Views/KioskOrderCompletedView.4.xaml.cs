@@ -1,6 +1,4 @@
 using SelvoLio.Services;
-using SelvoLio.Services.KioskDevice;
-using SelvoLio.Services.Receipts;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;

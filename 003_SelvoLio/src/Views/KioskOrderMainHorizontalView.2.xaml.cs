@@ -1,19 +1,8 @@
-using Brimera.Objects.Common;
 using Brimera.Objects.Kiosk;
-using Brimera.Objects.Language;
-using Brimera.Objects.Menu;
-using Brimera.Objects.Order;
 using Brimera.Objects.UIConfig;
-using SelvoLio.Common;
-using SelvoLio.Contracts;
 using SelvoLio.Controls;
-using SelvoLio.Infrastructure;
-using SelvoLio.Infrastructure.Contracts;
-using SelvoLio.Infrastructure.Services;
 using SelvoLio.Models;
-using SelvoLio.Services.Accessibility;
 using SelvoLio.ViewModels;
-using SelvoLio.ViewModels.Dialogs;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Caching.Memory;
 

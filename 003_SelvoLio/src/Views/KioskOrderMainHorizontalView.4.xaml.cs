@@ -1,21 +1,10 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Brimera.Objects.EventArgs;
-using Kiosk.Services.Translation;
 using SelvoLio.ViewModels;
 using SelvoLio.Views.Dialogs;
-using RenriLia.Kiosk.Components;
 using RenriLia.Kiosk.Services;
-using RenriLia.Kiosk.ViewModels;
-using RenriLia.Kiosk.Views.Modals;
-using RenriLia.Kiosk.Views.Tabs;
 using Microsoft.Maui.Controls;
-using RenriLia.Kiosk.Events;
-using Kiosk;
-using KioskManagerLogHelper;
-using Kiosk.Repo;
 using Brimera.Objects.UIConfig;
-using Brimera.Objects.LayoutInfo;
 
 namespace SelvoLio.Views
 {

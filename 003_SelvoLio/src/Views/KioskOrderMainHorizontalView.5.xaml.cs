@@ -1,7 +1,8 @@
-using SelvoLio.Controls.KioskManager;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Controls.Shapes;
+#if WINDOWS
 using Windows.UI.Popups;
+#endif
 using Color = Microsoft.Maui.Graphics.Color;
 
 namespace SelvoLio.Views;

@@ -1,4 +1,3 @@
-using SelvoLio.Components;
 using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views

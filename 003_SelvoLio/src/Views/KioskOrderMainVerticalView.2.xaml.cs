@@ -1,8 +1,5 @@
 using Brimera.CarreWebComponents.KioskManager.Models;
-using SelvoLio.Components;
 using SelvoLio.Controls;
-using SelvoLio.Tools;
-using SelvoLio.Tools.Guides;
 using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;

@@ -8,10 +8,8 @@ using Microsoft.Maui.Graphics;
 using SelvoLio.ViewModels;
 using Brimera.Objects.UIConfig;
 using CommunityToolkit.Maui.Markup;
-using RenriLia.Theme.Fonts;
 using Microsoft.Maui.Controls.Shapes;
 using CommunityToolkit.Maui.Views;
-using SelvoLio.Core;
 
 public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Controls.ContentPage
 {

@@ -1,4 +1,3 @@
-using SelvoLio.Controls.UIAppearance;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

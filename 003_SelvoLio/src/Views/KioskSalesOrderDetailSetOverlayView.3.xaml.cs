@@ -1,10 +1,7 @@
 using Microsoft.Maui.Controls;
 using SelvoLio.Models;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.UIComponents;
-using SelvoLio.Views.UIComponents.Brimera;
 using Brimera.Objects.Extensions;
-using Brimera.Objects.Kiosk.Extensions;
 namespace SelvoLio.Views;
 
 public partial class KioskSalesOrderDetailSetOverlayView : ContentView

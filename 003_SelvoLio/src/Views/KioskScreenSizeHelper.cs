@@ -1,5 +1,4 @@
 using Microsoft.Maui.Devices;
-using SelvoLio.WinUI;
 
 namespace SelvoLio.Views;
 

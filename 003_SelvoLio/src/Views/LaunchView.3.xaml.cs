@@ -1,5 +1,4 @@
 using Brimera.Objects;
-using Brimera.Objects.Common;
 using SelvoLio.Converters;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Controls;

@@ -3,17 +3,8 @@ using MudBlazor.Services;
 #if ANDROID || IOS || MACCATALYST || WINDOWS
 using BarcodeScanning;
 #endif
-using Brimera.CarreWebComponents.Admin.ERP;
-using Brimera.CarreWebComponents.Admin.Models;
 using Brimera.Infrastructure;
-using Brimera.Infrastructure.Enum;
-using Brimera.Infrastructure.Extension;
-using Brimera.Pos.Synchronizer;
-using Brimera.Synchronizer.Models;
 using Microsoft.AspNetCore.Components.WebView;
-using RenriLia.Kiosk.Components.Pages;
-using RenriLia.Kiosk.Components.Pages.Admin;
-using RenriLia.Kiosk.Components.Pages.System;
 using Microsoft.AspNetCore.Components.Routing;
 #if WINDOWS
 using Microsoft.Windows.ApplicationModel.DynamicDependency;
@@ -22,7 +13,6 @@ using RenriLia.Kiosk.Platforms.Windows;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Storage;
 using Plugin.Maui.Biometric;
-using Components.Shared;
 
 namespace SelvoLio.Views;
 

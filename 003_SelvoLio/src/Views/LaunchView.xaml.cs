@@ -1,4 +1,3 @@
-using SelvoLio.Infrastructure.Services;
 using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;

@@ -1,30 +1,11 @@
 using System.Runtime.CompilerServices;
-using SelvoLio.Classes;
-using SelvoLio.Classes.Impl.Services;
-using SelvoLio.Classes.Impl.Services.Resources;
-using SelvoLio.Views.Appointments.Dialogs;
 using Brimera.Objects;
-using Brimera.Objects.Customers;
-using Brimera.Objects.Impl.Printing;
-using Brimera.Objects.Impl.Printing.DeviceDrivers;
-using Brimera.Objects.Impl.Printing.DeviceDrivers.Wincapsule;
-using Brimera.Objects.Impl.Printing.Impl;
-using Brimera.Objects.Impl.Weighing;
-using Brimera.Objects.Impl.Weighing.Impl;
-using Brimera.Objects.Refunds;
-using Brimera.Objects.Sales;
-using Brimera.Objects.Sales.Impl;
-using RenriLia.Plus.ApiClient.BackOffice.RAS;
 using Brimera.ZalneRex.Agent.Contracts;
 using Brimera.Objects.Services;
-using Brimera.Objects.Settings;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.PlatformConfiguration.WindowsSpecific;
-using WindowsFormDialog = SelvoLio.Classes.UI.WindowsFormDialog;
-using SelvoLio.Services.UI;
 using SelvoLio.ViewModels;
-using SelvoLio.ViewModels.Appointments;
 
 namespace SelvoLio.Views;
 

@@ -1,7 +1,5 @@
-using Brimera.Objects.Services.Navigation;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Dialogs.Commons.Keyboards;
 using CommunityToolkit.Maui;
 
 namespace SelvoLio.Views;

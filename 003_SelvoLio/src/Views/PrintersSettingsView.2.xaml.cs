@@ -1,15 +1,12 @@
 namespace SelvoLio.Views;
 
-using SelvoLio.Constants;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Sales;
 using CommunityToolkit.Maui.Converters;
 using CommunityToolkit.Maui.Markup;
 using RenriLia.Kiosk.Services;
 using static CommunityToolkit.Maui.Markup.GridRowsColumns;
 using Microsoft.Maui.Controls.Shapes;
 using Plugin.Maui.Biometric;
-using SelvoLio.Views.TicketAndReceipt;
 
 
 public partial class PrintersSettingsView : ContentPage

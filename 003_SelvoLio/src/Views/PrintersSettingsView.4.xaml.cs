@@ -1,10 +1,4 @@
 using System;
-using RenriLia.Plus.ApiClient.Api;
-using RenriLia.Plus.ApiClient.Model;
-using KioskApp.ViewModels;
-using KioskApp.Views;
-using KioskApp.Views.Settings.Printer;
-using KioskManager.ViewModels;
 
 namespace SelvoLio.Views;
 

@@ -1,4 +1,3 @@
-using SelvoLio.ViewModels.Settings.Printers;
 
 namespace SelvoLio.Views;
 

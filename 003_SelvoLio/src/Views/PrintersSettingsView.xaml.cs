@@ -1,7 +1,9 @@
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls;
+#if WINDOWS
 using WinRT;
+#endif
 
 namespace SelvoLio.Views;
 

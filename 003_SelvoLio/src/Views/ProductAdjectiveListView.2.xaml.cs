@@ -1,11 +1,8 @@
 using CommunityToolkit.Mvvm.Input;
 using SelvoLio.ViewModels;
 using Microsoft.Extensions.Logging;
-using SelvoLio.Views.Products.Unique.ProductInfo;
-using SelvoLio.Resources.Localization;
 using SelvoLio.Views;
 using SelvoLio.Behaviors;
-using SelvoLio.Views.Products.Admin.ProductAdjective;
 
 namespace SelvoLio.Views;
 

@@ -1,22 +1,14 @@
-using SelvoLio.Helpers;
 using SelvoLio.Models;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Markup;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
-using Entity;
 using Brimera.Objects;
-using Brimera.Kernel;
-using Brimera.SuperApp.Helpers;
 using System.Net.Http.Json;
 using System.Text.Json;
 using System.Threading.Tasks;
-using Brimera.Objects.Graphql.Inputs;
-using Brimera.CarreWebComponents.Kiosk.Models;
-using Brimera.Caching;
 using System.Net.Http.Headers;
-using Caching;
 
 namespace SelvoLio.Views;
 

@@ -1,8 +1,6 @@
-using SelvoLio.Abstractions;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.Controls;
-using Brimera.SuperApp.Services;
 
 namespace SelvoLio.Views
 {

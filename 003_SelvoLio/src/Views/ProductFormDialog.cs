@@ -3,18 +3,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime;
 using System.Runtime.CompilerServices;
 using Brimera.CarreWebComponents;
-using Brimera.CarreWebComponents.Base;
 using Brimera.Objects;
 using Brimera.Objects.Services;
 using Brimera.SuperApp;
-using Brimera.SuperApp.Router;
-using Brimera.SuperApp.Router.StaticData;
 using Brimera.Common;
 using SelvoLio.ViewModels;
-using SyraRix.Kiosk.Views.Products.Admin.List;
-using SyraRix.Kiosk.WebComponents;
 using RenriLia.Kiosk;
-using RenriLia.Kiosk.WebComponents;
 using CommunityToolkit.Maui.Markup;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -22,7 +16,9 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Layouts;
+#if WINDOWS
 using WinRT;
+#endif
 
 #nullable enable
 namespace SelvoLio.Views;

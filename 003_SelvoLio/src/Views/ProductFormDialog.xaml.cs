@@ -1,6 +1,3 @@
-using SelvoLio.Common;
-using SelvoLio.Common.Command;
-using SelvoLio.Utils;
 using SelvoLio.ViewModels;
 using Brimera.Objects;
 

@@ -1,5 +1,4 @@
 using Brimera.Objects;
-using SelvoLio.Values;
 using Microsoft.Maui;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Controls;

@@ -1,4 +1,3 @@
-using Brimera.CarreWebComponents.Common.Helpers;
 using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;

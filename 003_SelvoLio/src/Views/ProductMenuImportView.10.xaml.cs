@@ -1,6 +1,3 @@
-using SelvoLio.Services.Dialogs;
-using SelvoLio.Services.InputContent;
-using SelvoLio.Services.InputNumeric;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Mvvm.Input;
 

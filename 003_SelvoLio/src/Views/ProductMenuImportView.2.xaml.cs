@@ -2,12 +2,10 @@ using System.Linq;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
 using BarcodeScanning;
-using RenriLia.Kiosk.Services.Barcode;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Layouts;
-using Brimera.Infrastructure.Notifications;
 
 namespace SelvoLio.Views;
 

@@ -1,5 +1,3 @@
-using RenriLia.Plus.Kiosk.Helpers;
-using RenriLia.Plus.Kiosk.ViewModels.Products.Admin.ProductMenuImport;
 using Newtonsoft.Json;
 
 namespace SelvoLio.Views;

@@ -1,9 +1,7 @@
-using SelvoLio.Helper;
 using SelvoLio.ViewModels;
 using Brimera.Objects.Extensions;
 using Brimera.Objects.Services;
 using SelvoLio.Views;
-using SelvoLio.Rendering;
 using SelvoLio.Behaviors;
 
 namespace SelvoLio.Views;

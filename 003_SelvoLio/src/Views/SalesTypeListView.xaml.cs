@@ -1,11 +1,6 @@
 using SelvoLio.ViewModels;
-using SelvoLio.Interfaces.Gui;
-using SelvoLio.Interfaces.SuperApp;
-using SelvoLio.ViewModels.Common.Dialog;
-using SelvoLio.ViewModels.Common.Dialogs;
 using Brimera.Common;
 using Brimera.ApplicationObjects;
-using RenriLia.Common.Infrastructure;
 using Brimera.Infrastructure;
 using Brimera.Objects;
 using Microsoft.AspNetCore.Components;
@@ -13,7 +8,6 @@ using Microsoft.AspNetCore.Components.WebView.Maui;
 
 
 using System.Text.Json;
-using Brimera.Resources;
 using System.Net.Http.Json;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Win32;

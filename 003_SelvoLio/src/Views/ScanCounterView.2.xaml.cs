@@ -1,12 +1,8 @@
-using SelvoLio.Platform.RfidScanner;
 using SelvoLio.ViewModels;
 using SelvoLio.Views.Dialogs;
-using SelvoLio.Views.Validation;
-using SelvoLio.Views.Auth;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Layouts;
 using Brimera.Objects;
-using Brimera.Blazor.Core.Services;
 
 
 namespace SelvoLio.Views;

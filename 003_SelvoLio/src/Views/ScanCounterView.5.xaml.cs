@@ -1,8 +1,4 @@
 #pragma warning disable CS0105
-using SelvoLio.Presentation.ViewModels;
-using Brimera.Objects.Inventory;
-using RenriLia.Kiosk.Presentation.Services.LocaleServices;
-using RenriLia.Kiosk.Services.ProductServices;
 using Microsoft.Extensions.Logging;
 using System.Diagnostics;
 using System.Globalization;

@@ -1,12 +1,4 @@
 using System.Threading.Channels;
-using SelvoLio.Resources.Assets.I18n;
-using SelvoLio.Resources.Theme;
-using RenriLia.Kiosk.ApiClient;
-using RenriLia.Kiosk.Assets.I18n;
-using RenriLia.Kiosk.Controls;
-using RenriLia.Kiosk.VM;
-using RenriLia.Kiosk.VM.ECommerceManager;
-using RenriLia.Plus.ApiClient.Token;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Controls.Xaml;
 using iOSPage = Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Page;

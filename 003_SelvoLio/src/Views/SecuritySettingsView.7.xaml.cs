@@ -1,5 +1,3 @@
-using SelvoLio.ViewModels.Settings;
-using Brimera.Util;
 
 namespace SelvoLio.Views;
 public partial class SecuritySettingsView : ContentPage {

@@ -3,10 +3,7 @@ using System.Reflection.Metadata.Ecma335;
 using System.Windows.Input;
 using Brimera;
 using Brimera.Objects;
-using SelvoLio.Content.Dialogs;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Cart;
-using BrimeraDesign.Application.Views;
 using Microsoft.Extensions.Logging;
 
 namespace SelvoLio.Views;

@@ -1,10 +1,7 @@
 using SelvoLio.Behaviors;
 using SelvoLio.Resources.Languages;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Products.Selection.Common;
-using SelvoLio.Views.Products.Selection.Products;
 using Brimera.Objects.Services;
-using Brimera.Objects.Services.ConnectionManager;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;

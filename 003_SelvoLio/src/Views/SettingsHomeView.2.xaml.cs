@@ -1,23 +1,13 @@
-using Brimera.Blazor.Core.BrimeraComponents;
 using Brimera.ZalneRex.Agent.Contracts;
 using Brimera.CarreWebComponents.BackOffice;
-using Brimera.CarreWebComponents.KioskManager.Settings.SyncKiosk;
 using Brimera.Objects.ApiClient;
 using RenriLia.Kiosk;
-using RenriLia.Kiosk.Views;
 using RenriLia.Plus.ApiClient;
-using RenriLia.Plus.ApiClient.Objects;
-using RenriLia.Plus.ApiClient.Objects.Products;
-using RenriLia.Plus.Objects.Admin.Configuration.Connector;
-using RenriLia.Plus.Objects.Csv;
-using RenriLia.Plus.Objects.NOSale;
-using RenriLia.Plus.Objects.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using MudBlazor;
-using DataReturnResult = RenriLia.Plus.ApiClient.Objects.DataReturnResult;
 
 namespace SelvoLio.Views;
 

@@ -1,11 +1,8 @@
-using SelvoLio.Pages;
-using Brimera.ApplicationObjects.Models;
 using Brimera.CarreWebComponents;
 using Brimera.Objects;
 using Brimera.Objects.Models;
 using Brimera.Objects.Services;
 using RenriLia.Kiosk.Services;
-using RenriLia.Kiosk.Views.Settings;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui;

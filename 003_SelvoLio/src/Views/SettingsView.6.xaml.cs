@@ -1,9 +1,4 @@
-using SelvoLio.Resources.I18n;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Devices;
-using SelvoLio.Views.Guest;
-using SelvoLio.Views.Server;
-using SelvoLio.Views.Useful;
 
 namespace SelvoLio.Views;
 public partial class SettingsView : ContentPage

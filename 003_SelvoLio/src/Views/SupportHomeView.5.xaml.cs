@@ -1,12 +1,8 @@
 using System;
-using RenriLia.Kiosk.Resources.i18n;
-using RenriLia.Kiosk.ViewModels;
-using RenriLia.Kiosk.Views.Admin;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Graphics;
-using RouteInfoModel = RenriLia.Contracts.DTOs.Kiosk.RouteInfo;
 
 namespace SelvoLio.Views;
 

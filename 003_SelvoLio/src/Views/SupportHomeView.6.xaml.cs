@@ -1,6 +1,5 @@
 using Brimera.CarreWebComponents.KioskManager;
 using Brimera.Objects.Services;
-using RenriLia.Kiosk.ViewModels;
 using Microsoft.Maui.Controls.Shapes;
 
 namespace SelvoLio.Views;

@@ -2,8 +2,6 @@ using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Behaviors;
 using Microsoft.Maui.Controls;
 using SelvoLio.Views;
-using Brimera.Controls;
-using SelvoLio.Helpers;
 
 namespace SelvoLio.Views;
 

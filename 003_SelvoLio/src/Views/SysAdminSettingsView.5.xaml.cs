@@ -1,5 +1,4 @@
 using MudBlazor;
-using SelvoLio.ViewModels.Settings;
 using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -1,5 +1,4 @@
 using SelvoLio.ViewModels;
-using RenriLia.Plus.ApiClient.Models;
 using Newtonsoft.Json;
 
 namespace SelvoLio.Views;

@@ -1,5 +1,4 @@
 using SelvoLio.Converters;
-using SelvoLio.Helpers;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

@@ -1,4 +1,3 @@
-using RenriLia.Kiosk.Services.Navigation;
 
 namespace SelvoLio.Views;
 

@@ -1,5 +1,3 @@
-using SelvoLio.Helpers;
-using SelvoLio.ViewModels.Others;
 using Microsoft.Extensions.Localization;
 using Microsoft.Maui.Graphics.Text;
 

@@ -1,7 +1,4 @@
-using SelvoLio.Interfaces;
 using Brimera.CarreWebComponents.Services;
-using Brimera.Objects.Technicals;
-using RenriLia.Kiosk.ViewModels.Others;
 
 namespace SelvoLio.Views;
 

@@ -1,4 +1,3 @@
-using SelvoLio.ViewModels.Others;
 
 namespace SelvoLio.Views;
 

@@ -1,4 +1,3 @@
-using Brimera.Blazor.Core.Security;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Platform;

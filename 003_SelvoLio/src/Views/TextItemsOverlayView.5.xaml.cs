@@ -1,16 +1,9 @@
-using Brimera.Objects.Displays;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Views;
-using Brimera.Objects.Hardwares.Classes;
-using SelvoLio.ViewModels.Common;
 using SelvoLio.ViewModels;
 using SelvoLio.Services;
-using SelvoLio.Services.Display;
-using SelvoLio.Services.Theme;
 using Brimera.Objects.Services;
-using SelvoLio.Services.Logging;
 using Microsoft.Maui.Graphics.Platform;
-using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace SelvoLio.Views;
 

@@ -1,6 +1,3 @@
-using CarreWebComponents.Lib.Objects.Dtos.BO.TimeTracker;
-using CarreWebComponents.Lib.Objects.Dtos.MachineSettings;
-using CarreWebComponents.Lib.Objects.Dtos.TimeTracker;
 using SelvoLio.Services;
 
 namespace SelvoLio.Views;

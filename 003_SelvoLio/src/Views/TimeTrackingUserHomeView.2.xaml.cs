@@ -1,6 +1,5 @@
 using Brimera.Objects;
 using SelvoLio.Converters;
-using SelvoLio.Helpers;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Controls;

@@ -1,8 +1,5 @@
 using System.Text.Json;
 using SelvoLio.ViewModels;
-using SelvoLio.Helpers;
-using Brimera.ZalneRex.Agent.Contracts.Dto;
-using CarreWeb.Components.Helpers;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Graphics;

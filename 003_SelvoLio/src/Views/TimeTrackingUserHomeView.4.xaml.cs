@@ -1,10 +1,7 @@
 using RenriLia.Plus.ApiClient;
-using RenriLia.Services.Implementation;
 
 using Brimera.Objects.ApiClient;
 
-using SelvoLio.Services.ApiRequestTokenHandling;
-using SelvoLio.Services.Implementation;
 using MauiPopup.Views;
 
 using Microsoft.Maui.Controls.Internals;

@@ -1,17 +1,32 @@
 using SelvoLio.Converters;
 using RenriLia.Plus.ApiClient;
-using RenriLia.Plus.ApiClient.Protected.Models;
 using Microsoft.Maui.Graphics;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
+#if WINDOWS
 using Windows.Graphics;
+#endif
+#if WINDOWS
 using Windows.Graphics.Imaging;
+#endif
+#if WINDOWS
 using Windows.Media.Capture.Core;
+#endif
+#if WINDOWS
 using Windows.Media.Effects;
+#endif
+#if WINDOWS
 using Windows.Media.FaceAnalysis;
+#endif
+#if WINDOWS
 using Windows.Media.MediaProperties;
+#endif
+#if WINDOWS
 using Windows.Storage.Streams;
+#endif
+#if WINDOWS
 using WinRT;
+#endif
 
 namespace SelvoLio.Views;
 

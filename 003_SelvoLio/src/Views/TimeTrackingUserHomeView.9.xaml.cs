@@ -1,4 +1,3 @@
-using RenriLia.Kiosk.TimeTracking.ViewModels.TimeTracking;
 using Microsoft.Maui.Controls;
 
 namespace SelvoLio.Views;

@@ -1,4 +1,3 @@
-using SelvoLio.Helpers;
 using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;

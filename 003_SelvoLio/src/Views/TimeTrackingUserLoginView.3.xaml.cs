@@ -1,6 +1,5 @@
 using SelvoLio.Converters;
 using SelvoLio.ViewModels;
-using RenriLia.Plus.MobileApp.Messages;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;

@@ -1,5 +1,4 @@
 using SelvoLio.ViewModels;
-using SelvoLio.ViewModels.Base;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;

@@ -9,7 +9,6 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Platform;
-using SelvoLio.Dialogs;
 using Microsoft.Maui.Media;
 using Microsoft.Maui;
 using Microsoft.Maui.Graphics;
@@ -23,7 +22,6 @@ using Microsoft.Maui.Hosting.Internal;
 
 namespace SelvoLio.Views;
 
-using SelvoLio.AppManager;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Devices;
 

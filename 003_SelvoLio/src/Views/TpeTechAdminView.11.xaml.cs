@@ -1,4 +1,3 @@
-using SelvoLio.Localization;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
 using System.Diagnostics;

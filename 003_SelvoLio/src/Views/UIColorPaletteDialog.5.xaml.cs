@@ -1,4 +1,3 @@
-using SelvoLio.ViewModels.Kiosk.Admin.Config;
 using Debug = System.Diagnostics.Debug;
 
 namespace SelvoLio.Views;

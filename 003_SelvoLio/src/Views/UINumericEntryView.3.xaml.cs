@@ -1,5 +1,3 @@
-using SelvoLio.Resources.Constants;
-using SelvoLio.Toolkit;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;

@@ -2,8 +2,6 @@ using CommunityToolkit.Maui.Extensions;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using System.Windows.Input;
-using SelvoLio.Primitives;
-using SelvoLio.Resources.Fonts;
 
 namespace SelvoLio.Views
 {

@@ -1,5 +1,3 @@
-using RenriLia.Kiosk.Data;
-using RenriLia.Kiosk.Resources.Translations;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics.Platform;
 using System;

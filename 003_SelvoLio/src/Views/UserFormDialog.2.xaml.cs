@@ -13,9 +13,7 @@ using Brimera.Objects;
 using Brimera.Objects.Services;
 
 using SelvoLio.ViewModels;
-using SelvoLio.Views.KioskManager;
 using SelvoLio.Services;
-using SelvoLio.Services.Auth;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class UserFormDialog : ContentPage

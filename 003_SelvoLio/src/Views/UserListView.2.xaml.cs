@@ -1,11 +1,9 @@
 using System.Security.Cryptography;
 using SelvoLio.Behaviors;
 using SelvoLio.Converters;
-using SelvoLio.Controls.GoHeader;
 using SelvoLio.ViewModels;
 using SelvoLio.Views.Settings.Role;
 using SelvoLio.Views.Settings.User;
-using Brimera.CarreWebComponents.KioskManager.ViewModels;
 using BarcodeScanning.Native.Maui;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;

@@ -1,8 +1,6 @@
-using SelvoLio.Theme;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Mvvm.Input;
 using System;
-using static SelvoLio.Theme.BrimeraStaticColors;
 
 namespace SelvoLio.Views;
 

@@ -1,6 +1,5 @@
 using SelvoLio.Behaviors;
 using SelvoLio.ViewModels;
-using RenriLia.Plus.ApiClient.Models;
 using CommunityToolkit.Maui.Converters;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls;

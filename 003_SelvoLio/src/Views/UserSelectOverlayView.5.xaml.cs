@@ -1,4 +1,3 @@
-using Brimera.ZalneRex.Agent.Contracts.OrdersDbEntities;
 using SelvoLio.Converters;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Controls.Xaml;

@@ -1,13 +1,7 @@
-using RenriLia.Kiosk.Maui.Classes;
-using RenriLia.Kiosk.Maui.Interfaces;
-using RenriLia.Kiosk.Maui.Interfaces.UI;
 using CommunityToolkit.Maui.Views;
-using Brimera.Objects.Services.IService;
-using Brimera.Objects.Common.DTO;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using RenriLia.Kiosk.Maui.Views;
 
 namespace SelvoLio.Views;
 

@@ -1,6 +1,4 @@
 using SelvoLio.ViewModels;
-using DorveVex.Services.Audio;
-using DorveVex.Services.ResourceManager;
 
 namespace SelvoLio.Views;
 

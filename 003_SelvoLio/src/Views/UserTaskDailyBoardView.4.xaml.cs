@@ -10,7 +10,6 @@ using Brimera.ApplicationObjects;
 using SelvoLio.Controls;
 using SelvoLio.Resources;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.AdjectiveTranslationManager;
 
 public partial class UserTaskDailyBoardView : ContentPage
 {

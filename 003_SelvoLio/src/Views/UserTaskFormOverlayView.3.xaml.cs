@@ -7,7 +7,9 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
+#if WINDOWS
 using WinRT;
+#endif
 using Brimera.Objects;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Converters;

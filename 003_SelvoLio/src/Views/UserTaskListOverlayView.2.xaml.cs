@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using Brimera.SuperApp.Objects;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Markup;
 using static CommunityToolkit.Maui.Markup.GridRowsColumns;

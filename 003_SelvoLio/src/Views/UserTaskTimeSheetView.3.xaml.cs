@@ -1,8 +1,3 @@
-using SelvoLio.Context;
-using SelvoLio.Mappers;
-using SelvoLio.Repositories.EEmployees;
-using SelvoLio.Services.EEmployees;
-using SelvoLio.Services.TimeTrackingManager;
 using SelvoLio.ViewModels;
 using Brimera.Objects;
 using Microsoft.Extensions.DependencyInjection;

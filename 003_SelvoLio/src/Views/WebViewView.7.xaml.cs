@@ -2,13 +2,7 @@ using System.Collections.Concurrent;
 using System.Net.WebSockets;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using Brimera.ZalneRex.Core.MobileObjects.Api;
-using SelvoLio.Datasets;
-using SelvoLio.Data;
-using SelvoLio.Dialogs;
-using SelvoLio.Messaging;
 using SelvoLio.Services;
-using FenvoLia.ViewModels;
 
 namespace SelvoLio.Views;
 

@@ -2,18 +2,13 @@ using Microsoft.Maui.Controls;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Media;
 using Microsoft.Maui.Storage;
+#if WINDOWS
 using Microsoft.UI.Xaml.Controls;
-using Brimera.Objects.Services.DataServices;
-using RenriLia.Plus.ApiClient.Services;
+#endif
 using SelvoLio.ViewModels;
-using SelvoLio.Views.BackOffice;
-using SelvoLio.Views.POS;
 using SelvoLio.Services;
-using Brimera.Blazor.Core.Services;
-using Brimera.Blazor.Core.Services.Dialogs;
 using Brimera.CarreWebComponents.KioskManager;
 using Brimera.Objects;
-using Brimera.Objects.ApiClient.Services.Authorizations;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -23,7 +18,6 @@ using System.Threading.Tasks;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
 using RenriLia.Plus.ApiClient;
-using RenriLia.Plus.ApiClient.Services.Localization;
 using Newtonsoft.Json;
 
 #if WINDOWS

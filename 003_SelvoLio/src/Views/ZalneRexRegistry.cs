@@ -6,7 +6,6 @@ using CommunityToolkit.Maui.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static SelvoLio.Views.PosHost.AppHost;
 
 namespace SelvoLio.Views;
 

@@ -1,4 +1,3 @@
-using SelvoLio.Resources.Culture;
 
 namespace SelvoLio.Views.Kiosk;
 

@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Input;
-using Brimera.Common.Platforms;
 using Brimera.Objects.UIConfig;
 using SelvoLio.ViewModels;
 

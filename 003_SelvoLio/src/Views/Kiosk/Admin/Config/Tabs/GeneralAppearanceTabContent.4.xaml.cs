@@ -2,7 +2,6 @@ using SelvoLio.ViewModels;
 using Brimera.Objects.Config;
 using Brimera.Objects.UIConfig;
 using CommunityToolkit.Mvvm.Input;
-using Config.Localization;
 
 namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
 

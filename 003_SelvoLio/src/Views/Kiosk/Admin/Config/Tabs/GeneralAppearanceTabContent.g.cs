@@ -3,7 +3,6 @@
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using SelvoLio.Converters;
-using SelvoLio.Views.Controls;
 
 namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs
 {

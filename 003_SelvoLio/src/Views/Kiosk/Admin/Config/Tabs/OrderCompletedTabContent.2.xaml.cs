@@ -1,5 +1,4 @@
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Shared.Controls;
 using Brimera.Objects.Kiosk;
 
 #if ANDROID

@@ -2,7 +2,6 @@ using SelvoLio.ViewModels;
 using Brimera.Objects.Config;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
-using RenriLia.Kiosk.Helpers.Converters;
 using System;
 using System.Linq;
 using Microsoft.Maui.Controls;

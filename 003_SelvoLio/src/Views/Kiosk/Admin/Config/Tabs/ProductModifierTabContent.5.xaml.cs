@@ -1,6 +1,8 @@
 using SelvoLio.ViewModels;
 
+#if WINDOWS
 using WinRT;
+#endif
 
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;

@@ -1,8 +1,4 @@
-using Brimera.Mvvm;
 using SelvoLio.ViewModels;
-using SelvoLio.Views.Adapters;
-using SelvoLio.Views.Controls;
-using SelvoLio.Views.Helpers;
 
 namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
 

@@ -1,5 +1,3 @@
-using SelvoLio.Helpers;
-using SelvoLio.Messages;
 using SelvoLio.ViewModels;
 using Brimera.Objects;
 using Brimera.Objects.UIConfig;
