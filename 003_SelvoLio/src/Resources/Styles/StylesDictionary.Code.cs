@@ -58,6 +58,9 @@ public partial class StylesDictionary
         // Keyed styles.
         Add("FormBorderStyle", gr.jsq());
         Add("TransparentButton", CreateTransparentButtonStyle());
+        Add("InnerSelectButtonStyle", gr.CreateDropDownButtonStyle());
+        Add("OutlinedButtonStyle", new ButtonStyleFactory().CreateOutlineButtonStyle());
+        Add("OkButtonStyle", gr.jtm());
         Add("TransparentImageButton", gr.CreateImageButtonStyle());
         Add("HeaderCloseButtonStyle", gr.CreateCloseButtonStyle());
         Add("HeaderGoBackwardButtonStyle", gr.CreateBackButtonStyle());
@@ -70,7 +73,6 @@ public partial class StylesDictionary
         Add("SelectableGrid", gr.juy());
         Add("SelectableBorder", CreateSelectableBorderStyle());
         Add("EntryFieldStyle", gr.CreateEntryStyle());
-        Add("EntryKeywordFilterStyle", CreateKeywordEntryStyle());
 
         // The borderless entry and editor take the field look (the entry on EntryFieldStyle).
         Add((Style)gr.jvq());
