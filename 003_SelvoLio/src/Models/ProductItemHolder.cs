@@ -357,7 +357,7 @@ public partial class ProductItemHolder : ObservableObject
 
     public bool IsAvailable
     {
-        get { return this.Inactive || this.StockLevel == EStockLevel.InStock; }
+        get { return this.Inactive || this.StockLevel == EStockLevel.Normal; }
     }
 
     public ProductItem ProductItem
@@ -417,7 +417,7 @@ public partial class ProductItemHolder : ObservableObject
             this.ColumnSpan = 1;
             this.RowSpan = 1;
             this.FontSize = GlobalFontSize;
-            this.StockLevel = EStockLevel.NotStocked;
+            this.StockLevel = EStockLevel.Null;
         }
         else
         {
@@ -481,7 +481,7 @@ public partial class ProductItemHolder : ObservableObject
                 this.Name = product.Name;
                 this.IsPriceRequired = product.IsPriceRequired;
 
-                if (product.IsActive)
+                if (product.IsActive == true)
                 {
                     // Free and configurable products show a placeholder instead of a price, and
                     // UnitPrice is not updated for them.
@@ -522,10 +522,10 @@ public partial class ProductItemHolder : ObservableObject
                 this.IsBold = this.SystemConfigurationStateService.GetProductPageSystemConfiguration().ProductPageOptions.IsBold;
 
                 this.TopLeft = null;
-                this.StockLevel = EStockLevel.NotStocked;
+                this.StockLevel = EStockLevel.Null;
                 this.ImageSource = product.ImageSource;
                 this.ImagePath = product.ImagePath;
-                this.Inactive = !product.IsActive;
+                this.Inactive = product.IsActive != true;
 
                 // An inactive product is hidden only when the options hide inactive products and
                 // the parent cannot page down. Otherwise it stays visible and shows "INACTIF".
@@ -563,7 +563,7 @@ public partial class ProductItemHolder : ObservableObject
                         this.ColumnSpan = 1;
                         this.RowSpan = 1;
                         this.FontSize = GlobalFontSize;
-                        this.StockLevel = EStockLevel.NotStocked;
+                        this.StockLevel = EStockLevel.Null;
                         return;
                     }
 
@@ -573,7 +573,7 @@ public partial class ProductItemHolder : ObservableObject
                     this.TopRight = null;
                     this.TopCenter = null;
                     this.TopLeft = null;
-                    this.StockLevel = EStockLevel.NotStocked;
+                    this.StockLevel = EStockLevel.Null;
                     this.ImageSource = linkedPage.ImageSource;
                 }
             }
@@ -596,7 +596,7 @@ public partial class ProductItemHolder : ObservableObject
         else
         {
             this.TopLeft = null;
-            this.StockLevel = EStockLevel.NotStocked;
+            this.StockLevel = EStockLevel.Null;
         }
     }
 

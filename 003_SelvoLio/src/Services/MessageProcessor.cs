@@ -185,7 +185,7 @@ public class MessageProcessor
       // Blob sync is skipped while DataSaver is enabled.
       if (!DataSaver.IsEnabled)
       {
-         await blobDataService.SyncAll();
+         await blobDataService.SyncAll(false);
       }
 
       await ServiceProvider
