@@ -56,7 +56,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : ContentView
         {
             for (int column = 0; column < 5; column++)
             {
-                var productItemHolder = new ProductItemHolderStyleRenriLiaView();
+                var productItemHolder = new ProductItemHolderView();
                 Grid.SetRow(productItemHolder, row);
                 Grid.SetColumn(productItemHolder, column);
                 productItemHolder.SetBinding(BindableObject.BindingContextProperty, new Binding($"ProductItemHolder_{row}_{column}"));

@@ -1,9 +1,5 @@
 using System.Windows.Input;
 using Brimera.Common;
-using SelvoLio.Common;
-using SelvoLio.Common.Localization;
-using SelvoLio.Facade.Products.Queries;
-using SelvoLio.Services.Facade;
 using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui;
 using Microsoft.Maui.Animations;
