@@ -131,7 +131,7 @@ public class CommonDialogService : DialogService
 		return ShowKeyboardOverlayAsync(title, message, initialValue, isPassword, callback);
 	}
 	
-	public Task ShowCameraInputDialog(string title, string message, bool canSwitchCam, Action<bool, IImage?> callback, bool isFrontCamera = false)
+	public Task ShowCameraInputDialog(string title, string message, bool canSwitchCam, Action<bool, Microsoft.Maui.Graphics.IImage?> callback, bool isFrontCamera = false)
 	{
 		// The last argument false selects single-photo capture. The multi-photo variant passes
 		// true together with a photo limit.
