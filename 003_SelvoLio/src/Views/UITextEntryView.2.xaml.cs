@@ -5,11 +5,6 @@ namespace SelvoLio.Views;
 
 public partial class UITextEntryView : ContentView
 {
-    /// <summary>
-    /// Every property below defaults to TwoWay except Text.
-    /// </summary>
-    public static readonly BindableProperty LabelTextProperty =
-        BindableProperty.Create(nameof(LabelText), typeof(string), typeof(UITextEntryView), string.Empty, BindingMode.TwoWay);
 
     /// <summary>
     /// Text defaults to OneWay, unlike the other properties here, so typing inside the control does
@@ -30,30 +25,10 @@ public partial class UITextEntryView : ContentView
         BindableProperty.Create(nameof(MaxLength), typeof(int), typeof(UITextEntryView), int.MaxValue, BindingMode.TwoWay);
 
     /// <summary>
-    /// OnKeyboardCommandChanged runs whenever a different command instance is assigned, including a
-    /// change to or from null.
-    /// </summary>
-    public static readonly BindableProperty KeyboardCommandProperty =
-        BindableProperty.Create(nameof(KeyboardCommand), typeof(ICommand), typeof(UITextEntryView), null, BindingMode.TwoWay, propertyChanged: OnKeyboardCommandChanged);
-
-    public static readonly BindableProperty KeyboardCommandParameterProperty =
-        BindableProperty.Create(nameof(KeyboardCommandParameter), typeof(object), typeof(UITextEntryView), null, BindingMode.TwoWay);
-
-    /// <summary>
-    /// OnResetCommandChanged runs whenever a different command instance is assigned, including a
-    /// change to or from null.
-    /// </summary>
-    public static readonly BindableProperty ResetCommandProperty =
-        BindableProperty.Create(nameof(ResetCommand), typeof(ICommand), typeof(UITextEntryView), null, BindingMode.TwoWay, propertyChanged: OnResetCommandChanged);
-
-    public static readonly BindableProperty ResetCommandParameterProperty =
-        BindableProperty.Create(nameof(ResetCommandParameter), typeof(object), typeof(UITextEntryView), null, BindingMode.TwoWay);
-
-    /// <summary>
-    /// OnIsPasswordChanged runs on each toggle, so masking can change after the control is shown.
+    /// The entry binds its IsPassword to this property, so masking can change after the control is shown.
     /// </summary>
     public static readonly BindableProperty IsPasswordProperty =
-        BindableProperty.Create(nameof(IsPassword), typeof(bool), typeof(UITextEntryView), false, BindingMode.TwoWay, propertyChanged: OnIsPasswordChanged);
+        BindableProperty.Create(nameof(IsPassword), typeof(bool), typeof(UITextEntryView), false, BindingMode.TwoWay);
 
     public static readonly BindableProperty IsReadOnlyProperty =
         BindableProperty.Create(nameof(IsReadOnly), typeof(bool), typeof(UITextEntryView), false, BindingMode.TwoWay);
@@ -93,12 +68,73 @@ public partial class UITextEntryView : ContentView
     public static readonly BindableProperty TextDecorationsProperty =
         BindableProperty.Create(nameof(TextDecorations), typeof(TextDecorations), typeof(UITextEntryView), TextDecorations.None, BindingMode.TwoWay);
 
-    public static readonly BindableProperty ShouldShowFloatingLabelProperty =
-        BindableProperty.Create(nameof(ShouldShowFloatingLabel), typeof(bool), typeof(UITextEntryView), false, BindingMode.TwoWay);
+    public string Text
+    {
+        get => (string)GetValue(TextProperty);
+        set => SetValue(TextProperty, value);
+    }
 
-    public static readonly BindableProperty ShouldShowResetButtonProperty =
-        BindableProperty.Create(nameof(ShouldShowResetButton), typeof(bool), typeof(UITextEntryView), false, BindingMode.TwoWay);
+    public int MaxLength
+    {
+        get => (int)GetValue(MaxLengthProperty);
+        set => SetValue(MaxLengthProperty, value);
+    }
 
-    public static readonly BindableProperty ShouldShowKeyboardButtonProperty =
-        BindableProperty.Create(nameof(ShouldShowKeyboardButton), typeof(bool), typeof(UITextEntryView), false, BindingMode.TwoWay);
+    public bool IsPassword
+    {
+        get => (bool)GetValue(IsPasswordProperty);
+        set => SetValue(IsPasswordProperty, value);
+    }
+
+    public bool IsReadOnly
+    {
+        get => (bool)GetValue(IsReadOnlyProperty);
+        set => SetValue(IsReadOnlyProperty, value);
+    }
+
+    public double LabelFontSize
+    {
+        get => (double)GetValue(LabelFontSizeProperty);
+        set => SetValue(LabelFontSizeProperty, value);
+    }
+
+    public double EntryFontSize
+    {
+        get => (double)GetValue(EntryFontSizeProperty);
+        set => SetValue(EntryFontSizeProperty, value);
+    }
+
+    public double FontSize
+    {
+        get => (double)GetValue(FontSizeProperty);
+        set => SetValue(FontSizeProperty, value);
+    }
+
+    public TextAlignment HorizontalTextAlignment
+    {
+        get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty);
+        set => SetValue(HorizontalTextAlignmentProperty, value);
+    }
+
+    public TextAlignment VerticalTextAlignment
+    {
+        get => (TextAlignment)GetValue(VerticalTextAlignmentProperty);
+        set => SetValue(VerticalTextAlignmentProperty, value);
+    }
+
+    public Microsoft.Maui.Graphics.Color TextColor
+    {
+        get => (Microsoft.Maui.Graphics.Color)GetValue(TextColorProperty);
+        set => SetValue(TextColorProperty, value);
+    }
+
+    /// <summary>
+    /// The floating label follows the text as it follows the label text (LabelTextChanged): shown when there is a label
+    /// and the entry holds non-whitespace text.
+    /// </summary>
+    private static void OnTextChanged(BindableObject bindable, object oldValue, object newValue)
+    {
+        if (bindable is UITextEntryView view)
+            view.ShouldShowFloatingLabel = !string.IsNullOrEmpty(view.LabelText) && !string.IsNullOrWhiteSpace(newValue as string);
+    }
 }

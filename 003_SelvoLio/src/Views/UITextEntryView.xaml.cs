@@ -4,7 +4,7 @@ using System.Windows.Input;
 public partial class UITextEntryView : ContentView
 {
     #region Bindable Properties
-    public static readonly BindableProperty ShouldShowFloatingLabelProperty =  BindableProperty.Create(nameof(ShouldShowFloatingLabel), typeof(bool), typeof(UITextEntryView), propertyChanged: LabelTextChanged);
+    public static readonly BindableProperty ShouldShowFloatingLabelProperty =  BindableProperty.Create(nameof(ShouldShowFloatingLabel), typeof(bool), typeof(UITextEntryView));
     public static readonly BindableProperty LabelTextProperty = BindableProperty.Create(nameof(LabelText), typeof(string), typeof(UITextEntryView), propertyChanged: LabelTextChanged);
     public static readonly BindableProperty ResetCommandProperty = BindableProperty.Create(nameof(ResetCommand), typeof(System.Windows.Input.ICommand), typeof(UITextEntryView));
     public static readonly BindableProperty ResetCommandParameterProperty = BindableProperty.Create(nameof(ResetCommandParameter), typeof(object), typeof(UITextEntryView));
