@@ -1,0 +1,33 @@
+using Brimera.CarreWebComponents.BackOffice.Shell;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+
+namespace SelvoLio.Views.BlazorHybrid.Layout;
+
+/// <summary>
+/// The page of the WebView under the name of the store it works on: while a cloud store is open
+/// (<see cref="IBackOfficeStores.Current"/>), its display name heads the content; otherwise the
+/// content shows alone.
+/// </summary>
+public class StoreCaption : ComponentBase
+{
+    [Inject]
+    private IBackOfficeStores Stores { get; set; } = default!;
+
+    /// <summary>The routed page.</summary>
+    [Parameter]
+    public RenderFragment? ChildContent { get; set; }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        // Read on every render, so opening or leaving a store shows on the next page.
+        if (Stores.Current is { } store)
+        {
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "bo-store-caption");
+            builder.AddContent(2, StoreNames.Of(store));
+            builder.CloseElement();
+        }
+        builder.AddContent(3, ChildContent);
+    }
+}
