@@ -19,6 +19,8 @@ public enum ESpecialOfferType
 
     [EnumMember]
     AdditionalDiscountItemPercentage = 3,
+    // The name the back office gives to a discount offer.
+    Discount = Percentage,
 
     // The name another version gives to a discount taken as a fraction of the line.
     Rate = Percentage

@@ -85,7 +85,7 @@ namespace SelvoLio.Views
 				var marginSetter = new Setter {Property = View.MarginProperty, Value = new Thickness (0d)};
 				style.Setters.Add(marginSetter);
 
-				var paddingSetter = new Setter {Property = Layout.PaddingProperty, Value = new Thickness (0d)};
+				var paddingSetter = new Setter {Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness (0d)};
 				style.Setters.Add(paddingSetter);
 
 				var columnSpacingSetter = new Setter {Property = Grid.ColumnSpacingProperty, Value = 0d};
@@ -107,19 +107,6 @@ namespace SelvoLio.Views
 			public double TertiaryDouble;
 			public StyleResources(){}
 
-
-			/// <summary>
-			/// FontSizeMedium is read when the style is built, so it must be assigned before this
-			/// call; later changes do not reach the style.
-			/// </summary>
-			internal object CreateButtonStyle ()
-			{
-				var style = new Style (typeof (Button));
-
-				var fontSizeSetter = new Setter {Property = Button.FontSizeProperty, Value = FontSizeMedium};
-				style.Setters.Add(fontSizeSetter);
-				return style;
-			}
 
 			internal object CreateBorderStyle ()
 			{
@@ -161,7 +148,7 @@ namespace SelvoLio.Views
 				var marginSetter = new Setter {Property = View.MarginProperty, Value = new Thickness (0d)};
 				style.Setters.Add(marginSetter);
 
-				var paddingSetter = new Setter {Property = Layout.PaddingProperty, Value = new Thickness (0d)};
+				var paddingSetter = new Setter {Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness (0d)};
 				style.Setters.Add(paddingSetter);
 				return style;
 			}
