@@ -14,6 +14,7 @@ namespace SelvoLio.Views.BlazorHybrid.Pages;
 /// </summary>
 [Route("/lab/products")]
 [Route("/products/list")]
+[Route("/products")]
 public class ProductListPage : ComponentBase
 {
     const int PageSize = 50;
