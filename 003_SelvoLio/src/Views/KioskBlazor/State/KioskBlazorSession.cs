@@ -383,7 +383,7 @@ public sealed class KioskBlazorSession
         // Ajout des options retenues à la commande, puis recalcul des totaux.
         if (updatedAdded != null)
         {
-            await _ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(new[] { updatedAdded }, KioskContext.OpSalesOrder);
+            await _ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(new[] { updatedAdded }, KioskContext.OpSalesOrder, null, null);
             RefreshTotals();
             NotifyCartChanged();
             if (isNew && withUpSells)
@@ -439,7 +439,7 @@ public sealed class KioskBlazorSession
             // existing line by EditLineAsync.
             addInfo.Details.Clear();
             addInfo.Details.AddRange(updatedAdded);
-            await _ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(new[] { addInfo }, KioskContext.OpSalesOrder);
+            await _ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(new[] { addInfo }, KioskContext.OpSalesOrder, null, null);
             RefreshTotals();
             NotifyCartChanged();
 

@@ -190,7 +190,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
         {
             try
             {
-                var productLines = await _Session.ViewModelService.SalesOrderService.GetProductLinesAsync(updateDatabase: false);
+                var productLines = await _Session.ViewModelService.SalesOrderService.GetProductLinesAsync(forceRefresh: false);
 
                 var stocks = productLines?.ProductLines;
 
