@@ -12,7 +12,7 @@ namespace SelvoLio.Views.BlazorHybrid.Layout;
 public class StoreCaption : ComponentBase
 {
     [Inject]
-    private IBackOfficeStores Stores { get; set; } = default!;
+    private IServiceProvider Services { get; set; } = default!;
 
     /// <summary>The routed page.</summary>
     [Parameter]
@@ -20,8 +20,9 @@ public class StoreCaption : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        // Read on every render, so opening or leaving a store shows on the next page.
-        if (Stores.Current is { } store)
+        // Read on every render, so opening or leaving a store shows on the next page. A host that
+        // registers no store host shows the content alone, as the back office's pages do.
+        if ((Services.GetService(typeof(IBackOfficeStores)) as IBackOfficeStores)?.Current is { } store)
         {
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "class", "bo-store-caption");
