@@ -32,8 +32,8 @@ namespace SelvoLio.ViewModels
             LocalSalesOrderMobileObject.LevelToRequest = LevelToRequest;
 
             LocalSalesOrderMobileObject.CloseSalesOrder = false;
-            // Only MergeNew asks the server to merge; every other mode posts as a plain send.
-            LocalSalesOrderMobileObject.IsMergeMode = MergeMode == EMergeMode.MergeNew;
+            // Only Merge asks the server to merge; every other mode posts as a plain send.
+            LocalSalesOrderMobileObject.IsMergeMode = MergeMode == EMergeMode.Merge;
 
             LocalSalesOrderMobileObject.ProfilId = ViewModelService.PosMachineService.GetPreparationProfilId(OpSalesOrder.SalesOrder);
 
@@ -168,7 +168,7 @@ namespace SelvoLio.ViewModels
 
         private Task ReceiptPrint(List<TextItem> textItems)
         {
-            var receiptPrintWorkflow = new ReceiptPrintWorkflow(textItems, PageViewModel, detachedPrint: true);
+            var receiptPrintWorkflow = new ReceiptPrintWorkflow(textItems, PageViewModel);
 
             return receiptPrintWorkflow.RunTask();
         }
