@@ -123,15 +123,15 @@ namespace SelvoLio.ViewModels
                 return;
             }
 
-            _ = PostStepAsync(callback).Forget(callback);
+            PostStepAsync(callback).Forget(callback);
         }
 
         private async Task PostStepAsync(Action<bool?>? callback)
         {
             await CallApiAsync(
-                setData: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, bulk: false),
-                setWhat: nameof(PostStepAsync),
-                setValue: data =>
+                apiCall: () => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(LocalSalesOrderMobileObject, bulk: false),
+                callMethodName: nameof(PostStepAsync),
+                onSuccess: data =>
                 {
                     ServerSalesOrderMobileObject = data;
 
@@ -185,7 +185,7 @@ namespace SelvoLio.ViewModels
                     ConfirmRetry(SelvoLio.Resources.Languages.AppRes.ConfirmRetry, errorMessage, error, false, result =>
                     {
                         if (result == true)
-                            _ = PostStepAsync(callback).Forget(callback);
+                            PostStepAsync(callback).Forget(callback);
                         else
                         {
                             // Only a declined retry leaves LastExecutionResult false.

@@ -1,3 +1,4 @@
+using Brimera.ApplicationObjects;
 using SelvoLio.Models;
 using SelvoLio.Views;
 using SelvoLio.Views.Dialogs;
@@ -153,7 +154,7 @@ public partial class UserTaskFormOverlayViewModel : BaseBusinessDialogViewModel
                     }
                 });
             },
-            loadingMessage: AppRes.Loading);
+            busyMessage: AppRes.Loading);
     }
     public async Task SaveDrawingAsync(Stream drawingStream)
     {
@@ -241,7 +242,7 @@ public partial class UserTaskFormOverlayViewModel : BaseBusinessDialogViewModel
                 }
             });
         },
-        loadingMessage: AppRes.Loading);
+        busyMessage: AppRes.Loading);
     }
     private void UpdateArrivedDate()
     {

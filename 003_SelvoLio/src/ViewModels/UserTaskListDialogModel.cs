@@ -1,3 +1,4 @@
+using SelvoLio.Views.TimeTrackingManager;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -154,14 +155,14 @@ public partial class UserTaskListDialogModel : BaseBusinessDialogViewModel
 		{
 			// On failure the user may retry; a retry saves only this session, while the loop goes
 			// on with the rest.
-			ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, retryToCancel: false, async delegate(bool? result)
+			ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, autoRetry: false, async delegate(bool? result)
 			{
 				if (result.GetValueOrDefault())
 				{
 					await SaveUserTask(userTask);
 				}
 			});
-		}, showLoading: true);
+		}, isBusy: true);
 	}
 
 	private IEnumerable<ChoiceItem> GetValidationStatusChoices()
