@@ -188,26 +188,26 @@ public partial class UserTaskListOverlayViewModel : BaseBusinessDialogViewModel
         await CallApiAsync<UserTask>(
             () => ViewModelService.UserTaskService.SaveUserTaskApiAsync(userTask),
             nameof(SaveUserTask),
-            onApiSuccess: async _ =>
+            onSuccess: async _ =>
             {
                 await ViewModelService.ShowToastAsync("Modification enregistrée", 2000, "#323232", "White");
             },
-            onApiFail: (errorMessage, error) =>
+            onFailure: (errorMessage, error) =>
             {
                 ConfirmRetry(
                     AppRes.ConfirmRetry,
                     errorMessage,
                     error,
                     false,
-                    onConfirm: async result =>
+                    callback: async result =>
                     {
                         if (result.GetValueOrDefault())
                             await SaveUserTask(userTask);
 
                     });
             },
-            isLoading: true,
-            loadingMessage: AppRes.Loading
+            isBusy: true,
+            busyMessage: AppRes.Loading
         );
     }
 
