@@ -17,6 +17,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Shell;
 /// Autorisation : <see cref="BackOfficeAppFilterResult"/> fourni par le filtre (<see cref="IBackOfficeAppFilter"/>) s'il est enregistré,
 /// sinon d'après les applications du profil</summary>
 [Authorize]
+[Route("/section/{Section}")]
 public class AppTiles : ComponentBase, IDisposable
 {
     /// <summary>Section des tuiles : les réglages de cette section, et rien d'autre ; sinon l'accueil (les applications)</summary>
