@@ -103,7 +103,7 @@ namespace SelvoLio.ViewModels
                 });
            },
            isBusy: true,
-           title: AppRes.Loading
+           busyMessage: AppRes.Loading
            );
         }
 

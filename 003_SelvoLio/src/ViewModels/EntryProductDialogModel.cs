@@ -71,9 +71,9 @@ public partial class EntryProductDialogModel : ProductListViewModel
         });
     }
     
-    protected override void RefreshProducts(ProductFilters filters)
+    protected override void ApplyProducts(List<ProductModel> models)
     {
-        base.RefreshProducts(filters);
+        base.ApplyProducts(models);
         
         // A refresh rebuilds the models without selection, so ticks are restored from the id set,
         // which outlives any single product list.

@@ -219,7 +219,7 @@ namespace SelvoLio.ViewModels
 
                 await GotoLaunchPage();
             },
-            onError: (errorMessage, error) =>
+            onFailure: (errorMessage, error) =>
             {
                 var messageErrorMessage = MainRes.Connection_failed + "\n" + errorMessage;
 

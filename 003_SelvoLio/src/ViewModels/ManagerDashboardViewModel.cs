@@ -407,7 +407,7 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
                 UpdateTotalEmployees();       
                 UpdateNumberPointages(tasksGroupedByPointages);
                 UpdateNumberOfWorkingEmployees();
-            }, errorMessage: (errorMessage, error) =>
+            }, onFailure: (errorMessage, error) =>
             {
                 ConfirmRetry(
                     AppRes.ConfirmRetry,

@@ -50,7 +50,7 @@ public class OpenCashFundWorkflow : BaseBusinessWorkFlow
         string error = null;
         // The error callback only records the message; a null state after the call is what stops
         // the workflow, with "ERREUR" when no message came back.
-        await CallApiAsync(() => api.GetStateApiAsync(), "Run", d => state = d, (message, _) => error = message ?? "ERREUR", showErrorMessage: true, title: "FOND DE CAISSE");
+        await CallApiAsync(() => api.GetStateApiAsync(), "Run", d => state = d, (message, _) => error = message ?? "ERREUR");
         if (state == null)
         {
             CancelStep(callback, "IMPOSSIBLE DE LIRE LE FOND DE CAISSE : " + error);
@@ -113,9 +113,7 @@ public class OpenCashFundWorkflow : BaseBusinessWorkFlow
             () => api.OpenApiAsync(amount, "OUVERTURE " + ViewModelService.PosMachineService.GetCurrentPosMachine().Name),
             "Confirm",
             data => opened = data.IsOpened,
-            (message, _) => error = message ?? "ERREUR",
-            showErrorMessage: true,
-            title: "FOND DE CAISSE");
+            (message, _) => error = message ?? "ERREUR");
 
         // Success requires the server reply to report IsOpened; a failed call leaves opened false
         // and cancels with the recorded error.

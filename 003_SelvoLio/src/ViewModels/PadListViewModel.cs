@@ -97,8 +97,7 @@ public partial class PadListViewModel : BaseBusinessPageViewModel
                         // on each further failure.
                         if (value is true) RefreshPosMachineAsync();
                     });
-            },
-            isActionCommercial: true);
+            });
 
     }
 

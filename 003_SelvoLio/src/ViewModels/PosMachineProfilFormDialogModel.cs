@@ -109,7 +109,6 @@ public partial class PosMachineProfilFormDialogModel : BaseBusinessDialogViewMod
                     Callback?.Invoke(false, PosMachineProfil); 
                 }
             }),
-        Silent: true,
         Message: AppRes.Processing);
     
     /// <summary>
@@ -139,6 +138,5 @@ public partial class PosMachineProfilFormDialogModel : BaseBusinessDialogViewMod
                         await Valid();
                     }
                 }),
-            Silent: true,
             AppRes.Loading);
 }

@@ -150,7 +150,7 @@ namespace SelvoLio.ViewModels
                 SalesOrderId = salesOrderId,
                 UserLogin = ViewModelService.UserService.GetCurrentUserLogin(),
                 PosMachineName = ViewModelService.PosMachineService.GetCurrentPosMachineName()
-            }), nameof(PrintLostDocumentAsync), data => printed = data, (_, _) => { }, silent: true);
+            }), nameof(PrintLostDocumentAsync), data => printed = data, (_, _) => { });
 
             // A missing answer, the register's error message, and local printing outcomes all
             // become one refusal text; null means the document was printed here or already
@@ -182,7 +182,7 @@ namespace SelvoLio.ViewModels
                 SalesOrderId = salesOrderId,
                 UserLogin = ViewModelService.UserService.GetCurrentUserLogin(),
                 PosMachineName = ViewModelService.PosMachineService.GetCurrentPosMachineName()
-            }), nameof(PrintCreditNoteAsync), data => printed = data, (_, _) => { }, silent: true);
+            }), nameof(PrintCreditNoteAsync), data => printed = data, (_, _) => { });
 
             return printed == null
                 ? (french ? "La caisse n'a pas répondu." : "The register did not answer.")
@@ -262,7 +262,7 @@ namespace SelvoLio.ViewModels
             bool french = BusinessContext.Current.CurrentLanguage == EAppLanguage.French;
             SalesOrderMobileObject saved = null;
             await CallApiAsync(() => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(CreateOpenOrderSaveRequest(order), forceEditAllow: true),
-                nameof(SaveOrderOnRegisterAsync), data => saved = data, (_, _) => { }, silent: true);
+                nameof(SaveOrderOnRegisterAsync), data => saved = data, (_, _) => { });
 
             // Result codes 0 and 1 are the only ones accepted as a successful save; any other
             // code, or a missing order, is reported as a failure with the register's message when
@@ -302,7 +302,7 @@ namespace SelvoLio.ViewModels
             // Each error path is silent here, so the message box below is the only one shown; the
             // register's own error message takes priority over the call refusal, then a generic
             // text.
-            await CallApiAsync(gesture, nameof(RunOrderGestureAsync), data => result = data, (message, _) => refusal = ApiMessages.RefusalText(message), silent: true);
+            await CallApiAsync(gesture, nameof(RunOrderGestureAsync), data => result = data, (message, _) => refusal = ApiMessages.RefusalText(message));
 
             SalesOrder done = result?.SalesOrder;
             if (done is null)
@@ -326,7 +326,7 @@ namespace SelvoLio.ViewModels
             // The reload reopens the ticket for edit on this machine; if it fails the gesture has
             // still been done, so the order is returned and the user is told to reopen it.
             await CallApiAsync(() => ViewModelService.SalesOrderService.BeginEditSalesOrderApiAsync(order.SalesOrder, EMergeMode.Lost_Focus, userLogin, machine),
-                nameof(RunOrderGestureAsync), data => reloaded = data, (_, _) => { }, silent: true);
+                nameof(RunOrderGestureAsync), data => reloaded = data, (_, _) => { });
 
             if (reloaded?.SalesOrder is not null && reloaded.Result is 0 or 1)
             {

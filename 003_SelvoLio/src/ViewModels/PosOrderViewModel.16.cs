@@ -165,8 +165,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         await CallApiAsync(() => _CustomerService.GetCustomerByAccountNumberAsync(code),
             "LinkScannedCustomerAsync",
             data => customer = data,
-            (message, _) => error = message,
-            showError: true);
+            (message, _) => error = message);
 
         // A customer with a blank Login counts as unknown. The API error text, when there is one,
         // takes priority over the generic message.

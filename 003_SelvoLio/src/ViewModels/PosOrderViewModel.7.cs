@@ -38,9 +38,8 @@ namespace SelvoLio.ViewModels
                 string refusal = null;
                 // In synchronised mode the register must accept the link before anything changes
                 // locally. A refusal shows its message and returns false, leaving the ticket's
-                // customer fields as they were. Failures are not logged here because the message
-                // box already reports them.
-                await CallApiAsync(() => ViewModelService.SalesOrderService.LinkCustomerAsync(order.SalesOrder.SalesOrderId, login), nameof(LinkCustomerAsync), _ => { }, (message, _) => refusal = message, dontLogException:true);
+                // customer fields as they were.
+                await CallApiAsync(() => ViewModelService.SalesOrderService.LinkCustomerAsync(order.SalesOrder.SalesOrderId, login), nameof(LinkCustomerAsync), _ => { }, (message, _) => refusal = message);
                 if (refusal != null)
                 {
                     await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, french ? "Client du ticket" : "Order customer", refusal,
@@ -89,7 +88,7 @@ namespace SelvoLio.ViewModels
                 await CallApiAsync(() => ViewModelService.SalesOrderService.SelectCustomerAsync(order.SalesOrder.SalesOrderId, customer.Login), nameof(SelectCustomer), res =>
                 {
                     missingAddress = string.IsNullOrWhiteSpace(res.AddressLine1);
-                }, (_, _) => { }, dontLogException: true);
+                }, (_, _) => { });
 
                 if (missingAddress)
                 {
@@ -178,7 +177,7 @@ namespace SelvoLio.ViewModels
             string error = null;
             // The login is only a search keyword and the result is capped at 20 lines. The line is
             // matched on CustomerId, so a lookalike login is never taken.
-            await CallApiAsync(() => _CustomerService.GetCustomerLinesAsync(new CustomerFilters { Keywords = order.SalesOrder.CustomerLogin }, null, 20), nameof(PrepareDepositCustomerAsync), data => line = data.CustomerLines?.FirstOrDefault(found => found.CustomerId == order.SalesOrder.CustomerId), (m, _) => error = m, dontLogException: true);
+            await CallApiAsync(() => _CustomerService.GetCustomerLinesAsync(new CustomerFilters { Keywords = order.SalesOrder.CustomerLogin }, null, 20), nameof(PrepareDepositCustomerAsync), data => line = data.CustomerLines?.FirstOrDefault(found => found.CustomerId == order.SalesOrder.CustomerId), (m, _) => error = m);
             if (line == null)
             {
                 // An API error message takes precedence over the generic not-found text.
@@ -233,7 +232,7 @@ namespace SelvoLio.ViewModels
                 return;
             }
             CustomerLine line = null;
-            await CallApiAsync(() => _CustomerService.GetCustomerLinesAsync(new CustomerFilters { Keywords = login }, null, 20), nameof(OpenCustomerCard), data => line = data.CustomerLines?.FirstOrDefault(found => found.Login == login), (_, _) => { }, dontLogException: true);
+            await CallApiAsync(() => _CustomerService.GetCustomerLinesAsync(new CustomerFilters { Keywords = login }, null, 20), nameof(OpenCustomerCard), data => line = data.CustomerLines?.FirstOrDefault(found => found.Login == login), (_, _) => { });
             // A missing line and a card that fails to open lead to the same toast.
             if (line == null || !await ShowCustomerCardAsync(line, false, startEditing))
                 await ViewModelService.ShowToastAsync(french ? "FICHE CLIENT INDISPONIBLE" : "CUSTOMER CARD UNAVAILABLE", 3000);
@@ -392,7 +391,7 @@ namespace SelvoLio.ViewModels
             SalesOrderMobileObject saved = null;
             // The ticket is saved first so the register computes the discount on the lines shown
             // here. Only Save or SaveAndPrint count as success.
-            await CallApiAsync(() => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(CreateOpenOrderSaveRequest(order), true), nameof(ApplyCustomerDiscount), data => saved = data, (_, _) => { }, dontLogException: true);
+            await CallApiAsync(() => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(CreateOpenOrderSaveRequest(order), true), nameof(ApplyCustomerDiscount), data => saved = data, (_, _) => { });
             if (saved?.SalesOrder == null || (saved.Result != EPosMessageToClientResult.Save && saved.Result != EPosMessageToClientResult.SaveAndPrint))
             {
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, title, saved?.ErrorMessage ?? (french ? "La caisse n'a pas enregistré le ticket." : "The register did not save the order."), null, "OK");
@@ -408,7 +407,7 @@ namespace SelvoLio.ViewModels
             {
                 SalesOrderId = order.SalesOrder.SalesOrderId,
                 PosMachineName = machine
-            }), nameof(ApplyCustomerDiscount), data => discounted = data, (m, _) => refusal = ApiMessages.RefusalText(m), dontLogException: true);
+            }), nameof(ApplyCustomerDiscount), data => discounted = data, (m, _) => refusal = ApiMessages.RefusalText(m));
             // A null result covers both an API refusal and a failure. The refusal text is shown
             // when there is one.
             if (discounted == null)
@@ -419,7 +418,7 @@ namespace SelvoLio.ViewModels
             SalesOrderMobileObject reloaded = null;
             // The ticket is reloaded to show the register's discounted lines. If the reload fails,
             // the discount still stands and the user is told to reopen the ticket.
-            await CallApiAsync(() => ViewModelService.SalesOrderService.BeginEditSalesOrderApiAsync(order.SalesOrder, EMergeMode.CopyIntoNewVersionIfClosed, userLogin, machine), nameof(ApplyCustomerDiscount), data => reloaded = data, (_, _) => { }, dontLogException: true);
+            await CallApiAsync(() => ViewModelService.SalesOrderService.BeginEditSalesOrderApiAsync(order.SalesOrder, EMergeMode.CopyIntoNewVersionIfClosed, userLogin, machine), nameof(ApplyCustomerDiscount), data => reloaded = data, (_, _) => { });
             if (reloaded?.SalesOrder != null && (reloaded.Result == EPosMessageToClientResult.Save || reloaded.Result == EPosMessageToClientResult.SaveAndPrint))
                 ApplyServerOrder(order, reloaded);
             else

@@ -311,8 +311,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
          data => email = data.CustomerLines?.FirstOrDefault(found => found.Login == customerLogin) is { } customer
             ? (string.IsNullOrWhiteSpace(customer.Email2) ? customer.Email : customer.Email2)
             : null,
-         (_, _) => { },
-         throwException: true);
+         (_, _) => { });
       return email;
    }
 

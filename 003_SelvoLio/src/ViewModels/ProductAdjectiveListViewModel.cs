@@ -118,7 +118,7 @@ public partial class ProductAdjectiveListViewModel : BaseBusinessPageViewModel {
                                            }
                                        });
                                    },
-                                   isVisibilityConditionnedByUI: true, AppRes.Processing);
+                                   isBusy: true, AppRes.Processing);
             }
         }, false);
     }
@@ -147,7 +147,7 @@ public partial class ProductAdjectiveListViewModel : BaseBusinessPageViewModel {
                                               }
                                           });
                                       },
-                                      isVisibilityConditionnedByUI: true, AppRes.Processing);
+                                      isBusy: true, AppRes.Processing);
                 }
             }, false);
     }
@@ -186,7 +186,7 @@ public partial class ProductAdjectiveListViewModel : BaseBusinessPageViewModel {
                                     await DeleteAdjective();
                                 }
                             });
-                        }, isVisibilityConditionnedByUI: true, AppRes.Processing);
+                        }, isBusy: true, AppRes.Processing);
                     }
                 }
             }
@@ -291,7 +291,7 @@ public partial class ProductAdjectiveListViewModel : BaseBusinessPageViewModel {
                     }
                 });
             },
-            isVisibilityConditionnedByUI: true, AppRes.Processing);
+            isBusy: true, AppRes.Processing);
     }
 
     /// <summary>
@@ -323,7 +323,7 @@ public partial class ProductAdjectiveListViewModel : BaseBusinessPageViewModel {
                         }
                     });
                 },
-                isVisibilityConditionnedByUI: false, AppRes.Processing);
+                isBusy: false, AppRes.Processing);
         }
     }
 

@@ -131,7 +131,6 @@ namespace SelvoLio.ViewModels
                             }
                         });
                 },
-                canReEntry: true,
                 busyMessage: AppRes.Processing);
         }
 
@@ -164,7 +163,6 @@ namespace SelvoLio.ViewModels
                             await Valid();
                         }
                     }),
-                canReEntry: true,
                 busyMessage: AppRes.Processing);
         }
 

@@ -15,7 +15,9 @@ namespace SelvoLio.ViewModels;
 /// <summary>
 /// Supplier List Page logic.
 /// </summary>
+#if WINDOWS
 [GeneratedBindableCustomProperty]
+#endif
 #pragma warning disable CA1001 // Types that own disposable fields should be disposable
 public partial class ProductSupplierListViewModel : BaseBusinessPageViewModel
 #pragma warning restore CA1001 // Types that own disposable fields should be disposable
