@@ -186,7 +186,14 @@ public enum EApiConnectionMode
     Pc,
     // Names another version gives to these modes.
     Api = WebApi,
-    BusinessCentral = Hub
+    BusinessCentral = Hub,
+    // Names the till's login and settings screens give: the local mode first setup forces, the web
+    // API mode, and the hub a pairing QR points at.
+    LocalSQLLocalApi = Local,
+    HTTPServer = WebApi,
+    RemoteSQLLocalWebApi = WebApi,
+    eApi = WebApi,
+    CarreHub = Hub
 }
 
 
@@ -417,6 +424,24 @@ public enum ESalesTypeRoleFlag1
     SalesOrderPaymentViewTicket = CanRePrintLastReceipt,
     SalesOrderPrintNote = CanPrintNote,
     CanCancelSalesOrderNote = CanCancelSalesOrder,
+    // Names the till's order, pad and closed-ticket screens give to these rights.
+    Sale = CanOrder,
+    Server = CanOrder,
+    Payment = CanCashIn,
+    Discount = CanDiscount,
+    AutoriserDonnerRemise = CanDiscount,
+    POSApplyDiscount = CanDiscount,
+    HavePermissionToChangeLineItemPriceDiscount = CanDiscount,
+    IsDiscountDeniedForItem = CanDiscount,
+    Free = CanFree,
+    AutoriserOffrir = CanFree,
+    HavePermissionToChangeToFreeProduct = CanFree,
+    IsFreeDeniedForItem = CanFree,
+    ReprintLastInvoice = CanRePrintLastReceipt,
+    ReprintUsingReceipt = CanRePrintLastReceipt,
+    Accounting = CanPrintProof,
+    ModifiedTicketVAT = CanPrintProof,
+    CanChangeToTable = CanTransferLocation,
 }
 
 [Flags]

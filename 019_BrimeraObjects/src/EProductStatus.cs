@@ -18,4 +18,11 @@ public enum EProductStatus
     Obsolete = Deactivated,
     Archived = Deactivated,
     STATUS_PENDING = Pending,
+    // Names the till's screens give: a product not yet locked by a sale may still be deleted, and
+    // one taken off sale is neither shown nor offered.
+    Active = Pending,
+    Deleted = Deactivated,
+    EProductStatus_Deleted = Deactivated,
+    Hidden = Deactivated,
+    NotAvailable = Deactivated,
 }

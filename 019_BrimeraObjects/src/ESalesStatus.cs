@@ -60,5 +60,14 @@ public enum ESalesStatus
     NotGenerated = Started,
     InPreparation = Started,
     Served = Shipped,
-    Delivered = Shipped
+    Delivered = Shipped,
+    // The till's names for a line not yet generated (editable, never saved, not sent).
+    CART = Started,
+    TempSaved = Started,
+    NONE = Started,
+    ToProcess = Started,
+    // The till's names for an order paid in full (past it, closed) and an archived one.
+    Encaissement_Integral = PaymentReceived,
+    EncaissementValide = PaymentReceived,
+    Archivage = Archived
 }

@@ -241,6 +241,9 @@ namespace Brimera.Objects
         public static string GetProductModifiersDescription(System.Collections.Generic.IEnumerable<ProductModifier> modifiers) =>
             string.Join(", ", (modifiers ?? []).Select(modifier => string.IsNullOrEmpty(modifier.Title) ? modifier.PageName : modifier.Title));
 
+        /// <summary>This product's modifiers as <see cref="GetProductModifiersDescription"/> lists them.</summary>
+        public string ProductModifiersDescription => GetProductModifiersDescription(Modifiers);
+
         // ─── Drink distribution control, kept in AdditionalProperties (the till reads "BDIS_Status":1) ───
 
         public int BDIS_Status { get => (int?)ReadProperty("BDIS_Status") ?? 0; set => WriteProperty("BDIS_Status", value); }

@@ -87,9 +87,20 @@ namespace Brimera.Objects.Kiosk
         NumberInput = 1 << 22,
 
         /// <summary>
-        /// Loyalty takes bit 23, the highest one used so far.
+        /// Loyalty takes bit 23.
         /// </summary>
         [EnumMember]
         Loyalty = 1 << 23,
+
+        /// <summary>
+        /// Changes that make the kiosk reload its categories, its products, or its whole host page.
+        /// </summary>
+        Categories = 1 << 24,
+
+        Products = 1 << 25,
+
+        SalesTypeOptions = 1 << 26,
+
+        TakeAwayPages = 1 << 27,
     }
 }

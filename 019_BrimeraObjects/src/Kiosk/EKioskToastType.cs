@@ -10,5 +10,14 @@ namespace Brimera.Objects.Kiosk
         StockInsufficient,
         CartEmpty,
         OrderError,
+        /// <summary>
+        /// Toasts that carry their own message; they take the ProductAdded look.
+        /// </summary>
+        Info,
+        Message,
+        // Names the cart and order screens give: a quantity over stock, an empty cart, a failed add.
+        Warning = StockInsufficient,
+        Error = CartEmpty,
+        GenericError = OrderError,
     }
 }

@@ -56,5 +56,13 @@ namespace Brimera.Objects.Permissions
         ProductTransfertConfiguration = CanEditProductPrice,
         ProductSavePrice = CanEditProductPrice,
         ProductDeleteOrDeactivate = CanDeleteProduct,
+        // Names the till's screens give to these permissions.
+        CustomersView = CanAccessToCustomers,
+        SelectCustomer = CanAccessToCustomers,
+        OpenDrawer = CanOpenCashDrawer,
+        ProductEdit = CanDeleteProduct,
+        Price = CanEditProductPrice,
+        GetAdminPage = CanEditProductPrice,
+        TvConfigureButtons = CanConfigure,
     }
 }
