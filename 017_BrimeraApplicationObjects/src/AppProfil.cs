@@ -12,5 +12,7 @@ public enum AppProfil
     Peltarix,
     CarreBO,
     CarreMultiSite,
-    CarreTimeTracking
+    CarreTimeTracking,
+    // The name the till's login screen gives to the kiosk profile.
+    KIOSK = CarreKiosk,
 }

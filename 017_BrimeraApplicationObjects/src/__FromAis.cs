@@ -350,6 +350,7 @@ public enum EAppLanguage
     EN = English, en = English, en_US = English, ENGLISH = English, Anglais = English, EnLanguage = English,
     ES = Spanish, es = Spanish, es_ES = Spanish, SPANISH = Spanish, Espagnol = Spanish, EsLanguage = Spanish,
     DE = Deutsch, de = Deutsch, de_DE = Deutsch, German = Deutsch, GERMAN = Deutsch, Allemand = Deutsch, DeLanguage = Deutsch,
+    es_SP = Spanish,
 }
 
 /// <summary>
@@ -376,6 +377,7 @@ public enum ERoleFlag1
     HistoryManagement = CanAccessToStatisticApp,
     CustomerManagement = CanAccessToCustomers,
     CashDrawerCountEnd = CanDoEndOfService,
+    ClosedSalesOrders = CanAccessClosedSalesOrdersApp,
 }
 
 /// <summary>

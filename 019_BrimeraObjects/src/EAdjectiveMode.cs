@@ -4,5 +4,8 @@ namespace Brimera.Objects
     {
         Individual = 0,
         Grouped = 1,
+        // Names the pad settings give: entry one by one, or grouped.
+        Normal = Individual,
+        Normal2 = Grouped,
     }
 }

@@ -23,5 +23,9 @@ namespace Brimera.Objects
         /// <summary>Transient failure (5xx, transport): safe to retry later.</summary>
         [EnumMember]
         Failed,
+        // Names the payment transfer screen gives to these outcomes.
+        Success = Posted,
+        AlreadyDone = AlreadyPosted,
+        Rejected = Refused,
     }
 }

@@ -38,4 +38,7 @@ public enum ECashInStatus
     Locked = Paid,
     InProgress = Partial,
     Cashed = Paid,
+    // Names the customer account screens give: a bill paid, tickets put on the customer account.
+    Completed = Paid,
+    CustomerAccount = ClientAccount,
 }

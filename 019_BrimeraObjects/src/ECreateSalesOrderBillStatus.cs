@@ -25,5 +25,8 @@ public enum ECreateSalesOrderBillStatus
     [EnumMember]
     CreditNoteCreated = 5,
     // The name the back office gives to a bill issued.
-    BillCreated = Created
+    BillCreated = Created,
+    // Names the till gives to a bill created and to one that already exists.
+    Success = Created,
+    AlreadyBilled = AlreadyExists,
 }

@@ -74,5 +74,8 @@ public enum EEventLogType
     CustomerAccountCarriedForward,
     // Another version's names for the cancellation, the first type.
     None = CancelSalesOrder,
-    ApplicationStarting = CancelSalesOrder
+    ApplicationStarting = CancelSalesOrder,
+    // Names the till's line price changes give: a line offered, a line discounted.
+    ProductComplimentary = FreeSalesOrderDetail,
+    ProductDiscount = DownTotalDueSalesOrderDetail,
 }

@@ -50,5 +50,11 @@ public enum EFontSize
     // Names the ESC/POS text reader gives to the sizes EscPos prints: double width and height (Title), NormalPlus (Header2), the small font NormalMinus.
     DoubleWidthHeight = Title,
     NormalPlus = Header2,
-    NormalMinus = Small
+    NormalMinus = Small,
+    // Names the till's receipt printing gives: Large is Big, double and triple width are
+    // Big2X1Y and Big3X1Y, the smaller font is NormalMinus.
+    Large = Header1,
+    DoubleWidth = Header2,
+    TripleWidth = Header3,
+    SMALLER_NORMAL = Small,
 }

@@ -11,5 +11,6 @@ public enum EFontStyle
     [EnumMember]
     Normal,
     [EnumMember]
-    Italic
+    Italic,
+    REGULAR = Normal,
 }

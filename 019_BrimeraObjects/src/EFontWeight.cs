@@ -11,5 +11,6 @@ public enum EFontWeight
     [EnumMember]
     Normal,
     [EnumMember]
-    Bold
+    Bold,
+    NORMAL = Normal,
 }

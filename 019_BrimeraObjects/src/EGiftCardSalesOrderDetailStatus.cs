@@ -14,5 +14,10 @@ public enum EGiftCardSalesOrderDetailStatus
 	/// <summary>
 	/// ToSales stands apart at 99, away from the range 0 to 5.
 	/// </summary>
-	ToSales = 99
+	ToSales = 99,
+	// Names the payment screen gives to these statuses.
+	Validated = Valid,
+	Invalide = Invalided,
+	Use = Used,
+	ValidateCanceled = Canceled,
 }

@@ -12,4 +12,5 @@ public enum EHealthState
     // Names another version gives to these states.
     Unknown = Unchecked,
     Error = Critical,
+    Bad = Critical,
 }

@@ -9,5 +9,6 @@ public enum EIdentificationOutcome
     UnknownKey,
     InsufficientRights,
     Authorized = Accepted,
-    Forbidden = InsufficientRights
+    Forbidden = InsufficientRights,
+    UnknownCode = UnknownKey,
 }

@@ -7,5 +7,8 @@ public enum EMapStrictMode
 {
     Prompt,
     Deny,
-    Allow
+    Allow,
+    // Names the table screens give: refuse a table off the plan, or ask before creating it.
+    Strict = Deny,
+    NotStrict = Prompt,
 }

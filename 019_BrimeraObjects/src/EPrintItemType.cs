@@ -43,5 +43,9 @@ namespace Brimera.Objects;
         [EnumMember]
         LineWithDots,
         [EnumMember]
-        LineWithUnderscores
+        LineWithUnderscores,
+        // Names the till's printing and sample tickets give.
+        PrintText = Text,
+        QRCode = QrCode,
+        BARCODE_CODE128 = BarCode128,
     }

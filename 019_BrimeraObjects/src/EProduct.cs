@@ -29,6 +29,7 @@ public enum EProductType
     TaltavelPackageSale = Package,
     // The back office's name for a product sold as it is.
     Item = Product,
+    EProductType_Sale = Product,
 }
 
 /// <summary>

@@ -94,4 +94,6 @@ public enum EProductPageType
     SetCompo = Set,
     SetSideDish = SideDish,
     SetProductModifier = ProductModifier,
+    // The name the till gives to the standard keyboard.
+    Common = Standard,
 }

@@ -10,5 +10,11 @@ public enum ESalesOrderItemType
     SalesOrderDetailAdjective = 2,
     SalesOrderDetailSpecialOffer = 3,
     SalesOrderDetailLevel = 4,
-    SalesOrderLine = 5
+    SalesOrderLine = 5,
+    // Names the till's cart gives: a line's sub-lines (set elements), adjectives, offers and levels.
+    SubSalesOrderDetail = SalesOrderDetailItem,
+    SetDetailElement = SalesOrderDetailItem,
+    Adjective = SalesOrderDetailAdjective,
+    SpecialOffer = SalesOrderDetailSpecialOffer,
+    Level = SalesOrderDetailLevel,
 }

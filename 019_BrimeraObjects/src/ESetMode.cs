@@ -7,5 +7,9 @@ public enum ESetMode
 {
     Default,
     Grouped,
-    Individual
+    Individual,
+    // Names the pad settings give: like the till, grouped, one by one.
+    ItemPOS = Default,
+    GroupedItem = Grouped,
+    SingleItem = Individual,
 }

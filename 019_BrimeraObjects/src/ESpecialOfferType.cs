@@ -23,5 +23,7 @@ public enum ESpecialOfferType
     Discount = Percentage,
 
     // The name another version gives to a discount taken as a fraction of the line.
-    Rate = Percentage
+    Rate = Percentage,
+    // The name the till gives to a discount of a fixed amount.
+    Amount = Absolute,
 }

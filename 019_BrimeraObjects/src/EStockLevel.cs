@@ -11,5 +11,10 @@ public enum EStockLevel
     [EnumMember] Null = 0,
     [EnumMember] Normal = 1,
     [EnumMember] Low = 2,
-    [EnumMember] OutOfStock = 3
+    [EnumMember] OutOfStock = 3,
+    // Names the modifier screens give: no stock kept, none left, enough.
+    Unknown = Null,
+    Unmanaged = Null,
+    Critical = OutOfStock,
+    Ok = Normal,
 }

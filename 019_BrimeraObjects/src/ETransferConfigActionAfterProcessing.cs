@@ -28,6 +28,7 @@ namespace Brimera.Objects
         NONE = Nothing,
         REBOOT = Restart,
         STOP = Disconnect,
+        RestartApp = Restart,
     }
 
 }

@@ -87,5 +87,11 @@ namespace Brimera.Objects
         Product = Products,
         PRODUITS_FULL = Products,
         MilaNorServerSystemConfigurationState = BusinessEntity,
+        // Names the till's product import and machine refresh give.
+        Full = All,
+        ProductCatalog = Products,
+        ProductImportConfig = Products,
+        MachineConfigOptions = BusinessEntity,
+        MachineConfigMailSender = BusinessEntity,
     }
 }

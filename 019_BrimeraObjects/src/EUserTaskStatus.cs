@@ -33,5 +33,6 @@ namespace Brimera.Objects
         Rejected = Canceled,
         Running = Started,
         Terminated = Ended,
+        Finished = Ended,
     }
 }

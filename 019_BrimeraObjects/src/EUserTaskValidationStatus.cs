@@ -17,5 +17,8 @@ namespace Brimera.Objects
         ValidationRefused = Canceled,
         Rejected = Canceled,
         NotValidated = Unpaid,
+        // Names the mark-as-paid flow gives: a task awaiting validation, a task validated.
+        IsWaitingForValidation = Unpaid,
+        Validated = Paid,
     }
 }

@@ -10,5 +10,10 @@ namespace Brimera.Objects.Kiosk
         Print,
         Info,
         PaymentError,
+        // Names the kiosk screens give: leaving a product's choices, printing the receipt, a card terminal error.
+        Cancel = CancelInput,
+        SetProductStep = CancelInput,
+        PrintReceiptOrder = Print,
+        TPEError = PaymentError,
     }
 }

@@ -7,6 +7,10 @@ namespace Brimera.Objects.Kiosk
         /// </summary>
         Layout1,
         Layout2,
-        Layout3
+        Layout3,
+        // Names the kiosk configuration dialog gives to the three layouts.
+        Mode1Expert = Layout1,
+        Mode2Traditional = Layout2,
+        Mode3Retro = Layout3,
     }
 }

@@ -7,5 +7,8 @@ namespace Brimera.Objects.Kiosk
         /// </summary>
         Normal,
         Config,
+        // Names the kiosk screens give to launching into the configuration.
+        OpenConfigDialog = Config,
+        SETTING = Config,
     }
 }

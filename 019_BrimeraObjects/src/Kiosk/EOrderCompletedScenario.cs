@@ -8,5 +8,7 @@ namespace Brimera.Objects.Kiosk
         /// </summary>
         PaymentSuccessfull,
         PayAtPOS,
+        PaymentSucceeded = PaymentSuccessfull,
+        PayAtPos = PayAtPOS,
     }
 }

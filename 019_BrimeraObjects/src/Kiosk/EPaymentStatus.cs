@@ -16,5 +16,9 @@ namespace Brimera.Objects.Kiosk
         Processing,
         Timeout,
         Unknown,
+        // Names the kiosk payment screen gives to these statuses.
+        Success = Approved,
+        Refused = Declined,
+        InProgress = Processing,
     }
 }

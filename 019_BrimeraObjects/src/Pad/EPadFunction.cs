@@ -16,6 +16,12 @@ namespace Brimera.Objects.Pad
         //Kiosk functions
         ClaimNextLevel,
         BackOffice,
-        CartRequests
+        CartRequests,
+        // Names the pad's functions menu gives to these functions.
+        PendingSales = PendingSalesOrders,
+        ClosedSales = ClosedSalesOrders,
+        CashIn = Pay,
+        Limit = NewLimonadeSalesOrder,
+        ExternalTerminals = CartRequests,
     }
 }

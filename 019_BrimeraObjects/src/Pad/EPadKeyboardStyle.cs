@@ -7,6 +7,7 @@ namespace Brimera.Objects.Pad
         /// </summary>
         Flow,
         Pad,
-        Pos
+        Pos,
+        ProductFlow = Flow,
     }
 }

@@ -6,6 +6,9 @@ namespace Brimera.Objects.Pad
         /// UserList = 0 is the default.
         /// </summary>
         UserList,
-        Code
+        Code,
+        // Names the pad settings give to these modes.
+        ByList = UserList,
+        ByCode = Code,
     }
 }

@@ -26,7 +26,10 @@ namespace Brimera.Objects.UIConfig
 
         ContentAlignment = CanEditHorizontalContentAlignment | CanEditVerticalContentAlignment,
 
-        All = TextOnly | ImageOnly | ContentAlignment
-
+        All = TextOnly | ImageOnly | ContentAlignment,
+        // Names the button config view gives to these capacities.
+        Text = CanEditText,
+        Border = CanEditBorder,
+        Image = CanEditImage,
     }
 }

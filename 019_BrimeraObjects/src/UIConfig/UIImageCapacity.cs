@@ -32,5 +32,9 @@ namespace Brimera.Objects.UIConfig
         ,StretchMode = CanEditStretchMode
         ,Height = CanEditHeight
         ,Width = CanEditWidth
+        // Names the image config view gives to these capacities.
+        ,ConfigureHeight = CanEditHeight
+        ,ConfigureWidth = CanEditWidth
+        ,ConfigureStretch = CanEditStretchMode
     }
 }

@@ -7,5 +7,6 @@ namespace Brimera.Objects.Api.Universal.Payloads
         /// </summary>
         EspAuto = 0,
         PayDesk = 1,
+        CashAutomateKindPayDesk = PayDesk,
     }
 }

@@ -9,5 +9,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
         Completed = 1,
         Cancelled = 2,
         Failed = 3,
+        // The name the payment screen gives to a completed operation.
+        Succeeded = Completed,
     }
 }
