@@ -14,7 +14,12 @@ namespace Brimera.Objects
     /// <summary>Le code désigne un autre élément que du produit (client, option client).</summary>
     NotAProduct,
     /// <summary>Le code ne peut être accepté : code, produit, prix ou poids inconnu.</summary>
-    Refused
+    Refused,
+    // Names the till's scan handling gives: nothing to add, a product, another element, a code refused.
+    NoResolution = Ignored,
+    ProductFound = Product,
+    NonProduct = NotAProduct,
+    Unknown = Refused,
   }
 
   /// <summary>
@@ -25,7 +30,9 @@ namespace Brimera.Objects
     /// <summary>Carte de fidélité client.</summary>
     Customer,
     /// <summary>Option client.</summary>
-    CustomerOption
+    CustomerOption,
+    // The name the till gives to a scanned customer option (a reward).
+    Reward = CustomerOption,
   }
 
   /// <summary>

@@ -16,8 +16,5 @@ namespace Brimera.Objects
 
         /// <summary>Reconnu dans l'intervalle mais non exploitable : refus net.</summary>
         Refused,
-        // Names the till's scan handling gives to these outcomes.
-        ProductFound = Product,
-        NonProduct = NotAProduct,
     }
 }

@@ -12,4 +12,6 @@ public enum ESalesOrderTransferOption
     [EnumMember] None = 0,
     [EnumMember] Tax = 0x1,
     [EnumMember] UnitPrice = 0x2,
+    // Moving an order onto another one merges the two.
+    [EnumMember] MergeSalesOrders = 0x4,
 }

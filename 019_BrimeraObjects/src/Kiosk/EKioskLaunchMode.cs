@@ -10,5 +10,7 @@ namespace Brimera.Objects.Kiosk
         // Names the kiosk screens give to launching into the configuration.
         OpenConfigDialog = Config,
         SETTING = Config,
+        // A launch that only previews the design.
+        DesignPreview = 2,
     }
 }

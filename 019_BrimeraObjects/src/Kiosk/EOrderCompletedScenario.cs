@@ -10,5 +10,11 @@ namespace Brimera.Objects.Kiosk
         PayAtPOS,
         PaymentSucceeded = PaymentSuccessfull,
         PayAtPos = PayAtPOS,
+        // The kiosk's cash-in validated is its payment success.
+        // The till's own ends: an order paid and closed (the end screen opens on it), a receipt awaited.
+        ValidationCaissierSortieCaisse = PaymentSuccessfull,
+        PayCash = 2,
+        WaitSalesOrder = 3,
+        EndOfOrder = PayCash,
     }
 }

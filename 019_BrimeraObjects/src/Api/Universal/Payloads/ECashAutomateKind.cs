@@ -8,5 +8,6 @@ namespace Brimera.Objects.Api.Universal.Payloads
         EspAuto = 0,
         PayDesk = 1,
         CashAutomateKindPayDesk = PayDesk,
+        CashAutomateKindBillAcceptor = EspAuto,
     }
 }
