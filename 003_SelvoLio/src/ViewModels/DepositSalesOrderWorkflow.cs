@@ -249,7 +249,7 @@ public sealed class DepositSalesOrderWorkflow : BaseBusinessWorkFlow
         _Request.CustomerComment = customer.Comment;
         while (true)
         {
-            double? answer = await ViewModelService.AskNumberAsync(French ? "Montant de l'acompte" : "Deposit amount", (French ? "Reste à payer" : "Remaining due") + " : " + SystemConfig.FormatAmount(_Order.SalesOrder.TotalRemainDue));
+            double? answer = await ViewModelService.AskNumberAsync(French ? "Montant de l'acompte" : "Deposit amount", (French ? "Reste à payer" : "Remaining due") + " : " + SystemConfig.FormatAmount(_Order.SalesOrder.TotalRemainDue), null);
             if (!answer.HasValue) return false;
             // Round-tripping the double through its "R" text gives the decimal the cashier typed,
             // e.g. 12.3 stays 12.3 rather than picking up binary noise.

@@ -13,6 +13,13 @@ public class EmbeddedPrintWorkflow : BaseBusinessWorkFlow
 
     private List<TextItem> TextItems { get; set; }
 
+    public EmbeddedPrintWorkflow(List<TextItem> textItems, BaseBusinessPageViewModel viewModel)
+        : base(viewModel.ViewModelService)
+    {
+        TextItems = textItems;
+        ViewModel = viewModel;
+    }
+
     #endregion
 
     protected override void Execute(Action<bool?> callback)

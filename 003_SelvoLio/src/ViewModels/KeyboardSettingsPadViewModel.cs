@@ -310,9 +310,9 @@ namespace SelvoLio.ViewModels
 		private void RefreshProperties(ProductItemHolder productItemHolder, bool isNull)
 		{
 			if (!isNull)
-				productItemHolder.RefreshProperties(productItemHolder.ProductItem);
+				productItemHolder.RefreshProperties(productItemHolder.ProductItem, productItemHolder.CurrentPriceType);
 			else
-				productItemHolder.RefreshProperties(null);
+				productItemHolder.RefreshProperties(null, productItemHolder.CurrentPriceType);
 		}
 
 		[RelayCommand]

@@ -310,9 +310,9 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
     private void RefreshProperties(ProductItemHolder productItemHolder, bool isNull)
     {
         if (isNull == false)
-            productItemHolder.RefreshProperties(productItemHolder.ProductItem);
+            productItemHolder.RefreshProperties(productItemHolder.ProductItem, productItemHolder.CurrentPriceType);
         else
-            productItemHolder.RefreshProperties(null);
+            productItemHolder.RefreshProperties(null, productItemHolder.CurrentPriceType);
     }
 
 

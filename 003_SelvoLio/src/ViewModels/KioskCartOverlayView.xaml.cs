@@ -97,7 +97,7 @@ public partial class KioskCartOverlayViewModel : BaseViewModel
         var newQty = model.SalesOrderDetail.Qty + additionalQty;
 
         await _ViewModelService.SalesOrderDetailService.ChangeQtySalesOrderDetailAsync(
-            KioskContext.OpSalesOrder, model.SalesOrderDetail, newQty);
+            KioskContext.OpSalesOrder, model.SalesOrderDetail, newQty, true);
 
         RefreshSalesOrderDetailModels();
     }
@@ -119,7 +119,7 @@ public partial class KioskCartOverlayViewModel : BaseViewModel
         }
 
         await _ViewModelService.SalesOrderDetailService.ChangeQtySalesOrderDetailAsync(
-            KioskContext.OpSalesOrder, model.SalesOrderDetail, newQty);
+            KioskContext.OpSalesOrder, model.SalesOrderDetail, newQty, true);
 
         RefreshSalesOrderDetailModels();
     }
@@ -135,7 +135,7 @@ public partial class KioskCartOverlayViewModel : BaseViewModel
         int newQty = 0;
 
         await _ViewModelService.SalesOrderDetailService.ChangeQtySalesOrderDetailAsync(
-            KioskContext.OpSalesOrder, model.SalesOrderDetail, newQty);
+            KioskContext.OpSalesOrder, model.SalesOrderDetail, newQty, true);
 
         RefreshSalesOrderDetailModels();
     }

@@ -133,7 +133,7 @@ public partial class KioskCheckoutUpSellOverlayViewModel : BaseViewModel
                 UnitPrice = unitPrice,
             };
 
-            await ViewModelService.SalesOrderDetailService.AddProductToSalesOrder(sodInfo, KioskContext.OpSalesOrder);
+            await ViewModelService.SalesOrderDetailService.AddProductToSalesOrder(sodInfo, KioskContext.OpSalesOrder, null, null);
             
             _Callback(true);
         }

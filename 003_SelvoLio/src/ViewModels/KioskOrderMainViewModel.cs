@@ -818,7 +818,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 			}
 
 			List<AddSalesOrderDetailInfo> addInfos = new List<AddSalesOrderDetailInfo>() { editedAddInfo };
-			await ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(addInfos, KioskContext.OpSalesOrder!);
+			await ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(addInfos, KioskContext.OpSalesOrder!, null, null);
 
 			// Mettre à jour l'affichage du stock restant sur les boutons produits (sans recharger depuis le serveur)
 			RefreshStockProperties(false);
@@ -871,7 +871,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 			}
 
 			List<AddSalesOrderDetailInfo> addInfos = new List<AddSalesOrderDetailInfo>() { editedAddInfo };
-			await ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(addInfos, KioskContext.OpSalesOrder!);
+			await ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(addInfos, KioskContext.OpSalesOrder!, null, null);
 
 			// Mettre à jour l'affichage du stock restant sur les boutons produits (sans recharger depuis le serveur)
 			RefreshStockProperties(false);
@@ -1009,7 +1009,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 
 				if (KioskContext?.OpSalesOrder != null)
 				{
-					await ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(new List<AddSalesOrderDetailInfo> { addInfo }, KioskContext.OpSalesOrder);
+					await ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(new List<AddSalesOrderDetailInfo> { addInfo }, KioskContext.OpSalesOrder, null, null);
 				}
 
 				if (!isNew)

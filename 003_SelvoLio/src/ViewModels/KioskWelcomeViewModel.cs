@@ -238,25 +238,25 @@ namespace SelvoLio.ViewModels
             // CurrentPosMachine are read, and each failure aborts navigation after alerting.
             if (!await RefreshCurrentPosMachineAsync())
             {
-                await ViewModelService.DisplayAlertAsync("Avertissement", "Impossible de vérifier le terminal auprès du serveur. Veuillez contacter le support.");
+                await ViewModelService.DisplayAlertAsync("Avertissement", "Impossible de vérifier le terminal auprès du serveur. Veuillez contacter le support.", null);
                 return;
             }
 
             if(CurrentLicence == null || CurrentPosMachine == null)
             {
-                await ViewModelService.DisplayAlertAsync("Avertissement", "Impossible de vérifier le terminal auprès du serveur. Veuillez contacter le support.");
+                await ViewModelService.DisplayAlertAsync("Avertissement", "Impossible de vérifier le terminal auprès du serveur. Veuillez contacter le support.", null);
                 return;
             }
 
             if (!CurrentPosMachine.IsActive)
             {
-                await ViewModelService.DisplayAlertAsync("Avertissement", "Ce terminal est désactivé. Veuillez contacter le support.");
+                await ViewModelService.DisplayAlertAsync("Avertissement", "Ce terminal est désactivé. Veuillez contacter le support.", null);
                 return;
             }
 
             if (!CheckDeviceOwnership())
             {
-                await ViewModelService.DisplayAlertAsync("Avertissement", "Ce terminal n'est pas reconnu. Veuillez contacter le support.");
+                await ViewModelService.DisplayAlertAsync("Avertissement", "Ce terminal n'est pas reconnu. Veuillez contacter le support.", null);
                 return;
             }
 

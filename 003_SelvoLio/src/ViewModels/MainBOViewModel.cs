@@ -245,8 +245,7 @@ namespace SelvoLio.ViewModels
                     });
                 }
             },
-            removeDataBase: true,
-            loadingTextKey: AppRes.Loading);
+            busyMessage: AppRes.Loading);
         }
 
         [RelayCommand]

@@ -423,7 +423,7 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
                             RefreshUserTasks();
                         }
                     });
-            }, isBusy: true, message: AppRes.Loading);
+            }, isBusy: true, busyMessage: AppRes.Loading);
     }
 
     #endregion

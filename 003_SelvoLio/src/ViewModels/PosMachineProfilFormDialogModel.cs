@@ -109,7 +109,7 @@ public partial class PosMachineProfilFormDialogModel : BaseBusinessDialogViewMod
                     Callback?.Invoke(false, PosMachineProfil); 
                 }
             }),
-        Message: AppRes.Processing);
+        busyMessage: AppRes.Processing);
     
     /// <summary>
     /// On save failure the only choice is to retry or stay; the dialog never closes without a

@@ -124,7 +124,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         switch (request.Action)
         {
             case "REPORTER":
-                ChoiceItem choice = await ViewModelService.AskChoiceAsync(Tr("REPORTER ", "POSTPONE ") + count + plural,
+                ChoiceItem choice = await ViewModelService.AskChoiceAsync(Tr("REPORTER ", "POSTPONE ") + count + plural, null, null,
                     choices: new[]
                     {
                         new ChoiceItem(){ Name = Tr("DATE COMMUNE", "COMMON DATE"), Value = "DATE" },
@@ -154,7 +154,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                 else
                 {
                     double? offset = await ViewModelService.AskNumberAsync(Tr("DÉCALER DE COMBIEN DE JOURS ?", "SHIFT BY HOW MANY DAYS?"),
-                        initialText: "1", acceptNegative: true, poppedFromPayment: false);
+                        null, initialValue: "1", withMinusChar: true);
                     // Cancelling the prompt or giving a zero shift aborts the action. The cast
                     // truncates toward zero, so 2.7 becomes 2 and 0.5 becomes 0, which aborts.
                     if (offset == null || (int)offset.Value == 0) return false;

@@ -122,7 +122,7 @@ namespace SelvoLio.ViewModels
             // Merging needs full Payment rights on the source order, checked before the target is
             // touched.
             if (!await new SecurityCheckWorkflow(this, title, source.SalesOrder,
-                    new[] { new SecurityRequirement(ESalesTypeRoleFlag1.Payment, mustBeFull: true) },
+                    new[] { new SecurityRequirement(ESalesTypeRoleFlag1.Payment, Applies: true) },
                     IsAdmin).RunAsync()) return;
 
             SalesOrderMobileObject opened = null;
@@ -169,10 +169,10 @@ namespace SelvoLio.ViewModels
                 // The target needs full Sale and Payment rights. Full SeeKitchenHistory is
                 // required only when the target has reached Sent status.
                 if (!await new SecurityCheckWorkflow(this, title, targetOrder.SalesOrder,
-                        new[] { new SecurityRequirement(ESalesTypeRoleFlag1.Sale, mustBeFull: true),
-                                new SecurityRequirement(ESalesTypeRoleFlag1.Payment, mustBeFull: true),
+                        new[] { new SecurityRequirement(ESalesTypeRoleFlag1.Sale, Applies: true),
+                                new SecurityRequirement(ESalesTypeRoleFlag1.Payment, Applies: true),
                                 new SecurityRequirement(ESalesTypeRoleFlag1.SeeKitchenHistory,
-                                    mustBeFull: targetOrder.SalesOrder.Status >= SalesOrderStatus.Sent) },
+                                    Applies: targetOrder.SalesOrder.Status >= SalesOrderStatus.Sent) },
                         IsAdmin).RunAsync()) return;
 
                 var confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, title,
@@ -226,7 +226,7 @@ namespace SelvoLio.ViewModels
             // rights.
             if (order == null || !await CanEditOrderInfoAsync(order, title)) return;
             if (!await new SecurityCheckWorkflow(this, title, order.SalesOrder, new[]
-                { new SecurityRequirement(ESalesTypeRoleFlag1.Payment, mustBeFull: true) }, IsAdmin).RunAsync()) return;
+                { new SecurityRequirement(ESalesTypeRoleFlag1.Payment, Applies: true) }, IsAdmin).RunAsync()) return;
 
             var entry = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
             await ViewModelService.ShowSalesOrderNameInputOverlayAsync(title,

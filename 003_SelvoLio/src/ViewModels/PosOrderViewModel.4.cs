@@ -356,7 +356,7 @@ namespace SelvoLio.ViewModels
 
             var choice = await ViewModelService.AskChoiceAsync(
                 Tr("CHOISIR UNE FORMULE", "CHOOSE A SET"),
-                itemSource: new ObservableCollection<ChoiceItem>(formulas.Select(product =>
+                null, null, new ObservableCollection<ChoiceItem>(formulas.Select(product =>
                     new ChoiceItem
                     {
                         Name = $"{product.Name} : {product.StandardUnitSellPrice.ToString("0.00", CultureInfo.CurrentCulture)}",

@@ -78,7 +78,7 @@ using Microsoft.Extensions.Logging;
                 var refundChoice = await ViewModelService.AskChoiceAsync("Annulation du ticket",
                     $"Ticket {order.ReceiptNumber} : {SystemConfig.FormatAmount(order.TotalDue)}",
                     choices: [new ChoiceItem { Name = "REMBOURSER", Value = RefundDepositsChoice }, new ChoiceItem { Name = "ÉCRITURES À L'ENVERS", Value = "REVERSE" }],
-                    defaultIndex: 1);
+                    initialValue: null);
                 if (refundChoice is null)
                     return "Annulation abandonnée";
                 // Any choice other than the refund value means reversed entries.
@@ -129,7 +129,7 @@ using Microsoft.Extensions.Logging;
                     $"REMBOURSEMENT DE {SystemConfig.FormatAmount(planData.RefundAmount)} : CHOISIR LE TYPE DE RÈGLEMENT",
                     planData.AccountModeMessage,
                     choices: choices,
-                    defaultIndex: 1);
+                    initialValue: null);
                 if (mode is null)
                     return "Annulation abandonnée";
             }
@@ -330,7 +330,7 @@ using Microsoft.Extensions.Logging;
             // path is linking.
             if (!string.IsNullOrWhiteSpace(order.CustomerLogin))
             {
-                var choice = await ViewModelService.AskChoiceAsync("Corriger le client", $"Ticket {order.ReceiptNumber}", defaultIndex: 1,
+                var choice = await ViewModelService.AskChoiceAsync("Corriger le client", $"Ticket {order.ReceiptNumber}", initialValue: null,
                     choices: [
                         new ChoiceItem { Name = "ASSOCIER A UN AUTRE CLIENT", Value = "CLIENT" },
                         new ChoiceItem { Name = $"RETIRER DU COMPTE CLIENT {order.CustomerLogin}", Value = "RESET" }
@@ -394,7 +394,7 @@ using Microsoft.Extensions.Logging;
             var login = order.SalesOrder.CustomerLogin!;
             var choices = CustomerSaleRules.MenuEntries(CanUseReward)
                 .Select(entry => new ChoiceItem { Value = entry, Name = CustomerSaleRules.MenuLabel(entry, french) }).ToList();
-            var choice = await ViewModelService.AskChoiceAsync(french ? $"COMPTE CLIENT : {login}" : $"CUSTOMER ACCOUNT: {login}", choices: choices, defaultIndex: 1);
+            var choice = await ViewModelService.AskChoiceAsync(french ? $"COMPTE CLIENT : {login}" : $"CUSTOMER ACCOUNT: {login}", message: null, initialValue: null, choices: choices);
             // The order can change while the menu is open. Acting on a different order is avoided.
             if (choice is null || OpSalesOrder != order) return;
             switch (choice.Value)
@@ -446,7 +446,7 @@ using Microsoft.Extensions.Logging;
                         new ChoiceItem { Value = "COMPLETE", Name = french ? $"COMPLETER LE COMPTE '{customer.Login}'" : $"COMPLETE ACCOUNT '{customer.Login}'" },
                         new ChoiceItem { Value = "CONTINUE", Name = french ? $"POURSUIVRE LA VENTE '{order.SalesOrder.DisplayName}'" : $"CONTINUE SALE '{order.SalesOrder.DisplayName}'" }
                     ],
-                    defaultIndex: 1);
+                    message: null, initialValue: null);
                 complete = action?.Value == "COMPLETE";
                 // The order is checked again after the dialog, before linking.
                 if (OpSalesOrder != order) return;

@@ -93,7 +93,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
          var choice = await ViewModelService.AskChoiceAsync(CancelTitle,
             plan.GetMessage(SystemConfig.FormatAmount)
             + "\nANNULER LA COMMANDE :"
-            + (plan.HasAdvances ? "\nLES AVANCES SERONT AUSSI SUPPRIMÉES" : string.Empty),
+            + (plan.HasAdvances ? "\nLES AVANCES SERONT AUSSI SUPPRIMÉES" : string.Empty), null,
             choices: new[]
             {
                new ChoiceItem { Name = "REMBOURSER L'ACOMPTE", Value = RefundDepositsChoice },
@@ -140,7 +140,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             choices.Add(new ChoiceItem { Name = "PAR CARTE BANCAIRE", Value = "CB" });
          }
 
-         var answer = await ViewModelService.AskChoiceAsync("MODE DE REMBOURSEMENT", choices: choices);
+         var answer = await ViewModelService.AskChoiceAsync("MODE DE REMBOURSEMENT", null, null, choices: choices);
          // Dismissing the prompt, or a choice with no value, stops the flow before anything is
          // sent.
          if(answer is null || answer.Value is not { } selectedMode)

@@ -67,7 +67,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             return;
         }
 
-        var priceResult = await ViewModelService.AskNumberAsync(Tr("LIGNE LIBRE : PRIX UNITAIRE TTC", "FREE LINE: UNIT PRICE INCL. TAX"));
+        var priceResult = await ViewModelService.AskNumberAsync(Tr("LIGNE LIBRE : PRIX UNITAIRE TTC", "FREE LINE: UNIT PRICE INCL. TAX"), null, null);
         // Only a strictly positive price is accepted. Zero, negative or cancelled entries stop
         // silently.
         if (priceResult is not (> 0d and var price))
@@ -83,12 +83,12 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             .ToList();
         var taxChoice = await ViewModelService.AskChoiceAsync(
             Tr("LIGNE LIBRE : TAUX DE TVA", "FREE LINE: TAX RATE"),
-            choiceItems: new List<ChoiceItem>(taxes.Select(tax => new ChoiceItem
+            null, null, new List<ChoiceItem>(taxes.Select(tax => new ChoiceItem
             {
                 Name = tax.Name + " : " + tax.Value.ToString("P", System.Globalization.CultureInfo.CurrentCulture),
                 Value = tax.TaxId.ToString()
             })),
-            choiceCount: 1);
+            columnCount: 1);
         if (taxChoice?.Value is not { } taxIdText || !Guid.TryParse(taxIdText, out var taxId))
         {
             return;
@@ -114,7 +114,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         };
         try
         {
-            var addResult = await ViewModelService.SalesOrderDetailService.AddProductToSalesOrder(info, order);
+            var addResult = await ViewModelService.SalesOrderDetailService.AddProductToSalesOrder(info, order, null, null);
             // An empty detail list is treated as a failure even when no exception is thrown.
             var item = addResult.SalesOrderDetails?.FirstOrDefault();
             if (item is null)

@@ -312,7 +312,7 @@ namespace SelvoLio.ViewModels
                     step < 0 ? (french ? "ENTRER QUANTITE A MONTER" : "ENTER QUANTITY TO MOVE UP")
                              : (french ? "ENTRER QUANTITE A DESCENDRE" : "ENTER QUANTITY TO MOVE DOWN"),
                     null, detail.Qty.ToString(System.Globalization.CultureInfo.CurrentCulture),
-                    decimalsAuthorized: true, telephoneKeyBoard: false);
+                    withDecimalChar: true);
                 if (entered == null || entered.Value <= 0 || entered.Value > detail.Qty)
                     return;
                 qty = entered.Value;
@@ -375,8 +375,7 @@ namespace SelvoLio.ViewModels
 			ChoiceItem? picked = await ViewModelService.AskChoiceAsync(
 				$"{LimToTableTitle} : {Tr("CHOISIR LA TABLE", "CHOOSE THE TABLE")}", Tr($"Ticket {order.ReceiptNumber} : {SystemConfig.FormatAmount(order.TotalDue)}", $"Ticket {order.ReceiptNumber}: {SystemConfig.FormatAmount(order.TotalDue)}"),
 				null,
-				new List<ChoiceItem>(tables.Select(table => new ChoiceItem { Name = table.Name, Value = table.SalesLocationItemId.ToString() })),
-				initialChoice: 1);
+				new List<ChoiceItem>(tables.Select(table => new ChoiceItem { Name = table.Name, Value = table.SalesLocationItemId.ToString() })));
 			// A cancelled choice or a value that does not parse as a Guid both end the transfer
 			// with nothing changed on the server.
 			if ((picked == null) || !Guid.TryParse(picked.Value, out Guid tableId))

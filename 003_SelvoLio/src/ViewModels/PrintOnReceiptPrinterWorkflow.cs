@@ -22,6 +22,13 @@ public class PrintOnReceiptPrinterWorkflow : BaseBusinessWorkFlow
     /// </summary>
     private const int NoPrinterCode = 3;
 
+    public PrintOnReceiptPrinterWorkflow(List<TextItem> textItems, BaseBusinessPageViewModel pageViewModel)
+        : base(pageViewModel.ViewModelService)
+    {
+        TextItems = textItems;
+        PageViewModel = pageViewModel;
+    }
+
     #endregion
 
     #region Execute
