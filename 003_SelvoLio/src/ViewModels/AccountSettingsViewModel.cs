@@ -207,13 +207,13 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
             fruit.Add(choice);
         }
 
-        // The dialog is opened with selection 1 whatever theme is current; SelectedTheme changes
+        // The dialog is opened with no theme preselected, in one column; SelectedTheme changes
         // only on a positive result with a non-null value.
         await _ViewModelService.ShowChoiceDialog("Choisir un thème",
         null,
         null,
         fruit,
-        selection: 1,
+        1,
         (dialogResult, choice) =>
         {
             if (dialogResult == true && choice != null && choice.Value != null)
@@ -237,13 +237,13 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
             fruit.Add(choice);
         }
 
-        // Same as the theme dialog: selection 1 is passed, and only a confirmed non-null value
+        // Same as the theme dialog: no language preselected, and only a confirmed non-null value
         // replaces SelectedCulture.
         await _ViewModelService.ShowChoiceDialog("Choisir la langue",
         null,
         null,
         fruit,
-        selection: 1,
+        1,
         (dialogResult, choice) =>
         {
             if (dialogResult == true && choice != null && choice.Value != null)
@@ -272,8 +272,7 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
                 ColorPalette.DefaultPalette = ColorPalette.GetPredefined(paletteClone.Name);
             }
             return;
-        },
-        readOnly: false);
+        });
     }
 
     public override void Loaded()

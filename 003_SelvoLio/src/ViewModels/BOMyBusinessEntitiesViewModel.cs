@@ -443,7 +443,7 @@ public partial class BOMyBusinessEntitiesViewModel : BaseBusinessPageViewModel
     [RelayCommand]
     async Task GotoSettings()
     {
-        await ViewModelService.GotoAsync(nameof(SettingsView), withNavBar: true);
+        await ViewModelService.GotoAsync(nameof(SettingsView));
     }
 
 

@@ -268,7 +268,7 @@ public partial class CarreTabLoginOverlayViewModel : BaseViewModel, IQrScanSourc
             "Sélectionnez le mode de connexion à l'API",
             ApiConnectionMode.ToString(),
             modes,
-            displayCount: 1,
+            columnCount: 1,
             (dialogResult, choice) =>
             {
                 // The mode changes only when a choice was confirmed and its tag holds a mode.
@@ -386,9 +386,7 @@ public partial class CarreTabLoginOverlayViewModel : BaseViewModel, IQrScanSourc
             null,
             IsFrench ? "Changer pour " + (target.Machine ?? target.Host) : "Switch to " + (target.Machine ?? target.Host),
             IsFrench ? "Annuler : garder " + currentSite : "Cancel: keep " + currentSite,
-            ColorPalette,
-            defaultButton: 0,
-            fullCancel: true);
+            ColorPalette);
         // Only an explicit confirm counts. A false or null result keeps the current link and shows
         // which one was kept.
         if (confirmed == true) return true;

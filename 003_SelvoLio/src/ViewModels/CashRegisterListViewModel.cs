@@ -202,7 +202,7 @@ public partial class CashRegisterListViewModel : BaseBusinessPageViewModel
 
         // The current filter is passed lowercased as the preselected value. The choice values are
         // already lowercase, so the current choice is still found.
-        await ViewModelService.ShowChoiceDialog("Afficher seulement actif ", string.Empty, ActiveOnly.ToString().ToLower(), choices, maxColumns: 1, (dialogResult, System) =>
+        await ViewModelService.ShowChoiceDialog("Afficher seulement actif ", string.Empty, ActiveOnly.ToString().ToLower(), choices, columnCount: 1, (dialogResult, System) =>
         {
           
             if (dialogResult == true && System is not null)

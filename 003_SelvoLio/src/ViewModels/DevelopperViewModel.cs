@@ -199,7 +199,7 @@ namespace SelvoLio.ViewModels
                         // Startup-recoverable failure: the ten-second countdown retries by itself.
                         bool? r = await ViewModelService.ShowMessageBoxOverlayAsync(
                             MessageBoxType.Error, "Chargement impossible", "Simulation d'échec au démarrage.",
-                            "Réessai automatique à l'échéance.", AppRes.Retry, "Configurer", retryCountdownSeconds: 10);
+                            "Réessai automatique à l'échéance.", AppRes.Retry, "Configurer", autoSeconds: 10);
                         // Anything but true, including a dismissal with null, is reported as «
                         // Configurer ». A countdown expiry is expected to come back as the retry
                         // answer.

@@ -340,10 +340,10 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
         });
         this.ViewModelService.ShowChoiceDialog(
          "Choisir clavier", string.Empty,
-         currentChoice: CurrentPageType.GetDisplayName(),
+         initialValue: CurrentPageType.GetDisplayName(),
          choices: choicesOptionsGroup,
-         crossAxisCount: 2,
-         listener: (DialogResult, value) =>
+         columnCount: 2,
+         callback: (DialogResult, value) =>
          {
              if (DialogResult == true)
              {
@@ -529,8 +529,8 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
           new ChoiceItem() { Value = "2",Name="Clavier BORNE", Tag=2 }
         ];
         this.ViewModelService.ShowChoiceDialog("Choisir un autres clavier", string.Empty, string.Empty, choices,
-            crossAxisCount: 2,
-            listener: async (dialogResult, choice) =>
+            columnCount: 2,
+            callback: async (dialogResult, choice) =>
          {
              if (dialogResult == true && choice != null && choice.Value != null)
              {

@@ -236,10 +236,10 @@ public partial class KioskListViewModel : BaseBusinessPageViewModel
         await ViewModelService.ShowChoiceDialog(
             title: "Afficher seulement actif ",
             message: string.Empty,
-            selectedValue: ActiveOnly.ToString().ToLower(), // Current state reference
-            items: choiceItems,
-            flowDirection: 1, // HACK: Necessary to avoid misaligned dialog start animation
-            onResult: (dialogResult, value) =>
+            initialValue: ActiveOnly.ToString().ToLower(), // Current state reference
+            choices: choiceItems,
+            columnCount: 1,
+            callback: (dialogResult, value) =>
             {
                 if (dialogResult == true && value != null)
                 {

@@ -675,7 +675,7 @@ public partial class KioskPaymentViewModel : BaseKioskPageViewModel
             { "KioskLaunchContext", KioskLaunchContext} 
         };
 
-        await ViewModelService.GotoAsync(nameof(KioskOrderCompletedView), parameters, addToHistory: true);
+        await ViewModelService.GotoAsync(nameof(KioskOrderCompletedView), parameters);
     }
 
     private async Task DisplayReceipt(List<TextItem> textItems)

@@ -412,7 +412,7 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
                 ConfirmRetry(
                     AppRes.ConfirmRetry,
                     errorMessage,
-                    error,
+                    error, false,
                    (result) =>
                     {
                         // Relancer l'opération si l'utilisateur clique sur "Oui"

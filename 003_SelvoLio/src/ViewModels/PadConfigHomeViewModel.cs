@@ -114,7 +114,7 @@ namespace SelvoLio.ViewModels
                         onSuccess: null,
                         onFailure: (errorMessage, error) =>
                         {
-                            ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, onResult: async (result) =>
+                            ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, async (result) =>
                             {
                                 // Only an explicit true retries; the retry reopens the file picker
                                 // rather than resending the same bytes.
@@ -157,7 +157,7 @@ namespace SelvoLio.ViewModels
                 },
                 onFailure: (errorMessage, error) =>
                 {
-                    ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, onResult: async (result) =>
+                    ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, async (result) =>
                     {
                         // Result is nullable: true retries the save, false leaves the page without
                         // saving, and null leaves the user on this page.

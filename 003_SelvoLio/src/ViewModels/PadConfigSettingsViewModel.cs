@@ -296,8 +296,8 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 
 		await ViewModelService.ShowChoiceDialog(
 		title: "Choisir un thème",
-		selectionMode: 1,
-		onClosed: (dialogResult, choice) =>
+		message: null, initialValue: null, columnCount: 1,
+		callback: (dialogResult, choice) =>
 		{
 			if (dialogResult == true && choice is not null && choice.Value is not null)
 			{
@@ -305,7 +305,7 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 				OnPropertyChanged(nameof(Appearance));
 			}
 		},
-		items: items);
+		choices: items);
 	}
 
 	[RelayCommand]
@@ -327,8 +327,8 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 
 		await ViewModelService.ShowChoiceDialog(
 		title: "Grille de produits",
-		selectionMode: 1,
-		onClosed: (dialogResult, choice) =>
+		message: null, initialValue: null, columnCount: 1,
+		callback: (dialogResult, choice) =>
 		{
 			if (dialogResult == true && choice?.Tag is EPadKeyboardStyle style)
 			{
@@ -336,7 +336,7 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 				OnPropertyChanged(nameof(KeyboardStyleLabel));
 			}
 		},
-		items: items);
+		choices: items);
 	}
 
 	/// <summary>

@@ -91,7 +91,7 @@ public partial class PadListViewModel : BaseBusinessPageViewModel
                     AppRes.ConfirmRetry,
                     errorMessage,
                     error,
-                    onRetryValidated: (value) =>
+                    false, (value) =>
                     {
                         // Retry starts a fresh refresh, which clears the list again and re-prompts
                         // on each further failure.
@@ -209,7 +209,7 @@ public partial class PadListViewModel : BaseBusinessPageViewModel
         };
 
         // The current filter is lowercased to match the choice values, which are all lowercase.
-        await ViewModelService.ShowChoiceDialog($"Afficher seulement actif ", string.Empty, ActiveOnly.ToString().ToLower(), items, 1, onClose: (dialogResult, value) =>
+        await ViewModelService.ShowChoiceDialog($"Afficher seulement actif ", string.Empty, ActiveOnly.ToString().ToLower(), items, 1, callback: (dialogResult, value) =>
          {
 
              if (dialogResult is true && value != null)

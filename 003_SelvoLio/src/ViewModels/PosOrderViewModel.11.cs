@@ -305,7 +305,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                     "ANNULATION AVEC ACOMPTE OU RÈGLEMENT : OUVRIR LA COMMANDE POUR L'ANNULER.",
                     "CANCELLATION WITH DEPOSIT OR PAYMENT: OPEN THE ORDER TO CANCEL IT."),
                     confirmButtonText: Tr("OUVRIR", "OPEN"), cancelButtonText: Tr("ARRÊTER", "STOP"),
-                    color: PosAppearanceConfig?.General?.Palette);
+                    colorPalette: PosAppearanceConfig?.General?.Palette);
                 if (!go.GetValueOrDefault()) break;
 
                 // Ouvre la commande sur l'écran d'encaissement
@@ -472,7 +472,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         await ViewModelService.ShowToastAsync(percent == 0
             ? (french ? "REMISE RETIRÉE" : "DISCOUNT REMOVED")
             : (french ? $"REMISE {percent:0.##} % : {SystemConfig.FormatAmount(before)} - {SystemConfig.FormatAmount(before - result.TotalDue)} = {SystemConfig.FormatAmount(result.TotalDue)}"
-                      : $"DISCOUNT {percent:0.##} %: {SystemConfig.FormatAmount(before)} - {SystemConfig.FormatAmount(before - result.TotalDue)} = {SystemConfig.FormatAmount(result.TotalDue)}"), duration: 5000);
+                      : $"DISCOUNT {percent:0.##} %: {SystemConfig.FormatAmount(before)} - {SystemConfig.FormatAmount(before - result.TotalDue)} = {SystemConfig.FormatAmount(result.TotalDue)}"), durationMs: 5000);
     }
 
     /// <summary>Offrir la note : commande en ligne avec des lignes</summary>
@@ -507,7 +507,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             if (reason == null) return;
         }
         else if (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, title, message,
-            confirmButtonText: AppRes.Yes, cancelButtonText: AppRes.No, color: PosAppearanceConfig.General.Palette) != true) return;
+            confirmButtonText: AppRes.Yes, cancelButtonText: AppRes.No, colorPalette: PosAppearanceConfig.General.Palette) != true) return;
 
         var request = new FreeSalesOrderRequest()
         {

@@ -128,10 +128,10 @@ namespace SelvoLio.ViewModels
                     // A null result leaves the dialog open with no callback. True repeats the
                     // whole cancel call, and false closes the dialog as if the cancel had worked.
                     ConfirmRetryAbord(
-                        titleKey: AppRes.ConfirmRetry,
-                        genericMessage: errorMessage,
-                        exception: error,
-                        onResult: async result =>
+                        confirmRetryAbordText: AppRes.ConfirmRetry,
+                        errorMessage: errorMessage,
+                        error: error,
+                        callback: async result =>
                         {
                             if (result == true) await Cancel();
                             else if (result == false)
@@ -166,11 +166,11 @@ namespace SelvoLio.ViewModels
                     // The abort choice is hidden, so the user can only retry or give up. Giving up
                     // closes the dialog and reports false, meaning nothing was saved.
                     ConfirmRetry(
-                        titleKey: AppRes.ConfirmRetry,
-                        genericMessage: errorMessage,
-                        exception: error,
-                        displayChoiceAbord: false,
-                        onResult: async result =>
+                        confirmRetryText: AppRes.ConfirmRetry,
+                        errorMessage: errorMessage,
+                        error: error,
+                        autoRetry: false,
+                        callback: async result =>
                         {
                             // Retrying calls Valid again from the start, so each retry shows its
                             // own blocking loading message and may prompt again on failure.

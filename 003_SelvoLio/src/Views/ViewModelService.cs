@@ -1369,6 +1369,29 @@ public class ViewModelService : CommonDialogService
         return OpenDialogAsync(new LicenceObjectDialog(viewModel, callback));
     }
 
+    // The machine, profile and sub-category form pages take no arguments: the view-model, its
+    // callback set and loaded, is given as their binding context.
+    public Task ShowMachineConfigDialog(string title, PosMachine posMachine, bool isNew, Action<bool?, PosMachine> onClose)
+    {
+        var viewModel = new MachineConfigFormDialogModel(this, title, posMachine, isNew) { Callback = onClose };
+        viewModel.Loaded();
+        return OpenDialogAsync(new MachineConfigFormDialog { BindingContext = viewModel });
+    }
+
+    public Task ShowPosMachineProfilFormDialog(string title, PosMachineProfil posMachineProfil, Action<bool?, PosMachineProfil> callback)
+    {
+        var viewModel = new PosMachineProfilFormDialogModel(this, title, posMachineProfil) { Callback = callback };
+        viewModel.Loaded();
+        return OpenDialogAsync(new PosMachineProfilFormDialog { BindingContext = viewModel });
+    }
+
+    public Task ShowSubCategoryFormDialog(string title, string message, ProductSubCategory subCategory, bool isEditionMode, Action<bool?, ProductSubCategory> callback)
+    {
+        var viewModel = new ProductSubCategoryFormDialogModel(this, this, BlobDataService, title, message, subCategory, isEditionMode) { Callback = callback };
+        viewModel.Loaded();
+        return OpenDialogAsync(new ProductSubCategoryFormDialog { BindingContext = viewModel });
+    }
+
     public Task ShowEntryProductDialog(string title, string? initialValue, Action<bool?, List<Product>> callback
                                        , bool allowMultipleSelection = false, Product[]? preselectedProducts = null)
     {
