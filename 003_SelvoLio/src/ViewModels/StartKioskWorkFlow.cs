@@ -483,9 +483,8 @@ namespace SelvoLio.ViewModels
             // A null dialog result counts as false, the same as Cancel. On an auto start there is
             // no Cancel button, so only confirmation is offered.
             return (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, "Nepting TPE",
-                "Le TPE n'est pas configuré.", cancelButtonText: null,
-                confirmButtonText: "Démarrer sans TPE", otherOkText: _IsAutoStart ? null : "Annuler",
-                autoClickSeconds: 0, useBlurBehind: true)).GetValueOrDefault();
+                "Le TPE n'est pas configuré.", cancelButtonText: _IsAutoStart ? null : "Annuler",
+                confirmButtonText: "Démarrer sans TPE", autoSeconds: 0)).GetValueOrDefault();
         }
 
         /// <summary>
@@ -502,8 +501,8 @@ namespace SelvoLio.ViewModels
             // From the fourth error on, the popup waits for a manual choice.
             int autoClickSeconds = dialogNumber <= MaxAutoRetries ? AutoRetrySeconds : 0;
             return (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, "Nepting TPE",
-                message, cancelButtonText: null, confirmButtonText: "Réessayer",
-                otherOkText: "Continuer sans TPE", autoClickSeconds: autoClickSeconds, useBlurBehind: true)).GetValueOrDefault();
+                message, confirmButtonText: "Réessayer",
+                cancelButtonText: "Continuer sans TPE", autoSeconds: autoClickSeconds)).GetValueOrDefault();
         }
 
         /// <summary>
