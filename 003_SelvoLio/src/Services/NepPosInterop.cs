@@ -16,8 +16,18 @@ internal static partial class NepPosInterop
 
     // === FONCTIONS DE BASE ===
 
+    /// <summary>
+    /// The EFT address is the terminal's "ip:port"; a return of zero or less is an error.
+    /// </summary>
+    [LibraryImport(LibName, StringMarshalling = StringMarshalling.Utf8)]
+    internal static partial int InitNepLib(string eftAddress);
+
     [LibraryImport(LibName)]
     internal static partial int CloseNepLib();
+
+    /// <summary>Zero means the terminal answered.</summary>
+    [LibraryImport(LibName, StringMarshalling = StringMarshalling.Utf8)]
+    internal static partial int DoPing(string eftAddress);
 
     [LibraryImport(LibName)]
     internal static partial int GetEftComNumber();
@@ -35,6 +45,18 @@ internal static partial class NepPosInterop
     [LibraryImport(LibName)]
     internal static partial nint GetNepFieldNameAt(nint message, int index);
 
+    /// <summary>A return of zero or less is a failure; NepMessage throws on it.</summary>
+    [LibraryImport(LibName, StringMarshalling = StringMarshalling.Utf8)]
+    internal static partial int SetNepField(nint message, string name, string value);
+
+    /// <summary>Zero when the message has no such field; otherwise a UTF-8 string owned by the message.</summary>
+    [LibraryImport(LibName, StringMarshalling = StringMarshalling.Utf8)]
+    internal static partial nint GetNepField(nint message, string name);
+
+    /// <summary>Zero past the last occurrence of the field.</summary>
+    [LibraryImport(LibName, StringMarshalling = StringMarshalling.Utf8)]
+    internal static partial nint GetRepeatableNepField(nint message, string name, int index);
+
     [LibraryImport(LibName)]
     internal static partial int FreeNepMessage(nint message);
 
@@ -48,6 +70,9 @@ internal static partial class NepPosInterop
     internal static partial int ReceiveNepMessage(nint message, int timeoutMs);
 
     // === 3 FONCTIONS LOG CONFIG NON-VARIADIC ===
+
+    [LibraryImport(LibName, EntryPoint = "setLogPath", StringMarshalling = StringMarshalling.Utf8)]
+    internal static partial int SetLogPath(string logPath);
 
     [LibraryImport(LibName, EntryPoint = "setLogLevel")]
     internal static partial int SetLogLevel(int logLevel);

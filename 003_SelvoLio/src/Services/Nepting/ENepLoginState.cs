@@ -2,7 +2,7 @@ namespace SelvoLio.Services.Nepting;
 
 public enum ENepLoginState
 {
-    NotInitialized,
+    Uninitialized,
     Initializing,
     InitFailed,
     Initialized,

@@ -117,7 +117,7 @@ public sealed class NepLoginService : INepLoginService, IDisposable
         if (IsLoggedIn)
         {
             _Logger.LogDebug("Login NEP encore valide (dernier login : {LastLogin})", LastLoginUtc);
-            return new NepTransactionResult { GlobalStatus = NepCode.OK, Token = Token };
+            return new NepTransactionResult { GlobalStatus = NepGlobalStatus.OK, Token = Token };
         }
 
         // Not forcing init here: the state machine below re-inits only after a failure or from
@@ -139,7 +139,7 @@ public sealed class NepLoginService : INepLoginService, IDisposable
             {
                 _Logger.LogWarning("Configuration Nepting incomplète — login impossible");
                 State = ENepLoginState.LoginFailed;
-                return NepTransactionResult.Failure(NepCode.Err_FailedLogin);
+                return NepTransactionResult.Failure(NepGlobalStatus.Err_FailedLogin);
             }
 
             // Init si nécessaire
@@ -224,14 +224,14 @@ public sealed class NepLoginService : INepLoginService, IDisposable
             // Cancellation marks LoginFailed so the next call re-initializes the client before
             // logging in.
             State = ENepLoginState.LoginFailed;
-            return NepTransactionResult.Failure(NepCode.Err_Aborted);
+            return NepTransactionResult.Failure(NepGlobalStatus.Err_Aborted);
         }
         catch (Exception ex)
         {
             _Logger.LogError(ex, "Erreur inattendue lors du login NEP");
             // State is left as it was (often Initializing or LoggingIn), so the next call may skip
             // init; only the result code reports the error.
-            return NepTransactionResult.Failure(NepCode.Err_UnexpectedError);
+            return NepTransactionResult.Failure(NepGlobalStatus.Err_UnexpectedError);
         }
         finally
         {
@@ -264,7 +264,7 @@ public sealed class NepLoginService : INepLoginService, IDisposable
     /// <summary>Nouveau login (invalide puis reconnecte le terminal), avec retries</summary>
     private async Task<NepTransactionResult> ReloginAfterAsync(int posNumber, TimeSpan delay)
     {
-        var result = NepTransactionResult.Failure(NepCode.Err_UnexpectedError);
+        var result = NepTransactionResult.Failure(NepGlobalStatus.Err_UnexpectedError);
         try
         {
             if (delay > TimeSpan.Zero)
@@ -283,7 +283,7 @@ public sealed class NepLoginService : INepLoginService, IDisposable
                 catch (OperationCanceledException)
                 {
                     // Tentative expirée : on considère l'échec et on relance
-                    result = NepTransactionResult.Failure(NepCode.Err_Aborted);
+                    result = NepTransactionResult.Failure(NepGlobalStatus.Err_Aborted);
                 }
                 if (result.IsSuccess)
                 {
