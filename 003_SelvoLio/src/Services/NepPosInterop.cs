@@ -69,10 +69,11 @@ internal static partial class NepPosInterop
     [LibraryImport(LibName)]
     internal static partial int ReceiveNepMessage(nint message, int timeoutMs);
 
-    // === 3 FONCTIONS LOG CONFIG NON-VARIADIC ===
-
+    /// <summary>Log file path, passed as a single string argument.</summary>
     [LibraryImport(LibName, EntryPoint = "setLogPath", StringMarshalling = StringMarshalling.Utf8)]
     internal static partial int SetLogPath(string logPath);
+
+    // === 3 FONCTIONS LOG CONFIG NON-VARIADIC ===
 
     [LibraryImport(LibName, EntryPoint = "setLogLevel")]
     internal static partial int SetLogLevel(int logLevel);
