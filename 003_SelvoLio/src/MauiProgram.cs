@@ -41,6 +41,7 @@ using MudBlazor.Services;
 using SelvoLio.Controls;
 using SelvoLio.DI;
 using Brimera.CarreWebComponents.KioskManager.Services;
+using HubRequestProvider = Brimera.Infrastructure.Web.RequestProvider.HubUniversalRequestProvider;
 
 namespace SelvoLio;
 

@@ -102,11 +102,11 @@ public class PadIdentificationModal : ComponentBase, IDisposable
 
         EIdentificationOutcome outcome;
         var user = IdentificationRules.FindAuthorizer(Vm.UserService.GetUsers(true), code, Vm.SecurityCodeCheck, out outcome);
-        // Only an Authorized outcome confirms; UnknownCode and every other outcome show a refusal
+        // Only an Authorized outcome confirms; UnknownKey and every other outcome show a refusal
         // message.
         if (outcome == EIdentificationOutcome.Authorized) Vm.Confirm(user);
 
-        else Vm.Information = outcome == EIdentificationOutcome.UnknownCode
+        else Vm.Information = outcome == EIdentificationOutcome.UnknownKey
             ? "CODE INCONNU"
             : "ACCÈS REFUSÉ (DROITS INSUFFISANTS)";
     }
