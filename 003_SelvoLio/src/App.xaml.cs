@@ -200,6 +200,7 @@ namespace SelvoLio
 			window.Activated += (_, _) => SafeAreaService.Refresh(this);
 			DeviceDisplay.MainDisplayInfoChanged += (_, _) => SafeAreaService.Refresh(this);
 
+#if WINDOWS && ENABLE_BRIMERA_KIOSK_MANAGER
 			// Utilise HandlerChanged pour récupérer la fenêtre native de manière fiable
 			window.HandlerChanged += (s, e) =>
 			{
@@ -215,10 +216,13 @@ namespace SelvoLio
 				}
 			};
 
+#endif
 			// Sauvegarde la position/taille a la destruction de la fenetre
 			window.Destroying += (s, e) =>
 			{
+#if WINDOWS && ENABLE_BRIMERA_KIOSK_MANAGER
 				SaveWindowPlacement();
+#endif
 
 				// Quitte le plein ecran a la fermeture
 				try
@@ -230,8 +234,10 @@ namespace SelvoLio
 					// Ignore les exceptions pendant le nettoyage
 				}
 
+#if WINDOWS && ENABLE_BRIMERA_KIOSK_MANAGER
 				_AppWindow = null;
 				_NativeWindow = null;
+#endif
 			};
 
 			return window;
@@ -398,6 +404,7 @@ namespace SelvoLio
 				}
 			}
 
+#if WINDOWS && ENABLE_BRIMERA_KIOSK_MANAGER
 			try
 			{
 				SelvoLio.WinUI.WindowsCrashRecovery.TryRestart("AppDomain.UnhandledException", exc, _Logger);
@@ -406,6 +413,7 @@ namespace SelvoLio
 			{
 				_Logger?.LogError(ex, "[App] Erreur lors de la demande de relance apres crash");
 			}
+#endif
 		}
 
 		private void OnUnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs e)
@@ -432,6 +440,7 @@ namespace SelvoLio
 		public void SetFullScreen(bool fullscreen)
 		{
 			_Logger?.LogInformation("[App] Appel de SetFullScreen({Fullscreen})", fullscreen);
+#if WINDOWS && ENABLE_BRIMERA_KIOSK_MANAGER
 			if (_AppWindow == null)
 			{
 				_Logger?.LogWarning("[App] SetFullScreen ignore : _AppWindow est NULL");
@@ -472,6 +481,7 @@ namespace SelvoLio
 					_Logger?.LogError(ex, "Erreur lors de la configuration du plein ecran sans dispatcher (App.xaml.cs)");
 				}
 			}
+#endif
 		}
 
 		/// <summary>
@@ -480,19 +490,24 @@ namespace SelvoLio
 		/// </summary>
 		public async Task PushModalAsync(Microsoft.Maui.Controls.Page page, bool animated)
 		{
+#if WINDOWS && ENABLE_BRIMERA_KIOSK_MANAGER
 			var presenter = _AppWindow?.Presenter as Microsoft.UI.Windowing.OverlappedPresenter;
 			var titleBar = presenter != null && !presenter.HasTitleBar ? _AppWindow.TitleBar : null;
 			if (titleBar != null) titleBar.ExtendsContentIntoTitleBar = false;
+#endif
 			try
 			{
 				await Shell.Current.Navigation.PushModalAsync(page, animated);
 			}
 			finally
 			{
+#if WINDOWS && ENABLE_BRIMERA_KIOSK_MANAGER
 				if (titleBar != null) titleBar.ExtendsContentIntoTitleBar = true;
+#endif
 			}
 		}
 
+#if WINDOWS && ENABLE_BRIMERA_KIOSK_MANAGER
 		private void ExecuteSetFullScreen(bool fullscreen)
 		{
 			if (_AppWindow == null)
@@ -588,6 +603,8 @@ namespace SelvoLio
 				_Logger?.LogError(ex, "Erreur critique dans ExecuteSetFullScreen (App.xaml.cs)");
 			}
 		}
+
+#endif
 
 		/// <summary>
 		/// Gestionnaire de l'événement de sortie du mode Kiosk

@@ -37,7 +37,7 @@ public partial class MainView : ContentPage
 		};
 		// The icon colour follows the app theme through the binding, so one style serves both
 		// themes and switches when the theme changes.
-		icon.SetBinding(FontImageSource.ColorProperty, new AppThemeBinding { Light = Colors.Black, Dark = Colors.White });
+		icon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
 		// BaseResourceKey resolves the shared header button style from resources when the style is
 		// applied, so it must exist in a reachable resource dictionary or lookup fails at runtime.
@@ -57,10 +57,10 @@ public partial class MainView : ContentPage
 		style.Setters.Add(new Setter
 		{
 			Property = VisualElement.BackgroundColorProperty,
-			Value = new AppThemeBinding { Light = light, Dark = dark }
+			Value = AppThemeBindings.Create(new Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = light, Dark = dark })
 		});
 		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-		style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+		style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
 		return style;
 	}
 
@@ -68,7 +68,7 @@ public partial class MainView : ContentPage
 	{
 		var style = new Style(typeof(Grid));
 		style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-		style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+		style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
 		// Zero spacing lets adjacent cells touch, unlike the background style.
 		style.Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d });
 		style.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });

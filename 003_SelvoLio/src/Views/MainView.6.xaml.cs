@@ -20,7 +20,7 @@ public partial class MainView : global::Microsoft.Maui.Controls.ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+            Value = AppThemeBindings.Create(new Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
         });
         style.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
         style.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
@@ -51,7 +51,7 @@ public partial class MainView : global::Microsoft.Maui.Controls.ContentPage
         style.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] }
+            Value = AppThemeBindings.Create(new Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
         });
         return style;
     }
@@ -65,7 +65,7 @@ public partial class MainView : global::Microsoft.Maui.Controls.ContentPage
         style.Setters.Add(new Setter
         {
             Property = BoxView.ColorProperty,
-            Value = new AppThemeBinding { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray200"] }
+            Value = AppThemeBindings.Create(new Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray200"] })
         });
         return style;
     }

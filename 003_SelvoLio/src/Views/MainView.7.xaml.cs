@@ -52,14 +52,14 @@ public partial class MainView : ContentPage
         style.Setters.Add(new Setter
         {
             Property = VisualElement.BackgroundColorProperty,
-            Value = new AppThemeBinding
+            Value = AppThemeBindings.Create(new Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension
             {
                 Light = (Color)Resources["Gray025"],
                 Dark = (Color)Resources["Gray600"]
-            }
+            })
         });
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(0) });
         return style;
     }
 
@@ -77,7 +77,7 @@ public partial class MainView : ContentPage
         // DynamicResource keeps the margin linked to the resource key, so replacing
         // PageHeaderSafeAreaMargin at runtime updates headers already using this style.
         style.Setters.Add(new Setter { Property = View.MarginProperty, Value = new DynamicResource("PageHeaderSafeAreaMargin") });
-        style.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
+        style.Setters.Add(new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new DynamicResource("PageHeaderSafeAreaPadding") });
         return style;
     }
 

@@ -20,7 +20,7 @@ public static class AppHost
     /// <summary>
     /// Type d'appareil utilisé pour l'appairage.
     /// </summary>
-    public static readonly string PairingKind = DeviceType.Kiosk.Code;
+    public static readonly string PairingKind = Brimera.Objects.DeviceType.Kiosk.Code;
 
     /// <summary>
     /// Bouton client.

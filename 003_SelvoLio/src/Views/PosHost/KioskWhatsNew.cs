@@ -220,7 +220,7 @@ public class KioskWhatsNew : ComponentBase, IDisposable
     builder.OpenElement(0, "div");
     builder.AddAttribute(1, "class", "wn");
     // Any touch on the whole screen, not just the button, postpones the idle close.
-    builder.AddAttribute(2, "onpointerdown", EventCallback.Factory.Create<PointerEventArgs>(this, RestartIdleTimer));
+    builder.AddAttribute(2, "onpointerdown", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.PointerEventArgs>(this, RestartIdleTimer));
 
     builder.OpenElement(3, "div");
     builder.AddAttribute(4, "class", "wn-head");

@@ -59,7 +59,7 @@ public class PadCartList : ComponentBase
                 {
                     // Level, special-offer and comment rows render here and end with continue.
                     // Only product and set-element rows go on to the detail markup below.
-                    case ESalesOrderItemType.Level:
+                    case ESalesOrderItemType.SalesOrderDetailLevel:
                         builder.OpenElement(9, "div");
                         builder.AddAttribute(10, "class", "cart-lvl " + this.Selected(Item) + " " + (this.IsEntryLevel(Item) ? "cart-lvl-cur" : null));
                         // The index is the position in CartDisplayItems. Swipe reads it back
@@ -80,7 +80,7 @@ public class PadCartList : ComponentBase
 
                     // Discount rows have no pointer handlers, so they take neither a long press
                     // nor a swipe, only a click to select.
-                    case ESalesOrderItemType.SpecialOffer:
+                    case ESalesOrderItemType.SalesOrderDetailSpecialOffer:
                         builder.OpenElement(19, "div");
                         builder.AddAttribute(20, "class", "cart-row cart-off " + this.Selected(Item));
                         builder.AddAttribute(21, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => this.Click(Item)));
@@ -97,7 +97,7 @@ public class PadCartList : ComponentBase
                         builder.CloseElement();
                         continue;
 
-                    case ESalesOrderItemType.Adjective:
+                    case ESalesOrderItemType.SalesOrderDetailAdjective:
                         builder.OpenElement(31, "div");
                         builder.AddAttribute(32, "class", "cart-row cart-adj " + this.Selected(Item));
                         builder.AddAttribute(33, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => this.Click(Item)));
@@ -130,7 +130,7 @@ public class PadCartList : ComponentBase
                     continue;
                 }
 
-                var IsSub = Item.Type == ESalesOrderItemType.SetDetailElement;
+                var IsSub = Item.Type == ESalesOrderItemType.SalesOrderDetailItem;
 
                 builder.OpenElement(50, "div");
                 builder.AddAttribute(51, "class", "cart-row " + (IsSub ? "cart-sub" : null) + " " + this.Selected(Item));

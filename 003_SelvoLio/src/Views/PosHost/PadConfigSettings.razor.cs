@@ -89,8 +89,8 @@ public class PadConfigSettings : ComponentBase, IDisposable
 
     private static (EPadUserLoginMode Mode, string Label)[] UserLoginModes =>
     [
-        (EPadUserLoginMode.ByList, PadRes.UserLoginList),
-        (EPadUserLoginMode.ByCode, PadRes.UserLoginCode),
+        (EPadUserLoginMode.UserList, PadRes.UserLoginList),
+        (EPadUserLoginMode.Code, PadRes.UserLoginCode),
     ];
 
     private static (EAdjectiveMode Mode, string Label)[] AdjectiveModes =>
@@ -519,14 +519,14 @@ public class PadConfigSettings : ComponentBase, IDisposable
                 builder.OpenElement(14, "i");
                 builder.AddAttribute(15, "class", "pcs-grip");
                 builder.AddAttribute(16, "aria-hidden", "true");
-                builder.AddAttribute(17, "onpointerdown", EventCallback.Factory.Create<PointerEventArgs>(this, e => StartDrag(index, e.ClientY)));
+                builder.AddAttribute(17, "onpointerdown", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.PointerEventArgs>(this, e => StartDrag(index, e.ClientY)));
                 // Moves are handled only on the grip; touch-action none there keeps the page from
                 // scrolling during the drag.
-                builder.AddAttribute(18, "onpointermove", EventCallback.Factory.Create<PointerEventArgs>(this, e => DragTo(rows, e.ClientY)));
-                builder.AddAttribute(19, "onpointerup", EventCallback.Factory.Create<PointerEventArgs>(this, EndDrag));
+                builder.AddAttribute(18, "onpointermove", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.PointerEventArgs>(this, e => DragTo(rows, e.ClientY)));
+                builder.AddAttribute(19, "onpointerup", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.PointerEventArgs>(this, EndDrag));
                 // A cancelled pointer ends the drag like a release, so a later move cannot act on
                 // a stale index.
-                builder.AddAttribute(20, "onpointercancel", EventCallback.Factory.Create<PointerEventArgs>(this, EndDrag));
+                builder.AddAttribute(20, "onpointercancel", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.PointerEventArgs>(this, EndDrag));
                 builder.AddMarkupContent(21, "≡");
                 builder.CloseElement();
                 builder.CloseElement();

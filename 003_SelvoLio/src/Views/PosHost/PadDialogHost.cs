@@ -1031,7 +1031,7 @@ public sealed class PadDialogHost
         bool stillHere = await answer.Task.ConfigureAwait(true);
         InactivityWarning = null;
         Changed?.Invoke();
-        return stillHere ? InactivityTimeoutDialogResult.StillPresent : InactivityTimeoutDialogResult.Logout;
+        return stillHere ? InactivityTimeoutDialogResult.Cancelled : InactivityTimeoutDialogResult.Timeout;
     }
 
     public bool TryShowMultiText(MultiTextItemsDialogModel viewModel)

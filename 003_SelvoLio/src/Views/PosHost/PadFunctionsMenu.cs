@@ -791,12 +791,12 @@ public class PadFunctionsMenu : ComponentBase, IDisposable
 
     private void RenderBands(RenderTreeBuilder builder)
     {
-        RenderBand(builder, 0, EPadFunction.ClosedSales, () => Run(OnShowClosed), ClosedSalesIcon);
+        RenderBand(builder, 0, EPadFunction.ClosedSalesOrders, () => Run(OnShowClosed), ClosedSalesIcon);
         RenderBand(builder, 1, EPadFunction.CashIn, () => Run(OnCashIn), CashInIcon);
         RenderBand(builder, 2, EPadFunction.PrintNote, () => Run(OnPrintNote), PrintNoteIcon);
         RenderBand(builder, 3, EPadFunction.Limit, () => Run(() => Vm.NewSalesOrderOfTypeCommand.Execute("LIM")), LimitIcon);
         RenderBand(builder, 4, EPadFunction.Cashier, () => Run(() => Vm.NewSalesOrderOfTypeCommand.Execute("DIR")), CashierIcon);
-        RenderBand(builder, 5, EPadFunction.PendingSales, () => Run(OnShowPending), PendingSalesIcon);
+        RenderBand(builder, 5, EPadFunction.PendingSalesOrders, () => Run(OnShowPending), PendingSalesIcon);
         // Without preparation, ClaimNextLevel is not rendered at all. The region sequence 6 is
         // simply skipped, and the others keep stable diffing.
         if (AppHost.HasPreparation)

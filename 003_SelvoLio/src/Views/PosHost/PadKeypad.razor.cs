@@ -32,7 +32,7 @@ public class PadKeypad : ComponentBase
     private static string DefaultClass(EPadKey kind) => kind switch
     {
         EPadKey.Validate => "kp-validate",
-        EPadKey.AmountClear or EPadKey.Comma => "kp-amount",
+        EPadKey.Clear or EPadKey.Decimal => "kp-amount",
         _ => "kp-key",
     };
 

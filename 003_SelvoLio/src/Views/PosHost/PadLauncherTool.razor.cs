@@ -138,7 +138,7 @@ public class PadLauncherTool : ComponentBase, IDisposable
     {
         builder.OpenElement(0, "section");
         builder.AddAttribute(1, "class", "plt");
-        builder.AddAttribute(2, "onpointerdown", EventCallback.Factory.Create<PointerEventArgs>(this, ResetIdle));
+        builder.AddAttribute(2, "onpointerdown", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.PointerEventArgs>(this, ResetIdle));
         builder.AddAttribute(3, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, ResetIdle));
 
         builder.OpenElement(4, "header");

@@ -195,10 +195,10 @@ public class PadHealthLine : ComponentBase
 			if (!result.IsSuccess) return;
 			// _Report may still be null after success; that case renders the dim "no report" text.
 			_Report = result.Data;
-			// Null points and non-Bad states are filtered out; a report with no Bad points renders
+			// Null points and non-Critical states are filtered out; a report with no Critical points renders
 			// nothing visible.
 			_Critical = (_Report?.Points ?? Array.Empty<Brimera.Objects.HealthPoint>())
-				.Where(p => p is not null && p.State == Brimera.Objects.EHealthState.Bad).ToArray();
+				.Where(p => p is not null && p.State == Brimera.Objects.EHealthState.Critical).ToArray();
 			_Loaded = true;
 		}
 		catch (Exception) { /* a failed check never blocks the pad */ }

@@ -41,7 +41,7 @@ public static class PadNeptingLogin
 		SelvoLio.ViewModels.BaseBusinessPageViewModel pageViewModel,
 		SelvoLio.Services.Nepting.INepService nepService)
 	{
-		var logger = viewModelService.ServiceProvider.GetService<ILogger<SelvoLio.ViewModels.PosOrderViewModel>>();
+		var logger = viewModelService.ServiceProvider.GetService<Microsoft.Extensions.Logging.ILogger<SelvoLio.ViewModels.PosOrderViewModel>>();
 
 		try
 		{
@@ -58,7 +58,7 @@ public static class PadNeptingLogin
 			// A failed ensure is retried once with a forced login that reuses the cached token,
 			// under the same three-minute budget.
 			if (!result.IsSuccess)
-				result = await nepService.ForceLoginAsync(posNumber, reuseCachedToken: true, cts.Token);
+				result = await nepService.ForceLoginAsync(posNumber, forceInit: false, cts.Token);
 
 			if (result.IsSuccess)
 			{

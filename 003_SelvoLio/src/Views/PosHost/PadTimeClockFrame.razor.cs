@@ -142,7 +142,7 @@ public class PadTimeClockFrame : ComponentBase
       builder.AddAttribute(1, "class", Dark ? "ptc ptc-d" : "ptc");
       // The handler sits on the whole section, so a press anywhere in the frame, header included,
       // reaches OnPointerDown.
-      builder.AddAttribute(2, "onpointerdown", EventCallback.Factory.Create<PointerEventArgs>(this, OnPointerDown));
+      builder.AddAttribute(2, "onpointerdown", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.PointerEventArgs>(this, OnPointerDown));
       builder.OpenElement(3, "header");
       builder.OpenElement(4, "div");
       builder.AddContent(5, Left);

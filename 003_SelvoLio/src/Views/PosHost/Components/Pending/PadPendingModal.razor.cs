@@ -512,7 +512,7 @@ public class PadPendingModal : ComponentBase, IDisposable
             if (stillHere) Vm.RefreshSalesOrderCommand.Execute(null);
             StateHasChanged();
         });
-        return stillHere ? SelvoLio.Views.Dialogs.InactivityTimeoutDialogResult.Continue : SelvoLio.Views.Dialogs.InactivityTimeoutDialogResult.Timeout;
+        return stillHere ? SelvoLio.Views.Dialogs.InactivityTimeoutDialogResult.Cancelled : SelvoLio.Views.Dialogs.InactivityTimeoutDialogResult.Timeout;
     }
 
     /// <summary>Secondes affichees a l'ouverture du compte a rebours.</summary>
@@ -551,7 +551,7 @@ public class PadPendingModal : ComponentBase, IDisposable
         // class drops the keypad row in the CSS; the tablet class is used only outside the plan.
         builder.AddAttribute(1, "class", "pend " + (_IsMapVisible ? "pend-plan" : null) + " " + (TabletStyle && !_IsMapVisible ? "pend-tab" : null));
         // Any pointer or key activity inside the modal restarts the idle delay.
-        builder.AddAttribute(2, "onpointerdown", EventCallback.Factory.Create<PointerEventArgs>(this, ResetIdle));
+        builder.AddAttribute(2, "onpointerdown", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.PointerEventArgs>(this, ResetIdle));
         builder.AddAttribute(3, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, ResetIdle));
         if (TabletStyle && !_IsMapVisible)
         {
