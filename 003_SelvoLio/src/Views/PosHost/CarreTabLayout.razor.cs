@@ -135,12 +135,12 @@ public partial class CarreTabLayout : ComponentBase
         => Vm.OpenBackOfficeAsync(appCode, route);
 
     /// <summary>
-    /// Order of precedence: Peltarix forces Default, then the setting saved in Apparence, then
-    /// SquareStack when no configuration is loaded.
+    /// Order of precedence: Peltarix forces Flow, then the setting saved in Apparence, then
+    /// Pos when no configuration is loaded.
     /// </summary>
     private EPadKeyboardStyle KeyboardStyle => AppHost.IsPeltarix
-        ? EPadKeyboardStyle.Default
-        : Vm.PosAppearanceConfig?.Order?.EffectiveProductKeyboardStyle ?? EPadKeyboardStyle.SquareStack;
+        ? EPadKeyboardStyle.Flow
+        : Vm.PosAppearanceConfig?.Order?.EffectiveProductKeyboardStyle ?? EPadKeyboardStyle.Pos;
 
     /// <summary>Nombre de colonnes des pages d'articles (paramétrable dans Apparence, défaut KeyboardColumns).</summary>
     private int FlowColumns => Math.Clamp(
@@ -372,8 +372,8 @@ public partial class CarreTabLayout : ComponentBase
     private bool IsPriceActionDenied(string code)
         => code switch
         {
-            "Free" => SecurityCheckWorkflow.IsPriceChangeDenied(Vm, Vm.OpSalesOrder?.SalesOrder, ESalesTypeRoleFlag1.IsFreeDeniedForItem),
-            "Discount" => SecurityCheckWorkflow.IsPriceChangeDenied(Vm, Vm.OpSalesOrder?.SalesOrder, ESalesTypeRoleFlag1.IsDiscountDeniedForItem),
+            "Free" => SecurityCheckWorkflow.IsPriceChangeDenied(Vm, Vm.OpSalesOrder?.SalesOrder, ESalesTypeRoleFlag1.CanFree),
+            "Discount" => SecurityCheckWorkflow.IsPriceChangeDenied(Vm, Vm.OpSalesOrder?.SalesOrder, ESalesTypeRoleFlag1.CanDiscount),
             _ => false,
         };
 

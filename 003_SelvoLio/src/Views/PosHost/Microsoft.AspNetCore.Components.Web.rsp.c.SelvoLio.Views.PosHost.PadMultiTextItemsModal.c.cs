@@ -5,6 +5,7 @@ namespace SelvoLio.Views.PosHost
     using global::System;
     using global::System.Linq;
     using global::Microsoft.AspNetCore.Components;
+    using global::Microsoft.AspNetCore.Components.Web;
     using global::Brimera.Objects;
     using global::SelvoLio.ViewModels;
     #line default
@@ -54,7 +55,7 @@ namespace SelvoLio.Views.PosHost
                 __builder2.AddMarkupContent(15, "\r\n        ");
                 __builder2.OpenElement(16, "button");
                 __builder2.AddAttribute(17, "type", "button");
-                __builder2.AddAttribute(18, "aria-label", global::SelvoLio.Resources.Languages.PadRes.CloseAction);
+                __builder2.AddAttribute(18, "aria-label", global::SelvoLio.Views.PosHost.PadRes.CloseAction);
                 __builder2.AddAttribute(19, "onclick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => 
 #nullable restore
 #line 27 "D:/Live/RenriLia_KIOSK.fileshare/RenriLiaKiosk_BLAZOR/Source/Renrilia.Kiosk/Views/PosHost/Dialogs/PadMultiTextItemsModal.razor"
@@ -229,7 +230,7 @@ namespace SelvoLio.Views.PosHost
 #line hidden
 #nullable disable
             ));
-                __builder2.AddContent(45, global::SelvoLio.Resources.Languages.PadRes.CloseAction);
+                __builder2.AddContent(45, global::SelvoLio.Views.PosHost.PadRes.CloseAction);
                 __builder2.CloseElement();
                 __builder2.AddMarkupContent(46, "\r\n        ");
                 __builder2.OpenElement(47, "button");

@@ -836,7 +836,7 @@ public class PadCartList : ComponentBase
         builder.AddAttribute(98, "class", "cart-act");
         // Enablement is decided by RailCatalog for the current line and role. The click also
         // refuses set components, whatever RailCatalog allowed.
-        builder.AddAttribute(99, "disabled", !RailCatalog.OnProductAllowed(this.Vm, this.SelectedLine, ESalesTypeRoleFlag1.Discount));
+        builder.AddAttribute(99, "disabled", !RailCatalog.OnProductAllowed(this.Vm, this.SelectedLine, ESalesTypeRoleFlag1.CanDiscount));
         // Labels switch only between French and English. Any other language gets the English text.
         builder.AddAttribute(100, "title", BusinessContext.Current.CurrentLanguage == EAppLanguage.French ? "Remise de 0 à 100 % (0 retire la remise)" : "Discount from 0 to 100 % (0 removes the discount)");
         builder.AddAttribute(101, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
@@ -851,7 +851,7 @@ public class PadCartList : ComponentBase
 
         builder.OpenElement(104, "button");
         builder.AddAttribute(105, "class", "cart-act");
-        builder.AddAttribute(106, "disabled", !RailCatalog.OnProductAllowed(this.Vm, this.SelectedLine, ESalesTypeRoleFlag1.Free));
+        builder.AddAttribute(106, "disabled", !RailCatalog.OnProductAllowed(this.Vm, this.SelectedLine, ESalesTypeRoleFlag1.CanFree));
         builder.AddAttribute(107, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, this.ChangeFree));
         // The label follows the selected line's free state, the same test ChangeFree uses to pick
         // its command.

@@ -82,9 +82,9 @@ public class PadConfigSettings : ComponentBase, IDisposable
 
     private static (ESetMode Mode, string Label)[] SetModes =>
     [
-        (ESetMode.ItemPOS, PadRes.EntryLikePos),
-        (ESetMode.GroupedItem, PadRes.EntryGrouped),
-        (ESetMode.SingleItem, PadRes.EntryIndividual),
+        (ESetMode.Default, PadRes.EntryLikePos),
+        (ESetMode.Grouped, PadRes.EntryGrouped),
+        (ESetMode.Individual, PadRes.EntryIndividual),
     ];
 
     private static (EPadUserLoginMode Mode, string Label)[] UserLoginModes =>
@@ -95,8 +95,8 @@ public class PadConfigSettings : ComponentBase, IDisposable
 
     private static (EAdjectiveMode Mode, string Label)[] AdjectiveModes =>
     [
-        (EAdjectiveMode.Normal2, PadRes.EntryGrouped),
-        (EAdjectiveMode.Normal, PadRes.EntryIndividual),
+        (EAdjectiveMode.Grouped, PadRes.EntryGrouped),
+        (EAdjectiveMode.Individual, PadRes.EntryIndividual),
     ];
 
     private const string Styles = """

@@ -323,7 +323,7 @@ public class PadFunctionsMenu : ComponentBase, IDisposable
         // configured order, and it is still hidden when the DIR sales type is absent.
         if (DataSaver.IsEnabled)
         {
-            if (function != EPadFunction.Cashier || IsSalesTypeAbsent(function))
+            if (function != EPadFunction.NewDirectSalesOrder || IsSalesTypeAbsent(function))
                 return "display:none";
             return BandStyle(PadFunctionDefaults.Color(function));
         }
@@ -333,7 +333,7 @@ public class PadFunctionsMenu : ComponentBase, IDisposable
         // says.
         if (IsSalesTypeAbsent(function)
             || (function == EPadFunction.BackOffice && BackOfficeUrl == null)
-            || (function == EPadFunction.ExternalTerminals && !AppHost.HasCartRequests))
+            || (function == EPadFunction.CartRequests && !AppHost.HasCartRequests))
             return "display:none";
 
         string color = PadFunctionDefaults.Color(function);
@@ -410,8 +410,8 @@ public class PadFunctionsMenu : ComponentBase, IDisposable
     {
         string? code = function switch
         {
-            EPadFunction.Limit => "LIM",
-            EPadFunction.Cashier => "DIR",
+            EPadFunction.NewLimonadeSalesOrder => "LIM",
+            EPadFunction.NewDirectSalesOrder => "DIR",
             _ => null,
         };
 
@@ -792,10 +792,10 @@ public class PadFunctionsMenu : ComponentBase, IDisposable
     private void RenderBands(RenderTreeBuilder builder)
     {
         RenderBand(builder, 0, EPadFunction.ClosedSalesOrders, () => Run(OnShowClosed), ClosedSalesIcon);
-        RenderBand(builder, 1, EPadFunction.CashIn, () => Run(OnCashIn), CashInIcon);
+        RenderBand(builder, 1, EPadFunction.Pay, () => Run(OnCashIn), CashInIcon);
         RenderBand(builder, 2, EPadFunction.PrintNote, () => Run(OnPrintNote), PrintNoteIcon);
-        RenderBand(builder, 3, EPadFunction.Limit, () => Run(() => Vm.NewSalesOrderOfTypeCommand.Execute("LIM")), LimitIcon);
-        RenderBand(builder, 4, EPadFunction.Cashier, () => Run(() => Vm.NewSalesOrderOfTypeCommand.Execute("DIR")), CashierIcon);
+        RenderBand(builder, 3, EPadFunction.NewLimonadeSalesOrder, () => Run(() => Vm.NewSalesOrderOfTypeCommand.Execute("LIM")), LimitIcon);
+        RenderBand(builder, 4, EPadFunction.NewDirectSalesOrder, () => Run(() => Vm.NewSalesOrderOfTypeCommand.Execute("DIR")), CashierIcon);
         RenderBand(builder, 5, EPadFunction.PendingSalesOrders, () => Run(OnShowPending), PendingSalesIcon);
         // Without preparation, ClaimNextLevel is not rendered at all. The region sequence 6 is
         // simply skipped, and the others keep stable diffing.
@@ -806,7 +806,7 @@ public class PadFunctionsMenu : ComponentBase, IDisposable
         // OpenBackOffice is started without being awaited once the menu is closed. It returns
         // early if the licence no longer unlocks the BackOffice.
         RenderBand(builder, 7, EPadFunction.BackOffice, () => Run(() => { _ = OpenBackOffice(); }), BackOfficeIcon);
-        RenderBand(builder, 8, EPadFunction.ExternalTerminals, () => Run(OnShowCartRequests), ExternalTerminalsIcon);
+        RenderBand(builder, 8, EPadFunction.CartRequests, () => Run(OnShowCartRequests), ExternalTerminalsIcon);
     }
 
     private void RenderBand(RenderTreeBuilder builder, int sequence, EPadFunction function, Func<Task> onClick, string icon)

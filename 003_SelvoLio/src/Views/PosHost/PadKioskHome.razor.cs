@@ -38,8 +38,8 @@ public partial class PadKioskHome : ComponentBase, IDisposable
     // Formats de rendu du lanceur (valeurs 0, 1 et 2) et leurs libellés.
     private static readonly (Brimera.Objects.Kiosk.EKioskAppearanceMode Mode, string Label)[] S_Layouts =
     [
-        (Brimera.Objects.Kiosk.EKioskAppearanceMode.AppLauncherGrid, "Format 1"),
-        (Brimera.Objects.Kiosk.EKioskAppearanceMode.AppLauncherSlider, "Format 2"),
-        (Brimera.Objects.Kiosk.EKioskAppearanceMode.AppLauncherSideButtons, "Format 3")
+        (Brimera.Objects.Kiosk.EKioskAppearanceMode.Layout1, "Format 1"),
+        (Brimera.Objects.Kiosk.EKioskAppearanceMode.Layout2, "Format 2"),
+        (Brimera.Objects.Kiosk.EKioskAppearanceMode.Layout3, "Format 3")
     ];
 }

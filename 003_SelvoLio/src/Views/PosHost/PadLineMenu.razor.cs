@@ -148,7 +148,7 @@ public class PadLineMenu : ComponentBase
                 {
                     // Each pricing action is gated separately by its own role flag for this
                     // product.
-                    if (RailCatalog.OnProductAllowed(Vm, line, ESalesTypeRoleFlag1.AutoriserDonnerRemise))
+                    if (RailCatalog.OnProductAllowed(Vm, line, ESalesTypeRoleFlag1.CanDiscount))
                     {
                         __builder2.OpenElement(55, "button");
                         __builder2.AddAttribute(56, "type", "button");
@@ -168,7 +168,7 @@ public class PadLineMenu : ComponentBase
                             __builder2.CloseElement();
                         }
                     }
-                    if (RailCatalog.OnProductAllowed(Vm, line, ESalesTypeRoleFlag1.AutoriserOffrir))
+                    if (RailCatalog.OnProductAllowed(Vm, line, ESalesTypeRoleFlag1.CanFree))
                     {
                         __builder2.OpenElement(65, "button");
                         __builder2.AddAttribute(66, "type", "button");

@@ -1,3 +1,5 @@
+using Microsoft.Extensions.Logging;
+
 namespace SelvoLio.Views.PosHost;
 
 /// <summary>
@@ -41,7 +43,7 @@ public static class PadNeptingLogin
 		SelvoLio.ViewModels.BaseBusinessPageViewModel pageViewModel,
 		SelvoLio.Services.Nepting.INepService nepService)
 	{
-		var logger = viewModelService.ServiceProvider.GetService<Microsoft.Extensions.Logging.ILogger<SelvoLio.ViewModels.PosOrderViewModel>>();
+		var logger = viewModelService.ServiceProvider.GetService<ILogger<SelvoLio.ViewModels.PosOrderViewModel>>();
 
 		try
 		{

@@ -139,7 +139,7 @@ public class PadQueueModal : ComponentBase, IDisposable
             var functionSecurityOptions = ViewModelService.SystemConfigurationStateService.GetFunctionSecurityManager().Options;
             // Cancel, empty input or a rejected code all resolve to false; TrySetResult ignores
             // any later callback once a result is set.
-            accepted.TrySetResult((dialogResult ?? false) && !string.IsNullOrEmpty(value) && SecurityCodeRules.IsCodeAccepted(functionSecurityOptions, ESecurityCodeCheck.Deletion, null, value));
+            accepted.TrySetResult((dialogResult ?? false) && !string.IsNullOrEmpty(value) && SecurityCodeRules.IsCodeAccepted(functionSecurityOptions, ESecurityCodeCheck.ManagerCode, null, value));
         }, true);
         if (!await accepted.Task)
         {

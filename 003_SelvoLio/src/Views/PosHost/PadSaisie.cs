@@ -28,7 +28,7 @@ namespace SelvoLio.Views.PosHost
 		[Parameter] public EventCallback OnToggleFull { get; set; }
 
 		[Parameter] public int KeyboardColumns { get; set; } = 5;
-		[Parameter] public EPadKeyboardStyle GridStyle { get; set; } = EPadKeyboardStyle.Grid;
+		[Parameter] public EPadKeyboardStyle GridStyle { get; set; } = EPadKeyboardStyle.Pad;
 		[Parameter] public string LayoutVariables { get; set; } = string.Empty;
 
 		private bool _QtyBar;

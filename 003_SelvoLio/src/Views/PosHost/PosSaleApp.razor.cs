@@ -30,7 +30,7 @@ public class PosSaleApp : ComponentBase, IDisposable
     private PosSalesOrderItemModel? _MenuItem;
     private bool _IsCartFull;
     private string _LayoutVariables = string.Empty;
-    private EPadKeyboardStyle _ProductGridStyle = EPadKeyboardStyle.Grid;
+    private EPadKeyboardStyle _ProductGridStyle = EPadKeyboardStyle.Pad;
     private bool _HideKeyboardImages;
     private int? _CompletedCountdown;
     private CompletedSale? _Completed;
@@ -743,7 +743,7 @@ public class PosSaleApp : ComponentBase, IDisposable
     private bool CanPickMergeTarget(SalesOrder order) =>
         Vm.SalesOrder is { } current
         && order.SalesOrderId != current.SalesOrderId
-        && order.Status < ESalesOrderStatus.Closed
+        && order.Status < ESalesStatus.Closed
         && order.SalesTypeName == current.SalesTypeName
         && string.IsNullOrEmpty(order.EditPosMachineName);
 
@@ -752,7 +752,7 @@ public class PosSaleApp : ComponentBase, IDisposable
         // Cash-in and print note each check permission before the picker opens. A refusal goes
         // straight back to the functions menu.
         var permitted = await (pickFor == EPickFor.CashIn
-            ? SecurityCheckWorkflow.ForCashIn(Vm)
+            ? SecurityCheckWorkflow.ForCashIn(Vm, null)
             : SecurityCheckWorkflow.ForPrintNote(Vm, null, Vm.IsAdmin)).RunAsync();
         if (!permitted)
         {

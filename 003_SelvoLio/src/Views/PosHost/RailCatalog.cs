@@ -94,13 +94,13 @@ public static class RailCatalog
         // components accept no price action) applies.
         new RailAction("Discount", "Remise", "Discount",
             "<path d=\"M19 5L5 19\"/><circle cx=\"7\" cy=\"7\" r=\"2.5\"/><circle cx=\"17\" cy=\"17\" r=\"2.5\"/>",
-            false, "", (vm, line) => OnProductAllowed(vm, line, ESalesTypeRoleFlag1.HavePermissionToChangeLineItemPriceDiscount),
+            false, "", (vm, line) => OnProductAllowed(vm, line, ESalesTypeRoleFlag1.CanDiscount),
             (vm, line) => vm.DiscountCommand.Execute(line)),
         // Free is a toggle: the first key offers the offering (its roles), an offered line
         // offers the pad's own Retirer. The toggled state follows the line.
         new RailAction("Free", "Offert", "Free",
             "<rect x=\"3\" y=\"8\" width=\"18\" height=\"4\" rx=\"1\"/><path d=\"M12 8v13M5 12v8h14v-8\"/><path d=\"M12 8C9 8 8 4 10.5 4S12 8 12 8zM12 8c3 0 4-4 1.5-4S12 8 12 8z\"/>",
-            false, "", (vm, line) => OnProductAllowed(vm, line, ESalesTypeRoleFlag1.HavePermissionToChangeToFreeProduct),
+            false, "", (vm, line) => OnProductAllowed(vm, line, ESalesTypeRoleFlag1.CanFree),
             (vm, line) => (line!.SalesOrderDetail.IsFree ? vm.RemoveFreeCommand : vm.FreeCommand).Execute(line),
             null,
             (vm, line) => line?.SalesOrderDetail.IsFree ?? false),

@@ -131,10 +131,10 @@ namespace SelvoLio.Views.PosHost.Components.Closed
             var user = Vm.ViewModelService.UserService.GetCurrentUser();
             var useRoleSecurity = Vm.ViewModelService.ConfigDataStore.GetBusinessConfigurationSystemConfiguration().Data.UseRoleSecurity;
             // Without a current user, access is refused. When role security is off, any user gets
-            // in. When it is on, the ClosedSalesOrders role is required.
+            // in. When it is on, the CanAccessClosedSalesOrdersApp role is required.
             _IsAllowed = user != null
                 && (!useRoleSecurity
-                    || RoleRights.HasRole1(user, ERoleFlag1.ClosedSalesOrders));
+                    || RoleRights.HasRole1(user, ERoleFlag1.CanAccessClosedSalesOrdersApp));
             if (!_IsAllowed)
             {
                 return Task.CompletedTask;
