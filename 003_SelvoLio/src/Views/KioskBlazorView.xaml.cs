@@ -26,7 +26,9 @@ public partial class KioskBlazorView : ContentPage
             e.UrlLoadingStrategy = UrlLoadingStrategy.CancelLoad;
         };
 
+#if ANDROID || IOS || WINDOWS
         KioskDeviceZoom.Attach(KioskWebView);
+#endif
 
 #if WINDOWS
         KioskWebView.BlazorWebViewInitialized += (_, e) =>

@@ -187,7 +187,7 @@ namespace SelvoLio.Views.PosHost
 			builder.AddContent(26, " ");
 			builder.OpenElement(27, "i");
 			builder.AddAttribute(28, "class", "psa-tarif");
-			builder.AddAttribute(29, "style", "color:" + Vm.CurrentPriceType.ForeColor);
+			builder.AddAttribute(29, "style", "color:" + new SelvoLio.Converters.PriceTypeToColorConverter().Convert(Vm.CurrentPriceType.Id, typeof(string), null!, System.Globalization.CultureInfo.InvariantCulture));
 			builder.AddAttribute(30, "title", Vm.CurrentPriceType.Name);
 			builder.AddContent(31, Vm.CurrentPriceType.Code);
 			builder.CloseElement();

@@ -366,7 +366,7 @@ public class PadPendingModal : ComponentBase, IDisposable
                  $"{order.CreateUserLogin} · {order.EditPosMachineName} · {SystemConfig.FormatAmount(order.TotalDue)}",
                  null,
                  order)));
-            return new SelvoLio.EditableReadOnlyCollection<ChoiceOption>(options);
+            return options.AsReadOnly();
         }
     }
 

@@ -45,7 +45,7 @@ public class PadTablePlan : ComponentBase
         // Both conditions are needed: without a room there is nothing to draw, and without an
         // allowed mode there is no view to draw it in.
         return PadPendingRooms.Locations(vm).Count > 0
-               && (modes.Allows(Dragging) || modes.Allows(DrawnMap));
+               && (modes.Allows(EPadPendingViewModes.Grid) || modes.Allows(EPadPendingViewModes.Map));
     }
 
     /// <summary>
@@ -76,8 +76,8 @@ public class PadTablePlan : ComponentBase
         _Modes = PadConfig.GetCurrentPadAppearanceConfig().PendingViewModes;
 
         // Sans grille, le plan dessine ; sinon, le plan seulement s'il est permis et demande en premier.
-        _IsDrawnMap = !_Modes.Allows(Dragging)
-                    || (_Modes.Allows(DrawnMap) && PosSaleSettings.ShowDrawingMapFirst(Vm.ViewModelService));
+        _IsDrawnMap = !_Modes.Allows(EPadPendingViewModes.Grid)
+                    || (_Modes.Allows(EPadPendingViewModes.Map) && PosSaleSettings.ShowDrawingMapFirst(Vm.ViewModelService));
     }
 
     [Inject] private PadConfigBlobService PadConfig { get; set; }
@@ -136,7 +136,7 @@ public class PadTablePlan : ComponentBase
         builder.AddAttribute(18, "class", "ptp-bar");
 
         // The toggle is useful only when both modes are allowed; otherwise the view stays fixed.
-        if (_Modes.Allows(Dragging) && _Modes.Allows(DrawnMap))
+        if (_Modes.Allows(EPadPendingViewModes.Grid) && _Modes.Allows(EPadPendingViewModes.Map))
         {
             builder.OpenElement(19, "button");
             builder.AddAttribute(20, "type", "button");
