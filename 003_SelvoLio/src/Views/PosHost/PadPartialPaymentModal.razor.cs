@@ -25,7 +25,7 @@ public class PadPartialPaymentModal : ComponentBase, IDisposable
     /// current when the type is first used, so a later culture change does not relabel the keys.
     /// </summary>
     private static readonly PadKey[] S_Keys = PadKeypadLayouts.Payment(
-        useQuickAmounts: true,
+        withCalculator: true,
         System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 
     private const string S_Style = "<style>\r\n.ppy-panel {\r\n    border-radius: 16px;\r\n    background: var(--p-surface, #f5f5f5);\r\n}\r\n\r\n.ppy-head {\r\n    flex-shrink: 0;\r\n    display: flex;\r\n    align-items: center;\r\n    height: 56px;\r\n    background: var(--p-primary, #dddddd);\r\n    color: var(--p-on-primary, #111111);\r\n}\r\n\r\n.ppy-head span {\r\n    flex: 1;\r\n    min-width: 0;\r\n    overflow: hidden;\r\n    text-overflow: ellipsis;\r\n    white-space: nowrap;\r\n    padding-left: 56px;\r\n    font-size: 18px;\r\n    font-weight: 700;\r\n    text-align: center;\r\n}\r\n\r\n.ppy-head button {\r\n    width: 56px;\r\n    height: 56px;\r\n    border: none;\r\n    background: transparent;\r\n    color: inherit;\r\n    font-size: 24px;\r\n}\r\n\r\n.ppy-amounts {\r\n    flex-shrink: 0;\r\n    display: flex;\r\n    padding: 8px 6px 0;\r\n}\r\n\r\n.ppy-amounts div {\r\n    flex: 1;\r\n    display: flex;\r\n    flex-direction: column;\r\n    align-items: center;\r\n    color: var(--p-muted, #808080);\r\n    font-size: 12px;\r\n}\r\n\r\n.ppy-amounts b {\r\n    color: var(--p-on-surface, #1e1e2e);\r\n    font-size: 24px;\r\n}\r\n\r\n.ppy-amounts .ppy-entry {\r\n    color: var(--p-accent, #2f6fed);\r\n}\r\n</style>";
