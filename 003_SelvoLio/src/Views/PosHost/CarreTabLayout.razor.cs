@@ -441,7 +441,7 @@ public partial class CarreTabLayout : ComponentBase
         // Only Manager and roles ranked above it in ENormalizedRole may reassign a slot. The check
         // is reported to UserPermissions whether or not it passes.
         var canConfigure = NormalizedRoles.Of(Vm.CurrentUserLogin) >= ENormalizedRole.Manager;
-        Vm.ViewModelService.UserPermissions.Observe(UserPermission.TvConfigureButtons, canConfigure, "CarreTab.ConfigureRail");
+        Vm.ViewModelService.UserPermissions.Observe(UserPermission.CanConfigure, canConfigure, "CarreTab.ConfigureRail");
 
         if (!canConfigure)
         {
