@@ -1,3 +1,5 @@
+using Microsoft.Extensions.Logging;
+
 namespace SelvoLio.Views.PosHost;
 
 /// <summary>
@@ -58,7 +60,7 @@ public static class PadNeptingLogin
 			// A failed ensure is retried once with a forced login that reuses the cached token,
 			// under the same three-minute budget.
 			if (!result.IsSuccess)
-				result = await nepService.ForceLoginAsync(posNumber, reuseCachedToken: true, cts.Token);
+				result = await nepService.ForceLoginAsync(posNumber, forceInit: false, cts.Token);
 
 			if (result.IsSuccess)
 			{
