@@ -59,7 +59,7 @@ public class PadCartList : ComponentBase
                 {
                     // Level, special-offer and comment rows render here and end with continue.
                     // Only product and set-element rows go on to the detail markup below.
-                    case ESalesOrderItemType.Level:
+                    case ESalesOrderItemType.SalesOrderDetailLevel:
                         builder.OpenElement(9, "div");
                         builder.AddAttribute(10, "class", "cart-lvl " + this.Selected(Item) + " " + (this.IsEntryLevel(Item) ? "cart-lvl-cur" : null));
                         // The index is the position in CartDisplayItems. Swipe reads it back
@@ -80,7 +80,7 @@ public class PadCartList : ComponentBase
 
                     // Discount rows have no pointer handlers, so they take neither a long press
                     // nor a swipe, only a click to select.
-                    case ESalesOrderItemType.SpecialOffer:
+                    case ESalesOrderItemType.SalesOrderDetailSpecialOffer:
                         builder.OpenElement(19, "div");
                         builder.AddAttribute(20, "class", "cart-row cart-off " + this.Selected(Item));
                         builder.AddAttribute(21, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => this.Click(Item)));
@@ -97,7 +97,7 @@ public class PadCartList : ComponentBase
                         builder.CloseElement();
                         continue;
 
-                    case ESalesOrderItemType.Adjective:
+                    case ESalesOrderItemType.SalesOrderDetailAdjective:
                         builder.OpenElement(31, "div");
                         builder.AddAttribute(32, "class", "cart-row cart-adj " + this.Selected(Item));
                         builder.AddAttribute(33, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => this.Click(Item)));
@@ -130,7 +130,7 @@ public class PadCartList : ComponentBase
                     continue;
                 }
 
-                var IsSub = Item.Type == ESalesOrderItemType.SetDetailElement;
+                var IsSub = Item.Type == ESalesOrderItemType.SalesOrderDetailItem;
 
                 builder.OpenElement(50, "div");
                 builder.AddAttribute(51, "class", "cart-row " + (IsSub ? "cart-sub" : null) + " " + this.Selected(Item));
@@ -836,7 +836,7 @@ public class PadCartList : ComponentBase
         builder.AddAttribute(98, "class", "cart-act");
         // Enablement is decided by RailCatalog for the current line and role. The click also
         // refuses set components, whatever RailCatalog allowed.
-        builder.AddAttribute(99, "disabled", !RailCatalog.OnProductAllowed(this.Vm, this.SelectedLine, ESalesTypeRoleFlag1.Discount));
+        builder.AddAttribute(99, "disabled", !RailCatalog.OnProductAllowed(this.Vm, this.SelectedLine, ESalesTypeRoleFlag1.CanDiscount));
         // Labels switch only between French and English. Any other language gets the English text.
         builder.AddAttribute(100, "title", BusinessContext.Current.CurrentLanguage == EAppLanguage.French ? "Remise de 0 à 100 % (0 retire la remise)" : "Discount from 0 to 100 % (0 removes the discount)");
         builder.AddAttribute(101, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
@@ -851,7 +851,7 @@ public class PadCartList : ComponentBase
 
         builder.OpenElement(104, "button");
         builder.AddAttribute(105, "class", "cart-act");
-        builder.AddAttribute(106, "disabled", !RailCatalog.OnProductAllowed(this.Vm, this.SelectedLine, ESalesTypeRoleFlag1.Free));
+        builder.AddAttribute(106, "disabled", !RailCatalog.OnProductAllowed(this.Vm, this.SelectedLine, ESalesTypeRoleFlag1.CanFree));
         builder.AddAttribute(107, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, this.ChangeFree));
         // The label follows the selected line's free state, the same test ChangeFree uses to pick
         // its command.
