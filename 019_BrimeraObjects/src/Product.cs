@@ -275,6 +275,9 @@ namespace Brimera.Objects
             }
         }
 
+        /// <summary>The tax in the sell price, as the daily tax split takes it from the price with tax.</summary>
+        public decimal TaxAmount => Services.DailyTaxHelper.TaxAmount(StandardUnitSellPrice, (double)EffectiveTaxRate);
+
         /// <summary>Sell price without tax less the cost; null without a cost.</summary>
         public decimal? Margin => UnitCostPriceTaxExcluding == null ? null : StandardUnitSellPriceTaxExcluding - UnitCostPriceTaxExcluding;
 

@@ -67,6 +67,19 @@ namespace Brimera.Objects
 		/// <summary>Asks the server to answer without the lines.</summary>
 		public bool MinimalResult { get; set; }
 
+		/// <summary>
+		/// Moves the order to TargetSalesLocationItemId, or onto the order TargetSalesOrderId, with
+		/// the ESalesOrderTransferOption flags in TransferLocationOptions.
+		/// </summary>
+		public bool TransferLocation { get; set; }
+		public Guid? TargetSalesOrderId { get; set; }
+		public Guid? TargetSalesLocationItemId { get; set; }
+		public int TransferLocationOptions { get; set; }
+		/// <summary>Asks the server to compute the special offers of the order.</summary>
+		public bool ComputeSpecialOffers { get; set; }
+		/// <summary>When the till made the request.</summary>
+		public DateTime? OriginalDate { get; set; }
+
 		/// <summary>The server's result code (see EMobileResultType).</summary>
 		public int Result { get; set; }
 		public string ErrorMessage { get; set; }
