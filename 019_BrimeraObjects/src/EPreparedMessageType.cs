@@ -53,4 +53,15 @@ public enum EPreparedMessageType
     QuestionAnswer,
     // The back office's name for the discount reasons.
     ReasonDiscountSystem = DiscountReason,
+    // The till's names for the reasons it asks: offering, discounting, cancelling (an order, a line, a
+    // line already sent to the kitchen), a refund ticket, an order declared lost.
+    Offert = FreeReason,
+    FreeOrder = FreeReason,
+    Remise = DiscountReason,
+    DiscountOrder = DiscountReason,
+    CancelOrder = CancelSalesOrderReason,
+    Cancellation = CancelSalesOrderReason,
+    KitchenCancellation = CancelSalesOrderReason,
+    RefundATicket = NegativeSalesOrderReason,
+    Order_Declared_Lost_Motive = LostSalesOrderReason,
 }
