@@ -317,20 +317,20 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
             // 1. Synchronisation des données serveur.
             if (syncData)
             {
-                await ViewModelService.BlobDataService.SyncAll();
+                await ViewModelService.BlobDataService.SyncAll(false);
             }
 
             // 2. Invalidation explicite du cache kiosk avant reload — sans ce clear,
             //    la config n'est pas re-tirée de l'API même si elle a changé.
             _ViewModelService.KioskConfigBlobService.ClearCache();
-            // reloadIfAlreadyLoaded forces the load to run again after the ClearCache just above.
-            await _ViewModelService.KioskConfigBlobService.LoadAllConfigsAsync(reloadIfAlreadyLoaded: true);
+            // forceReload runs the load again after the ClearCache just above.
+            await _ViewModelService.KioskConfigBlobService.LoadAllConfigsAsync(forceReload: true);
 
-            // 3. Forcer le rechargement des config objets depuis l'API (fetchSqlite=false) pour
+            // 3. Forcer le rechargement des config objets depuis l'API pour
             //    bypasser le cache ObjectConfigStore.
             if (syncData)
             {
-                await _ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync(fetchSqlite: false);
+                await _ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync();
                 await ViewModelService.LabelService.SyncApiAsync();
             }
 

@@ -60,7 +60,7 @@ namespace SelvoLio.ViewModels
             // Selection is refused when the mode is off, and the dialog stays open.
             if (!IsSelectionMode)
             {
-                ViewModelService.ShowPopupAsync("Erreur : Le mode sélection est désactivé.", 2000, backgroundColor: "#323232", textColor: "White");
+                ViewModelService.ShowPopupAsync("Erreur : Le mode sélection est désactivé.", 2000, backColor: "#323232", textColor: "White");
                 return;
             }
             ApiResult<BlobData> result = await BlobDataService.GetBlobDataApiAsync(blobDataLine.Code);

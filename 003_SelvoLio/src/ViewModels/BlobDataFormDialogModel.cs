@@ -347,7 +347,7 @@ public partial class BlobDataFormDialogModel : BaseBusinessPageViewModel
 	{
 		try
 		{
-			await ViewModelService.ShowCameraInputDialog("Prendre une photo", string.Empty, closeOnPhotoSelected: true, callback: async (dialogResult, image) =>
+			await ViewModelService.ShowCameraInputDialog("Prendre une photo", string.Empty, false, callback: async (dialogResult, image) =>
 					{
 						try
 						{

@@ -411,8 +411,8 @@ namespace SelvoLio.ViewModels
             
             blobData.Data = resizedImageBytes;
 
-            // The save is asked to skip the API upload result.
-            var blobDataResult = await BlobDataService.SaveBlobDataApiAsync(blobData, skipApiUploadResult: true);
+            // The blob is saved through the API.
+            var blobDataResult = await BlobDataService.SaveBlobDataApiAsync(blobData);
             return blobDataResult.IsSuccess;
         }
 
@@ -442,9 +442,9 @@ namespace SelvoLio.ViewModels
                 "Choisir les blobs à remplacer",
                 $"Sélectionnez jusqu'à {maxSelection} blob(s) à remplacer.",
                 selectableItems,
-                minSelection: 1,
-                onResultClosed: (result, items) => tcs.TrySetResult(result == true ? items : null),
-                maxSelection: maxSelection);
+                columnsCount: 1,
+                callback: (result, items) => tcs.TrySetResult(result == true ? items : null),
+                maxSelectionCount: maxSelection);
 
             var selected = await tcs.Task;
             if (selected == null || selected.Count == 0)

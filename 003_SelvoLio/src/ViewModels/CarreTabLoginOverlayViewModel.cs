@@ -443,7 +443,7 @@ public partial class CarreTabLoginOverlayViewModel : BaseViewModel, IQrScanSourc
         _BoListener = listener;
 
         var png = ViewModelService.ServiceProvider.GetRequiredService<Brimera.TechnicalServices.IQrCodeGenerator>()
-            .GeneratePng(listener.QrText, moduleSize: 8);
+            .GeneratePng(listener.QrText, pixelsPerModule: 8);
         // The QR is exposed as a data URI so the view can bind the image directly, with no file on
         // disk.
         BoPairingQrImage = "data:image/png;base64," + Convert.ToBase64String(png);

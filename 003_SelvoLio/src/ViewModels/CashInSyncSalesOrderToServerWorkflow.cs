@@ -281,7 +281,7 @@ public class CashInSyncSalesOrderToServerWorkflow : BaseBusinessWorkFlow {
 				}
 				this.LastExecutionResult = true;
 				this.ReceiptTextItems = ServerSalesOrderMobileObject.ResultReceiptTextItems?.ToList();
-				SalesDocuments?.Save( LocalSalesOrderMobileObject, ServerSalesOrderMobileObject );
+				SalesDocuments?.Save( LocalSalesOrderMobileObject, ServerSalesOrderMobileObject, null );
 				LocalQueue?.Complete( LocalSalesOrderMobileObject );
 				this.FinalStep(callback);
 				return;

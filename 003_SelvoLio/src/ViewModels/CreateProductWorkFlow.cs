@@ -99,9 +99,7 @@ namespace SelvoLio.ViewModels
 
                     }
                     CancelStep(callback);
-                },
-                hideInHistory: false
-                );
+                });
         }
 
         private async Task SelectProductUnitPriceStep(Action<bool?> callback)

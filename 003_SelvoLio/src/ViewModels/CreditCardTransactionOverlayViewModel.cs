@@ -230,9 +230,10 @@ namespace SelvoLio.ViewModels
                 this,
                 french ? "ENTRER LE CODE POUR FORCER LA VALIDATION"
                        : "ENTER CODE TO FORCE VALIDATION",
-                new SecurityRequirement(lockCode: new FunctionSecurityLock(
-                    options.IsManualCBValidationSecured, ESecurityCodeCheck.CreditCardFunction)),
-                allowBypass: true).RunAsync();
+                null,
+                new[] { new SecurityRequirement(Lock: new FunctionSecurityLock(
+                    options.IsManualCBValidationSecured, ESecurityCodeCheck.CreditCardFunction, null)) },
+                false).RunAsync();
 
             // The terminal may have closed the screen while the security code was being entered.
             // In that case forcing validation would report a second outcome, which Close ignores.

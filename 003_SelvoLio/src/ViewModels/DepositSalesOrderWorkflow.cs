@@ -242,7 +242,7 @@ public sealed class DepositSalesOrderWorkflow : BaseBusinessWorkFlow
     private async Task<bool> PrepareAsync()
     {
         if (!await _Page.PrepareDepositCustomerAsync(_Order)) return false;
-        CustomerOrderInput? customer = await CustomerOrderInputs.AskAsync(ViewModelService, Title, _Order.SalesOrder);
+        CustomerOrderInput? customer = await CustomerOrderInputs.AskAsync(ViewModelService, Title, _Order.SalesOrder, string.IsNullOrWhiteSpace(_Order.SalesOrder.CustomerLogin));
         if (customer == null) return false;
         _Request.PlanificationDate = customer.PlanificationDate;
         _Request.OrderInformation = customer.Information;

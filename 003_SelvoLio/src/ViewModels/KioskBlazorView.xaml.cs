@@ -64,6 +64,6 @@ public partial class KioskBlazorViewModel : BaseKioskPageViewModel
         await base.RefreshUIAsync();
         // The base refresh runs first. The session is then forced to re-apply the kiosk and
         // appearance configuration.
-        await _Session.ApplyConfigurationAsync(KioskAppConfig, KioskAppearanceConfig, force: true);
+        await _Session.ApplyConfigurationAsync(KioskAppConfig, KioskAppearanceConfig, imagesChanged: true);
     }
 }

@@ -86,9 +86,9 @@ public partial class KioskHomeViewModel : BaseBusinessPageViewModel
         {
             apps.Add(new ApplicationObject(
                 name: "Web kiosk",
-                visible: false,
-                imageOverlayFileName: "kioskwebapp.png",
-                imageFileName: "kioskwebapp.png",
+                isPaidApplication: false,
+                darkImage: "kioskwebapp.png",
+                lightImage: "kioskwebapp.png",
                 goToCallback: () => GoToWebKiosk().Forget(nameof(BuildApplicationObjects))
             ));
         }
@@ -99,9 +99,9 @@ public partial class KioskHomeViewModel : BaseBusinessPageViewModel
             {
                 apps.Add(new ApplicationObject(
                     name: GetFormatName(mode),
-                    visible: false,
-                    imageOverlayFileName: "kiosknativeapp.png",
-                    imageFileName: "kiosknativeapp.png",
+                    isPaidApplication: false,
+                    darkImage: "kiosknativeapp.png",
+                    lightImage: "kiosknativeapp.png",
                     goToCallback: () => LaunchBlazor(mode).Forget(nameof(BuildApplicationObjects))
                 ));
             }

@@ -146,8 +146,8 @@ public partial class KioskItemUpSellOverlayViewModel : BaseViewModel
                 UnitPrice = unitPrice,
             };
             await ViewModelService.SalesOrderDetailService.AddProductToSalesOrder(
-                addSalesOrderDetailInfo: info,
-                salesOrder: KioskContext.OpSalesOrder);
+                info,
+                KioskContext.OpSalesOrder, null, null);
 
             // True tells the caller a side dish was added; Decline reports false.
             _Callback.Invoke(true);

@@ -232,12 +232,11 @@ public partial class KioskPaymentViewModel : BaseKioskPageViewModel
             KioskContext.OpSalesOrder,
             paymentType.Type,
             paymentValue,
-            ratedAmount: null,
+            additionalInfo: null,
             barCode: barCode,
-            quantity: 1,
+            qty: 1,
             operationCode,
-            transactionReceiptCmds,
-            dueAmount: null);
+            transactionReceiptCmds);
 
         ViewModelService.SalesOrderService.RefreshPropertiesOffline(KioskContext.OpSalesOrder);
         await SalesOrderSendAfterPayment(printReceipt: true, printCBTransaction: true, string.Empty, useDirectSync: true);
@@ -700,7 +699,6 @@ public partial class KioskPaymentViewModel : BaseKioskPageViewModel
             {
                 await Task.Delay(3000);
                 await ViewModelService.GoBackwardAsync();
-            }, 
-            useWideDialog: true);
+            });
     }
 }

@@ -77,7 +77,7 @@ public class OpenCashFundWorkflow : BaseBusinessWorkFlow
     {
         ViewModelService.ShowNumericOverlayAsync(
             title: "FOND DE CAISSE D'OUVERTURE",
-            info: message ?? "Montant des espèces dans le tiroir",
+            message: message ?? "Montant des espèces dans le tiroir",
             callback: (dialogResult, value) =>
             {
                 if (!dialogResult.GetValueOrDefault()) { CancelStep(callback); return; }

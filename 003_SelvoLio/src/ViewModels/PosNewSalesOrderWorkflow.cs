@@ -101,9 +101,9 @@ public class PosNewSalesOrderWorkflow : BaseBusinessWorkFlow
                 availableChoices.Add(new ChoiceItem { Value = stEMP.Name, Name = stEMP.Name, Description = stEMP.Description, Tag = stEMP, ImageSource = Converters.SalesTypeToImageConverter.ConvertSalesTypeToImage("EMP") });
             }
 
-            // defaultSelectedIndex 1 preselects EMP in the two-item list and LIV in the three-item
+            // The second choice's value preselects EMP in the two-item list and LIV in the three-item
             // one.
-            ViewModelService.ShowChoiceOverlayAsync("CHOISIR TYPE DE VENTE", string.Empty, string.Empty, availableChoices, defaultSelectedIndex: 1,
+            ViewModelService.ShowChoiceOverlayAsync("CHOISIR TYPE DE VENTE", string.Empty, availableChoices[1].Value, availableChoices, 1,
                 (dialogResult, selectedChoice) =>
                 {
                     if (dialogResult == true && selectedChoice != null)

@@ -58,8 +58,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         if (preview == null) return null;
 
         // The preview lists at most 30 rows.
-        string previewReport = OpenCustomerOrderBatchReport.BuildPreview(action, preview, 30,
-            annulation: action == "ANNULER");
+        string previewReport = OpenCustomerOrderBatchReport.BuildPreview(action, preview, 30);
         // If no line is accepted, there is nothing to confirm and nothing is executed.
         if (!preview.Any(line => line.Accepted))
         {
@@ -107,7 +106,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // The done set is empty because this path is only reached when no one-by-one order was
         // accepted.
         string finalReport = OpenCustomerOrderBatchReport.BuildFinal(action, preview, lines, new HashSet<Guid>(),
-            maxRows: 30, completedAnnulation: true);
+            maxDetail: 30);
         if (finalReport != null)
         {
             await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, Tr("COMPTE RENDU : ", "REPORT: ") + action, finalReport);
@@ -408,7 +407,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // _Chain is cleared before the report is awaited, so no resume or stop can act on this
         // chain while the report is shown.
         _Chain = null;
-        string report = OpenCustomerOrderBatchReport.BuildFinal(chain.Action, chain.Preview, chain.Lines, chain.Done, maxRows: 30, completedAnnulation: true);
+        string report = OpenCustomerOrderBatchReport.BuildFinal(chain.Action, chain.Preview, chain.Lines, chain.Done, maxDetail: 30);
         if (report != null)
         {
             await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, Tr("COMPTE RENDU : ", "REPORT: ") + chain.Action, report);

@@ -261,7 +261,7 @@ namespace SelvoLio.ViewModels
             /// commande.</summary>
             bool french = BusinessContext.Current.CurrentLanguage == EAppLanguage.French;
             SalesOrderMobileObject saved = null;
-            await CallApiAsync(() => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(CreateOpenOrderSaveRequest(order), forceEditAllow: true),
+            await CallApiAsync(() => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(CreateOpenOrderSaveRequest(order)),
                 nameof(SaveOrderOnRegisterAsync), data => saved = data, (_, _) => { });
 
             // Result codes 0 and 1 are the only ones accepted as a successful save; any other
@@ -358,7 +358,7 @@ namespace SelvoLio.ViewModels
             // An online ticket with at least one item has its sales type changed by the register;
             // otherwise the workflow saves the choice onto the local ticket.
             bool onRegister = OpSalesOrder is { SalesOrder: { IsOffline: false } } && CartItems.Count > 0;
-            ChangeSalesTypeWorkflow vm = new ChangeSalesTypeWorkflow(this, user, OpSalesOrder, PosAppearanceConfig.General.Palette, saveOff: !onRegister, avoidSave: false);
+            ChangeSalesTypeWorkflow vm = new ChangeSalesTypeWorkflow(this, user, OpSalesOrder, PosAppearanceConfig.General.Palette, applyLocally: !onRegister);
             vm.Run(result =>
             {
                 if (result == true && onRegister)
@@ -498,10 +498,10 @@ namespace SelvoLio.ViewModels
 
             /// <summary>Contrôle de sécurité : rôle serveur, puis validation automatique dès
             /// l'encaissement validé ; contournement administrateur autorisé.</summary>
-            return await new SecurityCheckWorkflow(this, title, order.SalesOrder, security: [
+            return await new SecurityCheckWorkflow(this, title, order.SalesOrder, [
                     new SecurityRequirement(ESalesTypeRoleFlag1.Server),
                     new SecurityRequirement(ESalesTypeRoleFlag1.AutoApprouval, null, status >= ESalesStatus.EncaissementValide)
-                ], IsAdmin, allowAdminBypass: true).RunAsync();
+                ], IsAdmin).RunAsync();
         }
 
         /// <summary>

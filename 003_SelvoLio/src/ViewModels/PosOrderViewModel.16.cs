@@ -146,7 +146,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             return;
         }
 
-        await AddProductCoreAsync(product, product.GetUnitPrice(CurrentPriceType.Id), refreshCart: true);
+        await AddProductCoreAsync(product, product.GetUnitPrice(CurrentPriceType.Id));
     }
 
     /// <summary>
@@ -226,7 +226,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                     // than adding anything.
                     if (product != null)
                     {
-                        await AddProductCoreAsync(product, product.GetUnitPrice(CurrentPriceType.Id), refreshCart: true, resolution: resolution);
+                        await AddProductCoreAsync(product, product.GetUnitPrice(CurrentPriceType.Id), scanned: resolution);
                         return;
                     }
                     break;
@@ -638,7 +638,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
     /// <summary>disponibilite stock des resultats de recherche.</summary>
     public Task ApplySearchStockAvailabilityAsync(IReadOnlyList<PosProductItemModel> results)
-        => ApplyStockAvailabilityAsync(results, useFreshStock: false);
+        => ApplyStockAvailabilityAsync(results, fresh: false);
 
     private void UpdateProductAvailability(PosProductItemModel pim, Product product)
     {

@@ -164,7 +164,7 @@ namespace SelvoLio.ViewModels
             var minPrice = product.GetUnitPrice(CurrentPriceType.Id);
             return unitPrice >= minPrice && unitPrice >= 0
                 || await SecurityCheckWorkflow.ForUnitPrice(
-                    this, PosContext?.OpSalesOrder?.SalesOrder, unitPrice: unitPrice,
+                    this, PosContext?.OpSalesOrder?.SalesOrder, null, unitPrice,
                     isAdmin: IsAdmin).RunAsync();
         }
 

@@ -176,7 +176,7 @@ namespace SelvoLio.ViewModels
             {
                 var drafts = new List<PosSetDraftEntry>();
                 drafts.AddRange(Enumerable.Range(0, count).Select(_ => new PosSetDraftEntry(addInfo, product)));
-                drafts.AddRange(ExistingFormulaEntries());
+                drafts.AddRange(ExistingFormulaEntries(null));
                 await ShowSetSessionAsync(drafts);
             }
             else
@@ -288,7 +288,7 @@ namespace SelvoLio.ViewModels
                 return;
             }
 
-            var workflow = new PosNewSalesOrderWorkflow(defaultType, this);
+            var workflow = new PosNewSalesOrderWorkflow(defaultType, this, string.Empty);
             var tcs= new TaskCompletionSource<bool?>();
             workflow.Run(result => { tcs.TrySetResult(result); });
             var ok = await tcs.Task;
@@ -311,7 +311,7 @@ namespace SelvoLio.ViewModels
             }
 
             PosContext = new PosContext();
-            var workflow = new PosNewSalesOrderWorkflow(type, this);
+            var workflow = new PosNewSalesOrderWorkflow(type, this, string.Empty);
             var tcs = new TaskCompletionSource<bool?>();
             workflow.Run(result => { tcs.TrySetResult(result); });
             var ok = await tcs.Task;

@@ -189,7 +189,7 @@ using Microsoft.Extensions.Logging;
                 // On an embedded printer, the local print result replaces the IsPrinted value
                 // returned by the call.
                 if (ViewModelService.SettingsService.UseEmbeddedPrinter && printed.TextItems is { Count: > 0 })
-                    ok = await new ReceiptPrintWorkflow(printed.TextItems, this, autoPrintDocument: true).RunTask();
+                    ok = await new ReceiptPrintWorkflow(printed.TextItems, this).RunTask();
                 return ok ? done : done + ", ⚠ impression échouée";
             }
             catch (Exception ex)
@@ -233,7 +233,7 @@ using Microsoft.Extensions.Logging;
             // editor gives null, and an accepted one gives a trimmed login, which may be empty.
             if (!_PadDialogHost.TryShowCustomerSearch(selection => entry.TrySetResult(selection), forLabel, OpenCustomerManagementAsync))
                 await ViewModelService.ShowEditorInputDialog(title, fallbackMessage, initialLogin, ESystemKeyboardType.Text,
-                    onResult: (result, value) => entry.TrySetResult(result == true ? new PadDialogHost.CustomerSelection(value?.Trim() ?? string.Empty) : null));
+                    callback: (result, value) => entry.TrySetResult(result == true ? new PadDialogHost.CustomerSelection(value?.Trim() ?? string.Empty) : null));
             // The method waits until one of the callbacks completes the task. A dialog that never
             // reports back leaves the caller waiting.
             return await entry.Task;
@@ -312,7 +312,7 @@ using Microsoft.Extensions.Logging;
             // The embedded printer prints the returned text here. Otherwise the print error
             // reported by the call decides the outcome.
             if (isEmbedded && result.TextItems is { Count: > 0 })
-                done.Add(await new ReceiptPrintWorkflow(result.TextItems, this, autoPrintDocument: true).RunTask() ? "imprimée" : "⚠ impression échouée");
+                done.Add(await new ReceiptPrintWorkflow(result.TextItems, this).RunTask() ? "imprimée" : "⚠ impression échouée");
             else if (result.PrintError is { } ip) done.Add($"⚠ impression échouée : {ip}");
             else if (!isEmbedded) done.Add("envoyée à l'imprimante");
             // The mail outcome is reported only when an address was given.
@@ -407,7 +407,7 @@ using Microsoft.Extensions.Logging;
                 case "CHANGE":
                     if (!await CanEditOrderInfoAsync(order, title)) break;
                     await PickCustomerAsync(order, french, title); break;
-                case "ACCOUNT": await ShowCustomerFileAsync(login, editable: false); break;
+                case "ACCOUNT": await ShowCustomerFileAsync(login, startEditing: false); break;
                 case "INFORMATION": await SelectInformationCommand.ExecuteAsync(null); break;
                 case "REWARD": await UseRewardCommand.ExecuteAsync(null); break;
             }
@@ -467,7 +467,7 @@ using Microsoft.Extensions.Logging;
             if (!await LinkCustomerAsync(order, customer) || customer is null) return;
             // Compléter : fiche du client ouverte en édition, sinon proposition des récompenses
             if (complete)
-                await ShowCustomerFileAsync(customer.Login!, editable: true);
+                await ShowCustomerFileAsync(customer.Login!, startEditing: true);
             else ProposeRewardsAsync(order);
         }
     }

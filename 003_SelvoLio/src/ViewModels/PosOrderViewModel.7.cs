@@ -210,7 +210,7 @@ namespace SelvoLio.ViewModels
             var user = ViewModelService.UserService.GetCurrentUser();
             // With table gestures, a missing current user means no access.
             return user != null && UserPermissionResolver.Can(user, UserPermission.CustomersView,
-                ViewModelService.UserPermissions.CreateContext(null, null, reportMissing: true));
+                ViewModelService.UserPermissions.CreateContext(null, null));
         }
         /// <summary>Créer, modifier, avoirs et encaissements exigent un rôle supérieur à employé.</summary>
         private bool CanManageCustomers() => NormalizedRoles.Of(CurrentUserLogin) >= UserRole.WareHouseManager;

@@ -116,7 +116,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
       // A reason already entered for this order in the batch is reused, so the user is not asked
       // again; it is removed only after a successful cancellation.
       var reason = BatchReasonOf(orderId)
-         ?? await ConfirmReasonAsync(CancelTitle, "Motif obligatoire.");
+         ?? await ConfirmReasonAsync(CancelTitle, "Motif obligatoire.", EPreparedMessageType.CancelSalesOrderReason);
       if(reason is null)
       {
          return true;
@@ -438,8 +438,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
       }
 
       await ApplyLineChangeAsync(line,
-         () => ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder([info], order, line, line),
-         selectLast: true);
+         () => ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder([info], order, line, line));
       return null;
    }
 
@@ -582,14 +581,14 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                   PosContext,
                   PosAppearanceConfig,
                   product,
-                  null,
+                  Guid.Empty,
                   info.Qty,
                   CurrentPriceType?.Id ?? 0,
                   true,
                   info.Details.ToList(),
                   null,
                   null,
-                  rootLevel: info.Level);
+                  info.Level);
             }
 
             // retained is refilled on every first open so that stale occurrences from an earlier
@@ -626,8 +625,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
             await ApplyLineChangeAsync(
                detail,
-               () => ViewModelService.SalesOrderDetailService.UpdateGroupOfProductCustomFormula(detail.SalesOrderDetailId, freshInfo),
-               refreshAvailabilities: false);
+               () => ViewModelService.SalesOrderDetailService.UpdateGroupOfProductCustomFormula(detail.SalesOrderDetailId, freshInfo));
          },
          null,
          () => EditProductSet(

@@ -59,7 +59,7 @@ namespace SelvoLio.ViewModels
                 request.ProfilId = ViewModelService.PosMachineService.GetPreparationProfilId(order.SalesOrder);
 
                 var result = await ViewModelService.SalesOrderService
-                    .PostSalesOrderMobileObjectApiAsync(request, showErrorMessage: true);
+                    .PostSalesOrderMobileObjectApiAsync(request);
                 // The sync is retried until it succeeds with data or the user declines; any answer
                 // other than an explicit Retry, including a dismissed box, ends the method with
                 // nothing sent to the kitchen.
@@ -67,7 +67,7 @@ namespace SelvoLio.ViewModels
                 {
                     if (await RetryKitchenLineReprintAsync(result.ErrorMessage) != true) return;
                     result = await ViewModelService.SalesOrderService
-                        .PostSalesOrderMobileObjectApiAsync(request, showErrorMessage: true);
+                        .PostSalesOrderMobileObjectApiAsync(request);
                 }
 
                 int check = result.Data.Result;
@@ -223,7 +223,7 @@ namespace SelvoLio.ViewModels
                 // The order is copied through a serialize and deserialize round trip so that
                 // writing AdditionalInfo changes only the request, never order.SalesOrder.
                 request.SalesOrder = ObjectHelper.DeserializeObject<SalesOrder>(
-                    ObjectHelper.SerializeObject(order.SalesOrder, camelCase: false));
+                    ObjectHelper.SerializeObject(order.SalesOrder));
                 request.SalesOrder.AdditionalInfo = authorizedBy;
                 request.UserLogin = ViewModelService.UserService.GetCurrentUserLogin();
                 request.PosMachineName = ViewModelService.PosMachineService.GetCurrentPosMachineName();
@@ -402,7 +402,7 @@ namespace SelvoLio.ViewModels
                     if (dialogResult == true && selectedChoice?.Value?.ToString() == "back")
                         await GoBackward();
                 },
-                palette: PosAppearanceConfig?.General?.Palette);
+                colorPalette: PosAppearanceConfig?.General?.Palette);
         }
 
         [RelayCommand]
@@ -520,7 +520,7 @@ namespace SelvoLio.ViewModels
                 // used.
                 return BusinessContext.Current.CurrentLanguage != EAppLanguage.French && !(Brimera.Objects.SalesOrderDetailLevel.LevelNames?.IsSet(EntryLevel) ?? false)
                     ? EntryLevel == 0 ? "ENTRY: DIRECT" : $"ENTRY: FOLLOWING {EntryLevel}"
-                    : "SAISIE : " + Brimera.Objects.SalesOrderDetailLevel.GetLevelDisplayName(EntryLevel);
+                    : "SAISIE : " + Brimera.Objects.SalesOrderDetailLevel.GetLevelDisplayName(EntryLevel, true);
             }
         }
 

@@ -172,7 +172,7 @@ namespace SelvoLio.ViewModels
         {
             // The calculator opens on the target, not on the amount typed so far; its result
             // replaces the entry only when confirmed with a value.
-            _ = ViewModelService.ShowCalculatorOverlayAsync("SAISIR LES MONTANTS", null, initialValue: TargetAmount.ToString(CultureInfo.CurrentCulture), (result, value) =>
+            _ = ViewModelService.ShowCalculatorOverlayAsync("SAISIR LES MONTANTS", null, initialExpression: TargetAmount.ToString(CultureInfo.CurrentCulture), (result, value) =>
             {
                 if (result == true && value.HasValue)
                 {
@@ -255,7 +255,7 @@ namespace SelvoLio.ViewModels
             // A payment overlay is built only to reuse its partial-amount check; it has no
             // callback and is never shown. Returning false from the check stops the selection with
             // nothing reported.
-            var tempTarget = new PosPaymentOverlayViewModel(ViewModelService, Title, TargetAmount, PosContext, PosAppearanceConfig, null, requireSolde: true);
+            var tempTarget = new PosPaymentOverlayViewModel(ViewModelService, Title, TargetAmount, PosContext, PosAppearanceConfig, null, onAccountAllowed: false);
             if (!await tempTarget.CheckPartialAmountAsync(method, amountToPay, TargetAmount))
             {
                 return;

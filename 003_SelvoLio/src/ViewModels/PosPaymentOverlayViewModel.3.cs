@@ -366,12 +366,12 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             // Credit notes and account deposits are added as negative payments, so money given
             // back to the customer lowers the total received.
             ViewModelService.SalesOrderPaymentService.AddPaymentToSalesOrder(
-                opSalesOrder, "AVOIR", -allocation.CreditNote, SalesOrderPayment.OperationTypeEmitCreditNote);
+                opSalesOrder, "AVOIR", -allocation.CreditNote, SalesOrderPayment.OperationTypeEmitCreditNote, null);
         }
         if (allocation.AccountDeposit > 0)
         {
             ViewModelService.SalesOrderPaymentService.AddPaymentToSalesOrder(
-                opSalesOrder, "CL", -allocation.AccountDeposit, SalesOrderPayment.AdditionalInfo_MonneyToAccount);
+                opSalesOrder, "CL", -allocation.AccountDeposit, SalesOrderPayment.AdditionalInfo_MonneyToAccount, null);
         }
 
         // These refresh steps are the same ones InternalAddPaymentAsync runs. They have to follow
@@ -417,7 +417,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             // least one payment.
             if (order.SalesOrderPayments.Count == 0)
             {
-                ViewModelService.SalesOrderPaymentService.AddPaymentToSalesOrder(order, "ESP", 0);
+                ViewModelService.SalesOrderPaymentService.AddPaymentToSalesOrder(order, "ESP", 0, null, null);
             }
             await SalesOrderSendAfterPayment(printReceipt: true, printCBTransaction: true, sharedPrinterId: string.Empty, useDirectSync: true);
         }
@@ -477,14 +477,12 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
 
         var sentOrder = OpSalesOrder;
         var vm = new CashInSyncSalesOrderToServerWorkflow(
-            SentOrder: sentOrder,
-            PosContext: PosContext,
-            PosSessionVM: this,
-            PrintReceipt: printReceipt,
-            PrintCBTransaction: printCBTransaction,
-            SharedPrinterId: sharedPrinterId,
-            UseDirectSync: useDirectSync,
-            SynchroServerDataCacheForCashIn: true);
+            sentOrder, sentOrder.MergeMode,
+            printReceipt,
+            printCBTransaction,
+            sharedPrinterId,
+            this,
+            useDirectSync);
 
         // When the sync fails, the sale is not recorded: the split plan draft, the receipt state
         // and the callback are all left untouched.
@@ -538,7 +536,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         var bankReceiptTextItems = vm.BankReceiptTextItems;
         if(bankReceiptTextItems is not null && bankReceiptTextItems.Count > 0)
         {
-            PosContext.IsBankReceiptPrinted = await new ReceiptPrintWorkflow(bankReceiptTextItems, this, isBankReceipt: true).RunTask();
+            PosContext.IsBankReceiptPrinted = await new ReceiptPrintWorkflow(bankReceiptTextItems, this).RunTask();
         }
 
         // _Callback peut être null : appel conditionnel.

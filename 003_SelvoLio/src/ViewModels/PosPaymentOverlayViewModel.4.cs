@@ -306,7 +306,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
 
         // Ticketteur branché : les lignes de la note reviennent pour une impression locale ;
         // sinon la note est imprimée côté serveur.
-        if (PosReceiptDestination.PrintsOnDevice(ViewModelService, posAppearanceConfig: null))
+        if (PosReceiptDestination.PrintsOnDevice(ViewModelService))
         {
             order.PrintNote                = false;
             order.WithMobileNoteTextItems  = true;
@@ -373,9 +373,9 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         var amountToPay = (_SalesOrder?.TotalDueWithTax ?? decimal.Zero)
             - (_SalesOrder?.TotalPaymentReceived ?? decimal.Zero);
 
-        await AddPaymentAsync(type: valueGroupedsalesOrderPayment.Type,
-            value: valueGroupedsalesOrderPayment.Value,
-            amountToPay: amountToPay, additionalInfo: valueGroupedsalesOrderPayment.AdditionalInfo, converted: false
+        await AddPaymentAsync(paymentTypeCode: valueGroupedsalesOrderPayment.Type,
+            paymentValue: valueGroupedsalesOrderPayment.Value,
+            amountToPay: amountToPay, additionalInfo: valueGroupedsalesOrderPayment.AdditionalInfo
             , barCode: valueGroupedsalesOrderPayment.BarCode);
     }
 
@@ -444,8 +444,8 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         _ = ViewModelService.ShowCalculatorOverlayAsync(
             title      : "COMBIEN DE PARTS ?",
             message    : "Saisir le nombre de parts pour la division",
-            initialText: "2",
-            onEntered  : async (result, value) =>
+            initialExpression: "2",
+            callback   : async (result, value) =>
             {
                 // CheckNumberOfPartsAsync yields an int only for a valid count; any other result,
                 // or a cancelled calculator, opens nothing.
@@ -462,7 +462,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
     {
         await ViewModelService.ShowPosPaymentSplitOverlayAsync(
             title: $"DIVISION EN {numberOfParts} PARTS",
-            amountDue: RemainingDue,
+            totalAmount: RemainingDue,
             numberOfParts: numberOfParts,
             posContext: PosContext,
             posAppearanceConfig: PosAppearanceConfig);
@@ -507,7 +507,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                 SecurityCheckWorkflow.ForSplitSalesOrder(this, order.SalesOrder)))
             return;
 
-        await ViewModelService.ShowPosOrderSplitOverlayAsync(order, PosContext, PosAppearanceConfig, isFirstPayment: true);
+        await ViewModelService.ShowPosOrderSplitOverlayAsync(order, PosContext, PosAppearanceConfig);
 
         // Resynchroniser l'état après fermeture du split :
         // - si la commande est soldée (r = 0) → terminer l'encaissement

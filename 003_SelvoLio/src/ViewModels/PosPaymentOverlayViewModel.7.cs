@@ -246,7 +246,7 @@ namespace SelvoLio.ViewModels
                         "ESP",
                         -partialMoneyBackValue,
                         SalesOrderPayment.OperationTypeMonneyBack,
-                        IdTableBlock: 1);
+                        null);
                     // Last() is the line just added by the call above.
                     _PartialPayments.Add(opSalesOrder.SalesOrderPayments.Last());
 

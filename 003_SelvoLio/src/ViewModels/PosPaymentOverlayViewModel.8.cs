@@ -186,7 +186,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                 }
 
                 // On ajoute un règlement d'un montant donnée
-                await this.AddPaymentAsync(paymentType, dValue, amountRest);
+                await this.AddPaymentAsync(paymentType, dValue, amountRest, null);
             }
         }
         else if(paymentType == "ESP AUTO")
@@ -213,7 +213,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         else
         {
             // This branch does not set IsDisplayed, unlike the special flows above.
-            await this.AddPaymentAsync(paymentType, dValue, amountRest);
+            await this.AddPaymentAsync(paymentType, dValue, amountRest, null);
         }
     }
 }

@@ -1125,7 +1125,7 @@ namespace SelvoLio.ViewModels
             // whole total.
             var baseWorkPrice = IsMultiChoice ? TotalPrice : TotalPrice - currentWorkPrice;
 
-            var (result, finalAddInfo) = await base.ViewModelService.ShowPosDetailModifierOverlayAsync(PosContext, PosAppearanceConfig, addInfo, productItemModel.Product, baseTotalPrice: baseWorkPrice);
+            var (result, finalAddInfo) = await base.ViewModelService.ShowPosDetailModifierOverlayAsync(PosContext, PosAppearanceConfig, addInfo, productItemModel.Product, parentFormulaTotal: baseWorkPrice);
 
             if (result && finalAddInfo != null)
             {

@@ -408,7 +408,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
 
         // Sorted by display name.
         items = items.OrderBy(it => it.Name).ToList();
-        this.ViewModelService.ShowChoiceDialog("Choisir un champ", string.Empty, string.Empty, items, DialogStyle: 2, DialogResultCallback: (dialgoResult, choice) =>
+        this.ViewModelService.ShowChoiceDialog("Choisir un champ", string.Empty, string.Empty, items, columnCount: 2, callback: (dialgoResult, choice) =>
         {
             if (dialgoResult == true && choice != null)
             {
@@ -458,8 +458,8 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
         if (this.UpdatablePropertyName.Value == "BrandId")
         {
             var brandChoices = this.ViewModelService.BrandService.GetBrands().Select(brd => new ChoiceItem() { Name = brd.Name, Value = brd.Name }).ToArray();
-            this.ViewModelService.ShowChoiceDialog("Sélectionner la marque", string.Empty, string.Empty, brandChoices, DialogStyle: 2,
-                DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowChoiceDialog("Sélectionner la marque", string.Empty, string.Empty, brandChoices, columnCount: 2,
+                callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value != null)
                     {
@@ -472,8 +472,8 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
         if (this.UpdatablePropertyName.Value == "Supplier")
         {
             var supplierChoices = this.ViewModelService.SupplierService.GetSuppliers(new SupplierFilters()).Select(s => new ChoiceItem() { Name = s.Name, Value = s.Name }).ToArray();
-            this.ViewModelService.ShowChoiceDialog("Sélectionner le fournisseur", string.Empty, string.Empty, supplierChoices, DialogStyle: 2,
-                DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowChoiceDialog("Sélectionner le fournisseur", string.Empty, string.Empty, supplierChoices, columnCount: 2,
+                callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value != null)
                     {
@@ -493,8 +493,8 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Automne", Value = "AUTOMNE" },
                 new ChoiceItem() { Name = "Hiver", Value = "HIVER" },
             };
-            this.ViewModelService.ShowChoiceDialog("Sélectionner la saison", string.Empty, string.Empty, SeasonNameChoices, DialogStyle: 2,
-                DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowChoiceDialog("Sélectionner la saison", string.Empty, string.Empty, SeasonNameChoices, columnCount: 2,
+                callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value != null)
                     {
@@ -515,8 +515,8 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = (DateTime.Now.Year + 1).ToString(), Value = (DateTime.Now.Year + 1).ToString() },
                 new ChoiceItem() { Name = (DateTime.Now.Year + 2).ToString(), Value = (DateTime.Now.Year + 2).ToString() },
             };
-            this.ViewModelService.ShowChoiceDialog("Sélectionner l'année", string.Empty, string.Empty, yearChoices, DialogStyle: 2,
-                DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowChoiceDialog("Sélectionner l'année", string.Empty, string.Empty, yearChoices, columnCount: 2,
+                callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value != null)
                     {
@@ -573,13 +573,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Gratuit", Value = "true" },
                 new ChoiceItem() { Name = "Pas gratuit", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -590,13 +590,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Active", Value = "true" },
                 new ChoiceItem() { Name = "Non active", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -607,13 +607,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Hors CA", Value = "true" },
                 new ChoiceItem() { Name = "Pas hors CA", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -624,13 +624,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
             {
                 new ChoiceItem() { Name = "Supprime", Value = "2" },
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -639,20 +639,20 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
             // Taxes are listed as name plus percent, for example "TVA : 20.00 %", and the tax id
             // is sent as the value.
             var choices = this.ViewModelService.TaxService.GetTaxes().Select(tax => new ChoiceItem() { Name = tax.Name + " : " + tax.Value.ToString("p"), Value = tax.TaxId.ToString() });
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
         if (this.UpdatablePropertyName.Value == "PrintLocation")
         {
             var choices = PrinterNameConverter.Selectables();
-            this.ViewModelService.ShowMultiSelectionDialog("Choisir les points de préparations", string.Empty, choices.ToList(), DialogStyle: 2, DialogResultCallback: (choiceResult, selectedChoices) =>
+            this.ViewModelService.ShowMultiSelectionDialog("Choisir les points de préparations", string.Empty, choices.ToList(), columnsCount: 2, callback: (choiceResult, selectedChoices) =>
             {
                 if (choiceResult == true && selectedChoices is not null)
                 {
@@ -679,7 +679,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
             )
         {
             var choices = this.ViewModelService.ProductAdjectiveService.GetCategories(true).Select(cat => new SelectableItem() { Name = cat, Value = cat }).ToList();
-            this.ViewModelService.ShowMultiSelectionDialog("Choisir 1 ou plusieurs catégories de commentaire", string.Empty, choices, DialogStyle: 2, DialogResultCallback: (choiceResult, selectedChoices) =>
+            this.ViewModelService.ShowMultiSelectionDialog("Choisir 1 ou plusieurs catégories de commentaire", string.Empty, choices, columnsCount: 2, callback: (choiceResult, selectedChoices) =>
             {
                 if (choiceResult == true && selectedChoices is not null)
                 {
@@ -703,26 +703,26 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
         if (this.UpdatablePropertyName.Value == "AccountingAccountGroupName")
         {
             var choices = ProductAccountingAccountGroup.ProductAccountingAccountGroups.Select(it => new ChoiceItem() { Name = it.Name, Value = it.Name });
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -738,7 +738,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "A suivre 5", Value = "5", Tag = 5},
                 new ChoiceItem() { Name = "A suivre 6", Value = "6", Tag = 6},
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir un niveau (a suivre)", DialogStyle: 2, DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir un niveau (a suivre)", message: string.Empty, initialValue: string.Empty, columnCount: 2, callback: (dialogResult, value) =>
             {
                 // A level below zero becomes an empty value. The listed choices only hold levels 0
                 // to 6.
@@ -751,7 +751,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                     }
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = value.ToString(), Value = selectedLevel.HasValue ? selectedLevel.ToString() : "" };
                 }
-            }, Items: choices);
+            }, choices: choices);
 
             return;
         }
@@ -760,8 +760,8 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
         {
             // Page names are deduplicated and sorted, and the name is used as the value.
             var choices = this.ViewModelService.ProductPageService.GetSideDishProductPages().Select(pp => pp.Name).Distinct().OrderBy(name => name).Select(name => new ChoiceItem() { Name = name, Value = name }).ToArray();
-            this.ViewModelService.ShowChoiceDialog("Choisir la page de supplements", string.Empty, string.Empty, choices, DialogStyle: 2,
-                DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir la page de supplements", string.Empty, string.Empty, choices, columnCount: 2,
+                callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value != null)
                     {
@@ -780,13 +780,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
         if (this.UpdatablePropertyName.Value == "UnitCode")
         {
             var choices = UnitCode.GetCodes().Select(it => new ChoiceItem() { Name = it, Value = it }).ToArray();
-            this.ViewModelService.ShowChoiceDialog("Sélectionner une unité", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Sélectionner une unité", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -797,20 +797,20 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Utiliser le coefficient multiplicateur de fidélité", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Utiliser le coefficient multiplicateur de fidélité", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
         if (this.UpdatablePropertyName.Value == "FidCoeff")
         {
-            this.ViewModelService.ShowNumberInputDialog("Entrer le coefficient multiplicateur de fidélité",
-                DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowNumberInputDialog("Entrer le coefficient multiplicateur de fidélité", string.Empty, string.Empty, true, false, false,
+                callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value != null)
                     {
@@ -822,12 +822,12 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
 
         if (this.UpdatablePropertyName.Value == "FidSellValue")
         {
-            this.ViewModelService.ShowNumberInputDialog("Entrer le prix en points de fidélité", HaveDecimal: false,
-                DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowNumberInputDialog("Entrer le prix en points de fidélité", string.Empty, string.Empty, false, false, false,
+                callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value != null)
                     {
-                        // HaveDecimal is false, and the cast drops any fractional part, for
+                        // Decimals are not offered, and the cast drops any fractional part, for
                         // example 12.9 becomes "12".
                         this.UpdatablePropertyValue = new ChoiceItem() { Name = ((int)value.Value).ToString(), Value = ((int)value.Value).ToString() };
                     }
@@ -868,13 +868,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Étiquette individuelle", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Étiquette individuelle", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -885,13 +885,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Impression étiquette", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Impression étiquette", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -902,13 +902,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Bon produit individuel", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Bon produit individuel", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -919,13 +919,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Impression bon produit", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Impression bon produit", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -936,20 +936,20 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Nombre de clients", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Nombre de clients", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
         if (this.UpdatablePropertyName.Value == "GuestValue")
         {
-            this.ViewModelService.ShowNumberInputDialog("Entrer la valeur en nombre de clients", HaveDecimal: false,
-                DialogResultCallback: (dialogResult, value) =>
+            this.ViewModelService.ShowNumberInputDialog("Entrer la valeur en nombre de clients", string.Empty, string.Empty, false, false, false,
+                callback: (dialogResult, value) =>
                 {
                     if (dialogResult == true && value != null)
                     {
@@ -966,13 +966,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -983,13 +983,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir la tare avant la pesée ?", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir la tare avant la pesée ?", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -1000,13 +1000,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Produit attaché", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Produit attaché", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -1017,13 +1017,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("STATUS PRET APRES RECLAME", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("STATUS PRET APRES RECLAME", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
 
@@ -1034,13 +1034,13 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                 new ChoiceItem() { Name = "Oui", Value = "true" },
                 new ChoiceItem() { Name = "Non", Value = "false" },
             };
-            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", DialogResultCallback: (choiceResult, choice) =>
+            this.ViewModelService.ShowChoiceDialog("Choisir une valeur", message: string.Empty, initialValue: string.Empty, columnCount: 1, callback: (choiceResult, choice) =>
             {
                 if (choiceResult == true && choice != null)
                 {
                     this.UpdatablePropertyValue = new ChoiceItem() { Name = choice.Name, Value = choice.Value };
                 }
-            }, Items: choices);
+            }, choices: choices);
             return;
         }
     }
@@ -1063,8 +1063,8 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
             await this.ViewModelService.DisplayInformationAsync("Aucun tag disponible dans la bibliothèque");
             return;
         }
-        await this.ViewModelService.ShowMultiSelectionDialog("Sélectionner les tags à ajouter", string.Empty, choices, DialogStyle: 2,
-            DialogResultCallback: (dialogResult, selectedItems) =>
+        await this.ViewModelService.ShowMultiSelectionDialog("Sélectionner les tags à ajouter", string.Empty, choices, columnsCount: 2,
+            callback: (dialogResult, selectedItems) =>
             {
                 // Cancelling or picking no tags leaves the previous value in place.
                 if (dialogResult != true || selectedItems == null || selectedItems.Count == 0)
