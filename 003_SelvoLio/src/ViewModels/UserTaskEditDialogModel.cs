@@ -110,7 +110,7 @@ namespace SelvoLio.ViewModels
             // check-out pictures can be found locally.
             await ViewModelService.BlobDataService.SyncCategory("CheckIn");
 
-            await ViewModelService.ShowUserTaskProofDialog(UserTask, ashow: (dialogResult) => { });
+            await ViewModelService.ShowUserTaskProofDialog(UserTask, (dialogResult) => { });
         }
 
         /// <summary>
