@@ -7,8 +7,17 @@ namespace Brimera.Objects.Services.BusinessServices;
 /// Every property is stored under its own name via nameof, so renaming a property changes its key
 /// and orphans the value saved under the old name; the getter then falls back to its default.
 /// </summary>
-public class SettingsService : SuperSettingsService, ISettingsService
+public class SettingsService : SuperSettingsService, ISettingsService, Brimera.TechnicalServices.IPosMachineContext
 {
+    /// <summary>The till whose sales are created (IPosMachineContext): kept in the settings.</summary>
+    public void SetPosMachineId(string posMachineId, string posMachineName)
+    {
+        PosMachineId = posMachineId ?? string.Empty;
+        PosMachineName = posMachineName ?? string.Empty;
+    }
+
+    public bool IsPosMachineIdSet() => PosMachineId is { Length: > 0 } id && id != Guid.Empty.ToString();
+
     /// <summary>
     /// Each getter returns the literal default until a value has been saved, so changing a default
     /// only affects installs that never set that property.
