@@ -1110,7 +1110,7 @@ public sealed class KioskBlazorSession
                         UnitPriceText = SystemConfig.FormatAmount(unitPrice),
                         ImageUrl = _ImageService.ResolveProduct(product, EKioskImageSize.Thumbnail),
                         HasDescription = true,
-                        IsUnavailable = !product.IsActive
+                        IsUnavailable = product.IsActive != true
                     });
                 }
             }
@@ -2900,7 +2900,7 @@ public sealed class KioskBlazorSession
     {
         var opSalesOrder = KioskContext.OpSalesOrder;
         var paymentType = _ViewModelService.PaymentTypeService.GetPaymentTypeByName(paymentTypeName);
-        _ViewModelService.SalesOrderPaymentService.AddPaymentToSalesOrder(opSalesOrder, paymentType.Type, paymentValue, barCode : barCode, operationCode : operationCode,
+        _ViewModelService.SalesOrderPaymentService.AddPaymentToSalesOrder(opSalesOrder, paymentType.Type, paymentValue, additionalInfo : null, barCode : barCode, operationCode : operationCode,
                                                                          transactionReceiptCmds : transactionReceiptCmds);
         _ViewModelService.SalesOrderService.RefreshPropertiesOffline(opSalesOrder);
         await SendOrderAfterPaymentAsync();

@@ -78,12 +78,12 @@ public sealed class KioskBlazorTheme
         var screenSize = KioskScreenSizeHelper.GetLogicalScreenSize();
         // Height is clamped to 20–100 percent and width below to 25–100; 1920 and 1080 are used
         // only when the logical screen size is unknown.
-        double height = Math.Clamp(ResolvePercent(border?.HeightPercent, border?.Height, screenSize?.Height, 1920), 20, 100);
+        double height = Math.Clamp(ResolvePercent(border?.HeightPercent, border?.Height, screenSize?.height, 1920), 20, 100);
         // In accessibility mode the panel never exceeds AccessibleHeightPercent, even below the
         // usual 20 floor.
         if (isAccessibilityMode)
             height = Math.Min(height, AccessibleHeightPercent);
-        double width = Math.Clamp(ResolvePercent(border?.WidthPercent, border?.Width, screenSize?.Width, 1080), 25, 100);
+        double width = Math.Clamp(ResolvePercent(border?.WidthPercent, border?.Width, screenSize?.width, 1080), 25, 100);
         return $"--k-ov-h:{KioskBlazorStyle.Percent(height)};--k-ov-w:{KioskBlazorStyle.Percent(width)};";
     }
 

@@ -93,7 +93,7 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
                         // known quantity of zero or less; a null quantity never counts as out of
                         // stock.
                         var isOutOfStock = lineDescription is { IsActive: true, IsStockBinding: true } && lineDescription.QtyInStock is not null && lineDescription.QtyInStock <= 0;
-                        var isUnavailable = !itemProduct!.IsActive || lineDescription?.IsActive == false || isOutOfStock;
+                        var isUnavailable = itemProduct!.IsActive != true || lineDescription?.IsActive == false || isOutOfStock;
 
                         return new KioskSetItem
                         {

@@ -169,7 +169,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
                         UnitPrice = unitPrice,
                         UnitPriceText = SystemConfig.FormatAmount(unitPrice),
                         ImageUrl = session.Theme.ProductImageUrl(product, Theming.EKioskImageSize.Thumbnail),
-                        IsUnavailable = !product.IsActive,
+                        IsUnavailable = product.IsActive != true,
                         IsComplicated = product.IsModifierRequired || product.IsSetRequired || product.IsAdjectiveRequired || product.IsAdjective2Required || product.IsAdjective3Required
                     });
                 }
@@ -215,7 +215,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
                     item.IsOutOfStock = stock is { IsActive: true, IsStockBinding: true, QtyInStock: <= 0 };
                     // Recomputed from product and stock line together, so an inactive stock line
                     // also makes the item unavailable.
-                    item.IsUnavailable = !item.Product.IsActive || !stock.IsActive || item.IsOutOfStock;
+                    item.IsUnavailable = item.Product.IsActive != true || !stock.IsActive || item.IsOutOfStock;
                 }
 
                 NotifyChanged();
@@ -283,7 +283,7 @@ namespace SelvoLio.Views.KioskBlazor.Overlays.Flows
                         UnitPrice = item.UnitPrice
                     },
                     _Session.KioskContext.OpSalesOrder!,
-                    parentSaleOrderDetail: null);
+                    parentSalesOrderDetail: null, rootSalesOrderDetail: null);
 
                 // Completes only after the add succeeded.
                 Complete(true);
