@@ -35,7 +35,7 @@ public sealed class KioskSetItem
     /// </summary>
     public bool ShowSetPrice => SetUnitSellPrice != 0m && !IsIncludedExtra;
 
-    public bool HasModifiers => !string.IsNullOrEmpty(Brimera.Objects.Product.GetProductModifiersDescription(Product.Modifiers));
+    public bool HasModifiers => !string.IsNullOrEmpty(Product.ProductModifiersDescription);
     public bool HasAdjectives =>
         Product.IsAdjectiveRequired || Product.IsAdjective2Required || Product.IsAdjective3Required;
 
