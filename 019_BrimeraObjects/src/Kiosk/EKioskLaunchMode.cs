@@ -7,5 +7,10 @@ namespace Brimera.Objects.Kiosk
         /// </summary>
         Normal,
         Config,
+        // Names the kiosk screens give to launching into the configuration.
+        OpenConfigDialog = Config,
+        SETTING = Config,
+        // A launch that only previews the design.
+        DesignPreview = 2,
     }
 }
