@@ -57,7 +57,7 @@ public partial class AboutSettingsView : ContentPage {
 		new Binding(nameof(AboutSettingsViewModel.ValidCommand));
 
 	private static BindingBase CreateIsViewModelNameVisibleBinding() =>
-		BindingBase.Create(static (AboutSettingsViewModel source) => source.IsViewModelNameVisible);
+		new Binding(nameof(AboutSettingsViewModel.IsViewModelNameVisible));
 
 	private static BindingBase CreateViewModelNameBinding() =>
 		BindingBase.Create(static (AboutSettingsViewModel source) => source.ViewModelName);

@@ -19,7 +19,7 @@ namespace SelvoLio.Views
         /// targets, so call this once per control.
         /// </summary>
         internal static BindingBase IsViewModelNameVisibleBinding()
-            => Binding.Create(static (AccountSettingsViewModel source) => source.IsViewModelNameVisible);
+            => new Binding(nameof(AccountSettingsViewModel.IsViewModelNameVisible));
 
         internal static BindingBase ViewModelNameBinding()
             => Binding.Create(static (AccountSettingsViewModel source) => source.ViewModelName);

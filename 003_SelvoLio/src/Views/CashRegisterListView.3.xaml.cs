@@ -19,12 +19,12 @@ public partial class CashRegisterListView : ContentPage
         // Static lambdas give compiled, typed bindings. Renaming a view model member breaks the
         // build instead of failing silently at runtime.
         ValidButton.SetBinding(Button.CommandProperty, nameof(CashRegisterListViewModel.ValidCommand));
-        HeaderPanel.SetBinding(VisualElement.IsEnabledProperty, static (CashRegisterListViewModel o) => o.IsEnabled, BindingMode.TwoWay);
-        ViewModelNameLabel.SetBinding(VisualElement.IsVisibleProperty, static (CashRegisterListViewModel o) => o.IsViewModelNameVisible, BindingMode.TwoWay);
+        HeaderPanel.SetBinding(VisualElement.IsEnabledProperty, new Binding(nameof(CashRegisterListViewModel.IsEnabled), BindingMode.TwoWay));
+        ViewModelNameLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(CashRegisterListViewModel.IsViewModelNameVisible), BindingMode.TwoWay));
         ViewModelNameLabel.SetBinding(Label.TextProperty, static (CashRegisterListViewModel o) => o.ViewModelName);
         ViewModelNameGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CashRegisterListViewModel.DisplayViewModelNameCommand));
         ShowOptionsGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CashRegisterListViewModel.ShowOptionsCommand));
-        FilterPanel.SetBinding(VisualElement.IsEnabledProperty, static (CashRegisterListViewModel o) => o.IsEnabled, BindingMode.TwoWay);
+        FilterPanel.SetBinding(VisualElement.IsEnabledProperty, new Binding(nameof(CashRegisterListViewModel.IsEnabled), BindingMode.TwoWay));
         // The tap gesture and ActiveOnlyButton both run SelectActiveDialogCommand, so either one
         // opens the same choice.
         ActiveOnlyGesture.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CashRegisterListViewModel.SelectActiveDialogCommand));
@@ -35,7 +35,7 @@ public partial class CashRegisterListView : ContentPage
         EmptyCollectionView.SetBinding(VisualElement.IsVisibleProperty, static (CashRegisterListViewModel o) => o.IsCollectionEmpty, BindingMode.TwoWay);
         TotalMachinesLabel.SetBinding(Label.TextProperty, static (CashRegisterListViewModel o) => o.TotalMachines, BindingMode.TwoWay);
         BusyIndicator.SetBinding(ActivityIndicator.IsRunningProperty, static (CashRegisterListViewModel o) => o.IsBusy, BindingMode.TwoWay);
-        BusyMessageLabel.SetBinding(Label.TextProperty, static (CashRegisterListViewModel o) => o.BusyMessage, BindingMode.TwoWay);
+        BusyMessageLabel.SetBinding(Label.TextProperty, new Binding(nameof(CashRegisterListViewModel.BusyMessage), BindingMode.TwoWay));
         // BusyOverlay and BusyIndicator both follow IsBusy, so the overlay covers the page only
         // while work is running.
         BusyOverlay.SetBinding(VisualElement.IsVisibleProperty, static (CashRegisterListViewModel o) => o.IsBusy);

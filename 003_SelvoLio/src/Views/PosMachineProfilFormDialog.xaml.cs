@@ -11,8 +11,8 @@ namespace SelvoLio.Views
         #region UI
 
         /// <summary>
-        /// Binds every control to PosMachineProfilFormDialogModel through static typed lambdas, so
-        /// the paths are checked at compile time and no reflection lookup happens. The bindings
+        /// Binds every control to PosMachineProfilFormDialogModel by path (its properties are
+        /// generated, which the binding generator cannot see). The bindings
         /// resolve against the page's BindingContext, so nothing shows until that context is a
         /// PosMachineProfilFormDialogModel. The three tab buttons share SelectTabCommand, so the
         /// tab each one picks must come from its CommandParameter, which is not set here. Each tab
@@ -29,13 +29,13 @@ namespace SelvoLio.Views
             #region Profil
 
             // TITLE
-            this.SetBinding(TitleProperty, static (PosMachineProfilFormDialogModel vm) => vm.Title);
+            this.SetBinding(TitleProperty, new Binding(nameof(PosMachineProfilFormDialogModel.Title)));
 
             // VALID COMMAND
             Valid.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.ValidCommand));
 
             // NEW FORM
-            New.SetBinding(Label.TextProperty, static (PosMachineProfilFormDialogModel vm) => vm.Title);
+            New.SetBinding(Label.TextProperty, new Binding(nameof(PosMachineProfilFormDialogModel.Title)));
 
             // VIEW MODEL NAME COMMAND
             ViewModelName.SetBinding(Button.CommandProperty, nameof(PosMachineProfilFormDialogModel.DisplayViewModelNameCommand));
@@ -65,10 +65,10 @@ namespace SelvoLio.Views
             GeneralContent.SetBinding(VisualElement.IsVisibleProperty, static (PosMachineProfilFormDialogModel vm) => vm.IsGeneralSelected);
 
             // PROFILE NAME
-            ProfileName.SetBinding(InputView.TextProperty, static (PosMachineProfilFormDialogModel vm) => vm.PosMachineProfil.Name);
+            ProfileName.SetBinding(InputView.TextProperty, new Binding("PosMachineProfil.Name"));
 
             // PROFILE DESCRIPTION
-            ProfileDescription.SetBinding(InputView.TextProperty, static (PosMachineProfilFormDialogModel vm) => vm.PosMachineProfil.Description);
+            ProfileDescription.SetBinding(InputView.TextProperty, new Binding("PosMachineProfil.Description"));
 
             #endregion
 
@@ -78,22 +78,22 @@ namespace SelvoLio.Views
             ManagerContent.SetBinding(VisualElement.IsVisibleProperty, static (PosMachineProfilFormDialogModel vm) => vm.IsManagerSelected);
 
             // Application product admin
-            ProductAdminAppSwitch.SetBinding(Switch.IsToggledProperty, static (PosMachineProfilFormDialogModel vm) => vm.PosMachineProfil.PosMachineApplication1.ProductAdminApp);
+            ProductAdminAppSwitch.SetBinding(Switch.IsToggledProperty, new Binding("PosMachineProfil.PosMachineApplication1.ProductAdminApp"));
 
             // Application cash counter
-            CashCounterAppSwitch.SetBinding(Switch.IsToggledProperty, static (PosMachineProfilFormDialogModel vm) => vm.PosMachineProfil.PosMachineApplication1.CashCounterApp);
+            CashCounterAppSwitch.SetBinding(Switch.IsToggledProperty, new Binding("PosMachineProfil.PosMachineApplication1.CashCounterApp"));
 
             // Application developper
-            DevelopperAppSwitch.SetBinding(Switch.IsToggledProperty, static (PosMachineProfilFormDialogModel vm) => vm.PosMachineProfil.PosMachineApplication1.DevelopperApp);
+            DevelopperAppSwitch.SetBinding(Switch.IsToggledProperty, new Binding("PosMachineProfil.PosMachineApplication1.DevelopperApp"));
 
             // Application customer management
-            CustomerManagementAppSwitch.SetBinding(Switch.IsToggledProperty, static (PosMachineProfilFormDialogModel vm) => vm.PosMachineProfil.PosMachineApplication1.CustomerManagementApp);
+            CustomerManagementAppSwitch.SetBinding(Switch.IsToggledProperty, new Binding("PosMachineProfil.PosMachineApplication1.CustomerManagementApp"));
 
             // Application pos
-            PosAppSwitch.SetBinding(Switch.IsToggledProperty, static (PosMachineProfilFormDialogModel vm) => vm.PosMachineProfil.PosMachineApplication1.PosApp);
+            PosAppSwitch.SetBinding(Switch.IsToggledProperty, new Binding("PosMachineProfil.PosMachineApplication1.PosApp"));
 
             // Application user admin
-            UserAdminAppSwitch.SetBinding(Switch.IsToggledProperty, static (PosMachineProfilFormDialogModel vm) => vm.PosMachineProfil.PosMachineApplication1.UserAdminApp);
+            UserAdminAppSwitch.SetBinding(Switch.IsToggledProperty, new Binding("PosMachineProfil.PosMachineApplication1.UserAdminApp"));
 
             // OTHER CONTENT
             OtherContent.SetBinding(VisualElement.IsVisibleProperty, static (PosMachineProfilFormDialogModel vm) => vm.IsOtherSelected);

@@ -55,8 +55,7 @@ namespace SelvoLio.Views
                 setter: static (vm, value) => vm.IsBusy = value);
 
         internal static BindingBase CreateBusyMessageBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.BusyMessage,
-                setter: static (vm, value) => vm.BusyMessage = value);
+            new Binding(nameof(PrintersSettingsViewModel.BusyMessage));
 
         /// <summary>
         /// No setter is given, so whatever mode is passed, the view cannot write back to IsBusy.

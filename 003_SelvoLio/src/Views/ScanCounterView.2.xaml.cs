@@ -38,7 +38,7 @@ public partial class ScanCounterView : ContentPage
         backButton.SetBinding(Button.CommandProperty, nameof(ScanCounterViewModel.GoBackwardCommand));
 
         var nameLabel = new Label { VerticalOptions = LayoutOptions.Center };
-        nameLabel.SetBinding(VisualElement.IsVisibleProperty, static (ScanCounterViewModel vm) => vm.IsViewModelNameVisible, BindingMode.TwoWay);
+        nameLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(ScanCounterViewModel.IsViewModelNameVisible), BindingMode.TwoWay));
         nameLabel.SetBinding(Label.TextProperty, static (ScanCounterViewModel vm) => vm.ViewModelName);
         var nameTap = new TapGestureRecognizer();
         nameTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(ScanCounterViewModel.DisplayViewModelNameCommand));

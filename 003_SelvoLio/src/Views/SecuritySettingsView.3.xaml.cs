@@ -73,7 +73,7 @@ public partial class SecuritySettingsView : ContentPage {
         new Binding(nameof(SecuritySettingsViewModel.ValidCommand));
 
     internal static BindingBase IsViewModelNameVisibleBinding() =>
-        BindingBase.Create(static (SecuritySettingsViewModel source) => source.IsViewModelNameVisible);
+        new Binding(nameof(SecuritySettingsViewModel.IsViewModelNameVisible));
 
     internal static BindingBase ViewModelNameBinding() =>
         BindingBase.Create(static (SecuritySettingsViewModel source) => source.ViewModelName);

@@ -58,7 +58,7 @@ public partial class SettingsView : ContentPage
         new Binding(nameof(SettingsViewModel.ValidCommand));
 
     internal static BindingBase IsViewModelNameVisibleBinding() =>
-        Binding.Create(static (SettingsViewModel vm) => vm.IsViewModelNameVisible);
+        new Binding(nameof(SettingsViewModel.IsViewModelNameVisible));
 
     internal static BindingBase ViewModelNameBinding() =>
         Binding.Create(static (SettingsViewModel vm) => vm.ViewModelName);

@@ -21,7 +21,7 @@ public partial class TpeTechAdminView : ContentPage
         backButton.SetBinding(Button.CommandProperty, nameof(TpeTechAdminViewModel.GoBackwardCommand));
 
         var viewModelNameLabel = new Label();
-        viewModelNameLabel.SetBinding(VisualElement.IsVisibleProperty, static (TpeTechAdminViewModel vm) => vm.IsViewModelNameVisible);
+        viewModelNameLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(TpeTechAdminViewModel.IsViewModelNameVisible)));
         viewModelNameLabel.SetBinding(Label.TextProperty, static (TpeTechAdminViewModel vm) => vm.ViewModelName);
 
         var header = new HorizontalStackLayout { backButton, viewModelNameLabel };

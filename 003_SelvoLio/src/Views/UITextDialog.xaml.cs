@@ -19,7 +19,7 @@ public partial class UITextDialog : ContentPage
 
         COkModel.Command = viewModel.CloseCommand;
 
-        lTitle.SetBinding(Label.TextProperty, static (UITextDialogModel view) => view.Title);
+        lTitle.SetBinding(Label.TextProperty, new Binding(nameof(UITextDialogModel.Title)));
 
         // The compiled bindings above only resolve once BindingContext is set; until this line
         // they show their default values.
@@ -32,34 +32,34 @@ public partial class UITextDialog : ContentPage
         #region Font size
         EUpFontSizeModel.Command = viewModel.UpFontSizeCommand;
         EUpFontSizeModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditFontSize);
-        lFontSize.SetBinding(Label.TextProperty, static (UITextDialogModel view) => view.TextConfig.FontSize);
+        lFontSize.SetBinding(Label.TextProperty, new Binding("TextConfig.FontSize"));
         EDownFontSizeModel.Command = viewModel.DownFontSizeCommand;
         EDownFontSizeModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditFontSize);
         #endregion
 
         #region Bold
-        SBoldModel.SetBinding(SwitchCell.OnProperty, static (UITextDialogModel view) => view.TextConfig.IsBold);
+        SBoldModel.SetBinding(SwitchCell.OnProperty, new Binding("TextConfig.IsBold"));
         SBoldModel.Command = viewModel.SelectBoldCommand;
         SBoldModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditBold);
 
         #endregion
         #region ForeColor
-        EForeColorModel.SetBinding(Entry.TextProperty, static (UITextDialogModel view) => view.TextConfig.ForeColor);
+        EForeColorModel.SetBinding(Entry.TextProperty, new Binding("TextConfig.ForeColor"));
         EForeColorModel.Command = viewModel.SelectForeColorCommand;
         EForeColorModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditForeColor);
         #endregion
         #region Italic
-        SItalicModel.SetBinding(SwitchCell.OnProperty, static (UITextDialogModel view) => view.TextConfig.IsItalic);
+        SItalicModel.SetBinding(SwitchCell.OnProperty, new Binding("TextConfig.IsItalic"));
         SItalicModel.Command = viewModel.SelectItalicCommand;
         SItalicModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditItalic);
         #endregion
         #region UnderLine
-        SUnderlineModel.SetBinding(SwitchCell.OnProperty, static (UITextDialogModel view) => view.TextConfig.IsUnderLine);
+        SUnderlineModel.SetBinding(SwitchCell.OnProperty, new Binding("TextConfig.IsUnderLine"));
         SUnderlineModel.Command = viewModel.SelectUnderlineCommand;
         SUnderlineModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditUnderline);
         #endregion
         #region StrikeThrough
-        SStrikeThroughModel.SetBinding(SwitchCell.OnProperty, static (UITextDialogModel view) => view.TextConfig.IsStrikethrough);
+        SStrikeThroughModel.SetBinding(SwitchCell.OnProperty, new Binding("TextConfig.IsStrikethrough"));
         SStrikeThroughModel.Command = viewModel.SelectStrikeThroughCommand;
         SStrikeThroughModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditStrikeThrough);
         #endregion
@@ -79,19 +79,19 @@ public partial class UITextDialog : ContentPage
         IVerticalImageView.SetBinding(IsVisibleProperty, new Binding(nameof(UITextDialogModel.TextConfig) + "." + nameof(UITextConfig.VerticalTextAlignment), converter: new VerticalAlignmentDesignerConverter(), converterParameter: EVerticalAlignment.Top));
         #endregion
         #region Height
-        EHeightModel.SetBinding(Entry.TextProperty, static (UITextDialogModel view) => view.TextConfig.Height);
+        EHeightModel.SetBinding(Entry.TextProperty, new Binding("TextConfig.Height"));
         EHeightModel.Command = viewModel.SelectHeightCommand;
         EHeightModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditHeight);
         OClearHeightModel.Command = viewModel.ClearHeightCommand;
         #endregion
         #region Width
-        EWidthModel.SetBinding(Entry.TextProperty, static (UITextDialogModel view) => view.TextConfig.Width);
+        EWidthModel.SetBinding(Entry.TextProperty, new Binding("TextConfig.Width"));
         EWidthModel.Command = viewModel.SelectWidthCommand;
         EWidthModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditWidth);
         OClearWidthModel.Command = viewModel.ClearWidthCommand;
         #endregion
         #region Margin
-        EMarginModel.SetBinding(Entry.TextProperty, static (UITextDialogModel view) => view.TextConfig.Margin);
+        EMarginModel.SetBinding(Entry.TextProperty, new Binding("TextConfig.Margin"));
         // Margin binds only Text and IsEnabled, with no select command, unlike Height and Width.
         EMarginModel.SetBinding(IsEnabledProperty, static (UITextDialogModel x) => x.CanEditMargin);
         OClearMarginModel.Command = viewModel.ClearMarginCommand;

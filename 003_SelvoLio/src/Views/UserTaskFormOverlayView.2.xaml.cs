@@ -84,7 +84,7 @@ public partial class UserTaskFormOverlayView : ContentView
         userCaption.SetBinding(Label.TextColorProperty, static (UserTaskFormOverlayViewModel vm) => vm.ColorPalette?.OnSurface, BindingMode.OneWay);
 
         var userLabel = new Label();
-        userLabel.SetBinding(Label.TextProperty, static (UserTaskFormOverlayViewModel vm) => vm.UserTask?.AffectedUserLogin);
+        userLabel.SetBinding(Label.TextProperty, new Binding("UserTask.AffectedUserLogin"));
         userLabel.SetBinding(Label.TextColorProperty, static (UserTaskFormOverlayViewModel vm) => vm.ColorPalette?.OnSurface, BindingMode.OneWay);
 
         var arrivalCaption = new Label { Text = "Arrival", FontAttributes = FontAttributes.Bold };
