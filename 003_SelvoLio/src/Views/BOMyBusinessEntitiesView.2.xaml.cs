@@ -1,4 +1,6 @@
 
+using SelvoLio.ViewModels;
+
 namespace SelvoLio.Views;
 
 public partial class BOMyBusinessEntitiesView : ContentPage

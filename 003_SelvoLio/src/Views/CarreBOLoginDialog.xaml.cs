@@ -1,5 +1,6 @@
 using SelvoLio.Converters;
 using SelvoLio.Resources.Languages;
+using SelvoLio.ViewModels;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
@@ -9,6 +10,18 @@ namespace SelvoLio.Views;
 
 public partial class CarreBOLoginDialog : ContentPage
 {
+	private Label LabelTitle;
+
+	public CarreBOLoginDialog(CarreBOLoginDialogModel viewModel, Action<bool?> callback)
+	{
+		InitializeComponent();
+		// The view model calls this callback to return the login's result.
+		viewModel.Callback = callback;
+		BindingContext = viewModel;
+		// As the hosted panel does, the view model loads once the dialog is built.
+		viewModel.Loaded();
+	}
+
 	/// <summary>
 	/// Builds the dialog in code; Resources is assigned before Content, so the implicit styles
 	/// added here apply to every control created below. The message label shows only when Message

@@ -16,8 +16,10 @@ using global::SelvoLio.ViewModels;
 namespace SelvoLio.Views
 {
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Maui.Controls.SourceGen, Version=11.0.0.0, Culture=neutral, PublicKeyToken=null", "11.0.0.0")]
+#if WINDOWS
 	[global::WinRT.WinRTExposedTypeAttribute(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_Views_CreditCartTransactionFormDialogWinRTTypeDetails))]
 	[global::WinRT.WinRTRuntimeClassNameAttribute("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]
+#endif
 	public partial class CarreTabLoginOverlayView : global::Microsoft.Maui.Controls.ContentView
 	{
 		/// <summary>

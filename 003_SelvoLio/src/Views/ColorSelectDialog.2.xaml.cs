@@ -1,14 +1,17 @@
 using Microsoft.Maui.Controls.Xaml;
+using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;
 
 public partial class ColorSelectDialog : ContentPage
 {
-    private readonly ColorSelectDialogViewModel _viewModel;
+    private readonly ColorSelectDialogModel _viewModel;
 
-    public ColorSelectDialog(ColorSelectDialogViewModel viewModel)
+    public ColorSelectDialog(ColorSelectDialogModel viewModel, Action<bool, string> callback)
     {
         _viewModel = viewModel;
+        // The view model calls this callback to return the chosen colour.
+        _viewModel.Callback = callback;
 
         BindingContext = _viewModel;
 

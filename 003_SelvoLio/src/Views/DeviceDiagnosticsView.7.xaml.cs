@@ -3,8 +3,10 @@ namespace SelvoLio.Views;
 [Microsoft.Maui.Controls.Xaml.XamlFilePath("Views\\DeviceDiagnosticsView.xaml")]
 [Microsoft.Maui.Controls.Xaml.XamlCompilation(Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Skip)]
 [System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen, Version=11.0.0.0, Culture=neutral, PublicKeyToken=null", "11.0.0.0")]
+#if WINDOWS
 [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]
 [global::WinRT.WinRTExposedType(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_Views_CreditCartTransactionFormDialogWinRTTypeDetails))]
+#endif
 public partial class DeviceDiagnosticsView : global::Microsoft.Maui.Controls.ContentPage
 {
     sealed partial class ButtonStyleBuilder

@@ -7,6 +7,13 @@ namespace SelvoLio.Views;
 
 public partial class DeviceInfoView : ContentPage
 {
+    public DeviceInfoView(DeviceInfoViewModel viewModel)
+    {
+        // The shell route builds the page through the services, which hand it its view model; the
+        // device info itself arrives later as the view model's Info query parameter.
+        BindingContext = viewModel;
+        BuildLayout();
+    }
 
     private void BuildLayout()
     {

@@ -1,3 +1,4 @@
+using Brimera.CarreWebComponents.BackOffice;
 using Brimera.CarreWebComponents.BackOffice.Products.Resources;
 using Brimera.CarreWebComponents.BackOffice.Shell;
 using Brimera.Objects.Services.ApiServices;

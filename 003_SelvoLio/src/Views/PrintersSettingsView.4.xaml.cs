@@ -1,4 +1,5 @@
 using System;
+using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;
 

@@ -1,9 +1,17 @@
+using Brimera.Objects;
 using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;
 
 public partial class RoleFormDialog : ContentPage
 {
+	public RoleFormDialog(RoleFormDialogModel viewModel, Action<bool?, Role> callback)
+	{
+		Content = CreateLayout();
+		// The view model calls this callback to return the edited role.
+		viewModel.Callback = callback;
+		BindingContext = viewModel;
+	}
 
 	private View CreateLayout()
 	{

@@ -13,14 +13,6 @@ namespace SelvoLio.Views;
 
 public partial class SettingsHomeView : ContentPage
 {
-    public SettingsHomeView (SettingsHomeViewModel vm)
-    {
-        InitializeComponent ();
-        // The view is built with its context already unset, so bindings created in
-        // InitializeComponent resolve once the view model is assigned here.
-        BindingContext = vm;
-    }
-
     private View CreateApplicationTile ()
     {
         var openApplication = new TapGestureRecognizer { NumberOfTapsRequired = 1 };

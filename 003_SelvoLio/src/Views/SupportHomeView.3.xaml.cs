@@ -107,23 +107,23 @@ namespace SelvoLio.Views {
         /// GotoAppCommand receives the tapped item.
         /// </summary>
         internal static global::Microsoft.Maui.Controls.BindingBase __SetBinding5(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
-            System.Func<global::ApplicationObject, global::System.ValueTuple<global::ApplicationObject, bool>> getter = (source => {
-                return new global::System.ValueTuple<global::ApplicationObject, bool>(source, true);
+            System.Func<global::SelvoLio.Views.ApplicationObject, global::System.ValueTuple<global::SelvoLio.Views.ApplicationObject, bool>> getter = (source => {
+                return new global::System.ValueTuple<global::SelvoLio.Views.ApplicationObject, bool>(source, true);
             });
-            System.Action<global::ApplicationObject, global::ApplicationObject> setter = null;
+            System.Action<global::SelvoLio.Views.ApplicationObject, global::SelvoLio.Views.ApplicationObject> setter = null;
             // The path list is empty because the binding targets the item itself, so no property
             // change on an ApplicationObject re-evaluates it. Only a new binding context does.
-            return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::ApplicationObject, global::ApplicationObject>(getter, setter, new global::System.Tuple<global::System.Func<global::ApplicationObject, object>, string>[] {
+            return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.Views.ApplicationObject, global::SelvoLio.Views.ApplicationObject>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.Views.ApplicationObject, object>, string>[] {
                     });
         }
         
         internal static global::Microsoft.Maui.Controls.BindingBase __SetBinding6(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
-            System.Func<global::ApplicationObject, global::System.ValueTuple<string, bool>> getter = (source => {
+            System.Func<global::SelvoLio.Views.ApplicationObject, global::System.ValueTuple<string, bool>> getter = (source => {
                 return new global::System.ValueTuple<string, bool>(source.Image, true);
             });
-            System.Action<global::ApplicationObject, string> setter = null;
-            global::Microsoft.Maui.Controls.Internals.TypedBinding<global::ApplicationObject, string> binding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::ApplicationObject, string>(getter, setter, new global::System.Tuple<global::System.Func<global::ApplicationObject, object>, string>[] {
-                        new global::System.Tuple<global::System.Func<global::ApplicationObject, object>, string>(source => source, "Image")});
+            System.Action<global::SelvoLio.Views.ApplicationObject, string> setter = null;
+            global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.Views.ApplicationObject, string> binding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.Views.ApplicationObject, string>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.Views.ApplicationObject, object>, string>[] {
+                        new global::System.Tuple<global::System.Func<global::SelvoLio.Views.ApplicationObject, object>, string>(source => source, "Image")});
             // The converter comes from the markup extension, so the Image string reaches the view
             // only after that converter turns it into an image source. Dropping this line would
             // hand a raw string to the target property.
@@ -204,11 +204,11 @@ namespace SelvoLio.Views {
             
             public static global::System.Func<global::SelvoLio.ViewModels.SupportHomeViewModel, object> GotoAppCommandSource;
             
-            public static global::System.Func<global::ApplicationObject, global::System.ValueTuple<global::ApplicationObject, bool>> ApplicationObjectGetter;
+            public static global::System.Func<global::SelvoLio.Views.ApplicationObject, global::System.ValueTuple<global::SelvoLio.Views.ApplicationObject, bool>> ApplicationObjectGetter;
             
-            public static global::System.Func<global::ApplicationObject, global::System.ValueTuple<string, bool>> ImageGetter;
+            public static global::System.Func<global::SelvoLio.Views.ApplicationObject, global::System.ValueTuple<string, bool>> ImageGetter;
             
-            public static global::System.Func<global::ApplicationObject, object> ImagePathSource;
+            public static global::System.Func<global::SelvoLio.Views.ApplicationObject, object> ImagePathSource;
             
             /// <summary>
             /// Gives direct access to an element's private transientNamescope field without

@@ -1,12 +1,13 @@
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Graphics;
+using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;
 
 public partial class TimeTrackerConfigSettingsView : ContentPage
 {
-    public TimeTrackerConfigSettingsView(TimeTrackerConfigSettingsVM viewModel)
+    public TimeTrackerConfigSettingsView(TimeTrackerConfigSettingsViewModel viewModel)
     {
         InitializeComponent();
         BindingContext = viewModel;

@@ -1,4 +1,5 @@
 using Microsoft.Maui.Controls;
+using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views;
 

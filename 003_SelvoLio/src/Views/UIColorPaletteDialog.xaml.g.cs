@@ -16,8 +16,10 @@ using SelvoLio.ViewModels;
 [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen, Version=11.0.0.0, Culture=neutral, PublicKeyToken=null", "11.0.0.0")]
 [global::Microsoft.Maui.Controls.Xaml.XamlFilePath("Views\\Kiosk\\Admin\\Config\\UIColorPaletteDialog.xaml")]
 [global::Microsoft.Maui.Controls.Xaml.XamlCompilation(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Skip)]
+#if WINDOWS
 [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]
 [global::WinRT.WinRTExposedType(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_Views_CreditCartTransactionFormDialogWinRTTypeDetails))]
+#endif
 public partial class UIColorPaletteDialog : global::Microsoft.Maui.Controls.ContentPage
 {
 	[global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]

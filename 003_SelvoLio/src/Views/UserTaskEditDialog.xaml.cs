@@ -1,4 +1,5 @@
 using Brimera.Objects;
+using Label = Microsoft.Maui.Controls.Label;
 using SelvoLio.Behaviors;
 using SelvoLio.Resources.Languages;
 using SelvoLio.ViewModels;

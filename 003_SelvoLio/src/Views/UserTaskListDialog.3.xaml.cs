@@ -1,6 +1,7 @@
 using SelvoLio.Behaviors;
 using SelvoLio.ViewModels;
 using Brimera.Objects;
+using Label = Microsoft.Maui.Controls.Label;
 
 namespace SelvoLio.Views;
 

@@ -193,6 +193,7 @@ public partial class WebViewView : ContentPage
     /// </summary>
     private void SetupNativeFileBridge()
     {
+#if WINDOWS
         if (_IsNativeFileBridgeInitialized)
         {
             return;
@@ -221,8 +222,10 @@ public partial class WebViewView : ContentPage
                 };
             }
         }
+#endif
     }
 
+#if WINDOWS
     /// <summary>
     /// Handle WebMessageReceived event from WebView2 on Windows.
     /// </summary>
@@ -234,6 +237,7 @@ public partial class WebViewView : ContentPage
             FireAndForget.Forget(HandleNativeFileMessage(message), nameof(OnWindowsWebMessageReceived));
         }
     }
+#endif
     
     private static void HandleVoiceMessage(bool on)
     {

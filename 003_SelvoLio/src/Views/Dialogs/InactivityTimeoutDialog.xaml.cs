@@ -11,5 +11,8 @@ public partial class InactivityTimeoutDialog : Popup
     {
         // Must run first; loads the XAML and creates its named elements.
         InitializeComponent();
+
+        // Modal behavior: never close by tapping outside.
+        CanBeDismissedByTappingOutsideOfPopup = false;
     }
 }
