@@ -2,6 +2,7 @@ using SelvoLio.ViewModels;
 using Brimera.Objects;
 using CommunityToolkit.Maui.Markup;
 using static CommunityToolkit.Maui.Markup.GridRowsColumns;
+using Label = Microsoft.Maui.Controls.Label;
 
 namespace SelvoLio.Views;
 

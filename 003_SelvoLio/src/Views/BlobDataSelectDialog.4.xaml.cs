@@ -2,6 +2,7 @@ using Brimera.Objects;
 using SelvoLio.ViewModels;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
+using Label = Microsoft.Maui.Controls.Label;
 
 namespace SelvoLio.Views;
 

@@ -5,6 +5,7 @@ using CommunityToolkit.Maui.Markup;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Microsoft.Maui.Layouts;
 using static CommunityToolkit.Maui.Markup.GridRowsColumns;
+using Label = Microsoft.Maui.Controls.Label;
 
 namespace SelvoLio.Views;
 

@@ -4,6 +4,7 @@ using CommunityToolkit.Maui;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.ApplicationModel;
+using Label = Microsoft.Maui.Controls.Label;
 
 
 namespace SelvoLio.Views;

@@ -11,6 +11,7 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using Newtonsoft.Json;
+using Label = Microsoft.Maui.Controls.Label;
 
 namespace SelvoLio.Views
 {

@@ -17,6 +17,8 @@ using Microsoft.Maui.Controls.Internals;
 using MudBlazor;
 using System.Text.Json;
 using static System.Net.Mime.MediaTypeNames;
+using Label = Microsoft.Maui.Controls.Label;
+using Page = Microsoft.Maui.Controls.Page;
 
 namespace SelvoLio.Views
 {

@@ -6,6 +6,7 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.PlatformConfiguration.WindowsSpecific;
 using SelvoLio.ViewModels;
+using Application = Microsoft.Maui.Controls.Application;
 
 namespace SelvoLio.Views;
 

@@ -1,6 +1,7 @@
 using SelvoLio.ViewModels;
 using Brimera.Objects;
 using Microsoft.Maui.Controls;
+using Label = Microsoft.Maui.Controls.Label;
 
 namespace SelvoLio.Views
 {

@@ -1,5 +1,6 @@
 using Brimera.Objects;
 using SelvoLio.ViewModels;
+using Label = Microsoft.Maui.Controls.Label;
 
 namespace SelvoLio.Views;
 

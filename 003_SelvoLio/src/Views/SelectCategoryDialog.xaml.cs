@@ -1,6 +1,7 @@
 using Brimera.Objects;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
+using Label = Microsoft.Maui.Controls.Label;
 
 namespace SelvoLio.Views;
 

@@ -4,6 +4,8 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.IO.Compression;
 using Microsoft.Maui.Controls.Internals;
+using Color = Microsoft.Maui.Graphics.Color;
+using Page = Microsoft.Maui.Controls.Page;
 
 namespace SelvoLio.Views;
 

@@ -6,6 +6,7 @@ using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using MudBlazor;
 using Brimera.ZalneRex.Agent.Contracts;
+using Color = Microsoft.Maui.Graphics.Color;
 namespace SelvoLio.Views;
 public partial class TimeTrackingUserHomeView : ContentPage
 {

@@ -2,6 +2,7 @@ using SelvoLio.Services;
 using SelvoLio.ViewModels;
 using System.Diagnostics;
 using System.Net.NetworkInformation;
+using Switch = Microsoft.Maui.Controls.Switch;
 
 namespace SelvoLio.Views
 {

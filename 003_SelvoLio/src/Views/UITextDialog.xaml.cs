@@ -2,6 +2,7 @@ using System.Globalization;
 using Brimera.Objects;
 using Brimera.Objects.UIConfig;
 using SelvoLio.ViewModels;
+using Label = Microsoft.Maui.Controls.Label;
 
 
 namespace SelvoLio.Views;

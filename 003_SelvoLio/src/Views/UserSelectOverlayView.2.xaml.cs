@@ -7,6 +7,7 @@ using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Media;
 using Plugin.Maui.Biometric;
 using System.Diagnostics;
+using Switch = Microsoft.Maui.Controls.Switch;
 
 namespace SelvoLio.Views
 {

@@ -1,3 +1,4 @@
+using Label = Microsoft.Maui.Controls.Label;
 namespace SelvoLio.Views;
 
 using Brimera.Objects;

@@ -7,6 +7,7 @@ using SelvoLio.ViewModels;
 using Microsoft.Extensions.Logging;
 
 using MudBlazor;
+using Page = Microsoft.Maui.Controls.Page;
 
 namespace SelvoLio.Views;
 
