@@ -165,8 +165,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         await CallApiAsync(() => _CustomerService.GetCustomerByAccountNumberAsync(code),
             "LinkScannedCustomerAsync",
             data => customer = data,
-            (message, _) => error = message,
-            showError: true);
+            (message, _) => error = message);
 
         // A customer with a blank Login counts as unknown. The API error text, when there is one,
         // takes priority over the generic message.
@@ -646,7 +645,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         pim.IsUnavailable = false;
     }
 
-    internal virtual async Task RefreshStockProperties(bool fresh)
+    internal virtual async Task RefreshStockProperties(bool fresh = false)
     {
         // The TotalQuantity notification is queued on the main thread and is not awaited before
         // the stock update.
