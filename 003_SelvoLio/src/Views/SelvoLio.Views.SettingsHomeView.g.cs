@@ -81,19 +81,19 @@ namespace SelvoLio.Views {
         }
         
         internal static global::Microsoft.Maui.Controls.BindingBase __TBinding_Views_Settings_SettingsHomeView_xaml_6(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
-            return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::ApplicationObject, global::ApplicationObject>(
-                        (global::ApplicationObject source) => (source, true),
+            return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.Views.ApplicationObject, global::SelvoLio.Views.ApplicationObject>(
+                        (global::SelvoLio.Views.ApplicationObject source) => (source, true),
                         null,
-                        new global::System.Tuple<global::System.Func<global::ApplicationObject, object>, string>[0]);
+                        new global::System.Tuple<global::System.Func<global::SelvoLio.Views.ApplicationObject, object>, string>[0]);
             
         }
         
         internal static global::Microsoft.Maui.Controls.BindingBase __TBinding_Views_Settings_SettingsHomeView_xaml_7(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
-            return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::ApplicationObject, string>(
-                        (global::ApplicationObject source) => (source.Image, true),
+            return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.Views.ApplicationObject, string>(
+                        (global::SelvoLio.Views.ApplicationObject source) => (source.Image, true),
                         null,
-                        new global::System.Tuple<global::System.Func<global::ApplicationObject, object>, string>[] {
-                            new global::System.Tuple<global::System.Func<global::ApplicationObject, object>, string>((global::ApplicationObject source) => source, "Image")
+                        new global::System.Tuple<global::System.Func<global::SelvoLio.Views.ApplicationObject, object>, string>[] {
+                            new global::System.Tuple<global::System.Func<global::SelvoLio.Views.ApplicationObject, object>, string>((global::SelvoLio.Views.ApplicationObject source) => source, "Image")
                         }) {
                         Converter = extension.Converter,
                     };
