@@ -307,15 +307,15 @@ public partial class ScanCounterView : ContentPage
         var parentSource = new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ScanCounterViewModel));
 
         var removeLineItem = new SwipeItem { Text = "X" };
-        removeLineItem.SetBinding(MenuItem.CommandProperty, static (ScanCounterViewModel vm) => vm.RemoveLineCommand, source: parentSource);
+        removeLineItem.SetBinding(MenuItem.CommandProperty, new Binding(nameof(ScanCounterViewModel.RemoveLineCommand), source: parentSource));
         removeLineItem.SetBinding(MenuItem.CommandParameterProperty, static (ScanItemModel item) => item);
 
         var removeOneButton = new Button { Text = "-" };
-        removeOneButton.SetBinding(Button.CommandProperty, static (ScanCounterViewModel vm) => vm.RemoveOneQuantityCommand, source: parentSource);
+        removeOneButton.SetBinding(Button.CommandProperty, new Binding(nameof(ScanCounterViewModel.RemoveOneQuantityCommand), source: parentSource));
         removeOneButton.SetBinding(Button.CommandParameterProperty, static (ScanItemModel item) => item);
 
         var addOneButton = new Button { Text = "+" };
-        addOneButton.SetBinding(Button.CommandProperty, static (ScanCounterViewModel vm) => vm.AddOneQuantityCommand, source: parentSource);
+        addOneButton.SetBinding(Button.CommandProperty, new Binding(nameof(ScanCounterViewModel.AddOneQuantityCommand), source: parentSource));
         addOneButton.SetBinding(Button.CommandParameterProperty, static (ScanItemModel item) => item);
 
         var row = new Grid

@@ -23,8 +23,8 @@ public partial class UserTaskHistoryView : ContentPage
             var exportButton = new Button { Text = "PDF" };
             exportButton.SetBinding(
                 Button.CommandProperty,
-                static (UserTaskHistoryViewModel viewModel) => viewModel.ExportPDFOfDateCommand,
-                source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(UserTaskHistoryViewModel)));
+                new Binding(nameof(UserTaskHistoryViewModel.ExportPDFOfDateCommand),
+                source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(UserTaskHistoryViewModel))));
             // The group's date is passed so the shared command knows which day to export.
             exportButton.SetBinding(Button.CommandParameterProperty, static (UserTaskGroupByDate group) => group.GroupDate);
 

@@ -18,7 +18,7 @@ public partial class UserTaskListDialog
             var editTap = new TapGestureRecognizer();
             // Source is the captured view model, not the row's task, because the command lives on
             // the dialog model rather than on UserTask.
-            editTap.SetBinding(TapGestureRecognizer.CommandProperty, static (UserTaskListDialogModel m) => m.ShowUserTaskEditCommand, source: vm);
+            editTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(UserTaskListDialogModel.ShowUserTaskEditCommand), source: vm));
             // Passes the tapped row's own task as the command argument.
             editTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, static (UserTask t) => t);
 
