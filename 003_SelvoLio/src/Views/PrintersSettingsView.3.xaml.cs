@@ -44,15 +44,13 @@ namespace SelvoLio.Views
             new Binding(nameof(PrintersSettingsViewModel.SelectBluetoothPrinterNameCommand));
 
         internal static BindingBase CreateBluetoothPrinterNameBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.BluetoothPrinterName,
-                setter: static (vm, value) => vm.BluetoothPrinterName = value);
+            new Binding(nameof(PrintersSettingsViewModel.BluetoothPrinterName));
 
         internal static BindingBase CreateTestBluetoothPrinterCommandBinding() =>
             new Binding(nameof(PrintersSettingsViewModel.TestBluetoothPrinterCommand));
 
         internal static BindingBase CreateIsBusyBinding() =>
-            Binding.Create(static (PrintersSettingsViewModel vm) => vm.IsBusy,
-                setter: static (vm, value) => vm.IsBusy = value);
+            new Binding(nameof(PrintersSettingsViewModel.IsBusy));
 
         internal static BindingBase CreateBusyMessageBinding() =>
             new Binding(nameof(PrintersSettingsViewModel.BusyMessage));

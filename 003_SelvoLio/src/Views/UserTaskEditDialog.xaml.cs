@@ -17,7 +17,7 @@ public partial class UserTaskEditDialog : ContentPage
 
     private void InitializeComponent()
     {
-        SetBinding(TitleProperty, "Title");
+        this.SetBinding(TitleProperty, "Title");
         this.SetAppTheme<object>(BackgroundColorProperty, FindResource("OpacityLight"), FindResource("OpacityDark"));
         Shell.SetNavBarIsVisible(this, false);
 
