@@ -968,7 +968,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 	[RelayCommand]
 	private async Task CancelOrder()
 	{
-		bool? cancelOrder = await ViewModelService.ShowKioskCancelConfirmationOverlayAsync(KioskContext, KioskAppearanceConfig);
+		bool? cancelOrder = await ViewModelService.ShowKioskCancelConfirmationOverlayAsync(KioskContext, KioskAppearanceConfig, EConfirmationScenario.CancelOrder);
 
 		if (cancelOrder == true)
 		{

@@ -91,11 +91,8 @@ public class OpenCashFundWorkflow : BaseBusinessWorkFlow
                 // Rounds to cents with midpoint away from zero, so 12.345 is sent as 12.35.
                 FireAndForget.Forget(Confirm(api, Math.Round((decimal)value.Value, 2, MidpointRounding.AwayFromZero), callback), callback);
             },
-            limitedTo0: false,
-            componentToUpdate: null,
             initialValue: initialValue,
-            allowDecimals: true,
-            useCloseButton: false);
+            withDecimalChar: true);
     }
 
     private async Task Confirm(CashFundApiService api, decimal amount, Action<bool?> callback)

@@ -148,9 +148,9 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // Tarif par quantité (`PricingPerQty`).
         PricingPerQtyRule? qtyPricingRule = null;
         // Quantity pricing runs after every manual or scanned price, so a matching rule can
-        // override them. The rule found comes back through the ref argument so the toast can show
+        // override them. The rule found comes back through the out argument so the toast can show
         // its range.
-        unitPrice = QuantityPricing.Resolve(product, qtyToWrite, unitPrice, ref qtyPricingRule);
+        unitPrice = QuantityPricing.Resolve(product, qtyToWrite, unitPrice, out qtyPricingRule);
         if (qtyPricingRule is not null)
         {
             FireAndForget.Forget(ViewModelService.ShowToastAsync(

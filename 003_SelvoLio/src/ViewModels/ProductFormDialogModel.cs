@@ -1042,7 +1042,7 @@ namespace SelvoLio.ViewModels
                         }
                         RecomputeAdjectivesCategories();
                     }
-                }, null, 10);
+                }, 10);
         }
         #endregion
 
@@ -1076,7 +1076,7 @@ namespace SelvoLio.ViewModels
                         }
                         RecomputeAdjectivesCategories();
                     }
-                }, null, 10);
+                }, 10);
         }
         #endregion
 
@@ -1110,7 +1110,7 @@ namespace SelvoLio.ViewModels
                         }
                         RecomputeAdjectivesCategories();
                     }
-                }, null, 10);
+                }, 10);
         }
         #endregion
 

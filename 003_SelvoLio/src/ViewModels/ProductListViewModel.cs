@@ -1139,7 +1139,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
            (errorMessage, error) =>
            {
                // Lets the user retry a failed update.
-               this.ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, isVisiblyBusyScreen: false, action: dialogResult =>
+               this.ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, dialogResult =>
                {
                    if (dialogResult.GetValueOrDefault())
                    {
@@ -1200,7 +1200,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                     return;
                 }
                 // Product ids are taken from the list snapshot captured before the dialog opened.
-                var updateProductRequest = new UpdateProductRequest(selectedProducts.Select(it => it.ProductId),
+                var updateProductRequest = new UpdateProductRequest(selectedProducts.Select(it => it.ProductId).ToList(),
                     this.UpdatablePropertyName.Value,
                     this.UpdatablePropertyValue.Value);
 

@@ -58,9 +58,7 @@ public partial class ProductModifierPageListViewModel : BaseBusinessPageViewMode
             new Dictionary<string, object>
             {
                 [nameof(ProductPage)] = productPage
-            },
-            addInSheelNavigation: true
-            );
+            });
     }
 
     /// <summary>

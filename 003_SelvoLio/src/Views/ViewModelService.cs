@@ -245,9 +245,9 @@ public class ViewModelService : CommonDialogService
 
     public Task OpenCashCounterScannerAsync(CashCounterViewModel viewModel)
     {
-        // This always pushes a native page with onScan set, and skips the launcher routing that
+        // This always pushes a native page with startScanner set, and skips the launcher routing that
         // GotoAsync would apply.
-        return Shell.Current.Navigation.PushAsync(new CashCounterView(viewModel, onScan: true));
+        return Shell.Current.Navigation.PushAsync(new CashCounterView(viewModel, startScanner: true));
     }
 
     /// <summary>Préparation BO par BlazorHostSession, puis navigation
@@ -782,7 +782,7 @@ public class ViewModelService : CommonDialogService
 
         // The XAML dialog gets the raw callback, with no hosted close around it.
         var viewModel = new UIColorPaletteDialogModel(this, title, colorPalette, callback, allowManualColorEdit);
-        return OpenDialogAsync(new UIColorPaletteDialog(viewModel));
+        return OpenDialogAsync(new UIColorPaletteDialog { BindingContext = viewModel });
     }
 
     public Task ShowUserSelectOverlayAsync(UserSelectOptions options, Action<bool?, User?> callback, ColorPalette? colorPalette = null)
