@@ -58,8 +58,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         if (preview == null) return null;
 
         // The preview lists at most 30 rows.
-        string previewReport = OpenCustomerOrderBatchReport.BuildPreview(action, preview, 30,
-            annulation: action == "ANNULER");
+        string previewReport = OpenCustomerOrderBatchReport.BuildPreview(action, preview, 30);
         // If no line is accepted, there is nothing to confirm and nothing is executed.
         if (!preview.Any(line => line.Accepted))
         {
@@ -107,7 +106,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // The done set is empty because this path is only reached when no one-by-one order was
         // accepted.
         string finalReport = OpenCustomerOrderBatchReport.BuildFinal(action, preview, lines, new HashSet<Guid>(),
-            maxRows: 30, completedAnnulation: true);
+            maxDetail: 30);
         if (finalReport != null)
         {
             await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, Tr("COMPTE RENDU : ", "REPORT: ") + action, finalReport);
@@ -305,7 +304,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                     "ANNULATION AVEC ACOMPTE OU RÈGLEMENT : OUVRIR LA COMMANDE POUR L'ANNULER.",
                     "CANCELLATION WITH DEPOSIT OR PAYMENT: OPEN THE ORDER TO CANCEL IT."),
                     confirmButtonText: Tr("OUVRIR", "OPEN"), cancelButtonText: Tr("ARRÊTER", "STOP"),
-                    color: PosAppearanceConfig?.General?.Palette);
+                    colorPalette: PosAppearanceConfig?.General?.Palette);
                 if (!go.GetValueOrDefault()) break;
 
                 // Ouvre la commande sur l'écran d'encaissement
@@ -408,7 +407,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // _Chain is cleared before the report is awaited, so no resume or stop can act on this
         // chain while the report is shown.
         _Chain = null;
-        string report = OpenCustomerOrderBatchReport.BuildFinal(chain.Action, chain.Preview, chain.Lines, chain.Done, maxRows: 30, completedAnnulation: true);
+        string report = OpenCustomerOrderBatchReport.BuildFinal(chain.Action, chain.Preview, chain.Lines, chain.Done, maxDetail: 30);
         if (report != null)
         {
             await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, Tr("COMPTE RENDU : ", "REPORT: ") + chain.Action, report);
@@ -472,7 +471,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         await ViewModelService.ShowToastAsync(percent == 0
             ? (french ? "REMISE RETIRÉE" : "DISCOUNT REMOVED")
             : (french ? $"REMISE {percent:0.##} % : {SystemConfig.FormatAmount(before)} - {SystemConfig.FormatAmount(before - result.TotalDue)} = {SystemConfig.FormatAmount(result.TotalDue)}"
-                      : $"DISCOUNT {percent:0.##} %: {SystemConfig.FormatAmount(before)} - {SystemConfig.FormatAmount(before - result.TotalDue)} = {SystemConfig.FormatAmount(result.TotalDue)}"), duration: 5000);
+                      : $"DISCOUNT {percent:0.##} %: {SystemConfig.FormatAmount(before)} - {SystemConfig.FormatAmount(before - result.TotalDue)} = {SystemConfig.FormatAmount(result.TotalDue)}"), durationMs: 5000);
     }
 
     /// <summary>Offrir la note : commande en ligne avec des lignes</summary>
@@ -507,7 +506,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             if (reason == null) return;
         }
         else if (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, title, message,
-            confirmButtonText: AppRes.Yes, cancelButtonText: AppRes.No, color: PosAppearanceConfig.General.Palette) != true) return;
+            confirmButtonText: AppRes.Yes, cancelButtonText: AppRes.No, colorPalette: PosAppearanceConfig.General.Palette) != true) return;
 
         var request = new FreeSalesOrderRequest()
         {

@@ -245,9 +245,9 @@ public class ViewModelService : CommonDialogService
 
     public Task OpenCashCounterScannerAsync(CashCounterViewModel viewModel)
     {
-        // This always pushes a native page with onScan set, and skips the launcher routing that
+        // This always pushes a native page with startScanner set, and skips the launcher routing that
         // GotoAsync would apply.
-        return Shell.Current.Navigation.PushAsync(new CashCounterView(viewModel, onScan: true));
+        return Shell.Current.Navigation.PushAsync(new CashCounterView(viewModel, startScanner: true));
     }
 
     /// <summary>Préparation BO par BlazorHostSession, puis navigation
@@ -782,7 +782,7 @@ public class ViewModelService : CommonDialogService
 
         // The XAML dialog gets the raw callback, with no hosted close around it.
         var viewModel = new UIColorPaletteDialogModel(this, title, colorPalette, callback, allowManualColorEdit);
-        return OpenDialogAsync(new UIColorPaletteDialog(viewModel));
+        return OpenDialogAsync(new UIColorPaletteDialog { BindingContext = viewModel });
     }
 
     public Task ShowUserSelectOverlayAsync(UserSelectOptions options, Action<bool?, User?> callback, ColorPalette? colorPalette = null)
@@ -1367,6 +1367,29 @@ public class ViewModelService : CommonDialogService
     {
         var viewModel = new LicenceObjectDialogModel(this, title);
         return OpenDialogAsync(new LicenceObjectDialog(viewModel, callback));
+    }
+
+    // The machine, profile and sub-category form pages take no arguments: the view-model, its
+    // callback set and loaded, is given as their binding context.
+    public Task ShowMachineConfigDialog(string title, PosMachine posMachine, bool isNew, Action<bool?, PosMachine> onClose)
+    {
+        var viewModel = new MachineConfigFormDialogModel(this, title, posMachine, isNew) { Callback = onClose };
+        viewModel.Loaded();
+        return OpenDialogAsync(new MachineConfigFormDialog { BindingContext = viewModel });
+    }
+
+    public Task ShowPosMachineProfilFormDialog(string title, PosMachineProfil posMachineProfil, Action<bool?, PosMachineProfil> callback)
+    {
+        var viewModel = new PosMachineProfilFormDialogModel(this, title, posMachineProfil) { Callback = callback };
+        viewModel.Loaded();
+        return OpenDialogAsync(new PosMachineProfilFormDialog { BindingContext = viewModel });
+    }
+
+    public Task ShowSubCategoryFormDialog(string title, string message, ProductSubCategory subCategory, bool isEditionMode, Action<bool?, ProductSubCategory> callback)
+    {
+        var viewModel = new ProductSubCategoryFormDialogModel(this, this, BlobDataService, title, message, subCategory, isEditionMode) { Callback = callback };
+        viewModel.Loaded();
+        return OpenDialogAsync(new ProductSubCategoryFormDialog { BindingContext = viewModel });
     }
 
     public Task ShowEntryProductDialog(string title, string? initialValue, Action<bool?, List<Product>> callback
