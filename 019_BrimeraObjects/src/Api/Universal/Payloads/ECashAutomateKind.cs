@@ -7,5 +7,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
         /// </summary>
         EspAuto = 0,
         PayDesk = 1,
+        CashAutomateKindPayDesk = PayDesk,
+        CashAutomateKindBillAcceptor = EspAuto,
     }
 }
