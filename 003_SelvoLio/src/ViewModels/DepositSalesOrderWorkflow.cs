@@ -242,14 +242,14 @@ public sealed class DepositSalesOrderWorkflow : BaseBusinessWorkFlow
     private async Task<bool> PrepareAsync()
     {
         if (!await _Page.PrepareDepositCustomerAsync(_Order)) return false;
-        CustomerOrderInput? customer = await CustomerOrderInputs.AskAsync(ViewModelService, Title, _Order.SalesOrder);
+        CustomerOrderInput? customer = await CustomerOrderInputs.AskAsync(ViewModelService, Title, _Order.SalesOrder, string.IsNullOrWhiteSpace(_Order.SalesOrder.CustomerLogin));
         if (customer == null) return false;
         _Request.PlanificationDate = customer.PlanificationDate;
         _Request.OrderInformation = customer.Information;
         _Request.CustomerComment = customer.Comment;
         while (true)
         {
-            double? answer = await ViewModelService.AskNumberAsync(French ? "Montant de l'acompte" : "Deposit amount", (French ? "Reste à payer" : "Remaining due") + " : " + SystemConfig.FormatAmount(_Order.SalesOrder.TotalRemainDue));
+            double? answer = await ViewModelService.AskNumberAsync(French ? "Montant de l'acompte" : "Deposit amount", (French ? "Reste à payer" : "Remaining due") + " : " + SystemConfig.FormatAmount(_Order.SalesOrder.TotalRemainDue), null);
             if (!answer.HasValue) return false;
             // Round-tripping the double through its "R" text gives the decimal the cashier typed,
             // e.g. 12.3 stays 12.3 rather than picking up binary noise.

@@ -412,7 +412,7 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
                 ConfirmRetry(
                     AppRes.ConfirmRetry,
                     errorMessage,
-                    error,
+                    error, false,
                    (result) =>
                     {
                         // Relancer l'opération si l'utilisateur clique sur "Oui"
@@ -423,7 +423,7 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
                             RefreshUserTasks();
                         }
                     });
-            }, isBusy: true, message: AppRes.Loading);
+            }, isBusy: true, busyMessage: AppRes.Loading);
     }
 
     #endregion

@@ -77,7 +77,7 @@ public class OpenCashFundWorkflow : BaseBusinessWorkFlow
     {
         ViewModelService.ShowNumericOverlayAsync(
             title: "FOND DE CAISSE D'OUVERTURE",
-            info: message ?? "Montant des espèces dans le tiroir",
+            message: message ?? "Montant des espèces dans le tiroir",
             callback: (dialogResult, value) =>
             {
                 if (!dialogResult.GetValueOrDefault()) { CancelStep(callback); return; }
@@ -91,11 +91,8 @@ public class OpenCashFundWorkflow : BaseBusinessWorkFlow
                 // Rounds to cents with midpoint away from zero, so 12.345 is sent as 12.35.
                 FireAndForget.Forget(Confirm(api, Math.Round((decimal)value.Value, 2, MidpointRounding.AwayFromZero), callback), callback);
             },
-            limitedTo0: false,
-            componentToUpdate: null,
             initialValue: initialValue,
-            allowDecimals: true,
-            useCloseButton: false);
+            withDecimalChar: true);
     }
 
     private async Task Confirm(CashFundApiService api, decimal amount, Action<bool?> callback)
