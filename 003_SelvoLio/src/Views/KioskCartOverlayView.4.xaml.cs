@@ -1,3 +1,4 @@
+using Brimera.Objects;
 using Brimera.Objects.UIConfig;
 using SelvoLio;
 using SelvoLio.Services;

@@ -9,20 +9,20 @@ public partial class CartTabContent : ScrollView
 	{
 		this.InitializeComponent();
 
-		// Bindings are compiled lambda paths, so they resolve against KioskConfigDialogModel and
+		// Bindings are paths by name on KioskConfigDialogModel, so they resolve against it and
 		// take effect only when the tab's BindingContext is that model.
 		KioskCartBackButtonBorderConfigButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
-		// If any link in the null-conditional chain is null, the parameter becomes null and the
+		// If any link in the path is null, the parameter becomes null and the
 		// editor receives nothing to edit.
-		KioskCartBackButtonBorderConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Border);
+		KioskCartBackButtonBorderConfigButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Cart.BackButton.Border");
 
 		// Only the parameter is bound here; this button's command is not set in this constructor.
-		KioskCartBackButtonConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton);
+		KioskCartBackButtonConfigButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Cart.BackButton");
 
 		KioskCartBackButtonImageConfigButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
-		KioskCartBackButtonImageConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Image);
+		KioskCartBackButtonImageConfigButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Cart.BackButton.Image");
 
 		KioskCartBackButtonTextConfigButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
-		KioskCartBackButtonTextConfigButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel d) => d.KioskAppearanceConfig?.Cart?.BackButton?.Text);
+		KioskCartBackButtonTextConfigButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Cart.BackButton.Text");
 	}
 }

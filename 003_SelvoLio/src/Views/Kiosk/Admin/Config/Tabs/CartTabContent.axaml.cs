@@ -8,7 +8,7 @@ public partial class CartTabContent
     : ScrollView
 {
     /// <summary>
-    /// Every binding in these sections uses a typed lambda over KioskConfigDialogModel, so the
+    /// Every binding in these sections is a path by name on KioskConfigDialogModel, so the
     /// inherited BindingContext must be that model, or the controls show nothing.
     /// </summary>
     private View CreateCartBorderSection()
@@ -17,17 +17,17 @@ public partial class CartTabContent
         borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         // The parameter is the Border object itself, so the opened border editor works on the same
         // instance that the preview and the capacity picker show.
-        borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Border, BindingMode.TwoWay);
+        borderButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Cart.Border", BindingMode.TwoWay);
 
         var borderPreview = new ContentView();
         // The preview's BindingContext becomes the Border object itself, so its content binds
         // relative to the border and follows when Cart.Border is replaced on the model.
-        borderPreview.SetBinding(BindableObject.BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Border, BindingMode.TwoWay);
+        borderPreview.SetBinding(BindableObject.BindingContextProperty, "KioskAppearanceConfig.Cart.Border", BindingMode.TwoWay);
 
         var capacityPicker = new Picker();
         // A two-way binding writes the picked value straight into Cart.Border.Capacity on the
         // model.
-        capacityPicker.SetBinding(Picker.SelectedItemProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Border.Capacity, BindingMode.TwoWay);
+        capacityPicker.SetBinding(Picker.SelectedItemProperty, "KioskAppearanceConfig.Cart.Border.Capacity", BindingMode.TwoWay);
 
         return new VerticalStackLayout
         {
@@ -41,17 +41,17 @@ public partial class CartTabContent
         titleButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 
         var titleColorEntry = new Entry();
-        titleColorEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Title.ForeColor, BindingMode.TwoWay);
+        titleColorEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Cart.Title.ForeColor", BindingMode.TwoWay);
 
         // The Title object is the parameter, so the shared text-configuration command knows which
         // label it is editing. The colour, name and text entries edit that same object.
-        titleButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Title, BindingMode.TwoWay);
+        titleButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Cart.Title", BindingMode.TwoWay);
 
         var titleNameEntry = new Entry();
-        titleNameEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Title.ConfigName, BindingMode.TwoWay);
+        titleNameEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Cart.Title.ConfigName", BindingMode.TwoWay);
 
         var titleTextEntry = new Entry();
-        titleTextEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Title.Text, BindingMode.TwoWay);
+        titleTextEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Cart.Title.Text", BindingMode.TwoWay);
 
         // Tapping the text entry runs the same command as the title button.
         var titleEditTap = new TapGestureRecognizer();
@@ -70,17 +70,17 @@ public partial class CartTabContent
         priceButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 
         var priceColorEntry = new Entry();
-        priceColorEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Price.ForeColor, BindingMode.TwoWay);
+        priceColorEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Cart.Price.ForeColor", BindingMode.TwoWay);
 
         // The Price object is the parameter here, so the shared command edits the price label and
         // not the title.
-        priceButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Price, BindingMode.TwoWay);
+        priceButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Cart.Price", BindingMode.TwoWay);
 
         var priceNameEntry = new Entry();
-        priceNameEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Price.ConfigName, BindingMode.TwoWay);
+        priceNameEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Cart.Price.ConfigName", BindingMode.TwoWay);
 
         var priceTextEntry = new Entry();
-        priceTextEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Price.Text, BindingMode.TwoWay);
+        priceTextEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Cart.Price.Text", BindingMode.TwoWay);
 
         return new VerticalStackLayout
         {
@@ -94,7 +94,7 @@ public partial class CartTabContent
         qtyButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
 
         var qtyColorEntry = new Entry();
-        qtyColorEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.Cart.Qty.ForeColor, BindingMode.TwoWay);
+        qtyColorEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Cart.Qty.ForeColor", BindingMode.TwoWay);
 
         return new VerticalStackLayout
         {

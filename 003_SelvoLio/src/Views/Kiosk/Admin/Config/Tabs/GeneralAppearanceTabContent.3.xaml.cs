@@ -7,7 +7,7 @@ public partial class GeneralAppearanceTabContent : ScrollView
 {
 
     /// <summary>
-    /// Static lambdas in SetBinding resolve against the inherited BindingContext, which must be a
+    /// Bindings by path resolve against the inherited BindingContext, which must be a
     /// KioskConfigDialogModel.
     /// </summary>
     private View CreateGeneralBorderSection()
@@ -16,13 +16,13 @@ public partial class GeneralAppearanceTabContent : ScrollView
         borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         // The parameter hands the editor the general border object rather than the OK button
         // border; the same command is reused in the OK button section with a different parameter.
-        borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Border);
+        borderButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.General.Border");
 
         var borderPreview = new ContentView();
         // Rebinding BindingContext makes the preview's own bindings resolve against the border
         // config object instead of the dialog view model, so its inner paths start from the
         // border.
-        borderPreview.SetBinding(BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Border);
+        borderPreview.SetBinding(BindingContextProperty, "KioskAppearanceConfig.General.Border");
 
         // Every value of UIBorderCapacity is listed, so the picker follows the enum whenever
         // members are added or removed.
@@ -30,7 +30,7 @@ public partial class GeneralAppearanceTabContent : ScrollView
         {
             ItemsSource = Enum.GetValues<UIBorderCapacity>()
         };
-        capacityPicker.SetBinding(Picker.SelectedItemProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Border.Capacity);
+        capacityPicker.SetBinding(Picker.SelectedItemProperty, "KioskAppearanceConfig.General.Border.Capacity");
 
         return new VerticalStackLayout
         {
@@ -41,20 +41,20 @@ public partial class GeneralAppearanceTabContent : ScrollView
     private View CreateGeneralTextSection()
     {
         var nameLabel = new Label();
-        nameLabel.SetBinding(Label.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Text.ConfigName);
+        nameLabel.SetBinding(Label.TextProperty, "KioskAppearanceConfig.General.Text.ConfigName");
         // The label previews the configured size through FontSizeOrDefault, so it still gets a
         // size when no explicit one is set.
-        nameLabel.SetBinding(Label.FontSizeProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Text.FontSizeOrDefault);
+        nameLabel.SetBinding(Label.FontSizeProperty, "KioskAppearanceConfig.General.Text.FontSizeOrDefault");
 
         var textButton = new Button();
         textButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
-        textButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Text);
+        textButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.General.Text");
 
         var textEntry = new Entry();
-        textEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Text.Text);
+        textEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.General.Text.Text");
 
         var foreColorEntry = new Entry();
-        foreColorEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.Text.ForeColor);
+        foreColorEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.General.Text.ForeColor");
 
         return new VerticalStackLayout
         {
@@ -65,22 +65,22 @@ public partial class GeneralAppearanceTabContent : ScrollView
     private View CreateGeneralOkButtonSection()
     {
         var nameLabel = new Label();
-        nameLabel.SetBinding(Label.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.OkButton.ConfigName);
+        nameLabel.SetBinding(Label.TextProperty, "KioskAppearanceConfig.General.OkButton.ConfigName");
 
         var borderButton = new Button();
         borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
-        borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.OkButton.Border);
+        borderButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.General.OkButton.Border");
 
         var okButtonPreview = new ContentView();
         // The preview's BindingContext becomes the OK button config itself, so any bindings inside
         // it are relative to the button, not to KioskAppearanceConfig.
-        okButtonPreview.SetBinding(BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.OkButton);
+        okButtonPreview.SetBinding(BindingContextProperty, "KioskAppearanceConfig.General.OkButton");
 
         var capacityPicker = new Picker
         {
             ItemsSource = Enum.GetValues<UIButtonCapacity>()
         };
-        capacityPicker.SetBinding(Picker.SelectedItemProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig.General.OkButton.Capacity);
+        capacityPicker.SetBinding(Picker.SelectedItemProperty, "KioskAppearanceConfig.General.OkButton.Capacity");
 
         var imageButton = new Button();
         // No CommandParameter is bound, so the image editor command runs with a null parameter.

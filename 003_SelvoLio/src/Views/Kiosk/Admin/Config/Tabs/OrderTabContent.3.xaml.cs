@@ -52,36 +52,36 @@ public partial class OrderTabContent : ScrollView
         var nameEntry = new Entry();
         // The null-conditional chain means the entry stays blank while Order or ProductPageButton
         // is null, and typed text has nowhere to go until they exist.
-        nameEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton?.ConfigName, BindingMode.TwoWay);
+        nameEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Order.ProductPageButton.ConfigName", BindingMode.TwoWay);
         layout.Add(nameEntry);
 
         var borderButton = new Button();
         borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
         // The command gets the Border object itself, so edits made in the border dialog land
         // directly on this button's config.
-        borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton?.Border);
+        borderButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Order.ProductPageButton.Border");
         layout.Add(borderButton);
 
         var buttonPreview = new ContentView();
         // The preview's binding context is the whole button config, so its own bindings resolve
         // against ProductPageButton rather than the dialog model.
-        buttonPreview.SetBinding(BindableObject.BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton);
+        buttonPreview.SetBinding(BindableObject.BindingContextProperty, "KioskAppearanceConfig.Order.ProductPageButton");
         layout.Add(buttonPreview);
 
         // Listing every enum value means a new UIButtonCapacity member shows up here with no other
         // change.
         var capacityPicker = new Picker { ItemsSource = Enum.GetValues<UIButtonCapacity>() };
-        capacityPicker.SetBinding(Picker.SelectedItemProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton?.Capacity, BindingMode.TwoWay);
+        capacityPicker.SetBinding(Picker.SelectedItemProperty, "KioskAppearanceConfig.Order.ProductPageButton.Capacity", BindingMode.TwoWay);
         layout.Add(capacityPicker);
 
         var imageButton = new Button();
         imageButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIImageConfigurationCommand));
-        imageButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton?.Image);
+        imageButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Order.ProductPageButton.Image");
         layout.Add(imageButton);
 
         var textButton = new Button();
         textButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
-        textButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductPageButton?.Text);
+        textButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Order.ProductPageButton.Text");
         layout.Add(textButton);
     }
 
@@ -91,11 +91,11 @@ public partial class OrderTabContent : ScrollView
         // ProductColumns is bound to text, so typed input must convert back to the property's
         // type; Keyboard.Numeric shapes the on-screen keyboard and does not reject other
         // characters.
-        columnsEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductColumns, BindingMode.TwoWay);
+        columnsEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Order.ProductColumns", BindingMode.TwoWay);
         layout.Add(columnsEntry);
 
         var flyingAnimationSwitch = new Switch();
-        flyingAnimationSwitch.SetBinding(Switch.IsToggledProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.IsFlyingAnimationEnabled, BindingMode.TwoWay);
+        flyingAnimationSwitch.SetBinding(Switch.IsToggledProperty, "KioskAppearanceConfig.Order.IsFlyingAnimationEnabled", BindingMode.TwoWay);
         layout.Add(flyingAnimationSwitch);
     }
 
@@ -105,20 +105,20 @@ public partial class OrderTabContent : ScrollView
     private void AddProductItemButtonSection(Layout layout)
     {
         var nameEntry = new Entry();
-        nameEntry.SetBinding(Entry.TextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductItemButton?.ConfigName, BindingMode.TwoWay);
+        nameEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.Order.ProductItemButton.ConfigName", BindingMode.TwoWay);
         layout.Add(nameEntry);
 
         var borderButton = new Button();
         borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
-        borderButton.SetBinding(Button.CommandParameterProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductItemButton?.Border);
+        borderButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.Order.ProductItemButton.Border");
         layout.Add(borderButton);
 
         var buttonPreview = new ContentView();
-        buttonPreview.SetBinding(BindableObject.BindingContextProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductItemButton);
+        buttonPreview.SetBinding(BindableObject.BindingContextProperty, "KioskAppearanceConfig.Order.ProductItemButton");
         layout.Add(buttonPreview);
 
         var capacityPicker = new Picker { ItemsSource = Enum.GetValues<UIButtonCapacity>() };
-        capacityPicker.SetBinding(Picker.SelectedItemProperty, static (KioskConfigDialogModel vm) => vm.KioskAppearanceConfig?.Order?.ProductItemButton?.Capacity, BindingMode.TwoWay);
+        capacityPicker.SetBinding(Picker.SelectedItemProperty, "KioskAppearanceConfig.Order.ProductItemButton.Capacity", BindingMode.TwoWay);
         layout.Add(capacityPicker);
     }
 }
