@@ -12,10 +12,10 @@ namespace SelvoLio.Views;
 
 public partial class KioskOrderMainHorizontalView : ContentPage
 {
-    internal KioskOrderMainHorizontalViewModel KioskViewModel()
+    internal KioskOrderMainViewModel KioskViewModel()
     {
-        // Returns null if the binding context is not a KioskOrderMainHorizontalViewModel.
-        return BindingContext as KioskOrderMainHorizontalViewModel;
+        // Returns null if the binding context is not a KioskOrderMainViewModel.
+        return BindingContext as KioskOrderMainViewModel;
     }
 
     private static DataTemplate CreateProductItemTemplate()

@@ -2,8 +2,6 @@
 namespace SelvoLio.Views
 {
     [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Views\\Kiosk\\KioskOrderMainVerticalView.xaml")]
-    [global::WinRT.WinRTRuntimeClassNameAttribute("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]
-    [global::WinRT.WinRTExposedTypeAttribute(typeof(global::WinRT.RenriLia_KioskVtableClasses.SelvoLio_ViewModels_AdjectiveTraductionDialogModelWinRTTypeDetails))]
     public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Controls.ContentPage
     {
         private global::SelvoLio.ViewModels.KioskOrderMainViewModel _ViewModel;
@@ -22,9 +20,9 @@ namespace SelvoLio.Views
         [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
         private global::Microsoft.Maui.Controls.Grid MainInnerGrid;
         [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::SelvoLio.Components.UITextView TotalButton;
+        private global::SelvoLio.Views.UITextView TotalButton;
         [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::SelvoLio.Components.UIVButtonView CartTargetButton;
+        private global::SelvoLio.Views.UIVButtonView CartTargetButton;
         [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
         private global::Microsoft.Maui.Controls.AbsoluteLayout FlyingAnimationOverlay;
         public KioskOrderMainVerticalView(global::SelvoLio.ViewModels.KioskOrderMainViewModel viewModel)
@@ -168,7 +166,7 @@ namespace SelvoLio.Views
             if (e.PropertyName == "TotalDue")
             {
                 // First update the bound value
-                if (_TotalButtonElement is global::SelvoLio.Components.UITextView textView)
+                if (_TotalButtonElement is global::SelvoLio.Views.UITextView textView)
                 {
                     // "C" formats the amount as currency in the current culture.
                     textView.Text = _ViewModel.KioskContext.OpSalesOrder.SalesOrder.TotalDue.ToString("C");
