@@ -8,9 +8,38 @@ namespace SelvoLio.Views;
 
 public partial class KioskConfigDialog : ContentPage
 {
+    private ContentView AppTabContent;
+    private ContentView GeneralAppearanceTabContent;
+    private ContentView WelcomeTabContent;
+    private ContentView OrderModeSelectionTabContent;
+    private ContentView IntroductionPopupTabContent;
+    private ContentView OrderTabContent;
+    private ContentView ItemUpSellAppearanceTabContent;
+    private ContentView CheckoutUpSellAppearanceTabContent;
+    private ContentView ToastAppearanceTabContent;
+    private ContentView ProductDescriptionTabContent;
+    private ContentView ProductModifierTabContent;
+    private ContentView ProductAdjectiveTabContent;
+    private ContentView ProductSetTabContent;
+    private ContentView CartTabContent;
+    private ContentView PaymentModeSelectionTabContent;
+    private ContentView PaymentTabContent;
+    private ContentView OrderCompletedTabContent;
+    private ContentView InactivityDialogTabContent;
+    private ContentView CancelConfirmationTabContent;
+
     public KioskConfigDialog() {
         InitializeComponent();
         this.Unloaded += OnPageUnloaded;
+    }
+
+    /// <summary>
+    /// When the page leaves the visual tree it stops following its view-model, as OnDisappearing does.
+    /// </summary>
+    private void OnPageUnloaded(object? sender, EventArgs e)
+    {
+        if (BindingContext is KioskConfigDialogModel viewModel)
+            viewModel.PropertyChanged -= OnViewModelPropertyChanged;
     }
 
     /// <summary>
@@ -25,29 +54,30 @@ public partial class KioskConfigDialog : ContentPage
         tabsExpander.SetBinding(Expander.IsExpandedProperty, nameof(KioskConfigDialogModel.IsTabsExpanded), BindingMode.TwoWay);
 
         var tabsHost = new Grid();
-        var tabSelectionPaths = new List<string> {
-            nameof(KioskConfigDialogModel.IsAppTabSelected),
-            nameof(KioskConfigDialogModel.IsGeneralAppearanceTabSelected),
-            nameof(KioskConfigDialogModel.IsWelcomeTabSelected),
-            nameof(KioskConfigDialogModel.IsOrderModeSelectionTabSelected),
-            nameof(KioskConfigDialogModel.IsIntroductionPopupTabSelected),
-            nameof(KioskConfigDialogModel.IsOrderTabSelected),
-            nameof(KioskConfigDialogModel.IsItemUpSellAppearanceTabSelected),
-            nameof(KioskConfigDialogModel.IsCheckoutUpSellAppearanceTabSelected),
-            nameof(KioskConfigDialogModel.IsToastAppearanceTabSelected),
-            nameof(KioskConfigDialogModel.IsProductDescriptionTabSelected),
-            nameof(KioskConfigDialogModel.IsProductModifierTabSelected),
-            nameof(KioskConfigDialogModel.IsProductAdjectiveTabSelected),
-            nameof(KioskConfigDialogModel.IsProductSetTabSelected),
-            nameof(KioskConfigDialogModel.IsCartTabSelected),
-            nameof(KioskConfigDialogModel.IsPaymentModeSelectionTabSelected),
-            nameof(KioskConfigDialogModel.IsPaymentTabSelected),
-            nameof(KioskConfigDialogModel.IsOrderCompletedTabSelected),
-            nameof(KioskConfigDialogModel.IsInactivityDialogTabSelected),
-            nameof(KioskConfigDialogModel.IsCancelConfirmationTabSelected),
+        // One host per tab, named as the code-behind reads them (GetContentViewForTab); each tab's editor is put in it
+        // on first selection.
+        var tabHosts = new List<(string Path, ContentView Host)> {
+            (nameof(KioskConfigDialogModel.IsAppTabSelected), AppTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsGeneralAppearanceTabSelected), GeneralAppearanceTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsWelcomeTabSelected), WelcomeTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsOrderModeSelectionTabSelected), OrderModeSelectionTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsIntroductionPopupTabSelected), IntroductionPopupTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsOrderTabSelected), OrderTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsItemUpSellAppearanceTabSelected), ItemUpSellAppearanceTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsCheckoutUpSellAppearanceTabSelected), CheckoutUpSellAppearanceTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsToastAppearanceTabSelected), ToastAppearanceTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsProductDescriptionTabSelected), ProductDescriptionTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsProductModifierTabSelected), ProductModifierTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsProductAdjectiveTabSelected), ProductAdjectiveTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsProductSetTabSelected), ProductSetTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsCartTabSelected), CartTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsPaymentModeSelectionTabSelected), PaymentModeSelectionTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsPaymentTabSelected), PaymentTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsOrderCompletedTabSelected), OrderCompletedTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsInactivityDialogTabSelected), InactivityDialogTabContent = new ContentView()),
+            (nameof(KioskConfigDialogModel.IsCancelConfirmationTabSelected), CancelConfirmationTabContent = new ContentView()),
         };
-        foreach (var tabSelectionPath in tabSelectionPaths) {
-            var tab = new ContentView();
+        foreach (var (tabSelectionPath, tab) in tabHosts) {
             tab.SetBinding(IsVisibleProperty, tabSelectionPath);
             tabsHost.Children.Add(tab);
         }

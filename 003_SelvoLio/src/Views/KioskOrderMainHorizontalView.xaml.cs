@@ -4,8 +4,12 @@ namespace SelvoLio.Views
 {
     public partial class KioskOrderMainHorizontalView : ContentPage
     {
+        // The page's view-model, read by the bottom-panel and tile accessors of the other pieces.
+        private readonly KioskOrderMainViewModel viewModel;
+
         public KioskOrderMainHorizontalView(KioskOrderMainViewModel viewModel)
         {
+            this.viewModel = viewModel;
             InitializeComponent();
 
             BindingContext = viewModel;

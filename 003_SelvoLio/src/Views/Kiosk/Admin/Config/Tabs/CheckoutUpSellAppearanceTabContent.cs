@@ -23,9 +23,9 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 		ProductGridLbl.SetValue(global::Microsoft.Maui.Controls.Label.FontAttributesProperty, global::Microsoft.Maui.Controls.FontAttributes.Bold);
 		ProductGridLbl.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(0.0000, 10.0000, 0.0000, 5.0000));
 		VerticalStackLayout.Children.Add(ProductGridLbl);
-		var ProductColumns = new global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIChoiceEntryView();
+		var ProductColumns = new global::SelvoLio.Views.UIChoiceEntryView();
 		((global::Microsoft.Maui.Controls.Element) ProductColumns).transientNamescope = __mauiInternal_namescope;
-		ProductColumns.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIChoiceEntryView.LabelTextProperty, "Nombre de colonnes");
+		ProductColumns.SetValue(global::SelvoLio.Views.UIChoiceEntryView.LabelTextProperty, "Nombre de colonnes");
 		ProductColumns.SetValue(global::Microsoft.Maui.Controls.VisualElement.HeightRequestProperty, 45.0000);
 		ProductColumns.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(0.0000, 0.0000, 0.0000, 10.0000));
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths1 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "ProductColumns") };
@@ -39,7 +39,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			bindingPaths1
 			);
 		BindingExtension0.TypedBinding.StringFormat = BindingExtension0.StringFormat;
-		ProductColumns.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIChoiceEntryView.TextProperty, BindingExtension0.TypedBinding);
+		ProductColumns.SetBinding(global::SelvoLio.Views.UIChoiceEntryView.TextProperty, BindingExtension0.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths2 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "SelectProductColumnsCheckoutUpSellCommand") };
 		var BindingExtension1 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension1.Path = "SelectProductColumnsCheckoutUpSellCommand";
@@ -49,9 +49,9 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths2
 			);
-		ProductColumns.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIChoiceEntryView.AdvanceCommandProperty, BindingExtension1.TypedBinding);
+		ProductColumns.SetBinding(global::SelvoLio.Views.UIChoiceEntryView.AdvanceCommandProperty, BindingExtension1.TypedBinding);
 		VerticalStackLayout.Children.Add(ProductColumns);
-		var Title = new global::SelvoLio.Views.Kiosk.Admin.Config.Common.UITextEntryView();
+		var Title = new global::SelvoLio.Views.UITextEntryView();
 		((global::Microsoft.Maui.Controls.Element) Title).transientNamescope = __mauiInternal_namescope;
 		Title.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(0.0000, 0.0000, 0.0000, 14.0000));
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths3 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUITextConfigurationCommand") };
@@ -63,7 +63,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths3
 			);
-		Title.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UITextEntryView.KeyboardCommandProperty, BindingExtension2.TypedBinding);
+		Title.SetBinding(global::SelvoLio.Views.UITextEntryView.KeyboardCommandProperty, BindingExtension2.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths4 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "Title") };
 		var BindingExtension3 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension3.Path = "KioskAppearanceConfig.CheckoutUpSell.Title";
@@ -73,7 +73,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.Title = _v; },
 			bindingPaths4
 			);
-		Title.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UITextEntryView.KeyboardCommandParameterProperty, BindingExtension3.TypedBinding);
+		Title.SetBinding(global::SelvoLio.Views.UITextEntryView.KeyboardCommandParameterProperty, BindingExtension3.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths5 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "Title") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.Title, "ConfigName") };
 		var BindingExtension4 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension4.Path = "KioskAppearanceConfig.CheckoutUpSell.Title.ConfigName";
@@ -83,7 +83,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.Title is { } _p) _p.ConfigName = _v; },
 			bindingPaths5
 			);
-		Title.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UITextEntryView.LabelTextProperty, BindingExtension4.TypedBinding);
+		Title.SetBinding(global::SelvoLio.Views.UITextEntryView.LabelTextProperty, BindingExtension4.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths6 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "Title") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.Title, "Text") };
 		var BindingExtension5 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension5.Mode = global::Microsoft.Maui.Controls.BindingMode.TwoWay;
@@ -95,7 +95,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			bindingPaths6
 			);
 		BindingExtension5.TypedBinding.Mode = BindingExtension5.Mode;
-		Title.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UITextEntryView.TextProperty, BindingExtension5.TypedBinding);
+		Title.SetBinding(global::SelvoLio.Views.UITextEntryView.TextProperty, BindingExtension5.TypedBinding);
 		VerticalStackLayout.Children.Add(Title);
 		var ProjectOverlayLbl = new global::Microsoft.Maui.Controls.Label();
 		((global::Microsoft.Maui.Controls.Element) ProjectOverlayLbl).transientNamescope = __mauiInternal_namescope;
@@ -120,7 +120,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			);
 		ProjectOverlayLbl.SetBinding(global::Microsoft.Maui.Controls.Label.TextProperty, BindingExtension6.TypedBinding);
 		VerticalStackLayout.Children.Add(ProjectOverlayLbl);
-		var ProjectOverlay = new global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView();
+		var ProjectOverlay = new global::SelvoLio.Views.UIBorderConfigEntryView();
 		((global::Microsoft.Maui.Controls.Element) ProjectOverlay).transientNamescope = __mauiInternal_namescope;
 		ProjectOverlay.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(10.0000, 0.0000, 0.0000, 10.0000));
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths8 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUIBorderConfigurationCommand") };
@@ -132,7 +132,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths8
 			);
-		ProjectOverlay.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.AdvanceCommandProperty, BindingExtension7.TypedBinding);
+		ProjectOverlay.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.AdvanceCommandProperty, BindingExtension7.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths9 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "OverlayBorder") };
 		var BindingExtension8 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension8.Path = "KioskAppearanceConfig.CheckoutUpSell.OverlayBorder";
@@ -142,7 +142,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.OverlayBorder = _v; },
 			bindingPaths9
 			);
-		ProjectOverlay.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.AdvanceCommandParameterProperty, BindingExtension8.TypedBinding);
+		ProjectOverlay.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.AdvanceCommandParameterProperty, BindingExtension8.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths10 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "OverlayBorder") };
 		var BindingExtension9 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension9.Path = "KioskAppearanceConfig.CheckoutUpSell.OverlayBorder";
@@ -152,7 +152,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.OverlayBorder = _v; },
 			bindingPaths10
 			);
-		ProjectOverlay.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.BorderConfigProperty, BindingExtension9.TypedBinding);
+		ProjectOverlay.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.BorderConfigProperty, BindingExtension9.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths11 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "OverlayBorder") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.OverlayBorder, "Capacity") };
 		var BindingExtension10 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension10.Path = "KioskAppearanceConfig.CheckoutUpSell.OverlayBorder.Capacity";
@@ -162,12 +162,12 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.OverlayBorder is { } _p) _p.Capacity = _v; },
 			bindingPaths11
 			);
-		ProjectOverlay.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.CapacityProperty, BindingExtension10.TypedBinding);
+		ProjectOverlay.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.CapacityProperty, BindingExtension10.TypedBinding);
 		ProjectOverlay.SetValue(global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty, global::Microsoft.Maui.Controls.LayoutOptions.Fill);
-		ProjectOverlay.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MaximumBorderViewHeightRequestProperty, 80.0000);
-		ProjectOverlay.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MaximumBorderViewWidthRequestProperty, 200.0000);
-		ProjectOverlay.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MinimumBorderViewHeightRequestProperty, 80.0000);
-		ProjectOverlay.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MinimumBorderViewWidthRequestProperty, 200.0000);
+		ProjectOverlay.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MaximumBorderViewHeightRequestProperty, 80.0000);
+		ProjectOverlay.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MaximumBorderViewWidthRequestProperty, 200.0000);
+		ProjectOverlay.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MinimumBorderViewHeightRequestProperty, 80.0000);
+		ProjectOverlay.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MinimumBorderViewWidthRequestProperty, 200.0000);
 		VerticalStackLayout.Children.Add(ProjectOverlay);
 		var HeaderPanelLbl = new global::Microsoft.Maui.Controls.Label();
 		((global::Microsoft.Maui.Controls.Element) HeaderPanelLbl).transientNamescope = __mauiInternal_namescope;
@@ -192,7 +192,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			);
 		HeaderPanelLbl.SetBinding(global::Microsoft.Maui.Controls.Label.TextProperty, BindingExtension11.TypedBinding);
 		VerticalStackLayout.Children.Add(HeaderPanelLbl);
-		var HeaderPanel = new global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView();
+		var HeaderPanel = new global::SelvoLio.Views.UIBorderConfigEntryView();
 		((global::Microsoft.Maui.Controls.Element) HeaderPanel).transientNamescope = __mauiInternal_namescope;
 		HeaderPanel.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(10.0000, 0.0000, 0.0000, 10.0000));
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths13 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUIBorderConfigurationCommand") };
@@ -204,7 +204,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths13
 			);
-		HeaderPanel.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.AdvanceCommandProperty, BindingExtension12.TypedBinding);
+		HeaderPanel.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.AdvanceCommandProperty, BindingExtension12.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths14 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "HeaderPanel") };
 		var BindingExtension13 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension13.Path = "KioskAppearanceConfig.CheckoutUpSell.HeaderPanel";
@@ -214,7 +214,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.HeaderPanel = _v; },
 			bindingPaths14
 			);
-		HeaderPanel.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.AdvanceCommandParameterProperty, BindingExtension13.TypedBinding);
+		HeaderPanel.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.AdvanceCommandParameterProperty, BindingExtension13.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths15 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "HeaderPanel") };
 		var BindingExtension14 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension14.Path = "KioskAppearanceConfig.CheckoutUpSell.HeaderPanel";
@@ -224,7 +224,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.HeaderPanel = _v; },
 			bindingPaths15
 			);
-		HeaderPanel.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.BorderConfigProperty, BindingExtension14.TypedBinding);
+		HeaderPanel.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.BorderConfigProperty, BindingExtension14.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths16 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "HeaderPanel") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.HeaderPanel, "Capacity") };
 		var BindingExtension15 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension15.Path = "KioskAppearanceConfig.CheckoutUpSell.HeaderPanel.Capacity";
@@ -234,12 +234,12 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.HeaderPanel is { } _p) _p.Capacity = _v; },
 			bindingPaths16
 			);
-		HeaderPanel.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.CapacityProperty, BindingExtension15.TypedBinding);
+		HeaderPanel.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.CapacityProperty, BindingExtension15.TypedBinding);
 		HeaderPanel.SetValue(global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty, global::Microsoft.Maui.Controls.LayoutOptions.Fill);
-		HeaderPanel.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MaximumBorderViewHeightRequestProperty, 80.0000);
-		HeaderPanel.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MaximumBorderViewWidthRequestProperty, 200.0000);
-		HeaderPanel.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MinimumBorderViewHeightRequestProperty, 80.0000);
-		HeaderPanel.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MinimumBorderViewWidthRequestProperty, 200.0000);
+		HeaderPanel.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MaximumBorderViewHeightRequestProperty, 80.0000);
+		HeaderPanel.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MaximumBorderViewWidthRequestProperty, 200.0000);
+		HeaderPanel.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MinimumBorderViewHeightRequestProperty, 80.0000);
+		HeaderPanel.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MinimumBorderViewWidthRequestProperty, 200.0000);
 		VerticalStackLayout.Children.Add(HeaderPanel);
 		var SubSectionInfoMp = new global::Microsoft.Maui.Controls.Label();
 		((global::Microsoft.Maui.Controls.Element) SubSectionInfoMp).transientNamescope = __mauiInternal_namescope;
@@ -264,7 +264,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			);
 		SubSectionInfoMp.SetBinding(global::Microsoft.Maui.Controls.Label.TextProperty, BindingExtension16.TypedBinding);
 		VerticalStackLayout.Children.Add(SubSectionInfoMp);
-		var SubSectionInfoLogin = new global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView();
+		var SubSectionInfoLogin = new global::SelvoLio.Views.UIBorderConfigEntryView();
 		((global::Microsoft.Maui.Controls.Element) SubSectionInfoLogin).transientNamescope = __mauiInternal_namescope;
 		SubSectionInfoLogin.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(10.0000, 0.0000, 0.0000, 10.0000));
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths18 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUIBorderConfigurationCommand") };
@@ -276,7 +276,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths18
 			);
-		SubSectionInfoLogin.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.AdvanceCommandProperty, BindingExtension17.TypedBinding);
+		SubSectionInfoLogin.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.AdvanceCommandProperty, BindingExtension17.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths19 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "BodyPanel") };
 		var BindingExtension18 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension18.Path = "KioskAppearanceConfig.CheckoutUpSell.BodyPanel";
@@ -286,7 +286,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.BodyPanel = _v; },
 			bindingPaths19
 			);
-		SubSectionInfoLogin.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.AdvanceCommandParameterProperty, BindingExtension18.TypedBinding);
+		SubSectionInfoLogin.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.AdvanceCommandParameterProperty, BindingExtension18.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths20 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "BodyPanel") };
 		var BindingExtension19 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension19.Path = "KioskAppearanceConfig.CheckoutUpSell.BodyPanel";
@@ -296,7 +296,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.BodyPanel = _v; },
 			bindingPaths20
 			);
-		SubSectionInfoLogin.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.BorderConfigProperty, BindingExtension19.TypedBinding);
+		SubSectionInfoLogin.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.BorderConfigProperty, BindingExtension19.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths21 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "BodyPanel") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.BodyPanel, "Capacity") };
 		var BindingExtension20 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension20.Path = "KioskAppearanceConfig.CheckoutUpSell.BodyPanel.Capacity";
@@ -306,12 +306,12 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.BodyPanel is { } _p) _p.Capacity = _v; },
 			bindingPaths21
 			);
-		SubSectionInfoLogin.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.CapacityProperty, BindingExtension20.TypedBinding);
+		SubSectionInfoLogin.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.CapacityProperty, BindingExtension20.TypedBinding);
 		SubSectionInfoLogin.SetValue(global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty, global::Microsoft.Maui.Controls.LayoutOptions.Fill);
-		SubSectionInfoLogin.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MaximumBorderViewHeightRequestProperty, 80.0000);
-		SubSectionInfoLogin.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MaximumBorderViewWidthRequestProperty, 200.0000);
-		SubSectionInfoLogin.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MinimumBorderViewHeightRequestProperty, 80.0000);
-		SubSectionInfoLogin.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MinimumBorderViewWidthRequestProperty, 200.0000);
+		SubSectionInfoLogin.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MaximumBorderViewHeightRequestProperty, 80.0000);
+		SubSectionInfoLogin.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MaximumBorderViewWidthRequestProperty, 200.0000);
+		SubSectionInfoLogin.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MinimumBorderViewHeightRequestProperty, 80.0000);
+		SubSectionInfoLogin.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MinimumBorderViewWidthRequestProperty, 200.0000);
 		VerticalStackLayout.Children.Add(SubSectionInfoLogin);
 		var LocationUnderlineTxtPositionInfoLbl = new global::Microsoft.Maui.Controls.Label();
 		((global::Microsoft.Maui.Controls.Element) LocationUnderlineTxtPositionInfoLbl).transientNamescope = __mauiInternal_namescope;
@@ -336,7 +336,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			);
 		LocationUnderlineTxtPositionInfoLbl.SetBinding(global::Microsoft.Maui.Controls.Label.TextProperty, BindingExtension21.TypedBinding);
 		VerticalStackLayout.Children.Add(LocationUnderlineTxtPositionInfoLbl);
-		var LocationUnderlineTxtPositionInfo = new global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView();
+		var LocationUnderlineTxtPositionInfo = new global::SelvoLio.Views.UIBorderConfigEntryView();
 		((global::Microsoft.Maui.Controls.Element) LocationUnderlineTxtPositionInfo).transientNamescope = __mauiInternal_namescope;
 		LocationUnderlineTxtPositionInfo.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(10.0000, 0.0000, 0.0000, 10.0000));
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths23 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUIBorderConfigurationCommand") };
@@ -348,7 +348,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths23
 			);
-		LocationUnderlineTxtPositionInfo.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.AdvanceCommandProperty, BindingExtension22.TypedBinding);
+		LocationUnderlineTxtPositionInfo.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.AdvanceCommandProperty, BindingExtension22.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths24 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "CenterPanel") };
 		var BindingExtension23 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension23.Path = "KioskAppearanceConfig.CheckoutUpSell.CenterPanel";
@@ -358,7 +358,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.CenterPanel = _v; },
 			bindingPaths24
 			);
-		LocationUnderlineTxtPositionInfo.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.AdvanceCommandParameterProperty, BindingExtension23.TypedBinding);
+		LocationUnderlineTxtPositionInfo.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.AdvanceCommandParameterProperty, BindingExtension23.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths25 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "CenterPanel") };
 		var BindingExtension24 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension24.Path = "KioskAppearanceConfig.CheckoutUpSell.CenterPanel";
@@ -368,7 +368,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.CenterPanel = _v; },
 			bindingPaths25
 			);
-		LocationUnderlineTxtPositionInfo.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.BorderConfigProperty, BindingExtension24.TypedBinding);
+		LocationUnderlineTxtPositionInfo.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.BorderConfigProperty, BindingExtension24.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths26 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "CenterPanel") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.CenterPanel, "Capacity") };
 		var BindingExtension25 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension25.Path = "KioskAppearanceConfig.CheckoutUpSell.CenterPanel.Capacity";
@@ -378,12 +378,12 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.CenterPanel is { } _p) _p.Capacity = _v; },
 			bindingPaths26
 			);
-		LocationUnderlineTxtPositionInfo.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.CapacityProperty, BindingExtension25.TypedBinding);
+		LocationUnderlineTxtPositionInfo.SetBinding(global::SelvoLio.Views.UIBorderConfigEntryView.CapacityProperty, BindingExtension25.TypedBinding);
 		LocationUnderlineTxtPositionInfo.SetValue(global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty, global::Microsoft.Maui.Controls.LayoutOptions.Fill);
-		LocationUnderlineTxtPositionInfo.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MaximumBorderViewHeightRequestProperty, 80.0000);
-		LocationUnderlineTxtPositionInfo.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MaximumBorderViewWidthRequestProperty, 200.0000);
-		LocationUnderlineTxtPositionInfo.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MinimumBorderViewHeightRequestProperty, 80.0000);
-		LocationUnderlineTxtPositionInfo.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIBorderConfigEntryView.MinimumBorderViewWidthRequestProperty, 200.0000);
+		LocationUnderlineTxtPositionInfo.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MaximumBorderViewHeightRequestProperty, 80.0000);
+		LocationUnderlineTxtPositionInfo.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MaximumBorderViewWidthRequestProperty, 200.0000);
+		LocationUnderlineTxtPositionInfo.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MinimumBorderViewHeightRequestProperty, 80.0000);
+		LocationUnderlineTxtPositionInfo.SetValue(global::SelvoLio.Views.UIBorderConfigEntryView.MinimumBorderViewWidthRequestProperty, 200.0000);
 		VerticalStackLayout.Children.Add(LocationUnderlineTxtPositionInfo);
 		var LocationUnderline = new global::Microsoft.Maui.Controls.Label();
 		((global::Microsoft.Maui.Controls.Element) LocationUnderline).transientNamescope = __mauiInternal_namescope;
@@ -408,11 +408,11 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			);
 		LocationUnderline.SetBinding(global::Microsoft.Maui.Controls.Label.TextProperty, BindingExtension26.TypedBinding);
 		VerticalStackLayout.Children.Add(LocationUnderline);
-		var LocationUnderlineTxtPosition = new global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView();
+		var LocationUnderlineTxtPosition = new global::SelvoLio.Views.UIButtonConfigEntryView();
 		((global::Microsoft.Maui.Controls.Element) LocationUnderlineTxtPosition).transientNamescope = __mauiInternal_namescope;
 		LocationUnderlineTxtPosition.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(0.0000, 4.0000, 0.0000, 24.0000));
 		LocationUnderlineTxtPosition.SetValue(global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty, global::Microsoft.Maui.Controls.LayoutOptions.Start);
-		LocationUnderlineTxtPosition.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.MaximumButtonViewHeightRequestProperty, 260.0000);
+		LocationUnderlineTxtPosition.SetValue(global::SelvoLio.Views.UIButtonConfigEntryView.MaximumButtonViewHeightRequestProperty, 260.0000);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths28 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "DeclineButton") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.DeclineButton, "Capacity") };
 		var BindingExtension27 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension27.Path = "KioskAppearanceConfig.CheckoutUpSell.DeclineButton.Capacity";
@@ -422,7 +422,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.DeclineButton is { } _p) _p.Capacity = _v; },
 			bindingPaths28
 			);
-		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.CapacityProperty, BindingExtension27.TypedBinding);
+		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.CapacityProperty, BindingExtension27.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths29 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUIBorderConfigurationCommand") };
 		var BindingExtension28 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension28.Path = "OpenUIBorderConfigurationCommand";
@@ -432,7 +432,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths29
 			);
-		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.BorderCommandProperty, BindingExtension28.TypedBinding);
+		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.BorderCommandProperty, BindingExtension28.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths30 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "DeclineButton") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.DeclineButton, "Border") };
 		var BindingExtension29 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension29.Path = "KioskAppearanceConfig.CheckoutUpSell.DeclineButton.Border";
@@ -442,7 +442,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.DeclineButton is { } _p) _p.Border = _v; },
 			bindingPaths30
 			);
-		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.BorderCommandParameterProperty, BindingExtension29.TypedBinding);
+		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.BorderCommandParameterProperty, BindingExtension29.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths31 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "DeclineButton") };
 		var BindingExtension30 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension30.Path = "KioskAppearanceConfig.CheckoutUpSell.DeclineButton";
@@ -452,7 +452,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.DeclineButton = _v; },
 			bindingPaths31
 			);
-		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.ButtonConfigProperty, BindingExtension30.TypedBinding);
+		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.ButtonConfigProperty, BindingExtension30.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths32 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUIImageConfigurationCommand") };
 		var BindingExtension31 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension31.Path = "OpenUIImageConfigurationCommand";
@@ -462,7 +462,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths32
 			);
-		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.ImageCommandProperty, BindingExtension31.TypedBinding);
+		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.ImageCommandProperty, BindingExtension31.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths33 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "DeclineButton") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.DeclineButton, "Image") };
 		var BindingExtension32 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension32.Path = "KioskAppearanceConfig.CheckoutUpSell.DeclineButton.Image";
@@ -472,7 +472,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.DeclineButton is { } _p) _p.Image = _v; },
 			bindingPaths33
 			);
-		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.ImageCommandParameterProperty, BindingExtension32.TypedBinding);
+		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.ImageCommandParameterProperty, BindingExtension32.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths34 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUITextConfigurationCommand") };
 		var BindingExtension33 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension33.Path = "OpenUITextConfigurationCommand";
@@ -482,7 +482,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths34
 			);
-		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.TextCommandProperty, BindingExtension33.TypedBinding);
+		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.TextCommandProperty, BindingExtension33.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths35 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "DeclineButton") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.DeclineButton, "Text") };
 		var BindingExtension34 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension34.Path = "KioskAppearanceConfig.CheckoutUpSell.DeclineButton.Text";
@@ -492,7 +492,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.DeclineButton is { } _p) _p.Text = _v; },
 			bindingPaths35
 			);
-		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.TextCommandParameterProperty, BindingExtension34.TypedBinding);
+		LocationUnderlineTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.TextCommandParameterProperty, BindingExtension34.TypedBinding);
 		VerticalStackLayout.Children.Add(LocationUnderlineTxtPosition);
 		var ValidationTxtPositionInfoLbl = new global::Microsoft.Maui.Controls.Label();
 		((global::Microsoft.Maui.Controls.Element) ValidationTxtPositionInfoLbl).transientNamescope = __mauiInternal_namescope;
@@ -517,11 +517,11 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			);
 		ValidationTxtPositionInfoLbl.SetBinding(global::Microsoft.Maui.Controls.Label.TextProperty, BindingExtension35.TypedBinding);
 		VerticalStackLayout.Children.Add(ValidationTxtPositionInfoLbl);
-		var ValidationTxtPosition = new global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView();
+		var ValidationTxtPosition = new global::SelvoLio.Views.UIButtonConfigEntryView();
 		((global::Microsoft.Maui.Controls.Element) ValidationTxtPosition).transientNamescope = __mauiInternal_namescope;
 		ValidationTxtPosition.SetValue(global::Microsoft.Maui.Controls.View.MarginProperty, new global::Microsoft.Maui.Thickness(0.0000, 4.0000, 0.0000, 24.0000));
 		ValidationTxtPosition.SetValue(global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty, global::Microsoft.Maui.Controls.LayoutOptions.Start);
-		ValidationTxtPosition.SetValue(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.MaximumButtonViewHeightRequestProperty, 260.0000);
+		ValidationTxtPosition.SetValue(global::SelvoLio.Views.UIButtonConfigEntryView.MaximumButtonViewHeightRequestProperty, 260.0000);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths37 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "ProductItemButton") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.ProductItemButton, "Capacity") };
 		var BindingExtension36 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension36.Path = "KioskAppearanceConfig.CheckoutUpSell.ProductItemButton.Capacity";
@@ -531,7 +531,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.ProductItemButton is { } _p) _p.Capacity = _v; },
 			bindingPaths37
 			);
-		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.CapacityProperty, BindingExtension36.TypedBinding);
+		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.CapacityProperty, BindingExtension36.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths38 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUIBorderConfigurationCommand") };
 		var BindingExtension37 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension37.Path = "OpenUIBorderConfigurationCommand";
@@ -541,7 +541,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths38
 			);
-		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.BorderCommandProperty, BindingExtension37.TypedBinding);
+		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.BorderCommandProperty, BindingExtension37.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths39 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "ProductItemButton") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.ProductItemButton, "Border") };
 		var BindingExtension38 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension38.Path = "KioskAppearanceConfig.CheckoutUpSell.ProductItemButton.Border";
@@ -551,7 +551,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.ProductItemButton is { } _p) _p.Border = _v; },
 			bindingPaths39
 			);
-		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.BorderCommandParameterProperty, BindingExtension38.TypedBinding);
+		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.BorderCommandParameterProperty, BindingExtension38.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths40 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "ProductItemButton") };
 		var BindingExtension39 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension39.Path = "KioskAppearanceConfig.CheckoutUpSell.ProductItemButton";
@@ -561,7 +561,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell is { } _p) _p.ProductItemButton = _v; },
 			bindingPaths40
 			);
-		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.ButtonConfigProperty, BindingExtension39.TypedBinding);
+		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.ButtonConfigProperty, BindingExtension39.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths41 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUIImageConfigurationCommand") };
 		var BindingExtension40 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension40.Path = "OpenUIImageConfigurationCommand";
@@ -571,7 +571,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths41
 			);
-		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.ImageCommandProperty, BindingExtension40.TypedBinding);
+		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.ImageCommandProperty, BindingExtension40.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths42 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "ProductItemButton") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.ProductItemButton, "Image") };
 		var BindingExtension41 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension41.Path = "KioskAppearanceConfig.CheckoutUpSell.ProductItemButton.Image";
@@ -581,7 +581,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.ProductItemButton is { } _p) _p.Image = _v; },
 			bindingPaths42
 			);
-		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.ImageCommandParameterProperty, BindingExtension41.TypedBinding);
+		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.ImageCommandParameterProperty, BindingExtension41.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths43 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "OpenUITextConfigurationCommand") };
 		var BindingExtension42 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension42.Path = "OpenUITextConfigurationCommand";
@@ -591,7 +591,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			null,
 			bindingPaths43
 			);
-		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.TextCommandProperty, BindingExtension42.TypedBinding);
+		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.TextCommandProperty, BindingExtension42.TypedBinding);
 		global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>[] bindingPaths44 = { new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s, "KioskAppearanceConfig") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig, "CheckoutUpSell") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell, "ProductItemButton") , new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.KioskConfigDialogModel, object>, string>(_s => _s.KioskAppearanceConfig?.CheckoutUpSell?.ProductItemButton, "Text") };
 		var BindingExtension43 = new global::Microsoft.Maui.Controls.Xaml.BindingExtension();
 		BindingExtension43.Path = "KioskAppearanceConfig.CheckoutUpSell.ProductItemButton.Text";
@@ -601,7 +601,7 @@ public partial class CheckoutUpSellAppearanceTabContent : global::Microsoft.Maui
 			(_s, _v) => { if (_s.KioskAppearanceConfig?.CheckoutUpSell?.ProductItemButton is { } _p) _p.Text = _v; },
 			bindingPaths44
 			);
-		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.Kiosk.Admin.Config.Common.UIButtonConfigEntryView.TextCommandParameterProperty, BindingExtension43.TypedBinding);
+		ValidationTxtPosition.SetBinding(global::SelvoLio.Views.UIButtonConfigEntryView.TextCommandParameterProperty, BindingExtension43.TypedBinding);
 		VerticalStackLayout.Children.Add(ValidationTxtPosition);
 		this.Content = VerticalStackLayout;
 	}
