@@ -1,4 +1,4 @@
-using Brimera.Objects;
+using SalesOrderDetail = Brimera.Objects.SalesOrderDetail;
 using Brimera.Objects.UIConfig;
 using SelvoLio;
 using SelvoLio.Services;

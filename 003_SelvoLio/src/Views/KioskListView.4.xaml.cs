@@ -33,7 +33,7 @@ public partial class KioskListView : ContentPage
             // EditMachineCommand.
             editTap.SetBinding(TapGestureRecognizer.CommandProperty,
                 new Binding(nameof(KioskListViewModel.EditMachineCommand),
-                    source: new RelativeSource(RelativeSourceMode.FindAncestorBindingContext, typeof(KioskListViewModel))));
+                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(KioskListViewModel))));
             // "." passes the whole row item as the parameter, so the command receives the machine
             // model itself rather than one of its fields.
             editTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");

@@ -1,4 +1,5 @@
 using Brimera.Objects;
+using Label = Microsoft.Maui.Controls.Label;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;

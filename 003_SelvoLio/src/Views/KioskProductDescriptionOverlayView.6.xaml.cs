@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using SelvoLio.ViewModels;
 using Brimera.Objects;
+using Label = Microsoft.Maui.Controls.Label;
 using Microsoft.Maui.Controls;
 
 namespace SelvoLio.Views;

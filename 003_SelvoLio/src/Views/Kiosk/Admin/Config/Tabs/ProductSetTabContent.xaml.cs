@@ -8,6 +8,9 @@ namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
 
 public partial class ProductSetTabContent : ScrollView
 {
+    // The configuration dialog gives each tab its own model as binding context.
+    KioskConfigDialogModel DialogModel => BindingContext as KioskConfigDialogModel;
+
     /// <summary>
     /// Each forwarding property reads through null-conditional access, so a missing DialogModel or
     /// any missing link in the chain yields null (or default) instead of throwing while the tab
