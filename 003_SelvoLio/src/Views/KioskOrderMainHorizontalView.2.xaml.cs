@@ -26,7 +26,7 @@ public partial class KioskOrderMainHorizontalView : ContentPage
     /// The default border colour is derived from Colors.White, so it stays a string in the same
     /// format as configured values.
     /// </summary>
-    string AdjBottomPanelBorderColor() => viewModel?.KioskAppearanceConfig?.Order?.BottomPanel?.BorderColor is string color ? color : Colors.White.ToColor();
+    string AdjBottomPanelBorderColor() => viewModel?.KioskAppearanceConfig?.Order?.BottomPanel?.BorderColor is string color ? color : Colors.White.ToArgbHex();
     int AdjBottomPanelBorderWidth() => viewModel?.KioskAppearanceConfig?.Order?.BottomPanel?.BorderWidth is int width ? width : 1;
     string AdjBottomPanelCornerRadius() => viewModel?.KioskAppearanceConfig?.Order?.BottomPanel?.CornerRadius is string radius ? radius : "10";
 

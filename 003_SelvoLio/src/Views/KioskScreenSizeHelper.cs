@@ -13,10 +13,13 @@ internal static class KioskScreenSizeHelper
     /// </summary>
     internal static (int width, int height)? GetLogicalScreenSize()
     {
+#if WINDOWS
+        // Only the Windows WebView2 emulates a device size (KioskBlazorView starts it there).
         if (WebViewDebug.EmulatedSize is { } es)
         {
             return es;
         }
+#endif
 
         return GetDeviceSize();
     }
