@@ -1,3 +1,4 @@
+using Brimera.Objects.Kiosk;
 using SelvoLio.ViewModels;
 using Brimera.Objects.UIConfig;
 
@@ -41,20 +42,20 @@ public partial class GeneralAppearanceTabContent : ScrollView
     private View CreateGeneralTextSection()
     {
         var nameLabel = new Label();
-        nameLabel.SetBinding(Label.TextProperty, "KioskAppearanceConfig.General.Text.ConfigName");
+        nameLabel.SetBinding(Label.TextProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.Text) + ".ConfigName");
         // The label previews the configured size through FontSizeOrDefault, so it still gets a
         // size when no explicit one is set.
-        nameLabel.SetBinding(Label.FontSizeProperty, "KioskAppearanceConfig.General.Text.FontSizeOrDefault");
+        nameLabel.SetBinding(Label.FontSizeProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.Text) + ".FontSizeOrDefault");
 
         var textButton = new Button();
         textButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUITextConfigurationCommand));
-        textButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.General.Text");
+        textButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.Text));
 
         var textEntry = new Entry();
-        textEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.General.Text.Text");
+        textEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.Text) + ".Text");
 
         var foreColorEntry = new Entry();
-        foreColorEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.General.Text.ForeColor");
+        foreColorEntry.SetBinding(Entry.TextProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.Text) + ".ForeColor");
 
         return new VerticalStackLayout
         {
@@ -65,22 +66,22 @@ public partial class GeneralAppearanceTabContent : ScrollView
     private View CreateGeneralOkButtonSection()
     {
         var nameLabel = new Label();
-        nameLabel.SetBinding(Label.TextProperty, "KioskAppearanceConfig.General.OkButton.ConfigName");
+        nameLabel.SetBinding(Label.TextProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.OkButton) + ".ConfigName");
 
         var borderButton = new Button();
         borderButton.SetBinding(Button.CommandProperty, nameof(KioskConfigDialogModel.OpenUIBorderConfigurationCommand));
-        borderButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.General.OkButton.Border");
+        borderButton.SetBinding(Button.CommandParameterProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.OkButton) + ".Border");
 
         var okButtonPreview = new ContentView();
         // The preview's BindingContext becomes the OK button config itself, so any bindings inside
         // it are relative to the button, not to KioskAppearanceConfig.
-        okButtonPreview.SetBinding(BindingContextProperty, "KioskAppearanceConfig.General.OkButton");
+        okButtonPreview.SetBinding(BindingContextProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.OkButton));
 
         var capacityPicker = new Picker
         {
             ItemsSource = Enum.GetValues<UIButtonCapacity>()
         };
-        capacityPicker.SetBinding(Picker.SelectedItemProperty, "KioskAppearanceConfig.General.OkButton.Capacity");
+        capacityPicker.SetBinding(Picker.SelectedItemProperty, "KioskAppearanceConfig.General." + nameof(KioskGeneralAppearanceConfig.OkButton) + ".Capacity");
 
         var imageButton = new Button();
         // No CommandParameter is bound, so the image editor command runs with a null parameter.

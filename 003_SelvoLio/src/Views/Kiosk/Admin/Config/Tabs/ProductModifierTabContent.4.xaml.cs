@@ -1,3 +1,4 @@
+using Brimera.Objects.Kiosk;
 using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
@@ -8,7 +9,7 @@ public partial class ProductModifierTabContent : ScrollView
     /// Button capacity
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Capacity =>
-        new Binding("KioskAppearanceConfig.ProductModifier.PlusMinusQuantityButton.Capacity", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.PlusMinusQuantityButton) + ".Capacity", BindingMode.TwoWay);
 
     /// <summary>
     /// Command bindings are one-way by default: a command is read from the view model, never
@@ -22,7 +23,7 @@ public partial class ProductModifierTabContent : ScrollView
     /// Button's icon.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Image =>
-        new Binding("KioskAppearanceConfig.ProductModifier.PlusMinusQuantityButton.Image", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.PlusMinusQuantityButton) + ".Image", BindingMode.TwoWay);
 
     /// <summary>
     /// Shares OpenUITextConfigurationCommand with the quantity badge's text button; the parameter,
@@ -35,13 +36,13 @@ public partial class ProductModifierTabContent : ScrollView
     /// Button's text configuration.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_PlusMinusQuantityButton_Text =>
-        new Binding("KioskAppearanceConfig.ProductModifier.PlusMinusQuantityButton.Text", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.PlusMinusQuantityButton) + ".Text", BindingMode.TwoWay);
 
     /// <summary>
     /// Config name
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_ConfigName =>
-        new Binding("KioskAppearanceConfig.ProductModifier.QuantityBadge.ConfigName", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.QuantityBadge) + ".ConfigName", BindingMode.TwoWay);
 
     /// <summary>
     /// The same OpenUIBorderConfigurationCommand also serves the step indicator's border, so the
@@ -55,20 +56,20 @@ public partial class ProductModifierTabContent : ScrollView
     /// two-way write-back then has no object to land on.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Border =>
-        new Binding("KioskAppearanceConfig.ProductModifier.QuantityBadge.Border", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.QuantityBadge) + ".Border", BindingMode.TwoWay);
 
     /// <summary>
     /// Binds the whole badge object, e.g. as a BindingContext for a nested editor; replacing the
     /// object from the view writes the new one back into ProductModifier.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge =>
-        new Binding("KioskAppearanceConfig.ProductModifier.QuantityBadge", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.QuantityBadge), BindingMode.TwoWay);
 
     /// <summary>
     /// Button capacity
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Capacity =>
-        new Binding("KioskAppearanceConfig.ProductModifier.QuantityBadge.Capacity", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.QuantityBadge) + ".Capacity", BindingMode.TwoWay);
 
     /// <summary>
     /// The source is model.OpenUIImageConfigurationCommand alone, so this binding matches the
@@ -81,7 +82,7 @@ public partial class ProductModifierTabContent : ScrollView
     /// Button's icon.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Image =>
-        new Binding("KioskAppearanceConfig.ProductModifier.QuantityBadge.Image", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.QuantityBadge) + ".Image", BindingMode.TwoWay);
 
     /// <summary>
     /// Same command as the plus/minus button's text binding; the target comes from the parameter.
@@ -93,13 +94,13 @@ public partial class ProductModifierTabContent : ScrollView
     /// Button's text configuration.
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_QuantityBadge_Text =>
-        new Binding("KioskAppearanceConfig.ProductModifier.QuantityBadge.Text", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.QuantityBadge) + ".Text", BindingMode.TwoWay);
 
     /// <summary>
     /// Config name
     /// </summary>
     private static BindingBase KioskAppearanceConfig_ProductModifier_StepIndicator_ConfigName =>
-        new Binding("KioskAppearanceConfig.ProductModifier.StepIndicator.ConfigName", BindingMode.TwoWay);
+        new Binding("KioskAppearanceConfig.ProductModifier." + nameof(KioskProductModifierConfig.StepIndicator) + ".ConfigName", BindingMode.TwoWay);
 
     /// <summary>
     /// Same command as the quantity badge's border binding; the target comes from the parameter.
