@@ -152,7 +152,7 @@ namespace SelvoLio.Views
             var machinesView = new CollectionView();
             machinesView.SetBinding(ItemsView.ItemsSourceProperty, "PosMachines");
             machinesView.SelectionMode = SelectionMode.None;
-            machinesView.ItemTemplate = new DataTemplate(CreatePosMachineItem);
+            machinesView.ItemTemplate = CreateMachineItemTemplate();
             listGrid.Children.Add(machinesView);
             rootGrid.Children.Add(listGrid);
 
