@@ -82,7 +82,7 @@ public partial class KioskDetailAdjectiveOverlayView : ContentView
         Grid.SetRow(stepsLayout, 1);
         stepsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("AdjectiveSteps"));
         stepsLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("TotalSteps", converter: (IValueConverter)FindResource("IntToPluralBoolConverter")));
-        BindableLayout.SetItemTemplate(stepsLayout, new DataTemplate(LoadAdjectiveStepTemplate));
+        BindableLayout.SetItemTemplate(stepsLayout, CreateAdjectiveStepTemplate());
         contentGrid.Children.Add(stepsLayout);
 
         // Current category and its items
@@ -105,7 +105,7 @@ public partial class KioskDetailAdjectiveOverlayView : ContentView
 
         var itemsLayout = new VerticalStackLayout { Spacing = 8 };
         itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("CurrentAdjectiveItems"));
-        BindableLayout.SetItemTemplate(itemsLayout, new DataTemplate(LoadAdjectiveItemTemplate));
+        BindableLayout.SetItemTemplate(itemsLayout, CreateAdjectiveItemTemplate());
         itemsScrollView.Content = itemsLayout;
         adjectiveGrid.Children.Add(itemsScrollView);
         contentGrid.Children.Add(adjectiveGrid);

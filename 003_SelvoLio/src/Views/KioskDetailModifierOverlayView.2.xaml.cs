@@ -158,7 +158,7 @@ public partial class KioskDetailModifierOverlayView : ContentView
 			Spacing = 8d
 		};
 		itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("CurrentModifierItems"));
-		BindableLayout.SetItemTemplate(itemsLayout, new DataTemplate(LoadModifierItemTemplate));
+		BindableLayout.SetItemTemplate(itemsLayout, CreateModifierItemTemplate());
 		itemsContainer.Children.Add(itemsLayout);
 		itemsScrollView.Content = itemsContainer;
 		stepGrid.Children.Add(itemsScrollView);
