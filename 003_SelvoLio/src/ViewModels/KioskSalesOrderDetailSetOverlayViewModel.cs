@@ -667,7 +667,7 @@ public partial class KioskSalesOrderDetailSetOverlayViewModel : StepFlowOverlayB
                 ? ProductSetPage.GetMinSelectionCountForComposition(null, maxSelection)
                 : ProductSetPage.GetMinSelectionCountForSet(null, productPage.Name);
 
-            var step = new KioskSetStepModel(psp.Index, productPage.Name, minSelection, maxSelection);
+            var step = new KioskSetStepModel(psp.Index, productPage.ProductPageId.ToString(), productPage.Name, minSelection, maxSelection);
             FillSetStepItems(step, psp);
             FillSetStepVisuals(step);
             steps.Add(step);

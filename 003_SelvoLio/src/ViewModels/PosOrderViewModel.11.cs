@@ -519,7 +519,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         if (result == null) return;
         // The free gesture leaves nothing to pay, so the order is settled at zero before the usual
         // end-of-payment steps.
-        bool settled = await SettleZeroDueAsync(title, 0m, fromOffering: true);
+        bool settled = await SettleZeroDueAsync(title, 0m, true);
         await FinishAfterCashInAsync(settled);
     }
 

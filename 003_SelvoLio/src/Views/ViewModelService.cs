@@ -1369,7 +1369,7 @@ public class ViewModelService : CommonDialogService
         return OpenDialogAsync(new LicenceObjectDialog(viewModel, callback));
     }
 
-    // The machine, profile and sub-category form pages take no arguments: the view-model, its
+    // The machine, profile, sub-category and product form pages take no arguments: the view-model, its
     // callback set and loaded, is given as their binding context.
     public Task ShowMachineConfigDialog(string title, PosMachine posMachine, bool isNew, Action<bool?, PosMachine> onClose)
     {
@@ -1390,6 +1390,13 @@ public class ViewModelService : CommonDialogService
         var viewModel = new ProductSubCategoryFormDialogModel(this, this, BlobDataService, title, message, subCategory, isEditionMode) { Callback = callback };
         viewModel.Loaded();
         return OpenDialogAsync(new ProductSubCategoryFormDialog { BindingContext = viewModel });
+    }
+
+    public Task ShowProductFormDialog(string title, Product product, Action<bool?, Product?> callback)
+    {
+        var viewModel = new ProductFormDialogModel(this, ProductService, SupplierService, BrandService, title, product) { Callback = callback };
+        viewModel.Loaded();
+        return OpenDialogAsync(new ProductFormDialog { BindingContext = viewModel });
     }
 
     public Task ShowEntryProductDialog(string title, string? initialValue, Action<bool?, List<Product>> callback
