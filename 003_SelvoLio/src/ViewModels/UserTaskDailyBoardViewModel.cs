@@ -259,7 +259,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
             $"Nom : {UserTaskModel.Name} \n Montant : {UserTaskModel.TotalCurrentAmount:C}",
             UserTaskModel.UserTaskValidationStatus.ToString(),
             choices,
-            displayLines: 1,
+            columnCount: 1,
             async (dialogResult, selectedChoice) =>
             {
                 if (dialogResult == true && selectedChoice?.Value != null)
@@ -289,7 +289,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
                 "",
                 "",
                 choices,
-                displayLines: 1,
+                columnCount: 1,
                 async (dialogResult, selectedChoice) =>
                 {
                     if (dialogResult == true && selectedChoice?.Value != null)
@@ -334,7 +334,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
                nameof(SaveUserTask),
                async _ =>
                {
-                   ViewModelService.ShowPopupAsync("Modification enregistrée", duration: 2000, bgColor: "#323232", txtColor: "White");
+                   ViewModelService.ShowPopupAsync("Modification enregistrée", durationInMS: 2000, backColor: "#323232", textColor: "White");
                },
                (errorMessage, error) =>
                {
@@ -383,7 +383,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
             decimal totalCost = (decimal)UserTaskModels.Sum(item => item.TotalCurrentAmount);
 
             
-            _PdfService.CreatePdfForManagerDashboard(UserTaskModels.ToList(), CurrentDateTime, filePath, totalCheck, totalCost);
+            _PdfService.CreatePdfForManagerDashboard(DashboardRows(UserTaskModels), CurrentDateTime, filePath, totalCheck, totalCost);
             await OpenPdfAsync(filePath); 
              callback?.Invoke(true);
         }
@@ -431,5 +431,11 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
     }
 
     #endregion Commands
+
+
+    // The PDF service takes plain rows: the first non-empty additional info of a model's tasks
+    // stands for the model, as in the back office's daily board export.
+    private static List<(string Name, DateTime BeginDate, DateTime? EndDate, string DurationString, decimal CurrentAmount, bool IsFinish, string AdditionalInfo)> DashboardRows(IEnumerable<UserTaskModel> models)
+        => models.Select(m => (m.Name ?? string.Empty, m.BeginDate, m.EndDate, m.TotalDurationString, m.TotalCurrentAmount, m.IsFinish, m.UserTasks.Select(t => t.AdditionalInfo).FirstOrDefault(i => !string.IsNullOrEmpty(i)) ?? string.Empty)).ToList();
 
 }

@@ -1,3 +1,4 @@
+using SalesOrderDetail = Brimera.Objects.SalesOrderDetail;
 using Brimera.Objects.UIConfig;
 using SelvoLio;
 using SelvoLio.Services;

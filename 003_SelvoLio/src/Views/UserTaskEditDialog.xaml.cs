@@ -1,4 +1,5 @@
 using Brimera.Objects;
+using Label = Microsoft.Maui.Controls.Label;
 using SelvoLio.Behaviors;
 using SelvoLio.Resources.Languages;
 using SelvoLio.ViewModels;
@@ -16,7 +17,7 @@ public partial class UserTaskEditDialog : ContentPage
 
     private void InitializeComponent()
     {
-        SetBinding(TitleProperty, "Title");
+        this.SetBinding(TitleProperty, "Title");
         this.SetAppTheme<object>(BackgroundColorProperty, FindResource("OpacityLight"), FindResource("OpacityDark"));
         Shell.SetNavBarIsVisible(this, false);
 
