@@ -13,6 +13,8 @@ namespace Brimera.Objects
         public bool IsV3 => ConcertVersion == "0300";
         /// <summary>V3 messages carry their length bytes.</summary>
         [DataMember] public bool V3WithLenChars { get; set; }
+        /// <summary>V3: the POS prints the card receipt rather than the terminal.</summary>
+        [DataMember] public bool V3ReceiptPrintByPos { get; set; }
         [DataMember] public bool UseLocalNepting { get; set; }
         [DataMember] public bool UseLocalYavin { get; set; }
         [DataMember] public string YavinLocalIp { get; set; }

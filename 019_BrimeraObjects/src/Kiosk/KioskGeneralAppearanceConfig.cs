@@ -33,6 +33,8 @@ namespace Brimera.Objects.Kiosk
         private UIImageConfig _PmrWallPaper = CreateDefaultPmrWallPaper();
         private UIButtonConfig _LanguageButton = CreateDefaultLanguageButton();
         private UIButtonConfig _CGVButton = CreateDefaultCGVButton();
+        private UITextConfig _Text = CreateDefaultText();
+        private UIButtonConfig _OkButton = CreateDefaultOkButton();
 
         [DataMember]
         public ColorPalette Palette
@@ -276,6 +278,34 @@ namespace Brimera.Objects.Kiosk
             }
         }
 
+        [DataMember]
+        public UITextConfig Text
+        {
+            get => _Text;
+            set
+            {
+                if (_Text != value)
+                {
+                    _Text = value;
+                    NotifyPropertyChanged(nameof(Text));
+                }
+            }
+        }
+
+        [DataMember]
+        public UIButtonConfig OkButton
+        {
+            get => _OkButton;
+            set
+            {
+                if (_OkButton != value)
+                {
+                    _OkButton = value;
+                    NotifyPropertyChanged(nameof(OkButton));
+                }
+            }
+        }
+
         /// <summary>
         /// Stores a clone of the palette, then colours every part from that copy, so later changes
         /// to the argument do not reach this config.
@@ -309,6 +339,8 @@ namespace Brimera.Objects.Kiosk
             PMRGlyph?.ApplyPalette(Palette);
             LanguageButton?.ApplyPalette(Palette);
             CGVButton?.ApplyPalette(Palette);
+            Text?.ApplyPalette(Palette);
+            OkButton?.ApplyPalette(Palette);
 
             // The images have no palette method, so only their back colour is set, to the surface
             // colour.
@@ -339,6 +371,8 @@ namespace Brimera.Objects.Kiosk
             PMRButton?.ApplyFont(fontFamily);
             LanguageButton?.ApplyFont(fontFamily);
             CGVButton?.ApplyFont(fontFamily);
+            Text?.ApplyFont(fontFamily);
+            OkButton?.ApplyFont(fontFamily);
         }
 
         /// <summary>
@@ -556,6 +590,38 @@ namespace Brimera.Objects.Kiosk
                     VerticalTextAlignment = EVerticalAlignment.Center,
                     HorizontalTextAlignment = EHorizontalAlignment.Center,
                     Capacity = UITextCapacity.Default_NormalWithoutSize,
+                },
+            };
+        }
+
+        /// <summary>
+        /// The general text and OK button that the General tab edits. No file gives their look, so
+        /// they carry only their names, a surface role and, for the button, the "OK" label and
+        /// primary role of KioskMessagePopupConfig's OK button.
+        /// </summary>
+        private static UITextConfig CreateDefaultText(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
+        {
+            return new UITextConfig
+            {
+                ConfigName = "Texte",
+                Role = UITextRole.Surface,
+            };
+        }
+
+        private static UIButtonConfig CreateDefaultOkButton(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
+        {
+            return new UIButtonConfig
+            {
+                ConfigName = "Bouton OK",
+                Role = UIButtonRole.Primary,
+                Text = new UITextConfig
+                {
+                    ConfigName = "Texte du bouton OK",
+                    TextFR = "OK",
+                    TextEN = "OK",
+                    TextES = "OK",
+                    TextDE = "OK",
+                    FontSize = 24,
                 },
             };
         }

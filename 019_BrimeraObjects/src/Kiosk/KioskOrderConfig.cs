@@ -134,6 +134,8 @@ namespace Brimera.Objects.Kiosk
       LoyaltyBadgeButton?.ApplyPalette(palette);
       PriceText?.ApplyPalette(palette);
       OverrideInfoButton?.ApplyPalette(palette);
+      QtyLabel?.ApplyPalette(palette);
+      TotalLabel?.ApplyPalette(palette);
     }
 
     /// <summary>
@@ -156,6 +158,8 @@ namespace Brimera.Objects.Kiosk
       QuantityBadge?.ApplyFont(fontFamily);
       LoyaltyBadgeButton?.ApplyFont(fontFamily);
       PriceText?.ApplyFont(fontFamily);
+      QtyLabel?.ApplyFont(fontFamily);
+      TotalLabel?.ApplyFont(fontFamily);
     }
 
     /// <summary>
@@ -783,6 +787,24 @@ namespace Brimera.Objects.Kiosk
     {
       get { return _QuantityBadge; }
       set { if (_QuantityBadge != value) { _QuantityBadge = value; NotifyPropertyChanged(); } }
+    }
+    /// <summary>
+    /// Quantity and total captions of the horizontal order bottom bar. They have no default and
+    /// stay null until set; the view then shows its own caption and style.
+    /// </summary>
+    UITextConfig _QtyLabel;
+    [DataMember]
+    public UITextConfig QtyLabel
+    {
+      get { return _QtyLabel; }
+      set { if (_QtyLabel != value) { _QtyLabel = value; NotifyPropertyChanged(); } }
+    }
+    UITextConfig _TotalLabel;
+    [DataMember]
+    public UITextConfig TotalLabel
+    {
+      get { return _TotalLabel; }
+      set { if (_TotalLabel != value) { _TotalLabel = value; NotifyPropertyChanged(); } }
     }
     [DataMember]
     public UIButtonConfig LoyaltyBadgeButton

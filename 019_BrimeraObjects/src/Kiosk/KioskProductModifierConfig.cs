@@ -43,7 +43,12 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 			SummarySubtitle = CreateDefaultSummarySubtitle(appearanceMode),
 			SummaryCategoryLabel = CreateDefaultSummaryCategoryLabel(appearanceMode),
 			SummarySelectionLabel = CreateDefaultSummarySelectionLabel(appearanceMode),
-			SummaryEditLabel = CreateDefaultSummaryEditLabel(appearanceMode)
+			SummaryEditLabel = CreateDefaultSummaryEditLabel(appearanceMode),
+			Image = CreateDefaultImage(appearanceMode),
+			PreviousSelectionsLabel = CreateDefaultPreviousSelectionsLabel(appearanceMode),
+			StepIndicator = CreateDefaultStepIndicator(appearanceMode),
+			QuantityBadge = CreateDefaultQuantityBadge(appearanceMode),
+			PlusMinusQuantityButton = CreateDefaultPlusMinusQuantityButton(appearanceMode)
 		};
 	}
 
@@ -497,6 +502,86 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 		}
 	}
 
+	private UIImageConfig _Image = CreateDefaultImage();
+
+	[DataMember]
+	public UIImageConfig Image
+	{
+		get => _Image;
+		set
+		{
+			if (_Image != value)
+			{
+				_Image = value;
+				NotifyPropertyChanged();
+			}
+		}
+	}
+
+	private UITextConfig _PreviousSelectionsLabel = CreateDefaultPreviousSelectionsLabel();
+
+	[DataMember]
+	public UITextConfig PreviousSelectionsLabel
+	{
+		get => _PreviousSelectionsLabel;
+		set
+		{
+			if (_PreviousSelectionsLabel != value)
+			{
+				_PreviousSelectionsLabel = value;
+				NotifyPropertyChanged();
+			}
+		}
+	}
+
+	private UIButtonConfig _StepIndicator = CreateDefaultStepIndicator();
+
+	[DataMember]
+	public UIButtonConfig StepIndicator
+	{
+		get => _StepIndicator;
+		set
+		{
+			if (_StepIndicator != value)
+			{
+				_StepIndicator = value;
+				NotifyPropertyChanged();
+			}
+		}
+	}
+
+	private UIButtonConfig _QuantityBadge = CreateDefaultQuantityBadge();
+
+	[DataMember]
+	public UIButtonConfig QuantityBadge
+	{
+		get => _QuantityBadge;
+		set
+		{
+			if (_QuantityBadge != value)
+			{
+				_QuantityBadge = value;
+				NotifyPropertyChanged();
+			}
+		}
+	}
+
+	private UIButtonConfig _PlusMinusQuantityButton = CreateDefaultPlusMinusQuantityButton();
+
+	[DataMember]
+	public UIButtonConfig PlusMinusQuantityButton
+	{
+		get => _PlusMinusQuantityButton;
+		set
+		{
+			if (_PlusMinusQuantityButton != value)
+			{
+				_PlusMinusQuantityButton = value;
+				NotifyPropertyChanged();
+			}
+		}
+	}
+
 	// Defaults
 	private static UITextConfig CreateDefaultTitleProductName(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
 	{
@@ -927,6 +1012,120 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 		};
 	}
 
+	// Image, PreviousSelectionsLabel, StepIndicator, QuantityBadge and PlusMinusQuantityButton take
+	// the Layout1 values of the same parts of PosProductModifierConfig; as for the other kiosk parts,
+	// the mode is not used (KioskAppearanceConfig.ApplyTheme rescales).
+	private static UIImageConfig CreateDefaultImage(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
+	{
+		return new UIImageConfig
+		{
+			ConfigName = "Image du produit",
+			Height = 100,
+			Width = 100,
+			StretchMode = EStretchMode.Uniform
+		};
+	}
+
+	private static UITextConfig CreateDefaultPreviousSelectionsLabel(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
+	{
+		return new UITextConfig
+		{
+			ConfigName = "Résumé des sélections précédentes",
+			Role = UITextRole.Surface,
+			FontSize = 13,
+			Height = 100,
+			HorizontalTextAlignment = EHorizontalAlignment.Center,
+			Capacity = UITextCapacity.CanEditFontSize | UITextCapacity.CanEditForeColor | UITextCapacity.CanEditHeight | UITextCapacity.TextTranslatedOnCaisse
+		};
+	}
+
+	private static UIButtonConfig CreateDefaultStepIndicator(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
+	{
+		return new UIButtonConfig
+		{
+			Role = UIButtonRole.StepIndicator,
+			ConfigName = "Indicateur de progression (cercle avec numéro)",
+			Capacity = UIButtonCapacity.TextOnly,
+			Text = new UITextConfig
+			{
+				ConfigName = "Numéro de l'étape",
+				Role = UITextRole.None,
+				FontSize = 16,
+				FontAttributes = EUIFontAttributes.Bold,
+				VerticalTextAlignment = EVerticalAlignment.Center,
+				HorizontalTextAlignment = EHorizontalAlignment.Center,
+				Capacity = UITextCapacity.CanEditFontSize | UITextCapacity.CanEditForeColor | UITextCapacity.CanEditHeight | UITextCapacity.CanEditWidth | UITextCapacity.CanEditMargin
+			},
+			Border = new UIBorderConfig
+			{
+				Role = UIBorderRole.Surface,
+				ConfigName = "Bordure du cercle",
+				Capacity = UIBorderCapacity.CanEditBorderWidth | UIBorderCapacity.CanEditBackColor | UIBorderCapacity.CanEditCornerRadius | UIBorderCapacity.CanEditBorderColor,
+				Height = 50,
+				Width = 50,
+				BorderColor = "#CCCCCC",
+				BorderWidth = 2,
+				CornerRadius = "25",
+				Margin = "5",
+				BackColor = "Transparent"
+			}
+		};
+	}
+
+	private static UIButtonConfig CreateDefaultQuantityBadge(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
+	{
+		return new UIButtonConfig
+		{
+			ConfigName = "Badge quantité (x{qty})",
+			Role = UIButtonRole.Secondary,
+			Capacity = UIButtonCapacity.TextOnly,
+			Text = new UITextConfig
+			{
+				ConfigName = "Couleur du texte du badge",
+				FontSize = 13,
+				VerticalTextAlignment = EVerticalAlignment.Center,
+				HorizontalTextAlignment = EHorizontalAlignment.Center,
+				FontAttributes = EUIFontAttributes.Bold,
+				Capacity = UITextCapacity.CanEditFontSize | UITextCapacity.CanEditForeColor | UITextCapacity.CanEditHeight | UITextCapacity.CanEditWidth | UITextCapacity.CanEditMargin
+			},
+			Border = new UIBorderConfig
+			{
+				ConfigName = "Fond du badge quantité",
+				CornerRadius = "14",
+				Height = 28,
+				Width = 42,
+				BorderWidth = 0,
+				Margin = "4"
+			}
+		};
+	}
+
+	private static UIButtonConfig CreateDefaultPlusMinusQuantityButton(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
+	{
+		return new UIButtonConfig
+		{
+			ConfigName = "Bouton +/-",
+			Role = UIButtonRole.Secondary,
+			Capacity = UIButtonCapacity.TextOnly,
+			Text = new UITextConfig
+			{
+				ConfigName = "Couleur des signes +/-",
+				FontSize = 20,
+				HorizontalTextAlignment = EHorizontalAlignment.Center,
+				VerticalTextAlignment = EVerticalAlignment.Center,
+				FontAttributes = EUIFontAttributes.Bold
+			},
+			Border = new UIBorderConfig
+			{
+				ConfigName = "Fond du bouton +/-",
+				CornerRadius = "20",
+				Height = 40,
+				Width = 40,
+				BorderWidth = 0
+			}
+		};
+	}
+
 	/// <summary>
 	/// Applique les couleurs d'une palette aux configurations UI rattachées à cette section.
 	/// </summary>
@@ -953,6 +1152,11 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 		SummaryCategoryLabel?.ApplyPalette(palette);
 		SummarySelectionLabel?.ApplyPalette(palette);
 		SummaryEditLabel?.ApplyPalette(palette);
+		Image?.ApplyPalette(palette);
+		PreviousSelectionsLabel?.ApplyPalette(palette);
+		StepIndicator?.ApplyPalette(palette);
+		QuantityBadge?.ApplyPalette(palette);
+		PlusMinusQuantityButton?.ApplyPalette(palette);
 	}
 
 	/// <summary>
@@ -978,6 +1182,10 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 		SummaryCategoryLabel?.ApplyFont(fontFamily);
 		SummarySelectionLabel?.ApplyFont(fontFamily);
 		SummaryEditLabel?.ApplyFont(fontFamily);
+		PreviousSelectionsLabel?.ApplyFont(fontFamily);
+		StepIndicator?.ApplyFont(fontFamily);
+		QuantityBadge?.ApplyFont(fontFamily);
+		PlusMinusQuantityButton?.ApplyFont(fontFamily);
 	}
 
 	/// <summary>

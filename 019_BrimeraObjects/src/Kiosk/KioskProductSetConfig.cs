@@ -74,6 +74,10 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
     private bool _IsAutoAdvanceEnabled = true;
     private int _AutoAdvanceDelayMs = 300;
     private int _ItemSpacing = 10;
+    private UIImageConfig _Image = CreateDefaultImage();
+    private UITextConfig _TitleProductPrice = CreateDefaultTitleProductPrice();
+    private UIButtonConfig _StepIndicator = CreateDefaultStepIndicator();
+    private UITextConfig _PreviousSelectionsLabel = CreateDefaultPreviousSelectionsLabel();
 
 
 
@@ -113,6 +117,10 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
             SummaryEditLabel = CreateDefaultSummaryEditLabel(appearanceMode),
             IsAutoAdvanceEnabled = true,
             AutoAdvanceDelayMs = 300,
+            Image = CreateDefaultImage(appearanceMode),
+            TitleProductPrice = CreateDefaultTitleProductPrice(appearanceMode),
+            StepIndicator = CreateDefaultStepIndicator(appearanceMode),
+            PreviousSelectionsLabel = CreateDefaultPreviousSelectionsLabel(appearanceMode),
         };
 
     /// <summary>
@@ -342,6 +350,71 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
                        UITextCapacity.CanEditForeColor | UITextCapacity.CanEditFontFamily,
         };
 
+    /// <summary>
+    /// Image, TitleProductPrice, StepIndicator and PreviousSelectionsLabel take the Layout1 values
+    /// of the same parts of PosProductSetConfig; as for the other parts here, the mode is not used.
+    /// </summary>
+    private static UIImageConfig CreateDefaultImage(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1) =>
+        new()
+        {
+            ConfigName = "Image du produit",
+            Height = 100,
+            Width = 100,
+            StretchMode = EStretchMode.Uniform,
+        };
+
+    private static UITextConfig CreateDefaultTitleProductPrice(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1) =>
+        new()
+        {
+            ConfigName = "Prix du produit",
+            Role = UITextRole.Surface,
+            FontSize = 28,
+            FontAttributes = EUIFontAttributes.Bold,
+            Height = 35,
+        };
+
+    private static UIButtonConfig CreateDefaultStepIndicator(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1) =>
+        new()
+        {
+            Role = UIButtonRole.StepIndicator,
+            ConfigName = "Indicateur de progression (cercle avec numéro)",
+            Capacity = UIButtonCapacity.TextOnly,
+            Text = new UITextConfig
+            {
+                ConfigName = "Numéro de l'étape",
+                Role = UITextRole.None,
+                FontSize = 16,
+                FontAttributes = EUIFontAttributes.Bold,
+                VerticalTextAlignment = EVerticalAlignment.Center,
+                HorizontalTextAlignment = EHorizontalAlignment.Center,
+                Capacity = UITextCapacity.CanEditFontSize | UITextCapacity.CanEditForeColor | UITextCapacity.CanEditHeight | UITextCapacity.CanEditWidth | UITextCapacity.CanEditMargin,
+            },
+            Border = new UIBorderConfig
+            {
+                Role = UIBorderRole.Surface,
+                ConfigName = "Bordure du cercle",
+                Capacity = UIBorderCapacity.CanEditBorderWidth | UIBorderCapacity.CanEditBackColor | UIBorderCapacity.CanEditCornerRadius | UIBorderCapacity.CanEditBorderColor,
+                Height = 50,
+                Width = 50,
+                BorderColor = "#CCCCCC",
+                BorderWidth = 2,
+                CornerRadius = "25",
+                Margin = "5",
+                BackColor = "Transparent",
+            }
+        };
+
+    private static UITextConfig CreateDefaultPreviousSelectionsLabel(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1) =>
+        new()
+        {
+            ConfigName = "Résumé des sélections précédentes",
+            Role = UITextRole.Surface,
+            FontSize = 13,
+            Height = 100,
+            HorizontalTextAlignment = EHorizontalAlignment.Center,
+            Capacity = UITextCapacity.CanEditFontSize | UITextCapacity.CanEditForeColor | UITextCapacity.CanEditHeight,
+        };
+
     private static UITextConfig CreateDefaultSummaryEditLabel(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1) =>
         new()
         {
@@ -554,6 +627,10 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
         ProductItemPriceText?.ApplyPalette(palette);
         OverrideCloseButton?.ApplyPalette(palette);
         OverrideInfoButton?.ApplyPalette(palette);
+        Image?.ApplyPalette(palette);
+        TitleProductPrice?.ApplyPalette(palette);
+        StepIndicator?.ApplyPalette(palette);
+        PreviousSelectionsLabel?.ApplyPalette(palette);
     }
 
     /// <summary>
@@ -580,6 +657,9 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
         ProductItemTileButton?.ApplyFont(fontFamily);
         ProductItemLineButton?.ApplyFont(fontFamily);
         ProductItemPriceText?.ApplyFont(fontFamily);
+        TitleProductPrice?.ApplyFont(fontFamily);
+        StepIndicator?.ApplyFont(fontFamily);
+        PreviousSelectionsLabel?.ApplyFont(fontFamily);
     }
 
     /// <summary>
@@ -968,6 +1048,34 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
     {
         get => _SummaryEditLabel;
         set { if (_SummaryEditLabel != value) { _SummaryEditLabel = value; NotifyPropertyChanged(nameof(SummaryEditLabel)); } }
+    }
+
+    [DataMember]
+    public UIImageConfig Image
+    {
+        get => _Image;
+        set { if (_Image != value) { _Image = value; NotifyPropertyChanged(nameof(Image)); } }
+    }
+
+    [DataMember]
+    public UITextConfig TitleProductPrice
+    {
+        get => _TitleProductPrice;
+        set { if (_TitleProductPrice != value) { _TitleProductPrice = value; NotifyPropertyChanged(nameof(TitleProductPrice)); } }
+    }
+
+    [DataMember]
+    public UIButtonConfig StepIndicator
+    {
+        get => _StepIndicator;
+        set { if (_StepIndicator != value) { _StepIndicator = value; NotifyPropertyChanged(nameof(StepIndicator)); } }
+    }
+
+    [DataMember]
+    public UITextConfig PreviousSelectionsLabel
+    {
+        get => _PreviousSelectionsLabel;
+        set { if (_PreviousSelectionsLabel != value) { _PreviousSelectionsLabel = value; NotifyPropertyChanged(nameof(PreviousSelectionsLabel)); } }
     }
 
     [DataMember]

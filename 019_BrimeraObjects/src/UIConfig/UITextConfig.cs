@@ -470,6 +470,15 @@ namespace Brimera.Objects.UIConfig
             }
         }
 
+        /// <summary>
+        /// Another name for ForeColor, which some views read. Not serialized: ForeColor is.
+        /// </summary>
+        public string FontColor
+        {
+            get => ForeColor;
+            set => ForeColor = value;
+        }
+
         [DataMember]
         public string OverrideForeColor
         {
