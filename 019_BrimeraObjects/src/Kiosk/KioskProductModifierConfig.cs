@@ -47,6 +47,7 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 			Image = CreateDefaultImage(appearanceMode),
 			PreviousSelectionsLabel = CreateDefaultPreviousSelectionsLabel(appearanceMode),
 			StepIndicator = CreateDefaultStepIndicator(appearanceMode),
+			StepIndicatorLabel = CreateDefaultStepIndicatorLabel(appearanceMode),
 			QuantityBadge = CreateDefaultQuantityBadge(appearanceMode),
 			PlusMinusQuantityButton = CreateDefaultPlusMinusQuantityButton(appearanceMode)
 		};
@@ -550,6 +551,22 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 		}
 	}
 
+	private UITextConfig _StepIndicatorLabel = CreateDefaultStepIndicatorLabel();
+
+	[DataMember]
+	public UITextConfig StepIndicatorLabel
+	{
+		get => _StepIndicatorLabel;
+		set
+		{
+			if (_StepIndicatorLabel != value)
+			{
+				_StepIndicatorLabel = value;
+				NotifyPropertyChanged();
+			}
+		}
+	}
+
 	private UIButtonConfig _QuantityBadge = CreateDefaultQuantityBadge();
 
 	[DataMember]
@@ -1012,7 +1029,7 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 		};
 	}
 
-	// Image, PreviousSelectionsLabel, StepIndicator, QuantityBadge and PlusMinusQuantityButton take
+	// Image, PreviousSelectionsLabel, StepIndicator(Label), QuantityBadge and PlusMinusQuantityButton take
 	// the Layout1 values of the same parts of PosProductModifierConfig; as for the other kiosk parts,
 	// the mode is not used (KioskAppearanceConfig.ApplyTheme rescales).
 	private static UIImageConfig CreateDefaultImage(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
@@ -1069,6 +1086,18 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 				Margin = "5",
 				BackColor = "Transparent"
 			}
+		};
+	}
+
+	private static UITextConfig CreateDefaultStepIndicatorLabel(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1)
+	{
+		return new UITextConfig
+		{
+			ConfigName = "Nom du modificateur (sous le cercle)",
+			Role = UITextRole.Surface,
+			FontSize = 12,
+			FontAttributes = EUIFontAttributes.None,
+			Capacity = UITextCapacity.CanEditFontSize | UITextCapacity.CanEditForeColor | UITextCapacity.CanEditHeight | UITextCapacity.CanEditWidth | UITextCapacity.CanEditMargin
 		};
 	}
 
@@ -1155,6 +1184,7 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 		Image?.ApplyPalette(palette);
 		PreviousSelectionsLabel?.ApplyPalette(palette);
 		StepIndicator?.ApplyPalette(palette);
+		StepIndicatorLabel?.ApplyPalette(palette);
 		QuantityBadge?.ApplyPalette(palette);
 		PlusMinusQuantityButton?.ApplyPalette(palette);
 	}
@@ -1184,6 +1214,7 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 		SummaryEditLabel?.ApplyFont(fontFamily);
 		PreviousSelectionsLabel?.ApplyFont(fontFamily);
 		StepIndicator?.ApplyFont(fontFamily);
+		StepIndicatorLabel?.ApplyFont(fontFamily);
 		QuantityBadge?.ApplyFont(fontFamily);
 		PlusMinusQuantityButton?.ApplyFont(fontFamily);
 	}

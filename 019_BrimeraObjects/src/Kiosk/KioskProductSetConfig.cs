@@ -77,6 +77,7 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
     private UIImageConfig _Image = CreateDefaultImage();
     private UITextConfig _TitleProductPrice = CreateDefaultTitleProductPrice();
     private UIButtonConfig _StepIndicator = CreateDefaultStepIndicator();
+    private UITextConfig _StepIndicatorLabel = CreateDefaultStepIndicatorLabel();
     private UITextConfig _PreviousSelectionsLabel = CreateDefaultPreviousSelectionsLabel();
 
 
@@ -120,6 +121,7 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
             Image = CreateDefaultImage(appearanceMode),
             TitleProductPrice = CreateDefaultTitleProductPrice(appearanceMode),
             StepIndicator = CreateDefaultStepIndicator(appearanceMode),
+            StepIndicatorLabel = CreateDefaultStepIndicatorLabel(appearanceMode),
             PreviousSelectionsLabel = CreateDefaultPreviousSelectionsLabel(appearanceMode),
         };
 
@@ -351,7 +353,7 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
         };
 
     /// <summary>
-    /// Image, TitleProductPrice, StepIndicator and PreviousSelectionsLabel take the Layout1 values
+    /// Image, TitleProductPrice, StepIndicator(Label) and PreviousSelectionsLabel take the Layout1 values
     /// of the same parts of PosProductSetConfig; as for the other parts here, the mode is not used.
     /// </summary>
     private static UIImageConfig CreateDefaultImage(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1) =>
@@ -402,6 +404,16 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
                 Margin = "5",
                 BackColor = "Transparent",
             }
+        };
+
+    private static UITextConfig CreateDefaultStepIndicatorLabel(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1) =>
+        new()
+        {
+            ConfigName = "Nom du modificateur (sous le cercle)",
+            Role = UITextRole.Surface,
+            FontSize = 12,
+            FontAttributes = EUIFontAttributes.None,
+            Capacity = UITextCapacity.CanEditFontSize | UITextCapacity.CanEditForeColor | UITextCapacity.CanEditHeight | UITextCapacity.CanEditWidth | UITextCapacity.CanEditMargin | UITextCapacity.TextTranslatedOnCaisse,
         };
 
     private static UITextConfig CreateDefaultPreviousSelectionsLabel(EKioskAppearanceMode mode = EKioskAppearanceMode.Layout1) =>
@@ -630,6 +642,7 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
         Image?.ApplyPalette(palette);
         TitleProductPrice?.ApplyPalette(palette);
         StepIndicator?.ApplyPalette(palette);
+        StepIndicatorLabel?.ApplyPalette(palette);
         PreviousSelectionsLabel?.ApplyPalette(palette);
     }
 
@@ -659,6 +672,7 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
         ProductItemPriceText?.ApplyFont(fontFamily);
         TitleProductPrice?.ApplyFont(fontFamily);
         StepIndicator?.ApplyFont(fontFamily);
+        StepIndicatorLabel?.ApplyFont(fontFamily);
         PreviousSelectionsLabel?.ApplyFont(fontFamily);
     }
 
@@ -1069,6 +1083,13 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
     {
         get => _StepIndicator;
         set { if (_StepIndicator != value) { _StepIndicator = value; NotifyPropertyChanged(nameof(StepIndicator)); } }
+    }
+
+    [DataMember]
+    public UITextConfig StepIndicatorLabel
+    {
+        get => _StepIndicatorLabel;
+        set { if (_StepIndicatorLabel != value) { _StepIndicatorLabel = value; NotifyPropertyChanged(nameof(StepIndicatorLabel)); } }
     }
 
     [DataMember]
