@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 using Brimera.Objects;
 using Xunit;
 
-namespace Brimera.Tests.Models019b;
+namespace Brimera.Tests.Objects;
 
 public class PosMachineProfilTests
 {
