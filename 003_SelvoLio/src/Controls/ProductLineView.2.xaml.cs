@@ -28,7 +28,7 @@ public partial class ProductLineView : ContentView
 
 
     //Product Based Property pass to Bound View
-    public int? Id { get => ((Product)BindingContext)?.Id; set { ((Product)BindingContext!).Id=value; } }
+    public Guid? Id { get => ((Product)BindingContext)?.Id; set { ((Product)BindingContext!).Id=value.GetValueOrDefault(); } }
     /// <summary>
     /// Each property below forwards to the Product held in BindingContext and keeps no state of its
     /// own. A BindingContext that is not a Product makes every access throw InvalidCastException.
@@ -47,8 +47,8 @@ public partial class ProductLineView : ContentView
     /// <summary>
     /// A non-nullable bool cannot use ?., so reading this before a Product is assigned throws.
     /// </summary>
-    public bool OffSales { get => ((Product)BindingContext).OffSales; set => ((Product)BindingContext!).OffSales = value; }
-    public bool IsActive { get => ((Product)BindingContext).IsActive; set => ((Product)BindingContext!).IsActive = value; }
+    public bool OffSales { get => ((Product)BindingContext).OffSales == true; set => ((Product)BindingContext!).OffSales = value; }
+    public bool IsActive { get => ((Product)BindingContext).IsActive == true; set => ((Product)BindingContext!).IsActive = value; }
 
     public string BackColor { get => ((Product)BindingContext).BackColor; set => ((Product)BindingContext!).BackColor = value; }
     public string ForeColor { get => ((Product)BindingContext).ForeColor; set => ((Product)BindingContext!).ForeColor = value; }
@@ -59,7 +59,7 @@ public partial class ProductLineView : ContentView
     public int? HearthLevel { get => ((Product)BindingContext)?.AffectedLevel; set { ((Product)BindingContext!).AffectedLevel = value; } }
     public EPrintLocation PrintLocations { get => ((Product)BindingContext).PrintLocations; set => ((Product)BindingContext!).PrintLocations = value; }
     public bool IsSendStatusToReady { get => ((Product)BindingContext).IsSendStatusToReady; set => ((Product)BindingContext!).IsSendStatusToReady = value; }
-    public bool PrintProductVoucher { get => ((Product)BindingContext).PrintProductVoucher; set => ((Product)BindingContext!).PrintProductVoucher = value; }
+    public bool PrintProductVoucher { get => ((Product)BindingContext).PrintProductVoucher == true; set => ((Product)BindingContext!).PrintProductVoucher = value; }
     public decimal? Duration { get => ((Product)BindingContext)?.Duration; set { ((Product)BindingContext!).Duration = value; } }
     public bool IsSideDishRequired { get => ((Product)BindingContext).IsSideDishRequired; set => ((Product)BindingContext!).IsSideDishRequired = value; }
     public bool IsSetRequired { get => ((Product)BindingContext).IsSetRequired; set => ((Product)BindingContext!).IsSetRequired = value; }
@@ -75,11 +75,11 @@ public partial class ProductLineView : ContentView
     /// This getter has no ?., so unlike the other nullable getters it throws when BindingContext is
     /// null.
     /// </summary>
-    public decimal? TaxRate { get => ((Product)BindingContext).TaxRate; set => ((Product)BindingContext!).TaxRate = value; }
+    public double? TaxRate { get => ((Product)BindingContext).TaxRate; set => ((Product)BindingContext!).TaxRate = value; }
     /// <summary>
     /// Read-only: the Product supplies this value and the view offers no way to set it.
     /// </summary>
-    public decimal? TaxAmount { get => ((Product)BindingContext)?.TaxAmount; }
+    public decimal? TaxAmount { get => ((Product)BindingContext)?.StandardUnitSellPrice - ((Product)BindingContext)?.StandardUnitSellPriceTaxExcluding; }
     /// <summary>
     /// The row shows this under "Prix HT" with currency formatting from the current culture.
     /// </summary>

@@ -54,7 +54,7 @@ public class KioskOverlayLayout
         // The clamp keeps the content row between 1 and 100 stars, so the top and bottom rows
         // never go negative.
         var contentHeightPercent = Math.Clamp(
-            ResolvePercent(heightPercent, heightPx, screenSize?.Height, 1920),
+            ResolvePercent(heightPercent, heightPx, screenSize?.height, 1920),
             1,
             100);
 
@@ -70,7 +70,7 @@ public class KioskOverlayLayout
         // Fallback reference when the screen width is unknown: 540 px gives 540 * 100 / 1080 = 50
         // stars.
         var contentWidthPercent = Math.Clamp(
-            ResolvePercent(widthPercent, widthPx, screenSize?.Width, 1080),
+            ResolvePercent(widthPercent, widthPx, screenSize?.width, 1080),
             1,
             100);
 
@@ -100,7 +100,7 @@ public class KioskOverlayLayout
 
         var screenSize = KioskScreenSizeHelper.GetLogicalScreenSize();
         // An unknown screen size counts as portrait and falls back to 50.
-        var isLandscape = screenSize is { Width: var width, Height: var height }
+        var isLandscape = screenSize is { width: var width, height: var height }
             && width > height;
         return isLandscape ? 80 : 50;
     }

@@ -108,9 +108,9 @@ public sealed class BackOfficeCloudHost : IBackOfficeStores, IBackOfficeAppSetti
 			DateTime.Now,
 			DateTime.Now.AddMinutes(10),
 			ETransferConfigDataFlag.ProductImportConfig | ETransferConfigDataFlag.ProductCatalog,
-			ETransferConfigActionAfterProcessing.SoftRestart,
-			isBackOffice: false,
-			sentFromMachineName: null,
+			ETransferConfigActionAfterProcessing.WelcomeScreen,
+			false,
+			null,
 			SystemConfig.MachineName,
 			"System",
 			new List<string>());
@@ -281,9 +281,9 @@ public sealed class BackOfficeCloudHost : IBackOfficeStores, IBackOfficeAppSetti
 					return Task.CompletedTask;
 				}),
 				new(text["Others"], MoreIcon, () => Task.CompletedTask,
-					Submenu:
+					Children:
 					[
-						new(text["OpenBackOfficeWeb"], LaunchIcon, OpenBackOfficeWebAsync, IicCode: "backoffice"),
+						new(text["OpenBackOfficeWeb"], LaunchIcon, OpenBackOfficeWebAsync, Code: "backoffice"),
 					]),
 			];
 
@@ -296,7 +296,7 @@ public sealed class BackOfficeCloudHost : IBackOfficeStores, IBackOfficeAppSetti
 				{
 					session.NavigateBackOffice("/agent");
 					return Task.CompletedTask;
-				}, IicCode: Brimera.ApplicationObjects.SystemConfig.IsCarreBO ? "agent" : null));
+				}, Code: Brimera.ApplicationObjects.SystemConfig.IsCarreBO ? "agent" : null));
 			}
 			else if (viewModelService.ServiceProvider.GetService(typeof(IBackOfficeDeveloperMode)) is IBackOfficeDeveloperMode { IsEnabled: true })
 			{
@@ -330,7 +330,7 @@ public sealed class BackOfficeCloudHost : IBackOfficeStores, IBackOfficeAppSetti
 
 	public IReadOnlyList<BackOfficeHostToggle> DeviceToggles =>
 		[.. (Brimera.ApplicationObjects.SystemConfig.IsCarreBO ? [] : ZalneRexRegistry.DeviceApps.Where(IsShownInSettings))
-			.Select(app => new BackOfficeHostToggle(app.Name, () => app.IsShownOnDevice, value => app.IsShownOnDevice = value, IicCode: app.Code))];
+			.Select(app => new BackOfficeHostToggle(app.Name, () => app.IsShownOnDevice, value => app.IsShownOnDevice = value, Code: app.Code))];
 
 	/// <summary>
 	/// Returns to the restored device context.
@@ -377,7 +377,7 @@ public sealed class BackOfficeCloudHost : IBackOfficeStores, IBackOfficeAppSetti
 	{
 		try
 		{
-			await viewModelService.BlobDataService.SyncAll(forceConfig3CUpdate: true);
+			await viewModelService.BlobDataService.SyncAll(forceDownload: true);
 		}
 		catch (Exception ex)
 		{

@@ -5,6 +5,7 @@ using Brimera.ApplicationObjects;
 using Brimera.Objects;
 using Brimera.TechnicalServices;
 using SelvoLio.Views;
+using SelvoLio.ViewModels;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.Logging;
 using System.Linq;

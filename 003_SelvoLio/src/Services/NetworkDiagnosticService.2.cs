@@ -24,6 +24,20 @@ public class NetworkDiagnosticService : INetworkDiagnosticService
     private static bool IsRemote => Brimera.ApplicationObjects.BusinessContext.Current.ApiConnectionMode
         is Brimera.ApplicationObjects.EApiConnectionMode.WebApi or Brimera.ApplicationObjects.EApiConnectionMode.Cloud or Brimera.ApplicationObjects.EApiConnectionMode.Hub;
 
+    /// <summary>
+    /// True for an address of the local network: private IPv4 ranges (10/8, 172.16/12, 192.168/16),
+    /// link-local, loopback, and IPv6 link-local, site-local or unique-local (fc00::/7).
+    /// </summary>
+    public static bool IsLocal(System.Net.IPAddress address)
+    {
+        if (address.IsIPv4MappedToIPv6) address = address.MapToIPv4();
+        if (System.Net.IPAddress.IsLoopback(address)) return true;
+        if (address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6)
+            return address.IsIPv6LinkLocal || address.IsIPv6SiteLocal || address.IsIPv6UniqueLocal;
+        var b = address.GetAddressBytes();
+        return b[0] == 10 || b[0] == 172 && b[1] >= 16 && b[1] <= 31 || b[0] == 192 && b[1] == 168 || b[0] == 169 && b[1] == 254;
+    }
+
     /// <summary>Null when the address setting is usable, else the cause.</summary>
     private NetworkDiagnosticCause? AddressFault()
     {

@@ -52,9 +52,9 @@ public sealed class NetworkRecoveryService : INetworkRecoveryService
                     actions.Add(NetworkRecoveryAction.LocationSettings);
                     break;
             }
-            // This check is separate from the switch, so any server, identity, credential, hub or
-            // Web API cause adds QR pairing.
-            if (cause is NetworkDiagnosticCause.ServerAddress or NetworkDiagnosticCause.MachineId or NetworkDiagnosticCause.CredentialError or NetworkDiagnosticCause.HubUnavailable or NetworkDiagnosticCause.WebApiUnavailable)
+            // This check is separate from the switch, so any server address, refusal or
+            // unavailability cause adds QR pairing.
+            if (cause is NetworkDiagnosticCause.MissingAddress or NetworkDiagnosticCause.InvalidAddress or NetworkDiagnosticCause.NonLocalAddress or NetworkDiagnosticCause.ServerRejected or NetworkDiagnosticCause.Unavailable)
                 actions.Add(NetworkRecoveryAction.PairQr);
         }
         // Several causes can map to the same action; Distinct keeps one entry each in first-seen

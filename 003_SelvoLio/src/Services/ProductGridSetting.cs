@@ -24,15 +24,15 @@ public static class ProductGridSetting
         var blobs = services.PosConfigBlobService;
         // A forced read loads the stored configuration, so the change applies to the latest saved
         // values for every appearance.
-        var config = await blobs.GetPosAppearancesConfigAsync(forceRead: true);
+        var config = await blobs.GetPosAppearancesConfigAsync(forceReload: true);
         // Only the current appearance mode's order style changes; other modes keep theirs.
         config.GetAppearance(PosLaunchContext.Instance.AppearanceMode).Order.ProductKeyboardStyle = style;
-        var result = await blobs.SavePosAppearancesConfigAsync(config, forceWrite: true);
+        var result = await blobs.SavePosAppearancesConfigAsync(config, canOverride: true);
         if (result.IsSuccess)
         {
             // The cached copy and the live order view change only after a successful save, so a
             // failed write leaves the displayed layout as it was.
-            blobs.GetPosAppearanceConfig(PosLaunchContext.Instance.AppearanceMode, forceRead: false).Order.ProductKeyboardStyle = style;
+            blobs.GetPosAppearanceConfig(PosLaunchContext.Instance.AppearanceMode, forceReload: false).Order.ProductKeyboardStyle = style;
             if (services.ServiceProvider.GetService<PosOrderViewModel>()?.PosAppearanceConfig?.Order is { } live)
                 live.ProductKeyboardStyle = style;
         }
@@ -54,10 +54,10 @@ public static class ProductGridSetting
         var choices = new List<ChoiceItem>
         {
             new() { Name = AppRes.ProductGridFlow, Tag = EPadKeyboardStyle.Flow },
-            new() { Name = AppRes.ProductGridDefault, Tag = EPadKeyboardStyle.Defaut }
+            new() { Name = AppRes.ProductGridDefault, Value = AppRes.ProductGridDefault, Tag = EPadKeyboardStyle.Pos }
         };
-        // The dialog preselects index 1, the default fixed placement.
-        await services.ShowChoiceDialog(AppRes.ProductGridTitle, itemsSource: choices, selectedIndex: 1, onReturnAction: async (result, choice) =>
+        // The dialog preselects the default fixed placement.
+        await services.ShowChoiceDialog(AppRes.ProductGridTitle, string.Empty, AppRes.ProductGridDefault, choices, 1, async (result, choice) =>
         {
             // Cancelling or choosing an entry with no style tag saves nothing.
             if (result != true || choice?.Tag is not EPadKeyboardStyle style) return;

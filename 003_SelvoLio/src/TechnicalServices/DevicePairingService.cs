@@ -217,7 +217,7 @@ public class DevicePairingService
         var token = query["p"]?.Split('|')[0].Trim();
 
         return TryReadCashRegisterQr(url, out _, out var addresses, out var machine)
-            ? new PairingTarget(EApiConnectionMode.CarreBackOffice, addresses[0], machine.Length > 0 ? machine : null, string.IsNullOrEmpty(token) ? null : token)
+            ? new PairingTarget(EApiConnectionMode.Local, addresses[0], machine.Length > 0 ? machine : null, string.IsNullOrEmpty(token) ? null : token)
             : null;
     }
 
@@ -275,7 +275,7 @@ public class DevicePairingService
             Url = "/PosMachine/PairDevice",
             Content = ObjectHelper.SerializeObject(
                 new DevicePairRequest { Token = token, DeviceId = _MachineService.GetDeviceId(), DeviceKind = AppHost.PairingKind },
-                serializeEmptyContent: false),
+                excludeNull: true),
         };
 
         foreach (var address in addresses)
@@ -309,7 +309,7 @@ public class DevicePairingService
                     "Basic",
                     Convert.ToBase64String(Encoding.UTF8.GetBytes("API_USER:API_PASSWORD")));
 
-                using var httpContent = new StringContent(ObjectHelper.SerializeObject(request, serializeEmptyContent: false), Encoding.UTF8, "application/json");
+                using var httpContent = new StringContent(ObjectHelper.SerializeObject(request, excludeNull: true), Encoding.UTF8, "application/json");
                 using var http = await httpClient.PostAsync(target, httpContent, attempt.Token);
 
                 // 423 is the cash register's refusal to switch a machine already linked to another device.
@@ -341,13 +341,13 @@ public class DevicePairingService
 
                 http.EnsureSuccessStatusCode();
 
-                var apiResponse = ObjectHelper.DeserializeObject<ApiResponse>(await http.Content.ReadAsStringAsync(attempt.Token), serializeEmptyContent: false);
+                var apiResponse = ObjectHelper.DeserializeObject<ApiResponse>(await http.Content.ReadAsStringAsync(attempt.Token));
 
                 cancellationToken.ThrowIfCancellationRequested();
 
                 if (apiResponse?.StatusCode == "200")
                 {
-                    var device = ObjectHelper.DeserializeObject<PairedDevice>(apiResponse.Content, serializeEmptyContent: false);
+                    var device = ObjectHelper.DeserializeObject<PairedDevice>(apiResponse.Content);
                     if (device is { MachineName.Length: > 0 } && device.PosMachineId != Guid.Empty)
                     {
                         if (machineName.Length > 0 && !string.Equals(machineName, device.MachineName, StringComparison.OrdinalIgnoreCase))
@@ -427,8 +427,8 @@ public class DevicePairingService
     {
         _SettingsService.RenriLiaIp = string.Empty;
         _ServerAddressStore.Import(string.Empty, string.Empty);
-        _SettingsService.ApiConnectionMode = (int)EApiConnectionMode.CarreBackOffice;
-        BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.CarreBackOffice;
+        _SettingsService.ApiConnectionMode = (int)EApiConnectionMode.Local;
+        BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.Local;
         _SettingsService.PosMachineId = string.Empty;
         _SettingsService.PosMachineName = string.Empty;
         _PosMachineContext.SetPosMachineId(string.Empty, string.Empty);
@@ -452,8 +452,8 @@ public class DevicePairingService
         _ServerAddressStore.Remember(address, addresses);
 
         // A cash register is reachable only over this mode.
-        _SettingsService.ApiConnectionMode = (int)EApiConnectionMode.CarreBackOffice;
-        BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.CarreBackOffice;
+        _SettingsService.ApiConnectionMode = (int)EApiConnectionMode.Local;
+        BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.Local;
 
         // The cash-register API is reached at the paired address from now on.
         PosRequestProvider.BaseApiUrl = _SettingsService.RenriLiaEndpoint;
