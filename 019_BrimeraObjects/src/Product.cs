@@ -14,6 +14,9 @@ namespace Brimera.Objects
         /// <summary>The miscellaneous product that free lines are taken against, their name and price typed in.</summary>
         public static readonly Guid DefaultProductId = new Guid("00000000-0000-0000-0000-000000000A00");
 
+        /// <summary>The product that discount lines of an order are taken against (no file shows its id: one is chosen here).</summary>
+        public static readonly Guid DiscountProductId = new Guid("00000000-0000-0000-0000-000000000A01");
+
         /// <summary>
         /// The reference a product keeps from its creation: its external reference, or else its name at
         /// that time, so that what is filed under it survives a later rename.
