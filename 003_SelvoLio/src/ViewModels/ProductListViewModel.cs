@@ -401,7 +401,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
         // The scope is the selection if there is one, otherwise every loaded row. Valid uses the
         // same fallback.
         if (scopeProducts.Count == 0) scopeProducts = this.Products.Select(it => it.Product).ToList();
-        if (!OffSalesRules.IsOptionVisible(productPageConfig.ProductPageOptions.OffSalesEnabled, scopeProducts.Any(it => it.OffSales)))
+        if (!OffSalesRules.IsOptionVisible(productPageConfig.ProductPageOptions.OffSalesEnabled, scopeProducts.Any(it => it.OffSales == true)))
         {
             items.RemoveAll(it => Equals(it.Value, "OffSales"));
         }
@@ -1099,7 +1099,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
         var result = await this.ViewModelService.LabelService.SaveProductLabelsApiAsync(labelCodesByProductId);
         if (result.IsSuccess)
         {
-            _ = this.ViewModelService.ShowPopupAsync("Modifications effectuées avec succès", 2000, "#323232", "White");
+            this.ViewModelService.ShowPopupAsync("Modifications effectuées avec succès", 2000, "#323232", "White");
         }
         else
         {
@@ -1134,7 +1134,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                    }
                }
 
-               _ = this.ViewModelService.ShowPopupAsync("Modifications effectuées avec succès", 2000, "#323232", "White");
+               this.ViewModelService.ShowPopupAsync("Modifications effectuées avec succès", 2000, "#323232", "White");
            },
            (errorMessage, error) =>
            {

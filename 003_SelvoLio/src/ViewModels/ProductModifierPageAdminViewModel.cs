@@ -343,7 +343,7 @@ public partial class ProductModifierPageAdminViewModel : BaseBusinessPageViewMod
                                  SaveProductItem(productItemHolder);
                              }
                          });
-        }, true, isBusy: AppRes.Processing);
+        }, true, busyMessage: AppRes.Processing);
         }
     }
 
@@ -369,7 +369,7 @@ public partial class ProductModifierPageAdminViewModel : BaseBusinessPageViewMod
                                  DeleteProductItem(productItemHolder);
                              }
                          });
-        }, true, isBusy: AppRes.Processing);
+        }, true, busyMessage: AppRes.Processing);
         }
     }
 }
