@@ -454,8 +454,7 @@ public partial class KioskPaymentViewModel : BaseKioskPageViewModel
                     KioskAppearanceConfig,
                     EConfirmationScenario.TPEError,
                     extendedMessage,
-                    title,
-                    errorCodeToDisplay: 30);
+                    title);
 
                 await PrintHolderTicket(txResult);
             }
@@ -565,7 +564,7 @@ public partial class KioskPaymentViewModel : BaseKioskPageViewModel
     public async Task PrintHolderTicket(NepTransactionResult txResult)
     {
         var textItems = TextItemsHelperForApp.Default.GetTextItemsForText(txResult.HolderTicket, 28, ETextAlignment.Left, 
-            textSize: EFontSize.SMALLER_NORMAL, fontWeight: EFontWeight.NORMAL, fontStyle: EFontStyle.REGULAR);
+            fontSize: EFontSize.SMALLER_NORMAL, fontWeight: EFontWeight.NORMAL, fontStyle: EFontStyle.REGULAR);
 
         var workflow = new PrintOnReceiptPrinterWorkflow(textItems, this);
 

@@ -1,4 +1,5 @@
 using SelvoLio.Views;
+using Brimera.ApplicationObjects;
 using Brimera.Objects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.Services;

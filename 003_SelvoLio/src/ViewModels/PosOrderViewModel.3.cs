@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Globalization;
+using Brimera.ApplicationObjects;
 using Brimera.Objects;
 using Brimera.Objects.Pos;
 using Brimera.Objects.Services;
