@@ -10,6 +10,7 @@ using Brimera.TechnicalServices;
 using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using MvvmHelpers;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
 
