@@ -1111,9 +1111,9 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
     private async Task UpdateProductRequest(UpdateProductRequest updateProductRequest)
     {
         // Bulk price changes are checked against the user's permissions.
-        if (updateProductRequest.PropertyName == "StandardUnitSellPrice" ||
-            updateProductRequest.PropertyName == "UnitPrice1" ||
-            updateProductRequest.PropertyName == "UnitPrice2")
+        if (updateProductRequest.FieldName == "StandardUnitSellPrice" ||
+            updateProductRequest.FieldName == "UnitPrice1" ||
+            updateProductRequest.FieldName == "UnitPrice2")
         {
             // Price fields need the bulk-price permission before the request is sent.
             this.ViewModelService.UserPermissions.Observe(UserPermission.GetAdminPage, true, "Product.BulkPrice");
