@@ -314,6 +314,11 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
         await ViewModelService.GotoAsync("UserTaskDailyBoardView");
     }
 
+    // The PDF service takes plain rows: the first non-empty additional info of a model's tasks
+    // stands for the model, as in the back office's daily board export.
+    private static List<(string Name, DateTime BeginDate, DateTime? EndDate, string DurationString, decimal CurrentAmount, bool IsFinish, string AdditionalInfo)> DashboardRows(IEnumerable<UserTaskModel> models)
+        => models.Select(m => (m.Name ?? string.Empty, m.BeginDate, m.EndDate, m.TotalDurationString, m.TotalCurrentAmount, m.IsFinish, m.UserTasks.Select(t => t.AdditionalInfo).FirstOrDefault(i => !string.IsNullOrEmpty(i)) ?? string.Empty)).ToList();
+
     [RelayCommand]
     private async Task ExportPDF(Action<bool?>? callback)
     {
@@ -327,7 +332,7 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
             
             // Passes a snapshot list of the current models, so later refreshes do not change the
             // report while it is built.
-            _PdfService.CreatePdfForManagerDashboard(UserTaskModels.ToList(), CurrentDateTime, filePath, TotalEmployee, TotalAmount);
+            _PdfService.CreatePdfForManagerDashboard(DashboardRows(UserTaskModels), CurrentDateTime, filePath, TotalEmployee, TotalAmount);
             
             await OpenPdfAsync(filePath);
             
