@@ -66,7 +66,7 @@ public static class AutomaticProductMenu
         // categories are dropped entirely, whatever they hold.
         var visible = products.Where(product => product.ProductType == EProductType.Product &&
                                                 product.ProductStatus != EProductStatus.Hidden &&
-                                                product.IsActive)
+                                                product.IsActive == true)
                               .Where(product => !IsTechnical(product.ProductCategoryName));
         // Grouping ignores case under the culture, so "Boissons" and "boissons" merge into one
         // group, and its key is the spelling met first.

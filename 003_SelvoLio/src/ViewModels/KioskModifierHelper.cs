@@ -163,7 +163,7 @@ namespace SelvoLio.ViewModels
                 {
                     // With no saved details, an active product starts at the modifier's default
                     // quantity and an inactive one starts at 0.
-                    kioskModifierSalesOrderDetailModel.Qty = foundProduct.IsActive ? productModifierModel.ProductModifier.IDefQty : 0;
+                    kioskModifierSalesOrderDetailModel.Qty = foundProduct.IsActive == true ? productModifierModel.ProductModifier.IDefQty : 0;
                 }
 
                 productModifierModel.ModifierSalesOrderDetailModels.Add(kioskModifierSalesOrderDetailModel);
@@ -473,7 +473,7 @@ namespace SelvoLio.ViewModels
         /// <summary>
         /// Gets or sets a value indicating whether IsActive
         /// </summary>
-        public bool IsActive => Product != null && Product.IsActive;
+        public bool IsActive => Product != null && Product.IsActive == true;
 
         // ===========================================================================
         // Contextual appearance of the choice

@@ -474,7 +474,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 			if (productItem.ProductId.HasValue)
 			{
 				Product product = ViewModelService.ProductService.GetProduct(productItem.ProductId.Value);
-				if (product != null && product.IsActive)
+				if (product != null && product.IsActive == true)
 				{
 					// The price is read at the current price index and formatted as currency in
 					// the current culture.

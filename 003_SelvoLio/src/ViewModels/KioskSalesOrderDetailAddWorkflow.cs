@@ -112,7 +112,7 @@ public class KioskSalesOrderDetailAddWorkflow : BaseBusinessWorkFlow
         // The reason is reset so a reused instance does not report an earlier failure.
         FailureReason = EKioskSalesOrderDetailAddFailureReason.None;
 
-        if (!Product.IsActive)
+        if (Product.IsActive != true)
         {
             FailureReason = EKioskSalesOrderDetailAddFailureReason.ProductUnavailable;
             return false;

@@ -692,7 +692,7 @@ public partial class KioskSalesOrderDetailSetOverlayViewModel : StepFlowOverlayB
         foreach (var pi in productItems.Values)
         {
             var p = ViewModelService.ProductService.GetProduct(pi.ProductId!.Value);
-            if (p == null || !p.IsActive) continue;
+            if (p == null || p.IsActive != true) continue;
 
             var item = new KioskSetProductItemModel(p, _PriceIndex)
             {

@@ -174,7 +174,7 @@ public static class PosModifierHelper
             {
                 // New lines start inactive products at zero and active ones at the group's default
                 // quantity.
-                m.Qty = product.IsActive ? pmm.ProductModifier.IDefQty : 0;
+                m.Qty = product.IsActive == true ? pmm.ProductModifier.IDefQty : 0;
             }
 
             pmm.ModifierSalesOrderDetailModels.Add(m);

@@ -262,7 +262,7 @@ public class PosModifierSalesOrderDetailModel : BaseObject
     public EStockLevel StockLevel => RemainingQty is null ? EStockLevel.Unmanaged : RemainingQty.Value <= 0 ? EStockLevel.Critical : EStockLevel.Normal;
     
     public int? OutOfStockAction { get; set; }
-    public bool IsActive => Product is not null && Product.IsActive;
+    public bool IsActive => Product is not null && Product.IsActive == true;
 
 
     #region Style

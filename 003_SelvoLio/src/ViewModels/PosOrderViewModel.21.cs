@@ -237,7 +237,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
     private static bool IsConfigurationSibling(Product candidate, Product product)
         => candidate.GroupName == product.ConfigurationGroupName
             && candidate.ProductId != product.ProductId
-            && candidate.IsActive;
+            && candidate.IsActive == true;
 
     /// <summary>
     /// Crée le choix proposé pour une déclinaison de produit

@@ -523,7 +523,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         }
 
         Product product = ViewModelService.ProductService.GetProduct(productItem.ProductId.Value);
-        if (product == null || !product.IsActive)
+        if (product == null || product.IsActive != true)
         {
             return null;
         }

@@ -351,7 +351,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             .OrderBy(item => item.OrderingIndex)
             .Select(item => ViewModelService.ProductService.GetProduct(item.ProductId!.Value))
             .OfType<Product>()
-            .Where(extra => extra.IsActive)
+            .Where(extra => extra.IsActive == true)
             .DistinctBy(extra => extra.ProductId)
             .Select(extra => new PosExtra(extra, extra.GetUnitPrice(line.PriceType)))
             .ToList();

@@ -93,7 +93,7 @@ public class PosSalesOrderDetailAddWorkflow : BaseBusinessWorkFlow
         // Reset on each run, so a reused instance never reports a stale reason.
         FailureReason = EPosSalesOrderDetailAddFailureReason.None;
 
-        if (!Product.IsActive)
+        if (Product.IsActive != true)
         {
             FailureReason = EPosSalesOrderDetailAddFailureReason.ProductUnavailable;
             return false;

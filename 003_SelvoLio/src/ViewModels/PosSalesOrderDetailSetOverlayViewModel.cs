@@ -1220,7 +1220,7 @@ namespace SelvoLio.ViewModels
             {
                 var prod = ViewModelService.ProductService.GetProduct(productItem.ProductId.Value);
                 // Missing or inactive products are left out of the step.
-                if (prod == null || !prod.IsActive)
+                if (prod == null || prod.IsActive != true)
                     continue;
 
                 var posSetProductItemModel = new PosSetProductItemModel(prod, _PriceIndex)

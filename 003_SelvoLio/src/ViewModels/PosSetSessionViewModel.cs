@@ -137,7 +137,7 @@ public partial class PosSetSessionViewModel : ObservableObject
         {
             return [..
                 _ViewModelService.ConfigDataStore.GetConfigObject().Products
-                    .Where(product => product.IsSetRequired && product.IsActive
+                    .Where(product => product.IsSetRequired && product.IsActive == true
                         && product.ProductStatus != EProductStatus.NotAvailable)
                     .OrderBy(product => product.Name)];
         }
