@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Globalization;
+using Brimera.ApplicationObjects;
 using Brimera.Objects;
 using Brimera.Objects.Pos;
 using Brimera.Objects.Services;
@@ -522,7 +523,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         }
 
         Product product = ViewModelService.ProductService.GetProduct(productItem.ProductId.Value);
-        if (product == null || !product.IsActive)
+        if (product == null || product.IsActive != true)
         {
             return null;
         }

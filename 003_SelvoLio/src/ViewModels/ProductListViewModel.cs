@@ -10,6 +10,7 @@ using Brimera.TechnicalServices;
 using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using MvvmHelpers;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
 
@@ -401,7 +402,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
         // The scope is the selection if there is one, otherwise every loaded row. Valid uses the
         // same fallback.
         if (scopeProducts.Count == 0) scopeProducts = this.Products.Select(it => it.Product).ToList();
-        if (!OffSalesRules.IsOptionVisible(productPageConfig.ProductPageOptions.OffSalesEnabled, scopeProducts.Any(it => it.OffSales)))
+        if (!OffSalesRules.IsOptionVisible(productPageConfig.ProductPageOptions.OffSalesEnabled, scopeProducts.Any(it => it.OffSales == true)))
         {
             items.RemoveAll(it => Equals(it.Value, "OffSales"));
         }
@@ -1099,7 +1100,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
         var result = await this.ViewModelService.LabelService.SaveProductLabelsApiAsync(labelCodesByProductId);
         if (result.IsSuccess)
         {
-            _ = this.ViewModelService.ShowPopupAsync("Modifications effectuées avec succès", 2000, "#323232", "White");
+            this.ViewModelService.ShowPopupAsync("Modifications effectuées avec succès", 2000, "#323232", "White");
         }
         else
         {
@@ -1110,9 +1111,9 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
     private async Task UpdateProductRequest(UpdateProductRequest updateProductRequest)
     {
         // Bulk price changes are checked against the user's permissions.
-        if (updateProductRequest.PropertyName == "StandardUnitSellPrice" ||
-            updateProductRequest.PropertyName == "UnitPrice1" ||
-            updateProductRequest.PropertyName == "UnitPrice2")
+        if (updateProductRequest.FieldName == "StandardUnitSellPrice" ||
+            updateProductRequest.FieldName == "UnitPrice1" ||
+            updateProductRequest.FieldName == "UnitPrice2")
         {
             // Price fields need the bulk-price permission before the request is sent.
             this.ViewModelService.UserPermissions.Observe(UserPermission.GetAdminPage, true, "Product.BulkPrice");
@@ -1134,7 +1135,7 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
                    }
                }
 
-               _ = this.ViewModelService.ShowPopupAsync("Modifications effectuées avec succès", 2000, "#323232", "White");
+               this.ViewModelService.ShowPopupAsync("Modifications effectuées avec succès", 2000, "#323232", "White");
            },
            (errorMessage, error) =>
            {
