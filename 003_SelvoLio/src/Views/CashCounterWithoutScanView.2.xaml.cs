@@ -6,6 +6,8 @@ namespace SelvoLio.Views;
 
 public partial class CashCounterWithoutScanView : ContentPage
 {
+    VerticalStackLayout CashItemsLayout; ScrollView CashScrollView; Grid GridValues, CalculatorPane, MainGrid; RowDefinition PaneRow; ColumnDefinition PaneColumn;
+
     /// <summary>
     /// Page-level bindings resolve against the page's BindingContext, which must be a
     /// CashCounterWithoutScanViewModel for the named paths to match.

@@ -1,7 +1,7 @@
 namespace SelvoLio.Views {
 
     public partial class CashCounterWithoutScanView : global::Microsoft.Maui.Controls.ContentPage {
-        private sealed partial class StyleFactory {
+        private sealed partial class StyleFactory(CashCounterWithoutScanView __root) {
             /// <summary>
             /// Builds an implicit-looking style for Grid with no margin and no padding, so content
             /// sits flush with the grid's edges.

@@ -7,7 +7,7 @@ namespace SelvoLio.Views
 
     public partial class CashCounterWithoutScanView : ContentPage
     {
-        private sealed partial class bkm
+        private sealed partial class bkm(CashCounterWithoutScanView __root)
         {
             internal object CreateContentGridStyle()
             {

@@ -4,7 +4,7 @@ namespace SelvoLio.Views;
 
 public partial class ScanCounterView
 {
-	private sealed partial class bte
+	private sealed partial class bte(ScanCounterView __root)
 	{
 		/// <summary>
 		/// Each resource lookup throws if the key is missing from __root.Resources, so "Gray200"
