@@ -13,6 +13,8 @@ namespace SelvoLio.Views;
 
 public partial class PosMachineProfilFormDialog : ContentPage
 {
+	public PosMachineProfilFormDialog() => InitializeComponent();
+
 	private void InitializeComponent()
 	{
 		object fontSize = DeviceInfo.Idiom == DeviceIdiom.Phone ? FindResource("FontSizeNormal") : FindResource("FontSizeLarge");
