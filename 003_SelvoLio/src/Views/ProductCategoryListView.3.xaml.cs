@@ -8,6 +8,8 @@ public partial class ProductCategoryListView
 {
     private sealed partial class CategoryItemTemplate
     {
+        internal ProductCategoryListView root; internal object[] parentValues;
+
         internal object LoadDataTemplate()
         {
             var grid = new Grid
@@ -66,9 +68,7 @@ public partial class ProductCategoryListView
         {
             foreach (var owner in owners)
             {
-                // IsResourcesCreated is checked first so a lookup does not create an empty
-                // dictionary on elements that never had one.
-                if (owner is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+                if (owner is VisualElement provider && provider.Resources.TryGetValue(key, out var value))
                     return value;
             }
 
@@ -76,7 +76,7 @@ public partial class ProductCategoryListView
             {
                 foreach (var parent in parentValues)
                 {
-                    if (parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+                    if (parent is VisualElement provider && provider.Resources.TryGetValue(key, out var value))
                         return value;
                 }
             }

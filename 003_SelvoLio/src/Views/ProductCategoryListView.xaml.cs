@@ -10,6 +10,8 @@ namespace SelvoLio.Views;
 
 public partial class ProductCategoryListView : ContentPage
 {
+    Grid SubCategoriesList;
+
     /// <summary>
     /// Builds the page in code; FindResource checks page resources before app resources, and a
     /// missing key returns null, so the casts to double and Color would fail.
@@ -266,12 +268,7 @@ public partial class ProductCategoryListView : ContentPage
         };
         Grid.SetRow(subCategoriesView, 2);
         subCategoriesView.SetBinding(ItemsView.ItemsSourceProperty, new Binding(nameof(ProductCategoryListViewModel.SubCategories)));
-        var subCategoryItemTemplate = new SubCategoryItemTemplate
-        {
-            root = this,
-            parentValues = new object[] { subCategoriesView, subCategoriesList, bodyGrid, mainGrid, this }
-        };
-        subCategoriesView.ItemTemplate = new DataTemplate(subCategoryItemTemplate.LoadDataTemplate);
+        subCategoriesView.ItemTemplate = new DataTemplate(LoadSubCategoryItemTemplate);
         subCategoriesList.Children.Add(subCategoriesView);
 
         var subCategoriesBottomLine = new BoxView
