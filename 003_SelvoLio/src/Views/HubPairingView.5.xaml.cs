@@ -6,7 +6,7 @@ namespace SelvoLio.Views;
 
 public partial class HubPairingView
 {
-    private sealed partial class ResourceScope
+    private sealed partial class ResourceScope(HubPairingView __root)
     {
         internal Style CreateLabelStyle()
         {

@@ -7,7 +7,7 @@ namespace SelvoLio.Views;
 
 public partial class PrintersSettingsView : ContentPage
 {
-	private sealed partial class ResourceBuilder
+	private sealed partial class ResourceBuilder(PrintersSettingsView __root)
 	{
 		/// <summary>
 		/// Builds an implicit-style-like Label style; colours are read from __root.Resources at

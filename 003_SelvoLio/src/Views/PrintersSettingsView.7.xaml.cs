@@ -4,7 +4,7 @@ namespace SelvoLio.Views;
 
 public partial class PrintersSettingsView :  global::Microsoft.Maui.Controls.ContentPage
 {
-	private sealed partial class ResourceFactory
+	private sealed partial class ResourceFactory(PrintersSettingsView __root)
 	{
 		/// <summary>
 		/// Builds the default Border style for this page: 1-unit gray outline, square corners, zero

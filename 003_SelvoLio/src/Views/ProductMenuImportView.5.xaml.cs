@@ -6,7 +6,7 @@ namespace SelvoLio.Views;
 
 public partial class ProductMenuImportView : ContentPage
 {
-    private sealed partial class bsa
+    private sealed partial class bsa(ProductMenuImportView __root)
     {
         internal object CreatePageGridStyle()
         {

@@ -6,7 +6,7 @@ namespace SelvoLio.Views;
 
 public partial class ProductMenuImportView : ContentPage
 {
-    private sealed partial class StyleFactory
+    private sealed partial class StyleFactory(ProductMenuImportView __root)
     {
         internal Style CreateActivityIndicatorStyle()
         {

@@ -2,7 +2,7 @@ namespace SelvoLio.Views
 {
     public partial class SettingsHomeView : global::Microsoft.Maui.Controls.ContentPage
     {
-        private sealed partial class bsu
+        private sealed partial class bsu(SettingsHomeView __root)
         {
             /// <summary>
             /// Grid style: BackgroundColor=[Light=Gray025][Dark=Gray600], Margin=0, Padding=0.

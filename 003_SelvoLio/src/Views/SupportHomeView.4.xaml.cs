@@ -8,7 +8,7 @@ namespace SelvoLio.Views
 
 	public partial class SupportHomeView : global::Microsoft.Maui.Controls.ContentPage
 	{
-		private sealed partial class bti
+		private sealed partial class bti(SupportHomeView __root)
 		{
 			/// <summary>
 			/// Body text style: OpenSans, centred horizontally but top-aligned vertically, so

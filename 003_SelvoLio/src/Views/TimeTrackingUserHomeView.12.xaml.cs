@@ -10,7 +10,7 @@ namespace SelvoLio.Views;
 
 public partial class TimeTrackingUserHomeView : ContentPage
 {
-	private sealed partial class btk
+	private sealed partial class btk(TimeTrackingUserHomeView __root)
 	{
 		/// <summary>
 		/// Builds one row of the work-period list: status dot, start time, arrow, end time and

@@ -6,7 +6,7 @@ namespace SelvoLio.Views;
 
 public partial class TimeTrackingUserHomeView : ContentPage
 {
-	private sealed partial class UserStatusCardTemplate
+	private sealed partial class UserStatusCardTemplate(TimeTrackingUserHomeView __root)
 	{
 		/// <summary>
 		/// Builds the whole status card in code; every resource key used here must exist in

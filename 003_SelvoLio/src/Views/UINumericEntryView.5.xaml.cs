@@ -6,7 +6,7 @@ namespace SelvoLio.Views;
 
 public partial class UINumericEntryView : ContentView
 {
-    private sealed partial class bok
+    private sealed partial class bok(UINumericEntryView __root)
     {
         internal Style CreateLabelStyle()
         {
