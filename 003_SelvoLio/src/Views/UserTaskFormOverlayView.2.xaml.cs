@@ -6,11 +6,12 @@ namespace SelvoLio.Views;
 
 public partial class UserTaskFormOverlayView : ContentView
 {
+    CommunityToolkit.Maui.Views.DrawingView DrawingView; ContentView RootView;
 
     /// <summary>
     /// Builds the view in code; all content depends on the inherited BindingContext.
     /// </summary>
-    private void InitializeComponentRuntime()
+    private void InitializeComponent()
     {
         var card = new Border
         {

@@ -7,7 +7,7 @@ namespace SelvoLio.Views;
 
 public partial class UserTaskFormOverlayView : ContentView
 {
-	private sealed partial class bto
+	private sealed partial class bto(UserTaskFormOverlayView __root)
 	{
 		/// <summary>
 		/// Builds a fresh Style on every call, so each caller gets its own instance. The color
