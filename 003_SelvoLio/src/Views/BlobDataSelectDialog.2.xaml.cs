@@ -13,9 +13,9 @@ public partial class BlobDataSelectDialog : ContentPage
         Title = "";
         Shell.SetNavBarIsVisible(this, false);
 
-        var phoneTemplate = new DataTemplate(LoadBlobDataListPhoneTemplate);
+        var phoneTemplate = new DataTemplate(new BlobDataLineTemplate(this).LoadDataTemplate);
         Resources.Add("BlobDataListPhoneTemplate", phoneTemplate);
-        var tabletTemplate = new DataTemplate(LoadBlobDataListTabletTemplate);
+        var tabletTemplate = new DataTemplate(new bqf(this).LoadDataTemplate);
         Resources.Add("BlobDataListTabletTemplate", tabletTemplate);
 
         var rootGrid = new Grid
