@@ -14,6 +14,8 @@ namespace SelvoLio.Views;
 
 public partial class UserListView : ContentPage
 {
+    Grid GridMain; ContentView DynamicContentView;
+
     /// <summary>
     /// Builds the page in code rather than from markup. Resources used by later lookups are added
     /// first, so the style and the two data templates are registered before any view asks for them.
