@@ -19,9 +19,9 @@ public partial class BlobDataListNormalView : ContentPage {
 		Shell.SetNavBarIsVisible(this, false);
 		Shell.SetBackButtonBehavior(this, new BackButtonBehavior { IsEnabled = false, IsVisible = false });
 
-		var blobDataListPhoneTemplate = new DataTemplate(LoadBlobDataListPhoneTemplate);
+		var blobDataListPhoneTemplate = CreateBlobDataLineTemplate();
 		Resources.Add("BlobDataListPhoneTemplate", blobDataListPhoneTemplate);
-		var blobDataListTabletTemplate = new DataTemplate(LoadBlobDataListTabletTemplate);
+		var blobDataListTabletTemplate = new DataTemplate(new BlobDataLineTemplate(this).LoadDataTemplate);
 		Resources.Add("BlobDataListTabletTemplate", blobDataListTabletTemplate);
 
 		var isPhone = DeviceInfo.Idiom == DeviceIdiom.Phone;

@@ -7,7 +7,7 @@ namespace SelvoLio.Views
 {
     public partial class BlobDataListNormalView : ContentPage
     {
-        private sealed partial class BlobDataLineTemplate
+        private sealed partial class BlobDataLineTemplate(BlobDataListNormalView root)
         {
             internal object LoadDataTemplate()
             {

@@ -10,7 +10,7 @@ namespace SelvoLio.Views;
 public partial class PadListView :
     global::Microsoft.Maui.Controls.ContentPage
 {
-    private sealed partial class btk
+    private sealed partial class btk(PadListView root)
     {
         internal object LoadDataTemplate()
         {
