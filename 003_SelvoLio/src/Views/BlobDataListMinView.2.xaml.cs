@@ -22,7 +22,7 @@ public partial class BlobDataListMinView : ContentPage
         Resources.Add("BlobDataListPhoneTemplate", phoneTemplate);
 
         var tabletTemplate = new DataTemplate();
-        var tabletTemplateLoader = new BlobDataListTabletTemplateLoader { root = this };
+        var tabletTemplateLoader = new BlobDataLineTemplate(this);
         tabletTemplate.LoadTemplate = tabletTemplateLoader.LoadDataTemplate;
         Resources.Add("BlobDataListTabletTemplate", tabletTemplate);
 

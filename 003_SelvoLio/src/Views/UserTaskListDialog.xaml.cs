@@ -288,7 +288,7 @@ public partial class UserTaskListDialog : ContentPage
             VerticalScrollBarVisibility = ScrollBarVisibility.Always,
             SelectionMode = SelectionMode.None,
             VerticalOptions = LayoutOptions.Fill,
-            ItemTemplate = new DataTemplate(new UserTaskItemTemplate().LoadDataTemplate),
+            ItemTemplate = CreateUserTaskTemplate(),
         };
         userTaskList.SetBinding(ItemsView.ItemsSourceProperty, new Binding("UserTaskModel.UserTasks"));
         listBorder.Content = userTaskList;
