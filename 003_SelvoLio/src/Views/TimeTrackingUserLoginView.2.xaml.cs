@@ -8,6 +8,8 @@ namespace SelvoLio.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class TimeTrackingUserLoginView : ContentPage
 {
+    private void InitializeComponent() => Content = BuildLayout();
+
 
     private View BuildLayout()
     {

@@ -8,7 +8,7 @@ namespace SelvoLio.Views
 {
   public partial class TimeTrackingUserLoginView
   {
-    private sealed partial class btm
+    private sealed partial class btm(TimeTrackingUserLoginView __root)
     {
       /// <summary>
       /// Builds a fresh Label style on each call; the resource lookups cast to Color, so a missing

@@ -5,6 +5,8 @@ namespace SelvoLio.Views
 {
     public partial class UserTaskHistoryView : ContentPage
     {
+        private void InitializeComponent() => Content = BuildContent();
+
         /// <summary>
         /// Every binding here names a view-model member with no explicit source. They all resolve
         /// against the page's inherited BindingContext, which must be a UserTaskHistoryViewModel.
