@@ -18,13 +18,13 @@ public partial class ScanCounterView : ContentPage
 
         private static BindingBase ThemeBinding(object light, object dark)
         {
-            IMarkupExtension<BindingBase> extension = new AppThemeBindingExtension
+            var extension = new AppThemeBindingExtension
             {
                 Light = light,
                 Dark = dark
             };
-            // ProvideValue ignores the service provider here, so null is passed; the result is a
-            // binding that switches between the two values when the app theme changes.
+            // The result is a binding that switches between the two values when the app theme
+            // changes.
             return AppThemeBindings.Create(extension);
         }
 

@@ -68,7 +68,7 @@ public partial class WebViewView : ContentPage
     private BindingBase CreateThemeBinding(string lightKey, string darkKey)
     {
         // The brush keys are looked up now, so later changes to those resources are not picked up.
-        IMarkupExtension<BindingBase> extension = new AppThemeBindingExtension
+        var extension = new AppThemeBindingExtension
         {
             Light = Resources[lightKey],
             Dark = Resources[darkKey]
