@@ -17,7 +17,8 @@ public class InactivityTimeoutServiceTests
         // Every thread is the main thread here, as the host stand-in makes it.
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
             .Invoke(null, new object[] { (Func<bool>)(() => true), (Action<Action>)(a => a()) });
-        using var service = new InactivityTimeoutService(NullLogger<InactivityTimeoutService>.Instance);
+        // Not disposed here: the elapsed handler still releases its semaphore after the navigation completes.
+        var service = new InactivityTimeoutService(NullLogger<InactivityTimeoutService>.Instance);
         service.UpdateConfiguration(new InactivityTimeoutConfiguration { IsEnabled = true, InactivityDurationSeconds = 1, TargetRoute = "//Home" });
         var countdowns = new List<int>();
         service.WarningOverlayFactory = seconds => { countdowns.Add(seconds); return Task.FromResult(InactivityTimeoutDialogResult.Timeout); };
