@@ -23,6 +23,7 @@ namespace Brimera.Objects
         public string Name { get; }
 
         public static GuestCountBehaviour GetById(int id) => GuestCountBehaviours.FirstOrDefault(it => it.Id == id) ?? MANUAL;
+        public static GuestCountBehaviour GetByName(string name) => GuestCountBehaviours.FirstOrDefault(it => it.Name == name) ?? MANUAL;
 
         public override string ToString() => Name;
     }

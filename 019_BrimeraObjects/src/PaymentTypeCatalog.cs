@@ -74,6 +74,12 @@ namespace Brimera.Objects
         /// <summary>Cash, counted by hand ("ESP") or by the cash automate ("ESP AUTO"): the cash book's cash line.</summary>
         public static bool IsESPInCashBook(string code) => string.Equals(code, "ESP", StringComparison.OrdinalIgnoreCase) || string.Equals(code, "ESP AUTO", StringComparison.OrdinalIgnoreCase);
 
+        /// <summary>Cash, by hand or by the cash automate (see IsESPInCashBook).</summary>
+        public static bool IsCashType(string code) => IsESPInCashBook(code);
+
+        /// <summary>Card codes whose amount the till can send to the payment terminal (TPE).</summary>
+        public static bool IsTPEType(string code) => code == "CB" || code == "CB AUTO" || code == "CB BORNE" || code == "CB CLESS" || code == "CB CRT" || code == "AMEX";
+
         /// <summary>Means whose counted amount goes to the bank as a deposit when the drawer is closed.</summary>
         public static bool AutoDebitInCashBook(string code) => Find(code)?.AutoDebit ?? false;
 

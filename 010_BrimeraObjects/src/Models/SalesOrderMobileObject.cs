@@ -110,6 +110,8 @@ namespace Brimera.Objects
 		public string ProofName { get; set; }
 		public int? ProofQty { get; set; }
 		public string ReprintReason { get; set; }
+		/// <summary>Set when the receipt is printed for the first time.</summary>
+		public bool FirstPrintIfNone { get; set; }
 
 		public List<TextItem> ResultReceiptTextItems { get; set; }
 		public List<TextItem> ResultProofTextItems { get; set; }

@@ -296,6 +296,19 @@ public class PosMachineService
         return apiResult;
     }
 
+    public async Task<ApiResult<PosMachine>> SavePosMachineApiAsync(PosMachine posMachine)
+    {
+        var apiResult = await _ApiService.SavePosMachineApiAsync(posMachine);
+        if (apiResult.IsSuccess && apiResult.Data != null)
+        {
+            var result = _ConfigDataStore.GetConfigObject();
+            result.PosMachines = ListHelper.AddOrReplace(result.PosMachines, posMachine, apiResult.Data);
+
+            Helper.SetChanges(ETransferConfigDataFlag.Devices);
+        }
+        return apiResult;
+    }
+
     public async Task<ApiResult<PosMachine>> CancelChangesPosMachineApiAsync(PosMachine posMachine)
     {
         var apiResult = await _ApiService.GetPosMachineApiAsync(posMachine);
