@@ -588,6 +588,54 @@ public partial class KioskConfigDialogModel : BaseBusinessDialogViewModel
         }
     }
 
+    // As KioskConfigBlazorModel: each editor opens on the Blazor dialog host and edits the config in
+    // place; the auto-save attached to KioskAppearancesConfig persists the change.
+    [RelayCommand]
+    private Task OpenUIBorderConfiguration(UIBorderConfig borderConfig)
+    {
+        if (borderConfig == null || BlazorDialogs == null) return Task.CompletedTask;
+        var usedColors = Brimera.CarreWebComponents.KioskManager.Services.KioskAppearanceConfigColorScanner.CollectUsedColorPaths(KioskAppearanceConfig);
+        BlazorDialogs.ShowDialog(new Brimera.CarreWebComponents.Models.UIBorderDialogModel(BlazorDialogs, borderConfig.ConfigName, borderConfig, false,
+            KioskAppearanceConfig.Palette, usedColors: usedColors.Keys.ToList(), usedColorPaths: usedColors));
+        return Task.CompletedTask;
+    }
+
+    [RelayCommand]
+    private Task OpenUITextConfiguration(UITextConfig textConfig)
+    {
+        if (textConfig == null || BlazorDialogs == null) return Task.CompletedTask;
+        var usedColors = Brimera.CarreWebComponents.KioskManager.Services.KioskAppearanceConfigColorScanner.CollectUsedColorPaths(KioskAppearanceConfig);
+        BlazorDialogs.ShowDialog(new Brimera.CarreWebComponents.KioskManager.Models.UITextDialogModel(BlazorDialogs, textConfig.ConfigName, textConfig,
+            KioskAppearanceConfig.Palette, usedColors: usedColors.Keys.ToList(), usedColorPaths: usedColors));
+        return Task.CompletedTask;
+    }
+
+    [RelayCommand]
+    private Task OpenUIImageConfiguration(UIImageConfig imageConfig)
+    {
+        if (imageConfig == null || BlazorDialogs == null) return Task.CompletedTask;
+        var configService = Microsoft.Maui.IPlatformApplication.Current?.Services.GetService<Brimera.CarreWebComponents.KioskManager.Services.KioskConfigStateService>();
+        BlazorDialogs.ShowDialog(new Brimera.CarreWebComponents.KioskManager.Models.UIImageDialogModel(BlazorDialogs, imageConfig.ConfigName, imageConfig, configService));
+        return Task.CompletedTask;
+    }
+
+    [RelayCommand]
+    private async Task OpenColorPaletteConfiguration()
+    {
+        // The dialog edits a clone; the appearance takes it only when the dialog is confirmed.
+        ColorPalette palette = KioskAppearanceConfig.Palette.Clone();
+        await ViewModelService.ShowUIColorPaletteDialog("Palette de couleurs", palette, dialogResult =>
+        {
+            if (dialogResult != true) return;
+            KioskAppearanceConfig.ApplyPalette(palette);
+            if (KioskAppearanceConfig.Theme != null)
+            {
+                KioskAppearanceConfig.Theme.Palette = KioskAppearanceConfig.Palette?.Clone();
+                KioskAppearanceConfig.Theme.PaletteName = KioskAppearanceConfig.Palette?.Name;
+            }
+        });
+    }
+
     #endregion
 
     #region UI Image management for Blazor JSInterop

@@ -1446,6 +1446,9 @@ public class ViewModelService : CommonDialogService
     public Task ShowUserTaskEditDialog(string title, bool isCreatingUserTask, UserTask userTask, Action<bool?, UserTask> callback, ColorPalette? colorPalette = null)
         => ShowUserTaskEditOverlayAsync(title, isCreatingUserTask, userTask, callback, colorPalette);
 
+    public Task ShowRoleFormDialog(string title, Role role, Action<bool?, Role> callback)
+        => OpenDialogAsync(new RoleFormDialog(new RoleFormDialogModel(this, RoleService, title, role), callback));
+
     // Aucun dialogue XAML de ce nom : c'est la surcouche des lignes de texte.
     public Task ShowTextItemsDialog(string title, string message, TextItemsModel textItemsModel, Action<bool?> callback, bool optionsEnabled = true, ColorPalette? colorPalette = null)
         => ShowTextItemsOverlayAsync(title, message, textItemsModel, callback, optionsEnabled, colorPalette);
