@@ -105,24 +105,24 @@ namespace SelvoLio.ViewModels
             // and the target view differ between the keyboard and catalog variants.
             var parameters = new Dictionary<string, object>
             {
-                { nameof(BlobDataListBaseViewModel.BlobDataCategory), ECategory.ProductMin.ToString() },
+                { nameof(BlobDataListBaseViewModel.BlobDataCategory), "ProductMin" },
                 { nameof(BlobDataListBaseViewModel.IsEditionMode), true },
                 { nameof(BlobDataListBaseViewModel.IsSelectionMode), false }
             };
 
-            await ViewModelService.GotoAsync(nameof(Views.BlobData.BlobDataListMinView), parameters, true);
+            await ViewModelService.GotoAsync(nameof(Views.BlobDataListMinView), parameters, true);
         }
 
         private async Task GoToBlobDataNormalList()
         {
             var parameters = new Dictionary<string, object>
             {
-                { nameof(BlobDataListBaseViewModel.BlobDataCategory), ECategory.ProductNormal.ToString() },
+                { nameof(BlobDataListBaseViewModel.BlobDataCategory), "ProductNormal" },
                 { nameof(BlobDataListBaseViewModel.IsEditionMode), true },
                 { nameof(BlobDataListBaseViewModel.IsSelectionMode), false }
             };
 
-            await ViewModelService.GotoAsync(nameof(Views.BlobData.BlobDataListNormalView), parameters, true);
+            await ViewModelService.GotoAsync(nameof(Views.BlobDataListNormalView), parameters, true);
         }
 
         [RelayCommand]

@@ -125,7 +125,7 @@ namespace SelvoLio.ViewModels
                 // finishes.
                 if (this.IsAppInitialized && ViewModelService.SystemConfigurationStateService.GetTimeTrackerSystemConfiguration().ConfigGeneral.IsManagerEnabled)
                 {
-                    apps.Add(new("Pointage manageur", false, "timetrackingapp.png", "timetrackingapp.png", async () => await this.ShowTimeTrackingManager(nameof(Views.Manager.ManagerDashboardView))));
+                    apps.Add(new("Pointage manageur", false, "timetrackingapp.png", "timetrackingapp.png", async () => await this.ShowTimeTrackingManager(nameof(Views.ManagerDashboardView))));
                 }
             }
 

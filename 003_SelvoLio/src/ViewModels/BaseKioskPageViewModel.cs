@@ -520,7 +520,7 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
         var screenSize = SelvoLio.Views.KioskScreenSizeHelper.GetLogicalScreenSize();
         // When the screen size is unknown, null is passed and the reset uses its own defaults.
         var resetConfig = screenSize.HasValue
-            ? new KioskThemeConfig { ScreenWidth = screenSize.Value.Width, ScreenHeight = screenSize.Value.Height }
+            ? new KioskThemeConfig { ScreenWidth = screenSize.Value.width, ScreenHeight = screenSize.Value.height }
             : null;
 
         // Reset the stored appearance first, then delete the local site, then refresh. The refresh

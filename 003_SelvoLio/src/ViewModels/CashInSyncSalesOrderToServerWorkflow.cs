@@ -43,22 +43,22 @@ public class CashInSyncSalesOrderToServerWorkflow : BaseBusinessWorkFlow {
 		LocalSalesOrderMobileObject.PrintNote = false;
 		LocalSalesOrderMobileObject.IgnoreOuOfStockAction = true;
 		LocalSalesOrderMobileObject.SharedPrinterId = SharedPrinterId;
-		LocalSalesOrderMobileObject.PrintReceipt = PrintReceipt;
+		LocalSalesOrderMobileObject.PrintReceipt = PrintReceipt == true;
 
 		// Receipt printing goes three ways: the server prints, the embedded printer gets mobile
 		// text items with card slips apart, or standard receipt text items come back.
 		ServerPrintsReceipt = useReceiptDestination
 			&& PosReceiptDestination.ServerPrints( ViewModelService, SharedPrinterId );
 		if( ServerPrintsReceipt ) {
-			LocalSalesOrderMobileObject.PrintCBTransactions = PrintCBTransaction;
+			LocalSalesOrderMobileObject.PrintCBTransactions = PrintCBTransaction == true;
 			LocalSalesOrderMobileObject.SeparateCBTransactions = false;
 		} else if( ViewModelService.PosMachineService.UseEmbeddedPrinter && string.IsNullOrEmpty( SharedPrinterId ) && !withStandardReceipt ) {
 			LocalSalesOrderMobileObject.WithMobileReceiptTextItems = true;
-			LocalSalesOrderMobileObject.PrintCBTransactions = PrintCBTransaction;
+			LocalSalesOrderMobileObject.PrintCBTransactions = PrintCBTransaction == true;
 			LocalSalesOrderMobileObject.SeparateCBTransactions = true;
 		} else {
 			LocalSalesOrderMobileObject.WithReceiptTextItems = true;
-			LocalSalesOrderMobileObject.PrintCBTransactions = PrintCBTransaction;
+			LocalSalesOrderMobileObject.PrintCBTransactions = PrintCBTransaction == true;
 			LocalSalesOrderMobileObject.SeparateCBTransactions = false;
 		}
 		if( PrintProofIfClosed ) {

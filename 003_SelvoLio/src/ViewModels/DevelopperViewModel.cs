@@ -159,7 +159,7 @@ namespace SelvoLio.ViewModels
                 new ApplicationObject("Écran · Web renrilia.fr", false, "devoption_noir.png", "devoption_blanc.png",
                     async () => await ViewModelService.GotoAsync(nameof(WebViewView), new Dictionary<string, object> { { "WebViewUrl", new WebViewUrl() { Url = "https://renrilia.fr", UserAgent = "" } } }, true)),
                 new ApplicationObject("Overlay · Numérique", false, "devoption_noir.png", "devoption_blanc.png",
-                    async () => await ViewModelService.ShowNumericOverlayAsync("ENTRER LE No DE CHEVALET", null, (dialogResult, v) =>
+                    async () => await ViewModelService.ShowNumericOverlayAsync("ENTRER LE No DE CHEVALET", null, (bool? dialogResult, double? v) =>
                     {
                         // Only a confirmed, non-null value produces a toast; cancel produces
                         // nothing.
@@ -397,7 +397,7 @@ namespace SelvoLio.ViewModels
 
         private void SendMessageByApi()
         {
-            SendMessageToUserStoresWorkFlow workFlow = new SendMessageToUserStoresWorkFlow(ViewModelService, this, ApiRequestProvider);
+            SendMessageToUserStoresWorkFlow workFlow = new SendMessageToUserStoresWorkFlow(ViewModelService, this, ApiRequestProvider, null);
             workFlow.Run((sendResult) =>
             {
 
