@@ -139,7 +139,7 @@ namespace SelvoLio.ViewModels
                 CreateDate = DateTime.Now,
                 SourcePosMachine = SystemConfig.MachineName,
                 SourceUserLogin = "System",
-                Status = (int)EQueuedMessageStatus.New,
+                Status = (int)EMessageStatus.New,
                 TargetPosMachine = null,
                 TargetUserLogin = null,
                 Type = "OnlyOnce"

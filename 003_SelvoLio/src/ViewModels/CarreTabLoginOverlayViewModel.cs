@@ -1,4 +1,5 @@
 using SelvoLio.Views;
+using SelvoLio.Services;
 using Brimera.ApplicationObjects;
 using Brimera.Objects.UIConfig;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using Brimera.Objects.UIConfig;
+using Brimera.CarreWebComponents.Catalog;
 using SelvoLio.Views;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Core.Extensions;

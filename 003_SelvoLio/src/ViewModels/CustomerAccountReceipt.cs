@@ -74,7 +74,7 @@ public sealed class CustomerAccountReceipt
                 ? await this.ViewModelService.PrinterService.PrintUsbAsync(peripheric.USBPrinterName ?? string.Empty, commands)
                 : await this.ViewModelService.PrinterService.PrintAsync(peripheric.Ip, peripheric.TcpIpPort, commands);
             // Only a non-success code is shown; a null result is left silent.
-            if (result is { Code: not PrintResult.PrintResultCode.Success } failed)
+            if (result is { Code: not 0 } failed)
                 await ShowAsync(title, failed.Message);
         }
         catch (Exception ex)

@@ -57,7 +57,7 @@ public sealed class CustomerSettlementCancellation
         // register's message when it sent one.
         if (listing == null || !listing.IsSuccess || listing.Data == null)
         {
-            await ShowAsync(title, Brimera.DalmevoWebComponents.BackOffice.Components.ApiMessages.RefusalText(listing?.ErrorMessage,
+            await ShowAsync(title, Brimera.CarreWebComponents.BackOffice.Components.ApiMessages.RefusalText(listing?.ErrorMessage,
                 French ? "La caisse n'a pas rendu les règlements du client." : "The register did not return the customer's payments."));
             return false;
         }
@@ -137,7 +137,7 @@ public sealed class CustomerSettlementCancellation
 
             if (webResult == null || !webResult.IsSuccess || webResult.Data == null)
             {
-                error = Brimera.DalmevoWebComponents.BackOffice.Components.ApiMessages.RefusalText(webResult?.ErrorMessage,
+                error = Brimera.CarreWebComponents.BackOffice.Components.ApiMessages.RefusalText(webResult?.ErrorMessage,
                     French ? "La caisse n'a pas confirmé l'annulation." : "The register did not confirm the cancellation.");
             }
         }

@@ -206,7 +206,7 @@ public sealed class CustomerTicketsCashIn
     /// </summary>
     static string ReasonOf(string message)
     {
-        return Brimera.DalmevoWebComponents.BackOffice.Components.ApiMessages.RefusalText(message,
+        return Brimera.CarreWebComponents.BackOffice.Components.ApiMessages.RefusalText(message,
             French ? "La caisse n'a pas confirmé l'opération." : "The register did not confirm the operation.");
     }
 

@@ -76,7 +76,7 @@ public partial class KioskItemUpSellOverlayViewModel : BaseViewModel
                 return;
             }
 
-            List<ProductItem> productItems = ViewModelService.ProductItemService.GetProductItems(productPage);
+            IEnumerable<ProductItem> productItems = ViewModelService.ProductItemService.GetProductItems(productPage);
             foreach(ProductItem productItem in productItems)
             {
                 // Items without a product id, or whose product cannot be found, are skipped rather
