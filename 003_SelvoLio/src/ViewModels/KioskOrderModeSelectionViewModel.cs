@@ -75,7 +75,7 @@ public partial class KioskOrderModeSelectionViewModel : BaseKioskPageViewModel
                     KioskContext.OpSalesOrder = vm.OpSalesOrder;
                     // Vertical is the default layout when no app config is loaded, because null
                     // coalesces to true.
-                    var page = KioskAppConfig?.IsOrderLayoutVertical ?? true ? "KioskOrderMainVerticalView" : "KioskOrderMainHorizontalView";
+                    var page = KioskAppearanceConfig?.General?.IsOrderLayoutVertical ?? true ? "KioskOrderMainVerticalView" : "KioskOrderMainHorizontalView";
                     await ViewModelService.GotoAsync(page, new Dictionary<string, object>
                         {
                             {"KioskContext",KioskContext},

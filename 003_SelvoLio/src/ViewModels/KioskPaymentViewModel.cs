@@ -531,8 +531,7 @@ public partial class KioskPaymentViewModel : BaseKioskPageViewModel
         NepTransactionResult txResult, string languageCode)
     {
         bool userCancelled = txResult.GlobalStatus == NepGlobalStatus.Aborted
-                          || txResult.ExtendedCode is NepCode.ResultHolderCanceled
-                                                   or NepCode.ResultMenuHolderCanceled;
+                          || txResult.ExtendedCode is NepCode.UserAbort;
 
         var status = txResult.GlobalStatus switch
         {
