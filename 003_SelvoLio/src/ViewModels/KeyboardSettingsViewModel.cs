@@ -400,7 +400,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
         if (Manager != null)
         {
             // Toggles between the GRID and WRAP layouts.
-            Manager.LayoutType = Manager.LayoutType == ELayoutTemplateType.GRID ? ELayoutTemplateType.WRAP : ELayoutTemplateType.GRID;
+            Manager.LayoutType = Manager.LayoutType == 0 ? 1 : 0;
         }
 
         OptionsVisible = false;
@@ -484,7 +484,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
         AllProductPages = ProductPageService.GetProductPages(null);
 
         // The order of this list decides how Next and Previous cycle through types.
-        PageTypes = ProductPageService.GetStandardProductPageTypes().ToList();
+        PageTypes = AllProductPages.OrderBy(p => p.PageIndex).Select(p => p.PageType).Distinct().ToList();
 
         // 4️⃣ Initialiser le type courant
         CurrentTypeIndex = 0;
