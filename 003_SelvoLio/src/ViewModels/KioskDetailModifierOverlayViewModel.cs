@@ -54,7 +54,7 @@ namespace SelvoLio.ViewModels {
 
             // Header produit
             string prodName = product.Name ?? string.Empty;
-            ProductName  = BusinessServices.ProductTraductionService.GetTranslatedName(
+            ProductName  = ProductTraductionService.GetTranslatedName(
                 (product.ExternalRef ?? prodName), prodName);
             ProductImage = Product.GetImageName(product);
             TotalPrice   = modifierModel.TotalPrice;
