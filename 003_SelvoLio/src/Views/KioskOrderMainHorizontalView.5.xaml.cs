@@ -22,15 +22,13 @@ public partial class KioskOrderMainHorizontalView : ContentPage
             HorizontalOptions = LayoutOptions.Fill,
             VerticalOptions = LayoutOptions.Start
         };
-        itemBorder.SetBinding(VisualElement.BackgroundColorProperty, new Binding("BackColorValue", BindingMode.OneTime));
-        itemBorder.SetBinding(VisualElement.HeightRequestProperty, new Binding("HeightWithLabelAndImage", BindingMode.OneTime));
-        itemBorder.SetBinding(Border.StrokeProperty, new Binding("BorderColorValue", BindingMode.OneTime,
-            (IValueConverter)FindTemplateResource("StringToBrushConverter")));
-        itemBorder.SetBinding(Border.StrokeThicknessProperty, new Binding("BorderWidth", BindingMode.OneTime));
+        itemBorder.SetBinding(VisualElement.BackgroundColorProperty, new Binding("Style.BackColor", BindingMode.OneTime));
+        itemBorder.SetBinding(VisualElement.HeightRequestProperty, new Binding("Style.TileHeight", BindingMode.OneTime));
+        itemBorder.SetBinding(Border.StrokeProperty, new Binding("Style.BorderColor", BindingMode.OneTime));
+        itemBorder.SetBinding(Border.StrokeThicknessProperty, new Binding("Style.BorderWidth", BindingMode.OneTime));
 
         var itemShape = new RoundRectangle();
-        itemShape.SetBinding(RoundRectangle.CornerRadiusProperty, new Binding("BorderCornerRadius", BindingMode.OneTime,
-            (IValueConverter)FindTemplateResource("StringToCornerRadiusConverter")));
+        itemShape.SetBinding(RoundRectangle.CornerRadiusProperty, new Binding("Style.CornerRadius", BindingMode.OneTime));
         itemBorder.StrokeShape = itemShape;
 
         // The image row takes whatever height the name and price rows leave over.
@@ -126,7 +124,7 @@ public partial class KioskOrderMainHorizontalView : ContentPage
             Glyph = (string)FindTemplateResource("IconInfo"),
             Size = 64
         };
-        infoIcon.SetBinding(FontImageSource.ColorProperty, new Binding("ProductInfoLogoColorValue", BindingMode.OneTime));
+        infoIcon.SetBinding(FontImageSource.ColorProperty, new Binding("Style.InfoColor", BindingMode.OneTime));
         infoButton.Source = infoIcon;
         // Added last so the button sits above the grey overlay and stays tappable even on an
         // unavailable product.

@@ -23,17 +23,17 @@ public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Control
 		{
 			var itemBorder = new Border();
 			itemBorder.Padding = new Thickness(0);
-			itemBorder.SetBinding(VisualElement.BackgroundColorProperty, new Binding("BackColorValue", BindingMode.OneTime));
+			itemBorder.SetBinding(VisualElement.BackgroundColorProperty, new Binding("Style.BackColor", BindingMode.OneTime));
 			// Height comes from the item so the star image row gets whatever is left after the two
 			// auto-sized text rows.
-			itemBorder.SetBinding(VisualElement.HeightRequestProperty, new Binding("HeightWithLabelAndImage", BindingMode.OneTime));
+			itemBorder.SetBinding(VisualElement.HeightRequestProperty, new Binding("Style.TileHeight", BindingMode.OneTime));
 			itemBorder.HorizontalOptions = LayoutOptions.Fill;
-			itemBorder.SetBinding(Border.StrokeProperty, new Binding("BorderColorValue", BindingMode.OneTime, (IValueConverter)FindTemplateResource("StringToColorConverter")));
-			itemBorder.SetBinding(Border.StrokeThicknessProperty, new Binding("BorderWidth", BindingMode.OneTime));
+			itemBorder.SetBinding(Border.StrokeProperty, new Binding("Style.BorderColor", BindingMode.OneTime));
+			itemBorder.SetBinding(Border.StrokeThicknessProperty, new Binding("Style.BorderWidth", BindingMode.OneTime));
 			itemBorder.VerticalOptions = LayoutOptions.Start;
 
 			var itemShape = new RoundRectangle();
-			itemShape.SetBinding(RoundRectangle.CornerRadiusProperty, new Binding("BorderCornerRadius", BindingMode.OneTime, (IValueConverter)FindTemplateResource("StringToCornerRadiusConverter")));
+			itemShape.SetBinding(RoundRectangle.CornerRadiusProperty, new Binding("Style.CornerRadius", BindingMode.OneTime));
 			itemBorder.StrokeShape = itemShape;
 
 			var itemGrid = new Grid();
@@ -118,7 +118,7 @@ public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Control
 			infoIcon.FontFamily = "MaterialIcons";
 			infoIcon.SetValue(FontImageSource.GlyphProperty, FindTemplateResource("IconInfo"));
 			infoIcon.Size = 64d;
-			infoIcon.SetBinding(FontImageSource.ColorProperty, new Binding("TextColor", BindingMode.OneTime));
+			infoIcon.SetBinding(FontImageSource.ColorProperty, new Binding("Style.InfoColor", BindingMode.OneTime));
 			infoButton.Source = infoIcon;
 			itemGrid.Children.Add(infoButton);
 
