@@ -40,7 +40,7 @@ namespace SelvoLio.Views
             style.Setters.Add(new Setter
             {
                 Property = Button.FontSizeProperty,
-                Value = FontSizeNormal
+                Value = Resources["FontSizeNormal"]
             });
             // Corner radius is an int; 8 rounds the corners, and 0 would give square ones.
             style.Setters.Add(new Setter

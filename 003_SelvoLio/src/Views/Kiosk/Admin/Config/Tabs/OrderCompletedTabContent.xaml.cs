@@ -12,4 +12,17 @@ public partial class OrderCompletedTabContent : ScrollView
         // Must run before any named XAML element is accessed.
         InitializeComponent();
     }
+
+    /// <summary>
+    /// Builds the tab from its pieces: the success title, subtitle and logo editors.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        Padding = new Thickness(15);
+        Content = new VerticalStackLayout
+        {
+            Spacing = 20,
+            Children = { CreateSuccessTitleEditor(), CreateSuccessSubTitleEditor(), CreateSuccessLogoEditor() }
+        };
+    }
 }

@@ -12,4 +12,19 @@ public partial class OrderTabContent : ScrollView
         // Must run first so named XAML elements exist before use.
         InitializeComponent();
     }
+
+    /// <summary>
+    /// Builds the tab from its pieces: the panels, then the product page button, grid and item
+    /// button sections.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        Padding = new Thickness(15);
+        var layout = new VerticalStackLayout { Spacing = 20 };
+        layout.Add(CreateOrderPanels());
+        AddProductPageButtonSection(layout);
+        AddProductGridSection(layout);
+        AddProductItemButtonSection(layout);
+        Content = layout;
+    }
 }

@@ -45,7 +45,7 @@ public partial class ProductAdjectiveTabContent : ScrollView
         // The settings block hides itself while the button object at this path is null, so the
         // capacity picker never binds into a missing config.
         settings.SetBinding(VisualElement.IsVisibleProperty,
-            new Binding(buttonPath, converter: new CommunityToolkit.Maui.Converters.IsNotNullConverter()));
+            new Binding(buttonPath, converter: new SelvoLio.Converters.IsNotNullConverter()));
 
         var capacityPicker = new Picker
         {

@@ -23,4 +23,17 @@ public partial class ProductModifierTabContent : ScrollView
         // Builds the controls declared in XAML; named elements stay null until this runs.
         InitializeComponent();
     }
+
+    /// <summary>
+    /// Builds the tab from its pieces: the image, title and previous-selections sections.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        Padding = new Thickness(15);
+        Content = new VerticalStackLayout
+        {
+            Spacing = 20,
+            Children = { CreateProductModifierImageSection(), CreateProductModifierTitleSection(), CreateProductModifierPreviousSelectionsSection() }
+        };
+    }
 }
