@@ -1,12 +1,6 @@
 using CommunityToolkit.Maui.Views;
 using SelvoLio.Behaviors;
-using SelvoLio.Services.Shell;
-using SelvoLio.Services.Shell.Abstractions;
-using SelvoLio.ViewModels.Kiosk;
-using SelvoLio.ViewModels.Kiosk.Manager;
-using SelvoLio.Views.Kiosk.Admin.Config.Components;
 using Brimera.ApplicationObjects;
-using Brimera.ApplicationObjects.ReferentialRequest;
 using System.Xml.Serialization;
 using Plugin.Maui.Audio;
 
