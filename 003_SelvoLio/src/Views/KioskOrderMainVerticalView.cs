@@ -54,7 +54,7 @@ public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Control
 			var productImage = new UIImageView();
 			Grid.SetRow(productImage, 0);
 			productImage.SetBinding(UIImageView.ImageConfigProperty, new Binding("ImageConfig"));
-			productImage.SetBinding(UIImageView.ImageSourceProperty, new Binding("ProductImageName", BindingMode.OneTime, (IValueConverter)FindTemplateResource("ProductImageToImageSourceConverter")));
+			productImage.SetBinding(UIImageView.ImageSourceProperty, new Binding("ProductImage", BindingMode.OneTime));
 			itemGrid.Children.Add(productImage);
 
 			var nameText = new UITextView();
