@@ -152,9 +152,7 @@ public partial class KioskCartOverlayView : ContentView
 		emptyLayout.Children.Add(emptyLabel);
 		linesView.EmptyView = emptyLayout;
 
-		var itemTemplate = new CartItemTemplate();
-		itemTemplate.root = this;
-		linesView.ItemTemplate = new DataTemplate(itemTemplate.LoadDataTemplate);
+		linesView.ItemTemplate = CreateCartItemTemplate();
 		contentGrid.Children.Add(linesView);
 
 		// Totals

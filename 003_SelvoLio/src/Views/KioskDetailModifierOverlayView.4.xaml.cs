@@ -8,6 +8,9 @@ namespace SelvoLio.Views
     {
         private sealed partial class bsa
         {
+            // The elements whose resources are searched before the application's.
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one step marker per call: a numbered badge that selects the step when tapped,
             /// with the step's translated name stacked beneath it.
