@@ -15,6 +15,9 @@ public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Control
 {
 	private sealed partial class brm
 	{
+		// The page whose handlers and resources the tile uses.
+		internal KioskOrderMainVerticalView root;
+
 		/// <summary>
 		/// Builds one product tile: a bordered grid with image, name and price rows, an unavailable
 		/// overlay and an info button in the top-right corner.
