@@ -15,6 +15,9 @@ public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Control
 {
 	private sealed partial class brm
 	{
+		// The page whose handlers and resources the tile uses.
+		internal KioskOrderMainVerticalView root;
+
 		/// <summary>
 		/// Builds one product tile: a bordered grid with image, name and price rows, an unavailable
 		/// overlay and an info button in the top-right corner.
@@ -23,17 +26,17 @@ public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Control
 		{
 			var itemBorder = new Border();
 			itemBorder.Padding = new Thickness(0);
-			itemBorder.SetBinding(VisualElement.BackgroundColorProperty, new Binding("BackColorValue", BindingMode.OneTime));
+			itemBorder.SetBinding(VisualElement.BackgroundColorProperty, new Binding("Style.BackColor", BindingMode.OneTime));
 			// Height comes from the item so the star image row gets whatever is left after the two
 			// auto-sized text rows.
-			itemBorder.SetBinding(VisualElement.HeightRequestProperty, new Binding("HeightWithLabelAndImage", BindingMode.OneTime));
+			itemBorder.SetBinding(VisualElement.HeightRequestProperty, new Binding("Style.TileHeight", BindingMode.OneTime));
 			itemBorder.HorizontalOptions = LayoutOptions.Fill;
-			itemBorder.SetBinding(Border.StrokeProperty, new Binding("BorderColorValue", BindingMode.OneTime, (IValueConverter)FindTemplateResource("StringToColorConverter")));
-			itemBorder.SetBinding(Border.StrokeThicknessProperty, new Binding("BorderWidth", BindingMode.OneTime));
+			itemBorder.SetBinding(Border.StrokeProperty, new Binding("Style.BorderColor", BindingMode.OneTime));
+			itemBorder.SetBinding(Border.StrokeThicknessProperty, new Binding("Style.BorderWidth", BindingMode.OneTime));
 			itemBorder.VerticalOptions = LayoutOptions.Start;
 
 			var itemShape = new RoundRectangle();
-			itemShape.SetBinding(RoundRectangle.CornerRadiusProperty, new Binding("BorderCornerRadius", BindingMode.OneTime, (IValueConverter)FindTemplateResource("StringToCornerRadiusConverter")));
+			itemShape.SetBinding(RoundRectangle.CornerRadiusProperty, new Binding("Style.CornerRadius", BindingMode.OneTime));
 			itemBorder.StrokeShape = itemShape;
 
 			var itemGrid = new Grid();
@@ -54,7 +57,7 @@ public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Control
 			var productImage = new UIImageView();
 			Grid.SetRow(productImage, 0);
 			productImage.SetBinding(UIImageView.ImageConfigProperty, new Binding("ImageConfig"));
-			productImage.SetBinding(UIImageView.ImageSourceProperty, new Binding("ProductImageName", BindingMode.OneTime, (IValueConverter)FindTemplateResource("ProductImageToImageSourceConverter")));
+			productImage.SetBinding(UIImageView.ImageSourceProperty, new Binding("ProductImage", BindingMode.OneTime));
 			itemGrid.Children.Add(productImage);
 
 			var nameText = new UITextView();
@@ -118,7 +121,7 @@ public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Control
 			infoIcon.FontFamily = "MaterialIcons";
 			infoIcon.SetValue(FontImageSource.GlyphProperty, FindTemplateResource("IconInfo"));
 			infoIcon.Size = 64d;
-			infoIcon.SetBinding(FontImageSource.ColorProperty, new Binding("TextColor", BindingMode.OneTime));
+			infoIcon.SetBinding(FontImageSource.ColorProperty, new Binding("Style.InfoColor", BindingMode.OneTime));
 			infoButton.Source = infoIcon;
 			itemGrid.Children.Add(infoButton);
 

@@ -1,12 +1,6 @@
 using CommunityToolkit.Maui.Views;
 using SelvoLio.Behaviors;
-using SelvoLio.Services.Shell;
-using SelvoLio.Services.Shell.Abstractions;
-using SelvoLio.ViewModels.Kiosk;
-using SelvoLio.ViewModels.Kiosk.Manager;
-using SelvoLio.Views.Kiosk.Admin.Config.Components;
 using Brimera.ApplicationObjects;
-using Brimera.ApplicationObjects.ReferentialRequest;
 using System.Xml.Serialization;
 using Plugin.Maui.Audio;
 
@@ -22,5 +16,18 @@ public partial class ProductModifierTabContent : ScrollView
     {
         // Builds the controls declared in XAML; named elements stay null until this runs.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// Builds the tab from its pieces: the image, title and previous-selections sections.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        Padding = new Thickness(15);
+        Content = new VerticalStackLayout
+        {
+            Spacing = 20,
+            Children = { CreateProductModifierImageSection(), CreateProductModifierTitleSection(), CreateProductModifierPreviousSelectionsSection() }
+        };
     }
 }
