@@ -397,11 +397,11 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                     priceType,
                     salesOrder,
                     appearance.Order);
-                _Logger.LogInformation($"[PosOrderViewModel.WarmUpAddPath] {sw.ElapsedMilliseconds}ms (unsold product {warmProductId})");
+                ViewModelService.Logger.LogInformation($"[PosOrderViewModel.WarmUpAddPath] {sw.ElapsedMilliseconds}ms (unsold product {warmProductId})");
             }
             catch (Exception ex)
             {
-                _Logger.LogWarning(ex, "[PosOrderViewModel.WarmUpAddPath]");
+                ViewModelService.Logger.LogWarning(ex, "[PosOrderViewModel.WarmUpAddPath]");
             }
         });
     }

@@ -447,7 +447,7 @@ namespace SelvoLio.ViewModels
 
         private readonly Dictionary<string, bool> _RewardAvailability = new();
 
-        private readonly Dictionary<(Guid SalesOrderId, Guid SalesOrderDetailId), KitchenLineReprint> _KitchenLineReprints = new();
+        private readonly Dictionary<(Guid OrderId, Guid SalesOrderDetailId), KitchenLineReprint> _KitchenLineReprints = new();
 
     }
 }

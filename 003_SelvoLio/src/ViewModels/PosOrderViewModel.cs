@@ -71,7 +71,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
     private bool _IsLeaving;
 
-    private (Guid ProductId, int Qty)? _SemanticEntry;
+    private (Guid OrderId, int Level)? _SemanticEntry;
 
     private Guid? _SemanticNoticeOrderId;
 

@@ -163,7 +163,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         }
     }
 
-    private async Task<(bool, decimal?)> CheckExcessPaymentAsync(string paymentTypeCode, decimal paymentValue, decimal amountToPay)
+    private async Task<(bool result, decimal? excessValue)> CheckExcessPaymentAsync(string paymentTypeCode, decimal paymentValue, decimal amountToPay)
     {
         // Mode partiel actif : on refuse les paiements qui generent un excédent
         // (rendu d'argent / remboursement liste / pourboire ou caution carte cadeau).

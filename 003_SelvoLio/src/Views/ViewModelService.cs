@@ -494,9 +494,8 @@ public class ViewModelService : CommonDialogService
             },
             fontSize => fontSize.CancelCommand.Execute(null)))
         {
-            // The XAML dialog receives the callback through its constructor, not through
-            // vm.Callback.
-            return OpenDialogAsync(new FontSizeSettingsDialog(vm, dialogResult => callback?.Invoke(dialogResult)));
+            vm.Callback = dialogResult => callback?.Invoke(dialogResult);
+            return OpenDialogAsync(new FontSizeSettingsDialog(vm));
         }
 
         return Task.CompletedTask;
@@ -516,7 +515,8 @@ public class ViewModelService : CommonDialogService
             _PadDialogHost.TryShowMultiText(vm);
             return Task.CompletedTask;
         }
-        return OpenDialogAsync(new MultiTextItemsDialog(vm, dialogResult => callback?.Invoke(dialogResult)));
+        vm.Callback = dialogResult => callback?.Invoke(dialogResult);
+        return OpenDialogAsync(new MultiTextItemsDialog { BindingContext = vm });
     }
 
     public Task ShowUserTaskFormOverlayAsync(string title
@@ -731,7 +731,8 @@ public class ViewModelService : CommonDialogService
             return Task.CompletedTask;
         }
 
-        return OpenDialogAsync(new CreditCartTransactionFormDialog(vm, callback));
+        vm.Callback = callback;
+        return OpenDialogAsync(new CreditCartTransactionFormDialog { BindingContext = vm });
     }
 
     public Task ShowUIColorPaletteDialog(string title, ColorPalette colorPalette, Action<bool?> callback, bool allowManualColorEdit = true)
