@@ -21,7 +21,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
     /// - le chemin critique d'ajout produit, rejoué sur une copie de la commande ;
     /// - la construction du ViewModel du paiement.
     /// </remarks>
-    private async Task PrewarmCriticalPath(SalesOrder salesOrder, uint productId, int priceType, PosAppearanceConfig appearance)
+    private async Task PrewarmCriticalPath(SalesOrder salesOrder, Guid productId, int priceType, PosAppearanceConfig appearance)
     {
         Stopwatch sw = Stopwatch.StartNew();
         try

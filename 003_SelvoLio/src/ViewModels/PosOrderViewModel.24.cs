@@ -138,7 +138,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 			List<PosSetDraftEntry> list = new List<PosSetDraftEntry>();
 			list.Add(ExistingFormulaEntry(detail, product));
 			list.AddRange(ExistingFormulaEntries(detail.SalesOrderDetailId));
-			ac<PosSetDraftEntry> dentries = new ac<PosSetDraftEntry>(list);
+			List<PosSetDraftEntry> dentries = new List<PosSetDraftEntry>(list);
 			Action<PosSetSessionViewModel> action = delegate(PosSetSessionViewModel _)
 			{
 			};
@@ -150,7 +150,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 			List<PosSetDraftEntry> list2 = new List<PosSetDraftEntry>();
 			list2.Add(NewFormulaEntry(product, BlankFormulaInfo(product), 1d, null));
 			list2.AddRange(ExistingFormulaEntries(null));
-			ac<PosSetDraftEntry> dentries2 = new ac<PosSetDraftEntry>(list2);
+			List<PosSetDraftEntry> dentries2 = new List<PosSetDraftEntry>(list2);
 			await ShowSetSessionAsync(dentries2, null);
 		}
 		return true;

@@ -38,7 +38,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             // blob.
             ProductTranslationService.GetCachedStore(code => productTranslationsBlob);
             ProductPageTranslationService.GetCachedStore(code => pageTranslationsBlob);
-            await RefreshProductPageModelsAsync();
+            await RefreshProductPageAsync();
         }
         catch (Exception ex)
         {
@@ -383,20 +383,16 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         S_IsAddPathWarm = true;
         // The price type is captured now so the background run does not read view model state
         // later.
-        Guid priceType = CurrentPriceType.Id;
-        Task.Run(() =>
+        int priceType = CurrentPriceType.Id;
+        Task.Run(async () =>
         {
             Stopwatch sw = Stopwatch.StartNew();
             try
             {
                 Product product = ViewModelService.ProductService.GetProduct(warmProductId);
                 if (product == null) return;
-                // The line is added to the live sales order on a worker thread.
-                ViewModelService.ProductItemService.AddProductItemToSalesOrderLine(
-                    new ProductItem { ProductId = product.ProductId },
-                    priceType,
-                    salesOrder,
-                    appearance.Order);
+                // The add is replayed on a copy of the sales order on a worker thread.
+                await PrewarmCriticalPath(salesOrder, product.ProductId, priceType, appearance);
                 ViewModelService.Logger.LogInformation($"[PosOrderViewModel.WarmUpAddPath] {sw.ElapsedMilliseconds}ms (unsold product {warmProductId})");
             }
             catch (Exception ex)

@@ -175,7 +175,7 @@ namespace SelvoLio.ViewModels
             if (product.IsSetRequired)
             {
                 var drafts = new List<PosSetDraftEntry>();
-                drafts.AddRange(Enumerable.Range(0, count).Select(_ => new PosSetDraftEntry(addInfo, product)));
+                drafts.AddRange(Enumerable.Range(0, count).Select(_ => NewFormulaEntry(product, addInfo, 1d)));
                 drafts.AddRange(ExistingFormulaEntries(null));
                 await ShowSetSessionAsync(drafts);
             }
@@ -361,7 +361,7 @@ namespace SelvoLio.ViewModels
             }
 
             if (_HasLoadedMenuOnce && CurrentPageType != oldCurPageType)
-                RefreshProductPageModelsAsync();
+                RefreshProductPageAsync();
 
             RefreshSalesOrderDetailModels();
         }

@@ -178,7 +178,7 @@ public partial class PosSetSessionViewModel : ObservableObject
     private void Attach(PosSetDraftEntry entry, PosSalesOrderDetailSetOverlayViewModel draft)
     {
         draft.AttachSession(
-            (ok, _) => { if (ok) _ = OnDraftValidatedAsync(); else _ = CancelAsync(); },
+            (ok, drafts) => { if (ok) _ = OnDraftValidatedAsync(); else _ = CancelAsync(); },
             () => RemoveEntry(entry),
             _IsIndividual(entry.Product) ? () => _ = AddFormulaAsync(entry.Product) : null,
             entry.CanChangeQty,
