@@ -392,8 +392,8 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
         var selected = (await ViewModelService.AskChoiceAsync(
             culture ? "Ligne à renvoyer en cuisine" : "Line to resend to the kitchen",
-            choiceItems: choices,
-            choiceCount: 1))?.Tag as KitchenLineReprint;
+            string.Empty, string.Empty, choices,
+            columnCount: 1))?.Tag as KitchenLineReprint;
         if (selected is not null &&
             await ConfirmKitchenLineReprintAsync(selected.Name) == true)
         {
