@@ -96,7 +96,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
         // Only a success or an offline result with an order counts; any other result shows the
         // server message, or a fallback text when it has none.
-        if (data.Result is not (SalesOrderMobileObject.EMobileResultType.OfflineResult or SalesOrderMobileObject.EMobileResultType.Success)
+        if ((SalesOrderMobileObject.EMobileResultType)data.Result is not (SalesOrderMobileObject.EMobileResultType.OfflineResult or SalesOrderMobileObject.EMobileResultType.Success)
             || data.SalesOrder == null)
         {
             await ViewModelService!.ShowMessageBoxOverlayAsync(

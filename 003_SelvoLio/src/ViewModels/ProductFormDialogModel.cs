@@ -233,7 +233,7 @@ namespace SelvoLio.ViewModels
                      }
                      else
                      {
-                         await ViewModelService.ShowPopupAsync($"La tare doit être comprise entre 0 et 9999g.\n({ivalue})", 2000, "#323232", "White");
+                         ViewModelService.ShowPopupAsync($"La tare doit être comprise entre 0 et 9999g.\n({ivalue})", 2000, "#323232", "White");
                      }
                  }
              });
@@ -399,7 +399,7 @@ namespace SelvoLio.ViewModels
                 {
                     Product.DefaultTaxId = ((Tax)choice.Tag).TaxId;
                     Product.TaxCode = ((Tax)choice.Tag).Code;
-                    Product.TaxRate = (decimal)((Tax)choice.Tag).Value;
+                    Product.TaxRate = ((Tax)choice.Tag).Value;
                     // DisplayTaxRate reads Product fields, so its change has to be raised here by
                     // hand.
                     OnPropertyChanged(nameof(DisplayTaxRate));
