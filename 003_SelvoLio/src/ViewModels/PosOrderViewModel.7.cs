@@ -213,7 +213,7 @@ namespace SelvoLio.ViewModels
                 ViewModelService.UserPermissions.CreateContext(null, null));
         }
         /// <summary>Créer, modifier, avoirs et encaissements exigent un rôle supérieur à employé.</summary>
-        private bool CanManageCustomers() => NormalizedRoles.Of(CurrentUserLogin) >= UserRole.WareHouseManager;
+        private bool CanManageCustomers() => NormalizedRoles.Of(CurrentUserLogin) >= ENormalizedRole.Manager;
         private Task ShowNoCustomerAccessAsync()
             => ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, BusinessContext.Current.CurrentLanguage == EAppLanguage.French ? "CLIENTS" : "CUSTOMERS",
                 BusinessContext.Current.CurrentLanguage == EAppLanguage.French ? "VOUS N'AVEZ PAS ACCÈS À CETTE FONCTIONNALITÉ" : "YOU DO NOT HAVE ACCESS TO THIS FEATURE", null, "OK");
@@ -273,7 +273,7 @@ namespace SelvoLio.ViewModels
             {
                 // Changed fires for any dialog-host change. Only the moment the customer card is
                 // no longer open completes the wait, and TrySetResult ignores any later calls.
-                if (!_PadDialogHost.IsCustomerCardOpen)
+                if (_PadDialogHost.CustomerCardLine == null)
                     closed.TrySetResult();
             }
             _PadDialogHost.Changed += OnCustomerCardClosed;

@@ -694,7 +694,7 @@ public partial class ProductMenuImportViewModel : BaseBusinessPageViewModel
         if (new[] { existing.Data.StandardUnitSellPrice, existing.Data.HighUnitSellPrice, existing.Data.LowUnitSellPrice,
                     existing.Data.UnitSellPrice3, existing.Data.UnitSellPrice4, existing.Data.UnitSellPrice5 }
             .Any(value => value != price))
-            ViewModelService.UserPermissions.Observe(UserPermission.Price, true, "Product.MenuImportPrice", null);
+            ViewModelService.UserPermissions.Observe(UserPermission.Price, true, "Product.MenuImportPrice");
 
         ApplyPrice(existing.Data, price);
         ApplyDescription(existing.Data, line);
