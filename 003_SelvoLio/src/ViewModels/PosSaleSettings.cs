@@ -17,7 +17,7 @@ namespace SelvoLio.ViewModels
         /// Read once when the type is first used; a later change of host mode is not seen by these
         /// settings.
         /// </summary>
-        private static readonly bool S_IsPad = IPlatformApplication.Current?.Services.GetService<IPosHost>() is { IsPeltarixMode: true };
+        private static readonly bool S_IsPad = AppHost.IsPeltarix;
 
 		private static PadAppearanceConfig Device(ViewModelService service) => service.PadConfigBlobService.GetCurrentPadAppearanceConfig();
 

@@ -80,7 +80,7 @@ namespace SelvoLio.ViewModels
             }
             else
             {
-                _SelectedTab = _EscPosPrinter.PrinterType == PeripheralType.USB ? TabSelection.UsbSettings : TabSelection.IpSettings;
+                _SelectedTab = _EscPosPrinter.IsUSBPrinter ? TabSelection.UsbSettings : TabSelection.IpSettings;
             }
         }
 
