@@ -706,7 +706,7 @@ namespace SelvoLio.ViewModels
                 LevelInSet = step.Index,
                 Level = item.Level ?? level,
                 ParentSalesOrderDetailId = _ParentSalesOrderDetailId,
-                DetailType = initialInfo?.DetailType ?? (int)SalesOrderDetailType.Principal,
+                DetailType = initialInfo?.DetailType ?? DetailTypeFlags.RootSalesOrderDetail,
             };
 
             var comments = new List<string>();
