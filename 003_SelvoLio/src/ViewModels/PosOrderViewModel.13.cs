@@ -413,7 +413,7 @@ namespace SelvoLio.ViewModels
                 payment.QuickAmountCommand.Execute(value.Value.ToString(CultureInfo.InvariantCulture));
 
             IsBusy = true;
-            try { await payment.Payment(paymentType); }
+            try { await payment.ProcessPaymentTypeAsync(paymentType); }
             finally { IsBusy = false; }
             // If the overlay's callback fired, its result is returned. Otherwise the full payment
             // overlay opens only when something was received, for example 20 tendered on 35 due.

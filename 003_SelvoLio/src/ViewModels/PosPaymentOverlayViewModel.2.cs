@@ -453,9 +453,9 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
       await this.ViewModelService.ShowOtherPaymentTypesOverlayAsync("CHOISIR UN MOYEN DE PAIEMENT\nMONTANT : " + SystemConfig.FormatAmount(this.GetValue()), choices,
        dialogResult: async (dialogResult, choice) =>
        {
-         // The chosen type's value is paid through Payment. Cancelling the dialog does nothing.
+         // The chosen type's value is paid through ProcessPaymentTypeAsync. Cancelling the dialog does nothing.
          if (dialogResult == true && choice?.Value is not null)
-           await this.Payment(choice.Value);
+           await this.ProcessPaymentTypeAsync(choice.Value);
        }, colorPalette: this.ColorPalette);
     }
     else

@@ -408,7 +408,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
 
         try
         {
-            await Payment(paymentTypeCode);
+            await ProcessPaymentTypeAsync(paymentTypeCode);
             return _PartialPayments.ToArray();
         }
         finally
