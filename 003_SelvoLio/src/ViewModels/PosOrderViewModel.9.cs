@@ -409,13 +409,13 @@ namespace SelvoLio.ViewModels
         private Task GoBackward()
         {
             // Abandon de la saisie (libération du verrou côté serveur).
-            return LeaveOrderAsync(ExitCashRegisterAsync);
+            return SaveAndLeaveAsync(ExitCashRegisterAsync);
         }
 
         [RelayCommand]
         private Task GoBackwardToActions()
         {
-            return LeaveOrderAsync(ShowActionsAsync);
+            return SaveAndLeaveAsync(ShowActionsAsync);
         }
 
         private async Task ShowActionsAsync()
