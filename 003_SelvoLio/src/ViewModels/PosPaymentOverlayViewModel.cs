@@ -436,7 +436,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         {
             bool fr = BusinessContext.Current.CurrentLanguage == EAppLanguage.FR;
             await ViewModelService.ShowMessageBoxOverlayAsync(
-                SelvoLio.Views.MessageBoxType.Warning,
+                MessageBoxType.Warning,
                 fr ? "Montant de paiement invalide" : "Invalid payment amount",
                 amount <= 0 || remainingDue <= 0
                     ? (fr ? "Le montant doit être strictement positif." : "The amount must be strictly positive.")
