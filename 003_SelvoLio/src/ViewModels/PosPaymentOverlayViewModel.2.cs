@@ -205,7 +205,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
     if (check is null || !check.IsExceeded || check.IsForced) return true;
     var detail = check.AlertText(order.CustomerLogin);
     // Users below manager rank get only the alert and cannot force.
-    if (Brimera.Objects.NormalizedRoles.Of(this.ViewModelService.UserService.GetCurrentUser()) < Brimera.Objects.UserRoleCodes.Manager)
+    if (Brimera.Objects.NormalizedRoles.Of(this.ViewModelService.UserService.GetCurrentUser()) < Brimera.Objects.ENormalizedRole.Manager)
     {
       await this.ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, "ENCOURS AUTORISE DEPASSE",
         detail + "\nSEUL UN GERANT PEUT FORCER LA MISE EN COMPTE.", null, "OK", null, this.ColorPalette);
