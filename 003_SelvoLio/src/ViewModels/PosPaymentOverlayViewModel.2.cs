@@ -205,7 +205,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
     if (check is null || !check.IsExceeded || check.IsForced) return true;
     var detail = check.AlertText(order.CustomerLogin);
     // Users below manager rank get only the alert and cannot force.
-    if (Brimera.Objects.NormalizedRoles.Of(this.ViewModelService.UserService.GetCurrentUser()) < Brimera.Objects.UserRoleCodes.Manager)
+    if (Brimera.Objects.NormalizedRoles.Of(this.ViewModelService.UserService.GetCurrentUser()) < Brimera.Objects.ENormalizedRole.Manager)
     {
       await this.ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, "ENCOURS AUTORISE DEPASSE",
         detail + "\nSEUL UN GERANT PEUT FORCER LA MISE EN COMPTE.", null, "OK", null, this.ColorPalette);
@@ -453,9 +453,9 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
       await this.ViewModelService.ShowOtherPaymentTypesOverlayAsync("CHOISIR UN MOYEN DE PAIEMENT\nMONTANT : " + SystemConfig.FormatAmount(this.GetValue()), choices,
        dialogResult: async (dialogResult, choice) =>
        {
-         // The chosen type's value is paid through Payment. Cancelling the dialog does nothing.
+         // The chosen type's value is paid through ProcessPaymentTypeAsync. Cancelling the dialog does nothing.
          if (dialogResult == true && choice?.Value is not null)
-           await this.Payment(choice.Value);
+           await this.ProcessPaymentTypeAsync(choice.Value);
        }, colorPalette: this.ColorPalette);
     }
     else
