@@ -5,6 +5,16 @@ using Microsoft.Maui.Graphics;
 namespace SelvoLio.Views;
 public partial class ChoiceDialog : global::Microsoft.Maui.Controls.ContentPage
 {
+	Label LabelTitle;
+
+	public ChoiceDialog(ChoiceDialogModel viewModel, Action<bool?, ChoiceItem> callback)
+	{
+		InitializeComponent();
+
+		viewModel.Callback = callback;
+		BindingContext = viewModel;
+	}
+
 	/// <summary>
 	/// Guarantees LabelTitle is assigned once this method returns, so callers may dereference it.
 	/// </summary>

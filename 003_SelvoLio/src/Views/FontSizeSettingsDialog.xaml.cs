@@ -53,9 +53,10 @@ public partial class FontSizeSettingsDialog : ContentPage
     /// The view model serves as the binding context for every binding path below and is kept so the
     /// dialog can be closed from the host.
     /// </summary>
-    public FontSizeSettingsDialog(FontSizeSettingsDialogModel viewModel)
+    public FontSizeSettingsDialog(FontSizeSettingsDialogModel viewModel, Action<bool?> callback)
     {
         InitializeComponent();
+        viewModel.Callback = callback;
         BindingContext = viewModel;
         _viewModel = viewModel;
     }

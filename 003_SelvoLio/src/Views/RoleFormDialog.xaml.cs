@@ -108,7 +108,7 @@ public partial class RoleFormDialog : ContentPage
 			}
 		};
 		// The whole dialog's vertical placement comes from the view model, not from this layout.
-		root.SetBinding(VerticalOptionsProperty, nameof(RoleFormDialogModel.VerticalOptions));
+		root.SetBinding(View.VerticalOptionsProperty, nameof(RoleFormDialogModel.VerticalOptions));
 
 		return root;
 	}

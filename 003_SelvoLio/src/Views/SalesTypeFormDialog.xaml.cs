@@ -1,3 +1,5 @@
+using Brimera.Objects;
+using Label = Microsoft.Maui.Controls.Label;
 using SelvoLio.ViewModels;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -6,14 +8,13 @@ namespace SelvoLio.Views;
 
 public partial class SalesTypeFormDialog : ContentPage
 {
-    public SalesTypeFormDialog()
+    public SalesTypeFormDialog(SalesTypeFormDialogModel viewModel, Action<bool?, SalesType> callback)
     {
         InitializeComponent();
 
-        // The dialog binds to one shared view-model instance, so every opening of this page edits
-        // the same model state.
-        BindingContext = SalesTypeFormDialogModel.Instance;
-        ViewModel = BindingContext;        
+        // The view model calls this callback to return the edited sales type.
+        viewModel.Callback = callback;
+        BindingContext = viewModel;
     }
 
     private void InitializeComponent()

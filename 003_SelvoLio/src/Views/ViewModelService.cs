@@ -1449,6 +1449,9 @@ public class ViewModelService : CommonDialogService
     public Task ShowRoleFormDialog(string title, Role role, Action<bool?, Role> callback)
         => OpenDialogAsync(new RoleFormDialog(new RoleFormDialogModel(this, RoleService, title, role), callback));
 
+    public Task ShowSalesTypeFormDialog(string title, SalesType salesType, Action<bool?, SalesType> callback)
+        => OpenDialogAsync(new SalesTypeFormDialog(new SalesTypeFormDialogModel(this, SalesTypeService, TaxService, ProductPageService, SystemConfigurationStateService, title, salesType), callback));
+
     // Aucun dialogue XAML de ce nom : c'est la surcouche des lignes de texte.
     public Task ShowTextItemsDialog(string title, string message, TextItemsModel textItemsModel, Action<bool?> callback, bool optionsEnabled = true, ColorPalette? colorPalette = null)
         => ShowTextItemsOverlayAsync(title, message, textItemsModel, callback, optionsEnabled, colorPalette);
