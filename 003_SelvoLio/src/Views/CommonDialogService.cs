@@ -529,8 +529,8 @@ public class CommonDialogService : DialogService
 			title, message, detailMessage,
 			confirmButtonText ?? (type == MessageBoxType.Confirm ? "Confirmer" : "OK"),
 			cancelButtonText ?? "Annuler",
-			IsCancelVisible: type == MessageBoxType.Confirm || !string.IsNullOrEmpty(cancelButtonText),
-			Accent: colorPalette?.Primary,
+			ShowCancel: type == MessageBoxType.Confirm || !string.IsNullOrEmpty(cancelButtonText),
+			AccentColor: colorPalette?.Primary,
 			AutoSeconds: autoSeconds,
 			AutoResult: autoResult);
 
@@ -570,8 +570,8 @@ public class CommonDialogService : DialogService
 		var request = new PadDialogHost.KeyboardRequest(
 			title, message, initialValue ?? string.Empty,
 			IsPassword: isPassword,
-			IsMultiLine: false,
-			Accent: colorPalette?.Primary,
+			AllowNewLine: false,
+			AccentColor: colorPalette?.Primary,
 			Layout: withDecimalChar ? EVirtualKeyboardLayout.Decimal : EVirtualKeyboardLayout.Numeric);
 
 		// The host returns text, which is parsed here. The fallback overlay returns a double
@@ -598,8 +598,8 @@ public class CommonDialogService : DialogService
 		var request = new PadDialogHost.KeyboardRequest(
 			title, message, initialValue ?? string.Empty,
 			IsPassword: isPassword,
-			IsMultiLine: false,
-			Accent: colorPalette?.Primary,
+			AllowNewLine: false,
+			AccentColor: colorPalette?.Primary,
 			Layout: withDecimalChar ? EVirtualKeyboardLayout.Decimal : EVirtualKeyboardLayout.Numeric);
 
 		if (_PadDialogHost.TryShowKeyboard(request, (dialogResult, value) => callback?.Invoke(dialogResult, value)))
@@ -629,8 +629,8 @@ public class CommonDialogService : DialogService
 		var request = new PadDialogHost.KeyboardRequest(
 			title, message, initialValue ?? string.Empty,
 			IsPassword: isPassword,
-			IsMultiLine: isMultiLine,
-			Accent: colorPalette?.Primary,
+			AllowNewLine: isMultiLine,
+			AccentColor: colorPalette?.Primary,
 			Layout: EVirtualKeyboardLayout.Full);
 
 		if (_PadDialogHost.TryShowKeyboard(request, (dialogResult, value) => callback?.Invoke(dialogResult, value)))
@@ -928,7 +928,7 @@ public class CommonDialogService : DialogService
 			// Set when the view model completes during its own construction or display.
 			bool closed = false;
 
-			var viewModel = new CreditCardTransactionOverlayViewModel(this, amountToDebit, paymentType, (dialogResult, transactionId, isManualValidation, clientTicket) =>
+			var viewModel = new CreditCardTransactionOverlayViewModel((ViewModelService)this, amountToDebit, paymentType, (dialogResult, transactionId, isManualValidation, clientTicket) =>
 			{
 				closed = true;
 
@@ -943,7 +943,7 @@ public class CommonDialogService : DialogService
 				return Task.CompletedTask;
 		}
 
-		return this.OpenCachedOverlayAsync<CreditCardTransactionOverlayView>(handle => new CreditCardTransactionOverlayViewModel(this, amountToDebit, paymentType, (dialogResult, transactionId, isManualValidation, clientTicket) =>
+		return this.OpenCachedOverlayAsync<CreditCardTransactionOverlayView>(handle => new CreditCardTransactionOverlayViewModel((ViewModelService)this, amountToDebit, paymentType, (dialogResult, transactionId, isManualValidation, clientTicket) =>
 		{
 			handle.Close();
 

@@ -11,6 +11,14 @@ namespace SelvoLio.Views;
 
 public partial class WebViewDialog : ContentPage
 {
+  public WebViewDialog(WebViewDialogModel viewModel, Action<bool?> callback)
+  {
+    InitializeComponent();
+
+    viewModel.Callback = callback;
+    BindingContext = viewModel;
+  }
+
   /// <summary>
   /// ResourceDictionary.Add throws on a duplicate key, so this may run only once per page instance.
   /// </summary>
