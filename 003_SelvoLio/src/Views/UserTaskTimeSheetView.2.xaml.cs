@@ -12,7 +12,7 @@ public partial class UserTaskTimeSheetView : ContentPage
         {
             // The row's binding context is the task, so the command comes from the nearest
             // ancestor whose binding context is the page view model.
-            var ancestorSource = new RelativeSource(RelativeSourceMode.FindAncestorBindingContext, typeof(UserTaskTimeSheetViewModel));
+            var ancestorSource = new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(UserTaskTimeSheetViewModel));
 
             var taskButton = new Button();
             taskButton.SetBinding(Button.CommandProperty,
