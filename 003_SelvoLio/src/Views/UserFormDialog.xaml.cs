@@ -10,11 +10,12 @@ public partial class UserFormDialog : ContentPage
     #endregion
 
     #region - Initialization -
-    public UserFormDialog()
+    public UserFormDialog(UserFormDialogModel viewModel, Action<bool?, Brimera.Objects.User> callback)
     {
         // The view model is set before InitializeComponent and CreateContent so every binding made
         // below resolves against it as soon as it is created.
-        BindingContext = new UserFormDialogModel();
+        viewModel.Callback = callback;
+        BindingContext = viewModel;
 
         InitializeComponent();
 

@@ -1449,6 +1449,9 @@ public class ViewModelService : CommonDialogService
     public Task ShowRoleFormDialog(string title, Role role, Action<bool?, Role> callback)
         => OpenDialogAsync(new RoleFormDialog(new RoleFormDialogModel(this, RoleService, title, role), callback));
 
+    public Task ShowUserFormDialog(string title, User user, Action<bool?, User> callback)
+        => OpenDialogAsync(new UserFormDialog(new UserFormDialogModel(this, UserService, RoleService, ProductPageService, title, user), callback));
+
     public Task ShowSalesTypeFormDialog(string title, SalesType salesType, Action<bool?, SalesType> callback)
         => OpenDialogAsync(new SalesTypeFormDialog(new SalesTypeFormDialogModel(this, SalesTypeService, TaxService, ProductPageService, SystemConfigurationStateService, title, salesType), callback));
 
