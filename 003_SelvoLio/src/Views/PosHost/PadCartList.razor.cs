@@ -747,12 +747,12 @@ public class PadCartList : ComponentBase
     /// </summary>
     private static string? SendColor(Brimera.Objects.ESendStatus status) => status switch
     {
-        Brimera.Objects.ESendStatus.EnAttente => "#ffc0cb",
-        Brimera.Objects.ESendStatus.Annulé => "#ff6347",
-        Brimera.Objects.ESendStatus.EnCours => "#ffd700",
-        Brimera.Objects.ESendStatus.Cuisiné => "#adff2f",
-        Brimera.Objects.ESendStatus.Mangé => "#32cd32",
-        Brimera.Objects.ESendStatus.Payé => "#008000",
+        Brimera.Objects.ESendStatus.Deleted => "#ffc0cb",
+        Brimera.Objects.ESendStatus.Sent => "#ff6347",
+        Brimera.Objects.ESendStatus.Prepared => "#ffd700",
+        Brimera.Objects.ESendStatus.InPreparation => "#adff2f",
+        Brimera.Objects.ESendStatus.Served => "#32cd32",
+        Brimera.Objects.ESendStatus.Billed => "#008000",
         _ => null
     };
 

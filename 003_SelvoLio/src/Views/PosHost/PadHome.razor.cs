@@ -268,7 +268,7 @@ namespace SelvoLio.Views.PosHost
         /// row and with no server contact in the last 10 seconds. One failed probe, or a reply seen
         /// 9 seconds ago, keeps the card "En ligne".
         /// </summary>
-        private bool IsProbeDown => Vm.ApiConnectionMode == EApiConnectionMode.RenriLia && _Failures >= 2 && !HasContactWithin(10);
+        private bool IsProbeDown => Vm.ApiConnectionMode == EApiConnectionMode.Local && _Failures >= 2 && !HasContactWithin(10);
 
         /// <summary>
         /// While a connection is pending, this is always false, so the card shows "Connexion…"

@@ -38,10 +38,10 @@ public partial class PadTimeClockHome : ComponentBase, IDisposable
     {
         return status switch
         {
-            EUserTaskStatus.OnListUnsent or EUserTaskStatus.OnServiceUnsent => "#A5D6A7",
-            EUserTaskStatus.OnPauseSent => "#FFFACD",
-            EUserTaskStatus.OffServiceSent or EUserTaskStatus.OffServiceUnsent => "#919191",
-            EUserTaskStatus.OffServiceRegularizedByHR => "#EF9A9A",
+            EUserTaskStatus.Created or EUserTaskStatus.Progress => "#A5D6A7",
+            EUserTaskStatus.Started => "#FFFACD",
+            EUserTaskStatus.Paused or EUserTaskStatus.Cancelled => "#919191",
+            EUserTaskStatus.Closed => "#EF9A9A",
             _ => "transparent",
         };
     }
