@@ -384,7 +384,7 @@ namespace SelvoLio.Views.PosHost.Components.Closed
             }
             else if (isEmbedded && result.Data.ResultProofTextItems is { Count: > 0 } proofItems)
             {
-                var printed = await new ReceiptPrintWorkflow(proofItems, Vm, waitBeforePrint: true).RunTask();
+                var printed = await new ReceiptPrintWorkflow(proofItems, Vm).RunTask();
                 _Status = printed == true
                     ? Tr("Note de frais imprimée", "Expense report printed")
                     : Tr("⚠ Impression échouée", "⚠ Printing failed");
@@ -687,7 +687,7 @@ namespace SelvoLio.Views.PosHost.Components.Closed
             }
             else if (isEmbedded && result.Data.ResultReceiptTextItems is { Count: > 0 } items)
             {
-                var printed = await new ReceiptPrintWorkflow(items, Vm, waitBeforePrint: true).RunTask();
+                var printed = await new ReceiptPrintWorkflow(items, Vm).RunTask();
                 _Status = printed == true
                     ? Tr("Ticket imprimé", "Ticket printed")
                     : Tr("⚠ Impression échouée", "⚠ Printing failed");
@@ -738,7 +738,7 @@ namespace SelvoLio.Views.PosHost.Components.Closed
             }
             else if (isEmbedded && result.Data.ResultReportTextItems is { Count: > 0 } items)
             {
-                var printed = await new ReceiptPrintWorkflow(items, Vm, waitBeforePrint: true).RunTask();
+                var printed = await new ReceiptPrintWorkflow(items, Vm).RunTask();
                 _Status = printed == true
                     ? Tr("Rapport flash imprimé", "Flash report printed")
                     : Tr("⚠ Impression échouée", "⚠ Printing failed");
