@@ -7,6 +7,7 @@ using Brimera.TechnicalServices;
 using SelvoLio.Models;
 using SelvoLio.Resources.Languages;
 using SelvoLio.Views;
+using SelvoLio.Services;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;

@@ -225,7 +225,7 @@ namespace SelvoLio.ViewModels
             if (string.IsNullOrWhiteSpace(login))
                 return;
             // Droit fin du poste s'il est défini ; à défaut les clients restent couplés au POS.
-            ViewModelService.UserPermissions.Observe(UserPermission.CustomersView, fromApi: true, feature: "Pos.OpenCustomerCard");
+            ViewModelService.UserPermissions.Observe(UserPermission.CustomersView, true, "Pos.OpenCustomerCard");
             if (!CanAccessCustomers())
             {
                 await ShowNoCustomerAccessAsync();

@@ -303,7 +303,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             var salesTypeName = opSalesOrder.SalesOrder.SalesTypeName;
             // The permission context is built inside the delegate, so it is worked out again from
             // the current sales type each time it is read.
-            ViewModelService.UserPermissions.Observe(UserPermission.View, true, "Payment.ManualCardValidation", getPermissionContext: () =>
+            ViewModelService.UserPermissions.Observe(UserPermission.View, true, "Payment.ManualCardValidation", contextFactory: () =>
             {
                 return ViewModelService.UserPermissions.CreateContext(ViewModelService.SalesTypeService.GetSalesType(salesTypeName), null, true);
             }); //il faut recalculer à jour

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using SelvoLio.Views;
+using SelvoLio.Services;
 using CommunityToolkit.Mvvm.Input;
 using Brimera.ApplicationObjects;
 using Brimera.ZalneRex;
