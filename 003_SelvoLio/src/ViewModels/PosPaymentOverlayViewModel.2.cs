@@ -29,7 +29,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
     // the licence has the company-account option. Otherwise IsAccountSaleAvailable and the balance
     // are left as they were.
     if (!AppHost.HasTableGestures || this.IsProfessionalCustomer
-        || (ServerLicence.SystemOptions & ESystemOptions.CompanyAccount) != ESystemOptions.CompanyAccount) return;
+        || (ServerLicence.SystemOptions & ESystemOption.CustomerAccountSystem) != ESystemOption.CustomerAccountSystem) return;
     var result = await this.ViewModelService.CustomerAccountService.GetAccountBalanceAsync(customerId);
     if (result?.IsSuccess == true && result.Data is CustomerAccountResult info)
     {
