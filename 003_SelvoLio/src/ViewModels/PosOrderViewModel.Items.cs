@@ -181,7 +181,7 @@ namespace SelvoLio.ViewModels
             // A quantity of 1 or less is claimed whole with no prompt.
             if (detail.Qty > 1)
             {
-                ProductModel? product = ViewModelService.ProductService.GetProduct(detail.ProductId);
+                Product? product = ViewModelService.ProductService.GetProduct(detail.ProductId);
                 // Decimal entry is offered for weighed products or when the current quantity
                 // already has a fraction, e.g. 1.5; whole-unit lines get an integer keypad.
                 bool decimalQuantity = (product?.IsReadBalanceRequired ?? false) || (detail.Qty != Math.Floor(detail.Qty));

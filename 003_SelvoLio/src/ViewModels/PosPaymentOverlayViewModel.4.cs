@@ -387,7 +387,6 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         var salesOrderPayment = SalesOrderPayments!
             .Where(x => x.Type == valueGroupedsalesOrderPayment.Type
                      && x.Value == valueGroupedsalesOrderPayment.Value)
-            .Select(x => x.SalesOrderPayment)
             .FirstOrDefault();
 
         // The security check runs even when no matching payment was found, so the password prompt
