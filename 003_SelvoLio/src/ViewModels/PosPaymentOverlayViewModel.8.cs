@@ -192,12 +192,12 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         else if(paymentType == "ESP AUTO")
         {
             this.IsDisplayed = true;
-            await this.ProcessCashAutomateAsync(Brimera.Objects.Api.Universal.Payloads.ECashAutomateKind.CashAutomateKindBillAcceptor, dValue, amountRest);
+            await this.PayWithCashAutomateAsync(Brimera.Objects.Api.Universal.Payloads.ECashAutomateKind.CashAutomateKindBillAcceptor, dValue, amountRest);
         }
         else if(paymentType == "PAYDESK")
         {
             this.IsDisplayed = true;
-            await this.ProcessCashAutomateAsync(Brimera.Objects.Api.Universal.Payloads.ECashAutomateKind.CashAutomateKindPayDesk, dValue, amountRest);
+            await this.PayWithCashAutomateAsync(Brimera.Objects.Api.Universal.Payloads.ECashAutomateKind.CashAutomateKindPayDesk, dValue, amountRest);
         }
         else if(paymentType == "TF HOTEL")
         {
