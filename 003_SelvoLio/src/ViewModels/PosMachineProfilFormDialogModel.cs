@@ -138,5 +138,5 @@ public partial class PosMachineProfilFormDialogModel : BaseBusinessDialogViewMod
                         await Valid();
                     }
                 }),
-            AppRes.Loading);
+            busyMessage: AppRes.Loading);
 }
