@@ -1,21 +1,8 @@
-using System;
-using System.Globalization;
-using Microsoft.Maui.Controls;
-
 namespace SelvoLio.Converters;
 
 /// <summary>
-/// True when the text has content; null or empty gives false.
+/// The name App.xaml gives <see cref="StringNullOrEmptyToBoolConverter"/>: true when the text has content.
 /// </summary>
-public class StringNullOrEmptyBoolConverter : IValueConverter
+public class StringNullOrEmptyBoolConverter : StringNullOrEmptyToBoolConverter
 {
-  public object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
-  {
-    return !string.IsNullOrEmpty(value as string);
-  }
-
-  public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
-  {
-    throw new NotImplementedException();
-  }
 }
