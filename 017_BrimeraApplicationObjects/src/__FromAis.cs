@@ -184,6 +184,9 @@ public enum EApiConnectionMode
     /// </summary>
     [EnumMember]
     Pc,
+    /// <summary>A sent line is refused in this mode when the server does not answer.</summary>
+    [EnumMember]
+    Excluded,
     // Names another version gives to these modes.
     Api = WebApi,
     BusinessCentral = Hub,
@@ -371,6 +374,8 @@ public enum ERoleFlag1
     CanCreateLost = 0x4000,
     /// <summary>Set in the back office's role form (end of service); nothing on the till reads it yet.</summary>
     CanCreateNegativeReceipts = 0x8000,
+    /// <summary>With role security on, lets a user see every user's closed sales on the till.</summary>
+    ClosedSalesOrdersAllUsers = 0x10000,
     // Names another version gives to these rights.
     CanAccessToClosedSalesOrdersApp = CanAccessClosedSalesOrdersApp,
     SalesOrderVoid = CanCreateLost,
@@ -412,6 +417,8 @@ public enum ESalesTypeRoleFlag1
     CanRePrintLastReceipt                 = 0x04000000,
     CanCancelAfterNote                    = 0x08000000,
     CanPrintNote                          = 0x10000000,
+    AutoApprouval                         = 0x20000000,
+    SeeKitchenHistory                     = 0x40000000,
     // Names another version gives to these rights.
     SalesOrderViewCash = CanCashIn,
     SalesOrderViewTicket = CanPrintProof,
@@ -444,6 +451,8 @@ public enum ESalesTypeRoleFlag1
     Accounting = CanPrintProof,
     ModifiedTicketVAT = CanPrintProof,
     CanChangeToTable = CanTransferLocation,
+    ChangeSalesTypeRight = CanTransferLocation,
+    POSApplyPriceChange = CanDiscount,
 }
 
 [Flags]
@@ -483,6 +492,8 @@ public enum ESystemOption
     IgnoreGetLicence = 0x2000000,
     Kiosk = 0x4000000,
     Giftcard = 0x8000000,
+    // The till's name for the invoice system.
+    TicketInvoicing = InvoiceSystem,
 }
 
 [Flags]

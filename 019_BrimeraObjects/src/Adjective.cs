@@ -15,6 +15,10 @@ namespace Brimera.Objects
         [DataMember] public string Name { get; set; }
         [DataMember] public string Category { get; set; }
         [DataMember] public int Index { get; set; }
+        [DataMember] public string Description { get; set; }
+
+        /// <summary>The category the till always offers besides the product's own ones.</summary>
+        public const string CategoryOthers = "AUTRES";
     }
 
     /// <summary>An adjective picked for a line, and the group of categories it falls in.</summary>

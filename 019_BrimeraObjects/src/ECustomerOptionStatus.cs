@@ -33,4 +33,7 @@ public enum ECustomerOptionStatus
     Starting = Started,
     Present = Started,
     Consumed = Closed,
+    // Names the till's rewards give: a reward used, one thrown out.
+    Completed = Closed,
+    TrashOut = Canceled,
 }

@@ -78,4 +78,10 @@ public enum EEventLogType
     // Names the till's line price changes give: a line offered, a line discounted.
     ProductComplimentary = FreeSalesOrderDetail,
     ProductDiscount = DownTotalDueSalesOrderDetail,
+    // Names the till's line changes give: a line price changed, a quantity brought down, a line
+    // or a return cancelled.
+    LineError = DownTotalDueSalesOrderDetail,
+    UnitPriceChanged = DownQtySalesOrderDetail,
+    CancelledLine = DownQtySalesOrderDetail,
+    ProductCancelled = DownQtySalesOrderDetail,
 }

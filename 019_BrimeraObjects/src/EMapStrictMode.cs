@@ -11,4 +11,5 @@ public enum EMapStrictMode
     // Names the table screens give: refuse a table off the plan, or ask before creating it.
     Strict = Deny,
     NotStrict = Prompt,
+    ForceMapSalesLocationItem = Deny,
 }

@@ -30,6 +30,8 @@ public enum EProductType
     // The back office's name for a product sold as it is.
     Item = Product,
     EProductType_Sale = Product,
+    // The till's name for a special-offer set.
+    Set = SpecialOfferSet,
 }
 
 /// <summary>

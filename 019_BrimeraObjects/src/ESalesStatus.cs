@@ -69,5 +69,9 @@ public enum ESalesStatus
     // The till's names for an order paid in full (past it, closed) and an archived one.
     Encaissement_Integral = PaymentReceived,
     EncaissementValide = PaymentReceived,
-    Archivage = Archived
+    Archivage = Archived,
+    // The till's names for a delivered order, one paid in full and one closed.
+    PartiallyDelivered = Shipped,
+    Finalized = PaymentReceived,
+    Completed = Closed
 }

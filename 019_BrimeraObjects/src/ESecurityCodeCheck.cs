@@ -38,5 +38,6 @@ public enum ESecurityCodeCheck
     OpenDrawerCheck = OpenDrawerCode,
     ClosePointOfSaleNoteCountCheck = PrintNoteCode,
     PrintProofCheck = ProofCode,
-    ShutdownCheck = ShutdownCode
+    ShutdownCheck = ShutdownCode,
+    CreditCardFunction = AdminFunctionCode
 }

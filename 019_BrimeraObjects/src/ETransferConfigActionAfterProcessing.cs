@@ -29,6 +29,13 @@ namespace Brimera.Objects
         REBOOT = Restart,
         STOP = Disconnect,
         RestartApp = Restart,
+        // Names the till's reload screens give: show the till's welcome screen, start the app
+        // again from the login, the broadcast notice, and the reloads of machine and app settings.
+        ShowCaisseCombos = WelcomeScreen,
+        ReinitApp = Disconnect,
+        SendBroadCastMessagePolling = Notify,
+        CallHardwareTransferConfig = Restart,
+        CallAppTransferConfig = Notify,
     }
 
 }

@@ -34,5 +34,6 @@ namespace Brimera.Objects
         Running = Started,
         Terminated = Ended,
         Finished = Ended,
+        SupervisorFinished = Ended,
     }
 }

@@ -50,6 +50,12 @@ namespace Brimera.Objects
             new("TF HOTEL", "Transfert hôtel", EPaymentAccountingType.ThirdParty),
         };
 
+        /// <summary>"A FACTURER": the order is billed later.</summary>
+        public bool IsBillLaterType => string.Equals(Type, "A FACTURER", StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>A gift card or an advance: a debt of the shop rather than a regular means of payment.</summary>
+        public bool IsNonRegularPaymentType => Find(Type)?.Accounting == EPaymentAccountingType.Debt;
+
         private static Known Find(string code) => S_Known.FirstOrDefault(k => string.Equals(k.Code, code, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>Customer-account codes, merged into one line in payment reports.</summary>

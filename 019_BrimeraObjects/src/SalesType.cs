@@ -16,6 +16,8 @@ namespace Brimera.Objects
         public static readonly Guid LIV_Id = new Guid("5e1e5000-0000-4000-8000-000000000003");
         public static readonly Guid DIR_Id = new Guid("5e1e5000-0000-4000-8000-000000000004");
         public static readonly Guid LIM_Id = new Guid("5e1e5000-0000-4000-8000-000000000005");
+        /// <summary>The built-in types the till's pad sells, whose tables and orders it shows.</summary>
+        public static readonly Guid[] PadSalesTypeIds = [SP_Id, EMP_Id, LIV_Id, DIR_Id, LIM_Id];
 
         [DataMember] public DateTime xModifiedDate { get; set; }
         [DataMember] public Guid SalesTypeId { get; set; }

@@ -43,7 +43,7 @@ using Microsoft.Extensions.Logging;
             var security = cfgManager.Options;
             // isAdmin is always false when role security is off. In that case only the
             // secured-right check below decides access.
-            bool isAdmin = roleSecure && session != null && RoleRights.HasRole1(session, ERoleFlag1.ADMIN);
+            bool isAdmin = roleSecure && session != null && session.IsAdmin;
             // With role security on, a non-admin is refused outright unless cancellation is a
             // secured right that can be unlocked by code.
             if (roleSecure && !isAdmin && !security.IsCancelSalesOrderSecured)

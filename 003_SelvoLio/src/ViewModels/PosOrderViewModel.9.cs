@@ -269,9 +269,9 @@ namespace SelvoLio.ViewModels
         private async Task CancelWholeOrder()
         {
             var order = OpSalesOrder;
-            // Orders in a merge mode, or no order at all, cannot be cancelled here; the user is
-            // told to abandon the entry instead.
-            if (order == null || order.MergeMode != EMergeMode.None)
+            // Only an order opened from the server (SalesOrder mode) can be cancelled here; for any
+            // other, or no order at all, the user is told to abandon the entry instead.
+            if (order == null || order.MergeMode != EMergeMode.SalesOrder)
             {
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, CancelTitle,
                     "Cette commande n'est pas encore sur la caisse : abandonnez la saisie.", confirmButtonText: "OK");

@@ -12,6 +12,21 @@ namespace Brimera.Objects
         /// A copy kept only to follow the server; it is sent without asking the server to merge it
         /// (SalesOrderMobileObject.IsMergeMode false).
         /// </summary>
-        Sync = 3
+        Sync = 3,
+        // Names the till's screens and workflows give: an order opened from the server to edit
+        // (also the one only such an order allows, e.g. cancelling it whole), and a copy taken
+        // whole from the server or built offline, not merged (Sync); an order new on the till.
+        MergeAll = Merge,
+        Normal = Merge,
+        SharedLock = Merge,
+        Lost_Focus = Merge,
+        Overwritten = Merge,
+        CopyIntoNewVersionIfClosed = Merge,
+        Clear = Merge,
+        Modified = Merge,
+        DetailCart = Merge,
+        SalesOrder = Merge,
+        Replace = Sync,
+        Product = New,
     }
 }

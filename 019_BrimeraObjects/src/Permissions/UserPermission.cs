@@ -64,5 +64,7 @@ namespace Brimera.Objects.Permissions
         Price = CanEditProductPrice,
         GetAdminPage = CanEditProductPrice,
         TvConfigureButtons = CanConfigure,
+        View = CanCashIn,
+        CancelReturn = CanReduceQuantity,
     }
 }

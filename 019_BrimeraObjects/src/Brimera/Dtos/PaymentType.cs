@@ -54,5 +54,9 @@ namespace Brimera.Objects
             get;
             set;
         }
+
+        /// <summary>Name of the type's logo on the till (e.g. "cbb32").</summary>
+        [DataMember]
+        public string ImageSource { get; set; }
     }
 }

@@ -11,6 +11,11 @@ namespace Brimera.Objects
         /// <summary>The all-zero Guid and this Name stand for "no category", as for ProductSubCategory.</summary>
         public static readonly System.Guid NoProductCategoryId = System.Guid.Empty;
         public const string NoProductCategoryName = "AUCUNE";
+        /// <summary>The technical category of tax lines, kept out of the till's catalogue.</summary>
+        public const string TaxesProductCategoryName = "TAXES";
+
+        [DataMember]
+        public string Description { get; set; }
 
         [DataMember]
         public System.Guid ProductCategoryId { get; set; }
