@@ -659,5 +659,32 @@ namespace SelvoLio.Resources.Languages {
                 return ResourceManager.GetString("CustomerDisplayNoReceipt", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Mr.
+        /// </summary>
+        internal static string MisterShort {
+            get {
+                return ResourceManager.GetString("MisterShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Mrs.
+        /// </summary>
+        internal static string MadamShort {
+            get {
+                return ResourceManager.GetString("MadamShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Mr &amp; Mrs.
+        /// </summary>
+        internal static string MadamAndMisterShort {
+            get {
+                return ResourceManager.GetString("MadamAndMisterShort", resourceCulture);
+            }
+        }
     }
 }
