@@ -29,7 +29,7 @@ namespace Brimera.Objects
 
     /// <summary>Account of the Belorder payment terminal service.</summary>
     [DataContract]
-    public class BelorderOptions
+    public class BelorderOptions : BaseObject
     {
         [DataMember] public string TpeUrl { get; set; }
         [DataMember] public string MerchantAccount { get; set; }

@@ -110,7 +110,7 @@ public sealed class MoveSalesOrderWorkflow : BaseBusinessWorkFlow
             // The returned order must still be open and carry the target id on a merge, or the
             // moved order's own id otherwise.
             if (response.SalesOrder == null || response.SalesOrderDetails == null ||
-                response.SalesOrder.Status >= ESalesOrderStatus.Processed ||
+                response.SalesOrder.Status >= ESalesStatus.PaymentReceived ||
                 response.SalesOrder.SalesOrderId != (_Request.TargetSalesOrderId ?? _Order.SalesOrder.SalesOrderId))
             {
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, title,
@@ -136,7 +136,7 @@ public sealed class MoveSalesOrderWorkflow : BaseBusinessWorkFlow
                 received.Qty != detail.Qty || received.SendStatus < detail.SendStatus ||
                 received.IsCancelled != detail.IsCancelled ||
                 (PosOrderViewModel.IsReturnLine(detail) && (received.IsStockBinding ||
-                    received.PrintLocations != ESalesOrderDetailPrintLocation.None || received.SendStatus != ESalesOrderDetailSendStatus.NotToBeSent ||
+                    received.PrintLocations != (int)EPrintLocation.None || received.SendStatus != (int)ESendStatus.Manual ||
                     received.NegativeReason != detail.NegativeReason || received.AdditionalInfo != detail.AdditionalInfo))))
             {
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, title,

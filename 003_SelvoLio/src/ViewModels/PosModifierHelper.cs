@@ -42,7 +42,7 @@ public static class PosModifierHelper
                 // FillProductModifierModel matches on it with ProductId to restore the selection.
                 modInfo.LevelInSet = pmm.Index;
                 modInfo.ParentSalesOrderDetailId = model.SalesOrderDetailId;
-                modInfo.DetailType = EXtDetailType.Modifier;
+                modInfo.DetailType = DetailTypeFlags.CompoElement;
                 // Fields carried over from a previously loaded detail keep their free flag, send
                 // status, tax and nested details across a rebuild.
                 if (mod.AddInfo != null)

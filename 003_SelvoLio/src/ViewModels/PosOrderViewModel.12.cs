@@ -436,7 +436,7 @@ namespace SelvoLio.ViewModels
                 if (defaults.Length > 1)
                 {
                     SalesType direct = ViewModelService.SalesTypeService.GetSalesTypeId(SalesType.DIR_Id);
-                    salesType = direct.SalesTypeModeId == ESalesTypeMode.Caisse ? defaults.First() : direct;
+                    salesType = direct.SalesTypeModeId == SalesTypeMode.SPEMP.Id ? defaults.First() : direct;
                 }
                 else
                 {

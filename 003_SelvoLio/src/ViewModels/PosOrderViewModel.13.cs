@@ -107,7 +107,7 @@ namespace SelvoLio.ViewModels
             // This is a first check against the order passed in. It runs before any lock is taken,
             // so a clearly invalid target never gets locked.
             if (target.SalesOrderId == source.SalesOrder.SalesOrderId ||
-                target.Status >= SalesOrderStatus.Paid ||
+                target.Status >= ESalesStatus.PaymentReceived ||
                 target.SalesTypeName != source.SalesOrder.SalesTypeName ||
                 !string.IsNullOrEmpty(target.EditPosMachineName) ||
                 HasPendingKitchenReprints)
@@ -152,7 +152,7 @@ namespace SelvoLio.ViewModels
                 // in may be out of date. A target that already holds payments, or has a different
                 // sales type, customer id or customer login, is refused. This means no payment or
                 // customer is moved by the merge.
-                if (targetOrder == null || targetOrder.SalesOrder.Status >= SalesOrderStatus.Paid ||
+                if (targetOrder == null || targetOrder.SalesOrder.Status >= ESalesStatus.PaymentReceived ||
                     targetOrder.SalesOrderPayments.Count > 0 ||
                     targetOrder.SalesOrder.SalesTypeName != source.SalesOrder.SalesTypeName ||
                     targetOrder.SalesOrder.CustomerId != source.SalesOrder.CustomerId ||
@@ -172,7 +172,7 @@ namespace SelvoLio.ViewModels
                         new[] { new SecurityRequirement(ESalesTypeRoleFlag1.Sale, Applies: true),
                                 new SecurityRequirement(ESalesTypeRoleFlag1.Payment, Applies: true),
                                 new SecurityRequirement(ESalesTypeRoleFlag1.SeeKitchenHistory,
-                                    Applies: targetOrder.SalesOrder.Status >= SalesOrderStatus.Sent) },
+                                    Applies: targetOrder.SalesOrder.Status >= ESalesStatus.Processing) },
                         IsAdmin).RunAsync()) return;
 
                 var confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, title,

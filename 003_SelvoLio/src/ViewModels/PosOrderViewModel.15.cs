@@ -416,6 +416,16 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             }
         }
 
+        /// <summary>Remet la commande en cours comme devis, sur le canal choisi (ticket, PDF ou mail).</summary>
+        [RelayCommand]
+        private async Task PrintQuotation()
+        {
+            if (SalesOrder is not { } quotation) return;
+            var choice = await ViewModelService.AskChoiceAsync(French ? "DEVIS" : "QUOTATION", null, null,
+                ["TICKET", "PDF", "MAIL"].Select(channel => new ChoiceItem { Name = channel, Value = channel }));
+            if (choice != null) await DeliverQuotationAsync(quotation, choice.Value, French);
+        }
+
         [RelayCommand]
         private Task OpenQuotations()
             => ViewModelService.GotoBackOfficeAsync("/quotations");

@@ -234,6 +234,9 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         return true;
     }
 
+    [RelayCommand]
+    private Task CancelOrder() => AbandonOrderAsync();
+
     public async Task AbandonOrderAsync()
     {
         // Taken before the dialogs, so the cancel security check and the abandon trace apply only

@@ -33,7 +33,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 			{
 				continue;
 			}
-			if (detail.CancelledSalesOrderDetailId.HasValue || detail.Status != EOrderLineStatus.Valid || IsReturnLine(detail))
+			if (detail.CancelledSalesOrderDetailId.HasValue || detail.Status != ESalesStatus.InPreparation || IsReturnLine(detail))
 			{
 				continue;
 			}
@@ -133,7 +133,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 		}
 		// A valid line of a non-individual set opens a session over this line plus every other
 		// open set line; otherwise a new blank set of quantity 1 is offered, only if stock allows.
-		if (detail.Status == EOrderLineStatus.Valid && !PosSaleSettings.IsSetIndividual(ViewModelService, product))
+		if (detail.Status == ESalesStatus.InPreparation && !PosSaleSettings.IsSetIndividual(ViewModelService, product))
 		{
 			List<PosSetDraftEntry> list = new List<PosSetDraftEntry>();
 			list.Add(ExistingFormulaEntry(detail, product));

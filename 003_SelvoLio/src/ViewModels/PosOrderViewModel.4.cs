@@ -70,7 +70,7 @@ namespace SelvoLio.ViewModels
                 || !order.SalesOrderDetails.ContainsKey(detail.SalesOrderDetailId)) return;
             try
             {
-                if (detail.Status != SaleOrderDetailStatusMode.Created)
+                if (detail.Status != ESalesStatus.CART)
                 {
                     // Ligne envoyée : modification portée par le serveur.
                     if (!await RunServerLineEditAsync(ChangePriceTitle,
@@ -229,7 +229,7 @@ namespace SelvoLio.ViewModels
             // For a sent line, the model's effective quantity is used when it is positive, and the
             // stored quantity otherwise. A line still in Created state always uses its own
             // quantity.
-            var current = detail.Status == SaleOrderDetailStatusMode.Created
+            var current = detail.Status == ESalesStatus.CART
                 ? detail.Qty
                 : model.EffectiveQty > 0 ? model.EffectiveQty : detail.Qty;
 
@@ -291,14 +291,14 @@ namespace SelvoLio.ViewModels
 
                 // Only lowering a sent line asks for a cancellation reason. A null reason means
                 // the user backed out, while an empty string means no reason is needed.
-                string? reason = isDecrease && detail.Status != SaleOrderDetailStatusMode.Created
+                string? reason = isDecrease && detail.Status != ESalesStatus.CART
                     ? await ConfirmSentCancellationAsync(detail)
                     : string.Empty;
                 if (reason is null) return;
 
                 await ApplyLineChangeAsync(detail, async () =>
                 {
-                    if (detail.Status == SaleOrderDetailStatusMode.Created)
+                    if (detail.Status == ESalesStatus.CART)
                     {
                         SetNewLineQty(detail, detail.Qty, target);
                     }
@@ -381,7 +381,7 @@ namespace SelvoLio.ViewModels
                 // Choosing the line's own formula again changes nothing.
                 if (detail.ProductId == target.ProductId) return;
 
-                if (detail.Status != SaleOrderDetailStatusMode.Created)
+                if (detail.Status != ESalesStatus.CART)
                 {
                     // Ligne envoyée : remplacement de formule porté par le serveur.
                     if (!await RunServerLineEditAsync(ChangeSetTitle,
@@ -455,9 +455,9 @@ namespace SelvoLio.ViewModels
             // Children that are not modifiers are removed before the overlay, so it only shows
             // modifiers, and are added back to its result afterwards so they are not lost.
             var retainedModifiers = info.Details
-                .Where(child => child.DetailType != EPosTicketDetailType.Modifier)
+                .Where(child => child.DetailType != DetailTypeFlags.CompoElement)
                 .ToList();
-            info.Details.RemoveAll(child => child.DetailType != EPosTicketDetailType.Modifier);
+            info.Details.RemoveAll(child => child.DetailType != DetailTypeFlags.CompoElement);
             var (confirmed, changedInfo) = await ViewModelService.ShowPosDetailModifierOverlayAsync(
                 PosContext, PosAppearanceConfig, info, product);
             if (!confirmed || changedInfo is null) return;
@@ -504,11 +504,11 @@ namespace SelvoLio.ViewModels
             await ApplyLineChangeAsync(detail, async () =>
             {
                 // A tax wrapper is not replaced itself; its children are passed as the new lines.
-                IList<AddSalesOrderDetailInfo> infos = info.DetailType == EPosTicketDetailType.Tax
+                IList<AddSalesOrderDetailInfo> infos = info.DetailType == DetailTypeFlags.TaxPartElement
                     ? info.Details.ToList()
                     : new List<AddSalesOrderDetailInfo> { info };
-                await ViewModelService.SalesOrderDetailService.ChangeSalesOrderDetailAsync(
-                    parent, detail, infos, true);
+                await ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder(
+                    infos, order, parent, parent);
             }, true);
         }
 

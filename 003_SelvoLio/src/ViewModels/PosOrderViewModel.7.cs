@@ -392,7 +392,7 @@ namespace SelvoLio.ViewModels
             // The ticket is saved first so the register computes the discount on the lines shown
             // here. Only Save or SaveAndPrint count as success.
             await CallApiAsync(() => ViewModelService.SalesOrderService.PostSalesOrderMobileObjectApiAsync(CreateOpenOrderSaveRequest(order), true), nameof(ApplyCustomerDiscount), data => saved = data, (_, _) => { });
-            if (saved?.SalesOrder == null || (saved.Result != EPosMessageToClientResult.Save && saved.Result != EPosMessageToClientResult.SaveAndPrint))
+            if (saved?.SalesOrder == null || saved.Result is not (0 or 1))
             {
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, title, saved?.ErrorMessage ?? (french ? "La caisse n'a pas enregistré le ticket." : "The register did not save the order."), null, "OK");
                 return;
@@ -419,7 +419,7 @@ namespace SelvoLio.ViewModels
             // The ticket is reloaded to show the register's discounted lines. If the reload fails,
             // the discount still stands and the user is told to reopen the ticket.
             await CallApiAsync(() => ViewModelService.SalesOrderService.BeginEditSalesOrderApiAsync(order.SalesOrder, EMergeMode.CopyIntoNewVersionIfClosed, userLogin, machine), nameof(ApplyCustomerDiscount), data => reloaded = data, (_, _) => { });
-            if (reloaded?.SalesOrder != null && (reloaded.Result == EPosMessageToClientResult.Save || reloaded.Result == EPosMessageToClientResult.SaveAndPrint))
+            if (reloaded?.SalesOrder != null && reloaded.Result is 0 or 1)
                 ApplyServerOrder(order, reloaded);
             else
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, title, french

@@ -73,8 +73,7 @@ namespace SelvoLio.ViewModels
                 int check = result.Data.Result;
                 // Only OK and OkWithAlert count as accepted; any other check code stops before the
                 // kitchen request is built.
-                if (check != (int)ESalesOrderCheckResult.OK &&
-                    check != (int)ESalesOrderCheckResult.OkWithAlert)
+                if (check is not (0 or 1))
                 {
                     ViewModelService.Logger.LogWarning(
                         "Synchronisation cuisine refusée : code {Result}, {Error}",

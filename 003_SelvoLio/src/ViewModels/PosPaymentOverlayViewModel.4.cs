@@ -278,7 +278,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             var currentOrder = orderVm.SalesOrder;
             // Only an order still below InPaid reopens payment, so the new total after the
             // discount is what gets paid; a free order never reopens it here.
-            if (currentOrder != null && currentOrder.Status < ESalesOrderStatus.InPaid)
+            if (currentOrder != null && currentOrder.Status < ESalesStatus.PaymentReceived)
             {
                 await orderVm.PayCommand.ExecuteAsync(null);
             }
