@@ -492,8 +492,6 @@ public enum ESystemOption
     IgnoreGetLicence = 0x2000000,
     Kiosk = 0x4000000,
     Giftcard = 0x8000000,
-    // The till's name for the invoice system.
-    TicketInvoicing = InvoiceSystem,
 }
 
 [Flags]

@@ -15,6 +15,10 @@ namespace Brimera.Objects
         [DataMember] public Guid ProductId { get; set; }
         [DataMember] public string ProductSizeName { get; set; }
         [DataMember] public string ProductColorName { get; set; }
+        [DataMember] public Guid ProductSizeId { get; set; }
+        [DataMember] public Guid ProductColorId { get; set; }
+        /// <summary>The variant was created in the product's size and colour grid, not only listed there.</summary>
+        [DataMember] public bool IsCreated { get; set; }
         [DataMember] public string BarCode { get; set; }
         [DataMember] public EProductStatus ProductStatus { get; set; }
         [DataMember] public bool IsCustomStandardUnitSellPrice { get; set; }

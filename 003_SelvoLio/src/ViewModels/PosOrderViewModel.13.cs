@@ -330,15 +330,15 @@ namespace SelvoLio.ViewModels
             if (rule != null)
             {
                 CurrentPriceType = PriceTypeMode.SaleTariff(salesType, rule);
-                CurrentPageType = (EProductPageType)rule.ProductPageTypeId;
+                CurrentPageType = (EProductPageType)rule.KeyboardNumber;
                 return;
             }
 
             CurrentPriceType = PriceTypeMode.SaleTariff(salesType);
             var currentUser = ViewModelService.UserService.GetCurrentUser();
-            if (currentUser?.Options.ProductPageTypeId != null)
+            if (currentUser?.Options.Kb != null)
             {
-                CurrentPageType = (EProductPageType)currentUser.Options.ProductPageTypeId.Value;
+                CurrentPageType = (EProductPageType)currentUser.Options.Kb.Value;
                 return;
             }
             CurrentPageType = (EProductPageType)ViewModelService.SystemConfigurationStateService
@@ -453,7 +453,7 @@ namespace SelvoLio.ViewModels
         }
 
         [RelayCommand]
-        private Task Pay() => PayAsync(null);
+        private Task Pay() => CashInAsync(null);
 
         internal Task PayDirectAsync(SelvoLio.Views.PosHost.DirectPaymentKey key)
         {
@@ -468,7 +468,7 @@ namespace SelvoLio.ViewModels
                 forced = typed;
             // The typed value is cleared in every case before the payment starts.
             ClearValue();
-            return PayAsync((key.Type, forced));
+            return CashInAsync((key.Type, forced));
         }
     }
 }

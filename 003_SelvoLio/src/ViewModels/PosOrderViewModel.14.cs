@@ -86,9 +86,9 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // order.SalesOrderPayments twice below.
         List<SalesOrderPayment> localPayments = order.SalesOrderPayments.ToList();
 
-        SalesOrderMobileObject? data = await ExecuteRegisterOrReturnTempAsync<SalesOrderMobileObject>(
-            () => ViewModelService!.SalesOrderService.PrepareAndSaveCustomerOrderAsync(saveRequest),
-            title);
+        SalesOrderMobileObject? data = await CallPaymentApiWithRetryAsync<SalesOrderMobileObject>(
+            () => PostSalesOrderForPaymentAsync(saveRequest),
+            title, french);
 
         // A null result means the helper already handled the failure, so nothing more is shown
         // here.
@@ -113,9 +113,9 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // PrepareOrderPaymentAsync works on the register's version of the order.
         ApplyServerOrder(order, data);
 
-        PrepareOrderPaymentResult? preparationResult = await ExecuteRegisterOrReturnTempAsync<PrepareOrderPaymentResult>(
-            () => ViewModelService!.SalesOrderService.PrepareOrderPaymentAsync(order),
-            title);
+        PrepareOrderPaymentResult? preparationResult = await CallPaymentApiWithRetryAsync<PrepareOrderPaymentResult>(
+            () => PrepareOrderPaymentAsync(order, saveRequest),
+            title, french);
 
         if (preparationResult == null) return null;
 
@@ -294,7 +294,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
         HashSet<Guid> offerProducts = products
             .Where(product => product.ProductType == EProductType.Set
-                              && product.IsActive
+                              && product.IsActive == true
                               && product.ProductStatus != EProductStatus.Deleted)
             .Select(product => product.ProductId)
             .ToHashSet();

@@ -422,7 +422,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         {
             if (SalesOrder is not { } quotation) return;
             var choice = await ViewModelService.AskChoiceAsync(French ? "DEVIS" : "QUOTATION", null, null,
-                ["TICKET", "PDF", "MAIL"].Select(channel => new ChoiceItem { Name = channel, Value = channel }));
+                new[] { "TICKET", "PDF", "MAIL" }.Select(channel => new ChoiceItem { Name = channel, Value = channel }));
             if (choice != null) await DeliverQuotationAsync(quotation, choice.Value, French);
         }
 

@@ -253,7 +253,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                     if (resolution.IsUnknownCode)
                     {
                         // Code banque / chèque cadeau : règlement partiel sur cette commande.
-                        if (!await TryScanPaymentCodeAsync(code.Trim()))
+                        if (!await OpenPaymentWithScannedCodeAsync(code.Trim()))
                             await OfferUnknownCodeAsync(code.Trim());
                         return;
                     }
@@ -633,7 +633,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // happens.
         var row = CartItems.FirstOrDefault(item => item.SalesOrderDetail.SalesOrderDetailId == detail.SalesOrderDetailId);
         if (row != null)
-            await SetLineFreeAsync(row, split: true);
+            await SplitLine(row);
     }
 
     /// <summary>disponibilite stock des resultats de recherche.</summary>

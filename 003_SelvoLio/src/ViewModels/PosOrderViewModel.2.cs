@@ -453,7 +453,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         var result = await CashDrawerPulse.SendAsync(ViewModelService, drawer);
         // A null result counts as a failure; in that case the message adds nothing after the
         // prefix.
-        if (result is null || result.Code != PrintResultCode.Success)
+        if (result is null || result.Code != 0)
         {
             await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Error, title,

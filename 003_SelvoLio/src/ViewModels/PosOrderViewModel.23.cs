@@ -234,7 +234,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         return true;
     }
 
-    [RelayCommand]
+    [CommunityToolkit.Mvvm.Input.RelayCommand]
     private Task CancelOrder() => AbandonOrderAsync();
 
     public async Task AbandonOrderAsync()

@@ -39,7 +39,7 @@ namespace SelvoLio.ViewModels
                 // In synchronised mode the register must accept the link before anything changes
                 // locally. A refusal shows its message and returns false, leaving the ticket's
                 // customer fields as they were.
-                await CallApiAsync(() => ViewModelService.SalesOrderService.LinkCustomerAsync(order.SalesOrder.SalesOrderId, login), nameof(LinkCustomerAsync), _ => { }, (message, _) => refusal = message);
+                await CallApiAsync(() => ViewModelService.SalesOrderService.ChangeSalesOrderCustomerAsync(new ChangeSalesOrderCustomerRequest { SalesOrderId = order.SalesOrder.SalesOrderId, CustomerLogin = login }), nameof(LinkCustomerAsync), _ => { }, (message, _) => refusal = message);
                 if (refusal != null)
                 {
                     await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, french ? "Client du ticket" : "Order customer", refusal,
@@ -85,9 +85,9 @@ namespace SelvoLio.ViewModels
                 // This call is used only to read the customer's first address line. If it fails,
                 // the error is ignored and missingAddress stays false, so no warning toast is
                 // shown.
-                await CallApiAsync(() => ViewModelService.SalesOrderService.SelectCustomerAsync(order.SalesOrder.SalesOrderId, customer.Login), nameof(SelectCustomer), res =>
+                await CallApiAsync(() => _CustomerService.GetCustomerByLoginAsync(customer.Login), nameof(SelectCustomer), res =>
                 {
-                    missingAddress = string.IsNullOrWhiteSpace(res.AddressLine1);
+                    missingAddress = string.IsNullOrWhiteSpace(res.PrimaryAddressLine1);
                 }, (_, _) => { });
 
                 if (missingAddress)
@@ -282,13 +282,12 @@ namespace SelvoLio.ViewModels
                 _PadDialogHost.UsePalette(PosAppearanceConfig.General.Palette);
                 var hasAccess = CanAccessCustomers();
                 var canManage = CanManageCustomers();
-                // Account operations, ticket hand-over and settlement cancellation are wired only
-                // with table gestures. Delivery and cancellation also depend on licence options.
+                // Account operations and ticket hand-over are wired only with table gestures. The
+                // fidelity card also depends on the special-offers licence option.
                 bool opened = _PadDialogHost.TryShowCustomerCard(line, startEditing, hasAccess, canManage,
-                    ops: AppHost.HasTableGestures ? RunCustomerAccountOperationAsync : null,
-                    deliverTicket: AppHost.HasTableGestures ? HandOverCustomerTicketAsync : null,
-                    deliveryEnabled: AppHost.HasTableGestures && ServerLicence.IsSpecialOffersSystemDeblocked,
-                    canCancelSettlement: AppHost.HasTableGestures && (ServerLicence.SystemOptions & ESystemOption.TicketInvoicing) == ESystemOption.TicketInvoicing);
+                    operation: AppHost.HasTableGestures ? RunCustomerAccountOperationAsync : null,
+                    ticket: AppHost.HasTableGestures ? HandOverCustomerTicketAsync : null,
+                    fidelity: AppHost.HasTableGestures && ServerLicence.IsSpecialOffersSystemDeblocked);
                 if (!opened)
                 {
                     // A message box is shown only when a caller is waiting on the card. Other
@@ -380,7 +379,7 @@ namespace SelvoLio.ViewModels
                 return;
             var options = ViewModelService.SystemConfigurationStateService.GetFunctionSecurityManager().Options;
             if (!await new SecurityCheckWorkflow(this, title, order.SalesOrder,
-                    new AccessRule<SecurityRequirement>(new SecurityRequirement(null, FunctionSecurityLock.Discount(options), true)),
+                    new[] { new SecurityRequirement(null, FunctionSecurityLock.Discount(options), true) },
                     isAdmin: IsAdmin).RunAsync() || PosContext?.OpSalesOrder != order)
                 return;
             // The remaining amount is taken before anything is sent. The final toast shows it
