@@ -48,5 +48,13 @@ namespace Brimera.Objects
         /// <summary>Name of a free line as typed, trimmed; null when nothing usable was typed.</summary>
         public static string FreeLineName(string typed)
             => string.IsNullOrWhiteSpace(typed) ? null : typed.Trim();
+
+        /// <summary>A copy whose sub-lines are copies too, so editing one leaves the other as it was.</summary>
+        public AddSalesOrderDetailInfo Clone()
+        {
+            var copy = (AddSalesOrderDetailInfo)MemberwiseClone();
+            copy.Details = Details.ConvertAll(detail => detail.Clone());
+            return copy;
+        }
     }
 }

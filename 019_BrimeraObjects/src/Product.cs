@@ -67,6 +67,15 @@ namespace Brimera.Objects
         public string AdjectiveCategory2 { get => Adjective2Category; set => Adjective2Category = value; }
         public string AdjectiveCategory3 { get => Adjective3Category; set => Adjective3Category = value; }
 
+        /// <summary>Every required adjective has a category to choose it from.</summary>
+        public bool IsAdjectiveCompliant
+            => (!IsAdjectiveRequired || !string.IsNullOrEmpty(AdjectiveCategory))
+               && (!IsAdjective2Required || !string.IsNullOrEmpty(AdjectiveCategory2))
+               && (!IsAdjective3Required || !string.IsNullOrEmpty(AdjectiveCategory3));
+
+        /// <summary>The adjectives can be chosen unit by unit: no modifier is chosen for the whole line.</summary>
+        public bool IsAdjectivesIndividuallyCompliant => !IsModifierRequired;
+
         public EPrintLocation PrintLocations { get => (EPrintLocation)PrintLocation; set => PrintLocation = (int)value; }
 
         [DataMember]

@@ -34,6 +34,8 @@ namespace SelvoLio.Models
         /// Starts empty rather than null, so reads need no null check.
         /// </summary>
         public string ReceiptSharedPrinterId { get; set; } = string.Empty;
+        /// <summary>In partial payment mode, cash may settle the whole rest of the order.</summary>
+        public bool AddOrderCashAllowed { get; set; }
 
         public PosContext() {}
 

@@ -330,7 +330,7 @@ namespace SelvoLio.ViewModels
             if (rule != null)
             {
                 CurrentPriceType = PriceTypeMode.SaleTariff(salesType, rule);
-                CurrentPageType = (EProductPageType)rule.KeyboardNumber;
+                CurrentPageType = (EProductPageType)rule.Kb;
                 return;
             }
 

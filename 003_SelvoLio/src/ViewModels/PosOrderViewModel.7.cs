@@ -87,7 +87,7 @@ namespace SelvoLio.ViewModels
                 // shown.
                 await CallApiAsync(() => _CustomerService.GetCustomerByLoginAsync(customer.Login), nameof(SelectCustomer), res =>
                 {
-                    missingAddress = string.IsNullOrWhiteSpace(res.PrimaryAddressLine1);
+                    missingAddress = string.IsNullOrWhiteSpace(res.BasicAddress);
                 }, (_, _) => { });
 
                 if (missingAddress)

@@ -43,7 +43,7 @@ namespace SelvoLio.ViewModels
                 RefreshSalesOrderDetailModels();
                 // Selects the first line already on the new entry level, or clears the selection
                 // when it has none.
-                SelectedCartItem = CartDisplayItems.FirstOrDefault(item => item.PosSalesOrderDetail?.SalesOrderDetail?.SemanticEntry == next);
+                SelectedCartItem = CartDisplayItems.FirstOrDefault(item => item.PosSalesOrderDetail?.SalesOrderDetail?.Level == next);
                 return;
             }
             SalesOrderDetail? anchor = (order == null) ? null : GetAddLevelAnchor(order);

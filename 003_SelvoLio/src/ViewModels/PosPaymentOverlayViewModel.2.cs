@@ -370,7 +370,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
   [RelayCommand]
   private async Task Close()
   {
-    if (!await this.MayLeaveAsync()) return;
+    if (!await this.HandleSplitPaymentsBackArrowAsync()) return;
     _Callback?.Invoke(false);
   }
 
@@ -451,7 +451,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
     {
       var choices = types.Select(it => new ChoiceItem { Value = it.Type, Name = it.Label, ImageSource = it.ImageSource.ToLower(), BackColor = it.BackColor, ForeColor = it.ForeColor, Tag = it }).ToArray();
       await this.ViewModelService.ShowOtherPaymentTypesOverlayAsync("CHOISIR UN MOYEN DE PAIEMENT\nMONTANT : " + SystemConfig.FormatAmount(this.GetValue()), choices,
-       dialogResult: async (dialogResult, choice) =>
+       callback: async (dialogResult, choice) =>
        {
          // The chosen type's value is paid through ProcessPaymentTypeAsync. Cancelling the dialog does nothing.
          if (dialogResult == true && choice?.Value is not null)

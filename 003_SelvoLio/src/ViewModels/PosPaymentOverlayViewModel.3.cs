@@ -329,9 +329,9 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         TotalReceived = opSalesOrder.SalesOrderPayments.Sum(p => p.TotalKeptValue);
 
         RefreshSalesOrderPayments();
-        // The last argument passed is the grand total paymentValue * qty, not the unit value, so
-        // that change is worked out on what was actually handed over.
-        await ExcessCash(paymentTypeCode, paymentValue, amountToPay, totalPaymentValue, additionalInfo, qty, isNewLine);
+        // The grand total paymentValue * qty is passed, not the unit value, so that change is
+        // worked out on what was actually handed over.
+        await ValidatePaymentAsync(totalPaymentValue, amountToPay, additionalInfo, paymentTypeCode, qty);
     }
 
     /// <summary>

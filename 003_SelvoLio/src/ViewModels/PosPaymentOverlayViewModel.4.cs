@@ -163,6 +163,9 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         }
     }
 
+    private Task<bool?> ShowPartialPaymentErrorAsync(string message)
+        => ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, "PAIEMENT PARTIEL", message);
+
     private async Task<(bool result, decimal? excessValue)> CheckExcessPaymentAsync(string paymentTypeCode, decimal paymentValue, decimal amountToPay)
     {
         // Mode partiel actif : on refuse les paiements qui generent un excédent
@@ -256,7 +259,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         }
 
         // On verifie que l'encaissement peut etre quitte avant d'appliquer la remise.
-        if (!await MayLeaveAsync())
+        if (!await HandleSplitPaymentsBackArrowAsync())
         {
             return;
         }
@@ -389,20 +392,17 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                      && x.Value == valueGroupedsalesOrderPayment.Value)
             .FirstOrDefault();
 
-        // The security check runs even when no matching payment was found, so the password prompt
-        // always appears first; the null check comes only after it.
-        if (!await BaseBusinessWorkFlowExtensions.RunAsync(SecurityCheckWorkflow.ForRemovePayment(this, salesOrderPayment,
-            ViewModelService.UserService.GetCurrentUserLogin(),
-            restaurantLogin: AuthHelper.GetCurrentLogin())
-            with { AskPasswordFirst = true }))
+        // The security check (right to fix payments) runs even when no matching payment was found,
+        // so its prompt always appears first; the null check comes only after it.
+        if (!await new SecurityCheckWorkflow(this, "SUPPRIMER LE RÈGLEMENT", OpSalesOrder?.SalesOrder,
+                new[] { new SecurityRequirement(ESalesTypeRoleFlag1.CanFixPayment) }, IsAdmin).RunAsync())
             return;
 
         if (salesOrderPayment is null)
             return;
 
         // Garde-fous métier — paiements qui ne doivent PAS être supprimés normalement
-        if (CheckSaleTypePayment(salesOrderPayment, false)
-         || IsCashAutomateTransaction(salesOrderPayment))
+        if (IsUndeletablePayment(salesOrderPayment))
         {
             await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Error, "ALERTE", "SUPPRESSION REFUSÉE",
@@ -410,15 +410,6 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                 "OK", null, ColorPalette);
             return;
         }
-
-        // Informer le gestionnaire delivery PMS AVANT la suppression locale (besoin de l'ID)
-        var pmsHandler = ViewModelService.PmsServerService?.CurrentSource as ILocalDeliveryPmsHandler;
-        // The id is read before deletion because the delivery handler is told first; a missing id
-        // is passed as Guid.Empty rather than skipping the notification.
-        var paymentId = salesOrderPayment.SalesOrderPaymentId
-            ?? Guid.Empty;
-        if (pmsHandler != null)
-            await pmsHandler.OnDeliveryPaymentRemoved(paymentId);
 
         // forceDelete is passed but DeleteSalesOrderPayment does not read it.
         DeleteSalesOrderPayment(salesOrderPayment, forceDelete: true);
@@ -517,9 +508,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             if (refreshed.SalesOrder.TotalRemainDue <= decimal.Zero)
             {
                 var closeWorkflow = new CashInSyncSalesOrderToServerWorkflow(
-                    refreshed, refreshed.MergeMode,
-                    isTireusePrepare: false, isPendingCall: false, pendingCallNumber: string.Empty,
-                    baseViewModel: this, caseInsert: true);
+                    refreshed, refreshed.MergeMode, null, null, null, this, false);
 
                 var closeTcs = new TaskCompletionSource<bool?>();
                 // The workflow reports through a callback; the completion source turns it into an

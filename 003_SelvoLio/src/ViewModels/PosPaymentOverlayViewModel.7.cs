@@ -167,7 +167,7 @@ namespace SelvoLio.ViewModels
                     // On a pad, the receipt is offered only if this payment plus its change
                     // settles the order. Elsewhere it is offered only when fully paid outside
                     // partial mode.
-                    bool showPrintReceiptOption = (PosReceiptDestination.IsPad ? opSalesOrder.SalesOrder.TotalRemainDue + partialMoneyBackValue <= 0 : IsZero && !IsPartialMode) && IsManualReceipt(opSalesOrder.SalesOrder);
+                    bool showPrintReceiptOption = (PosReceiptDestination.IsPad ? opSalesOrder.SalesOrder.TotalRemainDue + partialMoneyBackValue <= 0 : IsZero && !IsPartialMode) && IsManualPadReceipt(opSalesOrder.SalesOrder);
 
                     MoneyBackOptions moneyBackOptions;
 

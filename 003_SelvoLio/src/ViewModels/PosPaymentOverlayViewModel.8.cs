@@ -202,7 +202,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         else if(paymentType == "TF HOTEL")
         {
             this.IsDisplayed = true;
-            await this.ProcessHotelTransferAsync(amountRest);
+            await this.DoTransferToHotel(amountRest);
         }
         else if(paymentType == "SOS HOTEL")
         {
