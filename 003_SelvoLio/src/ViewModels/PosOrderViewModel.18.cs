@@ -75,9 +75,9 @@ namespace SelvoLio.ViewModels
             // The modify path runs only while a customer order is being modified, a sales type is
             // given and a sales location is set. Otherwise a new order is started, and that call
             // does nothing for a null or empty type.
-            if (IsModifyingCustOrder && !string.IsNullOrEmpty(salesType) && SalesLocationItem is not null)
+            if (SalesOrder?.DocumentType == "Commande client" && !string.IsNullOrEmpty(salesType) && SalesLocationItem is not null)
             {
-                await ModifyCustomerOrderAsync(salesType);
+                await ChangeSalesTypeOnRegisterAsync(ViewModelService.SalesTypeService.GetSalesTypeByCode(salesType));
             }
             else
             {

@@ -489,7 +489,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
          var occurrences = new List<PosSetDraftEntry> { ExistingFormulaEntry(detail, product) };
          occurrences.AddRange(ExistingFormulaEntries(detail.SalesOrderDetailId));
 
-         await ShowSetSessionAsync(occurrences, session => session.IsExistingLineEditor = true);
+         await ShowSetSessionAsync(occurrences);
          return true;
       }
 
@@ -594,14 +594,10 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             // retained is refilled on every first open so that stale occurrences from an earlier
             // session are not carried over.
             retained.Clear();
-            retained.AddRange(ExistingFormulaOccurrences(detail));
+            retained.AddRange(CreateEditInfo(detail).Details);
 
-            var overlay = PosAppearanceConfig is null
-               ? new PosSalesOrderDetailSetOverlayViewModel(ViewModelService)
-               : new PosSalesOrderDetailSetOverlayViewModel(ViewModelService, PosContext, PosAppearanceConfig);
-
-            overlay.EditSalesOrderDetailSet(detail, -1, retained);
-            return overlay;
+            return new PosSalesOrderDetailSetOverlayViewModel(ViewModelService, PosContext, PosAppearanceConfig,
+               product, Guid.Empty, detail.Qty, CurrentPriceType?.Id ?? 0, false, retained.ToList(), null, null, detail.Level);
          },
          async (choices, finalQty) =>
          {
@@ -614,9 +610,8 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                PriceType = CurrentPriceType?.Id ?? 0,
                UnitPrice = product.GetUnitPrice(CurrentPriceType?.Id ?? 0),
                Level = detail.Level,
-               DetailType = detail.DetailType,
+               DetailType = detail.ItemsCount & DetailTypeFlags.Mask,
                Qty = finalQty,
-               CanopusSetFormulaDetailId = detail.CanopusSetFormulaDetailId,
                SalesOrderDetailIdToReplace = detail.SalesOrderDetailId,
                Details = choices.ToList()
             };
@@ -625,7 +620,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
             await ApplyLineChangeAsync(
                detail,
-               () => ViewModelService.SalesOrderDetailService.UpdateGroupOfProductCustomFormula(detail.SalesOrderDetailId, freshInfo));
+               () => ViewModelService.SalesOrderDetailService.AddProductsToSalesOrder([freshInfo], PosContext.OpSalesOrder, null, null));
          },
          null,
          () => EditProductSet(
@@ -633,10 +628,9 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             {
                ProductId = product.ProductId,
                Level = detail.Level,
-               DetailType = detail.DetailType,
+               DetailType = detail.ItemsCount & DetailTypeFlags.Mask,
                Qty = detail.Qty,
-               SalesOrderDetailIdToReplace = detail.SalesOrderDetailId,
-               CanopusSetFormulaDetailId = detail.CanopusSetFormulaDetailId
+               SalesOrderDetailIdToReplace = detail.SalesOrderDetailId
             },
             product,
             false));
@@ -647,7 +641,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
    {
       var entries = new List<PosSetDraftEntry>
       {
-         NewFormulaEntry(product, addInfo, addInfo.Qty, () => Close())
+         NewFormulaEntry(product, addInfo, addInfo.Qty)
       };
       entries.AddRange(ExistingFormulaEntries(addInfo.SalesOrderDetailIdToReplace));
 
