@@ -13,9 +13,9 @@ namespace Brimera.Objects
         /// (SalesOrderMobileObject.IsMergeMode false).
         /// </summary>
         Sync = 3,
-        // Names the till's screens and workflows give: an order opened from the server to edit
-        // (also the one only such an order allows, e.g. cancelling it whole), and a copy taken
-        // whole from the server or built offline, not merged (Sync); an order new on the till.
+        // Names the till's screens and workflows give: an order opened from the server to edit it
+        // (the only kind the till cancels whole), a copy taken whole from the server or built
+        // offline and not merged, and an order new on the till.
         MergeAll = Merge,
         Normal = Merge,
         SharedLock = Merge,
