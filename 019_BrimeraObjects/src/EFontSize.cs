@@ -57,4 +57,11 @@ public enum EFontSize
     DoubleWidth = Header2,
     TripleWidth = Header3,
     SMALLER_NORMAL = Small,
+    // Names the kiosk sample tickets give: a taller-only size is the double height (Header1), the
+    // quadruple sizes are Huge.
+    DoubleHigh = Header1,
+    TripleHeight = Header1,
+    QuadrupleHeight = Header1,
+    QuadrupleWidth = Huge,
+    QuadrupleWidthAndHeight = Huge,
 }

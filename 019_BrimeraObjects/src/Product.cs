@@ -30,6 +30,9 @@ namespace Brimera.Objects
 
         public string ImagePath { get => ImageSource; set => ImageSource = value; }
 
+        /// <summary>The name of the product's image (touch image name or blob code), null for no product.</summary>
+        public static string GetImageName(Product product) => product?.ImageSource;
+
         public bool IsSendStatusToReady
         {
             get => ProductFlagsHelper.GetIsSendStatusToReady((EProductFlags)xFlags.GetValueOrDefault());

@@ -153,6 +153,9 @@ namespace SelvoLio.Models
         /// </summary>
         public List<TextItem> ReceiptTextItems { get; set; }
 
+        // The receipt kept when the order sync failed after the payment, printed by PrintFallbackReceipt.
+        public List<TextItem> FallbackReceiptTextItems { get; set; }
+
         public EOrderCompletedScenario? OrderCompletedScenario
         {
             get => this._OrderCompletedScenario;

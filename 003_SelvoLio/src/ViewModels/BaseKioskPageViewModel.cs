@@ -459,7 +459,7 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
     {
         if (KioskLaunchContext is null)
         {
-            return KioskAppearanceConfig.CreateDefault(EKioskAppearanceMode.Kiosk);
+            return KioskAppearanceConfig.CreateDefault(EKioskAppearanceMode.Layout1);
         }
 
         var appearance = await ViewModelService.KioskConfigBlobService.GetKioskAppearanceConfigAsync(KioskLaunchContext.AppearanceMode);
@@ -539,7 +539,7 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
         try
         {
             // Apparence d'abord : synchronisation du KioskWeb local depuis la caisse.
-            var appearanceMode = KioskLaunchContext?.AppearanceMode ?? Brimera.Objects.Kiosk.EKioskAppearanceMode.Kiosk;
+            var appearanceMode = KioskLaunchContext?.AppearanceMode ?? Brimera.Objects.Kiosk.EKioskAppearanceMode.Layout1;
             // This must run before the config is read, because the appearance that is read next
             // depends on the local KioskWeb synced here.
             await SelvoLio.Services.Kiosk.KioskWebPublishLocalStore.SyncFromCaisseAsync(

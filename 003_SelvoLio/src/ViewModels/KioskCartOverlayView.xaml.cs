@@ -51,7 +51,7 @@ public partial class KioskCartOverlayViewModel : BaseViewModel
         KioskContext?.OpSalesOrder?.SalesOrder.TotalDue ?? 0;
 
     public string TotalQtyText =>
-        $"{KioskAppearanceConfig?.Cart?.TotalQtyLabel?.Text}{TotalQuantity}";
+        string.Format(KioskAppearanceConfig?.Cart?.ArticleCountBadge?.Text ?? "{0}", TotalQuantity);
 
     public string TotalPriceText =>
         $"{KioskAppearanceConfig?.Cart?.TotalLabel?.Text}{TotalDue:c}";

@@ -15,6 +15,9 @@ namespace SelvoLio.ViewModels
         [ObservableProperty]
         private KioskAdjectiveStepModel? _SelectedStep;
 
+        [ObservableProperty]
+        private string _ProductImage = string.Empty;
+
         private AddSalesOrderDetailInfo _AddInfo;
 
         protected override void OnIsLastStepChangedCore(bool value)

@@ -23,6 +23,9 @@ namespace SelvoLio.ViewModels {
         [ObservableProperty]
         private decimal _TotalPrice;
 
+        [ObservableProperty]
+        private string _ProductImage = string.Empty;
+
         private KioskSalesOrderDetailWithModifierModel _ModifierModel;
         private System.Action<bool, AddSalesOrderDetailInfo> Callback { get; set; }
 

@@ -149,7 +149,7 @@ public partial class KioskListViewModel : BaseBusinessPageViewModel
     /// Goes to the pos machine profile list.
     /// </summary>
     [RelayCommand] private async Task GoToPosMachineProfilList() =>
-        await ViewModelService.GotoAsync(nameof(PosMachineProfilListView), true);
+        await ViewModelService.GotoAsync("PosMachineProfilListView", true);
     
     [RelayCommand] private async Task GotoKioskConfig()
     {

@@ -49,6 +49,9 @@ public partial class KioskSalesOrderDetailSetOverlayViewModel : StepFlowOverlayB
     [ObservableProperty]
     private decimal _TotalPrice;
 
+    [ObservableProperty]
+    private string _ProductImage = string.Empty;
+
     // ── Working state (set at construction) ─────────────────────────────────
 
     private Guid _ParentSalesOrderDetailId;

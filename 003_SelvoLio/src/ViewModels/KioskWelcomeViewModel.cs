@@ -302,7 +302,7 @@ namespace SelvoLio.ViewModels
             await MainThread.InvokeOnMainThreadAsync(async () =>
             {
                 KioskLaunchContext.Instance.LaunchMode = EKioskLaunchMode.Normal;
-                KioskLaunchContext.Instance.AppearanceMode = EKioskAppearanceMode.Dynamic;
+                KioskLaunchContext.Instance.AppearanceMode = KioskAppConfig.DefaultAppearanceMode;
                 await ViewModelService.GotoAsync(route, true);
             });
         }

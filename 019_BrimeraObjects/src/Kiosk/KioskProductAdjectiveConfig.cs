@@ -194,6 +194,14 @@ namespace Brimera.Objects.Kiosk
             }
         }
 
+        // Step indicators and option buttons of the overlay: no editor sets them, so they are not
+        // stored and keep a plain default.
+        private UIButtonConfig _StepIndicator;
+        public UIButtonConfig StepIndicator { get => this._StepIndicator ??= new UIButtonConfig(); set => this._StepIndicator = value; }
+
+        private UIButtonConfig _ProductItemButton;
+        public UIButtonConfig ProductItemButton { get => this._ProductItemButton ??= new UIButtonConfig(); set => this._ProductItemButton = value; }
+
         public override EKioskSection KioskSection => EKioskSection.ProductAdjective;
 
         /// <summary>
