@@ -409,9 +409,9 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 				var kbNameConfig = new KeyboardNameConfig();
 				EProductPageType parsedEnum = kbNameConfig.GetEnum(kioskKeyboardName);
 
-				// Only treat as valid enum if GetEnum didn't default to NONE.
+				// Only treat as valid enum if GetEnum didn't default to Standard (0).
 				// If the input is genuinely "NONE", treat it as a legacy name instead.
-				if (parsedEnum != EProductPageType.NONE || kioskKeyboardName == kbNameConfig.GetName(0))
+				if (parsedEnum != EProductPageType.Standard || kioskKeyboardName == kbNameConfig.GetName(0))
 				{
 					// The price still comes from the SalesType's price index; the kiosk keyboard
 					// name only chooses the page type.
@@ -465,6 +465,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 	private void RefreshProductItemModels(KioskProductPageModel productPageModel)
 	{
 		if (KioskAppearanceConfig is null) return;
+		KioskProductTileStyle style = KioskProductTileStyle.Build(KioskAppearanceConfig.Order, KioskAppearanceConfig);
 
 		// Items are only appended. ProductPageModelTouch clears the collection before calling
 		// this. Products that are inactive or not found are skipped, and so are linked pages that
@@ -483,22 +484,16 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 						product.ExternalRef ?? product.Name,
 						product.Name);
 					KioskProductItemModel productItemModel = new KioskProductItemModel(
-						productItem, productPageModel, CurrentPriceType.PriceIndex,
-						productItem.Row, productItem.Column,
+						productItem, productPageModel,
 						translatedProductName, unitPrice,
 						unitPrice.ToString("c", System.Globalization.CultureInfo.CurrentCulture),
+						style, SelvoLio.Converters.ProductImageToImageSourceConverter.ResolveTileImageSource(Product.GetImageName(product)),
 						ShowProductInfoCommand, ProductItemModelTouchCommand);
 
 					// Set initial availability
 					UpdateProductAvailability(productItemModel, product);
 
 					FillProductItemModel(productItemModel, productPageModel, product, KioskAppearanceConfig!.Order);
-
-					// Appliquer le rayon pour coins arrondis dynamiques
-					if (!string.IsNullOrEmpty(KioskAppearanceConfig.Order.ProductItemButton.Border.CornerRadius))
-					{
-						productItemModel.BorderCornerRadius = KioskAppearanceConfig.Order.ProductItemButton.Border.CornerRadius;
-					}
 
 					ProductItemModels.Add(productItemModel);
 				}
@@ -509,8 +504,10 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 				if (linkedProductPage != null)
 				{
 
-					KioskProductItemModel productItemModel = new KioskProductItemModel(productItem, productPageModel, CurrentPriceType.PriceIndex,
-						productItem.Row, productItem.Column, linkedProductPage.Name, null, string.Empty,
+					// linked product page
+					KioskProductItemModel productItemModel = new KioskProductItemModel(productItem, productPageModel,
+						linkedProductPage.Name, null, string.Empty,
+						style, SelvoLio.Converters.ProductImageToImageSourceConverter.ResolveTileImageSource(productPageModel.ProductPage.ImageSource),
 						null, ProductItemModelTouchCommand);
 					FillProductItemModel(productItemModel, productPageModel, null, KioskAppearanceConfig!.Order);
 					ProductItemModels.Add(productItemModel);
@@ -539,60 +536,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 	/// <param name="kioskOrderConfig">The kiosk order configuration that defines appearance settings.</param>
 	private void FillProductItemModel(KioskProductItemModel pim, KioskProductPageModel productPageModel, Product? product, KioskOrderConfig kioskOrderConfig)
 	{
-		// A back colour of "Transparent" is ignored, which keeps the model's own default.
-		if (!string.IsNullOrEmpty(kioskOrderConfig.ProductItemButton.Border.BackColor) && kioskOrderConfig.ProductItemButton.Border.BackColor != "Transparent")
-		{
-			pim.BackColor = kioskOrderConfig.ProductItemButton.Border.BackColor;
-		}
-		if (!string.IsNullOrEmpty(kioskOrderConfig.ProductItemButton.Text.ForeColor))
-		{
-			pim.TextColor = kioskOrderConfig.ProductItemButton.Text.ForeColor;
-			pim.ProductInfoLogoColor = kioskOrderConfig.ProductItemButton.Text.ForeColor;
-		}
-		if (kioskOrderConfig.ProductItemButton.Text.FontSize.HasValue)
-		{
-			pim.ProductFontSize = kioskOrderConfig.ProductItemButton.Text.FontSize.Value;
-		}
-		if (kioskOrderConfig.ProductItemButton.Text.FontSize.HasValue)
-		{
-			pim.PriceFontSize = kioskOrderConfig.ProductItemButton.Text.FontSize.Value;
-		}
-		if (!string.IsNullOrEmpty(kioskOrderConfig.ProductItemButton.Border.Margin))
-		{
-			pim.Margin = kioskOrderConfig.ProductItemButton.Border.Margin;
-		}
-
-		// Appliquer le rayon pour coins arrondis
-		if (!string.IsNullOrEmpty(kioskOrderConfig.ProductItemButton.Border.CornerRadius))
-		{
-			pim.BorderCornerRadius = kioskOrderConfig.ProductItemButton.Border.CornerRadius;
-		}
-
-		if (product != null)
-		{
-			pim.ProductImageName = Product.GetImageName(product);
-		}
-		else
-		{
-			// linked product page
-			pim.ProductImageName = productPageModel.ProductPage.ImageSource;
-		}
-
-		if (kioskOrderConfig.ProductItemButton.Border.BorderWidth.HasValue)
-		{
-			pim.BorderWidth = kioskOrderConfig.ProductItemButton.Border.BorderWidth.Value;
-		}
-
-		if (kioskOrderConfig.ProductItemButton.Border.Height.HasValue)
-		{
-			pim.HeightWithLabelAndImage = kioskOrderConfig.ProductItemButton.Border.Height.Value;
-		}
-
-		if (kioskOrderConfig.ProductItemButton.Image.Height.HasValue)
-		{
-			pim.ImageHeight = kioskOrderConfig.ProductItemButton.Image.Height.Value;
-		}
-
+		// Colours, sizes, border, image and unavailable message come from the tile's Style.
 		// Image configuration
 		pim.ImageConfig = kioskOrderConfig.ProductItemButton.Image;
 		pim.TextConfig = kioskOrderConfig.ProductItemButton.Text;
@@ -601,8 +545,6 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 
 		// Unavailable styling configuration
 		pim.UnavailableBorderConfig = kioskOrderConfig.UnavailableProductItem.Border;
-		// The English unavailable text is used first, then the French one, then an empty string.
-		pim.UnavailableMessage = kioskOrderConfig.UnavailableProductText.Text ?? kioskOrderConfig.UnavailableProductText.TextFR ?? string.Empty;
 	}
 
 	[RelayCommand]
@@ -730,7 +672,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 			// Flying animation
 			if (KioskAppearanceConfig?.Order?.IsFlyingAnimationEnabled == true)
 			{
-				FlyingAnimationRequested?.Invoke(productItemModel?.ProductImageName);
+				FlyingAnimationRequested?.Invoke(Product.GetImageName(product));
 			}
 
 			// Attempt to show upsell after flying animation
@@ -1127,7 +1069,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 									LevelInSet = detail.LevelInSet,
 									UnitPrice = detail.UnitPrice,
 									ForceNewSalesOrderDetail = true,
-									DetailType = (short)eSalesOrderDetailType.SetElement
+									DetailType = (short)DetailTypeFlags.SetElement
 								});
 							}
 						}
@@ -1158,7 +1100,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 										Qty = detail.Qty,
 										LevelInSet = detail.LevelInSet,
 										ForceNewSalesOrderDetail = true,
-										DetailType = (short)eSalesOrderDetailType.Modifier
+										DetailType = (short)DetailTypeFlags.CompoElement // 12288, the type KioskModifierHelper gives modifier details
 									});
 								}
 							}

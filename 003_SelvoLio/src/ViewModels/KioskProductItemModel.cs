@@ -156,5 +156,12 @@ namespace SelvoLio.ViewModels
         public ICommand? TouchItemCommand { get; private set; }
 
         public ICommand? ShowInfoProductCommand { get; private set; }
+
+        // Text and image configs of the order page that the tile's controls take as they are.
+        public Brimera.Objects.UIConfig.UIImageConfig ImageConfig { get; set; }
+        public Brimera.Objects.UIConfig.UITextConfig TextConfig { get; set; }
+        public Brimera.Objects.UIConfig.UITextConfig PriceTextConfig { get; set; }
+        public Brimera.Objects.UIConfig.UITextConfig UnavailableTextConfig { get; set; }
+        public Brimera.Objects.UIConfig.UIBorderConfig UnavailableBorderConfig { get; set; }
     }
 }

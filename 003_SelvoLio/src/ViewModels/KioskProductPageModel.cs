@@ -185,6 +185,10 @@ public class KioskProductPageModel(ProductPage productPage, ICommand itemTouchCo
         }
     }
 
+    // Size of the page button; -1 leaves the size to the layout.
+    public int Height { get; set; } = -1;
+    public int Width { get; set; } = -1;
+
     public ImageSource PageImage { get; set; }
     public bool HasPageImage => PageImage is not null;
     /// <summary>
