@@ -507,6 +507,29 @@ namespace SelvoLio.ViewModels
             }
         }
 
+        // Row look set by the modifier overlay: the colours follow the selection, the sizes and
+        // fonts come from the appearance config.
+        private string _BackgroundColor = string.Empty;
+        private string _TextColor = string.Empty;
+        private string _PriceTextColor = string.Empty;
+        private string _SelectedBackgroundColor = string.Empty;
+        private string _CheckboxBackgroundColor = string.Empty;
+        public string BackgroundColor { get { return _BackgroundColor; } set { if (_BackgroundColor == value) return; _BackgroundColor = value; NotifyPropertyChanged(nameof(BackgroundColor)); } }
+        public string TextColor { get { return _TextColor; } set { if (_TextColor == value) return; _TextColor = value; NotifyPropertyChanged(nameof(TextColor)); } }
+        public string PriceTextColor { get { return _PriceTextColor; } set { if (_PriceTextColor == value) return; _PriceTextColor = value; NotifyPropertyChanged(nameof(PriceTextColor)); } }
+        public string SelectedBackgroundColor { get { return _SelectedBackgroundColor; } set { if (_SelectedBackgroundColor == value) return; _SelectedBackgroundColor = value; NotifyPropertyChanged(nameof(SelectedBackgroundColor)); } }
+        public string CheckboxBackgroundColor { get { return _CheckboxBackgroundColor; } set { if (_CheckboxBackgroundColor == value) return; _CheckboxBackgroundColor = value; NotifyPropertyChanged(nameof(CheckboxBackgroundColor)); } }
+        public string Margin { get; set; } = string.Empty;
+        public double ItemHeightRequest { get; set; } = -1;
+        public double ImageHeight { get; set; } = -1;
+        public double FontSize { get; set; } = 12;
+        public double ProductFontSize { get; set; } = 14;
+        public EUIFontAttributes ProductFontAttributes { get; set; }
+        public double PriceFontSize { get; set; } = 12;
+        public EUIFontAttributes PriceFontAttributes { get; set; }
+        // Set once the customer has touched the row, so that its selectors stay shown.
+        public bool HasInteracted { get; set; }
+
         /// <summary>Gets or sets the is selected.</summary>
         public bool IsSelected
         {
@@ -652,7 +675,13 @@ namespace SelvoLio.ViewModels
 
         public string BackColor => KioskAppearanceConfig?.General?.Palette?.Surface ?? string.Empty;
 
-        public string CornerRadius => ItemTileButtonConfig?.Border?.CornerRadius ?? string.Empty;
+        // The overlay may set the radius; otherwise the tile config's is used.
+        private string _CornerRadius;
+        public string CornerRadius
+        {
+            get { return _CornerRadius ?? ItemTileButtonConfig?.Border?.CornerRadius ?? string.Empty; }
+            set { if (_CornerRadius == value) return; _CornerRadius = value; NotifyPropertyChanged(nameof(CornerRadius)); }
+        }
 
         public string SelectionBadgeColor => KioskAppearanceConfig?.General?.Palette?.Primary ?? string.Empty;
 

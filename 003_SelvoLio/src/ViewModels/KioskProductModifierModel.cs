@@ -147,6 +147,24 @@ public class KioskProductModifierModel(Product product, int index, ProductModifi
     public UITextConfig SummarySelectionConfig { get; set; }
     public UITextConfig SummaryEditConfig { get; set; }
 
+    // Step marker look, set by the overlay from the appearance config; the colours follow the step state.
+    private string _BackgroundColor = "Transparent";
+    private string _BorderColor = "#CCCCCC";
+    private string _TextColor = "#1A1A1A";
+    public string BackgroundColor { get => _BackgroundColor; set { if (_BackgroundColor == value) return; _BackgroundColor = value; NotifyPropertyChanged(nameof(BackgroundColor)); } }
+    public string BorderColor { get => _BorderColor; set { if (_BorderColor == value) return; _BorderColor = value; NotifyPropertyChanged(nameof(BorderColor)); } }
+    public string TextColor { get => _TextColor; set { if (_TextColor == value) return; _TextColor = value; NotifyPropertyChanged(nameof(TextColor)); } }
+    public double BorderWidth { get; set; } = 2;
+    public string CornerRadius { get; set; } = "25";
+    public double Width { get; set; } = 50;
+    public double Height { get; set; } = 50;
+    public double FontSize { get; set; } = 16;
+    public double TitleFontSize { get; set; } = 12;
+    public string PrimaryColor { get; set; } = string.Empty;
+    public string OnPrimaryColor { get; set; } = string.Empty;
+    public string OnSurfaceColor { get; set; } = "#1A1A1A";
+    public string Margin { get; set; } = "5";
+
     public string RuleDescription
     {
         get

@@ -245,6 +245,21 @@ namespace SelvoLio.ViewModels
                 NotifyPropertyChanged(nameof(CornerRadius));
             }
         }
+        // Tile text colour (follows the selection) and sizes, set by the set overlay.
+        private string _TextColor = string.Empty;
+        public string TextColor
+        {
+            get => _TextColor;
+            set
+            {
+                if (_TextColor == value) return;
+                _TextColor = value;
+                NotifyPropertyChanged(nameof(TextColor));
+            }
+        }
+        public double HeightWithLabelAndImage { get; set; } = -1;
+        public double ImageHeight { get; set; } = -1;
+        public double FontSize { get; set; } = 14;
         public KioskAppearanceConfig KioskAppearanceConfig
         {
             get => _KioskAppearanceConfig;
