@@ -213,6 +213,16 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
         : GridLength.Star;
 
     /// <summary>
+    /// Pour les pages construites sans ces rows : hauteur du contenu (-1 = tout l'écran) et
+    /// placement, en bas de l'écran en mode accessibilité.
+    /// </summary>
+    public double KioskHeight => IsAccessibilityMode && KioskScreenSizeHelper.GetLogicalScreenSize() is { } screenSize
+        ? screenSize.height * AccessibilityHeightPercent / 100
+        : -1;
+
+    public LayoutOptions MainInnerGridVerticalOptions => IsAccessibilityMode ? LayoutOptions.End : LayoutOptions.Fill;
+
+    /// <summary>
     /// Hauteur accessible courante, en pourcentage, résolue depuis l'apparence générale.
     /// </summary>
     private double AccessibilityHeightPercent
@@ -264,6 +274,8 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
         OnPropertyChanged(nameof(IsAccessibilityMode));
         OnPropertyChanged(nameof(PmrFillerRowHeight));
         OnPropertyChanged(nameof(KioskContentRowHeight));
+        OnPropertyChanged(nameof(KioskHeight));
+        OnPropertyChanged(nameof(MainInnerGridVerticalOptions));
     }
 
     protected virtual void InternalOnKioskContextChanged(KioskContext? value)
