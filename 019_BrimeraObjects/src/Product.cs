@@ -30,7 +30,7 @@ namespace Brimera.Objects
 
         public string ImagePath { get => ImageSource; set => ImageSource = value; }
 
-        /// <summary>The name of the product's image (touch image name or blob code), null for no product.</summary>
+        /// <summary>The name of the product's picture (e.g. "ProductMin/..."), null without a product.</summary>
         public static string GetImageName(Product product) => product?.ImageSource;
 
         public bool IsSendStatusToReady
