@@ -13,6 +13,11 @@ public enum AppProfil
     CarreBO,
     CarreMultiSite,
     CarreTimeTracking,
+    // The kitchen display: its login offers only the cloud connection.
+    KDS,
     // The name the till's login screen gives to the kiosk profile.
     KIOSK = CarreKiosk,
+    // Names the tablet login gives to the till and kiosk profiles.
+    SuperTab = CarreTAB,
+    SuperKiosk = CarreKiosk,
 }

@@ -190,6 +190,8 @@ public enum EApiConnectionMode
     // Names the till's login and settings screens give: the local mode first setup forces, the web
     // API mode, and the hub a pairing QR points at.
     LocalSQLLocalApi = Local,
+    // The mode of a Peltarix pad, which reaches its host till's local API (RenriLiaIp).
+    RemoteSQLLocalApi = Local,
     HTTPServer = WebApi,
     RemoteSQLLocalWebApi = WebApi,
     eApi = WebApi,

@@ -6,11 +6,9 @@ namespace SelvoLio.Views;
 
 public partial class CarreTabLoginOverlayView : ContentView
 {
-	private sealed partial class bnh
-	{
 		/// <summary>
 		/// Builds the flat button style as an untyped object; every colour is read from
-		/// __root.Resources when this runs, so Gray200, Gray950 and Ripple must already be defined
+		/// Resources when this runs, so Gray200, Gray950 and Ripple must already be defined
 		/// or the lookup throws.
 		/// </summary>
 		internal object CreateButtonStyle()
@@ -21,7 +19,7 @@ public partial class CarreTabLoginOverlayView : ContentView
 			style.Setters.Add(new Setter { Property = Button.PaddingProperty, Value = new Thickness(0.0) });
 			style.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Fill });
 			style.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.Fill });
-			style.Setters.Add(new Setter { Property = Button.BorderColorProperty, Value = (Color)__root.Resources["Gray200"] });
+			style.Setters.Add(new Setter { Property = Button.BorderColorProperty, Value = (Color)Resources["Gray200"] });
 			style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
 
 			// The group must be named CommonStates, because the visual state manager only switches
@@ -37,8 +35,8 @@ public partial class CarreTabLoginOverlayView : ContentView
 			{
 				Property = Button.TextColorProperty,
 				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-					Light = (Color)__root.Resources["Gray950"],
-					Dark = (Color)__root.Resources["Gray200"]
+					Light = (Color)Resources["Gray950"],
+					Dark = (Color)Resources["Gray200"]
 				})
 			});
 			disabledState.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent });
@@ -49,8 +47,8 @@ public partial class CarreTabLoginOverlayView : ContentView
 			{
 				Property = Button.TextColorProperty,
 				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-					Light = (Color)__root.Resources["Gray950"],
-					Dark = (Color)__root.Resources["Gray200"]
+					Light = (Color)Resources["Gray950"],
+					Dark = (Color)Resources["Gray200"]
 				})
 			});
 			// Both theme branches use Ripple, so the pressed background is the same in light and
@@ -59,8 +57,8 @@ public partial class CarreTabLoginOverlayView : ContentView
 			{
 				Property = VisualElement.BackgroundColorProperty,
 				Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-					Light = (Color)__root.Resources["Ripple"],
-					Dark = (Color)__root.Resources["Ripple"]
+					Light = (Color)Resources["Ripple"],
+					Dark = (Color)Resources["Ripple"]
 				})
 			});
 			commonStates.States.Add(pressedState);
@@ -73,5 +71,4 @@ public partial class CarreTabLoginOverlayView : ContentView
 
 			return style;
 		}
-	}
 }

@@ -19,7 +19,7 @@ public partial class KeyboardOverlayView : ContentView
         {
             // The fade runs first, so the overlay stays visible until it reaches zero opacity. The
             // continuation may run off the UI thread.
-            _ = FadeTo(0, 300).ContinueWith(t =>
+            _ = this.FadeTo(0, 300).ContinueWith(t =>
             {
                 IsVisible = false;
             });
@@ -28,7 +28,7 @@ public partial class KeyboardOverlayView : ContentView
         {
             // Visibility is set before fading in, so the fade can be seen.
             IsVisible = true;
-            _ = FadeTo(1, 300);
+            _ = this.FadeTo(1, 300);
         });
 
     }

@@ -122,7 +122,7 @@ namespace SelvoLio.Views
                 KioskConfigDialogModel.TabSelection.ToastAppearance => (View)new ToastAppearanceTabContent(),
                 KioskConfigDialogModel.TabSelection.PaymentModeSelection => (View)new PaymentModeSelectionTabContent(),
                 KioskConfigDialogModel.TabSelection.InactivityDialog => (View)new InactivityDialogTabContent(),
-                KioskConfigDialogModel.TabSelection.IntroductionPopup => (View)new IntroductionPopupTabContent(),
+                KioskConfigDialogModel.TabSelection.IntroductionPopup => null, // no part has an introduction popup to edit
                 KioskConfigDialogModel.TabSelection.CancelConfirmation => (View)new CancelConfirmationTabContent(),
                 KioskConfigDialogModel.TabSelection.OrderCompleted => (View)new OrderCompletedTabContent(),
                 _ => null

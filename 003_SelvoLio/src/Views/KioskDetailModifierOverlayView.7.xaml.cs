@@ -38,7 +38,7 @@ public partial class KioskDetailModifierOverlayView : ContentView
             var row = new Border();
             // Unqualified paths resolve against the inherited row context, which is the
             // KioskModifierSalesOrderDetailModel item.
-            row.SetBinding(VisualElement.BackgroundColorProperty, nameof(KioskModifierSalesOrderDetailModel.BackgroundColor));
+            row.SetBinding(VisualElement.BackgroundColorProperty, nameof(KioskModifierSalesOrderDetailModel.BackColor));
             row.SetBinding(VisualElement.HeightRequestProperty, nameof(KioskModifierSalesOrderDetailModel.ItemHeightRequest));
             row.SetBinding(Border.StrokeProperty, nameof(KioskModifierSalesOrderDetailModel.BorderColor));
             row.SetBinding(Border.StrokeThicknessProperty, nameof(KioskModifierSalesOrderDetailModel.BorderWidth));

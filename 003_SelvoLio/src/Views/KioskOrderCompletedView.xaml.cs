@@ -10,6 +10,13 @@ public partial class KioskOrderCompletedView : ContentPage
 {
 	private KioskOrderCompletedViewModel _ViewModel;
 
+	public KioskOrderCompletedView(KioskOrderCompletedViewModel viewModel)
+	{
+		InitializeComponent();
+		BindingContext = _ViewModel = viewModel;
+		_ViewModel.PropertyChanged += OnViewModelPropertyChanged;
+	}
+
 	/// <summary>
 	/// The cast throws if BindingContext is not a BasePageViewModel, and it is null while bindings
 	/// are refreshed.

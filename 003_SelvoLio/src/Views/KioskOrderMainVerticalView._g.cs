@@ -15,16 +15,6 @@ namespace SelvoLio.Views
         private global::SelvoLio.Views.KioskDetailModifierOverlayView _DetailModifierOverlay;
         private global::SelvoLio.Views.KioskDetailAdjectiveOverlayView _DetailAdjectiveOverlay;
         private global::Microsoft.Maui.Controls.Grid _MainInnerGrid;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::Microsoft.Maui.Controls.ContentPage RootPage;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::Microsoft.Maui.Controls.Grid MainInnerGrid;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::SelvoLio.Views.UITextView TotalButton;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::SelvoLio.Views.UIVButtonView CartTargetButton;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::Microsoft.Maui.Controls.AbsoluteLayout FlyingAnimationOverlay;
         public KioskOrderMainVerticalView(global::SelvoLio.ViewModels.KioskOrderMainViewModel viewModel)
         {
             this.InitializeComponent();

@@ -1,8 +1,6 @@
 using Brimera.Objects;
 using Brimera.Objects.Extensions;
 using Brimera.Objects.Services;
-using SelvoLio.Constants;
-using SelvoLio.Models.Drink;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
 

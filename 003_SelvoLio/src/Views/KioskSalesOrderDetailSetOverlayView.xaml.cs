@@ -18,6 +18,8 @@ public partial class KioskSalesOrderDetailSetOverlayView : ContentView
     #endregion
 
     #region // ------ public properties ------
+    public static readonly BindableProperty OverlayViewModelProperty = BindableProperty.Create(nameof(OverlayViewModel), typeof(KioskSalesOrderDetailSetOverlayViewModel), typeof(KioskSalesOrderDetailSetOverlayView),
+        propertyChanged: (b, o, n) => ((KioskSalesOrderDetailSetOverlayView)b).OnOverlayViewModelChanged(o as KioskSalesOrderDetailSetOverlayViewModel, n as KioskSalesOrderDetailSetOverlayViewModel));
     public KioskSalesOrderDetailSetOverlayViewModel? OverlayViewModel { get => (KioskSalesOrderDetailSetOverlayViewModel?)GetValue(OverlayViewModelProperty); set => SetValue(OverlayViewModelProperty, value); }
 
     public KioskSalesOrderDetailSetOverlayView()
