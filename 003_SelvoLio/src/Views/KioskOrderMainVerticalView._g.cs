@@ -1,7 +1,6 @@
 #pragma warning disable
 namespace SelvoLio.Views
 {
-    [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Views\\Kiosk\\KioskOrderMainVerticalView.xaml")]
     public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Controls.ContentPage
     {
         private global::SelvoLio.ViewModels.KioskOrderMainViewModel _ViewModel;
