@@ -15,9 +15,10 @@ public enum AppProfil
     CarreTimeTracking,
     // The kitchen display: its login offers only the cloud connection.
     KDS,
+    // Profiles the tablet login tells apart: SuperTab pairs itself from CarreBO as a kiosk and
+    // never gets the web API mode; SuperKiosk connects only through the web API.
+    SuperTab,
+    SuperKiosk,
     // The name the till's login screen gives to the kiosk profile.
     KIOSK = CarreKiosk,
-    // Names the tablet login gives to the till and kiosk profiles.
-    SuperTab = CarreTAB,
-    SuperKiosk = CarreKiosk,
 }
