@@ -184,6 +184,9 @@ public enum EApiConnectionMode
     /// </summary>
     [EnumMember]
     Pc,
+    /// <summary>A local server reached without its web API (the account settings' unchecked box).</summary>
+    [EnumMember]
+    HTTPClient,
     // Names another version gives to these modes.
     Api = WebApi,
     BusinessCentral = Hub,
@@ -193,7 +196,8 @@ public enum EApiConnectionMode
     HTTPServer = WebApi,
     RemoteSQLLocalWebApi = WebApi,
     eApi = WebApi,
-    CarreHub = Hub
+    CarreHub = Hub,
+    LocalhostApi = Local
 }
 
 

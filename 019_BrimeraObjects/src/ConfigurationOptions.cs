@@ -160,6 +160,8 @@ namespace Brimera.Objects
         [DataMember] public bool UseFactoryApps { get; set; }
         /// <summary>Lines go to the level their product computes rather than the level chosen on the till.</summary>
         [DataMember] public bool UseComputedLevel { get; set; }
+        /// <summary>Products carry configurations (sizes, colours) that a scanned code can stand for.</summary>
+        [DataMember] public bool IsProductConfigurationEnabled { get; set; }
 
         public static BusinessConfigurationData Deserialize(string json) => ObjectHelper.DeserializeObject<BusinessConfigurationData>(json);
 

@@ -13,6 +13,13 @@ namespace Brimera.Objects
         Note,
         [EnumMember]
         Prompt = 99,
+        // What the till's sales type form offers after a send: stay on the order, quit it, or alert.
+        [EnumMember]
+        Stay = 2,
+        [EnumMember]
+        Quit = 3,
+        [EnumMember]
+        Alert = 4,
         // Names another version gives: no option, and asking at each send (the till offers Nothing or Note).
         None = Nothing,
         Choice = Prompt,

@@ -30,6 +30,7 @@ public enum EProductType
     // The back office's name for a product sold as it is.
     Item = Product,
     EProductType_Sale = Product,
+    Stock = Product,
 }
 
 /// <summary>

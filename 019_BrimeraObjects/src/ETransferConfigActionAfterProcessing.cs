@@ -24,6 +24,9 @@ namespace Brimera.Objects
         /// <summary>Back to the till's welcome screen once the data is reloaded.</summary>
         [EnumMember]
         WelcomeScreen = 4,
+        /// <summary>Every product is transferred once the data is processed.</summary>
+        [EnumMember]
+        TransferAllProducts = 5,
         // Names the back office's reload page gives to these actions.
         NONE = Nothing,
         REBOOT = Restart,

@@ -93,5 +93,10 @@ namespace Brimera.Objects
         ProductImportConfig = Products,
         MachineConfigOptions = BusinessEntity,
         MachineConfigMailSender = BusinessEntity,
+        // The group's product broadcast: the big and the small data sets.
+        [EnumMember]
+        BigDataFlag = 64,
+        [EnumMember]
+        MinDataFlag = 128,
     }
 }

@@ -55,6 +55,15 @@ namespace Brimera.Objects
             }
         }
 
+        string _PadBlobCode;
+        /// <summary>Code of the blob holding the pads' wallpaper; null for the bundled one.</summary>
+        [DataMember]
+        public string PadBlobCode
+        {
+            get => _PadBlobCode;
+            set { if (_PadBlobCode != value) { _PadBlobCode = value; NotifyPropertyChanged("PadBlobCode"); } }
+        }
+
         public override string ToString() => Serialize(this);        
     }
 }

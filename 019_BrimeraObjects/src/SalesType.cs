@@ -70,6 +70,12 @@ namespace Brimera.Objects
         /// <summary>EAfterSendOption as a number: what the till does with the order note after a send; null for nothing.</summary>
         [DataMember] public int? AfterSendOption { get; set; }
         public EAfterSendOption? AfterSendOptionEnum => (EAfterSendOption?)AfterSendOption;
+        /// <summary>PrintKitchenMode.Id: whether the orders go to the kitchen printers by themselves.</summary>
+        [DataMember] public int PrintKitchenModeId { get; set; }
+        public PrintKitchenMode PrintKitchenMode { get => PrintKitchenMode.GetById(PrintKitchenModeId); set => PrintKitchenModeId = value.Id; }
+        /// <summary>AfterSendAction.Id: what the till does once an order is sent.</summary>
+        [DataMember] public int AfterSendActionId { get; set; }
+        public AfterSendAction AfterSendAction { get => AfterSendAction.GetById(AfterSendActionId); set => AfterSendActionId = value.Id; }
         /// <summary>PrintReceiptMode.Id: whether the receipt prints at cash-in by itself or on request.</summary>
         [DataMember] public int PrintReceiptModeId { get; set; }
         public PrintReceiptMode PrintReceiptMode => PrintReceiptMode.GetById(PrintReceiptModeId);

@@ -147,7 +147,7 @@ namespace SelvoLio.ViewModels
                     {
                         // The refresh screen is pushed and then one page is popped, so the same
                         // dialog callback handles both branches with one backward step each.
-                        await ViewModelService.GotoAsync(nameof(PosMachinesRefreshControlView), true);
+                        await ViewModelService.GotoAsync("PosMachinesRefreshControlView", true);
                         await ViewModelService.GoBackwardAsync();
                     }
                     else

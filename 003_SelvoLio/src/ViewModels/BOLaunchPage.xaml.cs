@@ -118,7 +118,7 @@ namespace SelvoLio.ViewModels
                 // Need scope to config
                 if (this.IsScopeActive(UserScopeCode.Config_Edit.ToString()))
                 {
-                    apps.Add(new("Paramétrage caisse", false, "configurationapp.png", "configurationapp.png", async() => await ViewModelService.GotoAsync(nameof(Views.BOConfig.BOConfigLaunchView), new Dictionary<string, object>() { { "UserStore", UserStore } }, true)));
+                    apps.Add(new("Paramétrage caisse", false, "configurationapp.png", "configurationapp.png", async() => await ViewModelService.GotoAsync("BOConfigLaunchView", new Dictionary<string, object>() { { "UserStore", UserStore } }, true)));
                 }
                 // The manager tile appears only after InitApp has loaded the config object.
                 // InitApp calls RefreshApplications again, so the tile shows up once loading
@@ -261,7 +261,7 @@ namespace SelvoLio.ViewModels
         {
             // The settings view is gated on config initialization the same way as the manager
             // dashboard.
-            await ShowTimeTrackingManager(nameof(Views.BOConfig.BOConfigSettingView));
+            await ShowTimeTrackingManager("BOConfigSettingView");
         }
     }
 }

@@ -403,7 +403,7 @@ public partial class BOMyBusinessEntitiesViewModel : BaseBusinessPageViewModel
 
         // Group mode is passed as true when the page was opened with a group filter, because
         // IsGroupNameFilterVisible stays false in that case.
-        await ViewModelService.GotoAsync(nameof(BOLaunchView), new Dictionary<string, object>
+        await ViewModelService.GotoAsync("BOLaunchView", new Dictionary<string, object>
         {
             ["UserStore"] = userStoreModel.UserStore,
             ["IsGroupMode"] = !IsGroupNameFilterVisible

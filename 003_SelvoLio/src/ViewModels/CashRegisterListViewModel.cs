@@ -132,7 +132,7 @@ public partial class CashRegisterListViewModel : BaseBusinessPageViewModel
     private async Task GoToPosMachineProfilList()
     {
         
-            await ViewModelService.GotoAsync(nameof(PosMachineProfilListView), true);
+            await ViewModelService.GotoAsync("PosMachineProfilListView", true);
     }
     
     [RelayCommand]

@@ -1,5 +1,6 @@
 using SelvoLio.Services;
 using SelvoLio.Resources.Languages;
+using SelvoLio.Views.Products.Admin.ProductSupplier.ProductSupplierList;
 using SelvoLio.Views;
 using Brimera.Objects;
 using CommunityToolkit.Mvvm.ComponentModel;

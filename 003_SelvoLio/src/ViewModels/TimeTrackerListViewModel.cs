@@ -143,7 +143,7 @@ public partial class TimeTrackerListViewModel : BaseBusinessPageViewModel
     [RelayCommand]
     async Task GoToPosMachineProfilList()
     {
-        await ViewModelService.GotoAsync(nameof(PosMachineProfilListView), true);
+        await ViewModelService.GotoAsync("PosMachineProfilListView", true);
     }
 
     [RelayCommand]

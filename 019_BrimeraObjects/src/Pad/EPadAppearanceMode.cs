@@ -9,6 +9,10 @@ namespace Brimera.Objects.Pad
         Layout2,
         Layout3,
         // The name another version gives to the default layout.
-        Attached = Layout1
+        Attached = Layout1,
+        // The names the pad settings give to the three profiles, in this order.
+        Pinpad = Layout1,
+        NumericKeypad = Layout2,
+        Rooms = Layout3
     }
 }

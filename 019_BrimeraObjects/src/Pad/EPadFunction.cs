@@ -17,6 +17,8 @@ namespace Brimera.Objects.Pad
         ClaimNextLevel,
         BackOffice,
         CartRequests,
+        /// <summary>The order zone: kept off the pad settings' editable list.</summary>
+        OrderZone,
         // Names the pad's functions menu gives to these functions.
         PendingSales = PendingSalesOrders,
         ClosedSales = ClosedSalesOrders,

@@ -9,5 +9,6 @@ namespace Brimera.Objects.Pad
         Pad,
         Pos,
         ProductFlow = Flow,
+        IdeKeyboard = Pad,
     }
 }

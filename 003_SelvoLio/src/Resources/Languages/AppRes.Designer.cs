@@ -659,5 +659,95 @@ namespace SelvoLio.Resources.Languages {
                 return ResourceManager.GetString("CustomerDisplayNoReceipt", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Mr.
+        /// </summary>
+        internal static string MisterShort {
+            get {
+                return ResourceManager.GetString("MisterShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Mrs.
+        /// </summary>
+        internal static string MadamShort {
+            get {
+                return ResourceManager.GetString("MadamShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Mr &amp; Mrs.
+        /// </summary>
+        internal static string MadamAndMisterShort {
+            get {
+                return ResourceManager.GetString("MadamAndMisterShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Mon.
+        /// </summary>
+        internal static string MondayShort {
+            get {
+                return ResourceManager.GetString("MondayShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tue.
+        /// </summary>
+        internal static string TuesdayShort {
+            get {
+                return ResourceManager.GetString("TuesdayShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Wed.
+        /// </summary>
+        internal static string WednesdayShort {
+            get {
+                return ResourceManager.GetString("WednesdayShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Thu.
+        /// </summary>
+        internal static string ThursdayShort {
+            get {
+                return ResourceManager.GetString("ThursdayShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fri.
+        /// </summary>
+        internal static string FridayShort {
+            get {
+                return ResourceManager.GetString("FridayShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sat.
+        /// </summary>
+        internal static string SaturdayShort {
+            get {
+                return ResourceManager.GetString("SaturdayShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sun.
+        /// </summary>
+        internal static string SundayShort {
+            get {
+                return ResourceManager.GetString("SundayShort", resourceCulture);
+            }
+        }
     }
 }

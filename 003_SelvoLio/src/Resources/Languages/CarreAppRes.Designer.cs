@@ -181,5 +181,50 @@ namespace SelvoLio.Resources.Languages {
                 return ResourceManager.GetString("Total", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Product List.
+        /// </summary>
+        internal static string ProductListApp {
+            get {
+                return ResourceManager.GetString("ProductListApp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Categories.
+        /// </summary>
+        internal static string ProductCategoriesApp {
+            get {
+                return ResourceManager.GetString("ProductCategoriesApp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Adjectives.
+        /// </summary>
+        internal static string AdjectivesApp {
+            get {
+                return ResourceManager.GetString("AdjectivesApp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Brands.
+        /// </summary>
+        internal static string BrandsApp {
+            get {
+                return ResourceManager.GetString("BrandsApp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Suppliers.
+        /// </summary>
+        internal static string SuppliersApp {
+            get {
+                return ResourceManager.GetString("SuppliersApp", resourceCulture);
+            }
+        }
     }
 }

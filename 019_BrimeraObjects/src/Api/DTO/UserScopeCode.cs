@@ -35,6 +35,9 @@ namespace Brimera.Objects.api.DTO
 		BackOffice_DataExplorer = 19,
 
 		// Universal access
-		Universal = 20
+		Universal = 20,
+
+		// Till configuration from the back office
+		Config_Edit = 21
 	}
 }

@@ -7,7 +7,7 @@ namespace Brimera.Objects {
     /// Brand display data. The colours are strings whose format is set by whoever reads them.
     /// </summary>
     [DataContract()]
-    public class Brand {
+    public class Brand : BaseObject {
 
         [DataMember]
         public Guid BrandId { get; set; }
@@ -19,17 +19,15 @@ namespace Brimera.Objects {
         public DateTime? xModifiedDate { get; set; }
 
         [DataMember]
-        public string Name {
-            get; set;
-        }
+        public string Name { get; set { field = value; NotifyPropertyChanged(); } }
 
         [DataMember]
-        public string BackColor { get; set; }
+        public string BackColor { get; set { field = value; NotifyPropertyChanged(); } }
 
         [DataMember]
-        public string ForeColor { get; set; }
+        public string ForeColor { get; set { field = value; NotifyPropertyChanged(); } }
 
         [DataMember]
-        public string Description { get; set; }
+        public string Description { get; set { field = value; NotifyPropertyChanged(); } }
     }
 }

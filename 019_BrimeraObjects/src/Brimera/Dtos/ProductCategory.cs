@@ -6,7 +6,7 @@ namespace Brimera.Objects
     /// A category with its subcategories nested; SubCategories may be null or empty.
     /// </summary>
     [DataContract]
-    public class ProductCategory
+    public class ProductCategory : BaseObject
     {
         /// <summary>The all-zero Guid and this Name stand for "no category", as for ProductSubCategory.</summary>
         public static readonly System.Guid NoProductCategoryId = System.Guid.Empty;
@@ -18,11 +18,7 @@ namespace Brimera.Objects
         public string Name { get => CategoryName; set => CategoryName = value; }
 
         [DataMember]
-        public string CategoryName
-        {
-            get;
-            set;
-        }
+        public string CategoryName { get; set { field = value; NotifyPropertyChanged(); } }
 
         [DataMember]
         public ProductSubCategory[] SubCategories
@@ -51,24 +47,16 @@ namespace Brimera.Objects
         public bool IsNone => Name == NoProductCategoryName;
 
         [DataMember]
-        public string BarCode
-        {
-            get;
-            set;
-        }
+        public string BarCode { get; set { field = value; NotifyPropertyChanged(); } }
 
         [DataMember]
-        public string ForeColor
-        {
-            get;
-            set;
-        }
+        public string ForeColor { get; set { field = value; NotifyPropertyChanged(); } }
 
         [DataMember]
-        public string BackColor
-        {
-            get;
-            set;
-        }
+        public string BackColor { get; set { field = value; NotifyPropertyChanged(); } }
+
+        /// <summary>Code of the blob holding the category's image.</summary>
+        [DataMember]
+        public string ImageSource { get; set { field = value; NotifyPropertyChanged(); } }
     }
 }

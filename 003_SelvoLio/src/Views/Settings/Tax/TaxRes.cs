@@ -132,6 +132,42 @@ namespace SelvoLio.Views.Settings.Tax {
                 return ResourceManager.GetString("Value", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Ajouter une taxe.
+        /// </summary>
+        internal static string AddTax {
+            get {
+                return ResourceManager.GetString("AddTax", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Saisissez le code de la TVA.
+        /// </summary>
+        internal static string EnterVATCode {
+            get {
+                return ResourceManager.GetString("EnterVATCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Saisissez le nom de la TVA.
+        /// </summary>
+        internal static string EnterVATName {
+            get {
+                return ResourceManager.GetString("EnterVATName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Saisissez la valeur.
+        /// </summary>
+        internal static string EnterValueOf {
+            get {
+                return ResourceManager.GetString("EnterValueOf", resourceCulture);
+            }
+        }
     }
 }
 #pragma warning restore CS1591

@@ -94,6 +94,15 @@ namespace SelvoLio.Views.Products.Selection.SelectCategory {
                 return ResourceManager.GetString("SubCategories", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Choisissez une sous-catégorie.
+        /// </summary>
+        internal static string NeedSubCategory {
+            get {
+                return ResourceManager.GetString("NeedSubCategory", resourceCulture);
+            }
+        }
     }
 }
 #pragma warning restore CS1591
