@@ -30,6 +30,13 @@ public enum EFontSize
     ExtraLarge,
     [EnumMember]
     Huge,
+    /// <summary>Double height (9), and the enlarged receipt footers (10, 11).</summary>
+    [EnumMember]
+    DoubleHeight,
+    [EnumMember]
+    LargeFooter,
+    [EnumMember]
+    ExtraLargeFooter,
     // Names other versions give to these sizes: the ESC/POS multipliers (width X, height Y) and
     // the police numbers, which follow the order above from ePolice1 = Normal.
     Default = Normal,

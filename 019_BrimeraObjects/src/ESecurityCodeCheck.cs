@@ -18,6 +18,7 @@ public enum ESecurityCodeCheck
     PrintNoteCode = 9,
     ProofCode = 10,
     ShutdownCode = 11,
+    CreditCardFunction = 12,
     UserId = 100,
     ManagerId = 101,
     AdminId = 102,
@@ -26,6 +27,7 @@ public enum ESecurityCodeCheck
     // code, the manager level downwards, the user's identity, a manager or an admin profile)...
     None = NoCode,
     ExistingCode = SalesCode,
+    ValidateSecurityCode = ExistingCode,
     Decreasing = ManagerCode,
     UserCode = UserId,
     ManagerProfile = ManagerId,

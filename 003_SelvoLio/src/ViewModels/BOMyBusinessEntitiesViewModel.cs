@@ -407,7 +407,7 @@ public partial class BOMyBusinessEntitiesViewModel : BaseBusinessPageViewModel
         {
             ["UserStore"] = userStoreModel.UserStore,
             ["IsGroupMode"] = !IsGroupNameFilterVisible
-        }, withNavBar: true);
+        }, true);
     }
 
     [RelayCommand]

@@ -57,7 +57,7 @@ public static class CustomerOrderInputs
                 await viewModelService.ShowTimeInputDialog(french ? "Heure prévue" : "Scheduled time",
                     null,
                     initialDate.TimeOfDay,
-                    ETimeInputMode.TimeSpan24Hours,
+                    1, // every minute of the 24 hours
                     (accepted, selected) => time.TrySetResult(accepted == true ? selected : null));
                 var chosenTime = await time.Task;
                 if (chosenTime == null)

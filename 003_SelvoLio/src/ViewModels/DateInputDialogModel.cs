@@ -185,8 +185,8 @@ public partial class DateInputDialogModel : BaseViewModel
 			item.Name = new DateTime(SelectedMonth.Year, 1 + i, 1).ToString("MMM", new CultureInfo("fr-FR"));
 			item.Tag = i + 1;
 		}
-		ChoiceDialogModel dialogModel = new ChoiceDialogModel(_DialogService, SelectedMonth.Year.ToString(), null, SelectedMonth.Month.ToString(), list, 3);
-		_DialogService.OpenDialogAsync(new Views.ChoiceDialog(dialogModel, OnChoiceMonthDialogCallback));
+		// The choice grid is the dialog service's choice overlay.
+		((Views.CommonDialogService)_DialogService).ShowChoiceDialog(SelectedMonth.Year.ToString(), null, SelectedMonth.Month.ToString(), list, 3, OnChoiceMonthDialogCallback);
     }
 
     /// <summary>
@@ -216,8 +216,7 @@ public partial class DateInputDialogModel : BaseViewModel
             item.Name = i.ToString("0000");
             item.Tag = i;
         }
-        ChoiceDialogModel dialogModel = new ChoiceDialogModel(_DialogService, SelectedMonth.Year.ToString(), null, SelectedMonth.Year.ToString(), list, 3);
-        _DialogService.OpenDialogAsync(new Views.ChoiceDialog(dialogModel, OnChoiceYearDialogCallback));
+        ((Views.CommonDialogService)_DialogService).ShowChoiceDialog(SelectedMonth.Year.ToString(), null, SelectedMonth.Year.ToString(), list, 3, OnChoiceYearDialogCallback);
     }
 
     /// <summary>

@@ -262,6 +262,15 @@ public partial class ProductListViewModel : BaseBusinessPageViewModel
 
     #region commands
 
+    /// <summary>Opens the product form on a row; the saved product replaces the row.</summary>
+    [RelayCommand]
+    private Task EditProduct(ProductModel productModel)
+        => ViewModelService.ShowProductFormDialog(productModel.Product.Name, productModel.Product, (dialogResult, product) =>
+        {
+            if (dialogResult == true && product != null)
+                ReplaceProductModel(productModel, product);
+        });
+
     [RelayCommand]
     private async Task GoBackward()
     {

@@ -91,20 +91,17 @@ namespace SelvoLio.ViewModels
                 itemHour.Tag = i;
             }
 
-            // Create ChoiceDialogModel for hour selection
-            var choiceDialogModelHour = new ChoiceDialogModel(DialogService, AppRes.Hour, null,
-                SelectedHour.ToString(), choicesHour, 4);
-
-            // The open is not awaited, and the hour changes only from the callback and only on a
-            // confirmed choice.
-            DialogService.OpenDialogAsync(new SelvoLio.Views.ChoiceDialog(choiceDialogModelHour, (dialogResult, choice) =>
+            // The open (the dialog service's choice overlay) is not awaited, and the hour changes
+            // only from the callback and only on a confirmed choice.
+            ((CommonDialogService)DialogService).ShowChoiceDialog(AppRes.Hour, null,
+                SelectedHour.ToString(), choicesHour, 4, (dialogResult, choice) =>
             {
                 if (dialogResult == true && choice is not null && choice.Tag is not null)
                 {
                     // The cast holds because Tag was set to a boxed int when the list was built.
                     SelectedHour = (int)choice.Tag;
                 }
-            }));
+            });
         }
 
         [RelayCommand]
@@ -146,17 +143,14 @@ namespace SelvoLio.ViewModels
                 columns = 5; // For smaller minute intervals, 5 columns are used
             }
 
-            // Create ChoiceDialogModel for minute selection
-            var choiceDialogModelMinute = new ChoiceDialogModel(DialogService, AppRes.Minute, null,
-                SelectedMinute.ToString(), choicesMinute, columns);
-
-            DialogService.OpenDialogAsync(new SelvoLio.Views.ChoiceDialog(choiceDialogModelMinute, (dialogResult, choice) =>
+            ((CommonDialogService)DialogService).ShowChoiceDialog(AppRes.Minute, null,
+                SelectedMinute.ToString(), choicesMinute, columns, (dialogResult, choice) =>
             {
                 if (dialogResult == true && choice is not null && choice.Tag is not null)
                 {
                     SelectedMinute = (int)choice.Tag;
                 }
-            }));
+            });
         }
 
         // Method to select the next hour
