@@ -1370,6 +1370,48 @@ public class ViewModelService : CommonDialogService
         return OpenDialogAsync(new LicenceObjectDialog(viewModel, callback));
     }
 
+    // The licence request, tax, category, brand, supplier, proof and image forms below also take their
+    // view-model, its callback set and loaded, as binding context; each model closes its dialog itself.
+    public Task ShowRequestLicenceDialog(string title, bool isOther, string typeInstall, string requestor, Action<bool?, WizardChoice> callback)
+        => OpenFormDialogAsync(new RequestLicenceDialog(), new RequestLicenceDialogModel(this, title, isOther, typeInstall, requestor) { Callback = callback });
+
+    public Task ShowSummaryLicenceDialog(string title, string requestor, string typeInstall, WizardChoice? wizardChoice, Action<bool?, WizardChoice?> callback)
+        => OpenFormDialogAsync(new SummaryLicenceFormDialog(), new SummaryLicenceFormDialogModel(this, title, requestor, typeInstall, wizardChoice) { Callback = callback });
+
+    public Task ShowPreliminaryInfoFormDialog(string title, string requestor, ELicenceLevel licenceLevel, EInstallMode installMode, string licenceSubType, PosMachine posMachine, Action<bool?, EInstallMode?, ELicenceLevel?> callback)
+        => OpenFormDialogAsync(new PreliminaryInfoFormDialog(), new PreliminaryInfoFormDialogModel(this, title, requestor, licenceLevel, installMode, licenceSubType, posMachine) { Callback = callback });
+
+    public Task ShowMerchantPreliminaryInfoFormDialog(string title, PosMachine posMachine, Action<bool?, Brimera.Objects.Licences.LicenceRequestForm?> callback)
+        => OpenFormDialogAsync(new MerchantPreliminaryInfoFormDialog(), new MerchantPreliminaryInfoFormDialogModel(this, title, posMachine) { Callback = callback });
+
+    public Task ShowTaxFormDialog(string title, Tax tax, bool isNewTax, Action<bool?, Tax> callback)
+        => OpenFormDialogAsync(new TaxFormDialog(), new TaxFormDialogModel(this, TaxService, title, tax, isNewTax) { Callback = callback });
+
+    public Task ShowCategoryFormDialog(string title, string? message, ProductCategory category, bool isEditionMode, Action<bool?, ProductCategory> callback)
+        => OpenFormDialogAsync(new ProductCategoryFormDialog(), new ProductCategoryFormDialogModel(this, this, BlobDataService, title, message, category, isEditionMode) { Callback = callback });
+
+    public Task ShowBrandFormDialog(string title, string? message, Brand brand, Action<bool?, Brand?> callback)
+        => OpenFormDialogAsync(new ProductBrandFormDialog(), new ProductBrandFormDialogModel(this, this, BlobDataService, title, message, brand) { Callback = callback });
+
+    public Task ShowSupplierFormDialog(string title, string message, Supplier supplier, Action<bool?, Supplier?> callback)
+        => OpenFormDialogAsync(new ProductSupplierFormDialog(), new ProductSupplierFormDialogModel(this, this, BlobDataService, title, message, supplier) { Callback = callback });
+
+    public Task ShowUserTaskProofDialog(UserTask userTask, Action<bool?> callback)
+        => OpenFormDialogAsync(new UserTaskProofDialog(), new UserTaskProofDialogModel(this, userTask) { Callback = callback });
+
+    public Task ShowBlobDataFormDialog(BlobData blobData, Action<bool?, BlobData?> callback)
+        => OpenFormDialogAsync(new BlobDataFormDialog(), new BlobDataFormDialogModel(this, BlobDataService, blobData) { Callback = callback });
+
+    public Task ShowOptionKeyboard(string title, EProductPageType productPageType, Action<bool?> callback)
+        => OpenFormDialogAsync(new KeyboardDisplaySettingsFormDialog(), new KeyboardDisplaySettingsFormDialogModel(this, SystemConfigurationStateService, title, productPageType) { Callback = callback });
+
+    private Task OpenFormDialogAsync(Page dialog, BaseViewModel viewModel)
+    {
+        viewModel.Loaded();
+        dialog.BindingContext = viewModel;
+        return OpenDialogAsync(dialog);
+    }
+
     // The machine, profile, sub-category and product form pages take no arguments: the view-model, its
     // callback set and loaded, is given as their binding context.
     public Task ShowMachineConfigDialog(string title, PosMachine posMachine, bool isNew, Action<bool?, PosMachine> onClose)
