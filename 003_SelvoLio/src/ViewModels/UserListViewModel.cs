@@ -42,6 +42,9 @@ namespace SelvoLio.ViewModels
             }
         }
 
+        /// <summary>The user cards carry a selection box (IsAllSelected checks them all).</summary>
+        public bool CanSelectUser => true;
+
         [ObservableProperty]
         private string _NameFilter = string.Empty;
 
