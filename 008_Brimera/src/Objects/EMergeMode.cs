@@ -12,6 +12,8 @@ namespace Brimera.Objects
         /// A copy kept only to follow the server; it is sent without asking the server to merge it
         /// (SalesOrderMobileObject.IsMergeMode false).
         /// </summary>
-        Sync = 3
+        Sync = 3,
+        // The pending orders' name for it: an order opened without merging into a server copy.
+        Replace = Sync
     }
 }
