@@ -187,6 +187,9 @@ public enum EApiConnectionMode
     /// <summary>A sent line is refused in this mode when the server does not answer.</summary>
     [EnumMember]
     Excluded,
+    /// <summary>A local server reached without its web API (the account settings' unchecked box).</summary>
+    [EnumMember]
+    HTTPClient,
     // Names another version gives to these modes.
     Api = WebApi,
     BusinessCentral = Hub,
@@ -198,7 +201,8 @@ public enum EApiConnectionMode
     HTTPServer = WebApi,
     RemoteSQLLocalWebApi = WebApi,
     eApi = WebApi,
-    CarreHub = Hub
+    CarreHub = Hub,
+    LocalhostApi = Local
 }
 
 

@@ -30,6 +30,7 @@ public enum EFontSize
     ExtraLarge,
     [EnumMember]
     Huge,
+    /// <summary>Double height (9), and the enlarged receipt footers (10, 11).</summary>
     [EnumMember]
     DoubleHeight,
     [EnumMember]

@@ -32,6 +32,7 @@ public enum EProductType
     EProductType_Sale = Product,
     // The till's name for a special-offer set.
     Set = SpecialOfferSet,
+    Stock = Product,
 }
 
 /// <summary>
