@@ -13,6 +13,11 @@ namespace SelvoLio.Views
 {
     public partial class MultiTextItemsDialog : ContentPage
     {
+        public MultiTextItemsDialog()
+        {
+            InitializeComponent();
+        }
+
         internal static object CreateOverlayColor()
         {
             // Black at about 53% opacity dims the page behind the busy overlay.
