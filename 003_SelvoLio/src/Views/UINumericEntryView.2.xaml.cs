@@ -58,4 +58,20 @@ public partial class UINumericEntryView : ContentView
 
     public static readonly BindableProperty ShouldShowKeyboardButtonProperty = BindableProperty.Create(
         nameof(ShouldShowKeyboardButton), typeof(bool), typeof(UINumericEntryView), false, BindingMode.TwoWay);
+    public string LabelText { get => (string)GetValue(LabelTextProperty); set => SetValue(LabelTextProperty, value); }
+    public ICommand KeyboardCommand { get => (ICommand)GetValue(KeyboardCommandProperty); set => SetValue(KeyboardCommandProperty, value); }
+    public object KeyboardCommandParameter { get => GetValue(KeyboardCommandParameterProperty); set => SetValue(KeyboardCommandParameterProperty, value); }
+    public ICommand ResetCommand { get => (ICommand)GetValue(ResetCommandProperty); set => SetValue(ResetCommandProperty, value); }
+    public object ResetCommandParameter { get => GetValue(ResetCommandParameterProperty); set => SetValue(ResetCommandParameterProperty, value); }
+    public double LabelFontSize { get => (double)GetValue(LabelFontSizeProperty); set => SetValue(LabelFontSizeProperty, value); }
+    public double EntryFontSize { get => (double)GetValue(EntryFontSizeProperty); set => SetValue(EntryFontSizeProperty, value); }
+    public bool ShouldShowFloatingLabel { get => (bool)GetValue(ShouldShowFloatingLabelProperty); set => SetValue(ShouldShowFloatingLabelProperty, value); }
+    public bool ShouldShowResetButton { get => (bool)GetValue(ShouldShowResetButtonProperty); set => SetValue(ShouldShowResetButtonProperty, value); }
+    public bool ShouldShowKeyboardButton { get => (bool)GetValue(ShouldShowKeyboardButtonProperty); set => SetValue(ShouldShowKeyboardButtonProperty, value); }
+
+    private static void OnKeyboardCommandChanged(BindableObject bindable, object oldValue, object newValue)
+        => ((UINumericEntryView)bindable).ShouldShowKeyboardButton = newValue != null;
+
+    private static void OnResetCommandChanged(BindableObject bindable, object oldValue, object newValue)
+        => ((UINumericEntryView)bindable).ShouldShowResetButton = newValue != null;
 }
