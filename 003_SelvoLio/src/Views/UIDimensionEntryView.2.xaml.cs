@@ -131,4 +131,72 @@ public partial class UIDimensionEntryView : ContentView
             typeof(UIDimensionEntryView),
             false,
             BindingMode.OneWay);
+    private bool _syncingSlider;
+
+    public UIDimensionEntryView()
+    {
+        InitializeComponent();
+        OnRangeChanged(this, null, null);
+    }
+
+    public string LabelText { get => (string)GetValue(LabelTextProperty); set => SetValue(LabelTextProperty, value); }
+    public string HintText { get => (string)GetValue(HintTextProperty); set => SetValue(HintTextProperty, value); }
+    public double? Value { get => (double?)GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
+    public double Minimum { get => (double)GetValue(MinimumProperty); set => SetValue(MinimumProperty, value); }
+    public double Maximum { get => (double)GetValue(MaximumProperty); set => SetValue(MaximumProperty, value); }
+    public double Step { get => (double)GetValue(StepProperty); set => SetValue(StepProperty, value); }
+    public double DefaultValue { get => (double)GetValue(DefaultValueProperty); set => SetValue(DefaultValueProperty, value); }
+    public string Unit { get => (string)GetValue(UnitProperty); set => SetValue(UnitProperty, value); }
+    public string ValueText { get => (string)GetValue(ValueTextProperty); set => SetValue(ValueTextProperty, value); }
+    public Color ValueTextColor { get => (Color)GetValue(ValueTextColorProperty); set => SetValue(ValueTextColorProperty, value); }
+    public bool HasValue { get => (bool)GetValue(HasValueProperty); set => SetValue(HasValueProperty, value); }
+    public bool HasHint { get => (bool)GetValue(HasHintProperty); set => SetValue(HasHintProperty, value); }
+
+    private static void OnHintTextChanged(BindableObject bindable, object oldValue, object newValue)
+        => ((UIDimensionEntryView)bindable).HasHint = !string.IsNullOrEmpty(newValue as string);
+
+    private static void OnValueChanged(BindableObject bindable, object oldValue, object newValue)
+    {
+        var view = (UIDimensionEntryView)bindable;
+        view.HasValue = view.Value.HasValue;
+        view.ValueText = view.Value.HasValue ? $"{view.Value:0.##} {view.Unit}".TrimEnd() : "Auto";
+        view.ValueTextColor = view.Value.HasValue ? null : Colors.Gray;
+        view.SyncSlider();
+    }
+
+    private static void OnRangeChanged(BindableObject bindable, object oldValue, object newValue)
+        => ((UIDimensionEntryView)bindable).SyncSlider();
+
+    /// <summary>
+    /// Puts the slider on the range and on the value (or DefaultValue while "Auto") without the
+    /// slider's own ValueChanged writing back into Value.
+    /// </summary>
+    private void SyncSlider()
+    {
+        _syncingSlider = true;
+        if (Minimum >= PART_Slider.Maximum)
+        {
+            PART_Slider.Maximum = Maximum;
+            PART_Slider.Minimum = Minimum;
+        }
+        else
+        {
+            PART_Slider.Minimum = Minimum;
+            PART_Slider.Maximum = Maximum;
+        }
+        PART_Slider.Value = Value ?? DefaultValue;
+        _syncingSlider = false;
+    }
+
+    private void OnSliderValueChanged(object sender, ValueChangedEventArgs e)
+    {
+        if (!_syncingSlider)
+            Value = Step > 0 ? Math.Round(e.NewValue / Step) * Step : e.NewValue;
+    }
+
+    private void OnDecrementClicked(object sender, EventArgs e) => Value = Math.Max(Minimum, (Value ?? DefaultValue) - Step);
+
+    private void OnIncrementClicked(object sender, EventArgs e) => Value = Math.Min(Maximum, (Value ?? DefaultValue) + Step);
+
+    private void OnAutoClicked(object sender, EventArgs e) => Value = null;
 }
