@@ -36,5 +36,7 @@ namespace Brimera.Objects.UIConfig
         ,ConfigureHeight = CanEditHeight
         ,ConfigureWidth = CanEditWidth
         ,ConfigureStretch = CanEditStretchMode
+        // The image config view's default: every capacity it shows (height, width, stretch).
+        ,AllStretch = ConfigureHeight | ConfigureWidth | ConfigureStretch
     }
 }
