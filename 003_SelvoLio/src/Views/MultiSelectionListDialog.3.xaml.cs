@@ -1,11 +1,8 @@
 using System;
-using SelvoLio.Helpers;
 using SelvoLio.ViewModels;
 using SelvoLio.Views;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
-using Microsoft.InteractiveExperiences.Projection;
-using SelvoLio.Core;
 using Microsoft.Win32;
 using System.Xml.XPath;
 

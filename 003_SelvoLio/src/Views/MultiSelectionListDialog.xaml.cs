@@ -1,5 +1,4 @@
 using SelvoLio.ViewModels;
-using SelvoLio.Views.UserControls;
 
 namespace SelvoLio.Views;
 
