@@ -57,7 +57,7 @@ public partial class SelectProductDialog : ContentPage
 		grid2.SetValue(Grid.ColumnProperty, 1);
 		grid2.SetValue(View.MarginProperty, new Thickness(6.0, 0.0));
 
-		ProductLineViewPhone productLineViewPhone = new ProductLineViewPhone();
+		ProductLineView productLineViewPhone = new ProductLineView();
 		// The product line binds to the item's Product, not the row item itself.
 		productLineViewPhone.SetBinding(BindableObject.BindingContextProperty, new Binding("Product"));
 		grid2.Children.Add(productLineViewPhone);
@@ -75,5 +75,13 @@ public partial class SelectProductDialog : ContentPage
 		grid3.Children.Add(boxView);
 
 		return grid3;
+	}
+
+	/// <summary>
+	/// A tick changed on a row: the selection count is recomputed from the view model.
+	/// </summary>
+	private void CheckBox_CheckedChanged(object sender, CheckedChangedEventArgs e)
+	{
+		((ProductListViewModel)BindingContext).RefreshSelectedCount();
 	}
 }

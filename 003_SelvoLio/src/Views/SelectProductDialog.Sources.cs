@@ -8,7 +8,7 @@ namespace SelvoLio.Views;
 
 public partial class SelectProductDialog
 {
-    private sealed partial class ProductItemTemplate
+    private sealed partial class ProductItemTemplate(SelectProductDialog root)
     {
         /// <summary>
         /// Builds one product row: a two-column grid with the tick box in an auto-width column, the

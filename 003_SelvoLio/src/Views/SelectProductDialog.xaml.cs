@@ -25,9 +25,9 @@ public partial class SelectProductDialog : ContentPage
 		Shell.SetNavBarIsVisible(this, false);
 		Shell.SetBackButtonBehavior(this, new BackButtonBehavior { IsEnabled = false, IsVisible = false });
 
-		var productListPhoneTemplate = new DataTemplate(CreateProductListPhoneItem);
+		var productListPhoneTemplate = new DataTemplate(LoadProductItemTemplate);
 		Resources.Add("ProductListPhoneTemplate", productListPhoneTemplate);
-		var productListTabletTemplate = new DataTemplate(CreateProductListTabletItem);
+		var productListTabletTemplate = new DataTemplate(new ProductItemTemplate(this).LoadDataTemplate);
 		Resources.Add("ProductListTabletTemplate", productListTabletTemplate);
 		Resources.Add("ProductListTemplateSelector", new ProductListTemplateSelector
 		{
