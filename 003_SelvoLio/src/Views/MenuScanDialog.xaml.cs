@@ -145,9 +145,9 @@ public partial class MenuScanDialog : ContentPage
                 return;
             }
 
-            // The pixel work runs off the UI thread so the preview stays smooth. fastMode keeps
-            // each pass short enough for a 700 ms interval.
-            MenuScanQuality lQuality = await Task.Run(() => MenuScanQualityAnalyzer.Analyze(bytes, fastMode: true));
+            // The pixel work runs off the UI thread so the preview stays smooth. isPreview relaxes
+            // the sharpness thresholds for a live frame.
+            MenuScanQuality lQuality = await Task.Run(() => MenuScanQualityAnalyzer.Analyze(bytes, isPreview: true));
 
             // Check again after the await, because a snapshot or gallery pick may have entered
             // review while the analysis ran. A late live result would otherwise overwrite the
@@ -322,9 +322,9 @@ public partial class MenuScanDialog : ContentPage
         // review.
         _CapturedBytes = bytes;
 
-        // The review pass runs without fastMode, so the verdict that decides whether confirming is
+        // The review pass is not a preview, so the verdict that decides whether confirming is
         // blocked rests on the fuller analysis.
-        MenuScanQuality lQuality = await Task.Run(() => MenuScanQualityAnalyzer.Analyze(bytes));
+        MenuScanQuality lQuality = await Task.Run(() => MenuScanQualityAnalyzer.Analyze(bytes, isPreview: false));
         ViewModel.ApplyReviewQuality(lQuality);
 
         // The factory makes a fresh stream over the same bytes each time, so the image can be
