@@ -10,5 +10,6 @@ public partial class BOMyBusinessEntitiesView : ContentPage
 		// Set before InitializeComponent so XAML bindings resolve against vm when created.
 		this.BindingContext = vm;
 		InitializeComponent();
+		BindableLayout.SetItemTemplate(StoreList, new DataTemplate(new UserStoreCardTemplate(this).LoadDataTemplate));
 	}
 }

@@ -8,7 +8,7 @@ namespace SelvoLio.Views
 {
     public partial class BOMyBusinessEntitiesView : ContentPage
     {
-        private sealed partial class UserStoreCardTemplate
+        private sealed partial class UserStoreCardTemplate(BOMyBusinessEntitiesView root)
         {
             internal object LoadDataTemplate()
             {

@@ -521,6 +521,26 @@ public partial class UserTaskDailyBoardView : ContentPage
         Content = rootGrid;
     }
 
+    // One running task of the board: photo, name, status, times and amount; a tap opens the task's list.
+    private static View CreateUserTaskItemView()
+    {
+        var layout = new VerticalStackLayout();
+        var image = new Image { HeightRequest = 60 };
+        image.SetBinding(Image.SourceProperty, nameof(ViewModels.UserTaskModel.ImageSource));
+        layout.Children.Add(image);
+        foreach (var path in new[] { nameof(ViewModels.UserTaskModel.Name), nameof(ViewModels.UserTaskModel.UserTaskStatus), nameof(ViewModels.UserTaskModel.BeginDate), nameof(ViewModels.UserTaskModel.TotalDurationString), nameof(ViewModels.UserTaskModel.TotalCurrentAmount) })
+        {
+            var label = new Label();
+            label.SetBinding(Label.TextProperty, path);
+            layout.Children.Add(label);
+        }
+        var tap = new TapGestureRecognizer();
+        tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(ViewModels.UserTaskDailyBoardViewModel.ShowUserTaskListCommand), source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ViewModels.UserTaskDailyBoardViewModel))));
+        tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+        layout.GestureRecognizers.Add(tap);
+        return layout;
+    }
+
     private object FindResource(string key)
     {
         // Page resources are checked before application resources, so a page-level key overrides

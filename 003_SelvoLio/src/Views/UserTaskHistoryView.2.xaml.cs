@@ -5,11 +5,11 @@ namespace SelvoLio.Views;
 
 public partial class UserTaskHistoryView : ContentPage
 {
-    public UserTaskHistoryView()
+    public UserTaskHistoryView(UserTaskHistoryViewModel viewModel)
     {
         InitializeComponent();
         
-        BindingContext = TimeTrackingViewModel.HistoryViewModel;
+        BindingContext = viewModel;
     }
 
     // Template for one day of task history: date header, PDF export and the day's tasks.
