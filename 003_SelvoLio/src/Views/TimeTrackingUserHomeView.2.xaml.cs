@@ -20,7 +20,7 @@ public partial class TimeTrackingUserHomeView : ContentPage
         // The view model comes from the IoC container rather than being created here; a missing
         // registration fails at construction with an exception instead of leaving a page with no
         // binding context.
-        BindingContext = IoC.Instance.GetService<TimeTrackingUserHomeViewModel>()
+        BindingContext = IPlatformApplication.Current?.Services.GetService<TimeTrackingUserHomeViewModel>()
             ?? throw new InvalidOperationException("TimeTrackingUserHomeViewModel non configure.");
     }
 

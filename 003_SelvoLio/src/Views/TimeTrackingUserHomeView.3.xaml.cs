@@ -18,7 +18,7 @@ public partial class TimeTrackingUserHomeView : ContentPage
     private void AddPageResources()
     {
         var whiteBrush = new SolidColorBrush();
-        whiteBrush.SetValue(SolidColorBrush.ColorProperty, (Color)Resources["White"]);
+        whiteBrush.SetValue(SolidColorBrush.ColorProperty, (Color)Application.Current.Resources["White"]);
         Resources.Add("WhiteBrush", whiteBrush);
 
         // Alpha 0.13333334 is 34/255, so this is white at about 13% opacity.
@@ -35,13 +35,13 @@ public partial class TimeTrackingUserHomeView : ContentPage
         labelStyle.Setters.Add(new Setter
         {
             Property = Label.TextColorProperty,
-            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Resources["White"] })
+            Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray900"], Dark = (Color)Application.Current.Resources["White"] })
         });
         labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = "OpenSansRegular" });
         labelStyle.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0d) });
         labelStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
         // The cast to double fails unless "FontSizeNormal" holds a double.
-        labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = (double)Resources["FontSizeNormal"] });
+        labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = (double)Application.Current.Resources["FontSizeNormal"] });
 
         // An empty "Normal" state is needed so the label returns to the base theme colour when
         // re-enabled; without it the disabled colour would stay.

@@ -52,8 +52,8 @@ public partial class UserListView : ContentPage
         });
         Resources.Add("UserListLabelStyle", labelStyle);
 
-        Resources.Add("UserListViewModelTabletTemplate", new DataTemplate(new TabletTemplateLoader { root = this }.LoadDataTemplate));
-        Resources.Add("UserListViewModelPhoneTemplate", new DataTemplate(new PhoneTemplateLoader { root = this }.LoadDataTemplate));
+        Resources.Add("UserListViewModelTabletTemplate", new DataTemplate(new UserListTemplate().LoadDataTemplate));
+        Resources.Add("UserListViewModelPhoneTemplate", new DataTemplate(new UserListTemplate().LoadDataTemplate));
 
         GridMain = new Grid
         {

@@ -5,12 +5,11 @@ namespace SelvoLio.Views;
 
 public partial class UserListView : ContentPage
 {
-    public UserListView()
+    public UserListView(UserListViewModel viewModel)
     {
         InitializeComponent();
 
-        // Retrieve the ViewModel 
-        this.BindingContext = new UserListViewModel();
+        this.BindingContext = viewModel;
     }
 
     /// <summary>
@@ -70,7 +69,7 @@ public partial class UserListView : ContentPage
         {
             Margin = new Thickness(0, 0, 0, 0),
             SelectionMode = SelectionMode.None,
-            ItemTemplate = new DataTemplate(CreateUserItemView)
+            ItemTemplate = CreateUserItemTemplate()
         };
         // Paths resolve against the UserListViewModel set as BindingContext in the constructor.
         usersView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Users"));

@@ -77,7 +77,7 @@ namespace SelvoLio.Views
                 userList.SetBinding(ItemsView.ItemsSourceProperty, new Binding(nameof(UserListViewModel.Users)));
                 // The method group acts as the factory, so each item row is built by its own
                 // template call.
-                userList.ItemTemplate = new DataTemplate(new UserRowTemplate().LoadDataTemplate);
+                userList.ItemTemplate = new DataTemplate(new ItemTemplates.UserItemTemplate().LoadDataTemplate);
                 layout.Children.Add(userList);
 
                 var bottomLine = new BoxView
