@@ -8,6 +8,21 @@ namespace SelvoLio.Views;
 
 public partial class TimeTrackerConfigHomeView : ContentPage
 {
+	public TimeTrackerConfigHomeView(SelvoLio.ViewModels.TimeTrackerConfigHomeViewModel viewModel)
+	{
+		InitializeComponent();
+		BindingContext = viewModel;
+	}
+
+	protected override void OnAppearing()
+	{
+		base.OnAppearing();
+		var viewModel = (SelvoLio.ViewModels.BasePageViewModel)BindingContext;
+		if (!viewModel.IsLoaded)
+			viewModel.Loaded();
+		viewModel.OnAppearing();
+	}
+
 	/// <summary>
 	/// Zeroes margin, padding and both spacings so child sizes alone decide the grid layout.
 	/// </summary>
