@@ -7,6 +7,21 @@ namespace SelvoLio.Views
 {
     public partial class BOGroupLaunchView : ContentPage
     {
+        public BOGroupLaunchView(BOGroupLaunchViewModel viewModel)
+        {
+            InitializeComponent();
+            BindingContext = viewModel;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            var viewModel = (BasePageViewModel)BindingContext;
+            if (!viewModel.IsLoaded)
+                viewModel.Loaded();
+            viewModel.OnAppearing();
+        }
+
         internal static object CreateImageSourceConverter()
         {
             return new StringToImageSourceConverter();
