@@ -722,5 +722,41 @@ namespace SelvoLio.Resources.Languages {
                 return ResourceManager.GetString("CustomerDisplayNoReceipt", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Declare.
+        /// </summary>
+        internal static string ButtonDeclare {
+            get {
+                return ResourceManager.GetString("ButtonDeclare", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Hourly rate.
+        /// </summary>
+        internal static string HourlyRate {
+            get {
+                return ResourceManager.GetString("HourlyRate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total amount to pay.
+        /// </summary>
+        internal static string TotalAmountToPaid {
+            get {
+                return ResourceManager.GetString("TotalAmountToPaid", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total worked hours.
+        /// </summary>
+        internal static string TotalWorkedHours {
+            get {
+                return ResourceManager.GetString("TotalWorkedHours", resourceCulture);
+            }
+        }
     }
 }
