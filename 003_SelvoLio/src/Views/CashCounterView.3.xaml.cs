@@ -16,7 +16,7 @@ public partial class CashCounterView : ContentPage
 		InitializeComponent();
 		// Set after InitializeComponent so bindings declared in XAML pick up this context once the
 		// page tree exists.
-		BindingContext = App.Container.GetService<CashCounterViewModel>();
+		BindingContext = IPlatformApplication.Current.Services.GetService<CashCounterViewModel>();
 	}
 
 	private static Style CreateMenuButtonStyle()

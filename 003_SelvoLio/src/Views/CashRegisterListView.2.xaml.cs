@@ -158,7 +158,7 @@ public partial class CashRegisterListView : ContentPage
         var machinesView = new CollectionView
         {
             SelectionMode = SelectionMode.None,
-            ItemTemplate = new DataTemplate(CreatePosMachineItemTemplate)
+            ItemTemplate = new DataTemplate(CreatePosMachineCard)
         };
         machinesView.SetBinding(ItemsView.ItemsSourceProperty, "PosMachines");
         listGrid.Children.Add(machinesView);
