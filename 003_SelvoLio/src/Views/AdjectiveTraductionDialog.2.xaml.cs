@@ -6,6 +6,12 @@ namespace SelvoLio.Views;
 
 public partial class AdjectiveTraductionDialog
 {
+    public AdjectiveTraductionDialog(AdjectiveTraductionDialogModel dialogModel)
+    {
+        BindingContext = dialogModel;
+        InitializeComponent();
+    }
+
     // Item template showing the four translated names of an adjective.
     private static DataTemplate CreateAdjectiveNameTemplate()
     {

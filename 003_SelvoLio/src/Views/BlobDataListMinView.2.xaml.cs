@@ -17,8 +17,7 @@ public partial class BlobDataListMinView : ContentPage
         Shell.SetBackButtonBehavior(this, new BackButtonBehavior { IsEnabled = false, IsVisible = false });
 
         var phoneTemplate = new DataTemplate();
-        var phoneTemplateLoader = new BlobDataListPhoneTemplateLoader { root = this };
-        phoneTemplate.LoadTemplate = phoneTemplateLoader.LoadDataTemplate;
+        phoneTemplate.LoadTemplate = LoadDataTemplate;
         Resources.Add("BlobDataListPhoneTemplate", phoneTemplate);
 
         var tabletTemplate = new DataTemplate();

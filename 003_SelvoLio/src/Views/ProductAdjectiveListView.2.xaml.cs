@@ -3,6 +3,7 @@ using SelvoLio.ViewModels;
 using Microsoft.Extensions.Logging;
 using SelvoLio.Views;
 using SelvoLio.Behaviors;
+using SelvoLio.Resources.Languages;
 
 namespace SelvoLio.Views;
 

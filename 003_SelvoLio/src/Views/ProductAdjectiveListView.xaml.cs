@@ -28,7 +28,7 @@ public partial class ProductAdjectiveListView : ContentPage
                     // view.
                     collectionView.ScrollTo(
                         item: collectionView.SelectedItem,
-                        groupItem: null!,
+                        group: null!,
                         position: ScrollToPosition.MakeVisible,
                         animate: true);
                 }

@@ -9,5 +9,6 @@ namespace SelvoLio.Views
 	/// </summary>
 	public partial class ProductCategoryListView : ContentPage
 	{
+		public ProductCategoryListView() => InitializeComponent();
 	}
 }
