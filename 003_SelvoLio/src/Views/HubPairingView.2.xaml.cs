@@ -272,8 +272,8 @@ public partial class HubPairingView : ContentPage
         scanButton.SetBinding(Button.CommandProperty, nameof(HubPairingViewModel.ScanCommand));
 
         var cameraView = new CameraView { HeightRequest = 300d };
-        cameraView.SetBinding(CameraView.CameraEnabledProperty, static (HubPairingViewModel vm) => vm.IsScanning);
-        cameraView.SetBinding(VisualElement.IsVisibleProperty, static (HubPairingViewModel vm) => vm.IsScanning);
+        cameraView.SetBinding(CameraView.CameraEnabledProperty, nameof(HubPairingViewModel.IsScanning));
+        cameraView.SetBinding(VisualElement.IsVisibleProperty, nameof(HubPairingViewModel.IsScanning));
         cameraView.OnDetectionFinished += OnDetectionFinished;
 
         var unpairButton = new Button { Text = "Désappairer" };

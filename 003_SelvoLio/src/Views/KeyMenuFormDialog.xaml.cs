@@ -1,11 +1,7 @@
 using Brimera.Common;
-using Brimera.CarreWebComponents.KioskManager.ViewModels;
-using SelvoLio.Helpers.Converters;
 using SelvoLio.ViewModels;
 using CommunityToolkit.Maui.Converters;
-using RenriLia.Kiosk.Helpers;
 using Microsoft.Maui.Graphics;
-using RenriLia.Kiosk.Controllers;
 using Microsoft.Extensions.Logging;
 using Brimera.Objects;
 using Brimera.Objects.Services;

@@ -1,9 +1,7 @@
 using Brimera.Objects;
 using Brimera.Objects.Services;
-using SelvoLio.Helpers;
 using SelvoLio.Services;
 using SelvoLio.ViewModels;
-using RenriLia.Infrastructure.Configuration;
 using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Core;
 using Microsoft.Maui.Animations;

@@ -83,7 +83,7 @@ namespace SelvoLio.Views
                     item: collectionView.SelectedItem,
                     group: null, // Use null unless you are scrolling within a group/grouped CollectionView.
                     position: ScrollToPosition.MakeVisible,
-                    animated: true);
+                    animate: true);
             }
             catch (Exception)
             {
