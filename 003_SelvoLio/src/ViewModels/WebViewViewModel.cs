@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;
+using SelvoLio.Services;
 using SelvoLio.Views;
 
 namespace SelvoLio.ViewModels;
@@ -33,6 +34,20 @@ public partial class WebViewViewModel : BaseBusinessPageViewModel
     public WebViewViewModel(ViewModelService viewModelService)
         : base(viewModelService)
     {
+    }
+
+    // The page the app opens here is the origin the web view trusts.
+    partial void OnWebViewUrlChanged(WebViewUrl value) => WebViewTrust.Trust(value?.Url);
+
+    // The page's name label (ViewModelName) is read again.
+    public void NotifyPageName() => OnPropertyChanged(nameof(ViewModelName));
+
+    // The shell's navigation bar stays hidden over the web page, as the page asks in its layout.
+    public Task EnsureNavigationBarHiddenAsync()
+    {
+        if (Shell.Current?.CurrentPage is { } page)
+            Shell.SetNavBarIsVisible(page, false);
+        return Task.CompletedTask;
     }
 
     [RelayCommand]

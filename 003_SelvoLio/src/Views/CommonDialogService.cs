@@ -800,8 +800,7 @@ public class CommonDialogService : DialogService
 				}, colorPalette, maxSelectionCount),
 				// Démontage sans résultat : la vue resterait bloquée, verrou tenu,
 				// nouveau tir bloqué. On annule.
-				multi => multi.CancelCommand.Execute(null),
-				abortIfUnmounted: false))
+				multi => multi.CancelCommand.Execute(null)))
 		{
 			return Task.CompletedTask;
 		}
@@ -858,8 +857,7 @@ public class CommonDialogService : DialogService
 				},
 				// Démontage sans résultat : la vue resterait bloquée, verrou tenu,
 				// nouveau tir bloqué. On annule.
-				identification => identification.CancelCommand.Execute(null),
-				abortIfUnmounted: false))
+				identification => identification.CancelCommand.Execute(null)))
 		{
 			return Task.CompletedTask;
 		}

@@ -495,7 +495,7 @@ public class ViewModelService : CommonDialogService
             fontSize => fontSize.CancelCommand.Execute(null)))
         {
             vm.Callback = dialogResult => callback?.Invoke(dialogResult);
-            return OpenDialogAsync(new FontSizeSettingsDialog(vm));
+            return OpenDialogAsync(new FontSizeSettingsDialog(vm, vm.Callback));
         }
 
         return Task.CompletedTask;

@@ -40,7 +40,6 @@ public partial class WebViewView : ContentPage
         // The constructor always sets a WebViewViewModel, so this cast holds unless BindingContext
         // is replaced elsewhere.
         var viewModel = (WebViewViewModel)BindingContext;
-        viewModel.ViewModelName = "WebViewView";
         viewModel.NotifyPageName();
         try
         {

@@ -185,7 +185,7 @@ public static class ZalneRexRegistry
       "https://backoffice.webapps.example", Role.User,
       () => "/quotations",
       "4.7.2605.623",
-      _ => HasQuotations,
+      _ => PosHost.AppHost.HasQuotations,
       HybridRoute: "/quotations"),
   ];
 }

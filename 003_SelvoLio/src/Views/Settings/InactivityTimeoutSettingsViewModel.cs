@@ -103,7 +103,7 @@ public partial class InactivityTimeoutSettingsViewModel : BaseBusinessPageViewMo
             // The configuration is persisted before the service is touched, so if Stop,
             // UpdateConfiguration or Start throws, the saved values remain and the error alert
             // still appears.
-            config.SetInactivityConfiguration();
+            InactivitySettingsExtensions.SetInactivityConfiguration(config);
 
             // Arrêter le service et le redémarrer avec la nouvelle config
             _InactivityTimeoutService.Stop();
