@@ -22,15 +22,11 @@ public partial class WebViewView : ContentPage
     private Grid LoadingOverlay;
     private ActivityIndicator LoadingIndicator;
 
-    public WebViewView(WebViewViewModel viewModel, ILogger<WebViewView> logger)
+    // The container takes this constructor (it has the most parameters it can give): the page is
+    // built, bound and wired by the one of WebViewView.xaml.cs.
+    public WebViewView(WebViewViewModel viewModel, ILogger<WebViewView> logger) : this(viewModel)
     {
         _logger = logger;
-        
-        // The controls and their bindings are built first, so setting BindingContext afterwards
-        // resolves every binding at once.
-        InitializeComponent();
-        
-        BindingContext = viewModel;
     }
 
     protected override void OnAppearing()
