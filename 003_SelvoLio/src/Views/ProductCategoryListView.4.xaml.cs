@@ -9,6 +9,11 @@ namespace SelvoLio.Views
 	/// </summary>
 	public partial class ProductCategoryListView : ContentPage
 	{
-		public ProductCategoryListView() => InitializeComponent();
+		public ProductCategoryListView(ProductCategoryListViewModel viewModel)
+		{
+			InitializeComponent();
+			BindingContext = viewModel;
+			viewModel.Loaded();
+		}
 	}
 }
