@@ -18,7 +18,6 @@ public enum ESecurityCodeCheck
     PrintNoteCode = 9,
     ProofCode = 10,
     ShutdownCode = 11,
-    CreditCardFunction = 12,
     UserId = 100,
     ManagerId = 101,
     AdminId = 102,

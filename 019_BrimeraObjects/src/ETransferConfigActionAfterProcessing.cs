@@ -27,21 +27,6 @@ namespace Brimera.Objects
         /// <summary>Every product is transferred once the data is processed.</summary>
         [EnumMember]
         TransferAllProducts = 5,
-        /// <summary>The tills poll for the broadcast message (the reload message's default).</summary>
-        [EnumMember]
-        SendBroadCastMessagePolling = 6,
-        /// <summary>The tills reload their hardware configuration.</summary>
-        [EnumMember]
-        CallHardwareTransferConfig = 7,
-        /// <summary>The tills reload their app configuration (mail sender).</summary>
-        [EnumMember]
-        CallAppTransferConfig = 8,
-        /// <summary>The tills show their combos once the data is reloaded.</summary>
-        [EnumMember]
-        ShowCaisseCombos = 9,
-        /// <summary>The app is reinitialized once the data is reloaded.</summary>
-        [EnumMember]
-        ReinitApp = 10,
         // Names the back office's reload page gives to these actions.
         NONE = Nothing,
         REBOOT = Restart,

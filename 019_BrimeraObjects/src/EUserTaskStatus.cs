@@ -19,8 +19,6 @@ namespace Brimera.Objects
         Paused = 3,
         Ended = 4,
         Canceled = 5,
-        /// <summary>Closed by a supervisor rather than by the user.</summary>
-        SupervisorFinished = 6,
         // Names other versions give to these statuses.
         Created = New,
         Progress = Confirmed,

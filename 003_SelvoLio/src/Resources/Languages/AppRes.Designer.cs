@@ -121,69 +121,6 @@ namespace SelvoLio.Resources.Languages {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Fri.
-        /// </summary>
-        internal static string FridayShort {
-            get {
-                return ResourceManager.GetString("FridayShort", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Mon.
-        /// </summary>
-        internal static string MondayShort {
-            get {
-                return ResourceManager.GetString("MondayShort", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Sat.
-        /// </summary>
-        internal static string SaturdayShort {
-            get {
-                return ResourceManager.GetString("SaturdayShort", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Sun.
-        /// </summary>
-        internal static string SundayShort {
-            get {
-                return ResourceManager.GetString("SundayShort", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Thu.
-        /// </summary>
-        internal static string ThursdayShort {
-            get {
-                return ResourceManager.GetString("ThursdayShort", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Tue.
-        /// </summary>
-        internal static string TuesdayShort {
-            get {
-                return ResourceManager.GetString("TuesdayShort", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Wed.
-        /// </summary>
-        internal static string WednesdayShort {
-            get {
-                return ResourceManager.GetString("WednesdayShort", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to Current Wifi.
         /// </summary>
         internal static string WifiCurrent {
@@ -729,11 +666,6 @@ namespace SelvoLio.Resources.Languages {
         internal static string MisterShort {
             get {
                 return ResourceManager.GetString("MisterShort", resourceCulture);
-        ///   Looks up a localized string similar to Declare.
-        /// </summary>
-        internal static string ButtonDeclare {
-            get {
-                return ResourceManager.GetString("ButtonDeclare", resourceCulture);
             }
         }
         
@@ -743,11 +675,6 @@ namespace SelvoLio.Resources.Languages {
         internal static string MadamShort {
             get {
                 return ResourceManager.GetString("MadamShort", resourceCulture);
-        ///   Looks up a localized string similar to Hourly rate.
-        /// </summary>
-        internal static string HourlyRate {
-            get {
-                return ResourceManager.GetString("HourlyRate", resourceCulture);
             }
         }
         
@@ -757,11 +684,6 @@ namespace SelvoLio.Resources.Languages {
         internal static string MadamAndMisterShort {
             get {
                 return ResourceManager.GetString("MadamAndMisterShort", resourceCulture);
-        ///   Looks up a localized string similar to Total amount to pay.
-        /// </summary>
-        internal static string TotalAmountToPaid {
-            get {
-                return ResourceManager.GetString("TotalAmountToPaid", resourceCulture);
             }
         }
         
@@ -825,6 +747,37 @@ namespace SelvoLio.Resources.Languages {
         internal static string SundayShort {
             get {
                 return ResourceManager.GetString("SundayShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Declare.
+        /// </summary>
+        internal static string ButtonDeclare {
+            get {
+                return ResourceManager.GetString("ButtonDeclare", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Hourly rate.
+        /// </summary>
+        internal static string HourlyRate {
+            get {
+                return ResourceManager.GetString("HourlyRate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total amount to pay.
+        /// </summary>
+        internal static string TotalAmountToPaid {
+            get {
+                return ResourceManager.GetString("TotalAmountToPaid", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Total worked hours.
         /// </summary>
         internal static string TotalWorkedHours {
