@@ -11,8 +11,8 @@ public class Expander : Grid
             propertyChanged: (b, o, n) => ((Expander)b).Place((View)o, (View)n, 0));
 
     public static readonly BindableProperty ContentProperty =
-        BindableProperty.Create(nameof(Content), typeof(View), typeof(Expander),
-            propertyChanged: (b, o, n) => ((Expander)b).Place((View)o, (View)n, 1));
+        BindableProperty.Create(nameof(Content), typeof(IView), typeof(Expander),
+            propertyChanged: (b, o, n) => ((Expander)b).Place(o as View, n as View, 1));
 
     public static readonly BindableProperty IsExpandedProperty =
         BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(Expander), false, BindingMode.TwoWay,
@@ -33,9 +33,10 @@ public class Expander : Grid
         set => SetValue(HeaderProperty, value);
     }
 
-    public View Content
+    /// <summary>Any element, as the toolkit takes it; only a view is placed in the expander.</summary>
+    public IView Content
     {
-        get => (View)GetValue(ContentProperty);
+        get => (IView)GetValue(ContentProperty);
         set => SetValue(ContentProperty, value);
     }
 
@@ -65,7 +66,7 @@ public class Expander : Grid
 
     private void ShowContent()
     {
-        if (Content is not null)
-            Content.IsVisible = IsExpanded;
+        if (Content is View content)
+            content.IsVisible = IsExpanded;
     }
 }
