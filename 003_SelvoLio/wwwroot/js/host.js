@@ -17,6 +17,12 @@
         document.documentElement.setAttribute('data-theme', isDark ? 'dark' : 'light');
     };
 
+    // Till's start trace (PadHome): the page's own load steps, each with its time in Unix milliseconds.
+    window.padBootMarks = function () {
+        var t = performance.timing;
+        return { 'document lu': t.domContentLoadedEventEnd, 'page chargée': t.loadEventEnd };
+    };
+
     // Scrolls the first element matching the selector into view (selected cart line).
     window.padReveal = function (selector) {
         var el = document.querySelector(selector);
