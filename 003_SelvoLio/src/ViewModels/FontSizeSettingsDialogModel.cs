@@ -170,6 +170,9 @@ namespace SelvoLio.ViewModels
         }
 
 
+        /// <summary>The host closes the dialog: its callback gets the result as Valid and Cancel give it.</summary>
+        public void PrepareClose(MudBlazor.DialogResult result) => this.Callback?.Invoke(!result.Canceled);
+
         [RelayCommand]
         void Cancel()
         {

@@ -1236,6 +1236,14 @@ public partial class KioskConfigDialogModel : BaseBusinessDialogViewModel
         }
     }
 
+    /// <summary>The options' "Scale appearance": fits the edited mode's appearance to this screen, as an import does, and saves it.</summary>
+    [RelayCommand]
+    private async Task ScaleAppearance()
+    {
+        if (AdaptAppearanceToScreen(KioskLaunchContext.AppearanceMode))
+            await SaveKioskAppearancesConfigAsync();
+    }
+
     /// <summary>
     /// Adapts the imported appearance(s) to the actual screen size when they were designed
     /// for another screen: font sizes and element dimensions are rescaled so the layout fits,
