@@ -43,7 +43,7 @@ public sealed class AppStartTests : IAsyncLifetime
         Directory.Delete(_Folder, true);
     }
 
-    [Fact(Skip = "Program.cs and MauiProgram.cs are still on 003's not-built list: the app builds as a library, so it cannot start yet")]
+    [Fact]
     public async Task TillAddressServesTheTillPage()
     {
         string till = await AddressOfAsync("PosHostView", TimeSpan.FromMinutes(2));
