@@ -5,7 +5,7 @@ using Microsoft.Maui.Dispatching;
 
 namespace Microsoft.Maui;
 
-sealed class HostDispatcher : IDispatcher, IDispatcherProvider
+public sealed class HostDispatcher : IDispatcher, IDispatcherProvider
 {
     readonly BlockingCollection<Action> _Queue = new();
     readonly Thread _Thread;

@@ -12,7 +12,7 @@ using Microsoft.Maui.Storage;
 
 namespace Microsoft.Maui;
 
-static class HostEssentials
+public static class HostEssentials
 {
     public static string AppName => Assembly.GetEntryAssembly()?.GetName().Name ?? "app";
 
