@@ -11,5 +11,6 @@ public partial class BOMyBusinessEntitiesView : ContentPage
 		this.BindingContext = vm;
 		InitializeComponent();
 		BindableLayout.SetItemTemplate(StoreList, new DataTemplate(new UserStoreCardTemplate(this).LoadDataTemplate));
+		vm.Loaded();
 	}
 }

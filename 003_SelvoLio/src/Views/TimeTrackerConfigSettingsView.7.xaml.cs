@@ -11,6 +11,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
     {
         InitializeComponent();
         BindingContext = viewModel;
+        viewModel.Loaded();
     }
 
     /// <summary>

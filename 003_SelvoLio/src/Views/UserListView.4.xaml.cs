@@ -10,6 +10,7 @@ public partial class UserListView : ContentPage
         InitializeComponent();
 
         this.BindingContext = viewModel;
+        viewModel.Loaded();
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ public partial class UserTaskHistoryView : ContentPage
         InitializeComponent();
         
         BindingContext = viewModel;
+        viewModel.Loaded();
     }
 
     // Template for one day of task history: date header, PDF export and the day's tasks.
