@@ -184,16 +184,25 @@ public enum EApiConnectionMode
     /// </summary>
     [EnumMember]
     Pc,
+    /// <summary>A sent line is refused in this mode when the server does not answer.</summary>
+    [EnumMember]
+    Excluded,
+    /// <summary>A local server reached without its web API (the account settings' unchecked box).</summary>
+    [EnumMember]
+    HTTPClient,
     // Names another version gives to these modes.
     Api = WebApi,
     BusinessCentral = Hub,
     // Names the till's login and settings screens give: the local mode first setup forces, the web
     // API mode, and the hub a pairing QR points at.
     LocalSQLLocalApi = Local,
+    // The mode of a Peltarix pad, which reaches its host till's local API (RenriLiaIp).
+    RemoteSQLLocalApi = Local,
     HTTPServer = WebApi,
     RemoteSQLLocalWebApi = WebApi,
     eApi = WebApi,
-    CarreHub = Hub
+    CarreHub = Hub,
+    LocalhostApi = Local
 }
 
 
@@ -371,6 +380,8 @@ public enum ERoleFlag1
     CanCreateLost = 0x4000,
     /// <summary>Set in the back office's role form (end of service); nothing on the till reads it yet.</summary>
     CanCreateNegativeReceipts = 0x8000,
+    /// <summary>With role security on, lets a user see every user's closed sales on the till.</summary>
+    ClosedSalesOrdersAllUsers = 0x10000,
     // Names another version gives to these rights.
     CanAccessToClosedSalesOrdersApp = CanAccessClosedSalesOrdersApp,
     SalesOrderVoid = CanCreateLost,
@@ -412,6 +423,8 @@ public enum ESalesTypeRoleFlag1
     CanRePrintLastReceipt                 = 0x04000000,
     CanCancelAfterNote                    = 0x08000000,
     CanPrintNote                          = 0x10000000,
+    AutoApprouval                         = 0x20000000,
+    SeeKitchenHistory                     = 0x40000000,
     // Names another version gives to these rights.
     SalesOrderViewCash = CanCashIn,
     SalesOrderViewTicket = CanPrintProof,
@@ -444,6 +457,8 @@ public enum ESalesTypeRoleFlag1
     Accounting = CanPrintProof,
     ModifiedTicketVAT = CanPrintProof,
     CanChangeToTable = CanTransferLocation,
+    ChangeSalesTypeRight = CanTransferLocation,
+    POSApplyPriceChange = CanDiscount,
 }
 
 [Flags]

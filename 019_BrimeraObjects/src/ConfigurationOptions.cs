@@ -29,7 +29,7 @@ namespace Brimera.Objects
 
     /// <summary>Account of the Belorder payment terminal service.</summary>
     [DataContract]
-    public class BelorderOptions
+    public class BelorderOptions : BaseObject
     {
         [DataMember] public string TpeUrl { get; set; }
         [DataMember] public string MerchantAccount { get; set; }
@@ -160,6 +160,8 @@ namespace Brimera.Objects
         [DataMember] public bool UseFactoryApps { get; set; }
         /// <summary>Lines go to the level their product computes rather than the level chosen on the till.</summary>
         [DataMember] public bool UseComputedLevel { get; set; }
+        /// <summary>Products come in size and colour variants (ProductConfiguration).</summary>
+        [DataMember] public bool IsProductConfigurationEnabled { get; set; }
 
         public static BusinessConfigurationData Deserialize(string json) => ObjectHelper.DeserializeObject<BusinessConfigurationData>(json);
 

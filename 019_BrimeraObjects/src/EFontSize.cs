@@ -30,6 +30,13 @@ public enum EFontSize
     ExtraLarge,
     [EnumMember]
     Huge,
+    /// <summary>Double height (9), and the enlarged receipt footers (10, 11).</summary>
+    [EnumMember]
+    DoubleHeight,
+    [EnumMember]
+    LargeFooter,
+    [EnumMember]
+    ExtraLargeFooter,
     // Names other versions give to these sizes: the ESC/POS multipliers (width X, height Y) and
     // the police numbers, which follow the order above from ePolice1 = Normal.
     Default = Normal,
@@ -57,4 +64,11 @@ public enum EFontSize
     DoubleWidth = Header2,
     TripleWidth = Header3,
     SMALLER_NORMAL = Small,
+    // Names the kiosk sample tickets give: a taller-only size is the double height (Header1), the
+    // quadruple sizes are Huge.
+    DoubleHigh = Header1,
+    TripleHeight = Header1,
+    QuadrupleHeight = Header1,
+    QuadrupleWidth = Huge,
+    QuadrupleWidthAndHeight = Huge,
 }

@@ -26,6 +26,7 @@ public enum ESecurityCodeCheck
     // code, the manager level downwards, the user's identity, a manager or an admin profile)...
     None = NoCode,
     ExistingCode = SalesCode,
+    ValidateSecurityCode = ExistingCode,
     Decreasing = ManagerCode,
     UserCode = UserId,
     ManagerProfile = ManagerId,
@@ -38,5 +39,6 @@ public enum ESecurityCodeCheck
     OpenDrawerCheck = OpenDrawerCode,
     ClosePointOfSaleNoteCountCheck = PrintNoteCode,
     PrintProofCheck = ProofCode,
-    ShutdownCheck = ShutdownCode
+    ShutdownCheck = ShutdownCode,
+    CreditCardFunction = AdminFunctionCode
 }

@@ -24,11 +24,21 @@ namespace Brimera.Objects
         /// <summary>Back to the till's welcome screen once the data is reloaded.</summary>
         [EnumMember]
         WelcomeScreen = 4,
+        /// <summary>Every product is transferred once the data is processed.</summary>
+        [EnumMember]
+        TransferAllProducts = 5,
         // Names the back office's reload page gives to these actions.
         NONE = Nothing,
         REBOOT = Restart,
         STOP = Disconnect,
         RestartApp = Restart,
+        // Names the till's reload screens give: show the till's welcome screen, start the app
+        // again from the login, the broadcast notice, and the reloads of machine and app settings.
+        ShowCaisseCombos = WelcomeScreen,
+        ReinitApp = Disconnect,
+        SendBroadCastMessagePolling = Notify,
+        CallHardwareTransferConfig = Restart,
+        CallAppTransferConfig = Notify,
     }
 
 }

@@ -30,6 +30,9 @@ namespace Brimera.Objects
 
         public string ImagePath { get => ImageSource; set => ImageSource = value; }
 
+        /// <summary>The name of the product's picture (e.g. "ProductMin/..."), null without a product.</summary>
+        public static string GetImageName(Product product) => product?.ImageSource;
+
         public bool IsSendStatusToReady
         {
             get => ProductFlagsHelper.GetIsSendStatusToReady((EProductFlags)xFlags.GetValueOrDefault());
@@ -63,6 +66,15 @@ namespace Brimera.Objects
 
         public string AdjectiveCategory2 { get => Adjective2Category; set => Adjective2Category = value; }
         public string AdjectiveCategory3 { get => Adjective3Category; set => Adjective3Category = value; }
+
+        /// <summary>Every required adjective has a category to choose it from.</summary>
+        public bool IsAdjectiveCompliant
+            => (!IsAdjectiveRequired || !string.IsNullOrEmpty(AdjectiveCategory))
+               && (!IsAdjective2Required || !string.IsNullOrEmpty(AdjectiveCategory2))
+               && (!IsAdjective3Required || !string.IsNullOrEmpty(AdjectiveCategory3));
+
+        /// <summary>The adjectives can be chosen unit by unit: no modifier is chosen for the whole line.</summary>
+        public bool IsAdjectivesIndividuallyCompliant => !IsModifierRequired;
 
         public EPrintLocation PrintLocations { get => (EPrintLocation)PrintLocation; set => PrintLocation = (int)value; }
 

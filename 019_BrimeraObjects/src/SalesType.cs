@@ -16,6 +16,8 @@ namespace Brimera.Objects
         public static readonly Guid LIV_Id = new Guid("5e1e5000-0000-4000-8000-000000000003");
         public static readonly Guid DIR_Id = new Guid("5e1e5000-0000-4000-8000-000000000004");
         public static readonly Guid LIM_Id = new Guid("5e1e5000-0000-4000-8000-000000000005");
+        /// <summary>The built-in types the till's pad sells, whose tables and orders it shows.</summary>
+        public static readonly Guid[] PadSalesTypeIds = [SP_Id, EMP_Id, LIV_Id, DIR_Id, LIM_Id];
 
         [DataMember] public DateTime xModifiedDate { get; set; }
         [DataMember] public Guid SalesTypeId { get; set; }
@@ -70,6 +72,12 @@ namespace Brimera.Objects
         /// <summary>EAfterSendOption as a number: what the till does with the order note after a send; null for nothing.</summary>
         [DataMember] public int? AfterSendOption { get; set; }
         public EAfterSendOption? AfterSendOptionEnum => (EAfterSendOption?)AfterSendOption;
+        /// <summary>PrintKitchenMode.Id: whether the orders go to the kitchen printers by themselves.</summary>
+        [DataMember] public int PrintKitchenModeId { get; set; }
+        public PrintKitchenMode PrintKitchenMode { get => PrintKitchenMode.GetById(PrintKitchenModeId); set => PrintKitchenModeId = value.Id; }
+        /// <summary>AfterSendAction.Id: what the till does once an order is sent.</summary>
+        [DataMember] public int AfterSendActionId { get; set; }
+        public AfterSendAction AfterSendAction { get => AfterSendAction.GetById(AfterSendActionId); set => AfterSendActionId = value.Id; }
         /// <summary>PrintReceiptMode.Id: whether the receipt prints at cash-in by itself or on request.</summary>
         [DataMember] public int PrintReceiptModeId { get; set; }
         public PrintReceiptMode PrintReceiptMode => PrintReceiptMode.GetById(PrintReceiptModeId);

@@ -213,6 +213,16 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
         : GridLength.Star;
 
     /// <summary>
+    /// Pour les pages construites sans ces rows : hauteur du contenu (-1 = tout l'écran) et
+    /// placement, en bas de l'écran en mode accessibilité.
+    /// </summary>
+    public double KioskHeight => IsAccessibilityMode && KioskScreenSizeHelper.GetLogicalScreenSize() is { } screenSize
+        ? screenSize.height * AccessibilityHeightPercent / 100
+        : -1;
+
+    public LayoutOptions MainInnerGridVerticalOptions => IsAccessibilityMode ? LayoutOptions.End : LayoutOptions.Fill;
+
+    /// <summary>
     /// Hauteur accessible courante, en pourcentage, résolue depuis l'apparence générale.
     /// </summary>
     private double AccessibilityHeightPercent
@@ -264,6 +274,8 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
         OnPropertyChanged(nameof(IsAccessibilityMode));
         OnPropertyChanged(nameof(PmrFillerRowHeight));
         OnPropertyChanged(nameof(KioskContentRowHeight));
+        OnPropertyChanged(nameof(KioskHeight));
+        OnPropertyChanged(nameof(MainInnerGridVerticalOptions));
     }
 
     protected virtual void InternalOnKioskContextChanged(KioskContext? value)
@@ -459,7 +471,7 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
     {
         if (KioskLaunchContext is null)
         {
-            return KioskAppearanceConfig.CreateDefault(EKioskAppearanceMode.Kiosk);
+            return KioskAppearanceConfig.CreateDefault(EKioskAppearanceMode.Layout1);
         }
 
         var appearance = await ViewModelService.KioskConfigBlobService.GetKioskAppearanceConfigAsync(KioskLaunchContext.AppearanceMode);
@@ -539,7 +551,7 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
         try
         {
             // Apparence d'abord : synchronisation du KioskWeb local depuis la caisse.
-            var appearanceMode = KioskLaunchContext?.AppearanceMode ?? Brimera.Objects.Kiosk.EKioskAppearanceMode.Kiosk;
+            var appearanceMode = KioskLaunchContext?.AppearanceMode ?? Brimera.Objects.Kiosk.EKioskAppearanceMode.Layout1;
             // This must run before the config is read, because the appearance that is read next
             // depends on the local KioskWeb synced here.
             await SelvoLio.Services.Kiosk.KioskWebPublishLocalStore.SyncFromCaisseAsync(

@@ -73,8 +73,7 @@ namespace SelvoLio.ViewModels
                 int check = result.Data.Result;
                 // Only OK and OkWithAlert count as accepted; any other check code stops before the
                 // kitchen request is built.
-                if (check != (int)ESalesOrderCheckResult.OK &&
-                    check != (int)ESalesOrderCheckResult.OkWithAlert)
+                if (check is not (0 or 1))
                 {
                     ViewModelService.Logger.LogWarning(
                         "Synchronisation cuisine refusée : code {Result}, {Error}",
@@ -269,9 +268,9 @@ namespace SelvoLio.ViewModels
         private async Task CancelWholeOrder()
         {
             var order = OpSalesOrder;
-            // Orders in a merge mode, or no order at all, cannot be cancelled here; the user is
-            // told to abandon the entry instead.
-            if (order == null || order.MergeMode != EMergeMode.None)
+            // Only an order opened from the server (SalesOrder mode) can be cancelled here; for any
+            // other, or no order at all, the user is told to abandon the entry instead.
+            if (order == null || order.MergeMode != EMergeMode.SalesOrder)
             {
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, CancelTitle,
                     "Cette commande n'est pas encore sur la caisse : abandonnez la saisie.", confirmButtonText: "OK");

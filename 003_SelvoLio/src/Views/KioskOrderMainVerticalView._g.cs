@@ -1,7 +1,6 @@
 #pragma warning disable
 namespace SelvoLio.Views
 {
-    [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Views\\Kiosk\\KioskOrderMainVerticalView.xaml")]
     public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Controls.ContentPage
     {
         private global::SelvoLio.ViewModels.KioskOrderMainViewModel _ViewModel;
@@ -15,16 +14,6 @@ namespace SelvoLio.Views
         private global::SelvoLio.Views.KioskDetailModifierOverlayView _DetailModifierOverlay;
         private global::SelvoLio.Views.KioskDetailAdjectiveOverlayView _DetailAdjectiveOverlay;
         private global::Microsoft.Maui.Controls.Grid _MainInnerGrid;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::Microsoft.Maui.Controls.ContentPage RootPage;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::Microsoft.Maui.Controls.Grid MainInnerGrid;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::SelvoLio.Views.UITextView TotalButton;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::SelvoLio.Views.UIVButtonView CartTargetButton;
-        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-        private global::Microsoft.Maui.Controls.AbsoluteLayout FlyingAnimationOverlay;
         public KioskOrderMainVerticalView(global::SelvoLio.ViewModels.KioskOrderMainViewModel viewModel)
         {
             this.InitializeComponent();
