@@ -1,0 +1,34 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Dispatching;
+using SelvoLio.ViewModels;
+using SelvoLio.Views;
+using Xunit;
+
+namespace Brimera.Tests.Kviews;
+
+/// <summary>The on-screen keyboard overlay: what is typed in its field goes to the caller when OK is pressed.</summary>
+public class KeyboardOverlayViewTests
+{
+    private sealed class InlineDispatcher : IDispatcher, IDispatcherProvider
+    {
+        public bool IsDispatchRequired => false;
+        public bool Dispatch(Action action) { action(); return true; }
+        public bool DispatchDelayed(TimeSpan delay, Action action) { action(); return true; }
+        public IDispatcherTimer CreateTimer() => null;
+        public IDispatcher GetForCurrentThread() => this;
+    }
+
+    [Fact]
+    public void TypedText_ThenOk_IsHandedToTheCaller()
+    {
+        DispatcherProvider.SetCurrent(new InlineDispatcher());
+        var calls = new List<(bool?, string)>();
+        var view = new KeyboardOverlayView { BindingContext = new KeyboardOverlayViewModel("Nom", "", "", false, (r, v) => calls.Add((r, v))) };
+        var root = (Layout)view.Content;
+
+        root.Children.OfType<Entry>().Single().Text = "Table 4";
+        root.Children.OfType<Layout>().Single().Children.OfType<Button>().Single(b => b.Text == "OK").Command.Execute(null);
+
+        Assert.Equal((true, "Table 4"), Assert.Single(calls));
+    }
+}
