@@ -92,7 +92,7 @@ static class HostEssentials
                 if (value == null)
                     Shared(sharedName, true).Remove(key);
                 else
-                    Shared(sharedName, true)[key] = value is DateTime d ? d.ToBinary().ToString() : JsonSerializer.Serialize(value);
+                    Shared(sharedName, true)[key] = value is DateTime d ? d.ToBinary().ToString() : value is string str ? str : JsonSerializer.Serialize(value);
                 Save();
             }
         }
@@ -105,6 +105,8 @@ static class HostEssentials
                     return defaultValue;
                 if (typeof(T) == typeof(DateTime))
                     return (T)(object)DateTime.FromBinary(long.Parse(text));
+                if (typeof(T) == typeof(string))
+                    return (T)(object)text;
                 try { return JsonSerializer.Deserialize<T>(text); }
                 catch (JsonException) { return defaultValue; }
             }
