@@ -143,6 +143,12 @@ public sealed partial class Handlers
             config[member] = new JArray(_Store.All(collection)
                 .Where(it => collection != "Product" || productIds == null || productIds.Contains(Text(it, "ProductId") ?? string.Empty)));
         }
+        // Every other list the till reads comes from the kept items of its type (empty if none is kept): the client
+        // reads each one without a null check.
+        foreach (var list in typeof(Brimera.Objects.ConfigObject).GetProperties().Where(it => it.PropertyType.IsArray))
+        {
+            config[list.Name] ??= new JArray(_Store.All(list.PropertyType.GetElementType()!.Name));
+        }
         return call.Ok(config);
     }
 

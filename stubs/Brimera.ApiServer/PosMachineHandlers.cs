@@ -25,6 +25,10 @@ public sealed partial class Handlers
         // The server's version, which the app's connection check shows: this stand-in's own.
         Map("/PosMachine/AppVersion", call => call.Ok(JToken.FromObject(typeof(Handlers).Assembly.GetName().Version!.ToString())));
 
+        // The settings kept for one machine (the till reads its server machine's at start).
+        Map("/SystemConfigurationState/PosMachineSystemConfigurationStates", call => call.Ok(new JArray(_Store.All("SystemConfigurationState")
+            .Where(state => Is(Text(state, "PosMachineId"), call.Id("SystemConfigurationState"))))));
+
         Map("/PosMachine/GetLicence", GetLicence);
         Map("/PosMachine/LicenceOptions", call => call.Ok(new JObject
         {
