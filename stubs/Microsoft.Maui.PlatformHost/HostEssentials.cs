@@ -1,7 +1,7 @@
 // Stand-in for the Essentials of MAUI's platform host, which exist only in platform builds of MAUI
 // (on plain net10.0 they throw): preferences and secure storage kept as JSON files in the app-data
 // folder, the file system's folders, the main thread, and what the app reads of the device, the
-// display, the app and the network. The app-data folder is the setting MAUI_APP_DATA (by default
+// display, the app, the network and the battery. The app-data folder is the setting MAUI_APP_DATA (by default
 // the user's local application data folder, under the app's name).
 using System.Reflection;
 using System.Text.Json;
@@ -30,6 +30,7 @@ static class HostEssentials
         Set(typeof(DeviceDisplay), "SetCurrent", new HostDeviceDisplay());
         Set(typeof(AppInfo), "SetCurrent", new HostAppInfo());
         Set(typeof(Connectivity), "SetCurrent", new HostConnectivity());
+        Set(typeof(Battery), "SetDefault", new HostBattery());
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
             .Invoke(null, new object[] { (Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(a => dispatcher.Dispatch(a)) });
     }
@@ -179,5 +180,16 @@ static class HostEssentials
         public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.Ethernet };
         public NetworkAccess NetworkAccess => NetworkAccess.Internet;
         public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
+    }
+
+    /// <summary>A machine on mains power with no battery.</summary>
+    sealed class HostBattery : IBattery
+    {
+        public double ChargeLevel => 1.0;
+        public BatteryState State => BatteryState.NotPresent;
+        public BatteryPowerSource PowerSource => BatteryPowerSource.AC;
+        public EnergySaverStatus EnergySaverStatus => EnergySaverStatus.Off;
+        public event EventHandler<BatteryInfoChangedEventArgs> BatteryInfoChanged { add { } remove { } }
+        public event EventHandler<EnergySaverStatusChangedEventArgs> EnergySaverStatusChanged { add { } remove { } }
     }
 }
