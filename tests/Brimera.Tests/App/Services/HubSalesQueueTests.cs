@@ -110,4 +110,48 @@ public sealed class HubSalesQueueTests
             if (Directory.Exists(data)) Directory.Delete(data, true);
         }
     }
+
+    [Fact]
+    public async Task A_receipt_the_device_can_no_longer_read_holds_the_sale_for_a_check_then_it_goes_on_request_without_it()
+    {
+        AppGlobals.Install();
+        BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.BusinessCentral;
+        string data = Path.Combine(Path.GetTempPath(), "hub-queue-" + Guid.NewGuid().ToString("N"));
+        await using var server = Server.Create(["--ApiServer:Port=0", "--ApiServer:DataFolder=" + data]);
+        await server.StartAsync().WaitAsync(TimeSpan.FromSeconds(30));
+        var api = new SalesOrderApiService(new HttpClientUniversalApiService(
+            new HttpClient { BaseAddress = new Uri($"http://{Server.Address(server)}/"), Timeout = TimeSpan.FromSeconds(10) },
+            new EmptyApiClientRequestContext()));
+        var secure = new SuperSecureSettingsService();
+        var queue = new HubSalesQueue(new SalesOrderService(null, api, null, null, NullLogger<SalesOrderService>.Instance),
+            api, secure, new SalesDocumentStore());
+        var id = Guid.NewGuid();
+        try
+        {
+            Assert.True(queue.TryEnqueue(new SalesOrderMobileObject
+            {
+                CloseSalesOrder = true,
+                IdemPotentId = Guid.NewGuid().ToString("N"),
+                SalesOrder = new SalesOrder { SalesOrderId = id },
+                SalesOrderPayments = [new SalesOrderPayment { SalesOrderId = id, TransactionReceiptCmds = "CB 8,00 EUR" }],
+            }));
+            secure.HubQueueKey = Convert.ToBase64String(new byte[32]);
+
+            await queue.ReplayAsync().WaitAsync(TimeSpan.FromSeconds(30));
+            await queue.ReplayAsync().WaitAsync(TimeSpan.FromSeconds(30));
+            Assert.Equal(1, queue.ToVerifyCount);
+            Assert.False((await api.GetSalesOrderApiAsync(id).WaitAsync(TimeSpan.FromSeconds(30))).IsSuccess);
+
+            await queue.ReplayAsync(includeToVerify: true).WaitAsync(TimeSpan.FromSeconds(30));
+
+            Assert.Equal(0, queue.Count);
+            var kept = await api.GetSalesOrderApiAsync(id).WaitAsync(TimeSpan.FromSeconds(30));
+            Assert.Null(Assert.Single(kept.Data.SalesOrderPayments).TransactionReceiptCmds);
+        }
+        finally
+        {
+            BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.Local;
+            if (Directory.Exists(data)) Directory.Delete(data, true);
+        }
+    }
 }
