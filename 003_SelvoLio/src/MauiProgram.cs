@@ -227,6 +227,12 @@ public static class MauiProgram
         services.AddBusinessServicesSingleton();
         services.AddSingleton<CashFundApiService>();
         services.AddSingleton<IApiRequestUser, MauiApiRequestUser>();
+        // The NEPTING card terminal (till, kiosk, terminal admin): the proxy hands every call to the one native client.
+        // The app-to-app client is Android's and not in this build, so the service gets the same client in both places.
+        services.AddSingleton<NepTransactionClient>();
+        services.AddSingleton<SelvoLio.Services.Nepting.INepTransactionClient, SelvoLio.Services.Nepting.NepProxyTransactionClient>();
+        services.AddSingleton<SelvoLio.Services.Nepting.INepLoginService, SelvoLio.Services.Nepting.NepLoginService>();
+        services.AddSingleton<SelvoLio.Services.Nepting.INepService, SelvoLio.Services.Nepting.NepService>();
     }
 
     private static void RegisterViewsAndViewModels(in IServiceCollection services)
@@ -264,6 +270,21 @@ public static class MauiProgram
         services.AddTransientWithShellRoute<TimeTrackingUserHomeView, TimeTrackingUserHomeViewModel>("TimeTrackingUserHomeView");
         services.AddTransientWithShellRoute<ScanCounterView, ScanCounterViewModel>("ScanCounterView");
         services.AddTransientWithShellRoute<ProductMenuImportView, ProductMenuImportViewModel>("ProductMenuImportView");
+        // Back-office pages the launchers open by name: products, users, time clock.
+        services.AddTransientWithShellRoute<ProductListView, ProductListViewModel>("ProductListView");
+        services.AddTransientWithShellRoute<ProductCategoryListView, ProductCategoryListViewModel>("ProductCategoryListView");
+        services.AddTransientWithShellRoute<ProductAdjectiveListView, ProductAdjectiveListViewModel>("ProductAdjectiveListView");
+        services.AddTransientWithShellRoute<ProductBrandListView, ProductBrandListViewModel>("ProductBrandListView");
+        services.AddTransientWithShellRoute<ProductSupplierListView, ProductSupplierListViewModel>("ProductSupplierListView");
+        services.AddTransientWithShellRoute<ProductModifierPageListView, ProductModifierPageListViewModel>("ProductModifierPageListView");
+        services.AddTransientWithShellRoute<KeyboardSettingsView, KeyboardSettingsViewModel>("KeyboardSettingsView");
+        services.AddTransientWithShellRoute<KeyboardSettingsPadView, KeyboardSettingsPadViewModel>("KeyboardSettingsPadView");
+        services.AddTransientWithShellRoute<BlobDataListMinView, BlobDataListMinViewModel>("BlobDataListMinView");
+        services.AddTransientWithShellRoute<UserListView, UserListViewModel>("UserListView");
+        services.AddTransientWithShellRoute<TimeTrackerListView, TimeTrackerListViewModel>("TimeTrackerListView");
+        services.AddTransientWithShellRoute<ManagerDashboardView, ManagerDashboardViewModel>("ManagerDashboardView");
+        services.AddTransientWithShellRoute<UserTaskHistoryView, UserTaskHistoryViewModel>("UserTaskHistoryView");
+        services.AddTransientWithShellRoute<UserTaskDailyBoardView, UserTaskDailyBoardViewModel>("UserTaskDailyBoardView");
         // These two view models are singletons without a route, so order state held in them
         // survives navigation between pages.
         services.AddSingleton<PosOrderViewModel>();

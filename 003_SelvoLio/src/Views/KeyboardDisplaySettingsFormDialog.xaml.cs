@@ -7,6 +7,11 @@ namespace SelvoLio.Views;
 
 public partial class KeyboardDisplaySettingsFormDialog : ContentPage
 {
+	public KeyboardDisplaySettingsFormDialog()
+	{
+		BuildLayout();
+	}
+
 	private void BuildLayout()
 	{
 		// Both the page title and the label below bind to the same Title, so changing the source

@@ -7,9 +7,9 @@ public partial class TechnicalLogsView : ContentPage
 {
 	public TechnicalLogsView(TechnicalLogsViewModel viewModel)
 	{
-        // Every Resources[...] lookup inside this initializer runs before the new dictionary is
-        // assigned, so it reads the keys from the dictionary the page already has. A missing key
-        // or a value of another type throws here, in the constructor.
+        // The colours, font and size come from the app's resources (the page has none of its own
+        // yet). A missing key or a value of another type throws here, in the constructor.
+        var appResources = Application.Current!.Resources;
         Resources = new ResourceDictionary
         {
             new Style(typeof(Button))
@@ -18,10 +18,10 @@ public partial class TechnicalLogsView : ContentPage
                 // does not set its own Style.
                 Setters =
                 {
-                    new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Black"], Dark = (Color)Resources["White"]}) },
-                    new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray100"], Dark = (Color)Resources["Gray600"] }) },
-                    new Setter { Property = Button.FontFamilyProperty, Value = (string)Resources["DefaultFontFamily"] },
-                    new Setter { Property = Button.FontSizeProperty, Value = (double)Resources["FontSizeNormal"] },
+                    new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)appResources["Black"], Dark = (Color)appResources["White"]}) },
+                    new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)appResources["Gray100"], Dark = (Color)appResources["Gray600"] }) },
+                    new Setter { Property = Button.FontFamilyProperty, Value = (string)appResources["DefaultFontFamily"] },
+                    new Setter { Property = Button.FontSizeProperty, Value = (double)appResources["FontSizeNormal"] },
                     new Setter { Property = Button.CornerRadiusProperty, Value = 8 },
                     new Setter { Property = Button.PaddingProperty, Value = new Thickness(10) },
                     new Setter { Property = Button.MarginProperty, Value = new Thickness(0) },
@@ -50,8 +50,8 @@ public partial class TechnicalLogsView : ContentPage
                                         Name = "Disabled",
                                         Setters =
                                         {
-                                            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray400"], Dark = (Color)Resources["Gray200"]}) },
-                                            new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray200"], Dark = (Color)Resources["Gray600"] }) },
+                                            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)appResources["Gray400"], Dark = (Color)appResources["Gray200"]}) },
+                                            new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)appResources["Gray200"], Dark = (Color)appResources["Gray600"] }) },
                                         }
                                     },
                                     new VisualState
@@ -59,8 +59,8 @@ public partial class TechnicalLogsView : ContentPage
                                         Name = "Pressed",
                                         Setters =
                                         {
-                                            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Gray950"], Dark = (Color)Resources["Gray200"] }) },
-                                            new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)Resources["Ripple"], Dark = (Color)Resources["Ripple"] }) },
+                                            new Setter { Property = Button.TextColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)appResources["Gray950"], Dark = (Color)appResources["Gray200"] }) },
+                                            new Setter { Property = Button.BackgroundColorProperty, Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = (Color)appResources["Ripple"], Dark = (Color)appResources["Ripple"] }) },
                                         }
                                     }
                                 }
