@@ -7,6 +7,7 @@ using Xunit;
 namespace Brimera.Tests.App.Views;
 
 /// <summary>The identification overlay counts down once a second and cancels itself at zero, unless a user was confirmed.</summary>
+[Collection(DispatcherCollection.Name)]
 public class IdentificationWindowOverlayViewTests
 {
     private sealed class ManualTimer : IDispatcherTimer
