@@ -1,6 +1,10 @@
+using Brimera.Objects.Services.BusinessServices;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
+using SelvoLio.Services;
 using Xunit;
 
 namespace Brimera.Tests.App.Views;
@@ -13,8 +17,8 @@ public sealed class DispatcherCollection
 }
 
 /// <summary>
-/// The app's UI as the host stand-in runs it: its UI thread and Essentials (app data in a fresh folder), and a window
-/// whose shell shows one page, on which the dialog service lays its overlays.
+/// The app's UI as the host stand-in runs it: its UI thread and Essentials (app data in a fresh folder), the App with
+/// the resources of App.xaml, and a window whose shell shows one page, on which the dialog service lays its overlays.
 /// </summary>
 public sealed class UiHost
 {
@@ -41,7 +45,10 @@ public sealed class UiHost
         Run(() =>
         {
             Page = new ContentPage { Content = new Grid() };
-            ((IApplication)new ShellApp(new Shell { Items = { Page } })).CreateWindow(null);
+            var app = new SelvoLio.App(new ServiceCollection().AddSingleton<ISuperSettingsService>(new SettingsService()).BuildServiceProvider(),
+                null, new ThemeService(), NullLogger<SelvoLio.App>.Instance);
+            // The app's own window, showing the test's page in place of the shell's tabs (their pages come from the host's services).
+            ((Window)((IApplication)app).CreateWindow(null)).Page = new Shell { Items = { Page } };
             return 0;
         });
     }
@@ -56,10 +63,5 @@ public sealed class UiHost
             catch (Exception e) { done.SetException(e); }
         });
         return done.Task.WaitAsync(TimeSpan.FromSeconds(5)).GetAwaiter().GetResult();
-    }
-
-    private sealed class ShellApp(Shell shell) : Application
-    {
-        protected override Window CreateWindow(IActivationState activationState) => new(shell);
     }
 }

@@ -1,0 +1,44 @@
+using Brimera.Objects.Kiosk;
+using Microsoft.Maui.Controls;
+using SelvoLio.Models;
+using SelvoLio.ViewModels;
+using SelvoLio.Views;
+using Xunit;
+
+namespace Brimera.Tests.App.Views;
+
+/// <summary>
+/// The kiosk's confirmation overlay, built from its XAML with App.xaml's converters: its buttons and its countdown
+/// follow its view-model.
+/// </summary>
+[Collection(DispatcherCollection.Name)]
+public class KioskConfirmationOverlayViewTests
+{
+    private readonly UiHost _Ui = UiHost.Current;
+
+    [Fact]
+    public async Task Buttons_AndCountdown_FollowTheViewModel()
+    {
+        var config = new KioskAppearanceConfig();
+        var results = new List<bool?>();
+        var (vm, view) = _Ui.Run(() =>
+        {
+            var model = new KioskCancelConfirmationOverlayViewModel(new KioskContext(), config, EConfirmationScenario.CancelOrder, results.Add, autoCloseSeconds: 3);
+            return (model, new KioskCancelConfirmationOverlayView { BindingContext = model });
+        });
+        string Countdown() => _Ui.Run(() => view.GetVisualTreeDescendants().OfType<Label>().First(l => l.IsVisible && l.Text?.StartsWith("Fermeture") == true).Text);
+        bool[] ButtonRowsShown() => _Ui.Run(() => view.GetVisualTreeDescendants().OfType<Grid>().Where(g => g.Children.Any(c => c is UIVButtonView)).Select(g => g.IsVisible).ToArray());
+
+        Assert.Equal("Fermeture dans 3 s", Countdown());
+        Assert.Equal(new[] { true, false }, ButtonRowsShown());
+
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(5));
+        while (Countdown() == "Fermeture dans 3 s")
+            await Task.Delay(100, cancel.Token);
+        Assert.Equal("Fermeture dans 2 s", Countdown());
+
+        _Ui.Run(() => vm.ScenarioConfig = config.Confirmation.GetConfig(EConfirmationScenario.Info));
+        Assert.Equal(new[] { false, true }, ButtonRowsShown());
+        Assert.Empty(results);
+    }
+}
