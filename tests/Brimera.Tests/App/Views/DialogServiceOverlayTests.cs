@@ -34,4 +34,24 @@ public class DialogServiceOverlayTests
         Assert.True(await answer.WaitAsync(TimeSpan.FromSeconds(5)));
         Assert.Empty(_Ui.Run(() => _Ui.Page.GetVisualTreeDescendants().OfType<MessageBoxOverlayView>().ToList()));
     }
+
+    [Fact]
+    public async Task NumberInput_KeysThenValidate_GivesTheTypedNumber()
+    {
+        Task<double?> answer = _Ui.Run(() => _Dialogs.AskNumberAsync("Couverts", "", "", false, false, false));
+
+        _Ui.Run(() =>
+        {
+            var buttons = _Ui.Page.GetVisualTreeDescendants().OfType<NumericOverlayView>().Single().GetVisualTreeDescendants().OfType<Button>().ToList();
+            foreach (var key in new[] { "1", "2", "Valider" })
+            {
+                var button = buttons.First(b => b.Text == key);
+                button.Command.Execute(button.CommandParameter);
+            }
+            return 0;
+        });
+
+        Assert.Equal(12d, await answer.WaitAsync(TimeSpan.FromSeconds(5)));
+        Assert.Empty(_Ui.Run(() => _Ui.Page.GetVisualTreeDescendants().OfType<NumericOverlayView>().ToList()));
+    }
 }
