@@ -7,6 +7,7 @@ using Xunit;
 namespace Brimera.Tests.Kviews;
 
 /// <summary>The on-screen keyboard overlay: what is typed in its field goes to the caller when OK is pressed.</summary>
+[Collection(Brimera.Tests.App.Views.DispatcherCollection.Name)]
 public class KeyboardOverlayViewTests
 {
     private sealed class InlineDispatcher : IDispatcher, IDispatcherProvider
