@@ -26,6 +26,7 @@ public sealed partial class Handlers
         ("ProductCategories", "ProductCategory"),
         ("ProductSubCategories", "ProductSubCategory"),
         ("Products", "Product"),
+        ("BusinessEntitySystemConfigurationStates", "SystemConfigurationState"),
     };
 
     private void MapCatalogue()
