@@ -26,7 +26,6 @@ public sealed partial class Handlers
         ("ProductCategories", "ProductCategory"),
         ("ProductSubCategories", "ProductSubCategory"),
         ("Products", "Product"),
-        ("BusinessEntitySystemConfigurationStates", "SystemConfigurationState"),
     };
 
     private void MapCatalogue()

@@ -109,8 +109,6 @@ public static class HostEssentials
                 if (typeof(T) == typeof(string))
                     return (T)(object)text;
                 try { return JsonSerializer.Deserialize<T>(text); }
-                // A text written by hand in the file (as the start's server address is) is the string itself.
-                catch (JsonException) when (typeof(T) == typeof(string)) { return (T)(object)text; }
                 catch (JsonException) { return defaultValue; }
             }
         }
