@@ -1,7 +1,7 @@
-using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
+using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
 using SelvoLio;
 using Xunit;
@@ -25,23 +25,31 @@ public sealed partial class AppFixture : IAsyncLifetime
     {
         _Server = Server.Create(new[] { "--ApiServer:Port=0", "--ApiServer:DataFolder=" + Path.Combine(_Folder, "api") });
         await _Server.StartAsync();
-        string appData = Directory.CreateDirectory(Path.Combine(_Folder, "app")).FullName;
-        File.WriteAllText(Path.Combine(appData, "preferences.json"), JsonSerializer.Serialize(
-            new Dictionary<string, Dictionary<string, string>> { [""] = new() { ["RenriLiaIp"] = Server.Address(_Server) } }));
-        Environment.SetEnvironmentVariable("MAUI_APP_DATA", appData);
+        Environment.SetEnvironmentVariable("MAUI_APP_DATA", Path.Combine(_Folder, "app"));
+        // Shell routes are process-wide, as if this process had started the app alone.
+        ClearRoutes();
         _Dispatcher = new HostDispatcher();
         DispatcherProvider.SetCurrent(_Dispatcher);
         HostEssentials.Install(_Dispatcher);
+        // The server-address setting (the app-data folder is the process's first one: another in-process host may have fixed it).
+        Microsoft.Maui.Storage.Preferences.Default.Set("RenriLiaIp", Server.Address(_Server));
+        // The till's address is process-wide too: another in-process host may have left its own (empty) one.
+        SelvoLio.TechnicalServices.PosRequestProvider.BaseApiUrl = "http://" + Server.Address(_Server) + "/MobApi/";
         Services = _Dispatcher.Invoke(() => MauiProgram.CreateMauiApp().Services);
         // As the host does next: the app itself, whose constructor points the till's requests at the server address.
         Run(s => s.GetRequiredService<IApplication>());
     }
+
+    private static void ClearRoutes() =>
+        typeof(Routing).GetMethod("Clear", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)!.Invoke(null, null);
 
     /// <summary>Runs the work on the app's UI thread, as the app's own code runs.</summary>
     public T Run<T>(Func<IServiceProvider, T> work) => _Dispatcher.Invoke(() => work(Services));
 
     public async Task DisposeAsync()
     {
+        ClearRoutes();
+        DispatcherProvider.SetCurrent(null);
         await _Server.DisposeAsync();
         try { Directory.Delete(_Folder, true); } catch (IOException) { }
     }
