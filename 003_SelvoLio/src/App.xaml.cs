@@ -161,9 +161,8 @@ namespace SelvoLio
 			_Logger = logger;
 			StartupTrace.Mark("App ctor : services DI resolus");
 
-			// Adresse du serveur de caisse, prise du reglage ; sans adresse (machine non appairée), cette machine.
-			var superSettings = serviceProvider.GetRequiredService<Brimera.Objects.Services.BusinessServices.ISuperSettingsService>();
-			SelvoLio.TechnicalServices.PosRequestProvider.BaseApiUrl = superSettings.GetRenriLiaEndPoint(string.IsNullOrEmpty(superSettings.RenriLiaIp) ? "127.0.0.1" : superSettings.RenriLiaIp);
+			// Adresse du serveur de caisse, prise du reglage.
+			SelvoLio.TechnicalServices.PosRequestProvider.BaseApiUrl = serviceProvider.GetRequiredService<Brimera.Objects.Services.BusinessServices.ISuperSettingsService>().RenriLiaEndpoint;
 			serviceProvider.GetService<Brimera.TechnicalServices.IPosRequestProvider>()?.RefreshConnection();
 
 			// Configuration de l'extension ResourceManager pour les énumérations

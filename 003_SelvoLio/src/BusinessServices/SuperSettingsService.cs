@@ -70,7 +70,8 @@ namespace SelvoLio.BusinessServices
             {
                 return $"http://{ip}/MobApi/";
             }
-            return $"http://{ip}:3081/MobApi/";
+            // No address yet (an unpaired till): this machine.
+            return $"http://{(string.IsNullOrEmpty(ip) ? "127.0.0.1" : ip)}:3081/MobApi/";
         }
 
         /// <summary>

@@ -200,7 +200,7 @@ public partial class CarreTabLoginDialogModel : BaseBusinessDialogViewModel
         // The token reset and the connection refreshes come after every value has been written, so
         // the providers rebuild their connections from the new settings rather than the old ones.
         ViewModelService.ApiRequestProvider.ResetToken();
-        SelvoLio.TechnicalServices.PosRequestProvider.BaseApiUrl = ((ISuperSettingsService)ViewModelService.SettingsService).GetRenriLiaEndPoint(string.IsNullOrEmpty(RenriLiaIp) ? "127.0.0.1" : RenriLiaIp);
+        SelvoLio.TechnicalServices.PosRequestProvider.BaseApiUrl = ((ISuperSettingsService)ViewModelService.SettingsService).RenriLiaEndpoint;
         ViewModelService.PosRequestProvider.RefreshConnection();
         ViewModelService.CloudRequestProvider.RefreshConnection();
         // The close is not awaited, so Callback may run before the dialog has finished closing.
