@@ -62,10 +62,15 @@ public class StockMovementsTests
         var search = board.Find(".pa-2 input");
         search.Input("cof");
         search.Blur();
-        board.WaitForAssertion(() => Assert.DoesNotContain("Tea", board.Markup));
+        // Tea is also absent while the list loads, and export is off until then.
+        board.WaitForAssertion(() =>
+        {
+            Assert.Contains("Coffee", board.Markup);
+            Assert.DoesNotContain("Tea", board.Markup);
+        });
         board.FindAll("button").First(button => button.TextContent.Contains("ExportCsv")).Click();
 
-        Assert.NotNull(delivery.Text);
+        board.WaitForAssertion(() => Assert.NotNull(delivery.Text));
         Assert.Contains("Coffee", delivery.Text);
         Assert.DoesNotContain("Tea", delivery.Text);
     }
