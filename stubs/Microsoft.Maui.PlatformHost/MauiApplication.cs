@@ -53,6 +53,9 @@ public abstract class MauiApplication : IPlatformApplication
             stopped.Set();
         };
         AppDomain.CurrentDomain.ProcessExit += (_, _) => stopped.Set();
+        // The web views' hosts take SIGTERM for themselves and stop only their servers: the process stops here too.
+        using var terminate = System.Runtime.InteropServices.PosixSignalRegistration.Create(
+            System.Runtime.InteropServices.PosixSignal.SIGTERM, _ => stopped.Set());
         stopped.Wait();
     }
 
