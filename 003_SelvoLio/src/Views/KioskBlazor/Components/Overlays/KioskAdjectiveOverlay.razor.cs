@@ -18,6 +18,6 @@ namespace SelvoLio.Views.KioskBlazor.Components.Overlays
       /// </summary>
       private string StepCounterText => Model.IsOnSummary
          ? KioskTranslation.Get("SummaryLabel")
-         : $"{KioskTranslation.Get("StepLabel")} {Model.CurrentIndex + 1}/{Model.Steps.Count}";
+         : KioskTranslation.Get("StepLabel", Model.CurrentIndex + 1, Model.Steps.Count);
    }
 }

@@ -30,13 +30,13 @@ public class KioskModifierOverlay : KioskOverlayComponentBase<KioskModifierFlow>
     bool IsTileMode => Config?.ItemLayoutModeOrDefault == EKioskItemLayoutMode.Tile;
 
     /// <summary>
-    /// The summary shows a single label. A step shows the label plus position, for example
-    /// "StepLabel 2/5" on the second of five steps.
+    /// The summary shows a single label. A step shows the label with its position, for example
+    /// "Étape 2/5" on the second of five steps.
     /// </summary>
     string StepCounterText
         => Model.IsOnSummary
             ? KioskTranslation.Get("SummaryLabel")
-            : $"{KioskTranslation.Get("StepLabel")} {Model.StepNumber}/{Model.StepCount}";
+            : KioskTranslation.Get("StepLabel", Model.StepNumber, Model.StepCount);
 
     /// <summary>
     /// With no configured text, the unavailable overlay is shown with an empty label.

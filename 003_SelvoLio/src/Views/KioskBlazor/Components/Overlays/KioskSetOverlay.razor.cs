@@ -43,9 +43,7 @@ namespace SelvoLio.Views.KioskBlazor.Components.Overlays
         {
             get
             {
-                var label = KioskTranslation.Get("StepLabel");
-
-                return Model.IsOnSummary ? KioskTranslation.Get("SummaryLabel") : $"{label} {Model.StepNumber}/{Model.DisplayStepCount}";
+                return Model.IsOnSummary ? KioskTranslation.Get("SummaryLabel") : KioskTranslation.Get("StepLabel", Model.StepNumber, Model.DisplayStepCount);
             }
         }
 
