@@ -13,8 +13,8 @@ namespace Brimera.Tests.App.Kiosk;
 
 /// <summary>
 /// The kiosk's order as a customer makes it, through the session its Blazor screens drive, in the app as its start
-/// builds it: the catalogue (an eat-in sales type, a burger whose side is a modifier) made through the back office's
-/// own services.
+/// builds it: the catalogue (an eat-in sales type, a burger whose side is a modifier, fries) made through the back
+/// office's own services.
 /// </summary>
 [Collection(AppCollection.Name)]
 public class KioskOrderTests(AppFixture app)
@@ -22,27 +22,20 @@ public class KioskOrderTests(AppFixture app)
     private static readonly TimeSpan S_Wait = TimeSpan.FromSeconds(20);
     /// <summary>The 10 % tax of the API stand-in's seed.</summary>
     private static readonly Guid SeededTaxId = Guid.Parse("6d3c1a52-0b7e-4f0c-9a51-1f2b6a0e0302");
+    private static readonly Guid SidesPageId = Guid.Parse("c0000000-0000-4000-8000-000000000001");
+    private static readonly Guid KeyboardId = Guid.Parse("c0000000-0000-4000-8000-000000000002");
 
     [Fact]
     public async Task EatIn_BurgerWithASide_IsTotalledInTheCart_AndPayAtTillIsRefusedOnAnUnlicensedMachine()
     {
-        await CatalogueAsync();
-        var session = app.Run(s =>
-        {
-            // What KioskBlazorView does when it is built and shown.
-            var host = s.GetRequiredService<KioskBlazorViewModel>();
-            host.Loaded();
-            host.OnAppearing();
-            return host.Session;
-        });
+        var (session, _) = await OpenKioskAsync();
 
         await app.Run(_ => session.StartOrderAsync()).WaitAsync(S_Wait);
         Assert.Equal(EKioskBlazorStep.OrderMode, session.Step);
         await app.Run(_ => session.SelectOrderModeAsync("SP")).WaitAsync(S_Wait);
         Assert.Equal(EKioskBlazorStep.Order, session.Step);
 
-        Task touch = app.Run(_ => session.TouchTileAsync(session.Tiles.Single(tile => tile.Name == "Burger")));
-        var flow = await OverlayAsync<KioskModifierFlow>(session);
+        var (touch, flow) = await TouchBurgerAsync(session);
         await app.Run(_ => flow.ItemClickAsync(flow.Steps.Single().Items.Single(item => item.Name == "Salade")));
         await app.Run(_ => flow.NextStepAsync());
         Assert.True(flow.IsOnSummary);
@@ -63,30 +56,106 @@ public class KioskOrderTests(AppFixture app)
         Assert.Equal(EKioskBlazorStep.PaymentMode, session.Step);
     }
 
-    /// <summary>An eat-in sales type, a burger (9.50) whose side is a modifier page of fries and salad (+0.50), on a keyboard page.</summary>
+    [Fact]
+    public async Task RequiredSide_KeepsTheFlowOnItsStep_AndCancellingLeavesTheCartEmpty()
+    {
+        var (session, _) = await OpenEatInOrderAsync();
+
+        var (touch, flow) = await TouchBurgerAsync(session);
+        await app.Run(_ => flow.NextStepAsync());
+        await app.Run(_ => flow.ValidAsync());
+        Assert.False(flow.IsOnSummary);
+        Assert.False(flow.IsCompleted);
+
+        app.Run(_ => { flow.Cancel(); return 0; });
+        await touch.WaitAsync(S_Wait);
+        Assert.True(session.IsCartEmpty);
+        Assert.Equal(0m, session.TotalDue);
+    }
+
+    [Fact]
+    public async Task PayAtTill_PostsTheOrderOpen_SoTheTillListsItAsActive()
+    {
+        var (session, host) = await OpenEatInOrderAsync();
+        await app.Run(_ => session.TouchTileAsync(session.Tiles.Single(tile => tile.Name == "Frites"))).WaitAsync(S_Wait);
+        var order = session.KioskContext.OpSalesOrder;
+
+        // What PayAtPosAsync runs once the machine's licence is valid.
+        var posted = new TaskCompletionSource<bool?>(TaskCreationOptions.RunContinuationsAsynchronously);
+        app.Run(_ => { new KioskPayAtPosSyncWorkflow(order, host).Run(result => posted.TrySetResult(result)); return 0; });
+        Assert.True(await posted.Task.WaitAsync(S_Wait));
+
+        var active = await app.Run(_ => host.ViewModelService.SalesOrderService.GetActiveSalesOrdersApiAsync()).WaitAsync(S_Wait);
+        var pending = Assert.Single(active.Data, it => it.SalesOrderId == order.SalesOrder.SalesOrderId);
+        Assert.Null(pending.ClosedDate);
+        Assert.Equal(3.00m, pending.TotalDue);
+    }
+
+    /// <summary>The kiosk's page built and shown (what KioskBlazorView does), on its welcome screen.</summary>
+    private async Task<(KioskBlazorSession Session, KioskBlazorViewModel Host)> OpenKioskAsync()
+    {
+        await CatalogueAsync();
+        var host = app.Run(s =>
+        {
+            var host = s.GetRequiredService<KioskBlazorViewModel>();
+            // Nobody signed in, as the kiosk runs (another test of the app may have left its till user).
+            host.ViewModelService.UserService.SetCurrentUser(null);
+            host.Loaded();
+            host.OnAppearing();
+            host.Session.ReturnToWelcome();
+            return host;
+        });
+        return (host.Session, host);
+    }
+
+    private async Task<(KioskBlazorSession Session, KioskBlazorViewModel Host)> OpenEatInOrderAsync()
+    {
+        var (session, host) = await OpenKioskAsync();
+        await app.Run(_ => session.StartOrderAsync()).WaitAsync(S_Wait);
+        await app.Run(_ => session.SelectOrderModeAsync("SP")).WaitAsync(S_Wait);
+        return (session, host);
+    }
+
+    /// <summary>Touches the burger's tile: the add waits on the modifier flow it opens.</summary>
+    private async Task<(Task Touch, KioskModifierFlow Flow)> TouchBurgerAsync(KioskBlazorSession session)
+    {
+        Task touch = app.Run(_ => session.TouchTileAsync(session.Tiles.Single(tile => tile.Name == "Burger")));
+        return (touch, await OverlayAsync<KioskModifierFlow>(session));
+    }
+
+    /// <summary>
+    /// An eat-in sales type; a burger (9.50) whose side is a modifier page of fries and salad (+0.50); the burger and
+    /// the fries (3.00) on a keyboard page. Saved once: the server keeps it for the next tests.
+    /// </summary>
     private Task CatalogueAsync() => app.Run(async s =>
     {
         var services = s.GetRequiredService<ViewModelService>();
         // The configuration from the server, as the app loads it at start.
         await services.ConfigDataStore.ReloadConfigObjectApiAsync();
+        if (services.SalesTypeService.GetSalesTypeByCode("SP") != null)
+            return;
         await services.SalesTypeService.SaveSalesTypeApiAsync(new SalesType { SalesTypeId = SalesType.SP_Id, Code = "SP", Name = "Sur place", IsOnSite = true, TaxId = SeededTaxId });
-        var sides = new ProductPage { ProductPageId = Guid.NewGuid(), Name = "Accompagnement", PageType = EProductPageType.ProductModifier };
-        var keyboard = new ProductPage { ProductPageId = Guid.NewGuid(), Name = "Burgers", PageType = EProductPageType.Standard, IsVisible = true };
-        var fries = new Product { ProductId = Guid.NewGuid(), Name = "Frites", UnitPrice = 3m, IsActive = true };
-        var salad = new Product { ProductId = Guid.NewGuid(), Name = "Salade", UnitPrice = 3.5m, SetUnitPrice = 0.5m, IsActive = true };
+        var fries = new Product { ProductId = Guid.Parse("c0000000-0000-4000-8000-000000000011"), Name = "Frites", UnitPrice = 3m, IsActive = true };
+        var salad = new Product { ProductId = Guid.Parse("c0000000-0000-4000-8000-000000000012"), Name = "Salade", UnitPrice = 3.5m, SetUnitPrice = 0.5m, IsActive = true };
         var burger = new Product
         {
-            ProductId = Guid.NewGuid(), Name = "Burger", UnitPrice = 9.5m, IsActive = true, IsModifierRequired = true,
-            ProductModifiers = [new ProductModifier { PageId = sides.ProductPageId, Title = "Accompagnement", GMinSelCount = 1, GMaxSelCount = 1, IMaxSelCount = 1 }],
+            ProductId = Guid.Parse("c0000000-0000-4000-8000-000000000013"), Name = "Burger", UnitPrice = 9.5m, IsActive = true, IsModifierRequired = true,
+            ProductModifiers = [new ProductModifier { PageId = SidesPageId, Title = "Accompagnement", GMinSelCount = 1, GMaxSelCount = 1, IMaxSelCount = 1 }],
         };
         foreach (var product in new[] { fries, salad, burger })
             await services.ProductService.SaveProductApiAsync(product);
-        await services.ProductPageService.SaveProductPageApiAsync(sides);
-        await services.ProductPageService.SaveProductPageApiAsync(keyboard);
-        await services.ProductItemService.SaveProductItemFromSetsApiAsync(new ProductItem { ProductItemId = Guid.NewGuid(), ProductPageId = sides.ProductPageId, ProductId = fries.ProductId });
-        await services.ProductItemService.SaveProductItemFromSetsApiAsync(new ProductItem { ProductItemId = Guid.NewGuid(), ProductPageId = sides.ProductPageId, ProductId = salad.ProductId, Column = 1 });
-        await services.ProductItemService.SaveProductItemFromKeyboardsApiAsync(new ProductItem { ProductItemId = Guid.NewGuid(), ProductPageId = keyboard.ProductPageId, ProductId = burger.ProductId });
+        await services.ProductPageService.SaveProductPageApiAsync(new ProductPage { ProductPageId = SidesPageId, Name = "Accompagnement", PageType = EProductPageType.ProductModifier });
+        await services.ProductPageService.SaveProductPageApiAsync(new ProductPage { ProductPageId = KeyboardId, Name = "Burgers", PageType = EProductPageType.Standard, IsVisible = true });
+        await services.ProductItemService.SaveProductItemFromSetsApiAsync(Button(SidesPageId, fries, 0, 21));
+        await services.ProductItemService.SaveProductItemFromSetsApiAsync(Button(SidesPageId, salad, 1, 22));
+        await services.ProductItemService.SaveProductItemFromKeyboardsApiAsync(Button(KeyboardId, burger, 0, 23));
+        await services.ProductItemService.SaveProductItemFromKeyboardsApiAsync(Button(KeyboardId, fries, 1, 24));
     });
+
+    private static ProductItem Button(Guid pageId, Product product, int column, int id) => new()
+    {
+        ProductItemId = Guid.Parse($"c0000000-0000-4000-8000-0000000000{id}"), ProductPageId = pageId, ProductId = product.ProductId, Column = column,
+    };
 
     /// <summary>Waits for the kiosk to show an overlay of that kind, as its overlay host would render it.</summary>
     private async Task<T> OverlayAsync<T>(KioskBlazorSession session) where T : KioskOverlayModel
