@@ -35,13 +35,7 @@ public class KioskOrderTests(AppFixture app)
         await app.Run(_ => session.SelectOrderModeAsync("SP")).WaitAsync(S_Wait);
         Assert.Equal(EKioskBlazorStep.Order, session.Step);
 
-        var (touch, flow) = await TouchBurgerAsync(session);
-        await app.Run(_ => flow.ItemClickAsync(flow.Steps.Single().Items.Single(item => item.Name == "Salade")));
-        await app.Run(_ => flow.NextStepAsync());
-        Assert.True(flow.IsOnSummary);
-        await app.Run(_ => flow.ValidAsync());
-        await touch.WaitAsync(S_Wait);
-
+        await AddBurgerWithSaladAsync(session);
         await app.Run(_ => session.OpenCartAsync()).WaitAsync(S_Wait);
         Assert.Equal(10.00m, session.TotalDue);
         Assert.Contains("Salade", session.CartLines.Single().ModifiersSummary);
@@ -71,6 +65,21 @@ public class KioskOrderTests(AppFixture app)
         await touch.WaitAsync(S_Wait);
         Assert.True(session.IsCartEmpty);
         Assert.Equal(0m, session.TotalDue);
+    }
+
+    [Fact]
+    public async Task EditingABurgerLine_KeepsTheSurchargeOfItsSide()
+    {
+        var (session, _) = await OpenEatInOrderAsync();
+        await AddBurgerWithSaladAsync(session);
+        await app.Run(_ => session.OpenCartAsync()).WaitAsync(S_Wait);
+
+        Task edit = app.Run(_ => session.EditLineAsync(session.CartLines.Single()));
+        var flow = await OverlayAsync<KioskModifierFlow>(session);
+        await app.Run(_ => flow.ValidAsync());
+        await edit.WaitAsync(S_Wait);
+
+        Assert.Equal(10.00m, session.TotalDue);
     }
 
     [Fact]
@@ -121,6 +130,16 @@ public class KioskOrderTests(AppFixture app)
     {
         Task touch = app.Run(_ => session.TouchTileAsync(session.Tiles.Single(tile => tile.Name == "Burger")));
         return (touch, await OverlayAsync<KioskModifierFlow>(session));
+    }
+
+    /// <summary>The burger with a salad (+0.50) as its side, chosen in the modifier flow and validated.</summary>
+    private async Task AddBurgerWithSaladAsync(KioskBlazorSession session)
+    {
+        var (touch, flow) = await TouchBurgerAsync(session);
+        await app.Run(_ => flow.ItemClickAsync(flow.Steps.Single().Items.Single(item => item.Name == "Salade")));
+        await app.Run(_ => flow.NextStepAsync());
+        await app.Run(_ => flow.ValidAsync());
+        await touch.WaitAsync(S_Wait);
     }
 
     /// <summary>

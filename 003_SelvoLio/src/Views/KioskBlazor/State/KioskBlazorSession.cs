@@ -333,7 +333,7 @@ public sealed class KioskBlazorSession
             }
             else
             {
-                // Produit à la carte : seuls les éléments positionnés dans un niveau de menu sont repris.
+                // Produit à la carte : seuls les éléments positionnés dans un niveau de menu sont repris, avec leur prix.
                 if (!itemInfo.HasSetElementDetailFlag && itemInfo.LevelInSet.HasValue)
                 {
                     addInfo.Details.Add(new AddSalesOrderDetailInfo
@@ -341,6 +341,7 @@ public sealed class KioskBlazorSession
                         ProductId = itemInfo.ProductId,
                         Qty = itemInfo.Qty,
                         LevelInSet = itemInfo.LevelInSet,
+                        UnitPrice = itemInfo.UnitPrice,
                         ForceNewSalesOrderDetail = true,
                         DetailType = 12288
                     });
