@@ -1,0 +1,48 @@
+using Brimera.Objects;
+using Brimera.Tests.App.Jobs;
+using Microsoft.Extensions.DependencyInjection;
+using SelvoLio.Models;
+using SelvoLio.ViewModels;
+using Xunit;
+
+namespace Brimera.Tests.App.Till;
+
+/// <summary>
+/// A sale at the till as the cashier makes it: a new order, two products touched on the keyboard the server's
+/// catalogue gives (the stand-in's seed: EXPRESSO 2.50 and THE 3.20, tax 10 %), then one more of the selected
+/// line with the line's own quantity command (the rail's AJOUTER; this build's line menu offers no quantity).
+/// </summary>
+[Collection(AppCollection.Name)]
+public class TillSaleTests(AppFixture app)
+{
+    [Fact]
+    public async Task TwoProductsFromTheKeyboard_AndOneMoreOfTheLine_GiveTheOrdersTotals()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        app.ShowTill();
+        var till = app.Run(s => s.GetRequiredService<PosOrderViewModel>());
+        await app.Run(_ => till.ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync()).WaitAsync(cancel.Token);
+        // A new sale, as the pending list's NOUVELLE opens it, and the till's page loaded.
+        app.Run(_ =>
+        {
+            var type = till.ViewModelService.SalesTypeService.GetDefaultSalesType();
+            var order = till.ViewModelService.SalesOrderService.NewSalesOrderOffline(type, null, 0, null, "T1");
+            till.PosContext = new PosContext { OpSalesOrder = new OpSalesOrder(order) { MergeMode = EMergeMode.Replace } };
+            till.Loaded();
+            return 0;
+        });
+        while (app.Run(_ => till.ProductItemModels.Count) < 2)
+            await Task.Delay(20, cancel.Token);
+
+        foreach (string name in new[] { "EXPRESSO", "THE" })
+            await app.Run(_ => till.ProductItemModelTouchCommand.ExecuteAsync(till.ProductItemModels.Single(it => it.Name == name))).WaitAsync(cancel.Token);
+        var line = app.Run(_ => till.CartDisplayItems.Select(it => it.PosSalesOrderDetail).Single(it => it.SalesOrderDetail.Name == "THE"));
+        await app.Run(_ => till.PlusCommand.ExecuteAsync(line)).WaitAsync(cancel.Token);
+
+        var sale = app.Run(_ => till.OpSalesOrder.SalesOrder);
+        Assert.Equal(2d, line.SalesOrderDetail.Qty);
+        Assert.Equal(8.90m, sale.TotalDue);
+        Assert.Equal(0.81m, Math.Round(sale.TaxAmount, 2));
+        Assert.Equal(0.1, Assert.Single(till.TaxLines).TaxRate);
+    }
+}
