@@ -15,14 +15,12 @@ namespace Brimera.Tests.App.Till;
 [Collection(AppCollection.Name)]
 public class TillSaleTests(AppFixture app)
 {
-    [Fact]
-    public async Task TwoProductsFromTheKeyboard_AndOneMoreOfTheLine_GiveTheOrdersTotals()
+    /// <summary>The till with the server's catalogue, a new sale (as the pending list's NOUVELLE opens it) and its keyboard loaded.</summary>
+    private async Task<PosOrderViewModel> OpenSaleAsync(CancellationToken cancel)
     {
-        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
         app.ShowTill();
         var till = app.Run(s => s.GetRequiredService<PosOrderViewModel>());
-        await app.Run(_ => till.ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync()).WaitAsync(cancel.Token);
-        // A new sale, as the pending list's NOUVELLE opens it, and the till's page loaded.
+        await app.Run(_ => till.ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync()).WaitAsync(cancel);
         app.Run(_ =>
         {
             var type = till.ViewModelService.SalesTypeService.GetDefaultSalesType();
@@ -32,8 +30,15 @@ public class TillSaleTests(AppFixture app)
             return 0;
         });
         while (app.Run(_ => till.ProductItemModels.Count) < 2)
-            await Task.Delay(20, cancel.Token);
+            await Task.Delay(20, cancel);
+        return till;
+    }
 
+    [Fact]
+    public async Task TwoProductsFromTheKeyboard_AndOneMoreOfTheLine_GiveTheOrdersTotals()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        var till = await OpenSaleAsync(cancel.Token);
         foreach (string name in new[] { "EXPRESSO", "THE" })
             await app.Run(_ => till.ProductItemModelTouchCommand.ExecuteAsync(till.ProductItemModels.Single(it => it.Name == name))).WaitAsync(cancel.Token);
         var line = app.Run(_ => till.CartDisplayItems.Select(it => it.PosSalesOrderDetail).Single(it => it.SalesOrderDetail.Name == "THE"));
@@ -44,5 +49,27 @@ public class TillSaleTests(AppFixture app)
         Assert.Equal(8.90m, sale.TotalDue);
         Assert.Equal(0.81m, Math.Round(sale.TaxAmount, 2));
         Assert.Equal(0.1, Assert.Single(till.TaxLines).TaxRate);
+    }
+
+    [Fact]
+    public async Task TenPercentOffALine_TypedOnTheKeypad_LowersTheOrdersDue()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        var till = await OpenSaleAsync(cancel.Token);
+        app.Run(_ =>
+        {
+            till.ViewModelService.UserService.SetCurrentUser(till.ViewModelService.ConfigDataStore.GetConfigObject().Users.Single(it => it.Login == "admin"));
+            return 0;
+        });
+        foreach (string name in new[] { "EXPRESSO", "THE" })
+            await app.Run(_ => till.ProductItemModelTouchCommand.ExecuteAsync(till.ProductItemModels.Single(it => it.Name == name))).WaitAsync(cancel.Token);
+        var line = app.Run(_ => till.CartDisplayItems.Select(it => it.PosSalesOrderDetail).Single(it => it.SalesOrderDetail.Name == "THE"));
+
+        app.Run(_ => till.Value = "10");
+        await app.Run(_ => till.DiscountCommand.ExecuteAsync(line)).WaitAsync(cancel.Token);
+
+        var sale = app.Run(_ => till.OpSalesOrder.SalesOrder);
+        Assert.Equal(-0.32m, line.SalesOrderDetail.DiscountValue);
+        Assert.Equal(5.38m, sale.TotalDue);
     }
 }
