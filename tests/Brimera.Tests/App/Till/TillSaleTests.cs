@@ -15,7 +15,7 @@ namespace Brimera.Tests.App.Till;
 [Collection(AppCollection.Name)]
 public class TillSaleTests(AppFixture app)
 {
-    /// <summary>The till with the server's catalogue, a new sale (as the pending list's NOUVELLE opens it) and its keyboard loaded.</summary>
+    /// <summary>The till with the server's catalogue and administrator, a new sale (as the pending list's NOUVELLE opens it) and its keyboard loaded.</summary>
     private async Task<PosOrderViewModel> OpenSaleAsync(CancellationToken cancel)
     {
         app.ShowTill();
@@ -23,6 +23,8 @@ public class TillSaleTests(AppFixture app)
         await app.Run(_ => till.ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync()).WaitAsync(cancel);
         app.Run(_ =>
         {
+            // The server's administrator at the till (another test may have left a user of its own).
+            till.ViewModelService.UserService.SetCurrentUser(till.ViewModelService.ConfigDataStore.GetConfigObject().Users.Single(it => it.Login == "admin"));
             var type = till.ViewModelService.SalesTypeService.GetDefaultSalesType();
             var order = till.ViewModelService.SalesOrderService.NewSalesOrderOffline(type, null, 0, null, "T1");
             till.PosContext = new PosContext { OpSalesOrder = new OpSalesOrder(order) { MergeMode = EMergeMode.Replace } };
@@ -56,11 +58,6 @@ public class TillSaleTests(AppFixture app)
     {
         using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
         var till = await OpenSaleAsync(cancel.Token);
-        app.Run(_ =>
-        {
-            till.ViewModelService.UserService.SetCurrentUser(till.ViewModelService.ConfigDataStore.GetConfigObject().Users.Single(it => it.Login == "admin"));
-            return 0;
-        });
         foreach (string name in new[] { "EXPRESSO", "THE" })
             await app.Run(_ => till.ProductItemModelTouchCommand.ExecuteAsync(till.ProductItemModels.Single(it => it.Name == name))).WaitAsync(cancel.Token);
         var line = app.Run(_ => till.CartDisplayItems.Select(it => it.PosSalesOrderDetail).Single(it => it.SalesOrderDetail.Name == "THE"));
