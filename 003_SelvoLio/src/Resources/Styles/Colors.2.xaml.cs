@@ -203,6 +203,11 @@ namespace SelvoLio.Resources.Styles
             Add("Blue", Color.FromArgb("#2563EB"));
             Add("Purple", Color.FromArgb("#7E22CE"));
             Add("ConfirmButtonText", Color.FromArgb("#FFFFFF"));
+            // The surface and text colours the product import page names: the card strokes and texts of the other styles.
+            Add("SurfaceBorderLight", this["Gray200"]);
+            Add("SurfaceBorderDark", this["Gray700"]);
+            Add("TextPrimaryLight", this["Gray900"]);
+            Add("TabIconActiveLight", this["Primary"]);
         }
     }
 }

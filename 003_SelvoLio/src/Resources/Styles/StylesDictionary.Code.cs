@@ -73,6 +73,11 @@ public partial class StylesDictionary
         Add("SelectableGrid", gr.juy());
         Add("SelectableBorder", CreateSelectableBorderStyle());
         Add("EntryFieldStyle", gr.CreateEntryStyle());
+        Add("IsReadOnlyEntryFieldStyle", CreateReadOnlyEntryStyle());
+        Add("EntryKeywordFilterStyle", CreateKeywordEntryStyle());
+        Add("LabelRequiredFieldStyle", new Style(typeof(Label)) { BasedOn = (Style)this["LabelFieldStyle"] });
+        Add("BackSpaceButtonStyle", (Style)gr.jtl());
+        Add("CardBorder", CreateCardBorderStyle());
 
         // The borderless entry and editor take the field look (the entry on EntryFieldStyle).
         Add((Style)gr.jvq());
