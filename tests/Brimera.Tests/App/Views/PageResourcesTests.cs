@@ -1,0 +1,59 @@
+using System.Reflection;
+using Brimera.Tests.Wire;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Dispatching;
+using SelvoLio;
+using Xunit;
+
+namespace Brimera.Tests.App.Views;
+
+/// <summary>
+/// Every page of the Shell routes MauiProgram registers, made as navigation makes it, finds the styles, colours and
+/// converters it names among the app's resources (App.xaml and the dictionaries App merges). Faults of other kinds
+/// (a view-model that needs the server's configuration first…) are not this test's.
+/// </summary>
+[Collection(nameof(ShellRoutesTests))]
+public class PageResourcesTests
+{
+    [Fact]
+    public void EveryRoutePage_FindsTheResourcesItNames()
+    {
+        Environment.SetEnvironmentVariable("MAUI_APP_DATA", Directory.CreateTempSubdirectory("page-resources-").FullName);
+        var dispatcher = new HostDispatcher();
+        DispatcherProvider.SetCurrent(dispatcher);
+        try
+        {
+            HostEssentials.Install(dispatcher);
+            var missing = dispatcher.Invoke(() =>
+            {
+                var services = MauiProgram.CreateMauiApp().Services;
+                services.GetRequiredService<IApplication>();
+                var routes = (IDictionary<string, RouteFactory>)typeof(Routing).GetField("s_routes", BindingFlags.Static | BindingFlags.NonPublic)!.GetValue(null)!;
+                Assert.Contains("ProductMenuImportView", routes.Keys);
+                return routes.Keys.Select(route => route + ": " + MissingResource(() => Routing.GetOrCreateContent(route, services)))
+                    .Where(line => !line.EndsWith(": ")).ToList();
+            });
+
+            Assert.Empty(missing);
+        }
+        finally
+        {
+            DispatcherProvider.SetCurrent(null);
+        }
+    }
+
+    /// <summary>The message of a missing-resource fault on making the page, if any.</summary>
+    private static string MissingResource(Action make)
+    {
+        try { make(); }
+        catch (Exception e)
+        {
+            for (var x = e; x != null; x = x.InnerException)
+                if (x is KeyNotFoundException or Microsoft.Maui.Controls.Xaml.XamlParseException && x.Message.Contains("esource"))
+                    return x.Message;
+        }
+        return "";
+    }
+}
