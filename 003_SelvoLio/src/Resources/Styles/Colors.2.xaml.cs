@@ -208,6 +208,9 @@ namespace SelvoLio.Resources.Styles
             Add("SurfaceBorderDark", this["Gray700"]);
             Add("TextPrimaryLight", this["Gray900"]);
             Add("TabIconActiveLight", this["Primary"]);
+            // The kiosk's set overlay: its title colour and text on its buttons.
+            Add("BrimeraBlue", this["Blue"]);
+            Add("WhiteText", this["White"]);
         }
     }
 }

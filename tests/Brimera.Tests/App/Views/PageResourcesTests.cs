@@ -23,6 +23,9 @@ public class PageResourcesTests
         Environment.SetEnvironmentVariable("MAUI_APP_DATA", Directory.CreateTempSubdirectory("page-resources-").FullName);
         var dispatcher = new HostDispatcher();
         DispatcherProvider.SetCurrent(dispatcher);
+        // Routes are process-wide: this app's registrations, none left from another in-process app.
+        var clearRoutes = typeof(Routing).GetMethod("Clear", BindingFlags.Static | BindingFlags.NonPublic)!;
+        clearRoutes.Invoke(null, null);
         try
         {
             HostEssentials.Install(dispatcher);
@@ -40,6 +43,7 @@ public class PageResourcesTests
         }
         finally
         {
+            clearRoutes.Invoke(null, null);
             DispatcherProvider.SetCurrent(null);
         }
     }
