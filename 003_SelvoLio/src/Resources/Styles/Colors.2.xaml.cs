@@ -211,6 +211,8 @@ namespace SelvoLio.Resources.Styles
             // The kiosk's set overlay: its title colour and text on its buttons.
             Add("BrimeraBlue", this["Blue"]);
             Add("WhiteText", this["White"]);
+            // The choice overlay's selected choice.
+            Add("Success", this["SuccessGreen"]);
         }
     }
 }
