@@ -78,6 +78,8 @@ public partial class StylesDictionary
         Add("LabelRequiredFieldStyle", new Style(typeof(Label)) { BasedOn = (Style)this["LabelFieldStyle"] });
         Add("BackSpaceButtonStyle", (Style)gr.jtl());
         Add("CardBorder", CreateCardBorderStyle());
+        Add("ActionButtonStyle", new ButtonStyleFactory().CreateSideButtonStyle());
+        Add("ActionButtonStyleWithIcon", new Style(typeof(Button)) { BasedOn = (Style)this["ActionButtonStyle"] });
 
         // The borderless entry and editor take the field look (the entry on EntryFieldStyle).
         Add((Style)gr.jvq());
