@@ -203,6 +203,16 @@ namespace SelvoLio.Resources.Styles
             Add("Blue", Color.FromArgb("#2563EB"));
             Add("Purple", Color.FromArgb("#7E22CE"));
             Add("ConfirmButtonText", Color.FromArgb("#FFFFFF"));
+            // The surface and text colours the product import page names: the card strokes and texts of the other styles.
+            Add("SurfaceBorderLight", this["Gray200"]);
+            Add("SurfaceBorderDark", this["Gray700"]);
+            Add("TextPrimaryLight", this["Gray900"]);
+            Add("TabIconActiveLight", this["Primary"]);
+            // The kiosk's set overlay: its title colour and text on its buttons.
+            Add("BrimeraBlue", this["Blue"]);
+            Add("WhiteText", this["White"]);
+            // The choice overlay's selected choice.
+            Add("Success", this["SuccessGreen"]);
         }
     }
 }
