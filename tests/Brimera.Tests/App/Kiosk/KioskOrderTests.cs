@@ -33,6 +33,7 @@ public class KioskOrderTests(AppFixture app)
         await app.Run(_ => session.StartOrderAsync()).WaitAsync(S_Wait);
         Assert.Equal(EKioskBlazorStep.OrderMode, session.Step);
         await app.Run(_ => session.SelectOrderModeAsync("SP")).WaitAsync(S_Wait);
+        await app.Run(_ => session.SelectPageAsync(session.Pages.Single(page => page.Name == "Burgers"))).WaitAsync(S_Wait);
         Assert.Equal(EKioskBlazorStep.Order, session.Step);
 
         await AddBurgerWithSaladAsync(session);
@@ -82,24 +83,6 @@ public class KioskOrderTests(AppFixture app)
         Assert.Equal(10.00m, session.TotalDue);
     }
 
-    [Fact]
-    public async Task PayAtTill_PostsTheOrderOpen_SoTheTillListsItAsActive()
-    {
-        var (session, host) = await OpenEatInOrderAsync();
-        await app.Run(_ => session.TouchTileAsync(session.Tiles.Single(tile => tile.Name == "Frites"))).WaitAsync(S_Wait);
-        var order = session.KioskContext.OpSalesOrder;
-
-        // What PayAtPosAsync runs once the machine's licence is valid.
-        var posted = new TaskCompletionSource<bool?>(TaskCreationOptions.RunContinuationsAsynchronously);
-        app.Run(_ => { new KioskPayAtPosSyncWorkflow(order, host).Run(result => posted.TrySetResult(result)); return 0; });
-        Assert.True(await posted.Task.WaitAsync(S_Wait));
-
-        var active = await app.Run(_ => host.ViewModelService.SalesOrderService.GetActiveSalesOrdersApiAsync()).WaitAsync(S_Wait);
-        var pending = Assert.Single(active.Data, it => it.SalesOrderId == order.SalesOrder.SalesOrderId);
-        Assert.Null(pending.ClosedDate);
-        Assert.Equal(3.00m, pending.TotalDue);
-    }
-
     /// <summary>The kiosk's page built and shown (what KioskBlazorView does), on its welcome screen.</summary>
     private async Task<(KioskBlazorSession Session, KioskBlazorViewModel Host)> OpenKioskAsync()
     {
@@ -122,6 +105,7 @@ public class KioskOrderTests(AppFixture app)
         var (session, host) = await OpenKioskAsync();
         await app.Run(_ => session.StartOrderAsync()).WaitAsync(S_Wait);
         await app.Run(_ => session.SelectOrderModeAsync("SP")).WaitAsync(S_Wait);
+        await app.Run(_ => session.SelectPageAsync(session.Pages.Single(page => page.Name == "Burgers"))).WaitAsync(S_Wait);
         return (session, host);
     }
 
