@@ -35,6 +35,9 @@ public static class BlazorWebViewServer
 
     internal static BlazorWebView Find(string key) => Views.TryGetValue(key, out var view) ? view : null;
 
+    /// <summary>A browser opened the view's address: the view is now the one on screen.</summary>
+    public static event Action<BlazorWebView> Opened;
+
     /// <summary>Serves the view on 127.0.0.1, on a free port, and returns its address.</summary>
     public static async Task<string> ServeAsync(BlazorWebView view, IServiceProvider appServices)
     {
@@ -127,6 +130,12 @@ public static class BlazorWebViewServer
     {
         [Parameter] public string View { get; set; }
         [Parameter] public int Index { get; set; }
+
+        protected override void OnInitialized()
+        {
+            if (Index == 0 && Find(View) is { } view)
+                Opened?.Invoke(view);
+        }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {

@@ -1,7 +1,7 @@
 // Stand-in for MAUI's platform host, Microsoft.Maui.MauiApplication, which exists only in the
 // platform builds of MAUI (no workload here). Run gives MAUI a UI thread and the Essentials the app
 // uses, builds the app through CreateMauiApp, makes it the current platform application, creates
-// its window and the shell's pages, starts the app, activates the window and makes each page appear, serves the web views
+// its window and the shell's pages, starts the app, activates the window and makes its first page appear (another when a browser opens its address), serves the web views
 // they hold on 127.0.0.1 (printing each address), and blocks until the process is asked to stop.
 using Microsoft.AspNetCore.Components.WebView.Maui;
 using Microsoft.Extensions.DependencyInjection;
@@ -35,15 +35,27 @@ public abstract class MauiApplication : IPlatformApplication
             // As a platform does once the window is on screen: the app starts (OnStart) and the window is activated.
             window?.Created();
             window?.Activated();
-            // Each page is shown at its own address at once, so each appears, as a platform makes the page it shows appear.
-            foreach (var page in pages)
-                SendAppearing.Invoke(page, null);
+            // As a platform shows one page at a time: the first page appears now, another when a browser opens its address.
+            if (pages.Count > 0)
+                SendAppearing.Invoke(pages[0], null);
             return pages;
+        });
+        var shown = pages.FirstOrDefault();
+        var pageOf = new Dictionary<BlazorWebView, Page>();
+        BlazorWebViewServer.Opened += view => dispatcher.Dispatch(() =>
+        {
+            if (!pageOf.TryGetValue(view, out var page) || page == shown)
+                return;
+            SendDisappearing.Invoke(shown, null);
+            SendAppearing.Invoke(shown = page, null);
         });
         foreach (var page in pages)
         {
             foreach (var view in WebViews(page))
+            {
+                pageOf[view] = page;
                 Console.WriteLine($"{page.GetType().Name}: {BlazorWebViewServer.ServeAsync(view, Services).GetAwaiter().GetResult()}");
+            }
         }
 
         var stopped = new ManualResetEventSlim();
@@ -61,6 +73,9 @@ public abstract class MauiApplication : IPlatformApplication
 
     static readonly System.Reflection.MethodInfo SendAppearing =
         typeof(Page).GetMethod("SendAppearing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, Type.EmptyTypes)!;
+
+    static readonly System.Reflection.MethodInfo SendDisappearing =
+        typeof(Page).GetMethod("SendDisappearing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, Type.EmptyTypes)!;
 
     /// <summary>The window's page; for a shell, the page of each of its contents.</summary>
     static IEnumerable<Page> ShownPages(Window window)
