@@ -18,6 +18,10 @@ public class BoolToIntConverter : BoolToValueConverter<int>
 {
 }
 
+public class BoolToLayoutOptionsConverter : BoolToValueConverter<LayoutOptions>
+{
+}
+
 /// <summary>
 /// Maps an int to a bool through the shared generic base.
 /// </summary>

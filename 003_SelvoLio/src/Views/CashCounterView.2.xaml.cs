@@ -7,6 +7,7 @@ public partial class CashCounterView : ContentPage
 {
     public CashCounterView(CashCounterViewModel vm)
     {
+        InitializeComponent();
         BindingContext = vm;
     }
 

@@ -6,8 +6,8 @@ public partial class ColorSelectDialog : ContentPage
 {
     public ColorSelectDialog()
     {
-        // This must run first: the Resources lookups below read colour and size keys that are only
-        // loaded here, and a missing key or a wrong value type throws from the constructor.
+        // The colour and size keys below are the app's (App.xaml); a missing key or a wrong value
+        // type throws from the constructor.
         InitializeComponent();
 
         // These styles are added after InitializeComponent, so any StaticResource lookup of
@@ -21,8 +21,8 @@ public partial class ColorSelectDialog : ContentPage
                     {
                         Property = VisualElement.BackgroundColorProperty,
                         Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-                            Light = (Color)Resources["Gray100"],
-                            Dark = (Color)Resources["Gray600"],
+                            Light = (Color)Application.Current.Resources["Gray100"],
+                            Dark = (Color)Application.Current.Resources["Gray600"],
                         })
                     },
                     new Setter
@@ -73,8 +73,8 @@ public partial class ColorSelectDialog : ContentPage
                                                 // enabled one there.
                                                 Property = VisualElement.BackgroundColorProperty,
                                                 Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-                                                    Light = (Color)Resources["Gray200"],
-                                                    Dark = (Color)Resources["Gray600"],
+                                                    Light = (Color)Application.Current.Resources["Gray200"],
+                                                    Dark = (Color)Application.Current.Resources["Gray600"],
                                                 })
                                             }
                                         }
@@ -90,8 +90,8 @@ public partial class ColorSelectDialog : ContentPage
                                                 // the same in light and dark.
                                                 Property = VisualElement.BackgroundColorProperty,
                                                 Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-                                                    Light = (Color)Resources["Ripple"],
-                                                    Dark = (Color)Resources["Ripple"],
+                                                    Light = (Color)Application.Current.Resources["Ripple"],
+                                                    Dark = (Color)Application.Current.Resources["Ripple"],
                                                 })
                                             }
                                         }
@@ -118,14 +118,14 @@ public partial class ColorSelectDialog : ContentPage
                     new Setter
                     {
                         Property = Label.FontSizeProperty,
-                        Value = (double)Resources["FontSizeSmall"],
+                        Value = (double)Application.Current.Resources["FontSizeSmall"],
                     },
                     new Setter
                     {
                         Property = Label.TextColorProperty,
                         Value = AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-                            Light = (Color)Resources["Gray500"],
-                            Dark = (Color)Resources["Gray300"],
+                            Light = (Color)Application.Current.Resources["Gray500"],
+                            Dark = (Color)Application.Current.Resources["Gray300"],
                         })
                     },
                 }

@@ -230,8 +230,8 @@ public partial class TextItemsOverlayView : ContentView
 
 	/// <summary>
 	/// Keyed entries are looked up by name in InitializeComponent. Entries added without a key
-	/// become implicit styles for every Label, Grid, Border, Button and ActivityIndicator in this
-	/// view that sets no explicit Style.
+	/// become implicit styles for every Label, Grid, Border and Button in this view that sets no
+	/// explicit Style (the constructor adds the ActivityIndicator's).
 	/// </summary>
 	private static ResourceDictionary CreateResources()
 	{
@@ -388,10 +388,6 @@ public partial class TextItemsOverlayView : ContentView
 				ThemeSetter(Button.TextColorProperty, gray950, gray200),
 				ThemeSetter(VisualElement.BackgroundColorProperty, ripple, ripple))));
 		resources.Add(buttonStyle);
-
-		var activityIndicatorStyle = new Style(typeof(ActivityIndicator));
-		activityIndicatorStyle.Setters.Add(ThemeSetter(ActivityIndicator.ColorProperty, primary, white));
-		resources.Add(activityIndicatorStyle);
 
 		return resources;
 	}

@@ -82,7 +82,7 @@ namespace SelvoLio.Views
         nameof(FontSize),
         typeof(double),
         typeof(UINumericEntryView),
-        defaultValue: (double)Microsoft.Maui.Controls.Application.Current.Resources["FontSizeNormalValue"],
+        defaultValue: (double)Microsoft.Maui.Controls.Application.Current.Resources["FontSizeNormal"],
         propertyChanged: OnFontSizeChanged);
         public double FontSize
         {
@@ -199,8 +199,8 @@ namespace SelvoLio.Views
                 // Both keys are looked up in application resources on every change and must hold
                 // doubles, or the cast throws.
                 view.NumericEntry.FontSize = (bool)newValue ?
-                    (double)Microsoft.Maui.Controls.Application.Current.Resources["FontSizeSmallValue"] :
-                    (double)Microsoft.Maui.Controls.Application.Current.Resources["FontSizeMediumValue"];
+                    (double)Microsoft.Maui.Controls.Application.Current.Resources["FontSizeSmall"] :
+                    (double)Microsoft.Maui.Controls.Application.Current.Resources["FontSizeMedium"];
             }
         }
 
