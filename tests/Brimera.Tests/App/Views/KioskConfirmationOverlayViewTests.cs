@@ -9,7 +9,7 @@ namespace Brimera.Tests.App.Views;
 
 /// <summary>
 /// The kiosk's confirmation overlay, built from its XAML with App.xaml's converters: its buttons and its countdown
-/// follow its view-model.
+/// follow its view-model, and its buttons answer through it.
 /// </summary>
 [Collection(DispatcherCollection.Name)]
 public class KioskConfirmationOverlayViewTests
@@ -40,5 +40,11 @@ public class KioskConfirmationOverlayViewTests
         _Ui.Run(() => vm.ScenarioConfig = config.Confirmation.GetConfig(EConfirmationScenario.Info));
         Assert.Equal(new[] { false, true }, ButtonRowsShown());
         Assert.Empty(results);
+
+        // The shown button carries its scenario's text, and a tap on it answers through the view-model.
+        var ok = _Ui.Run(() => view.GetVisualTreeDescendants().OfType<Grid>().Single(g => g.IsVisible && g.Children.Any(c => c is UIVButtonView)).Children.OfType<UIVButtonView>().Single());
+        Assert.Equal(vm.ScenarioConfig.PrimaryButton.Text.Text, _Ui.Run(() => ok.GetVisualTreeDescendants().OfType<Label>().Single().Text));
+        _Ui.Run(() => { ok.GetVisualTreeDescendants().OfType<Border>().First().GestureRecognizers.OfType<TapGestureRecognizer>().Single().Command.Execute(null); return 0; });
+        Assert.Equal(new bool?[] { true }, results);
     }
 }
