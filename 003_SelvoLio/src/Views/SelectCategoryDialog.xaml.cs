@@ -7,6 +7,11 @@ namespace SelvoLio.Views;
 
 public partial class SelectCategoryDialog : ContentPage
 {
+	public SelectCategoryDialog()
+	{
+		InitializeComponent();
+	}
+
 	/// <summary>
 	/// Each read of this property builds a new template.
 	/// </summary>
