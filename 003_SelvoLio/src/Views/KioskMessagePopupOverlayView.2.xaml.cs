@@ -27,8 +27,8 @@ namespace SelvoLio.Views
 
             var stringToColorConverter = FindResource("StringToColorConverter") as IValueConverter;
             var textAlignmentConverter = FindResource("ETextAlignmentToTextAlignmentConverter") as IValueConverter;
-            var horizontalAlignmentConverter = FindResource("EHorizontalAlignmentToTextAlignmentConverter") as IValueConverter;
-            var verticalAlignmentConverter = FindResource("EVerticalAlignmentToTextAlignmentConverter") as IValueConverter;
+            var horizontalAlignmentConverter = FindResource("EHorizontalAlignmentToLayoutOptionsConverter") as IValueConverter;
+            var verticalAlignmentConverter = FindResource("EVerticalAlignmentToLayoutOptionsConverter") as IValueConverter;
 
             // Root layout: header, scrollable message area, button bar
             var rootGrid = new Grid

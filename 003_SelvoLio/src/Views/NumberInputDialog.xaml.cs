@@ -35,7 +35,7 @@ public partial class NumberInputDialog : ContentPage
             Style = GetResource("FormBorderStyle") as Style
         };
         formBorder.SetBinding(BackgroundColorProperty, new Binding("ColorPalette.Surface", BindingMode.OneTime));
-        formBorder.SetBinding(Border.StrokeProperty, new Binding("ColorPalette.Primary", BindingMode.OneTime));
+        formBorder.SetBinding(Border.StrokeProperty, new Binding("ColorPalette.Primary", BindingMode.OneTime, GetResource("StringToBrushConverter") as IValueConverter));
         formBorder.SetBinding(View.VerticalOptionsProperty, new Binding("VerticalOptions"));
 
         var contentGrid = new Grid
@@ -116,7 +116,7 @@ public partial class NumberInputDialog : ContentPage
         };
         Grid.SetRow(valueBorder, 2);
         valueBorder.SetBinding(BackgroundColorProperty, new Binding("ColorPalette.Background", BindingMode.OneTime));
-        valueBorder.SetBinding(Border.StrokeProperty, new Binding("ColorPalette.Primary", BindingMode.OneTime));
+        valueBorder.SetBinding(Border.StrokeProperty, new Binding("ColorPalette.Primary", BindingMode.OneTime, GetResource("StringToBrushConverter") as IValueConverter));
 
         var valueGrid = new Grid();
         var valueLabel = new Label

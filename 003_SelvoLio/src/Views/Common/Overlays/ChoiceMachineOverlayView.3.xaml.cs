@@ -33,7 +33,7 @@ public partial class ChoiceMachineOverlayView : ContentView
         };
         // Shown only when HasItems is false, which holds the retry button for an empty list.
         emptyStateBorder.SetBinding(IsVisibleProperty, new Binding("HasItems", converter: new InvertedBoolConverter()));
-        emptyStateBorder.SetBinding(Border.StrokeProperty, new Binding("ColorPalette.Outline", BindingMode.OneWay));
+        emptyStateBorder.SetBinding(Border.StrokeProperty, new Binding("ColorPalette.Outline", BindingMode.OneWay, new SelvoLio.Converters.StringToBrushConverter()));
 
         var emptyStateTitleLabel = new Label
         {
