@@ -33,9 +33,10 @@ public static class TextSizeManager
         if (wanted <= label.Width)
             return;
         var scale = label.Width / wanted;
-        label.FontSize *= scale;
+        if (label.FontSize > 0)
+            label.FontSize *= scale;
         if (label.FormattedText != null)
-            foreach (var span in label.FormattedText.Spans)
+            foreach (var span in label.FormattedText.Spans.Where(s => s.FontSize > 0))
                 span.FontSize *= scale;
     }
 }
