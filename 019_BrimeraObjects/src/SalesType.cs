@@ -35,8 +35,10 @@ namespace Brimera.Objects
 
         public PriceTypeMode PriceTypeMode => PriceTypeMode.GetById(PriceType);
         [DataMember] public ELevelMode LevelMode { get; set; }
+        public Brimera.Objects.LevelMode LevelModeObject => Brimera.Objects.LevelMode.GetById(LevelMode);
         /// <summary>GuestCountBehaviour.Id: how the order's guest count is taken.</summary>
         [DataMember] public int GuestCountBehaviour { get; set; }
+        public Brimera.Objects.GuestCountBehaviour GuestCountBehaviourObject => Brimera.Objects.GuestCountBehaviour.GetById(GuestCountBehaviour);
         /// <summary>Print profile of the orders of this type.</summary>
         [DataMember] public string ProfilId { get; set; }
         /// <summary>SalesTypeMode.Id among the modes of the type's code: what DIR opens as, or whether SP and TER also sell as LIM.</summary>
