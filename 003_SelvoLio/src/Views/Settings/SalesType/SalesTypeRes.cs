@@ -230,15 +230,6 @@ namespace SelvoLio.Views.Settings.SalesType {
         }
         
         /// <summary>
-        ///   The title of the sales-type settings page; the .resx gives it no value, so it reads as empty.
-        /// </summary>
-        internal static string SalesTypeSetting {
-            get {
-                return ResourceManager.GetString("SalesTypeSetting", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Recherche une chaîne localisée semblable à Ventes simultanées.
         /// </summary>
         internal static string SimultaneousSales {
