@@ -31,9 +31,29 @@ public static class HostEssentials
         Set(typeof(AppInfo), "SetCurrent", new HostAppInfo());
         Set(typeof(Connectivity), "SetCurrent", new HostConnectivity());
         Set(typeof(Battery), "SetDefault", new HostBattery());
+#pragma warning disable CS0612, CS0618 // Named font sizes are obsolete in MAUI, but the app's XAML still names them.
+        Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, HostFontNamedSizes>();
+#pragma warning restore CS0612, CS0618
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
             .Invoke(null, new object[] { (Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(a => dispatcher.Dispatch(a)) });
     }
+
+#pragma warning disable CS0612, CS0618
+    /// <summary>The sizes a platform gives FontSize="Large" and its siblings: those of the app's FontSizes.xaml.</summary>
+    sealed class HostFontNamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+    {
+        public double GetNamedSize(Microsoft.Maui.Controls.NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            Microsoft.Maui.Controls.NamedSize.Micro => 10,
+            Microsoft.Maui.Controls.NamedSize.Small => 12,
+            Microsoft.Maui.Controls.NamedSize.Medium => 18,
+            Microsoft.Maui.Controls.NamedSize.Large => 22,
+            Microsoft.Maui.Controls.NamedSize.Header => 28,
+            Microsoft.Maui.Controls.NamedSize.Title => 32,
+            _ => 14,
+        };
+    }
+#pragma warning restore CS0612, CS0618
 
     static void Set(Type type, string method, object implementation) =>
         type.GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, new[] { implementation });
