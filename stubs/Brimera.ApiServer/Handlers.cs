@@ -80,6 +80,7 @@ public sealed partial class Handlers
         MapCatalogue();
         MapTill();
         MapPosMachine();
+        MapBackOffice();
     }
 
     private void Map(string route, Func<Call, ApiResponse> handler) => _Routes[route] = handler;

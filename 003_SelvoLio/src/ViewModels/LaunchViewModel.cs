@@ -116,7 +116,7 @@ namespace SelvoLio.ViewModels
 
             lst.Add(new ApplicationObject(CarreAppRes.CustomerDisplayApp, false, "ecranclientapp.png", "ecranclientapp.png", async () =>
             {
-                await ViewModelService.GotoBackOfficeAsync("/customer-display");
+                await ViewModelService.GotoBackOfficeAsync("/settings/customer-display");
             }));
 
             // Developer-only tools are added only in dev mode. Because the list is sorted

@@ -27,6 +27,8 @@ public partial class PeriodSelector
     [Parameter] public int Year { get; set; }
     [Parameter] public int Month { get; set; }
     [Parameter] public bool ShowValues { get; set; } = true;
+    /// <summary>La valeur montrée sous chaque mois de la barre (zéro sans elle).</summary>
+    [Parameter] public Func<int, int> GetValueForMonth { get; set; }
     /// <summary>Montre le choix du mode ; sans effet quand la page impose <see cref="CurrentMode"/>.</summary>
     [Parameter] public bool ShowModeToggle { get; set; }
     [Parameter] public bool AllowYear { get; set; }
