@@ -46,7 +46,7 @@ public sealed partial class Handlers
     {
         JObject filter = call.Json as JObject ?? new JObject();
         var categories = _Store.All("ProductCategory").ToDictionary(it => Text(it, "ProductCategoryId") ?? string.Empty, it => Text(it, "CategoryName"), StringComparer.OrdinalIgnoreCase);
-        var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, it => Text(it, "SubCategoryName"), StringComparer.OrdinalIgnoreCase);
+        var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
         var lines = new JArray();
         foreach (JObject product in _Store.All("Product").OrderBy(it => Text(it, "Name")))
         {
