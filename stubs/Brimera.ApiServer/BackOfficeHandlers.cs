@@ -1,7 +1,10 @@
 // Stand-in for the Brimera API server, which is not in this code: the routes the back office's tools call (the
-// manager's time tracking, the keyboards a user may be given, the establishment's settings, the Z report list),
-// answered from what is kept.
+// manager's time tracking, the keyboards a user may be given, the establishment's settings, the Z report list and
+// the report of a period's sales), answered from what is kept.
+using System.Globalization;
+using Brimera.Objects;
 using Brimera.Objects.Api.Universal;
+using Brimera.Objects.Models;
 using Newtonsoft.Json.Linq;
 
 namespace Brimera.ApiServer;
@@ -19,6 +22,7 @@ public sealed partial class Handlers
         Map("/SystemConfigurationState/BusinessEntitySystemConfigurationStates", call => call.Ok(new JArray(EntityStates())));
         Map("/SystemConfigurationState/SystemConfigurationState", SaveState);
         Map("/ZReport/CashDrawerReports", call => call.Ok(new JArray(CashDrawerReports(call.Object))));
+        Map("/ZReport/Sections", call => call.Ok(ZReport(call.Object)));
     }
 
     /// <summary>The tasks of a user (all users when none is named) begun in the window, of the status asked.</summary>
@@ -61,5 +65,48 @@ public sealed partial class Handlers
             (Date(report["ArchivedDate"]) ?? Date(report["ClosedDate"]) ?? Date(report["xModifiedDate"])) is { } date
             && date.Year == year && (month == -1 || date.Month == month)
             && (string.IsNullOrEmpty(Text(filter, "CashDrawerCode")) || Is(Text(report, "CashDrawerCode"), Text(filter, "CashDrawerCode"))));
+    }
+
+    /// <summary>
+    /// The report of the orders closed in the period asked (from its begin, up to its end excluded), of a machine,
+    /// drawer or Z number when named: sales by category, taxes by rate, payments by type.
+    /// </summary>
+    private ZReportResult ZReport(JObject request)
+    {
+        DateTime? begin = Date(request["BeginDate"]), end = Date(request["EndDate"]);
+        var orders = _Store.All("SalesOrder").Where(order => Date(order["ClosedDate"]) is { } closed
+                && (begin == null || closed >= begin) && (end == null || closed < end)
+                && (int)Number(order["Status"]) != StatusCanceled
+                && (string.IsNullOrEmpty(Text(request, "CashDrawerPosMachineName")) || Is(Text(order, "ClosedPosMachineName"), Text(request, "CashDrawerPosMachineName")))
+                && new[] { "CashDrawerCode", "ReportNumber" }.All(name => string.IsNullOrEmpty(Text(request, name)) || Is(Text(order, name), Text(request, name))))
+            .ToList();
+        var details = orders.SelectMany(order => order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>().ToList();
+        var payments = orders.SelectMany(order => order["SalesOrderPayments"] as JArray ?? new JArray()).OfType<JObject>().ToList();
+        var culture = CultureInfo.GetCultureInfo("fr-FR");
+        string Amount(decimal value) => value.ToString("N2", culture);
+        string Quantity(decimal value) => value.ToString("0.##", culture);
+        var result = new ZReportResult
+        {
+            TotalSales = orders.Sum(order => Number(order["TotalDue"])),
+            TotalPayments = payments.Sum(payment => Number(payment["Value"])),
+        };
+        var sales = new ReportSection { Title = "Ventes" };
+        sales.LineItems.Add(new QtyNameValueTextLineItem(orders.Count.ToString(culture), "Tickets", Amount(result.TotalSales), fontWeight: EFontWeight.Bold));
+        foreach (var category in details.GroupBy(detail => Text(detail, "ProductCategoryName") ?? string.Empty).OrderBy(group => group.Key))
+        {
+            sales.LineItems.Add(new QtyNameValueTextLineItem(Quantity(category.Sum(detail => Number(detail["Qty"]))), category.Key, Amount(category.Sum(detail => Number(detail["TotalDue"])))));
+        }
+        var taxes = new ReportSection { Title = "TVA" };
+        foreach (var rate in details.GroupBy(detail => Number(detail["TaxRate"])).OrderBy(group => group.Key))
+        {
+            taxes.LineItems.Add(new QtyNameValueTextLineItem(rate.Key.ToString("P2", culture), Amount(rate.Sum(detail => Number(detail["TotalDueWoTax"]))), Amount(rate.Sum(detail => Number(detail["TaxAmount"])))));
+        }
+        var paid = new ReportSection { Title = "Règlements" };
+        foreach (var type in payments.GroupBy(payment => Text(payment, "Label") ?? Text(payment, "Type") ?? string.Empty).OrderBy(group => group.Key))
+        {
+            paid.LineItems.Add(new QtyNameValueTextLineItem(type.Count().ToString(culture), type.Key, Amount(type.Sum(payment => Number(payment["Value"])))));
+        }
+        result.Sections.AddRange(new[] { sales, taxes, paid });
+        return result;
     }
 }
