@@ -1,5 +1,5 @@
 // Stand-in for the Brimera API server, which is not in this code: the routes the back office's tools call (the
-// manager's time tracking, the keyboards a user may be given, the establishment's settings, the Z report list and
+// brands, labels and suppliers of the product form, the manager's time tracking, the keyboards a user may be given, the establishment's settings, the Z report list and
 // the report of a period's sales), answered from what is kept.
 using System.Globalization;
 using Brimera.Objects;
@@ -14,6 +14,13 @@ public sealed partial class Handlers
     private void MapBackOffice()
     {
         Crud("UserTask", "/UserTask/UserTask/");
+        Crud("Brand", "/Brand/Brand", "/Brand/Brands");
+        Crud("Label", "/Label/Label", "/Label/Labels");
+        Crud("Supplier", "/Supplier/Supplier", "/Supplier/Suppliers");
+        Map("/Product/ProductSuppliers", ProductSuppliers);
+        Map("/Label/ProductLabels", call => call.Ok(new JArray(_Store.All("ProductLabels")
+            .SelectMany(kept => ((JArray)kept["LabelCodes"]).Select(code => new JObject { ["ProductId"] = kept["ProductLabelsId"], ["LabelCode"] = code })))));
+        Map("/Label/SaveProductLabels", SaveProductLabels);
         Map("/UserTask/UserTasks/", call => call.Ok(new JArray(UserTasks(call.Object))));
         Map("/ProductPage/ProductPages", call => call.Ok(new JArray(_Store.All("ProductPage")
             .Where(page => (int)Number(page["PageType"]) == (int)Number(call.Object["ProductPageTypeValue"])))));
@@ -23,6 +30,32 @@ public sealed partial class Handlers
         Map("/SystemConfigurationState/SystemConfigurationState", SaveState);
         Map("/ZReport/CashDrawerReports", call => call.Ok(new JArray(CashDrawerReports(call.Object))));
         Map("/ZReport/Sections", call => call.Ok(ZReport(call.Object)));
+    }
+
+    /// <summary>A product's suppliers: read (GET, the product's id) or replaced (POST, the product and its suppliers).</summary>
+    private ApiResponse ProductSuppliers(Call call)
+    {
+        string productId = call.Request.Verb == ApiRequestVerbs.GET ? call.Id("Product") : Text(call.Object["Product"] as JObject ?? new JObject(), "ProductId");
+        if (call.Request.Verb != ApiRequestVerbs.GET)
+        {
+            _Store.Put("ProductSuppliers", new JObject { ["ProductSuppliersId"] = productId, ["Suppliers"] = call.Object["Suppliers"] ?? new JArray() });
+        }
+        var ids = (_Store.Get("ProductSuppliers", productId)?["Suppliers"] as JArray ?? new JArray()).OfType<JObject>().Select(it => Text(it, "SupplierId")).ToHashSet(StringComparer.OrdinalIgnoreCase);
+        return call.Ok(new JObject
+        {
+            ["Product"] = _Store.Get("Product", productId),
+            ["Suppliers"] = new JArray(_Store.All("Supplier").Where(it => ids.Contains(Text(it, "SupplierId") ?? string.Empty))),
+        });
+    }
+
+    /// <summary>Each product sent takes the label codes sent with it (none: it keeps none).</summary>
+    private ApiResponse SaveProductLabels(Call call)
+    {
+        foreach (JObject assignment in (call.Json as JArray ?? new JArray()).OfType<JObject>())
+        {
+            _Store.Put("ProductLabels", new JObject { ["ProductLabelsId"] = assignment["ProductId"], ["LabelCodes"] = assignment["LabelCodes"] as JArray ?? new JArray() });
+        }
+        return call.Ok(JToken.FromObject(true));
     }
 
     /// <summary>The tasks of a user (all users when none is named) begun in the window, of the status asked.</summary>

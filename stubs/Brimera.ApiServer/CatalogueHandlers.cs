@@ -40,18 +40,20 @@ public sealed partial class Handlers
 
     /// <summary>
     /// The products a ProductFilters selects (name, category, keywords, bar code, id, active), as lines with
-    /// their category names, and their count. An empty filter lists them all.
+    /// their category and brand names, and their count. An empty filter lists them all.
     /// </summary>
     private ApiResponse ProductLines(Call call)
     {
         JObject filter = call.Json as JObject ?? new JObject();
         var categories = _Store.All("ProductCategory").ToDictionary(it => Text(it, "ProductCategoryId") ?? string.Empty, it => Text(it, "CategoryName"), StringComparer.OrdinalIgnoreCase);
         var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
+        var brands = _Store.All("Brand").ToDictionary(it => Text(it, "BrandId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
         var lines = new JArray();
         foreach (JObject product in _Store.All("Product").OrderBy(it => Text(it, "Name")))
         {
             product["ProductCategoryName"] ??= categories.GetValueOrDefault(Text(product, "ProductCategoryId") ?? string.Empty);
             product["ProductSubCategoryName"] ??= subCategories.GetValueOrDefault(Text(product, "ProductSubCategoryId") ?? string.Empty);
+            product["BrandName"] ??= brands.GetValueOrDefault(Text(product, "BrandId") ?? string.Empty);
             if (StartsWith(product, "Name", filter, "NameStartWith")
                 && StartsWith(product, "ProductCategoryName", filter, "ProductCategoryNameStartWith")
                 && StartsWith(product, "ProductSubCategoryName", filter, "ProductSubCategoryNameStartWith")

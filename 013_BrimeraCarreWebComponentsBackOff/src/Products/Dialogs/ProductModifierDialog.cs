@@ -341,7 +341,7 @@ public class ProductModifierDialog : ComponentBase
         builder.AddComponentParameter(112, "Margin", Margin.Dense);
         builder.AddComponentParameter(113, "Class", "mr-2");
         builder.AddComponentParameter(114, "Style", "width:110px");
-        builder.AddComponentParameter(115, "ErrorText", (string)L["InvalidNumber"]);
+        builder.AddComponentParameter(115, "InvalidText", (string)L["InvalidNumber"]);
         builder.AddComponentParameter(116, "Value", modifier.GMinSelCount);
         builder.AddComponentParameter(117, "ValueChanged", EventCallback.Factory.Create<int>(this, value => { modifier.GMinSelCount = value; }));
         builder.CloseComponent();
@@ -355,7 +355,7 @@ public class ProductModifierDialog : ComponentBase
         builder.AddComponentParameter(123, "Margin", Margin.Dense);
         builder.AddComponentParameter(124, "Class", "mr-2");
         builder.AddComponentParameter(125, "Style", "width:110px");
-        builder.AddComponentParameter(126, "ErrorText", (string)L["InvalidNumber"]);
+        builder.AddComponentParameter(126, "InvalidText", (string)L["InvalidNumber"]);
         builder.AddComponentParameter(127, "Value", modifier.GMaxSelCount);
         builder.AddComponentParameter(128, "ValueChanged", EventCallback.Factory.Create<int>(this, value => { modifier.GMaxSelCount = value; }));
         builder.CloseComponent();
@@ -367,7 +367,7 @@ public class ProductModifierDialog : ComponentBase
         builder.AddComponentParameter(134, "Margin", Margin.Dense);
         builder.AddComponentParameter(135, "Class", "mr-2");
         builder.AddComponentParameter(136, "Style", "width:110px");
-        builder.AddComponentParameter(137, "ErrorText", (string)L["InvalidNumber"]);
+        builder.AddComponentParameter(137, "InvalidText", (string)L["InvalidNumber"]);
         builder.AddComponentParameter(138, "Value", modifier.IncludingQty);
         builder.AddComponentParameter(139, "ValueChanged", EventCallback.Factory.Create<int>(this, value => { modifier.IncludingQty = value; }));
         builder.CloseComponent();
@@ -381,7 +381,7 @@ public class ProductModifierDialog : ComponentBase
         builder.AddComponentParameter(146, "Margin", Margin.Dense);
         builder.AddComponentParameter(147, "Class", "mr-2");
         builder.AddComponentParameter(148, "Style", "width:110px");
-        builder.AddComponentParameter(149, "ErrorText", (string)L["InvalidNumber"]);
+        builder.AddComponentParameter(149, "InvalidText", (string)L["InvalidNumber"]);
         builder.AddComponentParameter(150, "Value", modifier.ExtraUnitPrice);
         builder.AddComponentParameter(151, "ValueChanged", EventCallback.Factory.Create<decimal>(this, value => { modifier.ExtraUnitPrice = value; }));
         builder.CloseComponent();
@@ -393,7 +393,7 @@ public class ProductModifierDialog : ComponentBase
         builder.AddComponentParameter(157, "Margin", Margin.Dense);
         builder.AddComponentParameter(158, "Class", "mr-2");
         builder.AddComponentParameter(159, "Style", "width:110px");
-        builder.AddComponentParameter(160, "ErrorText", (string)L["InvalidNumber"]);
+        builder.AddComponentParameter(160, "InvalidText", (string)L["InvalidNumber"]);
         builder.AddComponentParameter(161, "Value", modifier.IDefQty);
         builder.AddComponentParameter(162, "ValueChanged", EventCallback.Factory.Create<int>(this, value => { modifier.IDefQty = value; }));
         builder.CloseComponent();
@@ -407,7 +407,7 @@ public class ProductModifierDialog : ComponentBase
         builder.AddComponentParameter(169, "Margin", Margin.Dense);
         builder.AddComponentParameter(170, "Class", "mr-2");
         builder.AddComponentParameter(171, "Style", "width:110px");
-        builder.AddComponentParameter(172, "ErrorText", (string)L["InvalidNumber"]);
+        builder.AddComponentParameter(172, "InvalidText", (string)L["InvalidNumber"]);
         builder.AddComponentParameter(173, "Value", modifier.IMinSelCount);
         builder.AddComponentParameter(174, "ValueChanged", EventCallback.Factory.Create<int>(this, value => { modifier.IMinSelCount = value; }));
         builder.CloseComponent();
@@ -420,7 +420,7 @@ public class ProductModifierDialog : ComponentBase
         builder.AddComponentParameter(179, "Variant", Variant.Text);
         builder.AddComponentParameter(180, "Margin", Margin.Dense);
         builder.AddComponentParameter(181, "Style", "width:110px");
-        builder.AddComponentParameter(182, "ErrorText", (string)L["InvalidNumber"]);
+        builder.AddComponentParameter(182, "InvalidText", (string)L["InvalidNumber"]);
         builder.AddComponentParameter(183, "Value", modifier.IMaxSelCount);
         builder.AddComponentParameter(184, "ValueChanged", EventCallback.Factory.Create<int>(this, value => { modifier.IMaxSelCount = value; }));
         builder.CloseComponent();

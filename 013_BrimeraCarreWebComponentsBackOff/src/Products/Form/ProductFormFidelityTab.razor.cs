@@ -46,7 +46,7 @@ public class ProductFormFidelityTab : ComponentBase
             content.AddComponentParameter(11, "Variant", Variant.Outlined);
             content.AddComponentParameter(12, "Margin", Margin.Dense);
             content.AddComponentParameter(13, "Class", "mb-2");
-            content.AddComponentParameter(14, "ErrorText", (string)F["InvalidNumber"]);
+            content.AddComponentParameter(14, "InvalidText", (string)F["InvalidNumber"]);
             content.AddComponentParameter(15, "Value", Model.Product.FidCoeff);
             content.AddComponentParameter(16, "ValueChanged",
                 EventCallback.Factory.Create<double?>(this, value => Model.Product.FidCoeff = value));
@@ -59,7 +59,7 @@ public class ProductFormFidelityTab : ComponentBase
             content.AddComponentParameter(20, "HelperText", (string)F["FidSellDescription"]);
             content.AddComponentParameter(21, "Variant", Variant.Outlined);
             content.AddComponentParameter(22, "Margin", Margin.Dense);
-            content.AddComponentParameter(23, "ErrorText", (string)F["InvalidNumber"]);
+            content.AddComponentParameter(23, "InvalidText", (string)F["InvalidNumber"]);
             content.AddComponentParameter(24, "Value", Model.Product.FidSellValue);
             content.AddComponentParameter(25, "ValueChanged",
                 EventCallback.Factory.Create<int?>(this, value => Model.Product.FidSellValue = value));

@@ -93,7 +93,7 @@ public class ProductFormPricesTab : ComponentBase
                             b6.AddComponentParameter(32, "Label", F["UnitCostPriceTaxExcluding"].Value);
                             b6.AddComponentParameter(33, "Variant", Variant.Outlined);
                             b6.AddComponentParameter(34, "Margin", Margin.Dense);
-                            b6.AddComponentParameter(35, "FallbackValidationMessage", F["InvalidNumber"].Value);
+                            b6.AddComponentParameter(35, "InvalidText", F["InvalidNumber"].Value);
                             b6.AddComponentParameter(36, "Value", Model.Product.UnitCostPriceTaxExcluding);
                             // Callbacks created with this component as receiver re-render it after
                             // they run. That is what refreshes the read-only margin, coefficient
@@ -122,7 +122,7 @@ public class ProductFormPricesTab : ComponentBase
                             b6.AddComponentParameter(50, "Label", F["SellPriceTaxExcl"].Value);
                             b6.AddComponentParameter(51, "Variant", Variant.Outlined);
                             b6.AddComponentParameter(52, "Margin", Margin.Dense);
-                            b6.AddComponentParameter(53, "FallbackValidationMessage", F["InvalidNumber"].Value);
+                            b6.AddComponentParameter(53, "InvalidText", F["InvalidNumber"].Value);
                             b6.AddComponentParameter(54, "Value", Model.Product.StandardUnitSellPriceTaxExcluding);
                             b6.AddAttribute(55, "ValueChanged", EventCallback.Factory.Create<decimal?>(this, __value => Model.Product.StandardUnitSellPriceTaxExcluding = __value));
                             b6.CloseComponent();
@@ -162,7 +162,7 @@ public class ProductFormPricesTab : ComponentBase
                             b6.AddComponentParameter(73, "Label", F["TaxInclPrice"].Value);
                             b6.AddComponentParameter(74, "Variant", Variant.Outlined);
                             b6.AddComponentParameter(75, "Margin", Margin.Dense);
-                            b6.AddComponentParameter(76, "FallbackValidationMessage", F["InvalidNumber"].Value);
+                            b6.AddComponentParameter(76, "InvalidText", F["InvalidNumber"].Value);
                             b6.AddComponentParameter(77, "Value", Model.Product.StandardUnitSellPrice);
                             b6.AddAttribute(78, "ValueChanged", EventCallback.Factory.Create<decimal>(this, __value => Model.Product.StandardUnitSellPrice = __value));
                             b6.CloseComponent();
@@ -207,7 +207,7 @@ public class ProductFormPricesTab : ComponentBase
                             b6.AddComponentParameter(102, "Label", F["UnitCostPriceTaxExcluding"].Value);
                             b6.AddComponentParameter(103, "Variant", Variant.Outlined);
                             b6.AddComponentParameter(104, "Margin", Margin.Dense);
-                            b6.AddComponentParameter(105, "FallbackValidationMessage", F["InvalidNumber"].Value);
+                            b6.AddComponentParameter(105, "InvalidText", F["InvalidNumber"].Value);
                             // The same cost as the direct-price tab's, set keeping the
                             // coefficient: the sell price follows the new cost.
                             b6.AddComponentParameter(106, "Value", Model.Product.UnitCostPriceTaxExcludingFromRatio);
@@ -225,7 +225,7 @@ public class ProductFormPricesTab : ComponentBase
                             b6.AddComponentParameter(114, "Label", F["CoefToPrice"].Value);
                             b6.AddComponentParameter(115, "Variant", Variant.Outlined);
                             b6.AddComponentParameter(116, "Margin", Margin.Dense);
-                            b6.AddComponentParameter(117, "FallbackValidationMessage", F["InvalidNumber"].Value);
+                            b6.AddComponentParameter(117, "InvalidText", F["InvalidNumber"].Value);
                             b6.AddComponentParameter(118, "Value", Model.Product.RatioToPrice);
                             // Editing the coefficient here changes RatioToPrice, the value the
                             // direct-price tab shows read-only. The tax-excluded and tax-inclusive
@@ -309,7 +309,7 @@ public class ProductFormPricesTab : ComponentBase
                     b4.AddComponentParameter(164, "Label", F["UnitPricePerUnitCode"].Value);
                     b4.AddComponentParameter(165, "Variant", Variant.Outlined);
                     b4.AddComponentParameter(166, "Margin", Margin.Dense);
-                    b4.AddComponentParameter(167, "FallbackValidationMessage", F["InvalidNumber"].Value);
+                    b4.AddComponentParameter(167, "InvalidText", F["InvalidNumber"].Value);
                     b4.AddComponentParameter(168, "Value", Model.Product.UnitPricePerUnitCode);
                     b4.AddAttribute(169, "ValueChanged", EventCallback.Factory.Create<decimal>(this, __value => Model.Product.UnitPricePerUnitCode = __value));
                     b4.CloseComponent();
@@ -343,7 +343,7 @@ public class ProductFormPricesTab : ComponentBase
                     b4.AddComponentParameter(186, "Label", F["FormulaPrice"].Value);
                     b4.AddComponentParameter(187, "Variant", Variant.Outlined);
                     b4.AddComponentParameter(188, "Margin", Margin.Dense);
-                    b4.AddComponentParameter(189, "FallbackValidationMessage", F["InvalidNumber"].Value);
+                    b4.AddComponentParameter(189, "InvalidText", F["InvalidNumber"].Value);
                     b4.AddComponentParameter(190, "Value", Model.Product.SetUnitSellPrice);
                     b4.AddAttribute(191, "ValueChanged", EventCallback.Factory.Create<decimal>(this, __value => Model.Product.SetUnitSellPrice = __value));
                     b4.CloseComponent();
