@@ -1,0 +1,26 @@
+using Brimera.CarreWebComponents.BackOffice.Products.Form;
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
+using Xunit;
+
+namespace Brimera.Tests.BackOffice;
+
+/// <summary>The product form's amount fields: they open and what is typed reaches the product.</summary>
+public class ProductFormAmountTests
+{
+    [Fact]
+    public void AnAmountTypedInTheFormReachesTheProduct()
+    {
+        using var context = new BunitContext();
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        context.Services.AddMudServices();
+        context.Services.AddLocalization();
+        var model = new ProductFormModel(null!);
+
+        var fields = context.Render<ExtraTaxFields>(parameters => parameters.Add(p => p.Model, model));
+        fields.FindAll("input")[0].Change("2");
+
+        fields.WaitForAssertion(() => Assert.Equal(2m, model.Product.ExtraD1), TimeSpan.FromSeconds(5));
+    }
+}
