@@ -848,7 +848,7 @@ public class CustomerSearch : ComponentBase, IAsyncDisposable
         builder.OpenComponent<VirtualKeyboardDialog>(455);
         builder.AddComponentParameter(456, "Visible", _CreateVisible);
         builder.AddComponentParameter(457, "Title", (string)L["NewCustomer"]);
-        builder.AddComponentParameter(458, "Label", (string)L["NewCustomerLogin"]);
+        builder.AddComponentParameter(458, "Placeholder", (string)L["NewCustomerLogin"]);
         builder.AddComponentParameter(459, "Message", _CreateError);
         builder.AddComponentParameter(460, "InitialValue", _Keywords);
         builder.AddComponentParameter(461, "MaxLength", 40);

@@ -34,6 +34,7 @@ public partial class PeriodSelector
     [Parameter] public bool AllowYear { get; set; }
     /// <summary>Mode imposé par la page (choisi ailleurs, par exemple par <see cref="PeriodModeMenuItems"/>).</summary>
     [Parameter] public PeriodMode? CurrentMode { get; set; }
+    [Parameter] public EventCallback<PeriodMode> CurrentModeChanged { get; set; }
     [Parameter] public DateTime? CustomStart { get; set; }
     [Parameter] public DateTime? CustomEnd { get; set; }
     [Parameter] public DateTime? MaxDate { get; set; }
@@ -75,6 +76,7 @@ public partial class PeriodSelector
         if (mode == _Mode)
             return;
         _Mode = mode;
+        await CurrentModeChanged.InvokeAsync(mode);
         if (mode == PeriodMode.Month)
             await OnPeriodChanged.InvokeAsync(MonthRange(_Year, _Month));
         else if (mode == PeriodMode.Year)
