@@ -81,6 +81,7 @@ public sealed partial class Handlers
         MapTill();
         MapPosMachine();
         MapKiosk();
+        MapBackOffice();
     }
 
     private void Map(string route, Func<Call, ApiResponse> handler) => _Routes[route] = handler;

@@ -155,7 +155,7 @@ namespace SelvoLio.ViewModels
                 new ApplicationObject("Popup", false, "devoption_noir.png", "devoption_blanc.png",
                     () => ShowPopupDialog()),
                 new ApplicationObject("Écran client (QR RenriLia.Plus)", false, "devoption_noir.png", "devoption_blanc.png",
-                    async () => await ViewModelService.GotoBackOfficeAsync("/customer-display")),
+                    async () => await ViewModelService.GotoBackOfficeAsync("/settings/customer-display")),
                 new ApplicationObject("Écran · Web renrilia.fr", false, "devoption_noir.png", "devoption_blanc.png",
                     async () => await ViewModelService.GotoAsync(nameof(WebViewView), new Dictionary<string, object> { { "WebViewUrl", new WebViewUrl() { Url = "https://renrilia.fr", UserAgent = "" } } }, true)),
                 new ApplicationObject("Overlay · Numérique", false, "devoption_noir.png", "devoption_blanc.png",

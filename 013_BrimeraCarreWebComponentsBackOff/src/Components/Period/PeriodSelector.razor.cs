@@ -27,11 +27,14 @@ public partial class PeriodSelector
     [Parameter] public int Year { get; set; }
     [Parameter] public int Month { get; set; }
     [Parameter] public bool ShowValues { get; set; } = true;
+    /// <summary>La valeur montrée sous chaque mois de la barre (zéro sans elle).</summary>
+    [Parameter] public Func<int, int> GetValueForMonth { get; set; }
     /// <summary>Montre le choix du mode ; sans effet quand la page impose <see cref="CurrentMode"/>.</summary>
     [Parameter] public bool ShowModeToggle { get; set; }
     [Parameter] public bool AllowYear { get; set; }
     /// <summary>Mode imposé par la page (choisi ailleurs, par exemple par <see cref="PeriodModeMenuItems"/>).</summary>
     [Parameter] public PeriodMode? CurrentMode { get; set; }
+    [Parameter] public EventCallback<PeriodMode> CurrentModeChanged { get; set; }
     [Parameter] public DateTime? CustomStart { get; set; }
     [Parameter] public DateTime? CustomEnd { get; set; }
     [Parameter] public DateTime? MaxDate { get; set; }
@@ -73,6 +76,7 @@ public partial class PeriodSelector
         if (mode == _Mode)
             return;
         _Mode = mode;
+        await CurrentModeChanged.InvokeAsync(mode);
         if (mode == PeriodMode.Month)
             await OnPeriodChanged.InvokeAsync(MonthRange(_Year, _Month));
         else if (mode == PeriodMode.Year)
