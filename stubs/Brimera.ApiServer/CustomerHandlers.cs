@@ -49,6 +49,13 @@ public sealed partial class Handlers
         Map("/Quotation/SetTerms", call => _Store.Get("Quotation", Text(call.Object, "SalesOrderId")) is { } quotation
             ? call.Ok(_Store.Put("Quotation", Set(quotation, "Terms", call.Object["Terms"]))["Terms"])
             : Call.Refuse(ApiResponseStatusCodes.NotFound, "Quotation not found"));
+        Map("/Billing/BillContent", BillContent);
+        Map("/Billing/BillDocuments", call => call.Ok(new JArray(BillDocuments(call.Object))));
+        Map("/Billing/BillDashboard", call => call.Ok(BillDashboard.Compute(_Store.All("BillDocument")
+            .Where(document => call.Id("Customer") is not { } id || !Guid.TryParse(id, out Guid customerId) || customerId == Guid.Empty || Is(Text(document, "CustomerId"), id))
+            .Select(document => document.ToObject<BillDocument>()))));
+        Map("/Quotation/Accept", call => ChangeQuotation(call, QuotationStates.Accepted));
+        Map("/Quotation/Duplicate", DuplicateQuotation);
         Map("/Quotation/Deliveries", call => call.Ok(_Store.Get("Quotation", call.Id("SalesOrder"))?["Deliveries"] ?? new JArray()));
     }
 
@@ -323,6 +330,7 @@ public sealed partial class Handlers
         ["DefaultValidityDays"] = QuotationValidity.DefaultDays,
         ["MinValidityDays"] = QuotationValidity.MinDays,
         ["MaxValidityDays"] = QuotationValidity.MaxDays,
+        // The invoice system is a licence option: this unlicensed stand-in answers it locked.
         ["IsInvoiceSystemUnlocked"] = false,
     };
 
@@ -362,5 +370,95 @@ public sealed partial class Handlers
                 yield return item;
             }
         }
+    }
+
+    /// <summary>The lines of an order (its details not cancelled) and its taxes by rate, as a bill shows them.</summary>
+    private ApiResponse BillContent(Call call)
+    {
+        if (_Store.Get("SalesOrder", Text(call.Object, "SalesOrderId")) is not { } order)
+        {
+            return Call.Refuse(ApiResponseStatusCodes.NotFound, "Sales order not found");
+        }
+        var details = (order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>()
+            .Where(detail => (int)Number(detail["Status"]) != StatusCanceled).ToList();
+        JObject customer = FindCustomer("Login", Text(order, "CustomerLogin"));
+        JObject address = customer == null ? null : _Store.Get("CustomerAddress", Text(customer, "CustomerId"))?["Address"] as JObject;
+        return call.Ok(new JObject
+        {
+            ["TotalExcludingTax"] = details.Sum(detail => Number(detail["TotalDueWoTax"])),
+            ["TicketCount"] = 1,
+            ["CustomerSiren"] = customer?["AltId1"],
+            ["CustomerAddress"] = address == null ? null : $"{Text(address, "AddressLine1")}, {Text(address, "PostalCode")} {Text(address, "City")}",
+            ["Lines"] = new JArray(details.Select(detail => new JObject
+            {
+                ["Receipt"] = order["ReceiptNumber"] ?? order["QuotationNumber"],
+                ["Date"] = order["CreateDate"],
+                ["Qty"] = detail["Qty"],
+                ["Name"] = detail["Name"],
+                ["UnitPrice"] = detail["UnitPrice"],
+                ["Amount"] = detail["TotalDue"],
+            })),
+            ["TaxLines"] = new JArray(details.GroupBy(detail => Number(detail["TaxRate"])).OrderBy(rate => rate.Key).Select(rate => new JObject
+            {
+                ["Rate"] = rate.Key,
+                ["TotalDue"] = rate.Sum(detail => Number(detail["TotalDue"])),
+                ["Vat"] = rate.Sum(detail => Number(detail["TaxAmount"])),
+            })),
+        });
+    }
+
+    /// <summary>An open quotation takes the state asked; its list item is answered.</summary>
+    private ApiResponse ChangeQuotation(Call call, string state)
+    {
+        string id = Text(call.Object, "SalesOrderId");
+        if (_Store.Get("Quotation", id) is not { } quotation)
+        {
+            return Call.Refuse(ApiResponseStatusCodes.NotFound, "Quotation not found");
+        }
+        if (Text(quotation, "State") != QuotationStates.Open)
+        {
+            return Call.Refuse(ApiResponseStatusCodes.BadRequest, "Quotation is not open");
+        }
+        _Store.Put("Quotation", Set(quotation, "State", state));
+        return call.Ok(Quotations(new JObject()).FirstOrDefault(item => Is(Text(item, "SalesOrderId"), id)));
+    }
+
+    /// <summary>A new open quotation with the same order lines, numbered and dated now.</summary>
+    private ApiResponse DuplicateQuotation(Call call)
+    {
+        if (_Store.Get("SalesOrder", Text(call.Object, "SalesOrderId")) is not { } order || _Store.Get("Quotation", Text(order, "SalesOrderId")) is not { } source)
+        {
+            return Call.Refuse(ApiResponseStatusCodes.NotFound, "Quotation not found");
+        }
+        string id = Guid.NewGuid().ToString();
+        order["SalesOrderId"] = id;
+        order["CreateDate"] = Now();
+        order["CreateUserLogin"] = call.Object["UserLogin"];
+        foreach (JObject detail in (order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>())
+        {
+            detail["SalesOrderDetailId"] = Guid.NewGuid().ToString();
+            detail["SalesOrderId"] = id;
+        }
+        int days = Date(source["EndDate"]) is { } sourceEnd && Date(source["QuotationDate"]) is { } sourceDate ? (sourceEnd.Date - sourceDate.Date).Days : QuotationValidity.DefaultDays;
+        var mobile = new JObject { ["SaveQuotation"] = true, ["SalesOrder"] = order, ["QuotationEndDate"] = DateTime.Today.AddDays(days).ToString("o") };
+        SaveQuotationOrOrder(new Call(new ApiRequest { Verb = ApiRequestVerbs.POST, Content = mobile.ToString(), ContentType = "app/json" }));
+        return call.Ok(Quotations(new JObject()).FirstOrDefault(item => Is(Text(item, "SalesOrderId"), id)));
+    }
+
+    /// <summary>The bill documents kept that the filter keeps: dated in its window, of its kinds, states, customer and number.</summary>
+    private IEnumerable<JObject> BillDocuments(JObject filter)
+    {
+        DateTime? begin = Date(filter["Begin"]), end = Date(filter["End"]);
+        var kinds = (filter["Kinds"] as JArray)?.Select(kind => (int)Number(kind)).ToList();
+        var states = (filter["States"] as JArray)?.Select(state => (int)Number(state)).ToList();
+        var documents = _Store.All("BillDocument").Where(document =>
+                (begin is not { Year: > 1 } || Date(document["BillDate"]) >= begin) && (end is not { Year: > 1 } || Date(document["BillDate"]) < end)
+                && (kinds is not { Count: > 0 } || kinds.Contains((int)Number(document["Kind"])))
+                && (states is not { Count: > 0 } || states.Contains((int)Number(document["State"])))
+                && (!Guid.TryParse(Text(filter, "CustomerId"), out Guid customer) || Is(Text(document, "CustomerId"), customer.ToString()))
+                && (string.IsNullOrEmpty(Text(filter, "Number")) || Text(document, "BillNumber")?.Contains(Text(filter, "Number"), StringComparison.OrdinalIgnoreCase) == true)
+                && ((bool?)filter["OpenOnly"] != true || Number(document["Remaining"]) != 0))
+            .OrderByDescending(document => Date(document["BillDate"]));
+        return filter["MaxCount"] is { Type: JTokenType.Integer } max ? documents.Take((int)max) : documents;
     }
 }
