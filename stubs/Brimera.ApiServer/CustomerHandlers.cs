@@ -15,11 +15,17 @@ public sealed partial class Handlers
     private void MapCustomers()
     {
         Crud("Customer", "/Customer/Customer", "/Customer/Customers");
+        // A customer read carries its account's balance and what is left to bill, from what is kept.
+        var customerRoute = _Routes["/Customer/Customer"];
+        Map("/Customer/Customer", call => call.Request.Verb == ApiRequestVerbs.GET && _Store.Get("Customer", call.Id("Customer")) is { } customer
+            ? call.Ok(WithAccount(customer))
+            : customerRoute(call));
         Map("/Customer/CustomerLines", CustomerLines);
         Map("/Customer/CustomerByLogin", call => call.Ok(FindCustomer("Login", call.Id("Customer"))));
         Map("/Customer/CustomerByEmail", call => call.Ok(FindCustomer("Email", call.Id("Customer"))));
         Map("/Customer/CustomerByAccountNumber", call => call.Ok(FindCustomer("AccountNumber", call.Id("Customer"))));
         Map("/Customer/PersonDetails", SavePerson);
+        Map("/Customer/UpsertFromSirene", UpsertFromSirene);
         Map("/Customer/PrimaryAddress", SavePrimaryAddress);
 
         Map("/CustomerAccount/AccountBalance", call => _Store.Get("Customer", call.Id("Customer")) is { } customer
@@ -66,7 +72,14 @@ public sealed partial class Handlers
     }
 
     private JObject FindCustomer(string property, string value) => _Store.All("Customer")
-        .FirstOrDefault(customer => !string.IsNullOrEmpty(value) && Is(Text(customer, property), value));
+        .FirstOrDefault(customer => !string.IsNullOrEmpty(value) && Is(Text(customer, property), value)) is { } found ? WithAccount(found) : null;
+
+    private JObject WithAccount(JObject customer)
+    {
+        customer["CustomerAccountBalance"] = Balance(Text(customer, "CustomerId"));
+        customer["SessionTotalDue"] = SessionDue(Text(customer, "CustomerId"));
+        return customer;
+    }
 
     /// <summary>The account's movements (credits positive, debits negative), oldest first.</summary>
     private IEnumerable<JObject> Movements(string customerId) => _Store.All("CustomerAccountMovement")
@@ -154,6 +167,52 @@ public sealed partial class Handlers
             ["TotalAccountBalance"] = lines.Sum(line => Number(line["AccountBalance"])),
             ["TotalSessionTotalDue"] = lines.Sum(line => Number(line["SessionTotalDue"])),
         });
+    }
+
+    /// <summary>
+    /// The company's customer (the one whose SIRET starts with the SIREN sent) takes the company's name, codes and
+    /// address; without one, a customer is made, its login the company's name (numbered when taken).
+    /// </summary>
+    private ApiResponse UpsertFromSirene(Call call)
+    {
+        JObject company = call.Object;
+        string siren = Text(company, "Siren") ?? string.Empty;
+        JObject customer = siren.Length == 0 ? null : _Store.All("Customer").FirstOrDefault(it => Text(it, "AltId1")?.StartsWith(siren, StringComparison.Ordinal) == true);
+        if (customer == null)
+        {
+            string login = new string((Text(company, "CompanyName") ?? siren).ToUpperInvariant().Where(char.IsLetterOrDigit).ToArray());
+            string candidate = login;
+            for (int number = 2; FindCustomer("Login", candidate) != null; number++)
+            {
+                candidate = login + number.ToString(CultureInfo.InvariantCulture);
+            }
+            customer = new JObject { ["Login"] = candidate, ["AltId1"] = siren, ["CreateDate"] = Now(), ["IsActive"] = true };
+        }
+        customer["Description"] = company["CompanyName"];
+        customer["IsSociety"] = company["IsSociety"];
+        customer["AltId2"] = company["NafCode"];
+        customer["AltId3"] = company["VatNumber"];
+        if (!string.IsNullOrWhiteSpace(Text(company, "ContactName")))
+        {
+            customer["ContactName"] = company["ContactName"];
+        }
+        customer = _Store.Put("Customer", customer);
+        if (!string.IsNullOrWhiteSpace(Text(company, "AddressLine1")))
+        {
+            _Store.Put("CustomerAddress", new JObject
+            {
+                ["CustomerAddressId"] = customer["CustomerId"],
+                ["Address"] = new JObject
+                {
+                    ["AddressId"] = Guid.NewGuid().ToString(),
+                    ["AddressLine1"] = company["AddressLine1"],
+                    ["PostalCode"] = company["PostalCode"],
+                    ["City"] = company["City"],
+                    ["Country"] = company["Country"] ?? "FRANCE",
+                },
+            });
+        }
+        return call.Ok(WithAccount(customer));
     }
 
     /// <summary>The person details of a customer are kept beside it; the customer is answered.</summary>
