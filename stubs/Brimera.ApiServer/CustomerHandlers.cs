@@ -103,7 +103,7 @@ public sealed partial class Handlers
         return new JObject
         {
             ["CustomerId"] = id,
-            ["CreateDate"] = customer["CreateDate"],
+            ["CreateDate"] = customer["CreateDate"] ?? customer["xModifiedDate"],
             ["AccountNumber"] = customer["AccountNumber"],
             ["Description"] = customer["Description"],
             ["Login"] = customer["Login"],
@@ -117,16 +117,16 @@ public sealed partial class Handlers
             ["PrimaryAddressLine1"] = address["AddressLine1"],
             ["PrimaryAddressCity"] = address["City"],
             ["PrimaryAddressPostalCode"] = address["PostalCode"],
-            ["IsActive"] = customer["IsActive"],
-            ["Status"] = customer["Status"],
+            ["IsActive"] = (bool?)customer["IsActive"] ?? false,
+            ["Status"] = (int)Number(customer["Status"]),
             ["Options"] = customer["Options"],
-            ["IsSociety"] = customer["IsSociety"],
+            ["IsSociety"] = (bool?)customer["IsSociety"] ?? false,
             ["GroupInfo"] = customer["GroupInfo"],
             ["AdvertisingOption"] = customer["ExtraI1"],
             ["AccountBalance"] = Balance(id),
             ["SessionTotalDue"] = SessionDue(id),
             ["LastVisitDate"] = customer["LastVisitDate"],
-            ["VisitCount"] = customer["VisitCount"],
+            ["VisitCount"] = (int)Number(customer["VisitCount"]),
         };
     }
 
@@ -186,7 +186,7 @@ public sealed partial class Handlers
             {
                 candidate = login + number.ToString(CultureInfo.InvariantCulture);
             }
-            customer = new JObject { ["Login"] = candidate, ["AltId1"] = siren, ["CreateDate"] = Now(), ["IsActive"] = true };
+            customer = new JObject { ["Login"] = candidate, ["AltId1"] = siren, ["CreateDate"] = Now(), ["IsActive"] = true, ["Status"] = 0, ["VisitCount"] = 0 };
         }
         customer["Description"] = company["CompanyName"];
         customer["IsSociety"] = company["IsSociety"];
@@ -358,7 +358,8 @@ public sealed partial class Handlers
     /// </summary>
     private ApiResponse SaveQuotationOrOrder(Call call)
     {
-        if ((bool?)call.Object["SaveQuotation"] != true || call.Object["SalesOrder"] is not JObject order)
+        JObject mobile = call.Object;
+        if ((bool?)mobile["SaveQuotation"] != true || mobile["SalesOrder"] is not JObject order)
         {
             return SaveMobileObject(call);
         }
@@ -372,15 +373,26 @@ public sealed partial class Handlers
             ["State"] = QuotationStates.Open,
             ["Deliveries"] = new JArray(),
         };
-        quotation["EndDate"] = call.Object["QuotationEndDate"];
-        quotation["DiscountPercent"] = call.Object["QuotationDiscountPercent"];
-        quotation["DiscountReason"] = call.Object["QuotationDiscountReason"];
+        quotation["EndDate"] = mobile["QuotationEndDate"];
+        quotation["DiscountPercent"] = mobile["QuotationDiscountPercent"];
+        quotation["DiscountReason"] = mobile["QuotationDiscountReason"];
         _Store.Put("Quotation", quotation);
         order["DocumentType"] = Devis;
         order["QuotationNumber"] = quotation["QuotationNumber"];
         order["QuotationDate"] = quotation["QuotationDate"];
-        return SaveMobileObject(call);
+        return SaveMobileObject(Resent(call, mobile));
     }
+
+    /// <summary>The call again with the content changed (a call's content is read anew at each use).</summary>
+    private static Call Resent(Call call, JObject content) => new(new ApiRequest
+    {
+        RequestId = call.Request.RequestId,
+        Url = call.Request.Url,
+        Verb = ApiRequestVerbs.POST,
+        ContentType = ApiResponseContentTypes.AppJson,
+        ResponseContentType = call.Request.GetActualResponseContentType(),
+        Content = content.ToString(Newtonsoft.Json.Formatting.None),
+    });
 
     private JObject QuotationSettings() => _Store.Get("QuotationSettings", "Settings") ?? new JObject
     {
@@ -500,7 +512,7 @@ public sealed partial class Handlers
         }
         int days = Date(source["EndDate"]) is { } sourceEnd && Date(source["QuotationDate"]) is { } sourceDate ? (sourceEnd.Date - sourceDate.Date).Days : QuotationValidity.DefaultDays;
         var mobile = new JObject { ["SaveQuotation"] = true, ["SalesOrder"] = order, ["QuotationEndDate"] = DateTime.Today.AddDays(days).ToString("o") };
-        SaveQuotationOrOrder(new Call(new ApiRequest { Verb = ApiRequestVerbs.POST, Content = mobile.ToString(), ContentType = "app/json" }));
+        SaveQuotationOrOrder(Resent(call, mobile));
         return call.Ok(Quotations(new JObject()).FirstOrDefault(item => Is(Text(item, "SalesOrderId"), id)));
     }
 
