@@ -25,7 +25,10 @@ public sealed partial class Handlers
         Map("/Inventory/NewForm", NewInventoryForm);
         Map("/Inventory/CloseCampaign", CloseCampaign);
         Crud("Adjective", "/Adjective/Adjective", "/Adjective/Adjectives");
+        Map("/Stock/CloseInventory", CloseStockInventory);
         Map("/BlobData/BlobData/", BlobData);
+        // The last health report kept (none until the server has built one).
+        Map("/Health/GetReport", call => call.Ok(_Store.Get("HealthReport", HealthReport.PropertyCode)));
         // The catalogue's product lines, with the quantities in stock (mapped after the catalogue's routes).
         var productLines = _Routes["/Product/ProductLines"];
         Map("/Product/ProductLines", call => WithStock(call, productLines));
@@ -81,8 +84,11 @@ public sealed partial class Handlers
             .ToDictionary(product => product.Key, product => product.Sum(it => Number(it["Qty"])), StringComparer.OrdinalIgnoreCase);
         var lines = (result["ProductLines"] as JArray ?? new JArray()).OfType<JObject>()
             .Where(line => !stockOnly || (bool?)line["IsStockBinding"] == true).ToList();
-        lines.Where(line => (bool?)line["IsStockBinding"] == true).ToList()
-            .ForEach(line => line["QtyInStock"] = stock.GetValueOrDefault(Text(line, "ProductId") ?? string.Empty));
+        foreach (JObject line in lines.Where(line => (bool?)line["IsStockBinding"] == true))
+        {
+            line["QtyInStock"] = stock.GetValueOrDefault(Text(line, "ProductId") ?? string.Empty);
+            LastInventory(line, Text(line, "ProductId"));
+        }
         result["ProductLines"] = new JArray(lines);
         result["TotalCount"] = lines.Count;
         return call.Ok(result);
@@ -95,7 +101,7 @@ public sealed partial class Handlers
         {
             return Call.Refuse(ApiResponseStatusCodes.NotFound, $"Product {productId} not found");
         }
-        return call.Ok(new JObject { ["ProductId"] = productId, ["QtyInStock"] = QtyInStock(productId) });
+        return call.Ok(LastInventory(new JObject { ["ProductId"] = productId, ["QtyInStock"] = QtyInStock(productId) }, productId));
     }
 
     /// <summary>
@@ -133,6 +139,41 @@ public sealed partial class Handlers
             });
         }
         return call.Ok(new JObject { ["QtyInStock"] = QtyInStock(productId), ["AlreadyRecorded"] = already });
+    }
+
+    /// <summary>
+    /// Closes the stock inventory at a date (now when none is sent): keeps every stock-managed product's quantity then,
+    /// which becomes its last inventory; answers the date and all the dates closed.
+    /// </summary>
+    private ApiResponse CloseStockInventory(Call call)
+    {
+        string date = (string)call.Object["InventoryDate"] ?? Now();
+        _Store.Put("StockInventory", new JObject
+        {
+            ["StockInventoryId"] = date,
+            ["InventoryDate"] = date,
+            ["Lines"] = new JArray(_Store.All("Product").Where(product => (bool?)product["IsStockBinding"] == true)
+                .Select(product => new JObject { ["ProductId"] = product["ProductId"], ["Qty"] = QtyInStock(Text(product, "ProductId")) })),
+        });
+        return call.Ok(new JObject
+        {
+            ["InventoryDate"] = date,
+            ["InventoryDates"] = new JArray(_Store.All("StockInventory").Select(it => it["InventoryDate"]).OrderByDescending(Date)),
+        });
+    }
+
+    /// <summary>Sets a product's last inventory (quantity and date) on a line, from the latest stock inventory holding it.</summary>
+    private JObject LastInventory(JObject line, string productId)
+    {
+        var last = _Store.All("StockInventory").OrderByDescending(it => Date(it["InventoryDate"]))
+            .Select(it => (Date: it["InventoryDate"], Line: (it["Lines"] as JArray ?? new JArray()).OfType<JObject>().FirstOrDefault(l => Is(Text(l, "ProductId"), productId))))
+            .FirstOrDefault(it => it.Line != null);
+        if (last.Line != null)
+        {
+            line["LastInventoryQty"] = last.Line["Qty"];
+            line["LastInventoryDate"] = last.Date;
+        }
+        return line;
     }
 
     /// <summary>The movements of a period (from its begin, up to its end excluded), of one product when named.</summary>
