@@ -308,6 +308,8 @@ public static class MauiProgram
         services.AddSingleton<IBackOfficeAppSettings>(sp => sp.GetRequiredService<BackOfficeCloudHost>());
         services.AddSingleton<IBackOfficeScope>(sp => sp.GetRequiredService<BackOfficeCloudHost>());
         services.AddSingleton<IBackOfficeStoreApi>(sp => sp.GetRequiredService<BackOfficeCloudHost>());
+        // The sales statistics read the till's own server.
+        services.AddSingleton<IStatsSnapshotReader, Views.BlazorShared.TillStatsSnapshotReader>();
         services.AddSingleton<BlazorHybridView>();
         services.AddSingleton<BlazorHybridViewViewModel>();
 

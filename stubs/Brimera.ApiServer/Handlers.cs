@@ -82,6 +82,7 @@ public sealed partial class Handlers
         MapPosMachine();
         MapKiosk();
         MapBackOffice();
+        MapStats();
     }
 
     private void Map(string route, Func<Call, ApiResponse> handler) => _Routes[route] = handler;
