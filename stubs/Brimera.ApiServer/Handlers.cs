@@ -82,6 +82,7 @@ public sealed partial class Handlers
         MapPosMachine();
         MapKiosk();
         MapBackOffice();
+        MapStats();
         MapStock();
     }
 
