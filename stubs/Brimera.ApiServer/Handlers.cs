@@ -82,6 +82,8 @@ public sealed partial class Handlers
         MapPosMachine();
         MapKiosk();
         MapBackOffice();
+        MapStats();
+        MapStock();
         MapCustomers();
     }
 
