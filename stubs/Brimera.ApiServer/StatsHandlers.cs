@@ -1,5 +1,5 @@
 // Stand-in for the Brimera API server, which is not in this code: the till's statistics routes (StatApiService). The
-// month summaries are worked out when asked from the closed sales orders kept (canceled ones left out), dated by their
+// month summaries are worked out when asked from the closed sales orders kept (canceled and lost ones left out), dated by their
 // closing: a line per month, and each window asked with its days, hours, products, users, payments and sales types.
 // A summary covers the days already over; today's sales count only when the filter asks for today (WithToday).
 using System.Globalization;
@@ -22,9 +22,9 @@ public sealed partial class Handlers
         Map("/Stat/MonthSummaries", MonthSummaries);
     }
 
-    /// <summary>The closed sales orders kept that were not canceled, with their closing date, closed before the date given.</summary>
+    /// <summary>The closed sales orders kept that were not canceled nor lost, with their closing date, closed before the date given.</summary>
     private List<(JObject Order, DateTime Closed)> ClosedSales(DateTime before) => _Store.All("SalesOrder")
-        .Where(order => (int)Number(order["Status"]) != StatusCanceled)
+        .Where(order => (int)Number(order["Status"]) != StatusCanceled && (bool?)order["IsLost"] != true)
         .Select(order => (Order: order, Closed: Date(order["ClosedDate"])))
         .Where(sale => sale.Closed < before)
         .Select(sale => (sale.Order, sale.Closed.Value))
