@@ -85,6 +85,7 @@ public sealed partial class Handlers
         MapStats();
         MapStock();
         MapCustomers();
+        MapFiscal();
     }
 
     private void Map(string route, Func<Call, ApiResponse> handler) => _Routes[route] = handler;

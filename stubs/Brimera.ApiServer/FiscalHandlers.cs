@@ -1,0 +1,80 @@
+// Stand-in for the Brimera API server, which is not in this code: the back office's fiscal routes, worked out when asked
+// from the sales orders kept. The period grand totals (FiscalArchiveApiService, the closed periods page) are the
+// business days over, per machine, with the sum of their closed orders (canceled ones left out). The anomalies summary
+// (SalesOrderIssuesApiService) counts what the kept orders show: canceled orders, negative tickets, canceled, free and
+// discounted lines, receipts and notes printed (a note printed again counts as reprinted). Aborts, quantity and payment
+// corrections, manual drawer openings, duplicates and losses come from the till's event log and duplicate records, which
+// nothing sends here: they stay at zero.
+using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
+using Brimera.Objects;
+using Brimera.Objects.Api.Universal.Payloads;
+using Newtonsoft.Json.Linq;
+
+namespace Brimera.ApiServer;
+
+public sealed partial class Handlers
+{
+    private void MapFiscal()
+    {
+        Map("/FiscalArchive/GetPeriodGrandTotals/", call => call.Ok(PeriodGrandTotals(call.Body<GetArchivesRequest>())));
+        Map("/ZReport/SalesOrderIssues", call => call.Ok(SalesOrderIssues(call.Body<SalesOrderIssuesFilter>())));
+    }
+
+    /// <summary>The closed orders of each business day over within the bounds asked, a period per day and machine.</summary>
+    private List<PeriodGrandTotalDto> PeriodGrandTotals(GetArchivesRequest request) => _Store.All("SalesOrder")
+        .Where(order => (int)Number(order["Status"]) != StatusCanceled)
+        .Select(order => (Order: order, Closed: Date(order["ClosedDate"])))
+        .Where(sale => sale.Closed is { } closed && closed < DateTime.Today
+            && (request.BeginDate == null || closed >= request.BeginDate) && (request.EndDate == null || closed <= request.EndDate))
+        .GroupBy(sale => (Day: sale.Closed.Value.Date, Machine: Text(sale.Order, "ClosedPosMachineName") ?? string.Empty))
+        .Select(period => new PeriodGrandTotalDto
+        {
+            PeriodGrandTotalId = new Guid(MD5.HashData(Encoding.UTF8.GetBytes(period.Key.Machine + "/" + period.Key.Day.ToString("yyyyMMdd", CultureInfo.InvariantCulture)))),
+            OperationDate = period.Max(sale => sale.Closed.Value),
+            IsArchived = period.All(sale => (int)Number(sale.Order["Status"]) == StatusArchived),
+            CreatePosMachineName = period.Key.Machine,
+            PeriodNumber = period.Key.Day.ToString("yyyyMMdd", CultureInfo.InvariantCulture),
+            BeginDate = period.Key.Day,
+            EndDate = period.Key.Day.AddDays(1).AddTicks(-1),
+            GrandTotalValue = period.Sum(sale => Number(sale.Order["TotalDue"])),
+        })
+        .OrderBy(period => period.BeginDate).ThenBy(period => period.CreatePosMachineName)
+        .ToList();
+
+    /// <summary>The anomalies of the orders closed or canceled from the begin asked up to its end excluded.</summary>
+    private SalesOrderIssuesReportItem SalesOrderIssues(SalesOrderIssuesFilter filter)
+    {
+        var orders = _Store.All("SalesOrder").Where(order => (Date(order["ClosedDate"]) ?? Date(order["CreateDate"])) is { } date
+                && date >= filter.BeginDate && date < filter.EndDate
+                && (Date(order["ClosedDate"]) != null || (int)Number(order["Status"]) == StatusCanceled))
+            .ToList();
+        var canceled = orders.Where(order => (int)Number(order["Status"]) == StatusCanceled).ToList();
+        var sold = orders.Except(canceled).ToList();
+        var details = sold.SelectMany(order => order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>().ToList();
+        var lines = details.Where(detail => (int)Number(detail["Status"]) != StatusCanceled).ToList();
+        var detailsCanceled = details.Except(lines).ToList();
+        var free = lines.Where(detail => (bool?)detail["IsFree"] == true).ToList();
+        var discounted = lines.Where(detail => (bool?)detail["IsFree"] != true && Number(detail["DiscountValue"]) > 0).ToList();
+        int Count(JObject order, string name) => (int?)order[name] ?? 0;
+        return new SalesOrderIssuesReportItem
+        {
+            SalesOrderCount = sold.Count,
+            SalesOrderCancelCount = canceled.Count,
+            SalesOrderCancelValue = canceled.Sum(order => Number(order["TotalDue"])),
+            SalesOrderNegativeCount = sold.Count(order => Number(order["TotalDue"]) < 0),
+            SalesOrderDetailCancelCount = detailsCanceled.Count,
+            SalesOrderDetailCancelValue = detailsCanceled.Sum(detail => Number(detail["TotalDue"])),
+            SalesOrderDetailFreeCount = free.Count,
+            SalesOrderDetailFreeQty = (double)free.Sum(detail => Number(detail["Qty"])),
+            SalesOrderDetailFreeValue = free.Sum(detail => Number(detail["UnitPrice"]) * Number(detail["Qty"])),
+            SalesOrderDetailDiscountCount = discounted.Count,
+            SalesOrderDetailDiscountQty = (double)discounted.Sum(detail => Number(detail["Qty"])),
+            SalesOrderDetailDiscountValue = discounted.Sum(detail => Number(detail["DiscountValue"])),
+            SalesOrderReceiptPrintCount = sold.Sum(order => Count(order, "SalesOrderReceiptPrintCount")),
+            SalesOrderNotePrintCount = sold.Sum(order => Count(order, "SalesOrderNoteCount")),
+            SalesOrderMultiNotePrintCount = sold.Sum(order => Math.Max(0, Count(order, "SalesOrderNoteCount") - 1)),
+        };
+    }
+}
