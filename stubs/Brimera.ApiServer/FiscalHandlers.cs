@@ -4,11 +4,14 @@
 // (SalesOrderIssuesApiService) counts what the kept orders show: canceled orders, negative tickets, canceled, free and
 // discounted lines, receipts and notes printed (a note printed again counts as reprinted). Aborts, quantity and payment
 // corrections, manual drawer openings, duplicates and losses come from the till's event log and duplicate records, which
-// nothing sends here: they stay at zero.
+// nothing sends here: they stay at zero. The fiscal configuration is the establishment kept (its tax regime, VAT on
+// debits and currency) with the sales types and whether each is on site; validating it keeps what is sent and dates the
+// validation, unless the establishment changed since the page read it. What else the server checks is told nowhere.
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using Brimera.Objects;
+using Brimera.Objects.Api.Universal;
 using Brimera.Objects.Api.Universal.Payloads;
 using Newtonsoft.Json.Linq;
 
@@ -19,6 +22,8 @@ public sealed partial class Handlers
     private void MapFiscal()
     {
         Map("/FiscalArchive/GetPeriodGrandTotals/", call => call.Ok(PeriodGrandTotals(call.Body<GetArchivesRequest>())));
+        Map("/FiscalConfiguration", call => call.Ok(FiscalConfiguration()));
+        Map("/FiscalConfiguration/Validate", ValidateFiscalConfiguration);
         Map("/ZReport/SalesOrderIssues", call => call.Ok(SalesOrderIssues(call.Body<SalesOrderIssuesFilter>())));
     }
 
@@ -76,5 +81,44 @@ public sealed partial class Handlers
             SalesOrderNotePrintCount = sold.Sum(order => Count(order, "SalesOrderNoteCount")),
             SalesOrderMultiNotePrintCount = sold.Sum(order => Math.Max(0, Count(order, "SalesOrderNoteCount") - 1)),
         };
+    }
+
+    private FiscalConfigurationState FiscalConfiguration()
+    {
+        JObject entity = _Store.All("BusinessEntity").FirstOrDefault() ?? new JObject();
+        var state = entity.ToObject<FiscalConfigurationState>();
+        state.BusinessEntityModifiedDate = Date(entity["xModifiedDate"]);
+        state.SalesTypes = _Store.All("SalesType").Select(type => new FiscalConfigurationSalesType
+        {
+            SalesTypeId = Guid.Parse(Text(type, "SalesTypeId")),
+            Name = Text(type, "Name"),
+            IsOnSite = (bool?)type["IsOnSite"] == true,
+        }).ToList();
+        return state;
+    }
+
+    private ApiResponse ValidateFiscalConfiguration(Call call)
+    {
+        var request = call.Body<FiscalConfigurationRequest>();
+        JObject entity = _Store.All("BusinessEntity").FirstOrDefault();
+        if (entity == null)
+        {
+            return Call.Refuse(ApiResponseStatusCodes.NotFound, "No establishment");
+        }
+        if (Date(entity["xModifiedDate"]) is { } modified && modified != request.BusinessEntityModifiedDate)
+        {
+            return Call.Refuse(ApiResponseStatusCodes.BusinessRefusal, "The establishment changed since it was read");
+        }
+        foreach (JObject type in _Store.All("SalesType"))
+        {
+            type["IsOnSite"] = request.OnSiteSalesTypeIds.Contains(Guid.Parse(Text(type, "SalesTypeId")));
+            _Store.Put("SalesType", type);
+        }
+        entity["TaxRegime"] = request.TaxRegime;
+        entity["VatOnDebits"] = request.VatOnDebits;
+        entity["CurrencyCode"] = request.CurrencyCode;
+        entity["RfeValidatedDate"] = Now();
+        _Store.Put("BusinessEntity", entity);
+        return call.Ok(new FiscalConfigurationResult { RfeValidatedDate = Date(entity["RfeValidatedDate"]) });
     }
 }
