@@ -7,6 +7,9 @@
 // nothing sends here: they stay at zero. The fiscal configuration is the establishment kept (its tax regime, VAT on
 // debits and currency) with the sales types and whether each is on site; validating it keeps what is sent and dates the
 // validation, unless the establishment changed since the page read it. What else the server checks is told nowhere.
+// The accounting export models are kept by name (a save renames when it names the former one; auto-send is never turned on:
+// nothing here sends mail). The export mappings themselves are files signed by their provider, which only the engine can
+// check and run: their routes (list, get, validate, import, run, preview, send, month state) are left out.
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
@@ -24,6 +27,9 @@ public sealed partial class Handlers
         Map("/FiscalArchive/GetPeriodGrandTotals/", call => call.Ok(PeriodGrandTotals(call.Body<GetArchivesRequest>())));
         Map("/FiscalConfiguration", call => call.Ok(FiscalConfiguration()));
         Map("/FiscalConfiguration/Validate", ValidateFiscalConfiguration);
+        Map("/AccountingMapping/Models", call => call.Ok(AccountingModels()));
+        Map("/AccountingMapping/SaveModel", SaveAccountingModel);
+        Map("/AccountingMapping/DeleteModel", DeleteAccountingModel);
         Map("/ZReport/SalesOrderIssues", call => call.Ok(SalesOrderIssues(call.Body<SalesOrderIssuesFilter>())));
     }
 
@@ -121,4 +127,43 @@ public sealed partial class Handlers
         _Store.Put("BusinessEntity", entity);
         return call.Ok(new FiscalConfigurationResult { RfeValidatedDate = Date(entity["RfeValidatedDate"]) });
     }
+
+    private const string AccountingModel = "AccountingExportModel";
+
+    private AccountingExportModelSummary[] AccountingModels() => _Store.All(AccountingModel)
+        .Select(model => model.ToObject<AccountingExportModelSummary>())
+        .OrderBy(model => model.Nom, StringComparer.OrdinalIgnoreCase)
+        .ToArray();
+
+    private ApiResponse SaveAccountingModel(Call call)
+    {
+        var request = call.Body<SaveAccountingExportModelRequest>();
+        if (string.IsNullOrWhiteSpace(request.Nom))
+        {
+            return Call.Refuse(ApiResponseStatusCodes.BadRequest, "No model name");
+        }
+        string former = string.IsNullOrWhiteSpace(request.AncienNom) ? request.Nom : request.AncienNom;
+        JObject model = _Store.Get(AccountingModel, former) ?? new JObject();
+        if (!Is(former, request.Nom))
+        {
+            _Store.Delete(AccountingModel, former);
+        }
+        model[Entities.KeyOf(AccountingModel)] = request.Nom.Trim();
+        model["Nom"] = request.Nom.Trim();
+        model["Profil"] = request.Profil;
+        model["Granularity"] = request.Granularity;
+        model["PaymentsSource"] = request.PaymentsSource;
+        model["Destinataires"] = string.IsNullOrWhiteSpace(request.Destinataires) ? null : request.Destinataires.Trim();
+        model["Periodicite"] = request.Periodicite;
+        model["DebutPeriode"] = request.DebutPeriode;
+        model["ProchainEnvoi"] = request.ProchainEnvoi;
+        model["EnvoiAuto"] = false;
+        model["Journaux"] = new JArray(request.Journaux ?? new List<string>());
+        return call.Ok(_Store.Put(AccountingModel, model).ToObject<AccountingExportModelSummary>());
+    }
+
+    private ApiResponse DeleteAccountingModel(Call call) =>
+        _Store.Delete(AccountingModel, call.Body<DeleteAccountingExportModelRequest>().Nom ?? string.Empty)
+            ? call.Ok(AccountingModels())
+            : Call.Refuse(ApiResponseStatusCodes.NotFound, "No such model");
 }
