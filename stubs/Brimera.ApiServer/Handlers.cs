@@ -86,6 +86,7 @@ public sealed partial class Handlers
         MapStock();
         MapCustomers();
         MapLiveStats();
+        MapFiscal();
     }
 
     private void Map(string route, Func<Call, ApiResponse> handler) => _Routes[route] = handler;
