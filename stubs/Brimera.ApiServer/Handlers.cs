@@ -87,6 +87,7 @@ public sealed partial class Handlers
         MapCustomers();
         MapLiveStats();
         MapFiscal();
+        MapExport();
     }
 
     private void Map(string route, Func<Call, ApiResponse> handler) => _Routes[route] = handler;
