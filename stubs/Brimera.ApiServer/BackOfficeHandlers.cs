@@ -40,7 +40,7 @@ public sealed partial class Handlers
         {
             _Store.Put("ProductSuppliers", new JObject { ["ProductSuppliersId"] = productId, ["Suppliers"] = call.Object["Suppliers"] ?? new JArray() });
         }
-        var ids = (_Store.Get("ProductSuppliers", productId)?["Suppliers"] as JArray ?? new JArray()).OfType<JObject>().Select(it => Text(it, "SupplierId")).ToHashSet(StringComparer.OrdinalIgnoreCase);
+        var ids = Items(_Store.Get("ProductSuppliers", productId)?["Suppliers"]).Select(it => Text(it, "SupplierId")).ToHashSet(StringComparer.OrdinalIgnoreCase);
         return call.Ok(new JObject
         {
             ["Product"] = _Store.Get("Product", productId),
@@ -51,7 +51,7 @@ public sealed partial class Handlers
     /// <summary>Each product sent takes the label codes sent with it (none: it keeps none).</summary>
     private ApiResponse SaveProductLabels(Call call)
     {
-        foreach (JObject assignment in (call.Json as JArray ?? new JArray()).OfType<JObject>())
+        foreach (JObject assignment in Items(call.Json))
         {
             _Store.Put("ProductLabels", new JObject { ["ProductLabelsId"] = assignment["ProductId"], ["LabelCodes"] = assignment["LabelCodes"] as JArray ?? new JArray() });
         }
@@ -113,8 +113,8 @@ public sealed partial class Handlers
                 && (string.IsNullOrEmpty(Text(request, "CashDrawerPosMachineName")) || Is(Text(order, "ClosedPosMachineName"), Text(request, "CashDrawerPosMachineName")))
                 && new[] { "CashDrawerCode", "ReportNumber" }.All(name => string.IsNullOrEmpty(Text(request, name)) || Is(Text(order, name), Text(request, name))))
             .ToList();
-        var details = orders.SelectMany(order => order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>().ToList();
-        var payments = orders.SelectMany(order => order["SalesOrderPayments"] as JArray ?? new JArray()).OfType<JObject>().ToList();
+        var details = orders.SelectMany(order => Items(order["SalesOrderDetails"])).ToList();
+        var payments = orders.SelectMany(order => Items(order["SalesOrderPayments"])).ToList();
         var culture = CultureInfo.GetCultureInfo("fr-FR");
         string Amount(decimal value) => value.ToString("N2", culture);
         string Quantity(decimal value) => value.ToString("0.##", culture);

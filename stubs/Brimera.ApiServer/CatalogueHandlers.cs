@@ -48,7 +48,7 @@ public sealed partial class Handlers
         var categories = _Store.All("ProductCategory").ToDictionary(it => Text(it, "ProductCategoryId") ?? string.Empty, it => Text(it, "CategoryName"), StringComparer.OrdinalIgnoreCase);
         var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
         var brands = _Store.All("Brand").ToDictionary(it => Text(it, "BrandId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
-        var lines = new JArray();
+        var lines = new List<JObject>();
         foreach (JObject product in _Store.All("Product").OrderBy(it => Text(it, "Name")))
         {
             product["ProductCategoryName"] ??= categories.GetValueOrDefault(Text(product, "ProductCategoryId") ?? string.Empty);
@@ -68,7 +68,8 @@ public sealed partial class Handlers
                 lines.Add(product);
             }
         }
-        return call.Ok(new JObject { ["ProductLines"] = lines, ["TotalCount"] = lines.Count });
+        lines = WithStock(filter, lines);
+        return call.Ok(new JObject { ["ProductLines"] = new JArray(lines), ["TotalCount"] = lines.Count });
     }
 
     /// <summary>A new product; made from another one (a copy), it takes an id of its own.</summary>

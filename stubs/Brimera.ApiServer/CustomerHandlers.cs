@@ -42,7 +42,6 @@ public sealed partial class Handlers
         }))));
         Map("/CustomerOutstanding/Set", SetOutstanding);
 
-        Map("/SalesOrder/SalesOrderMobileObject", SaveQuotationOrOrder);
         Map("/Quotation/Quotations", call => call.Ok(new JArray(Quotations(call.Object))));
         Map("/Quotation/Settings", call => call.Ok(QuotationSettings()));
         Map("/Quotation/SetReminderDays", call =>
@@ -450,7 +449,7 @@ public sealed partial class Handlers
         {
             return Call.Refuse(ApiResponseStatusCodes.NotFound, "Sales order not found");
         }
-        var details = (order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>()
+        var details = Items(order["SalesOrderDetails"])
             .Where(detail => (int)Number(detail["Status"]) != StatusCanceled).ToList();
         JObject customer = FindCustomer("Login", Text(order, "CustomerLogin"));
         JObject address = customer == null ? null : _Store.Get("CustomerAddress", Text(customer, "CustomerId"))?["Address"] as JObject;
@@ -505,7 +504,7 @@ public sealed partial class Handlers
         order["SalesOrderId"] = id;
         order["CreateDate"] = Now();
         order["CreateUserLogin"] = call.Object["UserLogin"];
-        foreach (JObject detail in (order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>())
+        foreach (JObject detail in Items(order["SalesOrderDetails"]))
         {
             detail["SalesOrderDetailId"] = Guid.NewGuid().ToString();
             detail["SalesOrderId"] = id;

@@ -23,7 +23,7 @@ public sealed partial class Handlers
         if (filter.WithSalesDetailLines)
         {
             result.SalesDetailLines = ClosedSales(filter.EndDate).Where(sale => sale.Closed >= filter.BeginDate)
-                .SelectMany(sale => (sale.Order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>()
+                .SelectMany(sale => Items(sale.Order["SalesOrderDetails"])
                     .Where(detail => (bool?)detail["IsCancelled"] != true)
                     .Select(detail => DetailLine(sale.Order, detail, sale.Closed)))
                 .ToArray();

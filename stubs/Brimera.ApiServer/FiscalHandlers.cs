@@ -63,7 +63,7 @@ public sealed partial class Handlers
             .ToList();
         var canceled = orders.Where(order => (int)Number(order["Status"]) == StatusCanceled).ToList();
         var sold = orders.Except(canceled).ToList();
-        var details = sold.SelectMany(order => order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>().ToList();
+        var details = sold.SelectMany(order => Items(order["SalesOrderDetails"])).ToList();
         var lines = details.Where(detail => (int)Number(detail["Status"]) != StatusCanceled).ToList();
         var detailsCanceled = details.Except(lines).ToList();
         var free = lines.Where(detail => (bool?)detail["IsFree"] == true).ToList();

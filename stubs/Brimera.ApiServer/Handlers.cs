@@ -136,6 +136,9 @@ public sealed partial class Handlers
 
     private static string Text(JObject item, string name) => (string)item[name];
 
+    /// <summary>The objects of an array member (an order's details or payments…); none when it is missing.</summary>
+    private static IEnumerable<JObject> Items(JToken value) => (value as JArray ?? new JArray()).OfType<JObject>();
+
     private static bool Is(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 
     private static DateTime? Date(JToken value)

@@ -49,7 +49,7 @@ public sealed partial class Handlers
             SessionSalesOrdersTotalDue = session.Sum(order => Number(order["TotalDue"])),
             SessionSalesOrderCount = session.Count,
             SessionGuestCount = session.Sum(order => (int)Number(order["GuestCount"])),
-            SessionItemCount = (double)session.SelectMany(order => order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>().Sum(detail => Number(detail["Qty"])),
+            SessionItemCount = (double)session.SelectMany(order => Items(order["SalesOrderDetails"])).Sum(detail => Number(detail["Qty"])),
             ClosedSalesOrdersTotalDue = closedOrders.Sum(order => Number(order["TotalDue"])),
             ClosedSalesOrderCount = closedOrders.Count,
             ClosedGuestCount = closedOrders.Sum(order => (int)Number(order["GuestCount"])),
@@ -72,7 +72,7 @@ public sealed partial class Handlers
                 && (int)Number(order["Status"]) != StatusCanceled)
             .ToList();
         IEnumerable<(JObject Order, JObject Detail)> Details(IEnumerable<JObject> some) => some
-            .SelectMany(order => (order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>().Select(detail => (order, detail)));
+            .SelectMany(order => Items(order["SalesOrderDetails"]).Select(detail => (order, detail)));
         var sold = Details(closed.Where(order => (bool?)order["IsLost"] != true)).Select(line => line.Detail)
             .GroupBy(detail => ProductSummary.KeyOf(Text(detail, "ProductCode"), Text(detail, "Name")))
             .ToDictionary(group => group.Key, group => (double)group.Sum(detail => Number(detail["Qty"])));

@@ -127,7 +127,7 @@ public sealed partial class Handlers
         }
         if (filter.WithProducts)
         {
-            var products = orders.SelectMany(sale => sale.Order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>()
+            var products = orders.SelectMany(sale => Items(sale.Order["SalesOrderDetails"]))
                 .GroupBy(detail => ProductSummary.KeyOf(Text(detail, "ProductCode"), Text(detail, "Name")))
                 .Select(group => new ProductSummary
                 {
@@ -149,7 +149,7 @@ public sealed partial class Handlers
         }
         if (filter.WithPayments)
         {
-            summary.Payments = orders.SelectMany(sale => sale.Order["SalesOrderPayments"] as JArray ?? new JArray()).OfType<JObject>()
+            summary.Payments = orders.SelectMany(sale => Items(sale.Order["SalesOrderPayments"]))
                 .GroupBy(payment => Text(payment, "Label") ?? Text(payment, "Type") ?? string.Empty)
                 .Select(group => new NamedSummary { Name = group.Key, Ttc = group.Sum(payment => Number(payment["Value"])), Count = group.Count() })
                 .OrderByDescending(named => named.Ttc).ToList();

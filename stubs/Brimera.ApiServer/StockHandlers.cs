@@ -29,9 +29,6 @@ public sealed partial class Handlers
         Map("/BlobData/BlobData/", BlobData);
         // The last health report kept (none until the server has built one).
         Map("/Health/GetReport", call => call.Ok(_Store.Get("HealthReport", HealthReport.PropertyCode)));
-        // The catalogue's product lines, with the quantities in stock (mapped after the catalogue's routes).
-        var productLines = _Routes["/Product/ProductLines"];
-        Map("/Product/ProductLines", call => WithStock(call, productLines));
     }
 
     private string MachineName(Call call) => Text(_Store.Get("PosMachine", call.Request.PosId) ?? new JObject(), "Name");
@@ -46,7 +43,7 @@ public sealed partial class Handlers
         }
         var sales = _Store.All("SalesOrder")
             .Where(order => Date(order["ClosedDate"]) != null && (int)Number(order["Status"]) != StatusCanceled)
-            .SelectMany(order => (order["SalesOrderDetails"] as JArray ?? new JArray()).OfType<JObject>()
+            .SelectMany(order => Items(order["SalesOrderDetails"])
                 .Where(detail => !string.IsNullOrEmpty(Text(detail, "ProductId")) && Number(detail["Qty"]) != 0)
                 .Select(detail => new JObject
                 {
@@ -65,33 +62,21 @@ public sealed partial class Handlers
     private decimal QtyInStock(string productId) => AllMovements(true).Where(it => Is(Text(it, "ProductId"), productId)).Sum(it => Number(it["Qty"]));
 
     /// <summary>
-    /// The product lines the catalogue answers, each with its quantity in stock; only the stock-managed ones when
-    /// the filter asks for them.
+    /// The catalogue's product lines, the stock-managed ones with their quantity in stock and last inventory; only
+    /// those when the filter asks for them.
     /// </summary>
-    private ApiResponse WithStock(Call call, Func<Call, ApiResponse> productLines)
+    private List<JObject> WithStock(JObject filter, IEnumerable<JObject> productLines)
     {
-        ApiResponse response = productLines(new Call(new ApiRequest
-        {
-            Url = call.Request.Url, Verb = call.Request.Verb, Content = call.Content, PosId = call.Request.PosId,
-            ContentType = ApiResponseContentTypes.AppJson, ResponseContentType = ApiResponseContentTypes.AppJson,
-        }));
-        if (response.StatusCode != ApiResponseStatusCodes.Ok || DataStore.Parse(response.Content) is not JObject result)
-        {
-            return response;
-        }
-        bool stockOnly = (bool?)call.Object["IsStockManagement"] == true;
+        bool stockOnly = (bool?)filter["IsStockManagement"] == true;
         var stock = AllMovements(true).GroupBy(it => Text(it, "ProductId") ?? string.Empty, StringComparer.OrdinalIgnoreCase)
             .ToDictionary(product => product.Key, product => product.Sum(it => Number(it["Qty"])), StringComparer.OrdinalIgnoreCase);
-        var lines = (result["ProductLines"] as JArray ?? new JArray()).OfType<JObject>()
-            .Where(line => !stockOnly || (bool?)line["IsStockBinding"] == true).ToList();
+        var lines = productLines.Where(line => !stockOnly || (bool?)line["IsStockBinding"] == true).ToList();
         foreach (JObject line in lines.Where(line => (bool?)line["IsStockBinding"] == true))
         {
             line["QtyInStock"] = stock.GetValueOrDefault(Text(line, "ProductId") ?? string.Empty);
             LastInventory(line, Text(line, "ProductId"));
         }
-        result["ProductLines"] = new JArray(lines);
-        result["TotalCount"] = lines.Count;
-        return call.Ok(result);
+        return lines;
     }
 
     private ApiResponse ProductStock(Call call)
@@ -166,7 +151,7 @@ public sealed partial class Handlers
     private JObject LastInventory(JObject line, string productId)
     {
         var last = _Store.All("StockInventory").OrderByDescending(it => Date(it["InventoryDate"]))
-            .Select(it => (Date: it["InventoryDate"], Line: (it["Lines"] as JArray ?? new JArray()).OfType<JObject>().FirstOrDefault(l => Is(Text(l, "ProductId"), productId))))
+            .Select(it => (Date: it["InventoryDate"], Line: Items(it["Lines"]).FirstOrDefault(l => Is(Text(l, "ProductId"), productId))))
             .FirstOrDefault(it => it.Line != null);
         if (last.Line != null)
         {

@@ -21,7 +21,8 @@ public sealed partial class Handlers
         Map("/SalesOrder/ClosedSalesOrders", call => call.Ok(new JArray(FilterSalesOrders(call.Object, closedOnly: true))));
         Map("/SalesOrder/ActiveSalesOrders", call => call.Ok(new JArray(ActiveSalesOrders())));
         Map("/SalesOrder/ActiveSalesOrdersForMobile", call => call.Ok(new JArray(ActiveSalesOrders())));
-        Map("/SalesOrder/SalesOrderMobileObject", SaveMobileObject);
+        // A quotation is numbered and kept beside its order first (CustomerHandlers).
+        Map("/SalesOrder/SalesOrderMobileObject", SaveQuotationOrOrder);
         Map("/SalesOrder/CheckSalesOrderMobileObject", call => call.Ok(call.Object));
         Map("/SalesOrder/BeginEditSalesOrder", call => EditSalesOrder(call, begin: true));
         Map("/SalesOrder/EndEditSalesOrder", call => EditSalesOrder(call, begin: false));
@@ -234,7 +235,7 @@ public sealed partial class Handlers
             return Call.Refuse(ApiResponseStatusCodes.CashFundNotOpened, "Cash fund not opened");
         }
         var items = (JArray)(fund["TransactionCashFundItems"] ??= new JArray());
-        foreach (JObject item in (call.Object["Items"] as JArray ?? new JArray()).OfType<JObject>())
+        foreach (JObject item in Items(call.Object["Items"]))
         {
             decimal value = Math.Abs(Number(item["Value"]));
             if (Text(item, "ValueType") is null or "ESP")
