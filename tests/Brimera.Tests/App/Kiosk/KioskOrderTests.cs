@@ -28,7 +28,7 @@ public class KioskOrderTests(AppFixture app)
     [Fact]
     public async Task EatIn_BurgerWithASide_IsTotalledInTheCart_AndPayAtTillIsRefusedOnAnUnlicensedMachine()
     {
-        var (session, _) = await OpenKioskAsync();
+        var session = await OpenKioskAsync();
 
         await app.Run(_ => session.StartOrderAsync()).WaitAsync(S_Wait);
         Assert.Equal(EKioskBlazorStep.OrderMode, session.Step);
@@ -54,7 +54,7 @@ public class KioskOrderTests(AppFixture app)
     [Fact]
     public async Task RequiredSide_KeepsTheFlowOnItsStep_AndCancellingLeavesTheCartEmpty()
     {
-        var (session, _) = await OpenEatInOrderAsync();
+        var session = await OpenEatInOrderAsync();
 
         var (touch, flow) = await TouchBurgerAsync(session);
         await app.Run(_ => flow.NextStepAsync());
@@ -71,7 +71,7 @@ public class KioskOrderTests(AppFixture app)
     [Fact]
     public async Task EditingABurgerLine_KeepsTheSurchargeOfItsSide()
     {
-        var (session, _) = await OpenEatInOrderAsync();
+        var session = await OpenEatInOrderAsync();
         await AddBurgerWithSaladAsync(session);
         await app.Run(_ => session.OpenCartAsync()).WaitAsync(S_Wait);
 
@@ -84,10 +84,10 @@ public class KioskOrderTests(AppFixture app)
     }
 
     /// <summary>The kiosk's page built and shown (what KioskBlazorView does), on its welcome screen.</summary>
-    private async Task<(KioskBlazorSession Session, KioskBlazorViewModel Host)> OpenKioskAsync()
+    private async Task<KioskBlazorSession> OpenKioskAsync()
     {
         await CatalogueAsync();
-        var host = app.Run(s =>
+        return app.Run(s =>
         {
             var host = s.GetRequiredService<KioskBlazorViewModel>();
             // Nobody signed in, as the kiosk runs (another test of the app may have left its till user).
@@ -95,18 +95,17 @@ public class KioskOrderTests(AppFixture app)
             host.Loaded();
             host.OnAppearing();
             host.Session.ReturnToWelcome();
-            return host;
+            return host.Session;
         });
-        return (host.Session, host);
     }
 
-    private async Task<(KioskBlazorSession Session, KioskBlazorViewModel Host)> OpenEatInOrderAsync()
+    private async Task<KioskBlazorSession> OpenEatInOrderAsync()
     {
-        var (session, host) = await OpenKioskAsync();
+        var session = await OpenKioskAsync();
         await app.Run(_ => session.StartOrderAsync()).WaitAsync(S_Wait);
         await app.Run(_ => session.SelectOrderModeAsync("SP")).WaitAsync(S_Wait);
         await app.Run(_ => session.SelectPageAsync(session.Pages.Single(page => page.Name == "Burgers"))).WaitAsync(S_Wait);
-        return (session, host);
+        return session;
     }
 
     /// <summary>Touches the burger's tile: the add waits on the modifier flow it opens.</summary>
