@@ -1,7 +1,8 @@
 // Stand-in for the Brimera API server, which is not in this code: the host. It takes the app's ApiRequest
 // envelope where the app's transports POST it (the till's "MobApi/ExecuteApiRequest" under the server address,
 // "api/universal", or "api/v1/universal/{posId}" in Web-API mode), unpacks the content (text or gzip in base64),
-// hands it to the route's handler and packs the answer in the content type the request asks for.
+// hands it to the route's handler and packs the answer in the content type the request asks for. It also answers the
+// RenriLia Plus client's month inventory (GET api/v1/stats/months) as plain JSON.
 using Brimera.Objects;
 using Brimera.Objects.Api.Universal;
 using Microsoft.AspNetCore.Builder;
@@ -35,6 +36,7 @@ public static class ApiServer
         app.MapPost("/MobApi/ExecuteApiRequest", Execute);
         app.MapPost("/api/universal", Execute);
         app.MapPost("/api/v1/universal/{posId}", Execute);
+        app.MapGet("/api/v1/stats/months", (Handlers handlers) => handlers.MonthInventory());
         return app;
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for the Brimera API server, which is not in this code: the till's statistics routes (StatApiService). The
+// Stand-in for the Brimera API server, which is not in this code: the till's statistics routes (StatApiService), whose
+// month lines also answer the RenriLia Plus client's month inventory (api/v1/stats/months). The
 // month summaries are worked out when asked from the closed sales orders kept (canceled and lost ones left out), dated by their
 // closing: a line per month, and each window asked with its days, hours, products, users, payments and sales types.
 // A summary covers the days already over; today's sales count only when the filter asks for today (WithToday).
@@ -61,6 +62,9 @@ public sealed partial class Handlers
         result.MonthsKept = result.Months.Count(line => line.Present);
         return result;
     }
+
+    /// <summary>The same month lines for the RenriLia Plus client's month inventory (GET api/v1/stats/months, 015 StatsMonthsApiService).</summary>
+    public List<MonthSummaryLine> MonthInventory() => MonthSummaryLines().Months;
 
     /// <summary>Each window asked, in the order asked, with the details the filter asks for.</summary>
     private ApiResponse MonthSummaries(Call call)
