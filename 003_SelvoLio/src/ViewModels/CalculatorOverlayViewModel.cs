@@ -10,7 +10,8 @@ namespace SelvoLio.ViewModels;
 
 /// <summary>
 /// Calculator overlay: the keys build an expression (digits, + - * /, parentheses), "=" replaces it
-/// with its value and Valid hands the value to the caller.
+/// with its value and Valid hands the value to the caller; opened on its own, Valid ("=") shows the
+/// value in place and only ✕ closes.
 /// </summary>
 public partial class CalculatorOverlayViewModel : BaseViewModel
 {
@@ -93,11 +94,13 @@ public partial class CalculatorOverlayViewModel : BaseViewModel
             Input = Format(value);
     }
 
-    /// <summary>An expression that does not evaluate is not handed over.</summary>
+    /// <summary>An expression that does not evaluate is not handed over; standalone, nobody takes it.</summary>
     [RelayCommand]
     private void Valid()
     {
-        if (Evaluate() is double value)
+        if (IsStandalone)
+            Calculate();
+        else if (Evaluate() is double value)
             _Callback?.Invoke(true, value);
     }
 

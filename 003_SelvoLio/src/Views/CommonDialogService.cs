@@ -393,7 +393,7 @@ public class CommonDialogService : DialogService
 		return ShowCalculatorDialog(title, message, initialExpression, callback == null ? null : (dialogResult, value) => FireAndForget.Forget(callback(dialogResult, value), nameof(ShowCalculatorDialog)));
 	}
 
-	public Task ShowCalculatorDialog(string title, string message, string initialExpression, Action<bool?, double?> callback)
+	public Task ShowCalculatorDialog(string title, string message, string initialExpression, Action<bool?, double?> callback = null)
 	{
 		// A null callback marks the calculator as standalone, meaning nobody waits for its result.
 		return ShowCalculatorOverlayAsync(title, message, initialExpression, (dialogResult, value) => callback?.Invoke(dialogResult, value), isStandalone: callback == null);

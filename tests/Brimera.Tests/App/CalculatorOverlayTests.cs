@@ -1,10 +1,16 @@
 using System.Globalization;
+using Brimera.Objects.Services.BusinessServices;
+using Microsoft.Extensions.Logging.Abstractions;
 using SelvoLio.ViewModels;
+using SelvoLio.Views;
+using SelvoLio.Views.PosHost;
+using Brimera.Tests.App.Views;
 using Xunit;
 
 namespace Brimera.Tests.App;
 
 /// <summary>The till's calculator: keys build an expression, Valid hands its value over.</summary>
+[Collection(DispatcherCollection.Name)]
 public class CalculatorOverlayTests
 {
     private static (CalculatorOverlayViewModel Vm, List<(bool? Result, double? Value)> Calls) Open(string initial = "0")
@@ -35,6 +41,25 @@ public class CalculatorOverlayTests
 
         Assert.Empty(calls);
         Assert.Equal("12+", vm.DisplayValue);
+    }
+
+    [Fact]
+    public void FromTheLauncher_EqualsShowsTheResultInPlace_AndCloseClosesIt()
+    {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        _ = UiHost.Current; // the app's Essentials, which the dialog service's settings read
+        var host = new PadDialogHost { IsMounted = true, IsOnScreen = true };
+        new CommonDialogService(NullLoggerFactory.Instance, new SettingsService(), host).ShowCalculatorDialog("CALCULATRICE", "", "0");
+        var vm = host.Calculator!;
+        foreach (var key in new[] { "1", "2", "*", "3", "+", "4" })
+            vm.CharCommand.Execute(key);
+
+        vm.ValidCommand.Execute(null);
+
+        Assert.Equal("40", vm.DisplayValue);
+        Assert.Same(vm, host.Calculator);
+        vm.CancelCommand.Execute(null);
+        Assert.Null(host.Calculator);
     }
 
     [Fact]
