@@ -35,6 +35,7 @@ public static class ApiServer
         app.MapPost("/MobApi/ExecuteApiRequest", Execute);
         app.MapPost("/api/universal", Execute);
         app.MapPost("/api/v1/universal/{posId}", Execute);
+        app.Services.GetRequiredService<Handlers>().MapAgent(app);
         return app;
     }
 

@@ -27,7 +27,11 @@ public sealed class AgentSession(
   /// </summary>
   private static readonly Uri S_Standard = new(ZalneRexRegistry.Apps.First(a => a.Code == AppCode).Url);
 
-  public Uri BaseAddress => S_Standard;
+  /// <summary>
+  /// The registry's address, unless the setting agent.baseUrlOverride of a Debug build points the agent at this
+  /// machine (AgentEndpointOverride).
+  /// </summary>
+  public Uri BaseAddress => AgentEndpointOverride.Resolve(Preferences.Default.Get(AgentEndpointOverride.PreferenceKey, string.Empty), S_Standard, BuildInfo.IsDebug);
 
   /// <summary>
   /// Returns null when no POS id is set, so callers treat a blank or whitespace id as "no POS
