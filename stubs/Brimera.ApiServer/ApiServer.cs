@@ -37,6 +37,7 @@ public static class ApiServer
         app.MapPost("/api/universal", Execute);
         app.MapPost("/api/v1/universal/{posId}", Execute);
         app.MapGet("/api/v1/stats/months", (Handlers handlers) => handlers.MonthInventory());
+        app.Services.GetRequiredService<Handlers>().MapAgent(app);
         return app;
     }
 
