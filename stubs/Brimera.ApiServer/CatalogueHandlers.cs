@@ -28,6 +28,18 @@ public sealed partial class Handlers
         ("Products", "Product"),
     };
 
+    /// <summary>A product line's prices and the stored product's members they are (Product.cs).</summary>
+    private static readonly (string Line, string Kept)[] S_LinePrices =
+    {
+        ("StandardUnitSellPrice", "UnitPrice"),
+        ("HighUnitSellPrice", "UnitPrice1"),
+        ("LowUnitSellPrice", "UnitPrice2"),
+        ("UnitSellPrice3", "UnitPrice3"),
+        ("UnitSellPrice4", "UnitPrice4"),
+        ("UnitSellPrice5", "UnitPrice5"),
+        ("SetUnitSellPrice", "SetUnitPrice"),
+    };
+
     private void MapCatalogue()
     {
         Map("/Product/ProductLines", ProductLines);
@@ -46,14 +58,22 @@ public sealed partial class Handlers
     {
         JObject filter = call.Json as JObject ?? new JObject();
         var categories = _Store.All("ProductCategory").ToDictionary(it => Text(it, "ProductCategoryId") ?? string.Empty, it => Text(it, "CategoryName"), StringComparer.OrdinalIgnoreCase);
-        var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
+        var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, StringComparer.OrdinalIgnoreCase);
         var brands = _Store.All("Brand").ToDictionary(it => Text(it, "BrandId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
         var lines = new List<JObject>();
         foreach (JObject product in _Store.All("Product").OrderBy(it => Text(it, "Name")))
         {
-            product["ProductCategoryName"] ??= categories.GetValueOrDefault(Text(product, "ProductCategoryId") ?? string.Empty);
-            product["ProductSubCategoryName"] ??= subCategories.GetValueOrDefault(Text(product, "ProductSubCategoryId") ?? string.Empty);
-            product["BrandName"] ??= brands.GetValueOrDefault(Text(product, "BrandId") ?? string.Empty);
+            // A saved product keeps its sub-category only (its names as JSON nulls): the category is the sub-category's.
+            JObject subCategory = subCategories.GetValueOrDefault(Text(product, "ProductSubCategoryId") ?? string.Empty) ?? new JObject();
+            product["ProductCategoryName"] = Text(product, "ProductCategoryName")
+                ?? categories.GetValueOrDefault(Text(subCategory, "ProductCategoryId") ?? Text(product, "ProductCategoryId") ?? string.Empty);
+            product["ProductSubCategoryName"] = Text(product, "ProductSubCategoryName") ?? Text(subCategory, "Name");
+            product["BrandName"] = Text(product, "BrandName") ?? brands.GetValueOrDefault(Text(product, "BrandId") ?? string.Empty);
+            // The line's prices are the product's under the names Product gives them (StandardUnitSellPrice is UnitPrice…).
+            foreach (var (line, kept) in S_LinePrices)
+            {
+                product[line] = product[kept];
+            }
             if (StartsWith(product, "Name", filter, "NameStartWith")
                 && StartsWith(product, "ProductCategoryName", filter, "ProductCategoryNameStartWith")
                 && StartsWith(product, "ProductSubCategoryName", filter, "ProductSubCategoryNameStartWith")
