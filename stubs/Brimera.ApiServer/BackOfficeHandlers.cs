@@ -1,5 +1,6 @@
 // Stand-in for the Brimera API server, which is not in this code: the routes the back office's tools call (the
-// brands, labels and suppliers of the product form, the manager's time tracking, the keyboards a user may be given, the establishment's settings, the Z report list and
+// brands, labels and suppliers of the product form, the labels' re-initialisation, the sizes, colours and prepared
+// messages (read back in the config object), the manager's time tracking, the keyboards a user may be given, the establishment's settings, the Z report list and
 // the report of a period's sales), answered from what is kept.
 using System.Globalization;
 using Brimera.Objects;
@@ -16,6 +17,10 @@ public sealed partial class Handlers
         Crud("UserTask", "/UserTask/UserTask/");
         Crud("Brand", "/Brand/Brand", "/Brand/Brands");
         Crud("Label", "/Label/Label", "/Label/Labels");
+        Map("/Label/ReInitLabels", ReInitLabels);
+        Crud("ProductSize", "/ProductSize/ProductSize");
+        Crud("ProductColor", "/ProductColor/ProductColor");
+        Crud("PreparedMessage", "/PreparedMessage/PreparedMessage");
         Crud("Supplier", "/Supplier/Supplier", "/Supplier/Suppliers");
         Map("/Product/ProductSuppliers", ProductSuppliers);
         Map("/Label/ProductLabels", call => call.Ok(new JArray(_Store.All("ProductLabels")
@@ -46,6 +51,25 @@ public sealed partial class Handlers
             ["Product"] = _Store.Get("Product", productId),
             ["Suppliers"] = new JArray(_Store.All("Supplier").Where(it => ids.Contains(Text(it, "SupplierId") ?? string.Empty))),
         });
+    }
+
+    /// <summary>
+    /// The labels back to their first state: the product tags TAG001 to TAG200 under their default names
+    /// (Label.BuildCode, BuildDefaultName, MaxTagCount), those kept before dropped.
+    /// </summary>
+    private ApiResponse ReInitLabels(Call call)
+    {
+        foreach (JObject kept in _Store.All("Label"))
+        {
+            _Store.Delete("Label", Text(kept, "Code"));
+        }
+        var labels = Enumerable.Range(1, Label.MaxTagCount).Select(index => _Store.Put("Label", new JObject
+        {
+            ["Code"] = Label.BuildCode(index),
+            ["Name"] = Label.BuildDefaultName(index),
+            ["Category"] = Label.CategoryProductTag,
+        }));
+        return call.Ok(new JArray(labels));
     }
 
     /// <summary>Each product sent takes the label codes sent with it (none: it keeps none).</summary>

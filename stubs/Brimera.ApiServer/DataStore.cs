@@ -124,6 +124,7 @@ public static class Entities
         ["Setting"] = "Name",
         ["PairingToken"] = "Token",
         ["LicenceRequest"] = "LicenceRequestId",
+        ["Label"] = "Code",
     };
 
     public static string KeyOf(string collection) => S_Keys.TryGetValue(collection, out var key) ? key : collection + "Id";
