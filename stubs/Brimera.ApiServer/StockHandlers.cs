@@ -1,7 +1,8 @@
 // Stand-in for the Brimera API server, which is not in this code: the routes of the back office's stock tools (a
 // product's stock and movements, the movements of a period, supplier orders and receipts, inventory sheets), the
-// adjectives list and the blobs the till reads (translations, pad settings), answered from what is kept. A stock
-// level is computed from the movements kept and the quantities sold on closed orders.
+// adjectives list, the blobs the till reads (translations, pad settings) and those an image library lists (without
+// their bytes), answered from what is kept. A stock level is computed from the movements kept and the quantities sold
+// on closed orders.
 using Brimera.Objects;
 using Brimera.Objects.Api.Universal;
 using Brimera.Objects.Services;
@@ -27,6 +28,12 @@ public sealed partial class Handlers
         Crud("Adjective", "/Adjective/Adjective", "/Adjective/Adjectives");
         Map("/Stock/CloseInventory", CloseStockInventory);
         Map("/BlobData/BlobData/", BlobData);
+        // No thumbnail is made here: the answer the image libraries take as "load each image on its own".
+        Map("/BlobData/Thumbnails/", call => Call.Refuse(ApiResponseStatusCodes.NotFound, null));
+        Map("/BlobData/BlobDataLines/", call => call.Ok(new BlobDataLineResult
+        {
+            BlobDataLines = _Store.All("BlobData").Where(blob => Is(Text(blob, "Category"), Text(call.Object, "Category"))).Select(BlobLine).ToArray(),
+        }));
         // The last health report kept (none until the server has built one).
         Map("/Health/GetReport", call => call.Ok(_Store.Get("HealthReport", HealthReport.PropertyCode)));
     }
@@ -249,6 +256,16 @@ public sealed partial class Handlers
         }
         return call.Ok(new JObject { ["Archived"] = sheets.Count });
     }
+
+    /// <summary>A kept blob without its bytes, their count as its size.</summary>
+    private static BlobDataLine BlobLine(JObject blob) => new()
+    {
+        xModifiedDate = Date(blob["xModifiedDate"]) ?? DateTime.MinValue,
+        Code = Text(blob, "Code"),
+        Name = Text(blob, "Name"),
+        Description = Text(blob, "Description"),
+        Size = string.IsNullOrEmpty(Text(blob, "Data")) ? 0 : Convert.FromBase64String(Text(blob, "Data")).Length,
+    };
 
     /// <summary>A blob kept under its code: read (GET, the code), saved (POST) or deleted (DELETE, the code).</summary>
     private ApiResponse BlobData(Call call)
