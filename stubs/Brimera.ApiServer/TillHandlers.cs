@@ -178,7 +178,8 @@ public sealed partial class Handlers
     }
 
     // Cash fund: one per cash drawer, opened with a value, moved by contributions and withdrawals; its cash
-    // sales are the cash payments of the orders closed on that drawer since it was opened.
+    // sales are the cash payments of the orders closed on that drawer since it was opened. Its items take the
+    // vocabulary of CashFundItemType (INIT, APPORT, PRELEVEMENT, ENCAISSEMENT) and CashFundItemCategory.
 
     private static string DrawerOf(Call call) => Text(call.Object, "CashDrawerCode") is { Length: > 0 } code ? code : "1";
 
@@ -190,14 +191,38 @@ public sealed partial class Handlers
             return fund;
         }
         DateTime opened = Date(fund["InitialDate"]) ?? DateTime.MinValue;
-        decimal sales = _Store.All("SalesOrder")
+        int report = (int?)fund["LastReport"] ?? 1;
+        var sales = _Store.All("SalesOrder")
             .Where(order => Date(order["ClosedDate"]) >= opened && (Text(order, "CashDrawerCode") ?? drawer) == drawer)
-            .SelectMany(order => order["SalesOrderPayments"] as JArray ?? new JArray())
-            .OfType<JObject>()
-            .Where(payment => Text(payment, "Type") == "ESP" && (bool?)payment["IsCancelled"] != true)
-            .Sum(payment => payment["TotalValue"] != null ? Number(payment["TotalValue"]) : Number(payment["Value"]));
-        fund["CashSalesValue"] = sales;
-        fund["CashTheoreticalValue"] = Number(fund["CashOpeningValue"]) + sales + Number(fund["CashContributionValue"]) - Number(fund["CashWithdrawalValue"]);
+            .SelectMany(order => Items(order["SalesOrderPayments"])
+                .Where(payment => (bool?)payment["IsCancelled"] != true)
+                .Select(payment =>
+                {
+                    JObject item = CashItem(drawer, report, CashFundItemType.ENCAISSEMENT, CashFundItemCategory.VENTE, Text(payment, "Type"),
+                        payment["TotalValue"] != null ? Number(payment["TotalValue"]) : Number(payment["Value"]), Text(order, "ReceiptNumber"), null);
+                    item["Date"] = order["ClosedDate"];
+                    item["CreateUserLogin"] = order["ClosedUserLogin"];
+                    item["CreatePosMachineName"] = order["ClosedPosMachineName"];
+                    return item;
+                }))
+            .ToList();
+        decimal Sum(IEnumerable<JObject> items, string type) => items.Where(item => Text(item, "Type") == type).Sum(item => Number(item["Value"]));
+        fund["CashSalesValue"] = Sum(sales.Where(item => Text(item, "ValueType") == "ESP"), CashFundItemType.ENCAISSEMENT);
+        fund["CashTheoreticalValue"] = Number(fund["CashOpeningValue"]) + Number(fund["CashSalesValue"]) + Number(fund["CashContributionValue"]) - Number(fund["CashWithdrawalValue"]);
+        // Per payment type: its opening, contributions, sales and withdrawals (negative), with their items.
+        fund["TotalItems"] = new JArray(Items(fund["TransactionCashFundItems"]).Concat(sales)
+            .GroupBy(item => Text(item, "ValueType"))
+            .Select(type => new JObject
+            {
+                ["CashDrawerCode"] = drawer,
+                ["ReportNumber"] = fund["ReportNumber"],
+                ["ValueType"] = type.Key,
+                ["InitialValue"] = Sum(type, CashFundItemType.INIT),
+                ["InValue"] = Sum(type, CashFundItemType.APPORT),
+                ["CashInValue"] = Sum(type, CashFundItemType.ENCAISSEMENT),
+                ["OutValue"] = Sum(type, CashFundItemType.PRELEVEMENT),
+                ["TransactionItems"] = new JArray(type.OrderBy(item => Date(item["Date"]))),
+            }));
         return fund;
     }
 
@@ -221,7 +246,7 @@ public sealed partial class Handlers
             ["TotalInitialValue"] = value,
             ["CashContributionValue"] = 0m,
             ["CashWithdrawalValue"] = 0m,
-            ["TransactionCashFundItems"] = new JArray(CashItem(drawer, report + 1, "Opening", "ESP", value, Text(call.Object, "Comment"), call)),
+            ["TransactionCashFundItems"] = new JArray(CashItem(drawer, report + 1, CashFundItemType.INIT, CashFundItemCategory.OUVERTURE, "ESP", value, Text(call.Object, "Comment"), call)),
         });
         return call.Ok(CashFundState(drawer));
     }
@@ -242,8 +267,8 @@ public sealed partial class Handlers
             {
                 fund[total] = Number(fund[total]) + value;
             }
-            items.Add(CashItem(drawer, (int?)fund["LastReport"] ?? 1, Text(call.Object, "Category") ?? (sign > 0 ? "Contribution" : "Withdrawal"),
-                Text(item, "ValueType") ?? "ESP", sign * value, Text(item, "Comment"), call));
+            items.Add(CashItem(drawer, (int?)fund["LastReport"] ?? 1, sign > 0 ? CashFundItemType.APPORT : CashFundItemType.PRELEVEMENT,
+                Text(call.Object, "Category") ?? (sign > 0 ? CashFundItemCategory.APPORT : null), Text(item, "ValueType") ?? "ESP", sign * value, Text(item, "Comment"), call));
         }
         _Store.Put("CashFund", fund);
         return call.Ok(CashFundState(drawer));
@@ -258,7 +283,7 @@ public sealed partial class Handlers
             return Call.Refuse(ApiResponseStatusCodes.CashFundNotOpened, "Cash fund not opened");
         }
         decimal value = Number(call.Object["Value"]);
-        ((JArray)(fund["TransactionCashFundItems"] ??= new JArray())).Add(CashItem(drawer, (int?)fund["LastReport"] ?? 1, "OpeningCorrection", "ESP",
+        ((JArray)(fund["TransactionCashFundItems"] ??= new JArray())).Add(CashItem(drawer, (int?)fund["LastReport"] ?? 1, CashFundItemType.INIT, CashFundItemCategory.OUVERTURE, "ESP",
             value - Number(fund["CashOpeningValue"]), Text(call.Object, "Comment"), call));
         fund["CashOpeningValue"] = value;
         fund["TotalInitialValue"] = value;
@@ -271,24 +296,24 @@ public sealed partial class Handlers
         DateTime begin = Date(call.Object["BeginDate"]) ?? DateTime.MinValue, end = Date(call.Object["EndDate"]) ?? DateTime.MaxValue;
         JToken items = _Store.Get("CashFund", DrawerOf(call))?["TransactionCashFundItems"] ?? new JArray();
         return call.Ok(new JArray(items.OfType<JObject>()
-            .Where(item => Number(item["Value"]) < 0 && Date(item["Date"]) is { } date && date >= begin && date <= end)));
+            .Where(item => Text(item, "Type") == CashFundItemType.PRELEVEMENT && Date(item["Date"]) is { } date && date >= begin && date <= end)));
     }
 
-    private static JObject CashItem(string drawer, int report, string category, string valueType, decimal value, string comment, Call call) => new()
+    private static JObject CashItem(string drawer, int report, string type, string category, string valueType, decimal value, string comment, Call call) => new()
     {
         ["Id"] = Guid.NewGuid().ToString(),
         ["CashDrawerCode"] = drawer,
         ["ReportNumber"] = report.ToString(),
         ["Category"] = category,
-        ["Type"] = category,
+        ["Type"] = type,
         ["ValueType"] = valueType,
         ["Value"] = value,
         ["Comment"] = comment,
         ["Date"] = Now(),
         ["xCreatedDate"] = Now(),
         ["xModifiedDate"] = Now(),
-        ["CreateUserLogin"] = call.Request.UserAgent,
-        ["CreatePosMachineName"] = call.Request.UserHostName,
+        ["CreateUserLogin"] = call?.Request.UserAgent,
+        ["CreatePosMachineName"] = call?.Request.UserHostName,
     };
 
     /// <summary>No lock (null) unless a cash fund opened on an earlier day is still open: its Z is late.</summary>

@@ -1,4 +1,5 @@
 using Brimera.Objects;
+using Brimera.Objects.Api.Universal.Payloads;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.TechnicalServices;
 using Microsoft.AspNetCore.Builder;
@@ -62,5 +63,25 @@ public sealed class ApiServerJobsTests : IAsyncLifetime
         Assert.Contains(config.Data.Taxes, tax => tax.Code == "NORMAL");
         Assert.NotEmpty(config.Data.PaymentTypes);
         Assert.Single(config.Data.PosMachines);
+    }
+
+    [Fact]
+    public async Task AnOpenedCashFundTotalsItsOpeningContributionAndCashSaleUnderCash()
+    {
+        var funds = new CashFundApiService(_Transport);
+        await funds.OpenApiAsync(100m);
+        await new SalesOrderApiService(_Transport).PostSalesOrderMobileObjectApiAsync(new SalesOrderMobileObject
+        {
+            SalesOrder = new SalesOrder { SalesOrderId = Guid.NewGuid(), ClosedDate = DateTime.Now, TotalDue = 8.20m },
+            SalesOrderPayments = [new SalesOrderPayment { Type = "ESP", Value = 8.20m }],
+            CloseSalesOrder = true,
+        });
+        Assert.Null(CashFundGestures.CheckContribution((await funds.GetStateApiAsync()).Data));
+        ApiResult<CashFund> fund = await funds.ContributeApiAsync(new CashFundMovementRequest { Items = { new CashFundMovementItem { ValueType = "ESP", Value = 20m, Comment = "monnaie" } } });
+
+        Assert.True(fund.IsSuccess, fund.ErrorMessage);
+        CashFundTotal cash = Assert.Single(fund.Data.TotalItems);
+        Assert.Equal(("ESP", 100m, 20m, 8.20m, 128.20m), (cash.ValueType, cash.InitialValue, cash.InValue, cash.CashInValue, cash.TotalValue));
+        Assert.Equal(new[] { CashFundItemType.INIT, CashFundItemType.ENCAISSEMENT, CashFundItemType.APPORT }, cash.TransactionItems.Select(item => item.Type));
     }
 }
