@@ -22,14 +22,16 @@ public sealed partial class Handlers
         var result = new ExportLineDataResult { BeginDate = filter.BeginDate, EndDate = filter.EndDate };
         if (filter.WithSalesDetailLines)
         {
-            result.SalesDetailLines = ClosedSales(filter.EndDate).Where(sale => sale.Closed >= filter.BeginDate)
-                .SelectMany(sale => Items(sale.Order["SalesOrderDetails"])
-                    .Where(detail => (bool?)detail["IsCancelled"] != true)
-                    .Select(detail => DetailLine(sale.Order, detail, sale.Closed)))
-                .ToArray();
+            result.SalesDetailLines = SoldLines(ClosedSales(filter.EndDate).Where(sale => sale.Closed >= filter.BeginDate)).ToArray();
         }
         return call.Ok(result);
     }
+
+    /// <summary>The lines sold on the closed sales given, those canceled within a sale left out.</summary>
+    private static IEnumerable<SalesDetailLine> SoldLines(IEnumerable<(JObject Order, DateTime Closed)> sales) => sales
+        .SelectMany(sale => Items(sale.Order["SalesOrderDetails"])
+            .Where(detail => (bool?)detail["IsCancelled"] != true)
+            .Select(detail => DetailLine(sale.Order, detail, sale.Closed)));
 
     /// <summary>A sold line as the export gives it: the line's product, amounts and seller, its order's closing.</summary>
     private static SalesDetailLine DetailLine(JObject order, JObject detail, DateTime closed)

@@ -8,12 +8,17 @@
 // debits and currency) with the sales types and whether each is on site; validating it keeps what is sent and dates the
 // validation, unless the establishment changed since the page read it. What else the server checks is told nowhere.
 // The accounting export models are kept by name (a save renames when it names the former one; auto-send is never turned on:
-// nothing here sends mail). The export mappings themselves are files signed by their provider, which only the engine can
-// check and run: their routes (list, get, validate, import, run, preview, send, month state) are left out.
+// nothing here sends mail). The export mappings are files delivered by their provider; those kept (AccountingMapping: the
+// summary's members and the raw Json) are listed and read as they are, and the preview and the file of a period are the
+// project's own engine (AccountingMappingEngine) run with the mapping of the profile asked (else the model's, else the
+// default active one) over the orders closed in the period: their sold lines and payments. Nothing in the code brings a
+// mapping in (the plan page offers its import only once a plan is shown), so on the seed's data the list is empty and a
+// preview or file is refused for want of an active mapping. Sending is refused (no mail here), so a month over stays to do.
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using Brimera.Objects;
+using Brimera.Objects.Accounting;
 using Brimera.Objects.Api.Universal;
 using Brimera.Objects.Api.Universal.Payloads;
 using Newtonsoft.Json.Linq;
@@ -30,6 +35,14 @@ public sealed partial class Handlers
         Map("/AccountingMapping/Models", call => call.Ok(AccountingModels()));
         Map("/AccountingMapping/SaveModel", SaveAccountingModel);
         Map("/AccountingMapping/DeleteModel", DeleteAccountingModel);
+        Map("/AccountingMapping/List", call => call.Ok(_Store.All(AccountingMapping).Select(MappingSummary).ToArray()));
+        Map("/AccountingMapping/Get", call => call.Body<GetExportMappingRequest>() is var request && KeptMapping(request.Profil, request.Version) is { } mapping
+            ? call.Ok(new GetExportMappingResponse { Summary = MappingSummary(mapping), Json = Text(mapping, "Json") })
+            : Call.Refuse(ApiResponseStatusCodes.NotFound, "No such mapping"));
+        Map("/AccountingMapping/MonthState", call => call.Ok(MonthState(call.Body<AccountingExportMonthStateRequest>())));
+        Map("/AccountingMapping/Preview", call => RunAccountingExport(call, preview: true));
+        Map("/AccountingMapping/Run", call => RunAccountingExport(call, preview: false));
+        Map("/AccountingMapping/Send", call => Call.Refuse(ApiResponseStatusCodes.BusinessRefusal, "AUCUN ENVOI DE COURRIEL ICI"));
         Map("/ZReport/SalesOrderIssues", call => call.Ok(SalesOrderIssues(call.Body<SalesOrderIssuesFilter>())));
     }
 
@@ -166,4 +179,87 @@ public sealed partial class Handlers
         _Store.Delete(AccountingModel, call.Body<DeleteAccountingExportModelRequest>().Nom ?? string.Empty)
             ? call.Ok(AccountingModels())
             : Call.Refuse(ApiResponseStatusCodes.NotFound, "No such model");
+
+    private const string AccountingMapping = "AccountingMapping";
+
+    private static ExportMappingSummary MappingSummary(JObject mapping)
+    {
+        var summary = mapping.ToObject<ExportMappingSummary>();
+        summary.Empreinte = ExportMappingFile.Fingerprint(Text(mapping, "Json"));
+        return summary;
+    }
+
+    /// <summary>A profile's mapping of that version, or its active one (version 0); no profile: the default active one, else the first active.</summary>
+    private JObject KeptMapping(string profil, int version) => _Store.All(AccountingMapping)
+        .Where(mapping => (string.IsNullOrEmpty(profil) || Is(Text(mapping, "Profil"), profil))
+            && (version == 0 ? (bool?)mapping["Actif"] == true : (int?)mapping["Version"] == version))
+        .OrderByDescending(mapping => string.IsNullOrEmpty(profil) && (bool?)mapping["ProfilParDefaut"] == true)
+        .FirstOrDefault();
+
+    /// <summary>Nothing is sent from here: a month over is to do, the current one not yet due.</summary>
+    private AccountingExportMonthState MonthState(AccountingExportMonthStateRequest request) => new()
+    {
+        Etat = request.Mois.AddMonths(1) <= DateTime.Today ? AccountingExportMonthState.ToDo : AccountingExportMonthState.NotAvailable,
+        CabinetMails = Text(_Store.Get(AccountingModel, request.Modele ?? string.Empty) ?? new JObject(), "Destinataires"),
+    };
+
+    /// <summary>The engine's entries for the period (its end day included) with the model's payments source and journals.</summary>
+    private ApiResponse RunAccountingExport(Call call, bool preview)
+    {
+        var request = call.Body<RunAccountingExportRequest>();
+        JObject model = _Store.Get(AccountingModel, request.Modele ?? string.Empty) ?? new JObject();
+        if (KeptMapping(request.Profil ?? Text(model, "Profil"), request.Version) is not { } kept)
+        {
+            return Call.Refuse(ApiResponseStatusCodes.BusinessRefusal, "AUCUN MAPPING ACTIF");
+        }
+        ExportMapping mapping = ExportMappingFile.Parse(Text(kept, "Json"));
+        var info = new AccountingFileInfo { Profil = Text(kept, "Profil"), Version = (int?)kept["Version"] ?? 0, Empreinte = ExportMappingFile.Fingerprint(Text(kept, "Json")) };
+        DateTime end = request.EndDate.Date.AddDays(1);
+        var sales = ClosedSales(end).Where(sale => sale.Closed >= request.BeginDate).ToList();
+        var lines = new ExportLineDataResult
+        {
+            BeginDate = request.BeginDate,
+            EndDate = end,
+            SalesDetailLines = SoldLines(sales).ToArray(),
+            CashInSalesOrderLines = sales.SelectMany(sale => Items(sale.Order["SalesOrderPayments"])
+                .Where(payment => (bool?)payment["IsCancelled"] != true)
+                .Select(payment => new CashInSalesOrderLine
+                {
+                    CreateDate = Date(payment["CreateDate"]) ?? sale.Closed,
+                    ClosedDate = sale.Closed,
+                    ReceiptNumber = Text(sale.Order, "ReceiptNumber"),
+                    ReportNumber = Text(sale.Order, "ReportNumber"),
+                    CustomerLogin = Text(sale.Order, "CustomerLogin"),
+                    PaymentType = Text(payment, "Type"),
+                    Value = Number(payment["Value"]),
+                    ValueCashIn = Number(payment["Value"]),
+                })).ToArray(),
+        };
+        AccountingRunResult run = AccountingMappingEngine.Run(mapping, lines, new AccountingRunContext
+        {
+            PaymentsSource = request.PaymentsSource ?? Text(model, "PaymentsSource"),
+            Journaux = request.Journaux ?? model["Journaux"]?.ToObject<List<string>>(),
+            BeginDate = request.BeginDate,
+            EndDate = end,
+        });
+        if (preview)
+        {
+            PreviewAccountingExportResult result = AccountingPreviewBuilder.Build(mapping, run, info.Profil, info.Version, info.Empreinte);
+            result.CabinetMails = Text(model, "Destinataires");
+            return call.Ok(result);
+        }
+        return call.Ok(new RunAccountingExportResult
+        {
+            FileName = AccountingFileWriter.FecFileName(Text(_Store.All("BusinessEntity").FirstOrDefault() ?? new JObject(), "AltId1"), request.EndDate)
+                ?? "FEC" + request.EndDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture) + ".txt",
+            Content = AccountingFileWriter.FecEncoding.GetBytes(AccountingFileWriter.Write(run.Entries, mapping, info)),
+            Encoding = AccountingFileWriter.FecEncoding.WebName,
+            Profil = info.Profil,
+            Version = info.Version,
+            Empreinte = info.Empreinte,
+            LineCount = run.Entries.Count,
+            Controls = run.Errors.Concat(run.Controls).ToList(),
+            Balanced = run.Balanced && run.Errors.Count == 0,
+        });
+    }
 }

@@ -1,8 +1,11 @@
 using Brimera.Objects;
+using Brimera.Objects.Accounting;
 using Brimera.Objects.Api.Universal.Payloads;
 using Brimera.Objects.Services.ApiServices;
+using Brimera.Objects.Services.BusinessServices;
 using Brimera.TechnicalServices;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using Server = Brimera.ApiServer.ApiServer;
 
@@ -83,5 +86,39 @@ public sealed class ApiServerJobsTests : IAsyncLifetime
         CashFundTotal cash = Assert.Single(fund.Data.TotalItems);
         Assert.Equal(("ESP", 100m, 20m, 8.20m, 128.20m), (cash.ValueType, cash.InitialValue, cash.InValue, cash.CashInValue, cash.TotalValue));
         Assert.Equal(new[] { CashFundItemType.INIT, CashFundItemType.ENCAISSEMENT, CashFundItemType.APPORT }, cash.TransactionItems.Select(item => item.Type));
+    }
+
+    [Fact]
+    public async Task TheExportPreviewWritesTheMonthsClosedSaleWithTheKeptMapping()
+    {
+        // A mapping as its provider delivers it: kept by the server, which reads it at its start.
+        var mapping = new ExportMapping { Meta = { Profil = "VENTES", Version = 1 }, Journaux = { new ExportJournal { Code = "VE" } } };
+        mapping.Comptes.AddRange([new ExportAccount { Code = "caisse", Numero = "530000", Nature = "tresorerie" }, new ExportAccount { Code = "ventes", Numero = "706000", Nature = "produit" }]);
+        mapping.Regles.Add(new ExportRule { Id = "VENTES", Famille = "LigneVente", Ecritures =
+        {
+            new ExportEntryTemplate { Journal = "VE", Compte = "{caisse}", Sens = "debit", Montant = "TTC", Piece = "{piece}" },
+            new ExportEntryTemplate { Journal = "VE", Compte = "{ventes}", Sens = "credit", Montant = "TTC", Piece = "{piece}" },
+        } });
+        await DisposeAsync();
+        Directory.CreateDirectory(_DataFolder);
+        File.WriteAllText(Path.Combine(_DataFolder, "AccountingMapping.json"), new JArray(new JObject
+        {
+            ["AccountingMappingId"] = "VENTES/1", ["Profil"] = "VENTES", ["Version"] = 1, ["Actif"] = true, ["Json"] = ExportMappingFile.Serialize(mapping),
+        }).ToString());
+        await InitializeAsync();
+        var order = new SalesOrder { SalesOrderId = Guid.NewGuid(), ClosedDate = DateTime.Now, ReceiptNumber = "T42", TotalDue = 5.70m };
+        await new SalesOrderApiService(_Transport).PostSalesOrderMobileObjectApiAsync(new SalesOrderMobileObject
+        {
+            SalesOrder = order,
+            SalesOrderDetails = [new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), Name = "EXPRESSO", Qty = 1, TotalDue = 5.70m, TotalDueWoTax = 5.18m }],
+            CloseSalesOrder = true,
+        });
+
+        ApiResult<PreviewAccountingExportResult> preview = await new AccountingExportService(_Transport).PreviewAsync(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1), DateTime.Today);
+
+        Assert.True(preview.IsSuccess, preview.ErrorMessage);
+        Assert.Equal(("VENTES", 1, 5.70m, 5.70m, true), (preview.Data.Profil, preview.Data.Version, preview.Data.TotalDebit, preview.Data.TotalCredit, preview.Data.Balanced));
+        Assert.Equal(new[] { "530000", "706000" }, preview.Data.Entries.Select(entry => entry.Compte));
+        Assert.Equal(2, preview.Data.FecRows.Count);
     }
 }
