@@ -20,6 +20,11 @@ namespace Brimera.Objects
         Quit = 3,
         [EnumMember]
         Alert = 4,
+        // What the back office's sales type form offers after a send: print only, or print and create the peripheral object.
+        [EnumMember]
+        PrintOnly = 5,
+        [EnumMember]
+        PrintAndCreatePeriphObject = 6,
         // Names another version gives: no option, and asking at each send (the till offers Nothing or Note).
         None = Nothing,
         Choice = Prompt,

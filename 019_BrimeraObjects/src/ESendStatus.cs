@@ -38,6 +38,8 @@ public enum ESendStatus
     Served = Shipped,
     [EnumMember] Billed = 6,
     [EnumMember] Deleted = 7,
+    // The factory's status for a line it will not prepare (FactoryOrderRules).
+    [EnumMember] Declined = 8,
 }
 
 /// <summary>

@@ -8,6 +8,6 @@ public static class FactoryOrderRules
     {
         // Compares against the Declined value of the SendStatus enum after casting it, since
         // SendStatus is stored as an int; every other status is sent for preparation.
-        return detail.SendStatus != (int)SendStatus.Declined;
+        return detail.SendStatus != (int)ESendStatus.Declined;
     }
 }
