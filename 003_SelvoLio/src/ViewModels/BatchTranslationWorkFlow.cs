@@ -20,7 +20,7 @@ public class BatchTranslationWorkFlow : BaseBusinessWorkFlow
 	private Brimera.Objects.Services.BusinessServices.EBatchTranslationMode _Mode;
 	private bool _OnlyEmpty;
 	private readonly bool _SkipModeSelection;
-	private List<List<Brimera.Objects.Services.BusinessServices.BatchTranslationItem>> _Batches = new();
+	private List<List<Brimera.Objects.Services.BatchTranslationItem>> _Batches = new();
 	private Brimera.Objects.ProductTraductionStore? _Store;
 	private int _CurrentBatchIndex;
 
@@ -114,7 +114,7 @@ public class BatchTranslationWorkFlow : BaseBusinessWorkFlow
 			// Task.Run to keep that wait off the calling thread.
 			await Task.Run(() => LoadStore());
 
-			var items = _Products.Select(p => new Brimera.Objects.Services.BusinessServices.BatchTranslationItem
+			var items = _Products.Select(p => new Brimera.Objects.Services.BatchTranslationItem
 			{
 				ExternalRef = p.ExternalRef ?? p.Name,
 				NameFR = p.Name,
@@ -155,7 +155,7 @@ public class BatchTranslationWorkFlow : BaseBusinessWorkFlow
 		});
 	}
 
-	private bool HasAllTranslations(Brimera.Objects.Services.BusinessServices.BatchTranslationItem item, Brimera.Objects.Services.BusinessServices.EBatchTranslationMode mode)
+	private bool HasAllTranslations(Brimera.Objects.Services.BatchTranslationItem item, Brimera.Objects.Services.BusinessServices.EBatchTranslationMode mode)
 	{
 		if (_Store == null)
 		{
