@@ -302,6 +302,11 @@ public static class MauiProgram
         services.AddScoped<Brimera.CarreWebComponents.Services.INavigationService>(sp => sp.GetRequiredService<Brimera.CarreWebComponents.Services.NavigationOrchestratorService>());
         Brimera.CarreWebComponents.Services.EmbeddedJsonLocalizationExtensions.AddEmbeddedJsonLocalizer<Brimera.CarreWebComponents.Resources.Shared>(services);
         services.AddSingleton<IBackOfficeRole, Views.BlazorShared.TillBackOfficeRole>();
+        // The machine settings, the reports' choices and the developer mode the back office asks of its host: the app's.
+        services.AddSingleton<Views.BlazorShared.TillBackOfficeHost>();
+        services.AddSingleton<IMachineSettingsHost>(sp => sp.GetRequiredService<Views.BlazorShared.TillBackOfficeHost>());
+        services.AddSingleton<IBackOfficeReportPreferences>(sp => sp.GetRequiredService<Views.BlazorShared.TillBackOfficeHost>());
+        services.AddSingleton<IBackOfficeDeveloperMode>(sp => sp.GetRequiredService<Views.BlazorShared.TillBackOfficeHost>());
         // The back office's stores, settings and scope are the app's: one host under each of its names.
         services.AddSingleton<BackOfficeCloudHost>();
         services.AddSingleton<IBackOfficeStores>(sp => sp.GetRequiredService<BackOfficeCloudHost>());
