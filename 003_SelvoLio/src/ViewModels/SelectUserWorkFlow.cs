@@ -89,6 +89,8 @@ namespace SelvoLio.ViewModels
                             CancelStep(callback);
                         }
                     }
+                    else
+                        CancelStep(callback);
                 });
             }
         }

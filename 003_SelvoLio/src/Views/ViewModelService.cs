@@ -1548,7 +1548,9 @@ public class ViewModelService : CommonDialogService
                                      , bool hideTypeSelection = false, bool hasHourCredit = false, bool hasVacationCredit = false
                                      , bool isMultiSelection = false, bool showAllSimulationOption = false, bool excludeCurrentUser = false)
     {
-        return ShowUserSelectOverlayAsync(new UserSelectOptions { Title = title, Message = message }, callback);
+        // The panel only picks the user (AdminMode: no password asked there): the workflows that
+        // open it ask for what they need next, such as SelectUserWorkFlow's password step.
+        return ShowUserSelectOverlayAsync(new UserSelectOptions { Title = title, Message = message, AdminMode = true }, callback);
     }
 
     public Task ShowBlobDataSelectDialog(string blobDataCategory, Action<bool, BlobDataLine> callback)
