@@ -17,7 +17,7 @@ public sealed partial class Handlers
 
     private void MapPosMachine()
     {
-        Map("/PosMachine/Register", call => call.Ok(_Store.Put("PosMachine", call.Object)));
+        Map("/PosMachine/Register", call => call.Ok(_Store.Put("PosMachine", Named(call.Object))));
         Map("/PosMachine/PairingToken", call => _Store.Get("PosMachine", Text(call.Object, "PosMachineId")) is { } machine
             ? call.Ok(PairingToken(machine))
             : Call.Refuse(ApiResponseStatusCodes.NotFound, "Machine not found"));
@@ -38,6 +38,18 @@ public sealed partial class Handlers
             ["Options"] = new JArray(),
         }));
         Map("/PosMachine/LicenceRequestForm", call => call.Ok(JToken.FromObject(false)));
+    }
+
+    /// <summary>
+    /// A registered machine keeps the name it was kept under; a new one (the app sends none) is named by its device
+    /// name and its rank among the kept machines of its device type: the first BORNE is BORNE1.
+    /// </summary>
+    private JObject Named(JObject machine)
+    {
+        machine["Name"] = Text(machine, "Name") is { Length: > 0 } name ? name
+            : _Store.Get("PosMachine", Text(machine, "PosMachineId")) is { } kept && Text(kept, "Name") is { Length: > 0 } keptName ? keptName
+            : Text(machine, "DeviceName") + (_Store.All("PosMachine").Count(it => Is(Text(it, "DeviceType"), Text(machine, "DeviceType"))) + 1);
+        return machine;
     }
 
     /// <summary>One pairing link for each active machine no device is paired with yet, printed at start.</summary>
