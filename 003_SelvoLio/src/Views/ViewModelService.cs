@@ -220,6 +220,12 @@ public class ViewModelService : CommonDialogService
         BlazorHostSession host = _ServiceProvider.GetRequiredService<BlazorHostSession>();
         if (!_PadDialogHost.CloseCardTransaction() && !host.TryCloseLauncherTool() && !host.TryCloseBackOfficeTool())
         {
+            // The launcher on the till's page leads back home, as the back button does there.
+            if (host.LauncherViewModel is not null && Shell.Current?.CurrentPage is PosHostView)
+            {
+                host.ShowHome();
+                return Task.CompletedTask;
+            }
             // Base back navigation runs only when none of the hosted layers was open.
             return base.GoBackwardAsync();
         }
