@@ -220,6 +220,12 @@ public class ViewModelService : CommonDialogService
         BlazorHostSession host = _ServiceProvider.GetRequiredService<BlazorHostSession>();
         if (!_PadDialogHost.CloseCardTransaction() && !host.TryCloseLauncherTool() && !host.TryCloseBackOfficeTool())
         {
+            // The launcher on the till's page leads back home, as the back button does there.
+            if (host.LauncherViewModel is not null && Shell.Current?.CurrentPage is PosHostView)
+            {
+                host.ShowHome();
+                return Task.CompletedTask;
+            }
             // Base back navigation runs only when none of the hosted layers was open.
             return base.GoBackwardAsync();
         }
@@ -1548,7 +1554,9 @@ public class ViewModelService : CommonDialogService
                                      , bool hideTypeSelection = false, bool hasHourCredit = false, bool hasVacationCredit = false
                                      , bool isMultiSelection = false, bool showAllSimulationOption = false, bool excludeCurrentUser = false)
     {
-        return ShowUserSelectOverlayAsync(new UserSelectOptions { Title = title, Message = message }, callback);
+        // The panel only picks the user (AdminMode: no password asked there): the workflows that
+        // open it ask for what they need next, such as SelectUserWorkFlow's password step.
+        return ShowUserSelectOverlayAsync(new UserSelectOptions { Title = title, Message = message, AdminMode = true }, callback);
     }
 
     public Task ShowBlobDataSelectDialog(string blobDataCategory, Action<bool, BlobDataLine> callback)
