@@ -1,8 +1,9 @@
 // Stand-in for the renderer of Microsoft.AspNetCore.Components.WebView.Maui, which no registry here
 // serves and which needs a native web view: each BlazorWebView is served over HTTP on 127.0.0.1,
 // with ASP.NET Core's interactive server rendering, so that a browser shows it. Its host page comes
-// from the app's web root, its root components render where their selectors point, and their
-// services are the app's own (the same singletons; scoped ones live per browser connection).
+// from the app's web root, its root components render where their selectors point, on the app's UI
+// thread (the view's dispatcher), and their services are the app's own (the same singletons; scoped
+// ones live per browser connection). A view whose page has gone stops being served.
 using System.Collections.Concurrent;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -14,6 +15,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Hosting;
@@ -24,6 +26,7 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui;
 public static class BlazorWebViewServer
 {
     static readonly ConcurrentDictionary<string, BlazorWebView> Views = new();
+    static readonly ConcurrentDictionary<BlazorWebView, WebApplication> Servers = new();
     static IServiceCollection _AppServices;
     static HashSet<ServiceDescriptor> _WebViewOnly = new();
 
@@ -53,6 +56,7 @@ public static class BlazorWebViewServer
         builder.WebHost.UseUrls("http://127.0.0.1:0");
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+        builder.Services.AddSignalR(options => options.AddFilter(new UiThreadCircuits(view.Dispatcher)));
         if (_AppServices != null && appServices != null)
         {
             // What the web host registers itself (its environment, logging, navigation, scripts) stays its own.
@@ -73,10 +77,20 @@ public static class BlazorWebViewServer
         app.MapFallback(() => new RazorComponentResult<HostDocument>(new Dictionary<string, object> { [nameof(HostDocument.View)] = key }));
 
         view.RaiseInitializing();
+        Servers[view] = app;
         await app.StartAsync();
         var address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         view.RaiseInitialized();
         return address.TrimEnd('/') + (string.IsNullOrEmpty(view.StartPath) ? "/" : view.StartPath);
+    }
+
+    /// <summary>The view's page has gone: its server stops, as a web view goes with its page.</summary>
+    public static async Task StopAsync(BlazorWebView view)
+    {
+        if (!Servers.TryRemove(view, out var app))
+            return;
+        await app.StopAsync();
+        await app.DisposeAsync();
     }
 
     /// <summary>A singleton of the app is the app's own instance; other registrations are created here per connection.</summary>
@@ -88,6 +102,51 @@ public static class BlazorWebViewServer
         return d.IsKeyedService
             ? ServiceDescriptor.KeyedSingleton(type, d.ServiceKey, (_, k) => app.GetRequiredKeyedService(type, k))
             : ServiceDescriptor.Singleton(type, _ => app.GetRequiredService(type));
+    }
+
+    /// <summary>
+    /// As a BlazorWebView renders on its app's UI thread: before a browser connection's calls reach its circuit, the
+    /// circuit's renderer is given the view's dispatcher, so that the app's UI work and rendering never overlap.
+    /// </summary>
+    sealed class UiThreadCircuits(Microsoft.Maui.Dispatching.IDispatcher dispatcher) : IHubFilter
+    {
+        const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        public ValueTask<object> InvokeMethodAsync(HubInvocationContext invocation, Func<HubInvocationContext, ValueTask<object>> next)
+        {
+            foreach (var circuit in invocation.Context.Items.Values.Where(v => v?.GetType().Name == "CircuitHandle"))
+            {
+                var host = circuit.GetType().GetProperty("CircuitHost", Members)!.GetValue(circuit);
+                var renderer = host?.GetType().GetProperty("Renderer", Members)!.GetValue(host);
+                var field = renderer?.GetType().GetField("<Dispatcher>k__BackingField", Members);
+                if (field != null && field.GetValue(renderer) is not UiDispatcher)
+                    field.SetValue(renderer, new UiDispatcher(dispatcher));
+            }
+            return next(invocation);
+        }
+    }
+
+    /// <summary>The components' dispatcher: the app's UI thread.</summary>
+    sealed class UiDispatcher(Microsoft.Maui.Dispatching.IDispatcher dispatcher) : Dispatcher
+    {
+        public override bool CheckAccess() => !dispatcher.IsDispatchRequired;
+
+        public override Task InvokeAsync(Action workItem) => InvokeAsync(() =>
+        {
+            workItem();
+            return true;
+        });
+
+        public override Task InvokeAsync(Func<Task> workItem) => InvokeAsync(async () =>
+        {
+            await workItem();
+            return true;
+        });
+
+        public override Task<TResult> InvokeAsync<TResult>(Func<TResult> workItem) => InvokeAsync(() => Task.FromResult(workItem()));
+
+        public override async Task<TResult> InvokeAsync<TResult>(Func<Task<TResult>> workItem) =>
+            CheckAccess() ? await workItem() : await dispatcher.DispatchAsync(workItem);
     }
 
     /// <summary>The host page, with each root component rendered interactively where its selector points.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the dispatcher of MAUI's platform host, which exists only in platform builds of MAUI:
-// one UI thread that runs the work queued for it, in order, and the timers that tick on it.
+// one UI thread that runs the work queued for it, in order, and the timers that tick on it; what awaits on that
+// thread goes on on it, as on a platform's UI thread.
 using System.Collections.Concurrent;
 using Microsoft.Maui.Dispatching;
 
@@ -14,6 +15,7 @@ public sealed class HostDispatcher : IDispatcher, IDispatcherProvider
     {
         _Thread = new Thread(() =>
         {
+            SynchronizationContext.SetSynchronizationContext(new Context(this));
             foreach (var work in _Queue.GetConsumingEnumerable())
             {
                 try { work(); }
@@ -54,6 +56,20 @@ public sealed class HostDispatcher : IDispatcher, IDispatcherProvider
             catch (Exception e) { done.SetException(e); }
         });
         return done.Task.GetAwaiter().GetResult();
+    }
+
+    /// <summary>The UI thread's context: work posted to it is queued for the UI thread.</summary>
+    sealed class Context(HostDispatcher dispatcher) : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback callback, object state) => dispatcher.Dispatch(() => callback(state));
+
+        public override void Send(SendOrPostCallback callback, object state) => dispatcher.Invoke(() =>
+        {
+            callback(state);
+            return 0;
+        });
+
+        public override SynchronizationContext CreateCopy() => this;
     }
 
     sealed class Timer : IDispatcherTimer

@@ -2,7 +2,8 @@
 // platform builds of MAUI (no workload here). Run gives MAUI a UI thread and the Essentials the app
 // uses, builds the app through CreateMauiApp, makes it the current platform application, creates
 // its window and the shell's pages, starts the app, activates the window and makes its first page appear (another when a browser opens its address), serves the web views
-// they hold on 127.0.0.1 (printing each address), and blocks until the process is asked to stop.
+// they hold on 127.0.0.1 (printing each address), and those of each page pushed later (a dialog; served no more once
+// popped), and blocks until the process is asked to stop.
 using Microsoft.AspNetCore.Components.WebView.Maui;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
@@ -24,6 +25,24 @@ public abstract class MauiApplication : IPlatformApplication
         var dispatcher = new HostDispatcher();
         DispatcherProvider.SetCurrent(dispatcher);
         HostEssentials.Install(dispatcher);
+        Page shown = null;
+        var pageOf = new Dictionary<BlazorWebView, Page>();
+        void Show(Page page)
+        {
+            if (page == null || page == shown)
+                return;
+            if (shown != null)
+                SendDisappearing.Invoke(shown, null);
+            SendAppearing.Invoke(shown = page, null);
+        }
+        async Task Serve(Page page)
+        {
+            foreach (var view in WebViews(page).Where(v => !pageOf.ContainsKey(v)).ToList())
+            {
+                pageOf[view] = page;
+                Console.WriteLine($"{page.GetType().Name}: {await BlazorWebViewServer.ServeAsync(view, Services)}");
+            }
+        }
         var pages = dispatcher.Invoke(() =>
         {
             var app = CreateMauiApp();
@@ -36,27 +55,30 @@ public abstract class MauiApplication : IPlatformApplication
             window?.Created();
             window?.Activated();
             // As a platform shows one page at a time: the first page appears now, another when a browser opens its address.
-            if (pages.Count > 0)
-                SendAppearing.Invoke(pages[0], null);
+            Show(pages.FirstOrDefault());
+            if ((window as Window)?.Page is Shell shell)
+            {
+                // A page pushed later (a dialog, modal or not) is served as the shell's are; once popped, it is served
+                // no more, and if it was the one shown, the page now on top appears.
+                shell.Navigated += (_, _) =>
+                {
+                    var open = pages.Concat(shell.Navigation.NavigationStack).Concat(shell.Navigation.ModalStack).ToHashSet();
+                    foreach (var view in pageOf.Keys.Where(v => !open.Contains(pageOf[v])).ToList())
+                    {
+                        pageOf.Remove(view);
+                        _ = BlazorWebViewServer.StopAsync(view);
+                    }
+                    if (!open.Contains(shown))
+                        Show(shell.CurrentPage);
+                    _ = Serve(shell.CurrentPage);
+                };
+            }
             return pages;
         });
-        var shown = pages.FirstOrDefault();
-        var pageOf = new Dictionary<BlazorWebView, Page>();
-        BlazorWebViewServer.Opened += view => dispatcher.Dispatch(() =>
-        {
-            if (!pageOf.TryGetValue(view, out var page) || page == shown)
-                return;
-            SendDisappearing.Invoke(shown, null);
-            SendAppearing.Invoke(shown = page, null);
-        });
+        // Raised as a view's components start rendering, on the UI thread: the page appears before they render.
+        BlazorWebViewServer.Opened += view => Show(pageOf.GetValueOrDefault(view));
         foreach (var page in pages)
-        {
-            foreach (var view in WebViews(page))
-            {
-                pageOf[view] = page;
-                Console.WriteLine($"{page.GetType().Name}: {BlazorWebViewServer.ServeAsync(view, Services).GetAwaiter().GetResult()}");
-            }
-        }
+            dispatcher.Invoke(() => Serve(page)).GetAwaiter().GetResult();
 
         var stopped = new ManualResetEventSlim();
         Console.CancelKeyPress += (_, e) =>

@@ -40,7 +40,7 @@ public sealed partial class AppFixture : IAsyncLifetime
         Run(s => s.GetRequiredService<IApplication>());
     }
 
-    private static void ClearRoutes() =>
+    internal static void ClearRoutes() =>
         typeof(Routing).GetMethod("Clear", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)!.Invoke(null, null);
 
     /// <summary>Runs the work on the app's UI thread, as the app's own code runs.</summary>
