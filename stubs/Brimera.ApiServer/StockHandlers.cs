@@ -27,6 +27,8 @@ public sealed partial class Handlers
         Crud("Adjective", "/Adjective/Adjective", "/Adjective/Adjectives");
         Map("/Stock/CloseInventory", CloseStockInventory);
         Map("/BlobData/BlobData/", BlobData);
+        // The kiosk's configurations are blobs saved here and read back under their code.
+        Map("/BlobData/KioskConfigBlobData/", BlobData);
         // The last health report kept (none until the server has built one).
         Map("/Health/GetReport", call => call.Ok(_Store.Get("HealthReport", HealthReport.PropertyCode)));
     }
