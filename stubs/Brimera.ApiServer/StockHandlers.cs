@@ -34,6 +34,8 @@ public sealed partial class Handlers
         {
             BlobDataLines = _Store.All("BlobData").Where(blob => Is(Text(blob, "Category"), Text(call.Object, "Category"))).Select(BlobLine).ToArray(),
         }));
+        // The kiosk's configurations are blobs saved here and read back under their code.
+        Map("/BlobData/KioskConfigBlobData/", BlobData);
         // The last health report kept (none until the server has built one).
         Map("/Health/GetReport", call => call.Ok(_Store.Get("HealthReport", HealthReport.PropertyCode)));
     }
