@@ -71,10 +71,17 @@ public static class MauiProgram
             });
         BorderlessEntry.RegisterHandler();
 
+        // What this build is, as its constants name it: set before the logger, whose folder and
+        // file names read them.
+        SystemConfig.AppName = AppConstants.AppName;
+        SystemConfig.AppCode = AppConstants.AppCode;
+        SystemConfig.WebSite = AppConstants.WebSite;
+        SystemConfig.WebContact = AppConstants.WebContact;
+
         var services = builder.Services;
         services.AddMauiBlazorWebView();
         services.AddMudServices();
-        services.AddInfrastructure(nameof(SelvoLio));
+        services.AddInfrastructure(SystemConfig.AppName);
         // What the till's home and the about board show of this build: the app's own assembly.
         services.AddSingleton(new Brimera.Blazor.Core.Build.BuildInfo(typeof(MauiProgram).Assembly));
         RegisterTransport(services);
