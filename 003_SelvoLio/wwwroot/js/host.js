@@ -37,8 +37,9 @@
         }
     };
 
-    // Back office host (HostLayout / Main): Escape leaves the administration; the back key first
-    // closes an open MudBlazor popover.
+    // Back office host (HostLayout / Main): the layout attaches itself, so that closing the back
+    // office's window (carreWindow.close, which its pages call to go back past their entry point)
+    // leaves the administration; the back key first closes an open MudBlazor popover.
     window.carreHost = {
         _ref: null,
         attach: function (dotnetRef) {
@@ -50,6 +51,11 @@
             document.dispatchEvent(new KeyboardEvent('keydown', { key: 'Escape', bubbles: true }));
             document.body.click();
             return true;
+        }
+    };
+    window.carreWindow = {
+        close: function () {
+            if (window.carreHost._ref) window.carreHost._ref.invokeMethodAsync('Close');
         }
     };
 
