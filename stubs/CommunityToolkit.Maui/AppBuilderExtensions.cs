@@ -36,9 +36,12 @@ public static class ServiceCollectionExtensions
 
     private sealed class ServiceRouteFactory<TView> : RouteFactory where TView : NavigableElement
     {
-        public override Element GetOrCreate() =>
-            throw new InvalidOperationException($"The route to {typeof(TView).Name} needs the app's services.");
+        public override Element GetOrCreate() => GetOrCreate(null);
 
-        public override Element GetOrCreate(IServiceProvider services) => services.GetRequiredService<TView>();
+        /// <summary>Shell hands its own services; a shell with no handler of its own hands none, and the app's are taken.</summary>
+        public override Element GetOrCreate(IServiceProvider services) =>
+            (services ?? IPlatformApplication.Current?.Services
+                ?? throw new InvalidOperationException($"The route to {typeof(TView).Name} needs the app's services."))
+            .GetRequiredService<TView>();
     }
 }
