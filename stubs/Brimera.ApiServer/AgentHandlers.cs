@@ -63,13 +63,13 @@ public sealed partial class Handlers
     /// <summary>The products whose name or code holds the term, with their category, and their stock when it is managed.</summary>
     private List<FoundProduct> Products(string term)
     {
-        var categories = _Store.All("ProductCategory").ToDictionary(it => Text(it, "ProductCategoryId") ?? string.Empty, it => Text(it, "CategoryName"), StringComparer.OrdinalIgnoreCase);
+        var categoryNames = CategoryNames();
         return _Store.All("Product")
             .Where(it => (Text(it, "Name") ?? string.Empty).Contains(term, StringComparison.OrdinalIgnoreCase)
                 || (Text(it, "Code") ?? string.Empty).Contains(term, StringComparison.OrdinalIgnoreCase))
             .OrderBy(it => Text(it, "Name"))
             .Select(it => new FoundProduct(Text(it, "ProductId"), Text(it, "Name"), Number(it["UnitPrice"]), (bool?)it["IsActive"] == true,
-                categories.GetValueOrDefault(Text(it, "ProductCategoryId") ?? string.Empty) ?? string.Empty,
+                categoryNames(it).Category ?? string.Empty,
                 (bool?)it["IsStockBinding"] == true ? QtyInStock(Text(it, "ProductId")) : null,
                 it["TaxRate"] == null ? null : Number(it["TaxRate"])))
             .ToList();

@@ -57,17 +57,14 @@ public sealed partial class Handlers
     private ApiResponse ProductLines(Call call)
     {
         JObject filter = call.Json as JObject ?? new JObject();
-        var categories = _Store.All("ProductCategory").ToDictionary(it => Text(it, "ProductCategoryId") ?? string.Empty, it => Text(it, "CategoryName"), StringComparer.OrdinalIgnoreCase);
-        var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, StringComparer.OrdinalIgnoreCase);
+        var categoryNames = CategoryNames();
         var brands = _Store.All("Brand").ToDictionary(it => Text(it, "BrandId") ?? string.Empty, it => Text(it, "Name"), StringComparer.OrdinalIgnoreCase);
         var lines = new List<JObject>();
         foreach (JObject product in _Store.All("Product").OrderBy(it => Text(it, "Name")))
         {
-            // A saved product keeps its sub-category only (its names as JSON nulls): the category is the sub-category's.
-            JObject subCategory = subCategories.GetValueOrDefault(Text(product, "ProductSubCategoryId") ?? string.Empty) ?? new JObject();
-            product["ProductCategoryName"] = Text(product, "ProductCategoryName")
-                ?? categories.GetValueOrDefault(Text(subCategory, "ProductCategoryId") ?? Text(product, "ProductCategoryId") ?? string.Empty);
-            product["ProductSubCategoryName"] = Text(product, "ProductSubCategoryName") ?? Text(subCategory, "Name");
+            (string category, string subCategory) = categoryNames(product);
+            product["ProductCategoryName"] = category;
+            product["ProductSubCategoryName"] = subCategory;
             product["BrandName"] = Text(product, "BrandName") ?? brands.GetValueOrDefault(Text(product, "BrandId") ?? string.Empty);
             // The line's prices are the product's under the names Product gives them (StandardUnitSellPrice is UnitPrice…).
             foreach (var (line, kept) in S_LinePrices)
@@ -90,6 +87,23 @@ public sealed partial class Handlers
         }
         lines = WithStock(filter, lines);
         return call.Ok(new JObject { ["ProductLines"] = new JArray(lines), ["TotalCount"] = lines.Count });
+    }
+
+    /// <summary>
+    /// A product's category and sub-category names: kept with it, else looked up. A saved product keeps its
+    /// sub-category only (its names as JSON nulls): the category is the sub-category's.
+    /// </summary>
+    private Func<JObject, (string Category, string SubCategory)> CategoryNames()
+    {
+        var categories = _Store.All("ProductCategory").ToDictionary(it => Text(it, "ProductCategoryId") ?? string.Empty, it => Text(it, "CategoryName"), StringComparer.OrdinalIgnoreCase);
+        var subCategories = _Store.All("ProductSubCategory").ToDictionary(it => Text(it, "ProductSubCategoryId") ?? string.Empty, StringComparer.OrdinalIgnoreCase);
+        return product =>
+        {
+            JObject subCategory = subCategories.GetValueOrDefault(Text(product, "ProductSubCategoryId") ?? string.Empty) ?? new JObject();
+            return (Text(product, "ProductCategoryName")
+                    ?? categories.GetValueOrDefault(Text(subCategory, "ProductCategoryId") ?? Text(product, "ProductCategoryId") ?? string.Empty),
+                Text(product, "ProductSubCategoryName") ?? Text(subCategory, "Name"));
+        };
     }
 
     /// <summary>A new product; made from another one (a copy), it takes an id of its own.</summary>
