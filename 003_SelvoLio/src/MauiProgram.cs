@@ -19,6 +19,7 @@ using SelvoLio.Views;
 using SelvoLio.Views.PosHost;
 using Brimera.Infrastructure.Logging;
 using Brimera.Infrastructure.Extensions;
+using Brimera.Infrastructure.ConnectedServices;
 using Brimera.Objects.Permissions;
 using Brimera.Objects.Services.ApiServices;
 using RenriLia.Plus.ApiClient;
@@ -156,6 +157,12 @@ public static class MauiProgram
             });
         }
         services.AddSingleton<ICloudRequestProvider, Brimera.Infrastructure.Web.RequestProvider.CloudRequestProvider>();
+        // The connected services (the back office's diagnostic): the cloud web API, with the web API's user token.
+        services.AddSingleton<ConnectedServicesCache>();
+        services.AddHttpClient(CloudApiConnectedServicesProvider.HttpClientName, (sp, client) => client.BaseAddress = new Uri(sp.GetRequiredService<ISuperSettingsService>().GetWebApiBaseAddress()));
+        services.AddTransient<Brimera.Objects.ApiClient.ConnectedServices.IConnectedServicesProvider>(sp => new CloudApiConnectedServicesProvider(
+            sp.GetRequiredService<IHttpClientFactory>().CreateClient(CloudApiConnectedServicesProvider.HttpClientName), _ => sp.GetRequiredService<IApiRequestProvider>().GetTokenAsync(),
+            sp.GetRequiredService<ConnectedServicesCache>(), sp.GetRequiredService<Microsoft.Extensions.Logging.ILogger<CloudApiConnectedServicesProvider>>()));
     }
 
     /// <summary>

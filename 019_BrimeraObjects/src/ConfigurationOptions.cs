@@ -19,7 +19,7 @@ namespace Brimera.Objects
         [DataMember] public bool UseLocalYavin { get; set; }
         [DataMember] public string YavinLocalIp { get; set; }
         [DataMember] public bool UseLocalBelorder { get; set; }
-        [DataMember] public BelorderOptions BelorderOptions { get; set; }
+        [DataMember] public BelorderOptions BelorderOptions { get; set; } = new BelorderOptions();
         [DataMember] public NeptingOptions NeptingOptions { get; set; }
 
         public static TpeOptions Deserialize(string json) => ObjectHelper.DeserializeObject<TpeOptions>(json);
