@@ -1,10 +1,12 @@
 // Stand-in for the Brimera API server, which is not in this code: the routes the back office's tools call (the
 // brands, labels and suppliers of the product form, the labels' re-initialisation, the sizes, colours and prepared
 // messages (read back in the config object), the manager's time tracking, the keyboards a user may be given, the establishment's settings, the Z report list and
-// the report of a period's sales), answered from what is kept.
+// the report of a period's sales), answered from what is kept; the object-storage backup is not active and holds no key:
+// this server backs nothing up.
 using System.Globalization;
 using Brimera.Objects;
 using Brimera.Objects.Api.Universal;
+using Brimera.Objects.Api.Universal.Payloads;
 using Brimera.Objects.Models;
 using Newtonsoft.Json.Linq;
 
@@ -35,6 +37,7 @@ public sealed partial class Handlers
         Map("/SystemConfigurationState/SystemConfigurationState", SaveState);
         Map("/ZReport/CashDrawerReports", call => call.Ok(new JArray(CashDrawerReports(call.Object))));
         Map("/ZReport/Sections", call => call.Ok(ZReport(call.Object)));
+        Map("/CloudBackup/ObjectStorage", call => call.Ok(new CloudBackupObjectStorageState { IsActive = false, HasKey = false }));
     }
 
     /// <summary>A product's suppliers: read (GET, the product's id) or replaced (POST, the product and its suppliers).</summary>
@@ -126,14 +129,14 @@ public sealed partial class Handlers
 
     /// <summary>
     /// The report of the orders closed in the period asked (from its begin, up to its end excluded), of a machine,
-    /// drawer or Z number when named: sales by category, taxes by rate, payments by type.
+    /// drawer or Z number when named, lost ones left out (not sales): sales by category, taxes by rate, payments by type.
     /// </summary>
     private ZReportResult ZReport(JObject request)
     {
         DateTime? begin = Date(request["BeginDate"]), end = Date(request["EndDate"]);
         var orders = _Store.All("SalesOrder").Where(order => Date(order["ClosedDate"]) is { } closed
                 && (begin == null || closed >= begin) && (end == null || closed < end)
-                && (int)Number(order["Status"]) != StatusCanceled
+                && (int)Number(order["Status"]) != StatusCanceled && !IsLost(order)
                 && (string.IsNullOrEmpty(Text(request, "CashDrawerPosMachineName")) || Is(Text(order, "ClosedPosMachineName"), Text(request, "CashDrawerPosMachineName")))
                 && new[] { "CashDrawerCode", "ReportNumber" }.All(name => string.IsNullOrEmpty(Text(request, name)) || Is(Text(order, name), Text(request, name))))
             .ToList();

@@ -1,10 +1,10 @@
 // Stand-in for the Brimera API server, which is not in this code: the back office's fiscal routes, worked out when asked
 // from the sales orders kept. The period grand totals (FiscalArchiveApiService, the closed periods page) are the
-// business days over, per machine, with the sum of their closed orders (canceled ones left out). The anomalies summary
+// business days over, per machine, with the sum of their closed orders (canceled and lost ones left out). The anomalies summary
 // (SalesOrderIssuesApiService) counts what the kept orders show: canceled orders, negative tickets, canceled, free and
-// discounted lines, receipts and notes printed (a note printed again counts as reprinted). Aborts, quantity and payment
-// corrections, manual drawer openings, duplicates and losses come from the till's event log and duplicate records, which
-// nothing sends here: they stay at zero. The fiscal configuration is the establishment kept (its tax regime, VAT on
+// discounted lines, receipts and notes printed (a note printed again counts as reprinted), and the lines of lost orders
+// (apart from the sales, as in the statistics). Aborts, quantity and payment corrections, manual drawer openings and
+// duplicates are not worked out from the till's event log nor its duplicate records: they stay at zero. The fiscal configuration is the establishment kept (its tax regime, VAT on
 // debits and currency) with the sales types and whether each is on site; validating it keeps what is sent and dates the
 // validation, unless the establishment changed since the page read it. What else the server checks is told nowhere.
 // The accounting export models are kept by name (a save renames when it names the former one; auto-send is never turned on:
@@ -48,7 +48,7 @@ public sealed partial class Handlers
 
     /// <summary>The closed orders of each business day over within the bounds asked, a period per day and machine.</summary>
     private List<PeriodGrandTotalDto> PeriodGrandTotals(GetArchivesRequest request) => _Store.All("SalesOrder")
-        .Where(order => (int)Number(order["Status"]) != StatusCanceled)
+        .Where(order => (int)Number(order["Status"]) != StatusCanceled && !IsLost(order))
         .Select(order => (Order: order, Closed: Date(order["ClosedDate"])))
         .Where(sale => sale.Closed is { } closed && closed < DateTime.Today
             && (request.BeginDate == null || closed >= request.BeginDate) && (request.EndDate == null || closed <= request.EndDate))
@@ -75,9 +75,11 @@ public sealed partial class Handlers
                 && (Date(order["ClosedDate"]) != null || (int)Number(order["Status"]) == StatusCanceled))
             .ToList();
         var canceled = orders.Where(order => (int)Number(order["Status"]) == StatusCanceled).ToList();
-        var sold = orders.Except(canceled).ToList();
+        var lost = orders.Except(canceled).Where(IsLost).ToList();
+        var sold = orders.Except(canceled).Except(lost).ToList();
         var details = sold.SelectMany(order => Items(order["SalesOrderDetails"])).ToList();
         var lines = details.Where(detail => (int)Number(detail["Status"]) != StatusCanceled).ToList();
+        var lostLines = lost.SelectMany(order => Items(order["SalesOrderDetails"])).Where(detail => (int)Number(detail["Status"]) != StatusCanceled).ToList();
         var detailsCanceled = details.Except(lines).ToList();
         var free = lines.Where(detail => (bool?)detail["IsFree"] == true).ToList();
         var discounted = lines.Where(detail => (bool?)detail["IsFree"] != true && Number(detail["DiscountValue"]) > 0).ToList();
@@ -96,6 +98,9 @@ public sealed partial class Handlers
             SalesOrderDetailDiscountCount = discounted.Count,
             SalesOrderDetailDiscountQty = (double)discounted.Sum(detail => Number(detail["Qty"])),
             SalesOrderDetailDiscountValue = discounted.Sum(detail => Number(detail["DiscountValue"])),
+            SalesOrderDetailLostCount = lostLines.Count,
+            SalesOrderDetailLostQty = (double)lostLines.Sum(detail => Number(detail["Qty"])),
+            SalesOrderDetailLostValue = lostLines.Sum(detail => Number(detail["TotalDue"])),
             SalesOrderReceiptPrintCount = sold.Sum(order => Count(order, "SalesOrderReceiptPrintCount")),
             SalesOrderNotePrintCount = sold.Sum(order => Count(order, "SalesOrderNoteCount")),
             SalesOrderMultiNotePrintCount = sold.Sum(order => Math.Max(0, Count(order, "SalesOrderNoteCount") - 1)),

@@ -139,6 +139,9 @@ public sealed partial class Handlers
     /// <summary>The objects of an array member (an order's details or payments…); none when it is missing.</summary>
     private static IEnumerable<JObject> Items(JToken value) => (value as JArray ?? new JArray()).OfType<JObject>();
 
+    /// <summary>A lost order (IsLost, its goods lost, not sold): the statistics and reports leave it out of the sales.</summary>
+    private static bool IsLost(JObject order) => (bool?)order["IsLost"] == true;
+
     private static bool Is(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 
     private static DateTime? Date(JToken value)

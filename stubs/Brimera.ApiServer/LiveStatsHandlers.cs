@@ -33,7 +33,7 @@ public sealed partial class Handlers
         var orders = _Store.All("SalesOrder").Where(order => Text(order, "DocumentType") != Cart
             && (Date(order["ClosedDate"]) is not { } closed || closed >= since)
             && ((int)Number(order["Status"]) != StatusCanceled || (Date(order["CreateDate"]) ?? DateTime.MinValue) >= since)).ToList();
-        var session = orders.Where(order => (int)Number(order["Status"]) != StatusCanceled && (bool?)order["IsLost"] != true).ToList();
+        var session = orders.Where(order => (int)Number(order["Status"]) != StatusCanceled && !IsLost(order)).ToList();
         var closedOrders = session.Where(order => Date(order["ClosedDate"]) != null).ToList();
         var cancelled = orders.Where(order => (int)Number(order["Status"]) == StatusCanceled).ToList();
         int longOpenMinutes = EntityStates().FirstOrDefault(state => Is(Text(state, "SystemConfigurationItemCode"), SystemConfigurationItem.SalesTypeOptions.Code)) is { } options
@@ -73,13 +73,13 @@ public sealed partial class Handlers
             .ToList();
         IEnumerable<(JObject Order, JObject Detail)> Details(IEnumerable<JObject> some) => some
             .SelectMany(order => Items(order["SalesOrderDetails"]).Select(detail => (order, detail)));
-        var sold = Details(closed.Where(order => (bool?)order["IsLost"] != true)).Select(line => line.Detail)
+        var sold = Details(closed.Where(order => !IsLost(order))).Select(line => line.Detail)
             .GroupBy(detail => ProductSummary.KeyOf(Text(detail, "ProductCode"), Text(detail, "Name")))
             .ToDictionary(group => group.Key, group => (double)group.Sum(detail => Number(detail["Qty"])));
         var result = new StatDataResult();
         if (filter.WithStatsForLost)
         {
-            result.LostStats = Details(closed.Where(order => (bool?)order["IsLost"] == true)).Select(line =>
+            result.LostStats = Details(closed.Where(IsLost)).Select(line =>
             {
                 (JObject order, JObject detail) = line;
                 decimal qty = Number(detail["Qty"]);

@@ -25,7 +25,7 @@ public sealed partial class Handlers
 
     /// <summary>The closed sales orders kept that were not canceled nor lost, with their closing date, closed before the date given.</summary>
     private List<(JObject Order, DateTime Closed)> ClosedSales(DateTime before) => _Store.All("SalesOrder")
-        .Where(order => (int)Number(order["Status"]) != StatusCanceled && (bool?)order["IsLost"] != true)
+        .Where(order => (int)Number(order["Status"]) != StatusCanceled && !IsLost(order))
         .Select(order => (Order: order, Closed: Date(order["ClosedDate"])))
         .Where(sale => sale.Closed < before)
         .Select(sale => (sale.Order, sale.Closed.Value))

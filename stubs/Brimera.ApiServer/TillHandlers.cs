@@ -1,5 +1,5 @@
 // Stand-in for the Brimera API server, which is not in this code: the till's routes. Sales orders are kept as the
-// till sends them (with their lines and payments); lists and filters, carts, the cash fund and the sales lock are
+// till sends them (with their lines, payments and events, which the journal lists); lists and filters, carts, the cash fund and the sales lock are
 // worked out from what is kept; messages are kept until they are delivered.
 using Brimera.Dtos;
 using Brimera.Objects;
@@ -29,6 +29,7 @@ public sealed partial class Handlers
         Map("/SalesOrder/AbortEditSalesOrderMobileObject", call => EditSalesOrder(call, begin: false));
         Map("/SalesOrderDetail/SalesOrderDetails", call => call.Ok(_Store.Get("SalesOrder", call.Id("SalesOrder"))?["SalesOrderDetails"] ?? new JArray()));
         Map("/SalesOrderPayment/SalesOrderPayments", call => call.Ok(_Store.Get("SalesOrder", call.Id("SalesOrder"))?["SalesOrderPayments"] ?? new JArray()));
+        Map("/Log/GetLogEvents", call => call.Ok(LogEvents(call.Body<GetLogEventsRequest>())));
 
         Map("/BusinessEntity/GetDefaultBusinessEntity", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault()));
         Map("/BusinessEntity/CurrentBusinessEntityHeader", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault()));
@@ -107,6 +108,10 @@ public sealed partial class Handlers
         {
             order["SalesOrderPayments"] = payments;
         }
+        // The events the till sends with the order are kept with it, those sent again replacing their kept copy.
+        var logs = Items(mobile["EventLogs"]).ToList();
+        order["EventLogs"] = new JArray(Items(_Store.Get("SalesOrder", Text(order, "SalesOrderId"))?["EventLogs"])
+            .Where(kept => !logs.Any(log => Is(Text(log, "EventLogId"), Text(kept, "EventLogId")))).Concat(logs));
         if (string.IsNullOrEmpty(Text(order, "CreateDate")) || Date(order["CreateDate"]) == DateTime.MinValue)
         {
             order["CreateDate"] = Now();
@@ -121,6 +126,33 @@ public sealed partial class Handlers
         }
         mobile["SalesOrder"] = _Store.Put("SalesOrder", order);
         return call.Ok(mobile);
+    }
+
+    /// <summary>
+    /// The journal: the events kept with the orders, dated in the window asked (its end excluded) and of a kind
+    /// asked, newest first, the page asked of them with their count.
+    /// </summary>
+    private LogResult LogEvents(GetLogEventsRequest request)
+    {
+        LogFilters filters = request.Filters ?? new LogFilters();
+        bool Asked(EEventLogType type) => type switch
+        {
+            EEventLogType.UserConnection => filters.UserConnectionLog,
+            EEventLogType.App => filters.AppLog,
+            EEventLogType.ManualOpenCashDrawer => filters.CashDrawerLog,
+            EEventLogType.DownSalesOrderPayment => filters.CashInLog,
+            EEventLogType.CancelSalesOrder or EEventLogType.CreateNegativeSalesOrder or EEventLogType.CreateNegativeSalesOrderDetail or EEventLogType.CancelFromMerge => filters.CancellationLog,
+            >= EEventLogType.CashAutomateRefill and <= EEventLogType.CashAutomateDebit => filters.CashAutomateLog,
+            _ => filters.SalesOrderLog,
+        };
+        var logs = _Store.All("SalesOrder").SelectMany(order => Items(order["EventLogs"]))
+            .Where(log => Date(log["Date"]) is { } date && date >= filters.BeginDate && date < filters.EndDate && Asked((EEventLogType)(int)Number(log["Type"])))
+            .OrderByDescending(log => Date(log["Date"])).ToList();
+        return new LogResult
+        {
+            Logs = logs.Skip(request.SkipRows).Take(request.PageSize).Select(log => log.ToObject<EventLog>()).ToArray(),
+            TotalCount = logs.Count,
+        };
     }
 
     /// <summary>Begin marks the order as edited by the machine that asks; end or abort frees it.</summary>

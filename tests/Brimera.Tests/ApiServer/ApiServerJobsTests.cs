@@ -89,6 +89,29 @@ public sealed class ApiServerJobsTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task ALostOrderIsLeftOutOfTheZReportAndCountedAsLostInTheAnomalies()
+    {
+        var orders = new SalesOrderApiService(_Transport);
+        foreach (var (total, lost) in new[] { (8.20m, false), (2.50m, true) })
+        {
+            await orders.PostSalesOrderMobileObjectApiAsync(new SalesOrderMobileObject
+            {
+                SalesOrder = new SalesOrder { SalesOrderId = Guid.NewGuid(), TotalDue = total, IsLost = lost },
+                SalesOrderDetails = [new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), Name = "EXPRESSO", Qty = 1, TotalDue = total }],
+                CloseSalesOrder = true,
+            });
+        }
+
+        ApiResult<Brimera.Objects.Models.ZReportResult> z = await new ZReportApiService(_Transport).GetZReportSectionsApiAsync(new ZReportRequest { BeginDate = DateTime.Today, EndDate = DateTime.Today.AddDays(1) });
+        ApiResult<SalesOrderIssuesReportItem> issues = await new SalesOrderIssuesApiService(_Transport).GetAsync(DateTime.Today, DateTime.Today.AddDays(1));
+
+        Assert.True(z.IsSuccess, z.ErrorMessage);
+        Assert.Equal((8.20m, "1"), (z.Data.TotalSales, ((QtyNameValueTextLineItem)z.Data.Sections[0].LineItems[0]).Qty));
+        Assert.True(issues.IsSuccess, issues.ErrorMessage);
+        Assert.Equal((1, 1, 1d, 2.50m), (issues.Data.SalesOrderCount, issues.Data.SalesOrderDetailLostCount, issues.Data.SalesOrderDetailLostQty, issues.Data.SalesOrderDetailLostValue));
+    }
+
+    [Fact]
     public async Task TheExportPreviewWritesTheMonthsClosedSaleWithTheKeptMapping()
     {
         // A mapping as its provider delivers it: kept by the server, which reads it at its start.
