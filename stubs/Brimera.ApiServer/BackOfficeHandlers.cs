@@ -29,8 +29,10 @@ public sealed partial class Handlers
         Map("/UserTask/UserTasks/", call => call.Ok(new JArray(UserTasks(call.Object))));
         Map("/ProductPage/ProductPages", call => call.Ok(new JArray(_Store.All("ProductPage")
             .Where(page => (int)Number(page["PageType"]) == (int)Number(call.Object["ProductPageTypeValue"])))));
+        // A code with no kept state reads as the blank state carrying only that code; it is kept once saved.
         Map("/SystemConfigurationState/BusinessEntitySystemConfigurationState", call => call.Ok(EntityStates()
-            .FirstOrDefault(state => Is(Text(state, "SystemConfigurationItemCode"), call.Id("SystemConfigurationState")))));
+            .FirstOrDefault(state => Is(Text(state, "SystemConfigurationItemCode"), call.Id("SystemConfigurationState")))
+            ?? new JObject { ["SystemConfigurationItemCode"] = call.Id("SystemConfigurationState") }));
         Map("/SystemConfigurationState/BusinessEntitySystemConfigurationStates", call => call.Ok(new JArray(EntityStates())));
         Map("/SystemConfigurationState/SystemConfigurationState", SaveState);
         Map("/ZReport/CashDrawerReports", call => call.Ok(new JArray(CashDrawerReports(call.Object))));

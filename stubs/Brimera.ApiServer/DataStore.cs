@@ -37,6 +37,9 @@ public sealed class DataStore
         }
     }
 
+    /// <summary>The data folder: this server's database.</summary>
+    public string Folder => _Folder;
+
     public static JToken Parse(string json) => string.IsNullOrWhiteSpace(json) ? null : JsonConvert.DeserializeObject<JToken>(json, S_Read);
 
     private void Load(string collection, JArray items)

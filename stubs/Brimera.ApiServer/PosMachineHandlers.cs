@@ -1,7 +1,8 @@
-// Stand-in for the Brimera API server, which is not in this code: machines, pairing and licences. A pairing token
-// is issued for a kept machine and redeemed once by the device that scans it; the licence routes answer as a
-// licence server that grants nothing, so every machine stays unlicensed.
+// Stand-in for the Brimera API server, which is not in this code: machines, pairing, licences, the installed system
+// and this server's diagnostics. A pairing token is issued for a kept machine and redeemed once by the device that
+// scans it; the licence routes answer as a licence server that grants nothing, so every machine stays unlicensed.
 using System.Security.Cryptography;
+using Brimera.Objects;
 using Brimera.Objects.Api.Universal;
 using Brimera.Objects.Api.Universal.Payloads;
 using Newtonsoft.Json.Linq;
@@ -38,6 +39,67 @@ public sealed partial class Handlers
             ["Options"] = new JArray(),
         }));
         Map("/PosMachine/LicenceRequestForm", call => call.Ok(JToken.FromObject(false)));
+        Map("/PosMachine/InstalledSystem", call => call.Ok(Installation()));
+        Map("/PosMachine/Diagnostics", call => call.Ok(OwnDiagnostics()));
+        // This server is connected to no service.
+        Map("/PosMachine/ConnectedServices", call => call.Ok(new JArray()));
+    }
+
+    /// <summary>
+    /// The kept machines, each with its state and no licence (the licence routes grant none), counted per device
+    /// type, under the establishment's name and code.
+    /// </summary>
+    private InstalledSystem Installation()
+    {
+        JObject entity = _Store.All("BusinessEntity").FirstOrDefault() ?? new JObject();
+        var kept = _Store.All("PosMachine");
+        var machines = kept.Select(machine => machine.ToObject<PosMachine>()).ToList();
+        var system = new InstalledSystem
+        {
+            Date = DateTime.Now,
+            BrimeraCode = Text(entity, "BrimeraCode"),
+            BusinessEntityName = Text(entity, "Name"),
+            ServerMachineName = (string)kept.FirstOrDefault(machine => (bool?)machine["IsServer"] == true)?["Name"],
+            ServiceVersion = typeof(Handlers).Assembly.GetName().Version!.ToString(),
+        };
+        system.Machines.AddRange(machines.Select(machine => new InstalledMachine
+        {
+            Name = machine.Name,
+            DeviceType = machine.DeviceType,
+            IsActive = machine.IsActive,
+            IsPaired = !string.IsNullOrEmpty(machine.BusinessDeviceId),
+            IsSuspended = machine.IsSuspended,
+        }));
+        system.Counts.AddRange(system.Machines.GroupBy(machine => machine.DeviceType).Select(type => new InstalledDeviceCount
+        {
+            DeviceType = type.Key,
+            Active = type.Count(machine => machine.IsActive),
+            Paired = type.Count(machine => machine.IsPaired),
+        }));
+        return system;
+    }
+
+    /// <summary>
+    /// Facts of this server: its program folder, its data folder (its database: size and last write) and that
+    /// drive's space, the OS and its own version; it is connected to no service.
+    /// </summary>
+    private MachineDiagnostics OwnDiagnostics()
+    {
+        var files = new DirectoryInfo(_Store.Folder).GetFiles("*", SearchOption.AllDirectories);
+        var drive = new DriveInfo(_Store.Folder);
+        long size = files.Sum(file => file.Length);
+        return new MachineDiagnostics
+        {
+            InstallDirectory = AppContext.BaseDirectory,
+            DatabaseSizeBytes = size,
+            DatabaseSizeFormatted = $"{size / 1024.0:N0} Ko",
+            DatabaseLastWriteTime = files.Length == 0 ? null : files.Max(file => file.LastWriteTime),
+            DiskFreeSpaceBytes = drive.AvailableFreeSpace,
+            DiskTotalSizeBytes = drive.TotalSize,
+            WindowsVersion = Environment.OSVersion.VersionString,
+            RenriLiaVersion = typeof(Handlers).Assembly.GetName().Version!.ToString(),
+            ConnectedServices = new List<string>(),
+        };
     }
 
     /// <summary>

@@ -31,10 +31,13 @@ public sealed partial class Handlers
         Map("/SalesOrderPayment/SalesOrderPayments", call => call.Ok(_Store.Get("SalesOrder", call.Id("SalesOrder"))?["SalesOrderPayments"] ?? new JArray()));
 
         Map("/BusinessEntity/GetDefaultBusinessEntity", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault()));
-        Map("/BusinessEntity/CurrentBusinessEntityHeader", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault()));
+        // The header kept with the establishment; none kept yet, the entity's own names and ids.
+        Map("/BusinessEntity/CurrentBusinessEntityHeader", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault() is { } entity
+            ? entity["BusinessEntityHeader"] as JObject ?? JObject.FromObject(entity.ToObject<BusinessEntityHeader>())
+            : null));
         Map("/BusinessEntity/BusinessEntityProfil", call => call.Ok(_Store.All("BusinessEntity").FirstOrDefault()?["BusinessEntityProfil"]));
         Map("/BusinessEntity/UpdateBusinessEntity", call => call.Object["BusinessEntityObject"] is JObject entity
-            ? call.Ok(_Store.Put("BusinessEntity", entity))
+            ? call.Ok(_Store.Put("BusinessEntity", OverKept(entity)))
             : Call.Refuse(ApiResponseStatusCodes.BadRequest, "No business entity"));
 
         Map("/Cart/List", call => call.Ok(new JArray(_Store.All("SalesOrder")
@@ -61,6 +64,22 @@ public sealed partial class Handlers
         Map("/Message/ScheduledMessages", call => call.Ok(new JArray(PendingMessages(Text(call.Object, "TargetPosMachineName"))
             .Where(it => Is(Text(it, "Action"), Text(call.Object, "MessageAction"))))));
         Map("/Message/MessageSetToDelivered", SetMessagesDelivered);
+    }
+
+    /// <summary>
+    /// The establishment as sent, over the one kept: what the client's type does not carry (its PosId) stays, and so
+    /// does the header (names, ids, address), which travels in the entity only when it changed.
+    /// </summary>
+    private JObject OverKept(JObject entity)
+    {
+        foreach (JProperty kept in _Store.Get("BusinessEntity", Text(entity, "BusinessEntityId"))?.Properties() ?? Enumerable.Empty<JProperty>())
+        {
+            if (entity[kept.Name] is null || (kept.Name == "BusinessEntityHeader" && entity[kept.Name].Type == JTokenType.Null))
+            {
+                entity[kept.Name] = kept.Value;
+            }
+        }
+        return entity;
     }
 
     // Sales orders
