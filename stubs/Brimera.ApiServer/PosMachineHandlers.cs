@@ -13,6 +13,9 @@ public sealed partial class Handlers
 {
     private static readonly TimeSpan S_PairingTokenLife = TimeSpan.FromMinutes(10);
 
+    /// <summary>This stand-in's own version: the server's version the app shows, in its installed system and diagnostics.</summary>
+    private static readonly string S_Version = typeof(Handlers).Assembly.GetName().Version!.ToString();
+
     /// <summary>The address the pairing QR names: this server's, as the app's server-address setting takes it.</summary>
     public string Address { get; set; } = "127.0.0.1:3081";
 
@@ -24,7 +27,7 @@ public sealed partial class Handlers
             : Call.Refuse(ApiResponseStatusCodes.NotFound, "Machine not found"));
         Map("/PosMachine/PairDevice", PairDevice);
         // The server's version, which the app's connection check shows: this stand-in's own.
-        Map("/PosMachine/AppVersion", call => call.Ok(JToken.FromObject(typeof(Handlers).Assembly.GetName().Version!.ToString())));
+        Map("/PosMachine/AppVersion", call => call.Ok(JToken.FromObject(S_Version)));
 
         // The settings kept for one machine (the till reads its server machine's at start).
         Map("/SystemConfigurationState/PosMachineSystemConfigurationStates", call => call.Ok(new JArray(_Store.All("SystemConfigurationState")
@@ -60,7 +63,7 @@ public sealed partial class Handlers
             BrimeraCode = Text(entity, "BrimeraCode"),
             BusinessEntityName = Text(entity, "Name"),
             ServerMachineName = (string)kept.FirstOrDefault(machine => (bool?)machine["IsServer"] == true)?["Name"],
-            ServiceVersion = typeof(Handlers).Assembly.GetName().Version!.ToString(),
+            ServiceVersion = S_Version,
         };
         system.Machines.AddRange(machines.Select(machine => new InstalledMachine
         {
@@ -97,7 +100,7 @@ public sealed partial class Handlers
             DiskFreeSpaceBytes = drive.AvailableFreeSpace,
             DiskTotalSizeBytes = drive.TotalSize,
             WindowsVersion = Environment.OSVersion.VersionString,
-            RenriLiaVersion = typeof(Handlers).Assembly.GetName().Version!.ToString(),
+            RenriLiaVersion = S_Version,
             ConnectedServices = new List<string>(),
         };
     }
