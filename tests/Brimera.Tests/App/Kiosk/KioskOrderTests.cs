@@ -13,15 +13,13 @@ namespace Brimera.Tests.App.Kiosk;
 
 /// <summary>
 /// The kiosk's order as a customer makes it, through the session its Blazor screens drive, in the app as its start
-/// builds it: the catalogue (an eat-in sales type, a burger whose side is a modifier, fries) made through the back
+/// builds it: the seed's eat-in sales type and a catalogue (a burger whose side is a modifier, fries) made through the back
 /// office's own services.
 /// </summary>
 [Collection(AppCollection.Name)]
 public class KioskOrderTests(AppFixture app)
 {
     private static readonly TimeSpan S_Wait = TimeSpan.FromSeconds(20);
-    /// <summary>The 10 % tax of the API stand-in's seed.</summary>
-    private static readonly Guid SeededTaxId = Guid.Parse("6d3c1a52-0b7e-4f0c-9a51-1f2b6a0e0302");
     private static readonly Guid SidesPageId = Guid.Parse("c0000000-0000-4000-8000-000000000001");
     private static readonly Guid KeyboardId = Guid.Parse("c0000000-0000-4000-8000-000000000002");
 
@@ -126,7 +124,7 @@ public class KioskOrderTests(AppFixture app)
     }
 
     /// <summary>
-    /// An eat-in sales type; a burger (9.50) whose side is a modifier page of fries and salad (+0.50); the burger and
+    /// A burger (9.50) whose side is a modifier page of fries and salad (+0.50); the burger and
     /// the fries (3.00) on a keyboard page. Saved once: the server keeps it for the next tests.
     /// </summary>
     private Task CatalogueAsync() => app.Run(async s =>
@@ -134,9 +132,8 @@ public class KioskOrderTests(AppFixture app)
         var services = s.GetRequiredService<ViewModelService>();
         // The configuration from the server, as the app loads it at start.
         await services.ConfigDataStore.ReloadConfigObjectApiAsync();
-        if (services.SalesTypeService.GetSalesTypeByCode("SP") != null)
+        if (services.ProductPageService.GetProductPage(KeyboardId) != null)
             return;
-        await services.SalesTypeService.SaveSalesTypeApiAsync(new SalesType { SalesTypeId = SalesType.SP_Id, Code = "SP", Name = "Sur place", IsOnSite = true, TaxId = SeededTaxId });
         var fries = new Product { ProductId = Guid.Parse("c0000000-0000-4000-8000-000000000011"), Name = "Frites", UnitPrice = 3m, IsActive = true };
         var salad = new Product { ProductId = Guid.Parse("c0000000-0000-4000-8000-000000000012"), Name = "Salade", UnitPrice = 3.5m, SetUnitPrice = 0.5m, IsActive = true };
         var burger = new Product
