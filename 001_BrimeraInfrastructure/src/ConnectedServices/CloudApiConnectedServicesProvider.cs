@@ -26,7 +26,7 @@ public sealed class CloudApiConnectedServicesProvider(HttpClient httpClient, Fun
     public async Task<ConnectedServicesResult> GetAsync(ConnectedServicesTarget target, CancellationToken cancellationToken = default) {
         ArgumentException.ThrowIfNullOrWhiteSpace(target.EstablishmentId);
         cancellationToken.ThrowIfCancellationRequested();
-        var route = _RouteTemplate ?? ConnectedServicesRoute;
+        var route = string.IsNullOrWhiteSpace(_RouteTemplate) ? ConnectedServicesRoute : _RouteTemplate;
         if (string.IsNullOrWhiteSpace(route)) {
             // Only reachable if ConnectedServicesRoute itself is blank. The Unknown result goes
             // through the cache so it is throttled like a failed call.
