@@ -21,6 +21,7 @@ public sealed record FollowUp(string Id, string Title, string Question, DateTime
     private static readonly (Regex Pattern, Func<DateTime, string> Resolve)[] S_Relatives =
     {
         (new Regex(@"\baujourd['’ ]?hui\b", RegexOptions.IgnoreCase), now => $"le {now:dd/MM/yyyy}"),
+        (new Regex(@"\bavant-hier\b", RegexOptions.IgnoreCase), now => $"le {now.AddDays(-2):dd/MM/yyyy}"),
         (new Regex(@"\bhier\b", RegexOptions.IgnoreCase), now => $"le {now.AddDays(-1):dd/MM/yyyy}"),
         (new Regex(@"\bce mois(-ci)?\b", RegexOptions.IgnoreCase), Month),
         (new Regex(@"\ble mois dernier\b", RegexOptions.IgnoreCase), now => Month(now.AddMonths(-1))),
