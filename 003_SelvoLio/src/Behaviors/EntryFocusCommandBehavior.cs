@@ -64,10 +64,10 @@ public class EntryFocusCommandBehavior : Behavior<Entry>
             textBox.Unfocus(); // Supprime le focus visuel
         }
 
-        // Command runs with a null parameter, and only when CanExecute(null) returns true.
-        if (Command?.CanExecute(null) == true)
+        // Command runs with CommandParameter, and only when CanExecute(CommandParameter) returns true.
+        if (Command?.CanExecute(CommandParameter) == true)
         {
-            Command.Execute(null);
+            Command.Execute(CommandParameter);
         }
     }
 }
