@@ -49,7 +49,7 @@ namespace Brimera.Peripherics.Tpe
 
         public static byte[] GetBytes(string message)
         {
-            return Encoding.ASCII.GetBytes(message);
+            return Encoding.GetEncoding("ISO-8859-1").GetBytes(message);
         }
 
         public static byte[] GetUTF8Bytes(string message)
@@ -191,7 +191,7 @@ namespace Brimera.Peripherics.Tpe
                     // for example a 40-character body gives the bytes 0x00 0x2A.
                     byte[] lBytes = BitConverter.GetBytes((short)sb.Length + 2);
                     lBytes = new byte[] { lBytes[1], lBytes[0] };
-                    string lBytesStr = Encoding.UTF8.GetString(lBytes);
+                    string lBytesStr = Encoding.GetEncoding("ISO-8859-1").GetString(lBytes);
                     sb.Insert(0, lBytesStr);
                 }
             }
