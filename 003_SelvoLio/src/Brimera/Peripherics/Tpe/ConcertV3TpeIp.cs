@@ -174,6 +174,7 @@ namespace Brimera.Peripherics.Tpe
                 try
                 {
 
+                    this.ReceivedMessage = string.Empty;
                     byte[] runBytes = new byte[1024];
                     // The reply waits up to 120 seconds, enough for the cardholder to finish at
                     // the terminal. A timeout gives Unknown.
