@@ -48,9 +48,11 @@ public class CustomDrawable : IDrawable
             // 380 px, so Normal (42 cells) gives about 9.05 px per cell.
             float charWith = maxWidth / GetCharactersPerLine(textItem.FontSize);
 
-            // Centered items draw nothing, yet still advance top by their height.
-            if (textItem.TextAlignment != ETextAlignment.Center)
+            // Centered items start so that their cells sit in the middle of the usable width.
+            if (textItem.TextAlignment == ETextAlignment.Center)
             {
+                x += Math.Max(0, (maxWidth - textItem.Text.Length * charWith) / 2);
+            }
                 for (int i = 0; i < textItem.Text.Length; i++)
                 {
                     var character = textItem.Text[i];
@@ -64,7 +66,6 @@ public class CustomDrawable : IDrawable
                     canvas.DrawString(character.ToString(), charX, top, HorizontalAlignment.Left);
                     x += charWith;
                 }
-            }
 
             x = lineMargin;
             top += height;

@@ -45,9 +45,11 @@ namespace Brimera.TechnicalServices
                 // minus 20 margin over 28 chars gives 10 per cell.
                 var charWidth = textWidth / GetCharactersPerLine(item.FontSize); // Ajustez selon taille
 
-                // Centered items are not drawn, but they still advance currentY.
-                if (item.TextAlignment != ETextAlignment.Center)
+                // Centered items start so that their cells sit in the middle of the usable width.
+                if (item.TextAlignment == ETextAlignment.Center)
                 {
+                    currentX += Math.Max(0, (textWidth - item.Text.Length * charWidth) / 2);
+                }
                     for (int i = 0; i < item.Text.Length; i++)
                     {
                         char c = item.Text[i];
@@ -63,7 +65,6 @@ namespace Brimera.TechnicalServices
 
                         currentX += charWidth;
                     }
-                }
 
                 currentX = marginLeft;
                 currentY += lineHeight;
