@@ -7,8 +7,8 @@ namespace SelvoLio.Controls;
 
 public partial class ProductLineView : ContentView
 {
-    public ICommand Command { get; set; }
-    public object CommandParameter { get; set; }
+    public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
+    public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
     
     
     /// <summary>
