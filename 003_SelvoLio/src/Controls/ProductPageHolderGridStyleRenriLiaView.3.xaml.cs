@@ -6,8 +6,16 @@ using System.Windows.Input;
 [Microsoft.Maui.Controls.Xaml.XamlCompilation(Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
 public partial class ProductPageHolderGridStyleRenriLiaView : ContentView
 {
-    public ICommand Command { get; set; }
-    public object CommandParameter { get; set; }
+    public ICommand Command
+    {
+        get => (ICommand)GetValue(CommandProperty);
+        set => SetValue(CommandProperty, value);
+    }
+    public object CommandParameter
+    {
+        get => GetValue(CommandParameterProperty);
+        set => SetValue(CommandParameterProperty, value);
+    }
 
     /// <summary>
     /// Registers "Command" so the hosting screen can bind it; the name string must match the
