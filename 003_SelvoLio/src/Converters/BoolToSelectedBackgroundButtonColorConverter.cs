@@ -10,10 +10,10 @@ namespace SelvoLio.Converters
     public object Convert(object value, Type targetType, object? parameter, CultureInfo culture)
     {
       // Uses the user-chosen theme and defaults to Light when there is no application. An unset
-      // user theme is not Light, so it takes the dark colours.
+      // user theme falls back to the theme requested by the system.
       AppTheme appTheme = AppTheme.Light;
       if (Application.Current != null)
-        appTheme = Application.Current.UserAppTheme;
+        appTheme = Application.Current.UserAppTheme != AppTheme.Unspecified ? Application.Current.UserAppTheme : Application.Current.RequestedTheme;
       // Casts directly, so a non-null value that is not a bool throws InvalidCastException.
       if (value != null && (bool)value)
         try

@@ -387,8 +387,9 @@ namespace Brimera.TechnicalServices
             VerticalOptions = LayoutOptions.Start;
             HorizontalOptions = LayoutOptions.Center;
 
-            // Only an explicit Light UserAppTheme gives white; Unspecified falls back to black.
-            BackgroundColor = (Application.Current?.UserAppTheme == AppTheme.Light) ? Colors.White : Colors.Black;
+            // An unset UserAppTheme falls back to the theme requested by the system.
+            var theme = Application.Current?.UserAppTheme != AppTheme.Unspecified ? Application.Current?.UserAppTheme : Application.Current?.RequestedTheme;
+            BackgroundColor = (theme == AppTheme.Light) ? Colors.White : Colors.Black;
 
             var label = new Label
             {
@@ -396,7 +397,7 @@ namespace Brimera.TechnicalServices
                 Padding = 0,
                 Text = title,
                 FontSize = titleFontSize,
-                TextColor = (Application.Current?.UserAppTheme == AppTheme.Light) ? Colors.Black : Colors.White,
+                TextColor = (theme == AppTheme.Light) ? Colors.Black : Colors.White,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.End,
             };
@@ -406,7 +407,7 @@ namespace Brimera.TechnicalServices
                 Padding = 0,
                 Text = message,
                 FontSize = messageFontSize,
-                TextColor = (Application.Current?.UserAppTheme == AppTheme.Light) ? Colors.Black : Colors.White,
+                TextColor = (theme == AppTheme.Light) ? Colors.Black : Colors.White,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
             };
