@@ -19,12 +19,15 @@ public class NullableDoubleToStringConverter : IValueConverter
             return null; // vider la saisie => null
 
         // Tries the binding culture first, then the invariant culture, so "3.5" still parses where
-        // the comma is the decimal separator. NumberStyles.Any also accepts currency symbols and
-        // thousands separators.
-        if (double.TryParse(s, NumberStyles.Any, culture, out var val))
+        // the comma is the decimal separator. NumberStyles.Any also accepts currency symbols; the
+        // culture's thousands separators are accepted only once both parses fail.
+        if (double.TryParse(s, NumberStyles.Any & ~NumberStyles.AllowThousands, culture, out var val))
             return val;
 
         if (double.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out val))
+            return val;
+
+        if (double.TryParse(s, NumberStyles.Any, culture, out val))
             return val;
 
         // parsing invalide -> null
