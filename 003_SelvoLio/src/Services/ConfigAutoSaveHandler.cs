@@ -91,7 +91,8 @@ public class ConfigAutoSaveHandler<T> where T : INotifyPropertyChanged
         npc.PropertyChanged += OnPropertyChanged;
 
         // Recursively subscribe to nested properties that implement INotifyPropertyChanged
-        var properties = obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
+        var properties = obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+            .Where(p => p.GetIndexParameters().Length == 0);
         foreach (var prop in properties)
         {
             var value = prop.GetValue(obj);
@@ -112,7 +113,8 @@ public class ConfigAutoSaveHandler<T> where T : INotifyPropertyChanged
 
         npc.PropertyChanged -= OnPropertyChanged;
 
-        var properties = obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
+        var properties = obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+            .Where(p => p.GetIndexParameters().Length == 0);
         foreach (var prop in properties)
         {
             var value = prop.GetValue(obj);
@@ -128,6 +130,13 @@ public class ConfigAutoSaveHandler<T> where T : INotifyPropertyChanged
     /// </summary>
     private void OnPropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
+        var changedProp = sender?.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(p => p.Name == e.PropertyName && p.GetIndexParameters().Length == 0);
+        if (changedProp?.GetValue(sender) is INotifyPropertyChanged nested)
+        {
+            SubscribeToNestedChanges(nested);
+        }
+
         HasChanges = true;
         ScheduleSave();
     }
