@@ -169,7 +169,8 @@ public sealed class HubSalesQueue
 
     private async Task SendAsync(HubSalesQueueItem item)
     {
-        var sale = item.Sale;
+        // Copie de travail : les reçus déchiffrés ne reviennent jamais dans l'entrée écrite sur disque
+        var sale = ObjectHelper.DeserializeObject<SalesOrderMobileObject>(ObjectHelper.SerializeObject(item.Sale, false), false)!;
         var receiptLost = false;
         foreach (var (index, payload) in item.EncryptedReceipts)
         {

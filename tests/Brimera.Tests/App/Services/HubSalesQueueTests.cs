@@ -112,6 +112,44 @@ public sealed class HubSalesQueueTests
     }
 
     [Fact]
+    public async Task A_sale_that_waits_for_the_register_keeps_its_card_receipt_only_encrypted_on_the_device()
+    {
+        AppGlobals.Install();
+        BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.BusinessCentral;
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var api = new SalesOrderApiService(new HttpClientUniversalApiService(
+            new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}/"), Timeout = TimeSpan.FromSeconds(10) },
+            new EmptyApiClientRequestContext()));
+        var queue = new HubSalesQueue(new SalesOrderService(null, api, null, null, NullLogger<SalesOrderService>.Instance),
+            api, new SuperSecureSettingsService(), new SalesDocumentStore());
+        var id = Guid.NewGuid();
+        string root = (string)typeof(HubSalesQueue).GetField("S_Root", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
+        try
+        {
+            Assert.True(queue.TryEnqueue(new SalesOrderMobileObject
+            {
+                CloseSalesOrder = true,
+                IdemPotentId = Guid.NewGuid().ToString("N"),
+                SalesOrder = new SalesOrder { SalesOrderId = id },
+                SalesOrderPayments = [new SalesOrderPayment { SalesOrderId = id, TransactionReceiptCmds = "CB 9,90 EUR" }],
+            }));
+            await queue.ReplayAsync().WaitAsync(TimeSpan.FromSeconds(30));
+
+            string file = Assert.Single(Directory.EnumerateFiles(root, "*.json"), it => File.ReadAllText(it).Contains(id.ToString()));
+            Assert.DoesNotContain("CB 9,90 EUR", File.ReadAllText(file));
+        }
+        finally
+        {
+            BusinessContext.Current.ApiConnectionMode = EApiConnectionMode.Local;
+            foreach (var file in Directory.EnumerateFiles(root, "*.json").Where(it => File.ReadAllText(it).Contains(id.ToString())))
+                File.Delete(file);
+        }
+    }
+
+    [Fact]
     public async Task A_receipt_the_device_can_no_longer_read_holds_the_sale_for_a_check_then_it_goes_on_request_without_it()
     {
         AppGlobals.Install();
