@@ -502,11 +502,11 @@ public class ImageJobService : IImageJobService
         else
         {
             cropWidth = original.Width;
-            // A taller source keeps its full width and only its bottom part; for example 800×1200
-            // at ratio 1 keeps rows 400 to 1200.
+            // A taller source keeps its full width and is trimmed equally at top and bottom; for
+            // example 800×1200 at ratio 1 keeps rows 200 to 1000.
             cropHeight = (int)(cropWidth / targetRatio);
             cropX = 0;
-            cropY = original.Height - cropHeight;
+            cropY = (original.Height - cropHeight) / 2;
         }
 
         // The clamps keep the rectangle inside the bitmap when the float-to-int rounding
