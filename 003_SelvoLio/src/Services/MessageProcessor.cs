@@ -34,7 +34,7 @@ public class MessageProcessor
    /// <summary>
    /// Process messages one by one, only processing the newest message for each action.
    /// Older messages for an action that has a newer one are removed without being processed.
-   /// Loops until no executing message is left.
+   /// Loops until no executing message is left but those that failed during this run.
    /// </summary>
    public async Task Run()
    {
@@ -45,12 +45,13 @@ public class MessageProcessor
       }
 
       IsRunning = true;
+      var failedMessages = new List<Message>();
       var executingMessages = MessageService.GetExecutingMessages()
           .OrderBy(it => it.CreateDate)
           .ToArray();
       // The list is re-read after each pass because commands queued while a pass runs are only
-      // seen here; the loop ends only when the service returns none, so a message that keeps
-      // failing keeps the loop going.
+      // seen here; messages that failed during this run are left out of the re-read, so the loop
+      // ends once only those remain and they stay queued for a later run.
       while (executingMessages is not null && executingMessages.Length > 0)
       {
          foreach (var message in executingMessages)
@@ -59,18 +60,20 @@ public class MessageProcessor
             bool hasNewerForAction = executingMessages.Any(it => it.Action == message.Action && it.CreateDate > message.CreateDate);
 
             // Returning true means the message is finished and removed, even when it was skipped,
-            // expired or unknown; only false leaves it queued for the next pass.
+            // expired or unknown; only false leaves it queued for a later run.
             if (hasNewerForAction || await ProcessMessageAsync(message))
             {
                MessageService.TryRemoveExecutingMessage(message);
             }
             else
             {
+               failedMessages.Add(message);
                Logger.LogWarning("Message {MessageId} could not be processed at this time.", message.MessageId);
             }
          }
 
          executingMessages = MessageService.GetExecutingMessages()
+             .Where(it => !failedMessages.Any(f => Equals(f.MessageId, it.MessageId)))
              .OrderBy(it => it.CreateDate)
              .ToArray();
       }
@@ -117,8 +120,8 @@ public class MessageProcessor
       catch (Exception ex)
       {
          Logger.LogError(ex, "Error processing message {MessageId}", message.MessageId);
-         // False keeps the message queued, so an action that throws is attempted again on the next
-         // pass of Run.
+         // False keeps the message queued, so an action that throws is attempted again on a later
+         // call of Run.
          return false;
       }
    }
