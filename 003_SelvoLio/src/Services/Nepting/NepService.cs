@@ -90,26 +90,26 @@ public sealed class NepService : INepService
     // Transaction
     // --------------------------------------------------
 
-    public Task<NepTransactionResult> TransactAsync(NepTransactionOptions options, CancellationToken ct = default) => _TransactionSDKClient.TransactAsync(options, ct);
+    public Task<NepTransactionResult> TransactAsync(NepTransactionOptions options, CancellationToken ct = default) => ActiveClient.TransactAsync(options, ct);
 
     /// <summary>
-    /// Aborting goes to the SDK client, the same client TransactAsync uses, so it targets the
+    /// Aborting goes to the active client, the same client TransactAsync uses, so it targets the
     /// transaction started through this facade.
     /// </summary>
-    public Task<NepTransactionResult> AbortAsync(CancellationToken ct = default) => _TransactionSDKClient.AbortAsync(ct);
+    public Task<NepTransactionResult> AbortAsync(CancellationToken ct = default) => ActiveClient.AbortAsync(ct);
 
     /// <summary>
     /// The merchant transaction ID selects which transaction to look up. The result table marks
     /// this lookup as the follow-up for timeout and communication codes such as 104, 111 and 116.
     /// </summary>
-    public Task<NepTransactionResult> LastTransactionAsync(string merchantTransactionId, CancellationToken ct = default) => _TransactionSDKClient.LastTransactionAsync(merchantTransactionId, ct);
+    public Task<NepTransactionResult> LastTransactionAsync(string merchantTransactionId, CancellationToken ct = default) => ActiveClient.LastTransactionAsync(merchantTransactionId, ct);
 
-    public Task<NepTransactionResult> FetchOfflineTransactionsAsync(CancellationToken ct = default) => _TransactionSDKClient.FetchOfflineTransactionsAsync(ct);
+    public Task<NepTransactionResult> FetchOfflineTransactionsAsync(CancellationToken ct = default) => ActiveClient.FetchOfflineTransactionsAsync(ct);
 
-    public Task<NepTransactionResult> LogoutAsync(CancellationToken ct = default) => _TransactionSDKClient.LogoutAsync(ct);
+    public Task<NepTransactionResult> LogoutAsync(CancellationToken ct = default) => ActiveClient.LogoutAsync(ct);
 
     /// <summary>
     /// The EFT address may be null and is passed through unchanged.
     /// </summary>
-    public Task<NepTransactionResult> PingAsync(string? eftAddress, CancellationToken ct = default) => _TransactionSDKClient.PingAsync(eftAddress, ct);
+    public Task<NepTransactionResult> PingAsync(string? eftAddress, CancellationToken ct = default) => ActiveClient.PingAsync(eftAddress, ct);
 }
