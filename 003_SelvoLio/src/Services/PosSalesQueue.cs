@@ -529,7 +529,17 @@ public sealed class PosSalesQueue
     {
         item.State = state;
         item.LastError = error;
-        Write(item);
+        // Le fichier reçoit une copie dont les reçus CB restaurés en clair sont retirés :
+        // seule leur version chiffrée est conservée dans la file.
+        var stored = ObjectHelper.DeserializeObject<HubSalesQueueItem>(ObjectHelper.SerializeObject(item))!;
+        foreach (var index in stored.EncryptedReceipts.Keys)
+        {
+            if ((stored.Sale.SalesOrderPayments?.Length ?? 0) > index)
+            {
+                stored.Sale.SalesOrderPayments![index].TransactionReceiptCmds = null;
+            }
+        }
+        Write(stored);
     }
 
     private static void Write(HubSalesQueueItem item)
