@@ -257,8 +257,7 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
     async Task OpenColorPaletteConfiguration()
     {
         // The dialog edits a clone, so DefaultPalette changes only when the dialog is confirmed.
-        // On confirm, the active palette is then reloaded from the predefined palette with the
-        // chosen name.
+        // On confirm, the edited clone becomes the active palette.
         ColorPalette paletteClone = ColorPalette.DefaultPalette.Clone();
         await _ViewModelService.ShowUIColorPaletteDialog("Palette de couleurs",
         paletteClone,
@@ -269,7 +268,7 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
             {
                 ((ISuperSettingsService)_ViewModelService.SettingsService).ColorPaletteName = paletteClone.Name;
                 ColorPaletteName = paletteClone.Name;
-                ColorPalette.DefaultPalette = ColorPalette.GetPredefined(paletteClone.Name);
+                ColorPalette.DefaultPalette = paletteClone;
             }
             return;
         });
