@@ -69,9 +69,9 @@ public partial class BOConfigLaunchViewModel : BaseBusinessPageViewModel
 
         if (UserStore != null)
         {
-            // Ordinal comparison of version strings is character by character, so "4.10..." sorts
-            // below "4.6..." and would hide these tools.
-            if (UserStore.Online && string.CompareOrdinal(UserStore.Version, "4.6.2504.559") >= 0)
+            // Versions are compared numerically, component by component, so "4.10..." ranks
+            // above "4.6...".
+            if (UserStore.Online && RenriLiaVersion.IsAtLeast(UserStore.Version, "4.6.2504.559"))
             {
                 applicationObjects.Add(new ApplicationObject(CarreAppRes.ProductsApp, false, "produitsapp.png", "produitsapp.png", async () => await GotoAppWithRequiredConfigObject("ProductHomeView")));
                  applicationObjects.Add(new ApplicationObject(TaxRes.Tax, false, "tvaapp.png", "tvaapp.png", async () => await GotoAppWithRequiredConfigObject("TaxListView")));

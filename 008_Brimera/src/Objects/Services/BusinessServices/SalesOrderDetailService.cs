@@ -2613,10 +2613,10 @@ namespace Brimera.Objects.Services.BusinessServices
             }
 #pragma warning disable S2259 
 #pragma warning disable S1125 // Boolean literals should not be redundant
-            // This is an ordinal string comparison against the configured version, not a numeric
-            // one. When the comparison is below, or the quantity grows, a delta line (qty minus
-            // the current Qty) with copied details is added, and the original is kept.
-            if (string.CompareOrdinal(_ConfigDataStore.GetConfigObject().Version, "4.4.2201.363") < 0 || qty > salesOrderDetail.Qty)
+            // The configured version is compared numerically. When it is below, or the quantity
+            // grows, a delta line (qty minus the current Qty) with copied details is added, and the
+            // original is kept.
+            if (!RenriLiaVersion.IsAtLeast(_ConfigDataStore.GetConfigObject().Version, "4.4.2201.363") || qty > salesOrderDetail.Qty)
             {
                 SalesOrderDetail copiedSalesOrderDetail = await InternalCopySalesOrderDetail(opSalesOrder, salesOrderDetail, qty - salesOrderDetail.Qty, salesOrderDetail.IsStockBinding, ESalesStatus.NotGenerated, 0, copyDetails: true, null, _UserService.GetCurrentUserLogin(), _PosMachineService.GetCurrentPosMachineName(), cancelledSalesOrderDetailId);
                 _SalesOrderService.RefreshPropertiesOffline(opSalesOrder);
