@@ -184,8 +184,8 @@ public partial class BOGroupHomeViewModel : BaseBusinessPageViewModel
                 }
 
                 RefreshTotals();
-                // The list is changed in place in this branch, so the change is raised by hand.
-                OnPropertyChanged(nameof(Items));
+                // The list is changed in place in this branch, so a new list instance is assigned to raise the change.
+                Items = new List<UserStoreGroupModel>(Items);
             }, (errorMessage, error) =>
             {
                 ConfirmRetry(AppRes.ConfirmRetry, $"{MainRes.Connection_failed}\n{errorMessage}", error, false, result =>
