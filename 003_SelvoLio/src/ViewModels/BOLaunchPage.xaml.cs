@@ -111,9 +111,8 @@ namespace SelvoLio.ViewModels
                 new("Ouvrir le Back-Office Web", false, "dashboardapp.png", "dashboardapp.png", async () => await ShowBackOffice("direct")),
             };
 
-            // Ordinal string comparison of versions: "4.10..." sorts before "4.6..." character by
-            // character, so the version gate depends on how store versions are formatted.
-            if (UserStore != null && UserStore.Online && string.CompareOrdinal(UserStore.Version, "4.6.2504.559") >= 0)
+            // Versions are compared numerically part by part, so "4.10..." ranks above "4.6...".
+            if (UserStore != null && UserStore.Online && RenriLiaVersion.IsAtLeast(UserStore.Version, "4.6.2504.559"))
             {
                 // Need scope to config
                 if (this.IsScopeActive(UserScopeCode.Config_Edit.ToString()))
