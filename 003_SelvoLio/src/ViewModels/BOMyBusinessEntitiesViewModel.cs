@@ -173,7 +173,7 @@ public partial class BOMyBusinessEntitiesViewModel : BaseBusinessPageViewModel
     /// </summary>
     private async void RefreshRealTimeData()
     {
-        foreach (var item in Items)
+        foreach (var item in Items.ToList())
         {
             try
             {
@@ -370,20 +370,19 @@ public partial class BOMyBusinessEntitiesViewModel : BaseBusinessPageViewModel
             FilteredItems.Add(item);
         }
 
-        // Not awaited: totals are computed on a worker thread after the filtered list has already
-        // been rebuilt.
+        // Not awaited: totals are computed from the filtered list after it has already been
+        // rebuilt.
         RefreshTotals();
     }
 
     private Task RefreshTotals()
     {
-        return Task.Run(() =>
-        {
-            TotalCount = FilteredItems.Count;
-            // Stores with no real-time data yet count as zero sales and zero operations.
-            TotalSales = FilteredItems.Sum(it => it.RealTimeData?.SessionSalesOrdersTotalDue ?? decimal.Zero);
-            TotalOperations = FilteredItems.Sum(it => it.RealTimeData?.SessionSalesOrderCount ?? 0);
-        });
+        var items = FilteredItems.ToList();
+        TotalCount = items.Count;
+        // Stores with no real-time data yet count as zero sales and zero operations.
+        TotalSales = items.Sum(it => it.RealTimeData?.SessionSalesOrdersTotalDue ?? decimal.Zero);
+        TotalOperations = items.Sum(it => it.RealTimeData?.SessionSalesOrderCount ?? 0);
+        return Task.CompletedTask;
     }
 
     public override void OnAppearing()
