@@ -35,7 +35,7 @@ namespace SelvoLio.ViewModels
 
                 // Sans message explicite (saisie de mot de passe, appel réseau, etc.)
                 // on affiche un titre générique plutôt qu'un message vide.
-                if (_IsBusy && BusyMessage == null)
+                if (_IsBusy && string.IsNullOrEmpty(BusyMessage))
                 {
                     BusyMessage = AppRes.Loading;
                 }
