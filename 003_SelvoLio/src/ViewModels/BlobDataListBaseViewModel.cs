@@ -145,9 +145,15 @@ namespace SelvoLio.ViewModels
         private async Task ForceDownloadImage()
         {
             IsBusy = true;
-            // IsBusy is set back to false only if the download finishes without throwing.
-            await BlobDataService.ForceDownloadCategory(BlobDataCategory);
-            IsBusy = false;
+            // IsBusy is set back to false whether or not the download throws.
+            try
+            {
+                await BlobDataService.ForceDownloadCategory(BlobDataCategory);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
             // The refresh already refilters on success, so the following FilterItems call only
             // repeats the filter on the current Items.
             await RefreshItems();
