@@ -20,9 +20,11 @@ public class ChangeQtySalesOrderDetailWorkflow : BaseBusinessWorkFlow {
 
 
 	async Task CheckStockStep( Action<bool?> callback ) {
-		// A stock-bound line stops here without ever calling back.
+		// A stock-bound line stops here and is cancelled.
 		if( !SalesOrderDetail.IsStockBinding ) {
 			FireAndForget.Forget( CheckStep( callback ), callback );
+		} else {
+			CancelStep( callback );
 		}
 	}
 
@@ -45,6 +47,7 @@ public class ChangeQtySalesOrderDetailWorkflow : BaseBusinessWorkFlow {
 		var result = new Brimera.Objects.ChangeQtySalesOrderDetailResult();
 		result.SalesOrder = SalesOrder;
 		result.RootSalesOrderDetail = SalesOrderDetail;
+		Result = result;
 
 		// Lines in a special-offer set cannot be changed here; the user is sent to the till.
 		if( SalesOrderDetail.HasSpecialOfferSetFlag ) {
