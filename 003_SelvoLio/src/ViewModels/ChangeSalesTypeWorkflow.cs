@@ -159,7 +159,7 @@ namespace SelvoLio.ViewModels
 		private void SelectSalesTypeStep(Action<bool?> callback)
 		{
 			// On précise le type de vente des souhaits
-			SalesType defaultSalesType = ViewModelService.SalesTypeService.GetSalesTypeByCode(SalesOrder.SalesTypeCode);
+			SalesType defaultSalesType = GetDefaultSalesType();
 			string defaultSalesTypeName = ViewModelService.SystemConfigurationStateService.GetDefaultSalesTypeManager().DefaultSalesTypeName ?? string.Empty;
 			// The configured list is comma separated; empty entries are dropped, so an empty
 			// setting falls back to the order's own type as the only choice.
