@@ -230,8 +230,9 @@ public partial class CloseUnfinishedTasksWorkFlow : BaseBusinessWorkFlow
         // Sinon : vacation la plus tardive du jour
         currentVacation ??= dayEntries.MaxBy(e => e.MaxHour);
 
-        // The end time is always on the task's begin date, so for an entry whose MaxHour is
-        // earlier than the begin time, the end comes before the begin.
-        return beginDate.Date + currentVacation.MaxHour;
+        // The end time is on the task's begin date; when that would come before the begin time,
+        // the end time falls back to the current server time.
+        DateTime plannedEnd = beginDate.Date + currentVacation.MaxHour;
+        return plannedEnd < beginDate ? BusinessContext.Current.ServerDateTimeNow : plannedEnd;
     }
 }
