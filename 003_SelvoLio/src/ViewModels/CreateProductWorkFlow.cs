@@ -40,8 +40,8 @@ namespace SelvoLio.ViewModels
         private async Task RunAsync(Action<bool?> callback)
         {
             // When a source product is given, its server copy is fetched, not the passed-in
-            // instance. If the fetch fails or returns no data, ProductToCreate stays unset by this
-            // method and the name step still runs.
+            // instance. If the fetch fails or returns no data, the workflow ends through CancelStep
+            // and the name step does not run.
             if (ProductToCopy != null)
             {
                 var getServerProductResult = await ViewModelService.ProductService.GetServerProduct(ProductToCopy.ProductId);
@@ -57,6 +57,11 @@ namespace SelvoLio.ViewModels
                     CreateProductRequest.ProductToCreate.CreateDate = DateTime.Now;
                     CreateProductRequest.ProductToCreate.xModifiedDate = DateTime.Now;
                     CreateProductRequest.ProductToCreate.ModifiedDate = DateTime.Now;
+                }
+                else
+                {
+                    CancelStep(callback);
+                    return;
                 }
             }
             else
