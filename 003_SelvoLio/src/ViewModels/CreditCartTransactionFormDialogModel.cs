@@ -28,6 +28,8 @@ public partial class CreditCartTransactionFormDialogModel : BaseBusinessDialogVi
 
     private int _TickCount;
 
+    private IDispatcherTimer? _timer;
+
     public Action<bool, bool> Callback { get; set; }
 
     [ObservableProperty]
@@ -109,11 +111,21 @@ public partial class CreditCartTransactionFormDialogModel : BaseBusinessDialogVi
             LoadedV2();
         }
 
+        StopTimer();
         var timer = Microsoft.Maui.Controls.Application.Current?.Dispatcher.CreateTimer();
         if (timer == null) return;
+        _timer = timer;
         timer.Interval = TimeSpan.FromSeconds(1);
-        timer.Tick += (s, e) => DispatcherTimer_Tick(s, e);
+        timer.Tick += DispatcherTimer_Tick;
         timer.Start();
+    }
+
+    private void StopTimer()
+    {
+        if (_timer == null) return;
+        _timer.Stop();
+        _timer.Tick -= DispatcherTimer_Tick;
+        _timer = null;
     }
 
     private void LoadedYavin()
@@ -131,7 +143,7 @@ public partial class CreditCartTransactionFormDialogModel : BaseBusinessDialogVi
             if (Manager.Peripheric.IsTcpIpPeripheric && !String.IsNullOrEmpty(Manager.Peripheric.Ip))
             {
                 ConcertV3TpeIp = new ConcertV3TpeIp(Manager.Peripheric.Ip, Manager.Peripheric.TcpIpPort);
-                await Task.Factory.StartNew(async () =>
+                await Task.Run(async () =>
                 {
                     ConcertV3TpeIp.Connect();
                     if (ConcertV3TpeIp != null && ConcertV3TpeIp.TransactionStatus == ETpeTransactionStatus.SendingAmount)
@@ -175,6 +187,8 @@ public partial class CreditCartTransactionFormDialogModel : BaseBusinessDialogVi
     public override void OnDisappearing()
     {
         base.OnDisappearing();
+
+        StopTimer();
 
         if (!IsAuto)
         {
