@@ -207,9 +207,14 @@ namespace SelvoLio.ViewModels
         {
 			if (await ViewModelService.DisplayConfirmationAsync("Voulez-vous vraiment supprimer la page ?", "", "Supprimer", "Annuler"))
             {
-				// The dialog closes and reports success even though the delete result is not
-				// checked; the callback then receives a null page.
-				await ViewModelService.ProductPageService.DeleteProductPageApiAsync(ProductPage);
+				// The dialog closes and reports success only when the delete succeeds; the
+				// callback then receives a null page.
+				var deleteResult = await ViewModelService.ProductPageService.DeleteProductPageApiAsync(ProductPage);
+				if (!deleteResult.IsSuccess)
+				{
+					ViewModelService.ShowPopupAsync("ERREUR SUPPRESSION PAGE", 2000);
+					return;
+				}
 
 				await ViewModelService.CloseDialogAsync();
 				Callback?.Invoke(true, null);
