@@ -256,7 +256,7 @@ namespace SelvoLio.ViewModels
 					p1.IsFree = true;
 					p1.IsVisible = true;
 					SelectedProductItemHolder = p1;
-                    SaveProductItem(p1);
+                    SaveProductItem(p2);
 				}
                 return;
 			}
@@ -467,6 +467,7 @@ namespace SelvoLio.ViewModels
 			{
 				// After a reload the type index restarts at 0.
 				CurrentTypeIndex = 0;
+				CurrentPageType = PageTypes[CurrentTypeIndex];
 				UpdateCurrentProductPageGroup();
 			}
 		}

@@ -488,6 +488,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
 
         // 4️⃣ Initialiser le type courant
         CurrentTypeIndex = 0;
+        if (PageTypes.Count > 0) CurrentPageType = PageTypes[CurrentTypeIndex];
 
         UpdateCurrentProductPageGroup();
     }
