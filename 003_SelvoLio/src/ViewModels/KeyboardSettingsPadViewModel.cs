@@ -346,7 +346,9 @@ namespace SelvoLio.ViewModels
 						if(value?.Tag is EProductPageType page)
 						{
 							CurrentPageType = page;
+							CurrentTypeIndex = PageTypes.IndexOf(page);
 							UpdateCurrentProductPageGroup();
+							SelectProductPage = ProductPagesOfCurrentType.FirstOrDefault();
 						}
 					}
 				});
@@ -492,6 +494,7 @@ namespace SelvoLio.ViewModels
                             };
                             // The page is shown in the list before the save completes.
                             ProductPagesOfCurrentType.Add(productPage);
+                            AllProductPages.Add(productPage);
                             await SaveProductPage(productPage);
                             SelectProductPage = productPage;
 							OptionsVisible = false;

@@ -261,7 +261,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
                 A.IsFree = true;
                 A.IsVisible = true;
                 SelectedProductItemHolder = A;
-                SaveProductItem(A);
+                SaveProductItem(b);
             }
         }
         else
@@ -350,7 +350,9 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
                  if (value?.Tag is EProductPageType type)
                  {
                      CurrentPageType = type;
+                     CurrentTypeIndex = PageTypes.IndexOf(type);
                      UpdateCurrentProductPageGroup();
+                     SelectProductPage = ProductPagesOfCurrentType.FirstOrDefault();
                  }
              }
          });
@@ -449,8 +451,8 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
                 }
 
                 OptionsVisible = false;
-                IsEnabled = true;
             }
+            IsEnabled = true;
         });
     }
 
@@ -513,6 +515,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
                 // The new page is shown before it is saved. The selection moves to it only after
                 // the save call, including its retry prompt, has completed.
                 ProductPagesOfCurrentType.Add(productPage);
+                AllProductPages.Add(productPage);
                 await SaveProductPage(productPage);
                 SelectProductPage = productPage;
                 OptionsVisible = false;
