@@ -20,6 +20,10 @@ namespace SelvoLio.ViewModels
 
         private AddSalesOrderDetailInfo _AddInfo;
 
+        private readonly List<int> _StepFields = new();
+
+        private bool _IsFinished;
+
         protected override void OnIsLastStepChangedCore(bool value)
         {
             OnPropertyChanged(nameof(ShowManualNextButton));
@@ -88,16 +92,19 @@ namespace SelvoLio.ViewModels
             if (product.IsAdjectiveRequired && !string.IsNullOrWhiteSpace(product.AdjectiveCategory))
             {
                 AddCategories(steps, product.AdjectiveCategory, addInfo.Adjective1);
+                while (_StepFields.Count < steps.Count) _StepFields.Add(1);
             }
 
             if (product.IsAdjective2Required && !string.IsNullOrWhiteSpace(product.AdjectiveCategory2))
             {
                 AddCategories(steps, product.AdjectiveCategory2, addInfo.Adjective2);
+                while (_StepFields.Count < steps.Count) _StepFields.Add(2);
             }
 
             if (product.IsAdjective3Required && !string.IsNullOrWhiteSpace(product.AdjectiveCategory3))
             {
                 AddCategories(steps, product.AdjectiveCategory3, addInfo.Adjective3);
+                while (_StepFields.Count < steps.Count) _StepFields.Add(3);
             }
 
             // Si aucun adjectif requis, continuer directement
@@ -297,6 +304,9 @@ namespace SelvoLio.ViewModels
             // ends.
             await Task.Delay(GetAutoAdvanceDelayMs());
 
+            if (_IsFinished || !item.IsSelected || SelectedStep != step)
+                return;
+
             if (IsLastStep)
             {
                 Valid();
@@ -383,6 +393,7 @@ namespace SelvoLio.ViewModels
         private void Close()
         {
             IsVisible = false;
+            _IsFinished = true;
             // A close passes false and null info, so the caller must not read the info on cancel.
             Callback?.Invoke(false, null);
         }
@@ -391,6 +402,7 @@ namespace SelvoLio.ViewModels
         private void Cancel()
         {
             IsVisible = false;
+            _IsFinished = true;
             Callback?.Invoke(false, null);
         }
 
@@ -443,20 +455,24 @@ namespace SelvoLio.ViewModels
         {
             // This is the case with the short constructor, which never sets the info or the
             // callback.
-            if (_AddInfo == null)
+            if (_AddInfo == null || _IsFinished)
                 return;
 
             // Mettre a jour les valeurs d'adjectifs selectionnes
-            if (AdjectiveSteps.Count > 0)
-                _AddInfo.Adjective1 = AdjectiveSteps[0].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective1;
+            var step1 = _StepFields.IndexOf(1);
+            if (step1 >= 0 && step1 < AdjectiveSteps.Count)
+                _AddInfo.Adjective1 = AdjectiveSteps[step1].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective1;
 
-            if (AdjectiveSteps.Count > 1)
-                _AddInfo.Adjective2 = AdjectiveSteps[1].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective2;
+            var step2 = _StepFields.IndexOf(2);
+            if (step2 >= 0 && step2 < AdjectiveSteps.Count)
+                _AddInfo.Adjective2 = AdjectiveSteps[step2].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective2;
 
-            if (AdjectiveSteps.Count > 2)
-                _AddInfo.Adjective3 = AdjectiveSteps[2].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective3;
+            var step3 = _StepFields.IndexOf(3);
+            if (step3 >= 0 && step3 < AdjectiveSteps.Count)
+                _AddInfo.Adjective3 = AdjectiveSteps[step3].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective3;
 
             IsVisible = false;
+            _IsFinished = true;
             Callback?.Invoke(true, _AddInfo);
         }
     }
