@@ -356,14 +356,16 @@ namespace SelvoLio.ViewModels {
                 return;
             }
 
-            // A negative IMaxSelCount or GMaxSelCount means unlimited. The per-item cap is checked
+            // A negative IMaxSelCount, or a GMaxSelCount of 0 or less, means unlimited, and paid
+            // extras may go past the group cap. The per-item cap is checked
             // first, then the group cap, so each limit reports its own message and leaves the
             // quantity unchanged.
             if (SelectedProductModifier.ProductModifier.IMaxSelCount < 0
                 || item.Qty < SelectedProductModifier.ProductModifier.IMaxSelCount) {
 
-                if (SelectedProductModifier.ProductModifier.GMaxSelCount < 0
-                    || SelectedProductModifier.TotalQty < SelectedProductModifier.ProductModifier.GMaxSelCount) {
+                if (SelectedProductModifier.ProductModifier.GMaxSelCount <= 0
+                    || SelectedProductModifier.TotalQty < SelectedProductModifier.ProductModifier.GMaxSelCount
+                    || SelectedProductModifier.ProductModifier.ExtraUnitPrice != 0) {
                     item.Qty++;
                     UpdateItemVisualState(item, true);
                 } else {
