@@ -242,6 +242,7 @@ namespace SelvoLio.ViewModels
                 {
                     // Restoring the saved content also drops the wrapper Grid with the overlay
                     // inside it.
+                    (_OriginalContent.Parent as Grid)?.Remove(_OriginalContent);
                     _CurrentPage.Content = _OriginalContent;
                 }
                 else
