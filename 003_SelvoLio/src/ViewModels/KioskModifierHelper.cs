@@ -152,7 +152,9 @@ namespace SelvoLio.ViewModels
                         // changes to the catalog price do not affect lines already saved.
                         kioskModifierSalesOrderDetailModel.UnitPrice = found.UnitPrice;
                         kioskModifierSalesOrderDetailModel.AddInfo = found;
-                        kioskModifierSalesOrderDetailModel.DiscountValue = found.DiscountValue;
+                        kioskModifierSalesOrderDetailModel.DiscountValue = productModifierModel.Parent.Qty != 0
+                            ? found.DiscountValue / (decimal)productModifierModel.Parent.Qty
+                            : found.DiscountValue;
                     }
                     else
                     {
