@@ -127,8 +127,8 @@ public partial class KioskOrderModeSelectionViewModel : BaseKioskPageViewModel
 
     private void NotifyUITextConfigsLanguageChanged()
     {
-        // OrderModeSelection itself is not null-checked here, unlike in Loaded.
-        if (KioskAppearanceConfig == null)
+        // A missing appearance config or order mode section leaves nothing to refresh.
+        if (KioskAppearanceConfig?.OrderModeSelection == null)
             return;
 
         KioskAppearanceConfig.OrderModeSelection.EatInButton?.NotifyTextChanged();
