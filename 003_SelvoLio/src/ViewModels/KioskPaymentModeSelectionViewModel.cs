@@ -50,7 +50,7 @@ public partial class KioskPaymentModeSelectionViewModel : BaseKioskPageViewModel
         /// <summary>
         /// Both the config flag and terminal readiness must hold for kiosk payment to be offered.
         /// </summary>
-        public bool IsKioskPaymentActive => KioskAppConfig.IsKioskPaymentActive && IsPaymentServiceInitialized;
+        public bool IsKioskPaymentActive => KioskAppConfig?.IsKioskPaymentActive == true && IsPaymentServiceInitialized;
 
     [RelayCommand]
     async private Task PayAtKiosk()
