@@ -85,19 +85,21 @@ public class KioskSalesOrderDetailAddWorkflow : BaseBusinessWorkFlow
     /// </summary>
     async Task RunAndCallbackAsync(Action<bool?> callback)
     {
+        bool? result;
         try
         {
-            callback(await RunAsync());
+            result = await RunAsync();
         }
         catch
         {
-            try
-            {
-                callback(false);
-            }
-            catch
-            {
-            }
+            result = false;
+        }
+        try
+        {
+            callback(result);
+        }
+        catch
+        {
         }
     }
 
