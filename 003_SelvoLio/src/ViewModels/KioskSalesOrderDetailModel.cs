@@ -27,6 +27,7 @@ namespace SelvoLio.ViewModels
         public KioskSalesOrderDetailModel(SalesOrderDetail salesOrderDetail, System.Windows.Input.ICommand plusCommand, System.Windows.Input.ICommand minusCommand, System.Windows.Input.ICommand deleteCommand, System.Windows.Input.ICommand editCommand, KioskAppearanceConfig kioskAppearanceConfig, ISet<string> includedExtraProductIds = null, ImageSource productImage = null)
         {
             _SalesOrderDetail = salesOrderDetail;
+            _SalesOrderDetail.PropertyChanged += OnSalesOrderDetailPropertyChanged;
             this.PlusCommand = plusCommand;
             this.MinusCommand = minusCommand;
             DeleteCommand = deleteCommand;
@@ -38,24 +39,7 @@ namespace SelvoLio.ViewModels
             ProductImage = productImage;
             // Child models share the parent's commands, appearance config and included-extra set
             // but get no product image.
-            if (_SalesOrderDetail.SalesOrderDetails != null && _SalesOrderDetail.SalesOrderDetails.Any())
-            {
-                foreach (SalesOrderDetail Detail in _SalesOrderDetail.SalesOrderDetails)
-                {
-                    KioskSalesOrderDetailModel detailModel = new(Detail, plusCommand, minusCommand, deleteCommand, editCommand, kioskAppearanceConfig, includedExtraProductIds);
-                    // A child's name, adjective or summary change alters this line's summary text,
-                    // so it is re-raised here as ModifiersSummary.
-                    detailModel.PropertyChanged += (_, e) =>
-                    {
-                        if (e.PropertyName == nameof(AdjectiveComments) || 
-                            e.PropertyName == nameof(TranslatedName) ||
-                            e.PropertyName == nameof(ModifiersSummary))
-                            NotifyPropertyChanged(nameof(ModifiersSummary));
-                    };
-                    DetailModels.Add(detailModel);
-                }
-
-            }
+            RebuildDetailModels();
         }
 
         public ImageSource ProductImage { get; }
@@ -91,12 +75,33 @@ namespace SelvoLio.ViewModels
                 _SalesOrderDetail = value;
                 if (_SalesOrderDetail is not null)
                     _SalesOrderDetail.PropertyChanged += OnSalesOrderDetailPropertyChanged;
+                RebuildDetailModels();
                 NotifyPropertyChanged(nameof(SalesOrderDetail));
+                NotifyPropertyChanged(nameof(ModifiersSummary));
                 NotifyPropertyChanged(nameof(HasModifiers));
                 NotifyPropertyChanged(nameof(HasEditableModifiers));
                 NotifyPropertyChanged(nameof(TranslatedName));
                 NotifyPropertyChanged(nameof(AdjectiveComments));
                 NotifyPropertyChanged(nameof(HasAdjectives));
+            }
+        }
+        private void RebuildDetailModels()
+        {
+            DetailModels = new();
+            if (_SalesOrderDetail?.SalesOrderDetails == null) return;
+            foreach (SalesOrderDetail Detail in _SalesOrderDetail.SalesOrderDetails)
+            {
+                KioskSalesOrderDetailModel detailModel = new(Detail, PlusCommand, MinusCommand, DeleteCommand, EditCommand, _KioskAppearanceConfig, _IncludedExtraProductIds);
+                // A child's name, adjective or summary change alters this line's summary text,
+                // so it is re-raised here as ModifiersSummary.
+                detailModel.PropertyChanged += (_, e) =>
+                {
+                    if (e.PropertyName == nameof(AdjectiveComments) ||
+                        e.PropertyName == nameof(TranslatedName) ||
+                        e.PropertyName == nameof(ModifiersSummary))
+                        NotifyPropertyChanged(nameof(ModifiersSummary));
+                };
+                DetailModels.Add(detailModel);
             }
         }
         public KioskAppearanceConfig KioskAppearanceConfig
