@@ -535,12 +535,12 @@ public partial class KioskSalesOrderDetailSetOverlayViewModel : StepFlowOverlayB
     private void RefreshTotalPrice()
     {
         // The total is the set's own price times the bundle quantity, plus each picked component's
-        // set price times its quantity. For example, 10 × 2 + (1 × 1.50 + 2 × 0.50) = 22.50.
-        // Component prices are not multiplied by the bundle quantity here.
+        // set price times its quantity. For example, 10 × 2 + (1 × 1.50 + 2 × 0.50) × 2 = 25.00.
+        // Component prices are multiplied by the bundle quantity, as on the validated lines.
         decimal mainPrice = _SetProduct?.GetUnitPrice(_PriceIndex) ?? decimal.Zero;
         decimal quantityToConsider = (decimal)_MainQty;
         decimal sum = Steps.Sum(s => s.Items.Sum(i => i.Qty * i.SetUnitSellPrice));
-        TotalPrice = (mainPrice * quantityToConsider) + sum;
+        TotalPrice = (mainPrice * quantityToConsider) + (sum * quantityToConsider);
     }
 
     private void RefreshPreviousSelectionsText()
@@ -583,6 +583,12 @@ public partial class KioskSalesOrderDetailSetOverlayViewModel : StepFlowOverlayB
             // divided back here. For example, a stored 4 with _MainQty 2 restores 2. A zero or
             // negative bundle quantity falls back to 1 instead of dividing by it.
             item.Qty = _MainQty > 0 ? (int)Math.Round(detail.Qty / _MainQty, 0, MidpointRounding.AwayFromZero) : 1;
+            item.Adjective1 = detail.Adjective1;
+            item.Adjective2 = detail.Adjective2;
+            item.Adjective3 = detail.Adjective3;
+            item.ConfiguredDetails.Clear();
+            foreach (var configured in detail.Details)
+                item.ConfiguredDetails.Add(configured);
             UpdateItemVisualState(item);
         }
         foreach (var step in Steps)
