@@ -69,7 +69,7 @@ namespace SelvoLio.ViewModels
             {
                 // Falls back to the business entity display name when the configured title text is
                 // empty and a current business context exists.
-                return KioskAppearanceConfig == null || (string.IsNullOrEmpty(KioskAppearanceConfig.Welcome.Title.Text) && BusinessContext.Current != null) ? BusinessContext.Current.BusinessEntityDisplayName : KioskAppearanceConfig.Welcome.Title.Text;
+                return KioskAppearanceConfig == null || (string.IsNullOrEmpty(KioskAppearanceConfig.Welcome.Title.Text) && BusinessContext.Current != null) ? BusinessContext.Current?.BusinessEntityDisplayName ?? string.Empty : KioskAppearanceConfig.Welcome.Title.Text;
             }
         }
         [ObservableProperty]
