@@ -197,7 +197,7 @@ public partial class MachineConfigFormDialogModel : BaseBusinessDialogViewModel
             if (dialogResult.GetValueOrDefault() && choice != null && choice.Value != null && choice.Tag != null)
             {
                 PosMachineProfilName = choice.Value;
-                PosMachine.PosMachineProfilId = ((PosMachineProfil)choice.Tag).PosMachineProfilId;
+                PosMachine.PosMachineProfilId = choice.Tag is PosMachineProfil profil ? profil.PosMachineProfilId : default;
             }
         });
     }
