@@ -55,7 +55,7 @@ namespace SelvoLio.ViewModels
 
         private readonly IBiometryService _BiometryService;
 
-        private bool FirstLoading { get; set; }
+        private bool FirstLoading { get; set; } = true;
 
         public MainBOViewModel(ViewModelService viewModelService, IBiometryService biometryService)
             : base(viewModelService)
