@@ -209,8 +209,8 @@ public partial class MainTimeTrackingViewModel : BaseBusinessPageViewModel
 		RemainingTime = TimeSpan.Zero;
 		OptionsVisible = false;
 
-		// Repeated taps are ignored until the overlay callback resets the flag; the flag is never
-		// cleared on the branch that goes straight to sign-in.
+		// Repeated taps are ignored until the flag is reset, by the overlay callback or once the
+		// branch that goes straight to sign-in has finished.
 		if (IsLoginInProgress)
 			return;
 
@@ -219,6 +219,7 @@ public partial class MainTimeTrackingViewModel : BaseBusinessPageViewModel
 		if (RenriLiaIp != null && RenriLiaIp != string.Empty)
 		{
 			await GoToUserHomeAsync();
+			IsLoginInProgress = false;
 		}
 		else
 		{
@@ -286,7 +287,8 @@ public partial class MainTimeTrackingViewModel : BaseBusinessPageViewModel
 	private async Task GoToUserHomeAsync()
 	{
 		// Utiliser la tâche pré-démarrée si disponible, sinon en démarrer une nouvelle
-		var preloadTask = _PreloadConfigTask ??= PreloadConfigAsync(false);
+		var preloadTask = _PreloadConfigTask ?? PreloadConfigAsync(false);
+		_PreloadConfigTask = null;
 
 		// Si le préchargement n'est pas encore terminé, afficher l'indicateur de chargement
 		if (!preloadTask.IsCompleted)
@@ -398,6 +400,7 @@ public partial class MainTimeTrackingViewModel : BaseBusinessPageViewModel
 		Guid posMachineId = Guid.Parse(ViewModelService.SettingsService.PosMachineId);
 
 		bool success = false;
+		TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
 		await CallApiAsync(
 		() => ViewModelService.PosMachineService.RegisterPosMachineApiAsync(posMachineId,
 				AppConstants.DeviceName,
@@ -411,22 +414,28 @@ public partial class MainTimeTrackingViewModel : BaseBusinessPageViewModel
 			// settings.
 			SystemConfig.MachineName = _ViewModelService.SettingsService.PosMachineName = CurrentPosMachine.Name;
 			_PosMachineContext.SetPosMachineId(CurrentPosMachine.PosMachineId.ToString(), CurrentPosMachine.Name);
+			tcs.TrySetResult(true);
 		},
 		(errorMessage, error) =>
 		{
-			// A confirmed retry runs registration again, but its result does not change the value
-			// this call returns.
+			// A confirmed retry runs registration again, and its result becomes the value this
+			// call returns.
 			ConfirmRetry(Resources.Languages.AppRes.ConfirmRetry, $"{TimeTrackingRes.SaveMachineNameErrorMessage}\n{errorMessage}", error, false, async result =>
 			{
 				if (result == true)
 				{
-					await EnsureRegister();
+					tcs.TrySetResult(await EnsureRegister());
+				}
+				else
+				{
+					tcs.TrySetResult(false);
 				}
 			});
 		},
 		false,
 		Resources.Languages.AppRes.Processing);
-		// Remains false when registration failed, even if a retry later succeeds.
+		// Waits for the outcome, including that of a confirmed retry.
+		success = await tcs.Task;
 		return success;
 	}
 }
