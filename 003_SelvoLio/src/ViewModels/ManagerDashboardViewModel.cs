@@ -185,10 +185,12 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
         foreach (var task in activeTasks)
         {
             task.TaskStatus = EUserTaskStatus.Closed;
-            // Each leftover task is closed on the day after it began, at the chosen auto clock-out
-            // time. For example, a task begun at 09:00 one day, with the time set to 18:30, ends
-            // at 18:30 the next day.
-            task.EndDate = task.BeginDate.Date.AddDays(1).Add(_AutoClockOutTime);
+            // Each leftover task is closed on the day it began, at the chosen auto clock-out
+            // time, or at 23:59 when no time is chosen or the task began after that time.
+            var endTime = _AutoClockOutTime == TimeSpan.MinValue ? S_EndOfDayTime : _AutoClockOutTime;
+            var endDate = task.BeginDate.Date.Add(endTime);
+            if (endDate < task.BeginDate) endDate = task.BeginDate.Date.Add(S_EndOfDayTime);
+            task.EndDate = endDate;
             await UserTaskService.SaveUserTaskApiAsync(task);
         }
 
