@@ -89,7 +89,7 @@ namespace SelvoLio.ViewModels
 
             // Only an explicit true result marks this model as printed; false or null leave
             // IsPrinted unchanged.
-            Print(textItemsModel.TextItems,
+            Print(textItemsModel.DisplayedTextItems,
                 (result) =>
                 {
                     if (result ?? false)
