@@ -395,6 +395,7 @@ namespace SelvoLio.ViewModels
             {
                 Value = string.Empty;
             }
+            OnPropertyChanged(nameof(MaskedPassword));
 
         }
 
