@@ -635,6 +635,8 @@ public partial class PendingSalesOrdersViewModel : BasePosPageViewModel
     private async Task FinalizeFromValueAsync()
     {
         SalesLocationItem? salesLocationItem = null;
+        SalesLocationItem = null;
+        SalesType = Config?.SalesType;
 
         // The floor plan is consulted only when the map is enabled or a table was picked. An empty
         // name skips it and gets a default name later.

@@ -3,6 +3,7 @@ using Brimera.Tests.App.Jobs;
 using Microsoft.Extensions.DependencyInjection;
 using SelvoLio.Models;
 using SelvoLio.ViewModels;
+using SelvoLio.Views.BlazorShared;
 using Xunit;
 
 namespace Brimera.Tests.App.Till;
@@ -68,5 +69,34 @@ public class TillSaleTests(AppFixture app)
         var sale = app.Run(_ => till.OpSalesOrder.SalesOrder);
         Assert.Equal(-0.32m, line.SalesOrderDetail.DiscountValue);
         Assert.Equal(5.38m, sale.TotalDue);
+    }
+
+    [Fact]
+    public async Task ANewSaleWithoutATable_AfterOneAtATable_HasNeitherThatTableNorItsSalesType()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        app.ShowTill();
+        var pending = app.Run(s => s.GetRequiredService<PendingSalesOrdersViewModel>());
+        await app.Run(_ => pending.ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync()).WaitAsync(cancel.Token);
+        var table = new SalesLocationItem { SalesLocationItemId = Guid.NewGuid(), Name = "T9", SalesTypeId = SalesType.EMP_Id };
+        // The till's Blazor view opens the new sale (what PosSaleApp attaches).
+        var host = app.Run(s => s.GetRequiredService<BlazorHostSession>());
+        app.Run(_ => { host.AttachPadPos(_ => true, () => { }, () => false); return 0; });
+        try
+        {
+            app.Run(_ => { pending.PickedTable = table; pending.Value = "T9"; return 0; });
+            await app.Run(_ => pending.NewAsync()).WaitAsync(cancel.Token);
+            Assert.Equal(table.SalesLocationItemId, app.Run(_ => pending.PosContext!.OpSalesOrder.SalesOrder.SalesLocationItemId));
+
+            app.Run(_ => { pending.PickedTable = null; pending.Value = string.Empty; return 0; });
+            await app.Run(_ => pending.NewAsync()).WaitAsync(cancel.Token);
+            var sale = app.Run(_ => pending.PosContext!.OpSalesOrder.SalesOrder);
+            Assert.Null(sale.SalesLocationItemId);
+            Assert.NotEqual("EMP", sale.SalesTypeCode);
+        }
+        finally
+        {
+            app.Run(_ => { host.AttachPadPos(null!, null!, null!); return 0; });
+        }
     }
 }
