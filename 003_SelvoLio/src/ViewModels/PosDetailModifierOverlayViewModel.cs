@@ -453,12 +453,8 @@ namespace SelvoLio.ViewModels
             {
                 item.AddInfo = newAddInfo;
                 // An item that needs details is held as a single unit carrying one set of
-                // adjectives.
-                item.Qty = 1;
-                UpdateItemVisualState(item, true);
-                this.CheckCurrentStepCompleted();
-                this.UpdateTotalPrice();
-                this.RefreshStocks();
+                // adjectives, selected under the same step rules as "+".
+                PlusQty(item);
                 RefreshPreviousSelectionsText();
             }
         }
@@ -607,12 +603,13 @@ namespace SelvoLio.ViewModels
 
             ValidationMessage = string.Empty;
             // Quantity never goes below zero.
+            bool hadQty = item.Qty > 0;
             item.Qty -= 1;
             if (item.Qty < 0)
                 item.Qty = 0;
 
             // Ajustement DiscountValue pour le minus
-            if (SelectedProductModifier != null)
+            if (SelectedProductModifier != null && hadQty)
             {
                 var pm = SelectedProductModifier.ProductModifier;
                 // Removing a unit takes away one extra charge. If this item carried none, the

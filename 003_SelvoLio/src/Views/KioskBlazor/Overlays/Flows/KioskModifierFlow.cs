@@ -451,10 +451,11 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
     {
         Session.ResetInactivityTimer();
         ValidationMessage = string.Empty;
+        bool hadQty = item.Qty > 0;
         item.Qty = Math.Max(0, item.Qty - 1);
 
         ProductModifier? pm = CurrentStep?.ProductModifier;
-        if (pm is not null && pm.ExtraUnitPrice != decimal.Zero && pm.IncludingQty != 0)
+        if (hadQty && pm is not null && pm.ExtraUnitPrice != decimal.Zero && pm.IncludingQty != 0)
         {
             // Reverses what PlusQty added, then moves it to another item if this one went past
             // zero.
