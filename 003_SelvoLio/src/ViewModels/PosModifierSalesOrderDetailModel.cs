@@ -222,7 +222,7 @@ public class PosModifierSalesOrderDetailModel : BaseObject
         }
     }
     /// <summary>
-    /// StockLevel is not notified here, although it also derives from RemainingQty.
+    /// Also notifies StockLevel, since it derives from RemainingQty.
     /// </summary>
     public decimal? QtyInStock
     {
@@ -234,6 +234,7 @@ public class PosModifierSalesOrderDetailModel : BaseObject
                 _QtyInStock = value;
                 NotifyPropertyChanged(nameof(QtyInStock));
                 NotifyPropertyChanged(nameof(RemainingQty));
+                NotifyPropertyChanged(nameof(StockLevel));
             }
         }
     }
