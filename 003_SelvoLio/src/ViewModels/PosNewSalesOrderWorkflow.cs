@@ -75,7 +75,7 @@ public class PosNewSalesOrderWorkflow : BaseBusinessWorkFlow
         // SP/LIV/EMP; other modes leave the list empty.
         if (SalesType.SalesTypeId == SalesType.DIR_Id && SalesType.SalesTypeModeId != SalesTypeMode.DIR.Id)
         {
-            if (SalesType.PromptSalesLocationItemName)
+            if (SalesType.PromptSalesLocationItemName && !IsTableChosen)
             {
                 // When a table name will be asked, the type choice is skipped because the name
                 // dialog can return a different sales type itself.
