@@ -57,7 +57,7 @@ namespace SelvoLio.ViewModels
         {
             bool french = BusinessContext.Current.CurrentLanguage == EAppLanguage.French;
             string title = french ? "DÉCLARER EN PERTE" : "DECLARE AS LOST";
-            if (!CanDeclareLost || PosContext?.OpSalesOrder is not OpSalesOrder order)
+            if (!CanDeclareLost || PosContext?.OpSalesOrder is not OpSalesOrder order || !await CanEditOrderAsync(order, title))
             {
                 return;
             }
