@@ -235,7 +235,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
     /// Indique si le produit est une autre déclinaison active du même groupe de configuration
     /// </summary>
     private static bool IsConfigurationSibling(Product candidate, Product product)
-        => candidate.GroupName == product.ConfigurationGroupName
+        => candidate.ConfigurationGroupName == product.ConfigurationGroupName
             && candidate.ProductId != product.ProductId
             && candidate.IsActive == true;
 
