@@ -139,7 +139,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             if (await AskFreeUnitPriceAsync(product, forcedUnitPrice) is not { } freePrice) return false;
             unitPrice = freePrice;
         }
-        else if (scanned?.UnitPrice is { } forcedPrice)
+        else if (forcedUnitPrice is { } forcedPrice)
         {
             if (!await CheckUnitPriceAsync(product, forcedPrice)) return false;
             unitPrice = forcedPrice;
