@@ -113,6 +113,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             ProductPageModelTouch(linkedPage);
             return;
         }
+        if (!productItemModel.ProductItem.ProductId.HasValue) return;
 
         // Adding needs an open order. The lock service's refusal text is preferred, with a default
         // message if it is empty.
