@@ -551,7 +551,10 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
       // Only a confirmed dialog with a value goes on to process the barcode. Any other outcome
       // releases the payment state.
       if (barcodeDialogOpen == true && barcode is not null)
-        await this.ProcessBarCode(barcode, amountToPay);
+      {
+        if (await this.ProcessBarCode(barcode, amountToPay) == false)
+          this.EndPayment();
+      }
       else
         this.EndPayment();
     }
