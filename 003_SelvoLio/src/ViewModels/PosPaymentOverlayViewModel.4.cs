@@ -535,9 +535,9 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                 // Paiements partiels restants : rafraîchir l'affichage
                 RefreshSalesOrderPayments();
                 _SalesOrder = PosContext.OpSalesOrder.SalesOrder;
-                // Here every payment, cancelled ones included, goes into TotalReceived, unlike the
-                // other resync paths.
+                // Cancelled payments are left out of TotalReceived, as in the other resync paths.
                 TotalReceived = PosContext.OpSalesOrder.SalesOrderPayments
+                .Where(p => !p.IsCancelled)
                 .Sum(p => p.TotalKeptValue);
                 AmountDue = PosContext.OpSalesOrder.SalesOrder!.TotalDue;
                 AmountEntryText = AmountText(RemainingDue); ;
@@ -565,15 +565,14 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
             // Totals are refreshed after the removal so TotalRemainDue, used for the default
             // amount text, reflects the deleted payment.
             ViewModelService.SalesOrderService.RefreshPropertiesOffline(order1);
-            // Only non-cancelled payments count toward the order's TotalPaymentReceived, while
-            // TotalReceived below sums every payment; with a cancelled 10 and a kept 20, the order
-            // holds 20 and TotalReceived 30.
+            // Only non-cancelled payments count toward the order's TotalPaymentReceived and
+            // TotalReceived below; with a cancelled 10 and a kept 20, both hold 20.
             order1.SalesOrder!.TotalPaymentReceived = order1.SalesOrderPayments
                 .Where(p => !p.IsCancelled)
                 .Sum(p => p.TotalKeptValue);
 
             // ── Mise à jour TotalReceived + reset AmountEntryText ──
-            TotalReceived = order1.SalesOrderPayments.Sum(p => p.TotalKeptValue);
+            TotalReceived = order1.SalesOrderPayments.Where(p => !p.IsCancelled).Sum(p => p.TotalKeptValue);
             _DefaultAmountText = AmountText(order1.SalesOrder.TotalRemainDue);
             AmountEntryText = _DefaultAmountText;
             IsFirstAmountInput = true;
