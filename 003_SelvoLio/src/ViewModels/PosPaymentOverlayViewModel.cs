@@ -59,9 +59,8 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         ReInit();
         if (PosContext?.OpSalesOrder != null)
         {
-            // The received total includes every payment, cancelled ones too. The displayed list
-            // below filters out cancelled payments.
-            TotalReceived = PosContext.OpSalesOrder.SalesOrderPayments.Sum(p => p.TotalKeptValue);
+            // The received total and the displayed list below both leave out cancelled payments.
+            TotalReceived = PosContext.OpSalesOrder.SalesOrderPayments?.Where(p => !p.IsCancelled).Sum(p => p.TotalKeptValue) ?? 0;
             RefreshSalesOrderPayments();
         }
         if (OnAccountAllowed)
