@@ -57,9 +57,10 @@ public partial class PosPaymentOverlayViewModel: BaseBusinessPageViewModel
 			: (_SalesOrder.Information?.StartsWith("GEHO") == true && _SalesOrder.Information.Split(':', StringSplitOptions.RemoveEmptyEntries).Length == 3);
 
 		// 3. Choix du client parmi les comptes ouverts de l'hôtel, sauf s'il est déjà choisi
-		if (isApaleoStatus)
+		if (isApaleoStatus && hasPmsChoice == false)
 			_SalesOrder.RefData = null;
-		_SalesOrder.Information = null;
+		if (hasPmsChoice == false)
+			_SalesOrder.Information = null;
 		string reservationId = null;
 		string reservationTag = null;
 		GeHoInvoiceLine geHoChoice = null; // facture GeHo choisie (numéro de chambre + clé de facture)
@@ -94,6 +95,13 @@ public partial class PosPaymentOverlayViewModel: BaseBusinessPageViewModel
 			// cast that does not match yields null.
 			reservationTag = chosen.Tag as string;
 			geHoChoice = chosen.Tag as GeHoInvoiceLine;
+		}
+		else if (isApaleoStatus)
+			reservationId = _SalesOrder.RefData;
+		else
+		{
+			string[] parts = _SalesOrder.Information.Split(':', StringSplitOptions.RemoveEmptyEntries);
+			geHoChoice = new GeHoInvoiceLine { RoomNo = parts[1], FactKey = parts[2] };
 		}
 
 		// 4. Transfert vers l'hôtel — tentatives successives (Apaleo : même réservation | GeHo : client inchangé)
