@@ -285,7 +285,7 @@ public partial class PosPaymentSplitOverlayViewModel : BaseBusinessPageViewModel
         items.AddRange(order.SalesOrderPayments
             .Where(p => !p.IsCancelled && p.TotalPaymentValue > 0m)
             .Select(p => new PosPaymentSplitLineModel
-            { Name = (french ? "RÈGLEMENT" : "PAYMENT") + " " + p.PaymentLabel, Amount = -p.TotalValue }));
+            { Name = (french ? "RÈGLEMENT" : "PAYMENT") + " " + p.PaymentLabel, Amount = -p.TotalPaymentValue }));
         _IsByItems = true;
         if (_OrderId is { } orderId) SplitPlanStore.Delete(orderId);
         // What remains due now is what is divided, and no payment counted so far is
@@ -303,6 +303,7 @@ public partial class PosPaymentSplitOverlayViewModel : BaseBusinessPageViewModel
         TotalAmount = RemainingDue;
         TotalReceived = 0m;
         Parts.Clear();
+        GenerateParts(1, false);
     }
 
     /// <summary>Parts whose amount is settled or, when wanted, fixed: they keep their amount
