@@ -100,6 +100,7 @@ namespace SelvoLio.ViewModels
                 if (_BackColor == value) return;
                 _BackColor = value;
                 NotifyPropertyChanged(nameof(BackColor));
+                NotifyPropertyChanged(nameof(BackColorValue));
             }
         }
 
@@ -112,6 +113,7 @@ namespace SelvoLio.ViewModels
                 if (_TextColor == value) return;
                 _TextColor = value;
                 NotifyPropertyChanged(nameof(TextColor));
+                NotifyPropertyChanged(nameof(TextColorValue));
             }
         }
 
@@ -271,6 +273,7 @@ namespace SelvoLio.ViewModels
                 if (_BorderColor == value) return;
                 _BorderColor = value;
                 NotifyPropertyChanged("BorderColor");
+                NotifyPropertyChanged(nameof(BorderColorValue));
             }
         }
 
