@@ -22,7 +22,7 @@ public class KioskProductPageModel(ProductPage productPage, ICommand itemTouchCo
     /// The selected border color starts as transparent in hex form, while BorderColor below uses
     /// the color's ToString form.
     /// </summary>
-    private string _SelectedBorderColor = Colors.Transparent.ToHex();
+    private string _SelectedBorderColor = Colors.Transparent.ToArgbHex(true);
 
     public ProductPage ProductPage
     {

@@ -111,7 +111,7 @@ namespace SelvoLio.ViewModels
         /// Stored in hex form, while BorderColor below uses the library's string form of the same
         /// colour.
         /// </summary>
-        private string _SelectedBorderColor = Microsoft.Maui.Graphics.Colors.Transparent.ToHex();
+        private string _SelectedBorderColor = Microsoft.Maui.Graphics.Colors.Transparent.ToArgbHex(true);
         public string SelectedBorderColor
         {
             get => _SelectedBorderColor;
