@@ -40,10 +40,11 @@ namespace SelvoLio.ViewModels
             DeleteCommand = deleteCommand;
             EditCommand = editCommand;
             _PosAppearanceConfig = PosAppearanceConfig;
+            if (_SalesOrderDetail != null)
+                _SalesOrderDetail.PropertyChanged += OnSalesOrderDetailPropertyChanged;
 
-            // Runs before any subscription to the detail's PropertyChanged; the constructor
-            // assigns the field directly, so changes on the initial detail are not forwarded until
-            // the SalesOrderDetail setter is used.
+            // Runs after the subscription to the detail's PropertyChanged, so changes on the
+            // initial detail are forwarded as well.
             BuildDetailModels();
         }
 
@@ -88,6 +89,7 @@ namespace SelvoLio.ViewModels
             // long as they hold a reference to this model.
             DetailModels.Clear();
             BuildDetailModels();
+            NotifyPropertyChanged(nameof(ModifiersSummary));
         }
 
         /// <summary>
