@@ -76,6 +76,7 @@ namespace SelvoLio.ViewModels
             }
 
             OpSalesOrder opSalesOrder;
+            bool editBegun = false;
             try
             {
                 // Une autre sauvegarde de cette page est peut-être toujours en cours :
@@ -91,16 +92,22 @@ namespace SelvoLio.ViewModels
                     return;
                 }
 
+                editBegun = true;
                 opSalesOrder = ViewModelService.SalesOrderService.GetPendingOpSalesOrder(SalesOrder.SalesOrderId, EMergeMode.Normal);
             }
             catch (Exception ex)
             {
+                if (editBegun)
+                {
+                    await ViewModelService.SalesOrderService.EndEditSalesOrderApiAsync(SalesOrder);
+                }
                 CancelStep(callback, ex.Message);
                 return;
             }
 
             if (opSalesOrder?.SalesOrder == null)
             {
+                await ViewModelService.SalesOrderService.EndEditSalesOrderApiAsync(SalesOrder);
                 CancelStep(callback, "Impossible de charger les détails de la commande.");
                 return;
             }
