@@ -270,7 +270,7 @@ namespace SelvoLio.ViewModels
                 // button; elsewhere selecting the IP or USB tab turns it off.
                 var propagateToSettings = !PosReceiptDestination.IsPad;
                 // Every tab forces PrintMethod to "POS" and sets the peripheral type. Only
-                // Bluetooth sets the embedded flag to true, and it does so on a Pad too. On a Pad,
+                // Bluetooth sets the embedded flag to true, on a Pad only in the staged copy. On a Pad,
                 // choosing IP or USB leaves the flag unchanged.
                 if (tab == TabSelection.IpSettings)
                 {
@@ -294,7 +294,14 @@ namespace SelvoLio.ViewModels
                 {
                     Options.PrintMethod = "POS";
                     EscPosPrinter.PrinterType = PeripheralType.Bluetooth;
-                    ViewModelService.SettingsService.UseEmbeddedPrinter = true;
+                    if (propagateToSettings)
+                    {
+                        ViewModelService.SettingsService.UseEmbeddedPrinter = true;
+                    }
+                    else
+                    {
+                        PadUseEmbeddedPrinter = true;
+                    }
                 }
             }
         }
