@@ -180,9 +180,12 @@ public partial class ProductAdjectiveListViewModel : BaseBusinessPageViewModel {
                             }, (errorMessage, error) => {
                                 ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, async (result) => {
                                 if (result == true) {
-                                    // A retry restarts the command, which reads the selection
-                                    // again from the refreshed list, where already deleted values
-                                    // are gone.
+                                    // A retry selects again the values not yet deleted, then
+                                    // restarts the command, which reads the selection from the
+                                    // refreshed list, where already deleted values are gone.
+                                    foreach (var row in FilteredAdjectiveList) {
+                                        row.IsSelected = adjectivesToRemove.Contains(row.Adjective);
+                                    }
                                     await DeleteAdjective();
                                 }
                             });
