@@ -161,6 +161,12 @@ public partial class ProductBrandListViewModel : BaseBusinessPageViewModel
                     // Passing null lists every brand, whatever KeywordFilter currently holds.
                     RefreshBrandList(null);
                 }
+                else
+                {
+                    // The dialog edits the list instance in place, so reload to drop cancelled edits.
+                    BrandList = ViewModelService.BrandService.GetBrands();
+                    RefreshBrandList(null);
+                }
             });
 
     }
