@@ -117,10 +117,11 @@ public partial class ProductCategoryListViewModel : BaseBusinessPageViewModel
         var productSubCategories = _ProductSubCategoryService.GetProductSubCategories(productCategory.ProductCategoryId);
 
         // With no subcategories the existing collection is cleared in place rather than replaced;
-        // if it was never created it stays null, and AddSubCategory then ignores new entries.
+        // if it was never created an empty one is created so AddSubCategory can add to it.
         if (productSubCategories.Count == 0)
         {
-            SubCategories?.Clear();
+            SubCategories ??= [];
+            SubCategories.Clear();
         }
         else
         {
