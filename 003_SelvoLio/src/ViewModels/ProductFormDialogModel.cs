@@ -498,12 +498,19 @@ namespace SelvoLio.ViewModels
               {
                   // The server's copy replaces Product, which also refreshes AllergensString
                   // through OnProductChanged.
-                  Product = data.Product;
+                  ReplaceProduct(data.Product);
               }, (string errorMessage, Exception error) =>
               {
                   // Retry repeats the whole save with the selection current at that moment.
                   ConfirmRetry(AppRes.ConfirmRetry, errorMessage, error, false, (result) => { if (result == true) SaveProductSuppliers(); });
               }, true, AppRes.Processing);
+        }
+
+        private void ReplaceProduct(Product newProduct)
+        {
+            Product.PropertyChanged -= Product_PropertyChanged;
+            Product = newProduct;
+            Product.PropertyChanged += Product_PropertyChanged;
         }
         #endregion SelectSuppliers
 
@@ -1188,7 +1195,7 @@ namespace SelvoLio.ViewModels
                  if (dialogResult && value != null)
                  {
                      // The product returned by the dialog replaces the one being edited.
-                     Product = value;
+                     ReplaceProduct(value);
                  }
              }).ConfigureAwait(false);
         }
