@@ -107,7 +107,7 @@ public partial class ProductModifierOpeAdminDialogModel : BaseBusinessDialogView
                         // Pages are matched by name, and the first page with that name is used. A
                         // name with no matching page is skipped silently.
                         var pm = productModifiersPages.Where(it => it.Name == pageName).FirstOrDefault();
-                        if (pm != null)
+                        if (pm != null && !preselectedItems.Contains(pageName))
                         {
                             // The new group starts with the page name as its title. All the limits
                             // keep the defaults of ProductModifier.
