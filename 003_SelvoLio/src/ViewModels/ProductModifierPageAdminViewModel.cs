@@ -201,9 +201,8 @@ public partial class ProductModifierPageAdminViewModel : BaseBusinessPageViewMod
                 // The selection stays on the now empty source holder, not on the item's new spot.
                 SelectedProductItemHolder = previous;
 
-                // previous.ProductItem is null at this point, so SaveProductItem returns without
-                // calling the server.
-                SaveProductItem(previous);
+                // The moved item now belongs to the current holder, so that holder is saved.
+                SaveProductItem(current);
             }
         }
         else
@@ -248,8 +247,8 @@ public partial class ProductModifierPageAdminViewModel : BaseBusinessPageViewMod
 
                 SelectedProductItemHolder = previous;
 
-                // previous.ProductItem was cleared above, so this call does nothing.
-                SaveProductItem(previous);
+                // The moved item now belongs to the current holder, so that holder is saved.
+                SaveProductItem(current);
             }
             else if (previousProductItem is null && currentProductItem is not null)
             {
