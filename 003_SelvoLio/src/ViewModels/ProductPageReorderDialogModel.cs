@@ -67,6 +67,8 @@ namespace SelvoLio.ViewModels
         /// save.
         /// </summary>
         public Action<bool?> Callback { get; set; }
+
+        private bool _SaveFailed;
         #endregion
         #region Valid
 
@@ -85,6 +87,11 @@ namespace SelvoLio.ViewModels
 
             // A snapshot list is saved rather than the bound collection itself.
             await SaveAllProductPage(ProductPages.ToList());
+            if (_SaveFailed)
+            {
+                IsBusy = false;
+                return;
+            }
 
             // The dialog only closes after the save loop has finished.
             await ViewModelService.CloseDialogAsync();
@@ -129,6 +136,7 @@ namespace SelvoLio.ViewModels
 
         private async Task SaveAllProductPage(List<ProductPage> productPages)
         {
+            _SaveFailed = false;
             foreach (var productPage in productPages)
             {
                 await CallApiAsync(() => ViewModelService.ProductPageService.SaveProductPageApiAsync(productPage),
@@ -145,12 +153,18 @@ namespace SelvoLio.ViewModels
                                                                                // including pages that already saved. A null result
                                                                                // neither retries nor closes, so the dialog stays
                                                                                // open.
+                                                                               _SaveFailed = true;
                                                                                ConfirmRetryAbord(AppRes.ConfirmRetry, errorMessage, error, async (result) =>
                                                                                {
                                                                                    if (result == true)
                                                                                    {
                                                                                        // retry
                                                                                        await SaveAllProductPage(ProductPages.ToList());
+                                                                                       if (!_SaveFailed)
+                                                                                       {
+                                                                                           await ViewModelService.CloseDialogAsync();
+                                                                                           Callback?.Invoke(true);
+                                                                                       }
                                                                                    }
 
                                                                                    else if (result == false)
@@ -164,7 +178,10 @@ namespace SelvoLio.ViewModels
 
                                                                               true,
                                                                               AppRes.Processing);
-
+                if (_SaveFailed)
+                {
+                    return;
+                }
             }
         }
         #endregion
