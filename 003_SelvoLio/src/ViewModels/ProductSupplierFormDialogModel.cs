@@ -145,9 +145,9 @@ namespace SelvoLio.ViewModels
                     Supplier = data;
                     await ViewModelService.CloseDialogAsync();
 
-                    // The save path also reports false as the first callback value, the same as
-                    // the discard path, with the saved supplier.
-                    Callback?.Invoke(false, Supplier);                    
+                    // The save path reports true as the first callback value, unlike the
+                    // discard path, with the saved supplier.
+                    Callback?.Invoke(true, Supplier);                    
                 },
                 onFailure: (errorMessage, error) => ConfirmRetry(
                     AppRes.ConfirmRetry,
