@@ -203,14 +203,15 @@ namespace SelvoLio.ViewModels
 
 		private async Task SaveProductAsync()
 		{
+			Product savedProduct = Product;
 			await CallApiAsync(
-				() => ProductService.SaveProductApiAsync(Product),
+				() => ProductService.SaveProductApiAsync(savedProduct),
 				nameof(SaveProductAsync),
 				data =>
 				{
-					// The server's returned product replaces the local one, so later comparisons
-					// in SaveTraductions use the saved values.
-					Product = data;
+					// The server's returned product replaces the local one while it is still the one
+					// shown, so later comparisons in SaveTraductions use the saved values.
+					if(ReferenceEquals(Product, savedProduct)) Product = data;
 				},
 				(errorMessage, error) =>
 				{
