@@ -116,6 +116,8 @@ public partial class SalesTypeFormDialogModel : BaseBusinessDialogViewModel
 
         // Options comes from configuration and is replaced again after each product page change.
         Options = SystemConfigurationStateService.GetSalesTypeOptionsSystemConfiguration().SalesTypeOptions;
+        if (Options != null)
+            SalesTypeProductPage = (EProductPageType)Options.GetProductPagesType(SalesType);
 	}
 
 	private void LoadTax()
