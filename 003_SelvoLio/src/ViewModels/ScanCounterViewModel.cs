@@ -390,10 +390,10 @@ namespace SelvoLio.ViewModels
                     // torn off.
                     printCommands.FeedAndPartialCut();
 
-                    // The workflow is given the peripheral's address and port, not
-                    // SelectedPrinterIP or SelectedPrinterPort.
+                    // The workflow is given SelectedPrinterIP and SelectedPrinterPort as the
+                    // address and port.
                     var printCommandWorkFlow = new PrintEscPosCmdsWorkFlow(_ViewModelService, this,
-                        EscPosPrinter.Ip, EscPosPrinter.TcpIpPort, EscPosPrinter.PrinterType,
+                        SelectedPrinterIP, SelectedPrinterPort, EscPosPrinter.PrinterType,
                         printCommands.ToString(), EscPosPrinter.USBPrinterName, false, 0, 1000);
 
                     printCommandWorkFlow.Run((result) =>
