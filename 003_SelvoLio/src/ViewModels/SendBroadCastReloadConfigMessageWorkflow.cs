@@ -106,6 +106,8 @@ namespace SelvoLio.ViewModels
                     {
                         if (result == true)
                             PostMessageStep(callback);
+                        else
+                            callback(false);
                     });
                 },
             true,
