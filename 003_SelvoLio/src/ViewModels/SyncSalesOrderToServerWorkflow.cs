@@ -33,7 +33,7 @@ namespace SelvoLio.ViewModels
 
                 // With an explicit list, only order lines named in it that can be sent alone and
                 // are at level 0 are kept; e.g. 5 lines, 3 listed, 2 of those at level 0 sends 2.
-                if (SalesOrderDetailsToSend is not null)
+                if (salesOrderDetailsToSend is not null)
                 {
                     List<SalesOrderDetail> tmp = new();
 
