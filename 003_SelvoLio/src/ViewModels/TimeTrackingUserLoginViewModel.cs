@@ -72,6 +72,7 @@ namespace SelvoLio.ViewModels
         /// <summary>Méthode appelée lors de la fermeture de la vue</summary>
         public override void OnDisappearing()
         {
+            StopTimer();
             base.OnDisappearing();
         }
 

@@ -59,6 +59,9 @@ public partial class TimeTrackingUserLoginView : ContentPage
 
             ((BaseViewModel)this.BindingContext).Loaded();
         }
+        // Later appearances restart the clock that OnDisappearing stopped.
+        else if (BindingContext is TimeTrackingUserLoginViewModel login)
+            login.StartTimer();
     }
 
     protected override void OnDisappearing()
