@@ -15,7 +15,7 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
 
     /// <summary>
     /// The Is* flags are read from TextConfig, so replacing TextConfig re-raises them. Toggling a
-    /// flag inside the same TextConfig does not raise these notifications from this class.
+    /// flag inside the same TextConfig raises these notifications from the toggle commands.
     /// </summary>
     [ObservableProperty]
     [NotifyPropertyChangedFor(nameof(IsBold))]
@@ -189,6 +189,7 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         {
             TextConfig.FontAttributes = TextConfig.FontAttributes | EUIFontAttributes.Bold;
         }
+        OnPropertyChanged(nameof(IsBold));
     }
 
     [RelayCommand]
@@ -202,6 +203,7 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         {
             TextConfig.FontAttributes = TextConfig.FontAttributes | EUIFontAttributes.Italic;
         }
+        OnPropertyChanged(nameof(IsItalic));
     }
 
     [RelayCommand]
@@ -217,6 +219,7 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         {
             TextConfig.TextDecorations = TextConfig.TextDecorations | EUITextDecorations.Underline;
         }
+        OnPropertyChanged(nameof(IsUnderLine));
     }
 
     [RelayCommand]
@@ -230,6 +233,7 @@ public partial class UITextDialogModel : BaseBusinessDialogViewModel
         {
             TextConfig.TextDecorations = TextConfig.TextDecorations | EUITextDecorations.Strikethrough;
         }
+        OnPropertyChanged(nameof(IsStrikeThrough));
     }
 
     [RelayCommand]
