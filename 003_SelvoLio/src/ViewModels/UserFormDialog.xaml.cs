@@ -239,7 +239,7 @@ public partial class UserFormDialogModel : BaseBusinessDialogViewModel
             "Entrez un code d'identification (Code barre ou Rfid)","", "", false, false, false, (dialogResult, value) =>
             {
                 if (dialogResult == true && value != null)
-                     User.Password = value.ToString() ?? "0";
+                     User.AlternateId = value.ToString() ?? "0";
             });
     }
 
