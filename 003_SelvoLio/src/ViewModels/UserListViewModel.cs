@@ -156,12 +156,18 @@ namespace SelvoLio.ViewModels
             IsEnabled = false;
             await ViewModelService.ShowKeyboard("Entrer nouvel utilisateur", string.Empty, string.Empty, async  (dialogResult, value) =>
             {
+                if (dialogResult != true)
+                {
+                    IsEnabled = true;
+                    return;
+                }
                
-                // Duplicates are only looked for among the rows shown now, so a login hidden by
-                // the active or role filter is not detected here.
-                if (Users.Any(u => u.User.Login == value))
+                // Duplicates are looked for among the rows shown now and among all stored users,
+                // whatever the active or role filter shows.
+                if (Users.Any(u => u.User.Login == value) || ViewModelService.UserService.GetUsers(false).Any(u => u.Login == value))
                 {
                     await ViewModelService.DisplayInformationAsync("Attention nom déjà utilisé");
+                    IsEnabled = true;
                 }
                 else
                 {
@@ -174,8 +180,7 @@ namespace SelvoLio.ViewModels
                     // above stays only if the form stored the user.
                     await EditUser(uModel);
                     TotalUser = Users.Count;
-                    // IsEnabled is restored only on this branch; after the duplicate message it
-                    // stays false.
+                    // IsEnabled is restored on this branch and after the duplicate message.
                     IsEnabled = true;
                 }
             });
@@ -237,10 +242,10 @@ namespace SelvoLio.ViewModels
             await ViewModelService.ShowChoiceDialog("Afficher seulement actif ", string.Empty, ActiveOnly.ToString().ToLower(), choices, 1,
                     (dialogResult, value) =>
                     {
+                        // IsEnabled is restored whether the dialog is confirmed or cancelled.
+                        IsEnabled = true;
                         if (dialogResult == true && value != null)
                         {
-                            // A cancelled dialog leaves IsEnabled false.
-                            IsEnabled = true;
                             if (value.Value == "true")
                             {
                                 ActiveOnly = true;
