@@ -194,6 +194,8 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
         }
         else
         {
+            IsPlanifiedUsers = false;
+            IsAllUsers = true;
             RefreshAllUsers();
         }
     }
@@ -403,7 +405,7 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
                         tcs.SetResult(false);
                     }
                 }
-                else if (dialogResult == true && value == null)
+                else if (dialogResult == true)
                 {
                     await ((CommonDialogService) _ViewModelService).ShowMessageBoxOverlayAsync(
                         MessageBoxType.Warning,
@@ -412,8 +414,9 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
                         colorPalette: ColorPalette);
 
                     await CheckPasswordAsync(user, userLogin);
+                    tcs.SetResult(false);
                 }
-                else if (dialogResult == false)
+                else
                 {
                     tcs.SetResult(false);
                 }
@@ -455,7 +458,7 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
         ApiResult<List<User>> result = await UserService.ReloadUsersAsync();
         if (result.IsSuccess && result.Data != null)
         {
-            if (OnlyPlanifiedUsers && IsPlanifiedUsers)
+            if (IsPlanifiedUsers)
             {
                 RefreshPlanifiedUsers();
             }

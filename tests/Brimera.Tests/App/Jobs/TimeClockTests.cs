@@ -1,0 +1,36 @@
+using Microsoft.Extensions.DependencyInjection;
+using SelvoLio.ViewModels;
+using Xunit;
+
+namespace Brimera.Tests.App.Jobs;
+
+/// <summary>The launcher's time clock: a user picks their name, then types their password.</summary>
+[Collection(AppCollection.Name)]
+public class TimeClockTests(AppFixture app)
+{
+    [Fact]
+    public async Task TimeClock_AnEmptyPasswordConfirmed_AsksForThePasswordAgain()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        var host = app.ShowTill();
+        var clock = app.Run(s => s.GetRequiredService<TimeTrackingUserLoginViewModel>());
+        await app.Run(_ => clock.ViewModelService.ConfigDataStore.ReloadConfigObjectApiAsync()).WaitAsync(cancel.Token);
+
+        // A pick then opens the user's time sheet (a shell navigation, which this fixture has no shell for).
+        _ = app.Run(_ => clock.SelectUserCommand.ExecuteAsync(null));
+        while (app.Run(_ => host.UserSelect) is null)
+            await Task.Delay(20, cancel.Token);
+        var admin = app.Run(_ => clock.ViewModelService.ConfigDataStore.GetConfigObject().Users.Single(it => it.Login == "admin"));
+        Task valid = app.Run(_ => host.UserSelect!.ValidCommand.ExecuteAsync(admin));
+        while (app.Run(_ => host.Keyboard) is null)
+            await Task.Delay(20, cancel.Token);
+        app.Run(_ => { host.CloseKeyboard(true, string.Empty); return 0; });
+        Assert.Contains("mot de passe", await app.AnswerMessageAsync(host, true));
+        while (app.Run(_ => host.Keyboard) is null)
+            await Task.Delay(20, cancel.Token);
+        app.Run(_ => { host.CloseKeyboard(true, "1234"); return 0; });
+        await valid.WaitAsync(cancel.Token);
+
+        Assert.Null(app.Run(_ => host.UserSelect));
+    }
+}
