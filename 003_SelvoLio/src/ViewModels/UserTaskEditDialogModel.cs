@@ -57,6 +57,11 @@ namespace SelvoLio.ViewModels
         public Action<bool?, UserTask> Callback { get; set; }
 
         /// <summary>
+        /// Remet le pointage dans l’état reçu à l’ouverture du dialogue.
+        /// </summary>
+        private readonly Action _restoreUserTask;
+
+        /// <summary>
         /// Arrival and departure times are held apart from the task's dates while editing. They are
         /// merged back only in Valid, so closing by Cancel leaves BeginDate and EndDate untouched
         /// by time edits.
@@ -65,6 +70,21 @@ namespace SelvoLio.ViewModels
         {
             VerticalOptions = AppDialogPreferences.DialogVerticalOptions;
             UserTask = userTask;
+            var originalComment = userTask.Comment;
+            var originalLogin = userTask.AffectedUserLogin;
+            var originalHourlyRate = userTask.HourlyRate;
+            var originalBeginDate = userTask.BeginDate;
+            var originalEndDate = userTask.EndDate;
+            var originalStatus = userTask.TaskStatus;
+            _restoreUserTask = () =>
+            {
+                userTask.Comment = originalComment;
+                userTask.AffectedUserLogin = originalLogin;
+                userTask.HourlyRate = originalHourlyRate;
+                userTask.BeginDate = originalBeginDate;
+                userTask.EndDate = originalEndDate;
+                userTask.TaskStatus = originalStatus;
+            };
             ArrivalTime = userTask.BeginDate.TimeOfDay;
             // A task with no EndDate yields a null DepartureTime, and the departure time picker
             // then opens at midnight.
@@ -92,6 +112,7 @@ namespace SelvoLio.ViewModels
                 {
                     // The dialog is closed before the callback runs, so the caller sees it already
                     // dismissed.
+                    _restoreUserTask();
                     await ViewModelService.CloseDialogAsync();
                     Callback?.Invoke(false, null);
                 }

@@ -27,6 +27,7 @@ public partial class UserTaskEditOverlayViewModel : BaseBusinessDialogViewModel
     public partial TimeSpan? DepartureTime { get; set; }
     public Action<bool?, UserTask>? Callback { get; set; }
     public ColorPalette ColorPalette { get; }
+    private readonly Action _RestoreUserTask;
     public string? EstimatedDurationText
     {
         get
@@ -68,6 +69,8 @@ public partial class UserTaskEditOverlayViewModel : BaseBusinessDialogViewModel
         // The log starts from the entry's existing info text, so each save appends to the earlier
         // history rather than replacing it.
         this._ModifiedInfoBuilder = new System.Text.StringBuilder(userTask.AdditionalInfo);
+        var original = (userTask.Comment, userTask.AffectedUserLogin, userTask.HourlyRate, userTask.BeginDate, userTask.EndDate, userTask.TaskStatus);
+        _RestoreUserTask = () => (userTask.Comment, userTask.AffectedUserLogin, userTask.HourlyRate, userTask.BeginDate, userTask.EndDate, userTask.TaskStatus) = original;
         ArrivalTime = userTask.BeginDate.TimeOfDay;
         DepartureTime = userTask.EndDate?.TimeOfDay;
         IsAddingMode = isAddingMode;
@@ -107,7 +110,8 @@ public partial class UserTaskEditOverlayViewModel : BaseBusinessDialogViewModel
                 if (dialogResult == true)
                 {
                     // Returning a null task with false tells the caller nothing was saved. Edits
-                    // already made on UserTask through the editors are not rolled back here.
+                    // already made on UserTask through the editors are rolled back first.
+                    _RestoreUserTask();
                     Callback?.Invoke(false, null);
                 }
             });
