@@ -180,7 +180,7 @@ public partial class UserTaskFormOverlayViewModel : BaseBusinessDialogViewModel
             string category = string.Empty;
             string code = string.Empty;
 
-            // In Edit mode the category is "Edit" and the code stays empty.
+            // In Edit mode the category is "Edit" and the code follows the same task-id pattern.
             if (Mode == UserTaskFormDialogModel.EUserTaskMode.Summary)
             {
                 category = "CheckIn".ToString();
@@ -194,6 +194,7 @@ public partial class UserTaskFormOverlayViewModel : BaseBusinessDialogViewModel
             else
             {
                 category = "Edit";
+                code = (UserTask.UserTaskId.ToString() + "Edit");
             }
 
 
