@@ -118,9 +118,14 @@ public partial class UserTaskListDialogModel : BaseBusinessDialogViewModel
 	{
 		// EndDate is set to now before the edit dialog opens, so the dialog shows the session
 		// already closed at this moment.
+		var previousEndDate = userTask.EndDate;
 		userTask.EndDate = DateTime.Now;
 		await base.ViewModelService.ShowUserTaskEditDialog("Terminer la journée ? " + userTask.AffectedUserLogin, isCreatingUserTask: false, userTask, delegate(bool? dialogResult, UserTask value)
 		{
+			if (dialogResult != true)
+			{
+				userTask.EndDate = previousEndDate;
+			}
 		});
 	}
 
