@@ -142,13 +142,18 @@ public partial class UserTaskListOverlayViewModel : BaseBusinessDialogViewModel
     [RelayCommand]
     private async Task FinishUserTask(UserTask userTask)
     {
-        // EndDate is set on the shared entry before the edit dialog opens, so it stays set even if
-        // the dialog is cancelled.
+        // EndDate is set on the shared entry before the edit dialog opens, and the previous value
+        // is put back if the dialog is cancelled.
+        var previousEndDate = userTask.EndDate;
         userTask.EndDate = DateTime.Now;
         await ViewModelService.ShowUserTaskEditOverlayAsync( "Terminer la journée ? "+userTask.AffectedUserLogin,false, userTask, (dialogResult, value) =>
         {
             if (dialogResult.GetValueOrDefault())
             {
+            }
+            else
+            {
+                userTask.EndDate = previousEndDate;
             }
         });
     }
