@@ -100,12 +100,15 @@ namespace SelvoLio.ViewModels
             });
         }
 
+        private int _refreshVersion;
+
         /// <summary>
         /// async void: the reload is fire-and-forget, so callers cannot await it and overlapping
-        /// reloads may finish in any order, each clearing and refilling UserTaskModels.
+        /// reloads may finish in any order; only the latest one refills UserTaskModels.
         /// </summary>
         private async void RefreshUserTasks()
         {
+            int version = ++_refreshVersion;
             var filter = new UserTaskFilter()
             {
                 BeginDateMin = DateMin,
@@ -118,7 +121,7 @@ namespace SelvoLio.ViewModels
                 "RefreshUserTasks",
                 (data =>
                 {
-                    if (data == null)
+                    if (data == null || version != _refreshVersion)
                         return;
 
                     // The list is cleared only once data arrives, so a null result leaves the
