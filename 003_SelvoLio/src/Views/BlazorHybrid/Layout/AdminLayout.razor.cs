@@ -108,10 +108,10 @@ public class AdminLayout : LayoutComponentBase, IDisposable
   /// <param name="title">The new title text.</param>
   /// <param name="backRoute">The page the back button goes back to.</param>
 
-  public void SetTitle (string title, string backRoute = "/")
+  public void SetTitle (string title, string backRoute = null)
     {
     // Skips the re-render when a page sets the same values again, e.g. on each parameter set.
-    if (Title == title && BackRoute == backRoute)
+    if (Title == title && _BackRoute == backRoute)
       return;
 
     Title = title;
