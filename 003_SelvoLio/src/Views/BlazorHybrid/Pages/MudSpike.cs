@@ -141,6 +141,20 @@ public class MudSpike : ComponentBase
     }
 
     /// <summary>
+    /// Reads the major version after "Chrome/" in the user agent. Returns 0 when it is absent.
+    /// </summary>
+    private static int ParseChromeVersion(string? userAgent)
+    {
+        var Index = userAgent?.IndexOf("Chrome/", StringComparison.Ordinal) ?? -1;
+        if (Index < 0)
+        {
+            return 0;
+        }
+        var Digits = new string(userAgent!.Skip(Index + 7).TakeWhile(char.IsDigit).ToArray());
+        return int.TryParse(Digits, out var Version) ? Version : 0;
+    }
+
+    /// <summary>
     /// Builds deterministic sample rows by cycling the static tables. For example, i = 13 gives the
     /// name "Sandwich poulet n°14" (13 % 10 = 3), the price 1.5 + 1 = 2.5, the stock 91 % 60 = 31
     /// and image index 13 % 5 = 3. A count of 0 yields an empty list.
@@ -169,6 +183,7 @@ public class MudSpike : ComponentBase
         // JS interop is available only after the first render, which is why the user agent is
         // fetched here rather than in an init method.
         _UserAgent = await JS.InvokeAsync<string>("eval", "navigator.userAgent");
+        _ChromeVersion = ParseChromeVersion(_UserAgent);
         // An explicit re-render is needed so that the user agent and the timing captured after the
         // first render appear on screen.
         StateHasChanged();
