@@ -133,6 +133,7 @@ public class ReferentialPage : ComponentBase
         __builder.AddComponentParameter(18, "Striped", true);
         __builder.AddComponentParameter(19, "Elevation", 0);
         __builder.AddComponentParameter(20, "Class", "pa-0");
+        __builder.AddComponentParameter(81, "RowsPerPage", PageSize);
         __builder.AddAttribute(21, "ToolBarContent", (RenderFragment)(toolbar =>
         {
             toolbar.OpenComponent<MudTextField<string>>(22);
