@@ -93,8 +93,13 @@ public sealed class ProductFormModel(IProductFormSource source)
     {
         Product.ProductCategoryName = Categories.FirstOrDefault(c => c.Value == categoryId)?.Label ?? string.Empty;
         RefreshSubCategories();
-        // Changing category selects its first subcategory; with none, TryParse fails and the
-        // previous subcategory is kept.
+        // Changing category selects its first subcategory; with none, the subcategory is
+        // cleared.
+        if (SubCategories.Length == 0)
+        {
+            Product.ProductSubCategoryId = Guid.Empty;
+            Product.ProductSubCategoryName = string.Empty;
+        }
         SelectSubCategory(SubCategories.FirstOrDefault()?.Value);
     }
 
