@@ -45,7 +45,7 @@ public partial class BlobDataListMinView : ContentPage
         await Task.WhenAll(PictureListView.ItemCommand(fp => (ViewModel.EditBlobDataCommand, true), o => ViewModel, o => (((Brimera.Objects.BlobDataLine?)o)!, true)),
                            PictureListView.CheckBoxCommand(fp => (ViewModel.EditBlobDataCommand, true), o => ViewModel, o => (((Brimera.Objects.BlobDataLine?)o)!, true)),
                            CancelRetourButton.Command(o => (ViewModel.IsEditionMode, true), (o, fp) => ViewModel.IsEditionMode = fp, o => ViewModel),
-                           TitleNameEntry.Property(o => o is Brimera.Objects.BlobDataLine line ? (line.Code, true) : default, (o, fp) => { if (o is Brimera.Objects.BlobDataLine line) line.Code = fp; }, o => ViewModel.CurrentBlobData)
+                           TitleNameEntry.Property(o => o is Brimera.Objects.BlobDataLine line ? (line.Name, true) : default, (o, fp) => { if (o is Brimera.Objects.BlobDataLine line) line.Name = fp; }, o => ViewModel.CurrentBlobData)
                                          .Property(o => o is Brimera.Objects.BlobDataLine line ? (line.Name, true) : default, (o, fp) => { if (o is Brimera.Objects.BlobDataLine line) line.Name = fp; }, o => ViewModel.CurrentBlobData),
                            TitleCodeEntry.Property(o => o is Brimera.Objects.BlobDataLine line ? (line.Code, true) : default, (o, fp) => { if (o is Brimera.Objects.BlobDataLine line) line.Code = fp; }, o => ViewModel.CurrentBlobData),
                            DescriptionEntry.Property(o => o is Brimera.Objects.BlobDataLine line ? (line.Description, true) : default, (o, fp) => { if (o is Brimera.Objects.BlobDataLine line) line.Description = fp; }, o => ViewModel.CurrentBlobData)
