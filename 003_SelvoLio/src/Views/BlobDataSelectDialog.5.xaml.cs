@@ -87,7 +87,7 @@ public partial class BlobDataSelectDialog : ContentPage
 									Text = $"Name *",
 									VerticalOptions = LayoutOptions.Fill
 
-								}.Row(1),
+								}.Row(1).Column(1),
 								new Label() {
 									Text = $"Description"
 								}.Row(3),
