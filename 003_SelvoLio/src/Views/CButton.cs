@@ -188,9 +188,9 @@ namespace SelvoLio.Views
         }
 
         /// <summary>
-        /// Copies the outer view's background, padding and margin onto the inner border, but runs
-        /// only when CornerRadius, BorderColor or BorderWidth change, so later changes to those
-        /// copied values alone are not picked up.
+        /// Copies the outer view's background onto the inner border and leaves padding and margin to
+        /// the outer view, but runs only when CornerRadius, BorderColor or BorderWidth change, so
+        /// later changes to the background alone are not picked up.
         /// </summary>
         private void UpdateBorder()
         {
@@ -206,8 +206,8 @@ namespace SelvoLio.Views
                 _Border.Stroke = BackgroundColor;
             }
             _Border.StrokeThickness = BorderWidth;
-            _Border.Padding = Padding;
-            _Border.Margin = Margin;
+            _Border.Padding = 0;
+            _Border.Margin = 0;
             
             // A new shape is built each time because the corner radius is set on the shape, not on
             // the border.
