@@ -11,6 +11,8 @@ namespace SelvoLio.Views;
 public partial class CameraInputDialog : ContentPage
 {
     string _LastCapturedImagePath;
+    // Set when OnDisappearing stops a live camera, so OnAppearing starts it again.
+    bool _ResumeCamera;
 
     public CameraInputDialog(CameraInputDialogModel viewModel, Action<bool, Microsoft.Maui.Graphics.IImage> callback)
     {
@@ -35,17 +37,38 @@ public partial class CameraInputDialog : ContentPage
 
     public CameraInputDialogModel ViewModel => (CameraInputDialogModel)BindingContext;
 
-    protected override void OnAppearing()
+    protected override async void OnAppearing()
     {
         base.OnAppearing();
+        if (!_ResumeCamera)
+            return;
+        _ResumeCamera = false;
+        cameraView.IsVisible = true;
+        try
+        {
+            await StartCameraAtMaxResolutionAsync();
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine("Erreur lors du redémarrage de la caméra : " + ex.Message);
+        }
     }
 
-    protected override void OnDisappearing()
+    protected override async void OnDisappearing()
     {
-        // The preview is hidden whenever the page leaves the screen; it is shown again only by
-        // Retry.
+        // The preview is hidden and the camera stopped whenever the page leaves the screen; a
+        // live camera starts again when the page reappears, a reviewed photo keeps Retry.
+        _ResumeCamera = ShutterGroup.IsVisible;
         cameraView.IsVisible = false;
         base.OnDisappearing();
+        try
+        {
+            await cameraView.StopCameraAsync();
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine("Erreur lors de l'arrêt de la caméra : " + ex.Message);
+        }
     }
     private void Camera_CamerasLoaded(object sender, EventArgs e)
     {
