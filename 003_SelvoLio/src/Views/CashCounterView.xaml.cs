@@ -31,8 +31,8 @@ public partial class CashCounterView : ContentPage
         // does not keep running in the background.
         ViewModel.CashCounterInput     = ECashCounterInput.Calculator;
         BarcodeView.CameraEnabled      = false;
-        // Unsubscribing from the static display event lets the page be released. The constructor
-        // subscribes again only once, so a page shown a second time no longer follows rotation.
+        // Unsubscribing from the static display event lets the page be released. OnAppearing
+        // subscribes again, so a page shown a second time still follows rotation.
         ViewModel.PropertyChanged     -= OnViewModelPropertyChanged;
         Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfoChanged -= OnDisplayInfoChanged;
     }
@@ -40,6 +40,11 @@ public partial class CashCounterView : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
+        ViewModel.PropertyChanged     -= OnViewModelPropertyChanged;
+        ViewModel.PropertyChanged     += OnViewModelPropertyChanged;
+        Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfoChanged -= OnDisplayInfoChanged;
+        Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfoChanged += OnDisplayInfoChanged;
+        UpdateLayoutDirection(Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo);
         // The flag is cleared before opening the scanner so that later OnAppearing calls do not
         // reopen the camera.
         if (_StartScanner)

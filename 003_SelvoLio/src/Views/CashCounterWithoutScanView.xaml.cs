@@ -18,6 +18,16 @@ public partial class CashCounterWithoutScanView : ContentPage
         UpdateLayoutDirection(DeviceDisplay.MainDisplayInfo);
     }
 
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        ViewModel.PropertyChanged -= OnViewModelPropertyChanged;
+        ViewModel.PropertyChanged += OnViewModelPropertyChanged;
+        DeviceDisplay.MainDisplayInfoChanged -= OnDisplayInfoChanged;
+        DeviceDisplay.MainDisplayInfoChanged += OnDisplayInfoChanged;
+        UpdateLayoutDirection(DeviceDisplay.MainDisplayInfo);
+    }
+
     protected override void OnDisappearing()
     {
         base.OnDisappearing();
