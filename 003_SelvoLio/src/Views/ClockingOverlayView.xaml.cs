@@ -130,8 +130,10 @@ public partial class ClockingOverlayView : ContentView
         var viewModel = BindingContext as ClockingOverlayViewModel;
         var currentDay = DateTime.Today;
         var selectedDate = viewModel?.SelectedClockingDate.Date ?? currentDay;
-        // Today is listed first, then the selected date, even when they are the same day.
-        var candidateDates = new List<DateTime> { currentDay.Date, selectedDate.Date };
+        // Today is listed first, then the selected date when it is a different day.
+        var candidateDates = new List<DateTime> { currentDay.Date };
+        if (selectedDate.Date != currentDay.Date)
+            candidateDates.Add(selectedDate.Date);
 
         for (var offset = -2; offset <= 0; offset++)
         {
