@@ -14,6 +14,7 @@ public partial class ChoiceMachineOverlayView : ContentView
         {
             HorizontalTextAlignment = TextAlignment.Center
         };
+        messageLabel.SetBinding(Label.TextProperty, new Binding("Message"));
         messageLabel.SetBinding(Label.TextColorProperty, new Binding("ColorPalette.OnSurface", BindingMode.OneWay));
         messageLabel.SetBinding(IsVisibleProperty, new Binding("HasMessage", BindingMode.OneWay));
 
