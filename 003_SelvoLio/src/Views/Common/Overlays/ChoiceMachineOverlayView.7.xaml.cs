@@ -230,7 +230,7 @@ public partial class ChoiceMachineOverlayView : ContentView, IDisposable
         if (columnIp == null || !columnIp.Any() || columnIp.Length != 4)
             return false;
 
-        if (columnIp.All(value => int.TryParse(value, out tryStringToInt) && tryStringToInt > 0 && tryStringToInt < 255) && portInt > 0 && portInt < 65535)
+        if (columnIp.All(value => int.TryParse(value, out tryStringToInt) && tryStringToInt >= 0 && tryStringToInt <= 255) && portInt > 0 && portInt <= 65535)
             return true;
 
         return false;
