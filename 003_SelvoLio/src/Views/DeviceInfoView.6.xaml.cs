@@ -55,8 +55,8 @@ public partial class DeviceInfoView : ContentPage
     private async void CheckbackupMode_StateChanged(object? sender, AppCheckbox.AppCheckbox.StateChangedEventArgs e)
     {
         // Leaving BACKUP mode needs no confirmation and also turns remote support back on.
-        // Entering BACKUP mode only asks for confirmation here, and OpeningMode is not written in
-        // this branch.
+        // Entering BACKUP mode asks for confirmation first, and OpeningMode is written only once
+        // staff confirm.
         if (SettingsProvider.Instance.Settings.OpeningMode == OpeningModeEnum.BACKUP)
         {
             SettingsProvider.Instance.Settings.OpeningMode = OpeningModeEnum.ETABLISSEMENT;
@@ -76,6 +76,11 @@ public partial class DeviceInfoView : ContentPage
                 e.StateId = e.StateId == 2 ? 253 : 2;
                 CheckbackupMode.State = e.StateId;
                 CheckbackupMode.IsChecked = !CheckbackupMode.IsChecked;
+            }
+            else
+            {
+                SettingsProvider.Instance.Settings.OpeningMode = OpeningModeEnum.BACKUP;
+                SettingsProvider.SetUntrackedSettings(SettingsProvider.Instance.Settings);
             }
         }
         SetPhoneNumberVisibility();
