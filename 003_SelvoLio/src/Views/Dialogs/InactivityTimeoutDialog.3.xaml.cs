@@ -97,6 +97,7 @@ public partial class InactivityTimeoutDialog : Popup
             HeightRequest = 40
         };
         okButton.SetBinding(Button.TextProperty, nameof(InactivityTimeoutDialogModel.OkButtonText));
+        okButton.SetBinding(Button.CommandProperty, nameof(InactivityTimeoutDialogModel.ContinueWorkingCommand));
 
         var dialogBorder = new Border
         {
