@@ -65,12 +65,14 @@ namespace SelvoLio.Views.Dialogs
         }
         internal static global::Microsoft.Maui.Controls.BindingBase createXamlElementXbind13(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension) {
             global::System.Action<global::SelvoLio.ViewModels.InactivityTimeoutDialogModel, string> handler = null;
-            // The corner radius is carried as a string. Unlike the margin binding, this binding
-            // does not copy the extension's converter.
+            // The corner radius is carried as a string. Like the margin binding, this binding
+            // copies the extension's converter.
             global::System.Func<global::SelvoLio.ViewModels.InactivityTimeoutDialogModel, (string value, bool success)> getter = (global::SelvoLio.ViewModels.InactivityTimeoutDialogModel source) => (source.OkButtonCornerRadius, true);
             return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.InactivityTimeoutDialogModel, string>(getter, handler, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.InactivityTimeoutDialogModel, object>, string>[] {
 				new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.InactivityTimeoutDialogModel, object>, string>(source => source, "OkButtonCornerRadius")
-			});
+			}) {
+				Converter = @extension.Converter
+			};
         }
         internal static global::Microsoft.Maui.Controls.BindingBase createXamlElementXbind14(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension) {
             global::System.Action<global::SelvoLio.ViewModels.InactivityTimeoutDialogModel, double> handler = null;
