@@ -139,7 +139,7 @@ namespace SelvoLio.Views.Dialogs
         public string OkButtonMargin => KioskConfig?.OkButton?.Border?.Margin ?? "24,0,24,28";
 
         /// <summary>Container</summary>
-        public string DialogHeaderColor => KioskConfig?.Title.BackColor ?? "#F8F9FA";
+        public string DialogHeaderColor => KioskConfig?.Title?.BackColor ?? "#F8F9FA";
         public string DialogBackColor => KioskConfig?.Border.BackColor ?? "White";
         public double DialogWidth => KioskConfig?.Border.Width ?? 600;
         public double DialogHeight => KioskConfig?.Border.Height ?? 700;
