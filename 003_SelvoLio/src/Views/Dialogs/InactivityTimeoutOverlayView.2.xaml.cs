@@ -175,6 +175,7 @@ namespace SelvoLio.Views.Dialogs
                 if (_OriginalContent != null && _CurrentPage != null)
                 {
                     // Restore original content
+                    (_OriginalContent.Parent as Grid)?.Remove(_OriginalContent);
                     _CurrentPage.Content = _OriginalContent;
                 }
                 else
