@@ -150,6 +150,7 @@ public partial class FontSizeSettingsDialog : ContentPage
         printButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
         printButton.SetBinding(Button.ImageSourceProperty, ThemeBinding(Button.ImageSourceProperty,
             ImageSource.FromFile("imprimante_blanc.png"), ImageSource.FromFile("imprimante_blanc.png")));
+        printButton.SetBinding(VisualElement.BackgroundColorProperty, ThemeBinding(VisualElement.BackgroundColorProperty, Gray500, Gray600));
 
         var textItemsView = new CollectionView
         {
