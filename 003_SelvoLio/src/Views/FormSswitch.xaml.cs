@@ -21,7 +21,7 @@ public partial class FormSswitch : ContentView
         if (BindingContext is SelvoLio.ViewModels.SswitchFormViewModel vm)
         {
             // onglet Struct. maintenant « Eléments »
-            vm.SwitchItems.Clear(); // 👈 clean the list before loading it
+            vm.StructItems.Clear(); // 👈 clean the list before loading it
             switchTypeStore.Load(vm.StructItems); // Load the pre-defined list Switch Item types
         }
     }
