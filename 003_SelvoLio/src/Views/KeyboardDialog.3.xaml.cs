@@ -41,7 +41,7 @@ public partial class KeyboardDialog : ContentPage
         newLineButton.SetBinding(Button.CommandProperty, nameof(KeyboardDialogModel.AddNewLineCommand));
         yield return newLineButton;
 
-        yield return CreateCharKey(nameof(KeyboardDialogModel.R3C5));
+        yield return CreateCharKey(nameof(KeyboardDialogModel.R3C9));
         yield return CreateCharKey(nameof(KeyboardDialogModel.R4C10));
 
         var validButton = new Button();
