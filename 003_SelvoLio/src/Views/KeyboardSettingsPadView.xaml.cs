@@ -28,6 +28,9 @@ namespace SelvoLio.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            DeviceDisplay.MainDisplayInfoChanged -= OnDisplayInfoChanged;
+            DeviceDisplay.MainDisplayInfoChanged += OnDisplayInfoChanged;
+            UpdateLayoutDirection(DeviceDisplay.MainDisplayInfo);
             if (BindingContext is KeyboardSettingsPadViewModel vm)
             {
                 // Loaded runs only on the first appearance, but the auto-fill refresh below runs
@@ -44,8 +47,8 @@ namespace SelvoLio.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // The handler is removed here but only attached in the constructor. If the page
-            // reappears later, it no longer follows rotation changes.
+            // The handler is removed here and attached again in OnAppearing, so the page follows
+            // rotation changes whenever it is shown.
             DeviceDisplay.MainDisplayInfoChanged -= OnDisplayInfoChanged;
         }
 

@@ -28,6 +28,9 @@ public partial class ProductModifierPageAdminView : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
+        Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfoChanged -= OnDisplayInfoChanged;
+        Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfoChanged += OnDisplayInfoChanged;
+        UpdateLayoutDirection(Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo);
         // Runs each time the page is shown, not only when it is built, so auto-fill state is
         // re-read after returning from another page.
         if (BindingContext is ProductModifierPageAdminViewModel vm)
