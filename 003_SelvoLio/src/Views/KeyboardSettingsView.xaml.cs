@@ -28,6 +28,9 @@ public partial class KeyboardSettingsView : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
+        DeviceDisplay.MainDisplayInfoChanged -= OnDisplayInfoChanged;
+        DeviceDisplay.MainDisplayInfoChanged += OnDisplayInfoChanged;
+        UpdateLayoutDirection(DeviceDisplay.MainDisplayInfo);
         if (BindingContext is KeyboardSettingsViewModel vm)
         {
             // Loaded runs once per page instance, while RefreshAutoFillActive runs on every
