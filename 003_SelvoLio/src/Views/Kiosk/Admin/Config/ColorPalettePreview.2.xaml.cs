@@ -19,9 +19,6 @@ public partial class ColorPalettePreview : ContentView
     public ColorPalettePreview()
     {
         InitializeComponent();
-        // Replaces any context that is not a palette collection, so the "." ItemsSource binding
-        // always sees a collection; an empty one shows no palettes.
-        if (BindingContext is not ObservableCollection<ColorPalette>) BindingContext = new ObservableCollection<ColorPalette>();
     }
 
     private void InitializeComponent()
@@ -54,7 +51,9 @@ public partial class ColorPalettePreview : ContentView
                 };
             })
         };
-        palettes.SetBinding(ItemsView.ItemsSourceProperty, new Binding("."));
+        // The context is inherited from the parent; while it is null the "." ItemsSource binding
+        // sees an empty collection, which shows no palettes.
+        palettes.SetBinding(ItemsView.ItemsSourceProperty, new Binding(".") { TargetNullValue = new ObservableCollection<ColorPalette>() });
 
         Content = palettes;
     }
