@@ -75,7 +75,8 @@ namespace SelvoLio.Views.Kiosk.Admin.Config
                 FontSize = 10,
                 TextColor = colorConverter.ConvertFrom(currentColorPalette.HeaderTextColor, white)
             });
-            // With no row or column set, this panel sits in row 0, column 0.
+            // With no row or column set, this panel starts in row 0, column 0 and spans all three columns.
+            Grid.SetColumnSpan(headerStack, 3);
             rootGrid.Add(headerStack);
 
             var summaryStack = new VerticalStackLayout() {BackgroundColor = colorConverter.ConvertFrom(currentColorPalette.SummaryBackgroundColor, gray) , Padding = new Thickness(10,5,10,5) };
