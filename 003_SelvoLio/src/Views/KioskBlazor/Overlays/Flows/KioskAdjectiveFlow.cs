@@ -256,11 +256,11 @@ public sealed class KioskAdjectiveFlow : KioskStepFlowBase<AddSalesOrderDetailIn
             return;
         }
 
-        // Step order maps to the three adjective fields, so steps beyond the third are not
-        // written.
+        // Step order maps to the three adjective fields; steps beyond the third are written to the
+        // third field, one name per line.
         if (Steps.Count > 0) _AddInfo.Adjective1 = Steps[0].Selected!.Adjective.Name;
         if (Steps.Count > 1) _AddInfo.Adjective2 = Steps[1].Selected!.Adjective.Name;
-        if (Steps.Count > 2) _AddInfo.Adjective3 = Steps[2].Selected!.Adjective.Name;
+        if (Steps.Count > 2) _AddInfo.Adjective3 = string.Join('\n', Steps.Skip(2).Select(step => step.Selected!.Adjective.Name));
 
         Complete(_AddInfo);
     }
