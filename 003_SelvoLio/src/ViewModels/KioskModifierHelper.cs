@@ -51,13 +51,15 @@ namespace SelvoLio.ViewModels
                     newAddInfo.LevelInSet = modifierModel.Index;
                     newAddInfo.ParentSalesOrderDetailId = model.SalesOrderDetailId;
                     newAddInfo.DetailType = 12288;
-                    // IsFree, Adjective1 and SendStatus are carried over only when the choice was
+                    // IsFree, the adjectives and SendStatus are carried over only when the choice was
                     // loaded from an earlier detail. Choices built from defaults keep the fields'
                     // defaults.
                     if (kmsodm.AddInfo != null)
                     {
                         newAddInfo.IsFree = kmsodm.AddInfo.IsFree;
                         newAddInfo.Adjective1 = kmsodm.AddInfo.Adjective1;
+                        newAddInfo.Adjective2 = kmsodm.AddInfo.Adjective2;
+                        newAddInfo.Adjective3 = kmsodm.AddInfo.Adjective3;
                         newAddInfo.SendStatus = kmsodm.AddInfo.SendStatus;
                     }
                     addInfo.Details.Add(newAddInfo);

@@ -391,9 +391,8 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
             return;
 
         item.AddInfo = edited;
-        // Adjectives re-display the item even if its quantity was at 0.
-        item.Qty = 1;
-        AfterQuantityChanged();
+        // Adjectives select the item under the same step rules as «+».
+        PlusQty(item);
     }
 
     public void PlusQty(KioskModifierItem item)
@@ -601,6 +600,8 @@ public sealed class KioskModifierFlow : KioskStepFlowBase<AddSalesOrderDetailInf
                 DetailType = 12288,
                 IsFree = item.AddInfo?.IsFree,
                 Adjective1 = item.AddInfo?.Adjective1,
+                Adjective2 = item.AddInfo?.Adjective2,
+                Adjective3 = item.AddInfo?.Adjective3,
                 SendStatus = item.AddInfo?.SendStatus
             });
         return _AddInfo;
