@@ -280,7 +280,13 @@ public partial class KioskSalesOrderDetailSetOverlayViewModel : StepFlowOverlayB
             // SelectedStep is checked again before auto-advancing.
             ShowProductModifier(item, finalAddInfo =>
             {
-                if (finalAddInfo == null) return;
+                // A cancel still refreshes the step and total, as a full radio step was cleared above.
+                if (finalAddInfo == null)
+                {
+                    CheckCurrentStepCompleted();
+                    RefreshTotalPrice();
+                    return;
+                }
                 // Only one configured detail is kept per item, so reopening the modifiers replaces
                 // the earlier configuration.
                 item.ConfiguredDetails.Clear();
@@ -309,7 +315,12 @@ public partial class KioskSalesOrderDetailSetOverlayViewModel : StepFlowOverlayB
         {
             ShowProductAdjective(item, finalAddInfo =>
             {
-                if (finalAddInfo == null) return;
+                if (finalAddInfo == null)
+                {
+                    CheckCurrentStepCompleted();
+                    RefreshTotalPrice();
+                    return;
+                }
                 item.Adjective1 = finalAddInfo.Adjective1;
                 item.Adjective2 = finalAddInfo.Adjective2;
                 item.Adjective3 = finalAddInfo.Adjective3;

@@ -349,6 +349,7 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
             // A cancelled modifier or adjective flow leaves the item unselected.
             if (modifierResult is null)
             {
+                AfterSelectionChanged();
                 return;
             }
             item.ConfiguredDetails = new List<AddSalesOrderDetailInfo>(1) { modifierResult };
@@ -358,6 +359,7 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
             var adjectiveResult = await Session.RunAdjectiveFlowAsync(new AddSalesOrderDetailInfo { ProductId = item.Product.ProductId, Qty = 1, UnitPrice = item.UnitPrice, ForceNewSalesOrderDetail = true }, item.Product);
             if (adjectiveResult is null)
             {
+                AfterSelectionChanged();
                 return;
             }
             item.Adjective1 = adjectiveResult.Adjective1;
