@@ -258,7 +258,8 @@ public partial class KioskCreditCartTransactionFormDialog : ContentPage
                                     .Width(10)
                                     .Height(10)
                                     .Bind(BoxView.IsVisibleProperty, nameof(CreditCartTransactionFormDialogModel.OptionsVisible))
-                                    .Bind(BoxView.BackgroundColorProperty, nameof(CreditCartTransactionFormDialogModel.TransactionMessageVisible)),
+                                    .Bind(BoxView.BackgroundColorProperty, nameof(CreditCartTransactionFormDialogModel.TransactionMessageVisible),
+                                        convert: (bool isRunning) => isRunning ? Colors.Green : Colors.LightGray),
 
                                 // 🔸 option top
                                 new ImageButton
