@@ -15,6 +15,9 @@ public partial class MenuScanDialog : ContentPage
     // Bytes de la photo en cours de relecture, envoyés si l'utilisateur valide.
     private byte[]? _CapturedBytes;
 
+    // Set when the page stops the camera on disappearing, so it restarts when the page reappears.
+    private bool _CameraStoppedOnDisappearing;
+
     public MenuScanDialog(MenuScanDialogModel viewModel, Action<bool, byte[]?> callback)
     {
         // The callback is set before Loaded, so anything Loaded triggers can already use it.
@@ -33,11 +36,37 @@ public partial class MenuScanDialog : ContentPage
         }
     }
 
+    protected override async void OnAppearing()
+    {
+        base.OnAppearing();
+
+        if (!_CameraStoppedOnDisappearing)
+        {
+            return;
+        }
+
+        _CameraStoppedOnDisappearing = false;
+        cameraView.IsVisible = true;
+        if (ViewModel.IsFraming)
+        {
+            try
+            {
+                await StartCameraAtMaxResolutionAsync();
+                StartLiveAnalysis();
+            }
+            catch
+            {
+            }
+        }
+    }
+
     protected override void OnDisappearing()
     {
         // Stop the ticks first, so none grabs a snapshot from a camera that is going away.
         StopLiveAnalysis();
         cameraView.IsVisible = false;
+        _CameraStoppedOnDisappearing = true;
+        _ = cameraView.StopCameraAsync();
 
         base.OnDisappearing();
     }
