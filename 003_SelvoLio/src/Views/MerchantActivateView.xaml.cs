@@ -48,7 +48,7 @@ namespace SelvoLio.Views
         }
         private void CheckboxMode_StateChanged(object sender, AppCheckbox.AppCheckbox.StateChangedEventArgs e)
         {
-            SettingsProvider.Instance.Settings.PrepaymentInactive = IsChargementEnabled.Switch.IsToggled;
+            SettingsProvider.Instance.Settings.PrepaymentInactive = !IsChargementEnabled.Switch.IsToggled;
             SettingsProvider.SetUntrackedSettings(SettingsProvider.Instance.Settings);
         }
 
