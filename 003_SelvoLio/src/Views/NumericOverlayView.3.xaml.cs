@@ -181,8 +181,8 @@ public partial class NumericOverlayView : IAsyncDisposable
 		// characters of details, so a change in any of them triggers a fresh download; an
 		// identical poll result leaves the playing video untouched.
 		var cacheKey = $"{videoEvent?.EventVersion}:{videoEvent?.Status}:{video.ProductID}:{video.Details.Length}:{SafePreview(video.Details, 512)}";
-		// An empty product id hides the player but keeps the cache key and file name, unlike a
-		// full reset.
+		// An empty product id hides the player and clears the cache key but keeps the file name,
+		// unlike a full reset.
 		if (video.ProductID == Guid.Empty)
 		{
 			if (FlightLockerVideoView.IsVisible)
@@ -190,6 +190,7 @@ public partial class NumericOverlayView : IAsyncDisposable
 				await FlightLockerVideoView.ReleaseAsync();
 				FlightLockerVideoView.IsVisible = false;
 			}
+			_flightLockerVideoCacheKey = null;
 			return;
 		}
 
