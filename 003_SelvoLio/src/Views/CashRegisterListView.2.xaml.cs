@@ -208,7 +208,7 @@ public partial class CashRegisterListView : ContentPage
         // Busy indicator
         var busyGrid = new Grid { BackgroundColor = Colors.Transparent };
         Grid.SetRow(busyGrid, 1);
-        Grid.SetRowSpan(busyGrid, 1);
+        Grid.SetRowSpan(busyGrid, 4);
         busyGrid.SetBinding(VisualElement.IsVisibleProperty, "IsBusy");
 
         var busyStack = new StackLayout { VerticalOptions = LayoutOptions.Center };

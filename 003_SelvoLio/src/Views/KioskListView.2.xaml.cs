@@ -193,7 +193,7 @@ namespace SelvoLio.Views
             // Busy indicator
             var busyGrid = new Grid();
             Grid.SetRow(busyGrid, 1);
-            Grid.SetRowSpan(busyGrid, 1);
+            Grid.SetRowSpan(busyGrid, 4);
             busyGrid.BackgroundColor = Colors.Transparent;
             busyGrid.SetBinding(VisualElement.IsVisibleProperty, "IsBusy");
 

@@ -204,7 +204,7 @@ public partial class PadListView : ContentPage
         // Busy overlay
         var busyGrid = new Grid { BackgroundColor = Colors.Transparent };
         Grid.SetRow(busyGrid, 1);
-        Grid.SetRowSpan(busyGrid, 1);
+        Grid.SetRowSpan(busyGrid, 4);
         busyGrid.SetBinding(VisualElement.IsVisibleProperty, nameof(PadListViewModel.IsBusy));
 
         var busyStack = new StackLayout { VerticalOptions = LayoutOptions.Center };
