@@ -519,7 +519,10 @@ public partial class CarreTabLayout : ComponentBase
         // The new style is applied to the session only after it has been stored, so screen and
         // setting stay the same.
         if (saved.IsSuccess)
-            Vm.PosAppearanceConfig.Order.ProductKeyboardStyle = style;
+        {
+            if (Vm.PosAppearanceConfig?.Order is { } order)
+                order.ProductKeyboardStyle = style;
+        }
         else
             await Vm.ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, AppRes.ProductGridTitle.ToUpperInvariant(), AppRes.ProductGridSaveFailed, saved.ErrorMessage);
     }
