@@ -89,9 +89,15 @@ namespace SelvoLio.Views.PosHost.Components.Closed
         {
             get
             {
-                // An active search shows its results as they are: the "This terminal" and "My
-                // sales" toggles do not narrow them. Only the month list is filtered.
-                if (_SearchTerm != null) return _Results;
+                // An active search shows its results without the "This terminal" and "My sales"
+                // toggles; a user who cannot see all sales still sees only their own tickets.
+                if (_SearchTerm != null)
+                {
+                    return _CanSeeAllSales
+                        ? _Results
+                        : _Results.Where(order =>
+                            string.Equals(order.CreateUserLogin, UserLogin, StringComparison.OrdinalIgnoreCase)).ToList();
+                }
                 var orders = (IEnumerable<SalesOrder>)_Orders;
                 if (_ThisMachine)
                 {
