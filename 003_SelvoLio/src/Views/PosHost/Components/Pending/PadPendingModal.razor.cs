@@ -325,7 +325,7 @@ public class PadPendingModal : ComponentBase, IDisposable
         // With a name, the exact matches are used. Without one, at most two displayed orders are
         // taken: two is enough to tell "exactly one" from "several".
         List<SalesOrder> exact = !string.IsNullOrEmpty(name)
-            ? Vm.Items?.Where(order => order.Name == name).ToList() ?? new List<SalesOrder>()
+            ? Vm.FilteredItems.Select(item => item.SalesOrder).Where(order => order.Name == name).ToList()
             : Vm.FilteredItems.Take(2).Select(item => item.SalesOrder).ToList();
 
         if (exact.Count == 1)
@@ -343,8 +343,8 @@ public class PadPendingModal : ComponentBase, IDisposable
         }
         if (exact.Count == 0 && !string.IsNullOrEmpty(name))
         {
-            // Reached only when exact is empty. known then reads the same list with the same test,
-            // so the message it chooses depends only on Items.
+            // Reached only when no displayed order has this name. known then reads all orders, so a
+            // name hidden by the filter is told apart from a name with no order at all.
             var known = Vm.Items?.Any(order => order.Name == name) == true;
             var message = known ? "La commande " + name + " ne peut pas être choisie ici."
                                 : "Aucune commande ouverte sur " + name + ".";
