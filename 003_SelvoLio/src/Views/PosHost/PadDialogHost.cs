@@ -436,6 +436,11 @@ public sealed class PadDialogHost
                 connection.ToggleManualConnectionCommand.Execute(null);
             }
         }
+        else if (Hosted is not null && Comment is { } topComment)
+        {
+            // Le commentaire posé par-dessus la modale hébergée se ferme en premier.
+            topComment.CloseCommand.Execute(null);
+        }
         else if (Hosted is { } hosted)
         {
             hosted.Back();
