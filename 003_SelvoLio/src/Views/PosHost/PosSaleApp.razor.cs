@@ -138,7 +138,7 @@ public class PosSaleApp : ComponentBase, IDisposable
     /// </summary>
     private bool IsSaleReadyForReader =>
         Session.IsSaleShown
-        && _CarreTab is { IsFree: true }
+        && (PadLayout.UsesPadEntry || _CarreTab is { IsFree: true })
         && Vm.PosContext?.OpSalesOrder is not null
         && !Vm.IsBusy
         && _MenuItem is null
