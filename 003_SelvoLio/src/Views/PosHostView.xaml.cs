@@ -156,6 +156,9 @@ public partial class PosHostView
         {
             _ViewModel?.OnDisappearing();
             HomeAppearing();
+            if (!_MainViewModel.IsLoaded)
+                _MainViewModel.Loaded();
+            _MainViewModel.OnNavigateTo();
         }
     }
     private void HomeAppearing()
