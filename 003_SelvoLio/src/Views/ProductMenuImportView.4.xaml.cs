@@ -35,11 +35,14 @@ namespace SelvoLio.Views
             // and dark backgrounds.
             headerIcon.SetBinding(FontImageSource.ColorProperty, AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension { Light = Colors.Black, Dark = Colors.White }));
 
-            // This is added under the same key as its BaseResourceKey. Header buttons on this page
+            // This is based on the style already found under the same key. Header buttons on this page
             // keep the inherited style's settings and also get the icon.
+            object baseHeaderStyle = null;
+            if (!Resources.TryGetValue("HeaderButtonStyle", out baseHeaderStyle))
+                Application.Current?.Resources.TryGetValue("HeaderButtonStyle", out baseHeaderStyle);
             Resources.Add("HeaderButtonStyle", new Style(typeof(Button))
             {
-                BaseResourceKey = "HeaderButtonStyle",
+                BasedOn = baseHeaderStyle as Style,
                 Setters =
                 {
                     new Setter
