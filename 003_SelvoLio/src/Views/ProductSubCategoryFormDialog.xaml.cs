@@ -189,6 +189,7 @@ public partial class ProductSubCategoryFormDialog : ContentPage
 			Style = FindResource<Style>("ValidButtonStyle"),
 			Text = AppRes.Valid,
 		};
+		validButton.SetBinding(Button.CommandProperty, new Binding("ValidCommand"));
 		validButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsEditionMode", converter: FindResource<IValueConverter>("InverseBoolConverter")));
 		layout.Add(validButton, 0, 3);
 
