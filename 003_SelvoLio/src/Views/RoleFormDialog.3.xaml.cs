@@ -31,8 +31,8 @@ public partial class RoleFormDialog : ContentPage
         chkCanOverridePrice_Sales.SetBinding(CheckBox.IsCheckedProperty, "Role.SP_Role.CanSetNegativePrice", BindingMode.TwoWay);
         chkCanOverridePrice.SetBinding(CheckBox.IsCheckedProperty, "Role.Other_Role.CanSetNegativePrice", BindingMode.TwoWay);
 
-        chkCanHangSales.SetBinding(CheckBox.IsCheckedProperty, "Role.SP_Role.CanFixPayment", BindingMode.TwoWay);
-        chkCanHangSales_Sales.SetBinding(CheckBox.IsCheckedProperty, "Role.Other_Role.CanFixPayment", BindingMode.TwoWay);
+        chkCanHangSales.SetBinding(CheckBox.IsCheckedProperty, "Role.Other_Role.CanFixPayment", BindingMode.TwoWay);
+        chkCanHangSales_Sales.SetBinding(CheckBox.IsCheckedProperty, "Role.SP_Role.CanFixPayment", BindingMode.TwoWay);
 
         chkCanCancelSalesOrder_Sales.SetBinding(CheckBox.IsCheckedProperty, "Role.SP_Role.CanCancelSalesOrder", BindingMode.TwoWay);
         chkCanCancelSalesOrder.SetBinding(CheckBox.IsCheckedProperty, "Role.Other_Role.CanCancelSalesOrder", BindingMode.TwoWay);
