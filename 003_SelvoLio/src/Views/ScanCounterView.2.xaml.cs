@@ -35,11 +35,20 @@ public partial class ScanCounterView : ContentPage
     private void ScanCounterView_Appearing(object sender, EventArgs e)
     {
         // The scanner is enabled each time the page appears, not only once at construction.
+        if (_rfidService != null)
+        {
+            _rfidService.BarcodeScanned -= OnRfidBarcodeScanned;
+            _rfidService.BarcodeScanned += OnRfidBarcodeScanned;
+        }
         _rfidService?.Enable();
     }
 
     private void ScanCounterView_Disappearing(object sender, EventArgs e)
     {
+        if (_rfidService != null)
+        {
+            _rfidService.BarcodeScanned -= OnRfidBarcodeScanned;
+        }
     }
 
     // C'est cette méthode qui sera appelée par le service RFID.
