@@ -18,7 +18,8 @@ public partial class SelectProductDialog : ContentPage
 
     public static void CreateSelectSideDialog(SelectSideDishes adjectifWin, ICommand command, ProductModel product)
     {
-        new SelectProductDialog(adjectifWin.Products, adjectifWin.Title, adjectifWin.Subtitle, command, product);
+        _instance = new SelectProductDialog(adjectifWin.Products, adjectifWin.Title, adjectifWin.Subtitle, command, product);
+        _ = Microsoft.Maui.Controls.Application.Current?.MainPage?.Navigation.PushModalAsync(_instance);
     }
     public ProductModel? DefaultSelected => (ProductModel)GetValue(DefaultElementProperty);
     public ICommand SelectCommand => (ICommand)GetValue(SelectCommandProperty);
