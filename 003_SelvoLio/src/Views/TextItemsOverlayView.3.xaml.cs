@@ -35,8 +35,8 @@ namespace SelvoLio.Views
             // Create native blocker
             var blocker = new Microsoft.UI.Xaml.Controls.Canvas
             {
-                Width = 100,
-                Height = 100,
+                Width = platformView.ActualSize.X,
+                Height = platformView.ActualSize.Y,
                 Background = new Microsoft.UI.Xaml.Media.SolidColorBrush(Microsoft.UI.Colors.Transparent)
             };
             blocker.IsHitTestVisible = true;
@@ -58,12 +58,11 @@ namespace SelvoLio.Views
             blocker.RightTapped += (s, e) => e.Handled = true;
 
             // Add blocker as child of ContentView
-            if (contentView is Microsoft.Maui.Controls.Layout stack)
+            if (platformView is Microsoft.UI.Xaml.Controls.Panel stack)
             {
-                var nativeBlocker = blocker.ToPlatform(MauiContext);
-                nativeBlocker.Opacity = 0.3; // make it visible for testing
-                stack.Add(nativeBlocker);
-                _nativeBlocker = nativeBlocker;
+                blocker.Opacity = 0.3; // make it visible for testing
+                stack.Children.Add(blocker);
+                _nativeBlocker = blocker;
             }
 
             // Bring native blocker to front
@@ -105,7 +104,7 @@ namespace SelvoLio.Views
                 // Ensure the views are loaded
                 systemUIelement.Loaded += (s, e) =>
                 {
-                    systemUIelement.MainWindow.Content.PointerReleased += (a, b) =>
+                    systemUIelement.XamlRoot.Content.PointerReleased += (a, b) =>
                     {
                         args.OriginalArgs = b;
                     };
@@ -121,7 +120,7 @@ namespace SelvoLio.Views
                 // Ensure the views are loaded
                 systemUIelement.Loaded += (s, e) =>
                 {
-                    systemUIelement.MainWindow.Content.PointerPressed += (a, b) =>
+                    systemUIelement.XamlRoot.Content.PointerPressed += (a, b) =>
                     {
                         args.OriginalArgs = b;
                     };
