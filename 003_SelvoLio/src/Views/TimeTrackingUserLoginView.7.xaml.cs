@@ -18,7 +18,7 @@ public partial class TimeTrackingUserLoginView : ContentPage
             new Setter { Property = Button.FontSizeProperty, Value = (double)Resources["FontSizeNormal"] },
             new Setter { Property = Button.CornerRadiusProperty, Value = 8 },
             new Setter { Property = Button.PaddingProperty, Value = new Thickness(10) },
-            new Setter { Property = View.MarginProperty, Value = new Thickness(0) },
+            new Setter { Property = global::Microsoft.Maui.Controls.View.MarginProperty, Value = new Thickness(0) },
             new Setter
             {
                 Property = VisualStateManager.VisualStateGroupsProperty,
