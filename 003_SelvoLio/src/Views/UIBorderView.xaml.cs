@@ -69,6 +69,12 @@ public partial class UIBorderView : ContentView
         {
             UnsubscribeFromConfig(BorderConfig);
         }
+        else if (BorderConfig != null && IsSet(BorderConfigProperty))
+        {
+            // Restore subscription when view is attached again; remove first so it is never doubled
+            UnsubscribeFromConfig(BorderConfig);
+            BorderConfig.PropertyChanged += OnBorderConfigPropertyChanged;
+        }
     }
 
     public UIBorderConfig BorderConfig

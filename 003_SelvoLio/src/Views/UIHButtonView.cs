@@ -198,5 +198,10 @@ public partial class UIHButtonView : ContentView
         {
             UnsubscribeFromConfig(ButtonConfig);
         }
+        else if (IsSet(ButtonConfigProperty))
+        {
+            // Attached again: the config's handlers are put back, removed first so never doubled.
+            OnButtonConfigChanged(this, ButtonConfig, ButtonConfig);
+        }
     }
 }
