@@ -299,8 +299,9 @@ public partial class UITextEntryView : ContentView
         if (bindable is UITextEntryView uiTextEntryView)
         {
             // Three properties share this handler: the keyboard command, its parameter and the
-            // visibility flag. Whichever one changed, its value is parsed as a bool here.
-            uiTextEntryView.ShouldShowKeyboardButton = bool.TryParse(newValue.ToString(), out var isKeyboardButtonVisible) && isKeyboardButtonVisible;
+            // visibility flag. The flag's value is applied as it is; a change of the command or its
+            // parameter shows the button when there is a command.
+            uiTextEntryView.ShouldShowKeyboardButton = newValue is bool isKeyboardButtonVisible ? isKeyboardButtonVisible : uiTextEntryView.KeyboardCommand != null;
         }
     }
 
@@ -325,7 +326,11 @@ public partial class UITextEntryView : ContentView
         get => (object)GetValue(ResetCommandParameterProperty);
         set => SetValue(ResetCommandParameterProperty, value);
     }
-    public bool ShouldShowResetButton { get; set; }
+    public bool ShouldShowResetButton
+    {
+        get => (bool)GetValue(ShouldShowResetButtonProperty);
+        set => SetValue(ShouldShowResetButtonProperty, value);
+    }
 
     public ICommand KeyboardCommand
     {
@@ -339,7 +344,11 @@ public partial class UITextEntryView : ContentView
         set => SetValue(KeyboardCommandParameterProperty, value);
     }
 
-    public bool ShouldShowKeyboardButton { get; set; }
+    public bool ShouldShowKeyboardButton
+    {
+        get => (bool)GetValue(ShouldShowKeyboardButtonProperty);
+        set => SetValue(ShouldShowKeyboardButtonProperty, value);
+    }
     #endregion
 
 }
