@@ -25,8 +25,8 @@ public partial class UIVButtonView : ContentView
         configImage.SetBinding(WidthRequestProperty, static (UIVButtonView view) => view.ButtonConfig?.Image?.WidthOrDefault, source: this);
 
         // Both images share the grid's single cell, so they overlap rather than stack, and
-        // configImage, added later, is drawn above forcedImage.
-        var imageGrid = new Grid { Children = { forcedImage, configImage } };
+        // forcedImage, added later, is drawn above configImage.
+        var imageGrid = new Grid { Children = { configImage, forcedImage } };
         imageGrid.SetBinding(IsVisibleProperty, static (UIVButtonView view) => view.IsButtonImageVisible, source: this);
 
         var glyphSource = new FontImageSource();
