@@ -121,8 +121,8 @@ namespace SelvoLio.Views
             // Determine content dimensions based on landscape or portrait orientation.
             // In landscape, content is wider than it is tall; in portrait, taller than wide.
             double contentWidth, contentHeight;
-            // The longer measured side always becomes contentWidth, so a portrait screen is laid
-            // out as if rotated: its measured height is used as the width.
+            // The measured width always becomes contentWidth, so a portrait screen keeps its
+            // measured width as the width.
             if (measuredWidth > measuredHeight)
             {
                 contentWidth = measuredWidth;
@@ -130,8 +130,8 @@ namespace SelvoLio.Views
             }
             else
             {
-                contentWidth = measuredHeight;
-                contentHeight = measuredWidth;
+                contentWidth = measuredWidth;
+                contentHeight = measuredHeight;
             }
 
             //Position tiles to fill the top 70% of available vertical space, with horizontal wrapping as needed.
@@ -192,9 +192,9 @@ namespace SelvoLio.Views
             int minColumns = Math.Max(1, (int)Math.Ceiling(availableWidth / maxTileWidth));
 
             // Restrict algorithm computing to essentially 1x1 up to 8x8 maximum bounds.
-            int actualMaxColumns = Math.Min(Math.Max(8, maxColumns), 8);
-            // actualMaxColumns is always 8 whatever maxColumns is, so the loop runs from
-            // minColumns (capped at 8) up to 8 columns.
+            int actualMaxColumns = Math.Min(maxColumns, 8);
+            // actualMaxColumns is maxColumns capped at 8, so the loop runs from minColumns
+            // (capped at actualMaxColumns) up to actualMaxColumns columns.
             int actualMinColumns = Math.Min(minColumns, actualMaxColumns);
 
             List<SeatLayout> candidates = new();
