@@ -13,7 +13,7 @@ namespace SelvoLio.Converters
       // user theme falls back to the theme requested by the system.
       AppTheme appTheme = AppTheme.Light;
       if (Application.Current != null)
-        appTheme = Application.Current.UserAppTheme != AppTheme.Unspecified ? Application.Current.UserAppTheme : Application.Current.RequestedTheme;
+        appTheme = Application.Current.RequestedTheme;
       // Casts directly, so a non-null value that is not a bool throws InvalidCastException.
       if (value != null && (bool)value)
         try

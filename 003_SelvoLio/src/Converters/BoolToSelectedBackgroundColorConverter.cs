@@ -13,9 +13,7 @@ public class BoolToSelectedBackgroundColorConverter : IValueConverter
     // Defaults to Light when no application exists yet. Otherwise the user-chosen theme is used, or the system theme when none is chosen.
     AppTheme appTheme = AppTheme.Light;
     if (Microsoft.Maui.Controls.Application.Current != null)
-      appTheme = Microsoft.Maui.Controls.Application.Current.UserAppTheme == AppTheme.Unspecified
-        ? Microsoft.Maui.Controls.Application.Current.RequestedTheme
-        : Microsoft.Maui.Controls.Application.Current.UserAppTheme;
+      appTheme = Microsoft.Maui.Controls.Application.Current.RequestedTheme;
 
     // A non-bool, non-null value throws on this cast.
     if (value != null && (bool)value)

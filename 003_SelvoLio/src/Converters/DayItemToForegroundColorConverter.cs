@@ -14,7 +14,7 @@ public class DayItemToForegroundColorConverter : IValueConverter
         var theme = AppTheme.Light;
         // Without a running application the light-theme colours are used.
         if (Application.Current != null)
-            theme = Application.Current.UserAppTheme != AppTheme.Unspecified ? Application.Current.UserAppTheme : Application.Current.RequestedTheme;
+            theme = Application.Current.RequestedTheme;
         
         if (value != null)
         {

@@ -10,7 +10,7 @@ public class InverseBoolToSelectedBackgroundButtonColorConverter : IValueConvert
     {
         var theme = AppTheme.Light;
         if (Application.Current != null)
-            theme = Application.Current.UserAppTheme != AppTheme.Unspecified ? Application.Current.UserAppTheme : Application.Current.RequestedTheme;
+            theme = Application.Current.RequestedTheme;
         
         // A non-null value that is not a bool throws here rather than falling through.
         if (value != null && (bool)value)

@@ -190,7 +190,7 @@ public partial class BOMyBusinessEntitiesViewModel : BaseBusinessPageViewModel
             }
         }
 
-        await RefreshTotals();
+        RefreshTotals();
 
     }
 
@@ -370,19 +370,17 @@ public partial class BOMyBusinessEntitiesViewModel : BaseBusinessPageViewModel
             FilteredItems.Add(item);
         }
 
-        // Not awaited: totals are computed from the filtered list after it has already been
-        // rebuilt.
+        // Totals are computed from the filtered list after it has been rebuilt.
         RefreshTotals();
     }
 
-    private Task RefreshTotals()
+    private void RefreshTotals()
     {
         var items = FilteredItems.ToList();
         TotalCount = items.Count;
         // Stores with no real-time data yet count as zero sales and zero operations.
         TotalSales = items.Sum(it => it.RealTimeData?.SessionSalesOrdersTotalDue ?? decimal.Zero);
         TotalOperations = items.Sum(it => it.RealTimeData?.SessionSalesOrderCount ?? 0);
-        return Task.CompletedTask;
     }
 
     public override void OnAppearing()

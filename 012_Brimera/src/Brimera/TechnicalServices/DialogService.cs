@@ -388,7 +388,7 @@ namespace Brimera.TechnicalServices
             HorizontalOptions = LayoutOptions.Center;
 
             // An unset UserAppTheme falls back to the theme requested by the system.
-            var theme = Application.Current?.UserAppTheme != AppTheme.Unspecified ? Application.Current?.UserAppTheme : Application.Current?.RequestedTheme;
+            var theme = Application.Current?.RequestedTheme;
             BackgroundColor = (theme == AppTheme.Light) ? Colors.White : Colors.Black;
 
             var label = new Label
