@@ -146,6 +146,7 @@ public partial class UserTaskDailyBoardView : ContentPage
         }
         catch (Exception ex)
         {
+            await DisplayAlert("Error", ex.Message, "OK");
         }
     }
 
@@ -165,6 +166,7 @@ public partial class UserTaskDailyBoardView : ContentPage
         }
         catch (Exception ex)
         {
+            await DisplayAlert("Error", ex.Message, "OK");
         }
     }
 
