@@ -23,11 +23,13 @@ public partial class UserTaskListDialog
             editTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, static (UserTask t) => t);
 
             var beginDate = new DatePicker();
-            // TwoWay writes picker changes straight back into the task.
-            beginDate.SetBinding(DatePicker.DateProperty, static (UserTask t) => t.BeginDate, BindingMode.TwoWay);
+            // Picker changes are written back into the task's date while keeping its time of day.
+            beginDate.SetBinding(DatePicker.DateProperty, static (UserTask t) => t.BeginDate, BindingMode.OneWay);
+            beginDate.DateSelected += (s, e) => { if (beginDate.BindingContext is UserTask t && e.NewDate is { } d) t.BeginDate = d.Date + t.BeginDate.TimeOfDay; };
 
             var endDate = new DatePicker();
-            endDate.SetBinding(DatePicker.DateProperty, static (UserTask t) => t.EndDate, BindingMode.TwoWay);
+            endDate.SetBinding(DatePicker.DateProperty, static (UserTask t) => t.EndDate, BindingMode.OneWay);
+            endDate.DateSelected += (s, e) => { if (endDate.BindingContext is UserTask t) t.EndDate = e.NewDate?.Date + (t.EndDate?.TimeOfDay ?? TimeSpan.Zero); };
 
             var duration = new Label();
             duration.SetBinding(Label.TextProperty, static (UserTask t) => t.DurationString);
