@@ -14,10 +14,15 @@ public class WrapPanel : VerticalStackLayout
 				propertyChanged: (bindable, oldValue, newValue) =>
 				{
 					var hsw = (WrapPanel)bindable;
-					// The default Size(0, 0) never reaches this line, so children have no
-					// WrapLayout until Spacing is set.
+					// The default Size(0, 0) never reaches this line; the constructor installs
+					// the initial WrapLayout.
 					hsw.Layout = new WrapLayout((Size)newValue);
 				});
+
+	public WrapPanel()
+	{
+		Layout = new WrapLayout(Spacing);
+	}
 
 	public Size Spacing
 	{
