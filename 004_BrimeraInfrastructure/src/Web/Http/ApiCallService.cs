@@ -91,11 +91,11 @@ public class ApiCallService
                     return null;
                 }
             }
-            catch (OperationCanceledException)
+            catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested)
             {
                 _Logger.LogDebug("Appel API annulé");
-                // TaskCanceledException derives from OperationCanceledException, so it is also
-                // rethrown here, with no retry and no Error state.
+                // Only cancellation requested by the caller is rethrown here, with no retry and no
+                // Error state; other cancellations such as timeouts are handled below.
                 throw;
             }
             catch (Exception ex)
