@@ -18,7 +18,8 @@ public static class EReportingSubmissionTracking
     public static bool IsPeriodTransmitted(
         IEnumerable<EReportingSubmissionDto> submissions, DateTime start, DateTime end, string machineName) =>
         submissions
-            .Where(s => s.ReportingPeriodStart.Date == start.Date && s.ReportingPeriodEnd.Date == end.Date)
+            .Where(s => s.ReportingPeriodStart.Date == start.Date && s.ReportingPeriodEnd.Date == end.Date
+                && MatchesTerminal(s, machineName))
             .OrderByDescending(s => s.CreatedAt)
             .ThenByDescending(s => s.AttemptNumber)
             .FirstOrDefault() is { Status: "Submitted" or "Accepted" } latest
