@@ -24,8 +24,13 @@ public sealed record FiscalSignatureReport(
     /// <summary>Le motif du verdict d'intégrité.</summary>
     public string ArchiveIntegrityReason =>
         ArchiveIntegrity == FiscalArchiveIntegrity.NotVerifiable
-            ? NotVerifiableReason!
+            && Archive.Status == FiscalSignatureStatus.Valid
+            ? LegacyFormatReason
             : Archive.Reason;
+
+    private const string LegacyFormatReason =
+        "Format antérieur : l'empreinte du contenu n'a pas été recalculée, le fichier a pu " +
+        "être modifié sans que la signature le révèle.";
 
     /// <summary>
     /// Les chaînes signées qui portent quelque chose à vérifier, c'est-à-dire hors sections vides.
@@ -73,12 +78,11 @@ public sealed record FiscalSignatureReport(
     {
         // Relies on Verdict, never the reverse, so there is no cycle. When the archive chain is
         // valid but its content hash was not recomputed, the fixed legacy-format text is given;
-        // otherwise the verifier's own reason is passed on. ArchiveIntegrityReason dereferences
-        // this and depends on it being non-null whenever integrity is not verifiable.
+        // otherwise the verifier's own reason is passed on. ArchiveIntegrityReason gives the same
+        // legacy-format text without depending on the verdict.
         get => Verdict == FiscalVerdict.NotVerifiable
             ? Archive.Status == FiscalSignatureStatus.Valid
-                ? "Format antérieur : l'empreinte du contenu n'a pas été recalculée, le fichier a pu " +
-                  "être modifié sans que la signature le révèle."
+                ? LegacyFormatReason
                 : Archive.Reason
             : null;
     }
