@@ -14,5 +14,5 @@ public sealed record UpdateGeneralEReportingSettingsRequest(
     int SendDaysBeforeDeadline = 2,
     [property: StringLength(254)]
     string? AlertEmail = null,
-    [property: Range(1, 4, ErrorMessage = "Select a valid email alert level.")]
+    [property: Range(0, 2, ErrorMessage = "Select a valid email alert level.")]
     int EmailLevel = 1);
