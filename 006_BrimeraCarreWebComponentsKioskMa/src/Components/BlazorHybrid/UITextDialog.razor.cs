@@ -746,7 +746,7 @@ public class UITextDialog : ComponentBase
                     body.AddAttribute(184, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ViewModel.OpenFontFamilyPicker));
                     body.OpenElement(185, "div");
                     body.AddAttribute(186, "class", "fp-pick-preview");
-                    body.AddAttribute(187, "style", "font-family: '" + (ViewModel.TextConfig.FontFamily ?? "inherit") + "'");
+                    body.AddAttribute(187, "style", "font-family: " + (ViewModel.TextConfig.FontFamily == null ? "inherit" : "'" + ViewModel.TextConfig.FontFamily + "'"));
                     body.AddContent(188, "Aa");
                     body.CloseElement();
                     body.OpenElement(190, "div");

@@ -141,10 +141,10 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid
 
             builder.OpenElement(4, "div");
             builder.AddAttribute(5, "class", "fp-preview-stage");
-            // With no alias the stage falls back to "inherit", written as font-family: 'inherit'.
-            // A quoted keyword is read as a font name, so the browser moves on to the inherited
-            // family.
-            builder.AddAttribute(6, "style", "font-family: '" + (ViewModel.SelectedAlias ?? "inherit") + "'");
+            // With no alias the stage falls back to "inherit", written unquoted as font-family: inherit.
+            // A quoted keyword would be read as a font name, so the keyword is left bare to take the
+            // inherited family.
+            builder.AddAttribute(6, "style", "font-family: " + (ViewModel.SelectedAlias == null ? "inherit" : "'" + ViewModel.SelectedAlias + "'"));
             builder.AddMarkupContent(7, "<div class=\"fp-preview-alpha\">Aa Bb Cc Dd Ee</div>");
             builder.AddMarkupContent(8, "<div class=\"fp-preview-sentence\">Le renard brun saute par-dessus le chien paresseux.</div>");
             builder.AddMarkupContent(9, "<div class=\"fp-preview-sub\"><span class=\"fp-preview-nums\">0123456789</span>\r\n                    <span style=\"font-weight:700\">Gras</span>\r\n                    <span style=\"font-style:italic\">Italique</span></div>");
