@@ -116,7 +116,18 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskC
 
             if (EffectiveConfig?.Border == null)
             {
-                return $"background-color: {ResolveRoleBackColor(EffectiveConfig, palette)}; min-width: 100px; min-height: 40px;";
+                var baseStyle = $"background-color: {ResolveRoleBackColor(EffectiveConfig, palette)}; ";
+                baseStyle += Vertical ? "flex-direction: column; " : "flex-direction: row; ";
+                if (InDialogPreview)
+                    baseStyle += Vertical
+                        ? "width: 240px; max-width: 90vw; max-width: 100%; padding: 12px 14px; "
+                        : "width: 100%; max-width: 440px; max-width: 100%; padding: 8px 16px; ";
+                else
+                    baseStyle += "min-width: 100px; ";
+                baseStyle += "min-height: 40px;";
+                if (!HasTextCapacity)
+                    baseStyle += " padding: 0;";
+                return baseStyle;
             }
 
             var border = EffectiveConfig.Border;
