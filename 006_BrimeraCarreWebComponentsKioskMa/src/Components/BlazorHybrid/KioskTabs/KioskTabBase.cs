@@ -171,9 +171,9 @@ public abstract class KioskTabBase : ComponentBase, IDisposable
         CssThickness.ToCss(value) ?? fallback;
 
     /// <summary>
-    /// Uniform maps to "cover" here, not "contain"; null and any other value give "contain".
+    /// Center (fill by cropping) maps to "cover"; Uniform, null and any other value give "contain".
     /// </summary>
-    protected internal static string ImgFit(EStretchMode? m) => m switch { EStretchMode.Fill => "fill", EStretchMode.Uniform => "cover", _ => "contain" };
+    protected internal static string ImgFit(EStretchMode? m) => m switch { EStretchMode.Fill => "fill", EStretchMode.Center => "cover", _ => "contain" };
 
     /// <summary>
     /// Convertit un cornerRadius en pixels (écran 1080p) en cqw équivalent.
