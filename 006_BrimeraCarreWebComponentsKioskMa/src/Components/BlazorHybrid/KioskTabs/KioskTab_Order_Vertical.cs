@@ -173,13 +173,13 @@ public class KioskTab_Order_Vertical : KioskTabBase
         var ibc = effectiveInfoBtn?.Color ?? Gpal?.Palette?.OnPrimary ?? "#FFFFFF";
         // Design sizes are given in pixels for a 1080-wide screen and turned into cqw by
         // multiplying by 100/1080. For example, the default size of 80 gives 80*100/1080 = 7.4cqw.
-        var ibCss = $"{(effectiveInfoBtn?.Size ?? 80) * 100.0 / 1080:F1}cqw";
+        var ibCss = string.Format(CultureInfo.InvariantCulture, "{0:F1}cqw", (effectiveInfoBtn?.Size ?? 80) * 100.0 / 1080);
         var ibGlyph = effectiveInfoBtn?.Glyph ?? "";
         // Only the first comma-separated part of the margin is used. A null, empty or non-numeric
         // margin falls back to 4. For example, "12,0,0,0" gives 12, which becomes 12*100/1080 =
         // 1.1cqw.
         var ibMx = int.TryParse(effectiveInfoBtn?.Margin?.Split(',')[0].Trim(), out var mxP) ? mxP : 4;
-        var ibMCss = $"{ibMx * 100.0 / 1080:F1}cqw";
+        var ibMCss = string.Format(CultureInfo.InvariantCulture, "{0:F1}cqw", ibMx * 100.0 / 1080);
         // The invariant culture keeps the decimal separator a dot under a French UI culture, since
         // a comma would make the CSS value invalid. For example, the default spacing of 10 gives
         // 0.93cqw.
