@@ -1249,7 +1249,7 @@ public class KioskTab_Order_Vertical : KioskTabBase
                                         __builder2.AddMarkupContent(654, "<div><div class=\"tname\">Animation panier volant</div>\r\n                                        <div class=\"tsub\">Article qui vole vers le panier à l'ajout</div></div>\r\n                                    ");
                                         __builder2.OpenComponent<MudSwitch<bool>>(655);
                                         __builder2.AddComponentParameter(656, "Value", Order?.IsFlyingAnimationEnabled ?? false);
-                                        __builder2.AddComponentParameter(657, "ValueChanged", EventCallback.Factory.Create<bool>(this, a => { if (Order != null) Order.IsFlyingAnimationEnabled = !Order.IsFlyingAnimationEnabled; }));
+                                        __builder2.AddComponentParameter(657, "ValueChanged", EventCallback.Factory.Create<bool>(this, a => { if (Order != null) { Order.IsFlyingAnimationEnabled = a; Save(); } }));
                                         __builder2.AddComponentParameter(658, "Color", MudBlazor.Color.Primary);
                                         __builder2.AddComponentParameter(659, "Class", "ma-0");
                                         __builder2.CloseComponent();
