@@ -76,13 +76,13 @@ public class KioskTab_ProductSet : KioskTabBase
     protected void OnDelayChanged(int v) { if (PS == null) return; PS.AutoAdvanceDelayMs = v; Save(); }
 
     /// <summary>
-    /// Only changes the in-memory flag. Unlike the other handlers in this tab, it makes no Save()
-    /// call.
+    /// Sets the flag and persists it with Save(), like the other handlers in this tab.
     /// </summary>
     protected void OnAutoAdvanceModeChanged(bool value)
     {
         if (PS == null) return;
         PS.IsAutoAdvanceEnabled = value;
+        Save();
     }
     // Titre de la zone courante affiché dans l'entête du panneau
     // lors de l'édition d'une zone.
