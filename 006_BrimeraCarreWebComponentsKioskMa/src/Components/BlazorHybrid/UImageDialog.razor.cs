@@ -147,6 +147,13 @@ public partial class UIImageDialog : ComponentBase, IDisposable
 
         Console.WriteLine($"[UIImageDialog] Video selected: {e.File.Name} | ContentType: {e.File.ContentType} | Size: {e.File.Size}");
 
+        if (!IsSupportedFormat(e.File, _AllowedVideoExtensions, _AllowedVideoMimeTypes))
+        {
+            _FileValidationError = "Format non supporte. Formats acceptes : .mp4, .webm, .mov.";
+            await InvokeAsync(StateHasChanged);
+            return;
+        }
+
         await UploadFile(e.File, 200 * 1024 * 1024, isVideo: true);
     }
 
