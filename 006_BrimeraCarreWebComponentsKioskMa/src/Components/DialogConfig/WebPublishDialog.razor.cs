@@ -366,7 +366,8 @@ public class WebPublishDialog : ComponentBase, IDisposable
         await JsInterop.InitWebPublishDialog(_dotNetRef!);
         // If OnInitialized already used a fresh cache, this returns from the cache without a
         // server call.
-        await LoadServerFilesAsync();
+        try { await LoadServerFilesAsync(); }
+        catch (Exception ex) { Console.Error.WriteLine("[WebPublishDialog] Erreur chargement: " + ex.Message); }
     }
 
     // ── Chargement liste serveur ─────────────────────────────────────────────
@@ -388,13 +389,19 @@ public class WebPublishDialog : ComponentBase, IDisposable
         ViewModel.IsLoadingServerFiles = true;
         StateHasChanged();
 
-        var files = await ConfigService.GetWebPublishFilesAsync();
-        s_cachedFiles = files.ToList();
-        s_cacheAt = DateTime.UtcNow;
+        try
+        {
+            var files = await ConfigService.GetWebPublishFilesAsync();
+            s_cachedFiles = files.ToList();
+            s_cacheAt = DateTime.UtcNow;
 
-        ViewModel.ServerFiles = s_cachedFiles;
-        ViewModel.IsLoadingServerFiles = false;
-        StateHasChanged();
+            ViewModel.ServerFiles = s_cachedFiles;
+        }
+        finally
+        {
+            ViewModel.IsLoadingServerFiles = false;
+            StateHasChanged();
+        }
     }
 
     // ── Suppression fichiers serveur ─────────────────────────────────────────
@@ -460,7 +467,12 @@ public class WebPublishDialog : ComponentBase, IDisposable
     private void HandleFileSelected(InputFileChangeEventArgs e)
     {
         _validationErrors.Clear();
-        // Selecting more than 10 files throws rather than keeping the first 10.
+        // Selecting more than 10 files shows a message and adds none of them.
+        if (e.FileCount > 10)
+        {
+            _validationErrors.Add("10 fichiers maximum par sélection.");
+            return;
+        }
         var files = e.GetMultipleFiles(10);
         var accepted = new List<IBrowserFile>();
         // Inclure fichiers existants (serveur + déjà dans la queue) pour validation quota + doublon
