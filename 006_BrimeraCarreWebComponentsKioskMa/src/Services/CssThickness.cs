@@ -39,8 +39,8 @@ public static class CssThickness
         return values.Length switch
         {
             1 => (F(values[0]), values[0], values[0]),
-            2 => ($"{F(values[1])} {F(values[0])}", values[0], values[0]),
-            4 => ($"{F(values[1])} {F(values[2])} {F(values[3])} {F(values[0])}", values[0], values[2]),
+            2 => ($"{F(values[1])} {F(values[0])}", values[1], values[1]),
+            4 => ($"{F(values[1])} {F(values[2])} {F(values[3])} {F(values[0])}", values[1], values[3]),
             _ => (null, 0, 0),
         };
     }
