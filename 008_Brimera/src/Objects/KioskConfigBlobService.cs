@@ -425,9 +425,12 @@ public class KioskConfigBlobService
             // Resetting sets the state to NotFound before saving, so the save guards let the
             // defaults overwrite the stored blobs even after an earlier failed load.
             ResetAllConfigs();
-            // SaveAllAsync ignores the save results, so this returns success even if a config
-            // write fails; only thrown exceptions become Failure.
-            await SaveAllAsync();
+            // Both configs are saved and their results checked, so a failed config write is
+            // returned as Failure, as are thrown exceptions.
+            var appResult = await SaveKioskAppConfigAsync(_KioskAppConfig!);
+            var appearancesResult = await SaveKioskAppearancesConfigAsync(_KioskAppearancesConfig!);
+            if (appResult?.IsSuccess != true || appearancesResult?.IsSuccess != true)
+                return ApiResult<bool>.Failure((appResult?.IsSuccess != true ? appResult?.ErrorMessage : appearancesResult?.ErrorMessage) ?? "Échec de l'enregistrement de la configuration.");
             return ApiResult<bool>.Success(true);
         }
         catch (Exception ex)
