@@ -90,8 +90,8 @@ namespace Brimera.Objects
 				return _PosAppConfig;
 			}
 
-			// Unlike the Pad service, a corrupt payload is not flagged separately: it returns null
-			// with fetchFailed false, so defaults get cached as if the blob were absent.
+			// A corrupt payload returns null with fetchFailed true, so defaults stay in the
+			// memory-only fallback and are not cached as if the blob were absent.
 			var (config, fetchFailed) = await LoadConfigAsync<PosAppConfig>("App");
 
 			var result = config ?? PosAppConfig.CreateDefault();
@@ -259,10 +259,10 @@ namespace Brimera.Objects
 			}
 			catch (Exception ex)
 			{
-				// A parse failure is logged but reported as not failed, so the caller caches
-				// defaults in place of the unreadable blob.
+				// A parse failure is logged and reported as failed, so the caller keeps defaults
+				// in memory only instead of caching them over the unreadable blob.
 				_Logger.LogWarning(ex, "Failed to deserialize {ConfigKey} config", configKey);
-				return (default, false);
+				return (default, true);
 			}
 		}
 
@@ -363,13 +363,22 @@ namespace Brimera.Objects
 				// The caches are replaced with defaults before saving, so the save always writes
 				// full defaults even if nothing was loaded.
 				ResetAllConfigs();
-				await SaveAllAsync(true);
+				var appResult = await SavePosAppConfigAsync(_PosAppConfig!, true);
+				var appearancesResult = await SavePosAppearancesConfigAsync(_PosAppearancesConfig!, true);
+				if (!appResult.IsSuccess)
+				{
+					return ApiResult<bool>.Failure(appResult.ErrorMessage ?? "Failed to save App config", null);
+				}
+				if (!appearancesResult.IsSuccess)
+				{
+					return ApiResult<bool>.Failure(appearancesResult.ErrorMessage ?? "Failed to save Appearances config", null);
+				}
 				return ApiResult<bool>.Success(true);
 			}
 			catch (Exception ex)
 			{
-				// Only exceptions reach this path; a save that returns a failed ApiResult still
-				// reports success.
+				// Only exceptions reach this path; a save that returns a failed ApiResult is
+				// reported above.
 				return ApiResult<bool>.Failure(ex.Message, ex);
 			}
 		}
