@@ -197,8 +197,11 @@ public class ConfigDataStore
 
     public void Restore(ConfigSnapshot snapshot)
     {
+        // The server clock offset does not age with the snapshot, so the current one is kept.
+        var serverDateOffset = Context.ServerDateOffset;
         Cache(snapshot.ConfigObject);
         RefreshBusinessContext();
+        Context.ServerDateOffset = serverDateOffset;
 
         // This is set even when an accessor is present, unlike the reload path, which sets it only
         // without one.
