@@ -224,7 +224,7 @@ namespace Brimera.Objects.Services.BusinessServices
         public PaymentType GetPaymentTypeByName(string paymentTypeName)
         {
             return this._ConfigDataStore.GetConfigObject().PaymentTypes
-                .Where(it => it.Label == paymentTypeName && it.Type == paymentTypeName).First();
+                .Where(it => it.Label == paymentTypeName).First();
         }
 
         /// <summary>
