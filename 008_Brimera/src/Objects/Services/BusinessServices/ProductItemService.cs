@@ -71,9 +71,9 @@ namespace Brimera.Objects.Services.BusinessServices
                     products = products.Where(it => it.ProductSubCategoryName == productSubCategoryName);
 
                 products = products.Where(it => it.ProductStatus != EProductStatus.Removed);
-                // Products are sorted by name only, so products from different subcategories can
-                // alternate. ProductsToProductItems then starts a new row at each such change.
-                products = products.OrderBy(it => it.Name);
+                // Sorting by category, then subcategory, then name keeps each subcategory
+                // contiguous, so the grid breaks once per subcategory.
+                products = products.OrderBy(it => it.ProductCategoryName).ThenBy(it => it.ProductSubCategoryName).ThenBy(it => it.Name);
 
                 var productPageOptions = _SystemConfigurationStateService.GetProductPageSystemConfiguration().ProductPageOptions;
                 var columns = productPageOptions.ProductPageColumns;
