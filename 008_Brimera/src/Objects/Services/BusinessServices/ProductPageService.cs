@@ -215,7 +215,7 @@ namespace Brimera.Objects.Services.BusinessServices
         }
 
         /// <summary>
-        /// Uses only the first set page linked to the product and resolves it among keyboard pages.
+        /// Uses only the first set page linked to the product and resolves it among set pages, then keyboard pages.
         /// It returns null when there is no link or the page is not found.
         /// </summary>
         public ProductPage? GetCompoProductPage(Product product)
@@ -227,7 +227,7 @@ namespace Brimera.Objects.Services.BusinessServices
             {
                 foreach (var p in productSetPages)
                 {
-                    pp = this.GetProductPage(p.ProductPageId);
+                    pp = this.GetSetProductPage(p.ProductPageId) ?? this.GetProductPage(p.ProductPageId);
                     break;
                 }
             }
