@@ -57,9 +57,9 @@ public class ProductSyncState
                 _Failures = 0;
                 _LegacyUntil = DateTime.MinValue;
             }
-            // The last element is true while the legacy retry window set by UseLegacy is still
+            // The last element is false while the legacy retry window set by UseLegacy is still
             // open.
-            return (_Generation, catalog, _Epoch, _Seq, _Cursor ?? (catalog.ServerDate - FirstCheckMargin), DateTime.UtcNow < _LegacyUntil);
+            return (_Generation, catalog, _Epoch, _Seq, _Cursor ?? (catalog.ServerDate - FirstCheckMargin), DateTime.UtcNow >= _LegacyUntil);
         }
     }
 
