@@ -60,6 +60,41 @@ public class ServiceJobsTests
     }
 
     [Fact]
+    public void AmountDiscountOnASetIsTakenOnceNotOncePerElement()
+    {
+        var store = new ConfigDataStore(null, null, null, NullLogger<ConfigDataStore>.Instance);
+        var orders = new SalesOrderService(store, null, null, null, NullLogger<SalesOrderService>.Instance);
+        var service = new SalesOrderDetailService(store, null, null, null, orders, null, null, null, null, null, null, null);
+        var order = new OpSalesOrder(new SalesOrder { SalesOrderId = Guid.NewGuid() });
+        var set = new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), Qty = 1, UnitPrice = 10m, TaxRate = 0.1, ItemsCount = SalesOrderDetail.SetSetFlagToItemsCount(0) };
+        set.SalesOrderDetails = new[] { 2m, 2m }.Select(price => new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), ParentSalesOrderDetailId = set.SalesOrderDetailId, Qty = 1, UnitPrice = price, TaxRate = 0.1, ItemsCount = SalesOrderDetail.SetSetElementDetailFlagToItemsCount(0) }).ToArray();
+        order.SalesOrderDetails.Add(set.SalesOrderDetailId, set);
+
+        service.SetSalesOrderDetailDiscount(-3, ESpecialOfferType.Amount, set, order);
+
+        Assert.Equal(11m, order.SalesOrder.TotalDue);
+    }
+
+    [Fact]
+    public void SeparatingASetFreesElementsHeldOnlyByTheSet()
+    {
+        var store = new ConfigDataStore(null, null, null, NullLogger<ConfigDataStore>.Instance);
+        var orders = new SalesOrderService(store, null, null, null, NullLogger<SalesOrderService>.Instance);
+        var service = new SalesOrderDetailService(store, null, null, null, orders, null, null, null, null, null, null, null);
+        var order = new OpSalesOrder(new SalesOrder { SalesOrderId = Guid.NewGuid() });
+        var set = new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), Qty = 1, UnitPrice = 10m, TaxRate = 0.1, ItemsCount = SalesOrderDetail.SetSetFlagToItemsCount(0) };
+        var element = new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), ParentSalesOrderDetailId = set.SalesOrderDetailId, Qty = 1, UnitPrice = 2m, TaxRate = 0.1, ItemsCount = SalesOrderDetail.SetSetElementDetailFlagToItemsCount(0) };
+        set.SalesOrderDetails = new[] { element };
+        order.SalesOrderDetails.Add(set.SalesOrderDetailId, set);
+
+        service.SeparateSetOffline(set, order);
+
+        Assert.Same(element, order.SalesOrderDetails[element.SalesOrderDetailId]);
+        Assert.Null(element.ParentSalesOrderDetailId);
+        Assert.Equal(12m, order.SalesOrder.TotalDue);
+    }
+
+    [Fact]
     public async Task SplitFlagsTheMonthsOrdersForPurgeAndSchedulesTheChecks()
     {
         var server = new Server((route, payload) => route switch

@@ -243,14 +243,13 @@ namespace Brimera.Objects.Services.BusinessServices
             sodd.SendStatus = -1;
             sodd.ShippedDate = salesOrderDetail.ShippedDate;
             sodd.Status = salesOrderDetail.Status;
-            // Unlike RefreshProperties, this subtracts the discount and computes net-of-tax
-            // through DailyTaxHelper. Calling RefreshProperties on a part afterwards therefore
-            // changes the sign convention for its discount.
+            // Like RefreshProperties, this adds the (negative) discount, but it computes
+            // net-of-tax through DailyTaxHelper.
             sodd.SubTotal = (decimal)sodd.Qty * taxpartUnitPrice;
             sodd.TaxId = tax.TaxId;
             sodd.TaxRate = tax.Value;
             sodd.TaxAccountingAccountId = salesOrderDetail.TaxAccountingAccountId;
-            sodd.TotalDue = sodd.SubTotal - sodd.DiscountValue;
+            sodd.TotalDue = sodd.SubTotal + sodd.DiscountValue;
             sodd.TotalDueWoTax = DailyTaxHelper.ExcludingTax(sodd.TotalDue, sodd.TaxRate);
             sodd.TaxAmount = sodd.TotalDue - sodd.TotalDueWoTax;
             sodd.TaxCode = tax.Code;
@@ -883,8 +882,8 @@ namespace Brimera.Objects.Services.BusinessServices
 
                 // After tax parts are created, the parent keeps only the remainder of the entered
                 // price. For example, 12.00 with parts of 3.00 and 2.00 leaves 7.00 on the parent,
-                // so parent plus parts still add up to the entered price. The parent's own
-                // discount is cleared because each part already carries its share.
+                // so parent plus parts still add up to the entered price. The parent likewise keeps
+                // only the remainder of its discount, each part already carrying its share.
                 if (salesOrderDetailList.Count > 0)
                 {
                     // Uses addInfo.UnitPrice, not newSalesOrderDetail.UnitPrice. For a package
@@ -893,7 +892,7 @@ namespace Brimera.Objects.Services.BusinessServices
                     var total = addInfo.UnitPrice - salesOrderDetailList.Sum(sod => sod.UnitPrice);
                     newSalesOrderDetail.UnitPrice = total;
                     newSalesOrderDetail.IsUnitPriceChanged = true;
-                    newSalesOrderDetail.DiscountValue = 0m;
+                    newSalesOrderDetail.DiscountValue -= salesOrderDetailList.Sum(sod => sod.DiscountValue);
                     newSalesOrderDetail.DiscountPercentInfo = null;
                     newSalesOrderDetail.xFlags = SalesOrderDetail.xFlagsSetContainsTaxPartRateFlag(newSalesOrderDetail.xFlags);
                     RefreshProperties(newSalesOrderDetail);
@@ -1643,9 +1642,9 @@ namespace Brimera.Objects.Services.BusinessServices
                 }
                 negativeSalesOrderDetail.SalesOrderDetailAdjectives = list.ToArray();
 
-                // Children are processed under the negative line, but
-                // InternalCreateAndAddNegativeSalesOrderDetailDetail only builds and returns a
-                // negative child. The return value is discarded here.
+                // Children are processed under the negative line.
+                // InternalCreateAndAddNegativeSalesOrderDetailDetail attaches each negative child
+                // to it.
                 if (salesOrderDetail.SalesOrderDetails != null && salesOrderDetail.SalesOrderDetails.Length != 0)
                 {
                     var sods = salesOrderDetail.SalesOrderDetails.ToArray();
@@ -1735,6 +1734,19 @@ namespace Brimera.Objects.Services.BusinessServices
                     xFlags = salesOrderDetail.xFlags,
                     CancelledSalesOrderDetailId = salesOrderDetail.SalesOrderDetailId
                 };
+                var parentDetails = parentSalesOrderDetail.SalesOrderDetails != null ? parentSalesOrderDetail.SalesOrderDetails.ToList() : new List<SalesOrderDetail>();
+                parentDetails.Add(negativeSalesOrderDetail);
+                parentSalesOrderDetail.SalesOrderDetails = parentDetails.ToArray();
+                SetContainsDetailsFlag(parentSalesOrderDetail);
+                salesOrderDetail.CancelledSalesOrderDetailId = negativeSalesOrderDetail.SalesOrderDetailId;
+                if (salesOrderDetail.SalesOrderDetails != null && salesOrderDetail.SalesOrderDetails.Length != 0)
+                {
+                    foreach (SalesOrderDetail childDetail in salesOrderDetail.SalesOrderDetails.ToArray())
+                    {
+                        InternalCreateAndAddNegativeSalesOrderDetailDetail(opSalesOrder, negativeSalesOrderDetail, childDetail, userLogin, posMachineName, null, isSalesOrderCancellation);
+                    }
+                }
+                RefreshProperties(negativeSalesOrderDetail);
                 return negativeSalesOrderDetail;
             }
             if (salesOrderDetail.SalesOrderDetails != null && salesOrderDetail.SalesOrderDetails.Length != 0)
@@ -1958,8 +1970,9 @@ namespace Brimera.Objects.Services.BusinessServices
 
         /// <summary>
         /// Applies the discount to every child before the line itself. With a rate, each child's
-        /// amount comes from its own SubTotal. With a fixed amount, each child gets the same full
-        /// amount. The order is refreshed once per line visited.
+        /// amount comes from its own SubTotal. With a fixed amount, the whole amount stays on the
+        /// line itself and children's discounts are cleared. The order is refreshed once per line
+        /// visited.
         /// </summary>
         private void InternalSetDiscountSalesOrderDetailOffline(SalesOrderDetail salesOrderDetail, OpSalesOrder opSalesOrder, double? discountPercentInfo, decimal discount)
         {
@@ -1974,7 +1987,7 @@ namespace Brimera.Objects.Services.BusinessServices
                     }
                     else
                     {
-                        InternalSetDiscountSalesOrderDetailOffline(detail, opSalesOrder, null, discount);
+                        InternalSetDiscountSalesOrderDetailOffline(detail, opSalesOrder, null, 0m);
                     }
                 }
             }
@@ -2179,22 +2192,30 @@ namespace Brimera.Objects.Services.BusinessServices
         }
 
         /// <summary>
-        /// Breaks a set apart. The set flags are removed from the root, and each non-tax-part line
-        /// in the order dictionary that points to the root becomes an independent top-level line.
+        /// Breaks a set apart. The set flags are removed from the root, and each non-tax-part child
+        /// of the root, in the order dictionary or only in the root's children, becomes an
+        /// independent top-level line.
         /// Tax parts stay attached and become the root's only children.
         /// </summary>
         public SalesOrder SeparateSetOffline(SalesOrderDetail rootSalesOrderDetail, OpSalesOrder opSalesOrder)
         {
             rootSalesOrderDetail.ItemsCount = SalesOrderDetail.RemoveSetFlagToItemsCount(SalesOrderDetail.RemoveSPSetFlagToItemsCount(rootSalesOrderDetail.ItemsCount));
-            foreach (SalesOrderDetail item in (from it in opSalesOrder.SalesOrderDetails.Values
-                                               where it.ParentSalesOrderDetailId == rootSalesOrderDetail.SalesOrderDetailId && !it.HasTaxPartElementDetailFlag
+            List<SalesOrderDetail> children = (from it in opSalesOrder.SalesOrderDetails.Values
+                                               where it.ParentSalesOrderDetailId == rootSalesOrderDetail.SalesOrderDetailId
+                                               select it).Concat((rootSalesOrderDetail.SalesOrderDetails ?? new SalesOrderDetail[0]).Where(it => !opSalesOrder.SalesOrderDetails.ContainsKey(it.SalesOrderDetailId))).ToList();
+            foreach (SalesOrderDetail item in (from it in children
+                                               where !it.HasTaxPartElementDetailFlag
                                                select it).ToList())
             {
                 item.ParentSalesOrderDetailId = null;
                 item.ItemsCount = SalesOrderDetail.RemoveSetElementDetailFlagToItemsCount(item.ItemsCount);
+                if (!opSalesOrder.SalesOrderDetails.ContainsKey(item.SalesOrderDetailId))
+                {
+                    opSalesOrder.SalesOrderDetails.Add(item.SalesOrderDetailId, item);
+                }
                 RefreshProperties(item);
             }
-            SalesOrderDetail[] array = (from it in opSalesOrder.SalesOrderDetails.Values
+            SalesOrderDetail[] array = (from it in children
                                         where it.ParentSalesOrderDetailId == rootSalesOrderDetail.SalesOrderDetailId
                                         select it).ToArray();
             rootSalesOrderDetail.SalesOrderDetails = array;
