@@ -418,8 +418,9 @@ namespace Brimera.Objects.Services.BusinessServices
 
         public void RefreshPropertiesOffline(OpSalesOrder opSalesOrder)
         {
-            int setCompletedCount = 0;
-            int setCount = 0;
+            // Set counts are not recomputed offline, so they start from the order's current values.
+            int setCompletedCount = Convert.ToInt32(opSalesOrder.SalesOrder.SetCompletedCount);
+            int setCount = Convert.ToInt32(opSalesOrder.SalesOrder.SetCount);
             decimal subTotal = 0m;
             decimal totalDue = 0m;
             decimal totalDueWoTax = 0m;
