@@ -44,7 +44,7 @@ public class SupplierService
 
         if (!string.IsNullOrEmpty(filters.Keywords))
         {
-            var trimmedKeywords = filters.Keywords;
+            var trimmedKeywords = filters.Keywords.Trim();
 
             // Keywords of one or two characters match only the start of the name, longer ones
             // anywhere, both ignoring case; "ab" matches "Abel" but not "Cabot".
