@@ -218,6 +218,7 @@ public static class ServiceCollectionExtensions
         services.AddScoped<CustomerService>();
         services.AddScoped<DbSplitService>();
         services.AddScoped<KioskConfigBlobService>();
+        services.AddScoped<PosConfigBlobService>();
         services.AddScoped<PadConfigBlobService>();
         services.AddScoped<LabelService>();
         services.AddScoped<AIService>();
@@ -244,6 +245,7 @@ public static class ServiceCollectionExtensions
         services.AddScoped<SystemConfigurationStateService>();
         services.AddScoped<TaxService>();
         services.AddScoped<UserService>();
+        services.AddScoped<GiftCardService>();
         services.AddScoped<LittleBillService>();
         services.AddScoped<UserTaskService>();
         services.AddScoped<ZReportService>();
