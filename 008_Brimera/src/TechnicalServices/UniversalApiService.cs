@@ -395,7 +395,9 @@ namespace Brimera.TechnicalServices
             ApiResult<ApiResponse> ret = await ExecuteApiRequest(request, httpClientConfiguration);
             if (ret.IsSuccess)
             {
-                return ApiResult<bool>.Success(true);
+                if (ret.Data != null && ret.Data.StatusCode == "200")
+                    return ApiResult<bool>.Success(true);
+                return Refused<bool>(ret.Data);
             }
             return ApiResult<bool>.Failure(ret.ErrorMessage ?? BrimeraRes.UnknownError);
         }

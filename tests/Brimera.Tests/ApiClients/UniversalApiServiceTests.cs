@@ -79,4 +79,18 @@ public class UniversalApiServiceTests
         Assert.Null(result.Data);
         Assert.Equal("404 : Not found", result.ErrorMessage);
     }
+
+    [Fact]
+    public async Task RefusedDeleteIsAFailure()
+    {
+        var server = new EchoServer
+        {
+            Answer = _ => new ApiResponse { StatusCode = "404", StatusDescription = "Not found" }
+        };
+
+        ApiResult<bool> result = await Transport(server).ExecuteDelete("/Product/Product", Guid.NewGuid().ToString());
+
+        Assert.False(result.IsSuccess);
+        Assert.Equal("404: Not found", result.ErrorMessage);
+    }
 }

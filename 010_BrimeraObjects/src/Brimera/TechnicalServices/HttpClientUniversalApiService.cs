@@ -167,11 +167,15 @@ namespace Brimera.TechnicalServices
                 request,
                 httpClientConfiguration
                 );
-            // Success here means only that the envelope came back and parsed. The inner StatusCode
-            // is not checked, unlike in ExecuteTypedRequest.
-            if (result.IsSuccess)
+            // As in ExecuteTypedRequest, only an inner StatusCode of exactly "200" counts as success.
+            if (result.IsSuccess && result.Data?.StatusCode == "200")
             {
                 return ApiResult<bool>.Success(true);
+            }
+            if (result.IsSuccess)
+            {
+                string error = result.Data?.StatusCode ?? UnknownError;
+                return ApiResult<bool>.Failure(string.IsNullOrEmpty(result.Data?.StatusDescription) ? error : $"{error}: {result.Data.StatusDescription}");
             }
 
             return ApiResult<bool>.Failure(result.ErrorMessage ?? UnknownError, result.Exception);
