@@ -26,7 +26,7 @@ namespace Brimera.Common
         /// NeedsRehash flags any stored hash below this count, so raising it upgrades users at
         /// their next save; lowering it flags nothing.
         /// </summary>
-        public const int HashIterations = 4000;
+        public const int HashIterations = 600000;
         private const int SaltSize = 16;
         private const int HashSize = 32;
         /// <summary>
@@ -190,7 +190,7 @@ namespace Brimera.Common
             var digest = Derive(keys, clear, salt, iterations);
             // Gives "hash1:1:<iterations>:<salt b64>:<digest b64>:<8 hex tag>", which splits into
             // the five parts TryParseHash expects.
-            return HashPrefix + "1:" + iterations.ToString() + ":" + Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(digest) + ":" + Tag(keys, clear);
+            return HashPrefix + "1:" + iterations.ToString() + ":" + Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(digest) + ":" + Tag(keys, Convert.ToBase64String(digest));
         }
 
         public static bool Verify(string clear, string stored)
@@ -205,9 +205,9 @@ namespace Brimera.Common
             string tag;
             if (string.IsNullOrEmpty(clear) || !TryParseHash(stored, out version, out iterations, out salt, out digest, out tag)) return false;
             var keys = GetKeys(version);
-            // The short tag is checked before the costly PBKDF2 run, so a wrong password is
-            // usually turned away early.
-            if (keys == null || !SameBytes(Encoding.ASCII.GetBytes(Tag(keys, clear)), Encoding.ASCII.GetBytes(tag))) return false;
+            // The short tag is derived from the digest, so only the PBKDF2 result decides whether
+            // the password matches.
+            if (keys == null) return false;
             return SameBytes(Derive(keys, clear, salt, iterations), digest);
         }
 
