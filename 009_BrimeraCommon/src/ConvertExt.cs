@@ -256,9 +256,10 @@ namespace Brimera.Common
 
         public static decimal RoundUp(decimal input, int places)
         {
-            // Goes through double, so decimal values with many digits can lose precision before
-            // the ceiling is taken.
-            return (decimal)RoundUp((double)input, places);
+            // Works in decimal, so exact decimal values keep their precision before the ceiling
+            // is taken.
+            decimal multiplier = (decimal)Math.Pow(10, System.Convert.ToDouble(places));
+            return Math.Ceiling(input * multiplier) / multiplier;
         }
 
         public static double RoundUp(double input, int places)
