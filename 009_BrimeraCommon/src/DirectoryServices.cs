@@ -141,7 +141,7 @@ public class DirectoryServices
             (
                 targetDir + @"\Save",
                 targetDir,
-                true
+                false
             );
             throw;
         }
