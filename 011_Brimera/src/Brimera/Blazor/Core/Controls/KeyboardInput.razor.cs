@@ -100,7 +100,9 @@ namespace Brimera.Blazor.Core.Controls
 					return;
 				}
 				_UsesNativeKeyboard = await _Module.InvokeAsync<bool>("usesNativeKeyboard");
+				if (_Disposed) return;
 				_Expanded = await _Module.InvokeAsync<bool>("initialize", _Root);
+				if (_Disposed) return;
 				// With no toggle button the user could never open the keyboard, so it is forced
 				// open.
 				if (!ShowToggle && !_Expanded)
