@@ -193,7 +193,7 @@ namespace SelvoLio.Models
             if (!string.IsNullOrEmpty(Group) && IsMapEnabled) //IsMapEnabled précise si le groupe doit être affiché
             {
                 //liste des noms de tables situés dans le group
-                NamesInGroup ??= [.. SalesLocationItemService.GetSalesLocationItems().Where(it => it.Group == Group).Select(it => it.Name)];
+                NamesInGroup = [.. SalesLocationItemService.GetSalesLocationItems().Where(it => it.Group == Group).Select(it => it.Name)];
 
                 its = its.Where(it => NamesInGroup.Contains(it.Name));
             }
