@@ -170,7 +170,7 @@ namespace SelvoLio.TechnicalServices
             // The configuration name must match a registered named client for its timeout settings
             // to take effect.
             var httpClient = _HttpClientFactory.CreateClient(httpClientConfiguration.ToString());
-            httpClient.BaseAddress = new Uri(BaseApiUrl);
+            httpClient.BaseAddress = new Uri(BaseApiUrl.EndsWith("/") ? BaseApiUrl : BaseApiUrl + "/");
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             return httpClient;
         }
