@@ -178,9 +178,7 @@ namespace SelvoLio.TechnicalServices
         }
         private static async Task HandleResponse(HttpResponseMessage response)
         {
-            // Throws HttpRequestException for any non-success status, so the branch below is
-            // reached only when the status is successful.
-            response.EnsureSuccessStatusCode();
+            // Non-success statuses are turned into the service's own exceptions.
             if (!response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();

@@ -196,9 +196,7 @@ namespace SelvoLio.TechnicalServices
         }
         private static async Task HandleResponse(HttpResponseMessage response)
         {
-            // Non-success statuses already throw HttpRequestException here, so the checks after it
-            // only run on success.
-            response.EnsureSuccessStatusCode();
+            // Non-success statuses are turned into the service's own exceptions.
             if (!response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();

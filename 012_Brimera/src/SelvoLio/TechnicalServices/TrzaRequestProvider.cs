@@ -144,13 +144,14 @@ namespace SelvoLio.TechnicalServices
         }
 
         /// <summary>
-        /// The response status is not checked, so a failed delete does not throw.
+        /// The response status is checked, so a failed delete throws.
         /// </summary>
         public async Task DeleteAsync(string uri)
         {
             await ApplyToken(_HttpClient);
 
-            await _HttpClient.DeleteAsync(uri);
+            HttpResponseMessage response = await _HttpClient.DeleteAsync(uri);
+            await HandleResponse(response);
         }
 
         /// <summary>
@@ -216,8 +217,7 @@ namespace SelvoLio.TechnicalServices
 
         private static async Task HandleResponse(HttpResponseMessage response)
         {
-            // Throws on any non-success status, so the error branch below only runs on success.
-            response.EnsureSuccessStatusCode();
+            // Non-success statuses are turned into the service's own exceptions.
             if (!response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
