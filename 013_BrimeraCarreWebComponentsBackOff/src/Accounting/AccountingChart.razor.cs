@@ -86,9 +86,9 @@ public class AccountingChart : ComponentBase, IDisposable
                 _Plan = Result.Data;
                 return;
             }
-            _Error = LoadErrors.IsRouteMissing(Result.ErrorMessage)
+            _Error = LoadErrors.IsRouteMissing(Result?.ErrorMessage)
                 ? L["PosRouteMissing"]
-                : L["PlanError", ApiMessages.RefusalText(Result.ErrorMessage)];
+                : L["PlanError", ApiMessages.RefusalText(Result?.ErrorMessage)];
         }
         catch (OperationCanceledException) { return; }
         finally
@@ -272,7 +272,7 @@ public class AccountingChart : ComponentBase, IDisposable
         // No file is delivered unless the server returned the mapping text itself.
         if (Result is null || !Result.IsSuccess || Result.Data?.Json is null)
         {
-            Snackbar.Add(L["PlanError", ApiMessages.RefusalText(Result.ErrorMessage)], Severity.Warning);
+            Snackbar.Add(L["PlanError", ApiMessages.RefusalText(Result?.ErrorMessage)], Severity.Warning);
             return;
         }
 
@@ -319,7 +319,7 @@ public class AccountingChart : ComponentBase, IDisposable
 
         if (Validation is null || !Validation.IsSuccess || Validation.Data is null)
         {
-            _Result = new(false, L["PlanImportImpossible", ApiMessages.RefusalText(Validation.ErrorMessage)], Array.Empty<string>());
+            _Result = new(false, L["PlanImportImpossible", ApiMessages.RefusalText(Validation?.ErrorMessage)], Array.Empty<string>());
             return;
         }
 
@@ -350,7 +350,7 @@ public class AccountingChart : ComponentBase, IDisposable
 
         if (Import is null || !Import.IsSuccess || Import.Data is null)
         {
-            _Result = new(false, L["PlanImportImpossible", ApiMessages.RefusalText(Import.ErrorMessage)], Array.Empty<string>());
+            _Result = new(false, L["PlanImportImpossible", ApiMessages.RefusalText(Import?.ErrorMessage)], Array.Empty<string>());
             return;
         }
         // A file can be valid and stored without becoming active. That case gets its own message
