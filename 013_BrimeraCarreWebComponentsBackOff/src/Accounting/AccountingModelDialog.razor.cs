@@ -14,7 +14,7 @@ public partial class AccountingModelDialog
 {
     private string _Name;
     private string _PaymentsSource;
-    private HashSet<string> _Journals;
+    private HashSet<string> _Journals = new HashSet<string>();
     private bool _AutoSend;
     private string _Mails;
     private string _Periodicity;
@@ -155,7 +155,7 @@ public partial class AccountingModelDialog
             PaymentsSource = _PaymentsSource,
             Journaux = AccountingJournalCodes.All.Where(_Journals.Contains).ToList(),
             EnvoiAuto = _AutoSend,
-            Destinataires = _Mails.Trim(),
+            Destinataires = _Mails?.Trim() ?? string.Empty,
             Periodicite = _Periodicity,
             DebutPeriode = _AutoSend ? _Begin?.Date : Existing?.DebutPeriode,
             ProchainEnvoi = _AutoSend ? Next : Existing?.ProchainEnvoi,
