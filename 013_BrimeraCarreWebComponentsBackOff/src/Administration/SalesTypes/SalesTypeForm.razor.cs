@@ -302,12 +302,21 @@ namespace Brimera.CarreWebComponents.BackOffice.Administration.SalesTypes
                     if (saved != null) return saved;
                 }
 
-                // This writes through the manager cached at load or after the last option save,
-                // unlike SetOptionAsync, which re-reads the state first.
-                _SalesTypeOptions.SalesTypeOptions.SetProductPagesType(SalesType.Code, typed);
-                _SalesTypeOptions.Synchronize();
-                var write = await SystemConfigurationStateApiService.SaveSystemConfigurationStateApiAsync(_SalesTypeOptions.SystemConfigurationState);
-                return write.IsSuccess ? null : $"{L["ProductKeyboard"]} : {write.ErrorMessage}";
+                // Like SetOptionAsync, this re-reads the shared options state first, so edits
+                // made by other sales types or users since load are kept.
+                var fetch = await SystemConfigurationStateApiService.GetBusinessEntitySystemConfigurationStateApiAsync(SystemConfigurationItem.SalesTypeOptions.Code);
+                if (fetch is not { IsSuccess: true, Data: { } state })
+                    return fetch.ErrorMessage ?? L["SalesTypeReadFailed"];
+
+                var manager = new SalesTypeOptionsConfigurationStateManager(state);
+                manager.SalesTypeOptions.SetProductPagesType(SalesType.Code, typed);
+                manager.Synchronize();
+                var write = await SystemConfigurationStateApiService.SaveSystemConfigurationStateApiAsync(manager.SystemConfigurationState);
+                if (!write.IsSuccess) return $"{L["ProductKeyboard"]} : {write.ErrorMessage}";
+
+                // The cached manager is replaced only after a successful save.
+                _SalesTypeOptions = manager;
+                return null;
             });
         }
 
