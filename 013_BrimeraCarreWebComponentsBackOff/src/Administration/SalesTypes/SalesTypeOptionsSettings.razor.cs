@@ -68,9 +68,8 @@ public class SalesTypeOptionsSettings : ComponentBase
         }
         else
         {
-            // This line also runs when result itself is null, and then reading ErrorMessage
-            // throws.
-            Snackbar.Add($"{L["Error"]} : {result.ErrorMessage}", Severity.Error);
+            // This line also runs when result itself is null, and then the message part is empty.
+            Snackbar.Add($"{L["Error"]} : {result?.ErrorMessage}", Severity.Error);
         }
     }
     
@@ -121,7 +120,7 @@ public class SalesTypeOptionsSettings : ComponentBase
             var state = result != null && result.IsSuccess ? result.Data : null;
             if (state == null)
             {
-                Snackbar.Add($"{L["Error"]} : {result.ErrorMessage}", Severity.Error);
+                Snackbar.Add($"{L["Error"]} : {result?.ErrorMessage}", Severity.Error);
                 return false;
             }
             
