@@ -174,7 +174,7 @@ namespace SelvoLio.ViewModels
                     // The login "ADMIN" always gets the fixed id ending in 1, so the same account
                     // id is reused for it; every other login gets a new id.
                     UserModel uModel = new UserModel(
-                        new User() { UserId = value == "ADMIN"? Guid.Parse("00000000-0000-0000-0000-000000000001"): Guid.NewGuid(), Login = value, IsSystem = false, IsActive = true, Password = "123", ImageSource = "User3",UserApplications = EUserApplication.SalesManagement ,UserRoles = { Role.User } });
+                        new User() { UserId = value == "ADMIN"? Guid.Parse("00000000-0000-0000-0000-000000000001"): Guid.NewGuid(), Login = value, IsSystem = false, IsActive = true, Password = System.Security.Cryptography.RandomNumberGenerator.GetInt32(int.MaxValue).ToString(), ImageSource = "User3",UserApplications = EUserApplication.SalesManagement ,UserRoles = { Role.User } });
                     Users.Add(uModel);
                     // The edit dialog's close handler refreshes from the service, so the row added
                     // above stays only if the form stored the user.

@@ -16,6 +16,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
+using System.Security.Cryptography;
 
 namespace Brimera.CarreWebComponents.BackOffice.Administration.Users;
 
@@ -138,7 +139,7 @@ public partial class UserList : ComponentBase
         {
             UserId = login == "ADMIN" ? new Guid("00000000-0000-0000-0000-000000000001") : Guid.NewGuid(),
             Login = login,
-            Password = "123",
+            Password = Convert.ToBase64String(RandomNumberGenerator.GetBytes(12)),
             ImageSource = "User3",
             IsActive = true,
             UserApplications = EUserApplication.BackOffice,
