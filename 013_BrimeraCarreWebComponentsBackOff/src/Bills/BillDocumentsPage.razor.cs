@@ -68,7 +68,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Bills
         private bool Busy => _Loading || _Opening || _Reminding;
         /// <summary>The pager, shown only for long lists; a null `PagerContent` renders the table
         /// without a footer.</summary>
-        private RenderFragment TablePager => b => b.OpenComponent<MudTablePager>(0);
+        private RenderFragment TablePager => b => { b.OpenComponent<MudTablePager>(0); b.CloseComponent(); };
         /// <summary>The whole-period tabs need the licence and are hidden without it.</summary>
         private BillStateTab[] VisibleTabs => Enum.GetValues<BillStateTab>().Where(tab => _LicenceEnabled || !BillListFilter.NeedsWholePeriod(tab)).ToArray();
 
