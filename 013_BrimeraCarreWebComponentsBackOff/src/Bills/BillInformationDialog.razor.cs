@@ -102,8 +102,12 @@ public partial class BillInformationDialog : ComponentBase
       }
       _Saving = true;
       _Error = null;
-      // Edits are written into the loaded order itself, so after a failed save _Order already
-      // holds them and a second save with the same values is treated as unchanged.
+      // Edits are written into the loaded order itself and the loaded values are put back after a
+      // failed save, so a second save with the same values is still sent.
+      string? loadedRefData = _Order.RefData;
+      string? loadedInformation = _Order.Information;
+      string? loadedCustomerComment = _Order.CustomerComment;
+      string? loadedSourceOrigin = _Order.SourceOrigin;
       _Order.RefData = _RefData;
       _Order.Information = _Information;
       _Order.CustomerComment = _CustomerComment;
@@ -119,6 +123,10 @@ public partial class BillInformationDialog : ComponentBase
       }
       else
       {
+         _Order.RefData = loadedRefData;
+         _Order.Information = loadedInformation;
+         _Order.CustomerComment = loadedCustomerComment;
+         _Order.SourceOrigin = loadedSourceOrigin;
          _Error = L.ApiErrorText(result.ErrorMessage);
       }
    }
