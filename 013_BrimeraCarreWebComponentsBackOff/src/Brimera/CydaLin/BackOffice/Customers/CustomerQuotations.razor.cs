@@ -71,7 +71,7 @@ public class CustomerQuotations : ComponentBase
         {
             // An empty string still counts as an error, so the warning alert replaces the progress
             // bar even when there is no message to show.
-            _Error = ApiMessages.ForDisplay(result.ErrorMessage) ?? string.Empty;
+            _Error = ApiMessages.ForDisplay(result?.ErrorMessage) ?? string.Empty;
         }
     }
 
