@@ -14,6 +14,9 @@ public class BoNumericField<T> : MudNumericField<T>
     // ce que l'utilisateur a tapé.
     private bool _Invalid;
 
+    // Valeur posée par la conversion en échec (celle que le parent renvoie ensuite).
+    private T? _InvalidValue;
+
     /// <summary>
     /// When the caller passes no Culture, CurrentCulture is added as an explicit parameter before
     /// the base sees the parameters. Parsing and formatting then use the same culture from the
@@ -43,13 +46,20 @@ public class BoNumericField<T> : MudNumericField<T>
         _Invalid = false;
         await base.UpdateValuePropertyAsync(updateText);
         _Invalid = ConversionError;
+        _InvalidValue = ReadValue;
     }
 
     /// <summary>
-    /// While the last input failed to convert, the typed text is left exactly as entered.
+    /// While the last input failed to convert, the typed text is left exactly as entered until
+    /// the value changes.
     /// </summary>
-    protected override Task UpdateTextPropertyAsync(bool updateValue) =>
-        _Invalid ? Task.CompletedTask : base.UpdateTextPropertyAsync(updateValue);
+    protected override Task UpdateTextPropertyAsync(bool updateValue)
+    {
+        if (_Invalid && EqualityComparer<T?>.Default.Equals(ReadValue, _InvalidValue))
+            return Task.CompletedTask;
+        _Invalid = false;
+        return base.UpdateTextPropertyAsync(updateValue);
+    }
 
     /// <summary>
     /// With a comma culture, "3.5" becomes "3,5", but "1.234,5" is unchanged because it already

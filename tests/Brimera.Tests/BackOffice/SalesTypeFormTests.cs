@@ -1,4 +1,5 @@
 using Brimera.CarreWebComponents.BackOffice.Administration.SalesTypes;
+using Brimera.CarreWebComponents.BackOffice.Components;
 using Brimera.Objects.Services.ApiServices;
 using Brimera.Objects.Services.BusinessServices;
 using Brimera.Tests.App.Jobs;
@@ -34,5 +35,28 @@ public class SalesTypeFormTests(AppFixture app)
 
         await saved.Task.WaitAsync(TimeSpan.FromSeconds(20));
         Assert.Equal("DIRECT", (await salesTypes.GetSalesTypeByIdApiAsync(kept.SalesTypeId)).Data?.Name);
+    }
+
+    [Fact]
+    public async Task AServiceRateStepsUpAfterAWrongEntryAndShowsTheNewRate()
+    {
+        await app.Run(s => s.GetRequiredService<ConfigDataStore>().ReloadConfigObjectApiAsync()).WaitAsync(TimeSpan.FromSeconds(20));
+        using var scope = app.Services.CreateScope();
+        var salesTypes = scope.ServiceProvider.GetRequiredService<SalesTypeApiService>();
+        var kept = (await salesTypes.GetSalesTypesApiAsync().WaitAsync(TimeSpan.FromSeconds(20))).Data!.Single(type => type.Code == "LIV");
+        await using var context = new BunitContext();
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        context.Services.AddMudServices();
+        context.Services.AddFallbackServiceProvider(scope.ServiceProvider);
+
+        var form = context.Render<SalesTypeForm>(parameters => parameters.Add(x => x.SalesType, kept));
+        form.WaitForAssertion(() => form.FindComponent<BoNumericField<double>>(), TimeSpan.FromSeconds(20));
+        var rate = form.FindComponent<BoNumericField<double>>();
+        rate.Find("input").Change("abc");
+        Assert.Equal("abc", rate.Find("input").GetAttribute("value"));
+
+        await rate.InvokeAsync(() => rate.Instance.Increment());
+
+        rate.WaitForAssertion(() => Assert.Equal("1", rate.Find("input").GetAttribute("value")), TimeSpan.FromSeconds(5));
     }
 }
