@@ -174,8 +174,10 @@ namespace Brimera.CarreWebComponents.BackOffice.Customers
         {
             // Apply is disabled while nothing is picked, and this guard also covers a click that
             // arrives anyway.
-            if (_Current == null || _Picked == null)
+            if (_Current == null || _Picked == null || _Searching)
                 return;
+            // Keeps Apply, Skip and Stop disabled until the save and the next search are done.
+            _Searching = true;
             await SaveAsync(_Current, _Picked);
             // Move past this customer only after its save has finished.
             _Index++;
@@ -184,6 +186,8 @@ namespace Brimera.CarreWebComponents.BackOffice.Customers
 
         private async Task SkipAsync(bool stop)
         {
+            if (_Searching)
+                return;
             _Skipped++;
             if (stop)
             {
