@@ -300,7 +300,7 @@ public class CustomerAccountsToDate : ComponentBase
             _Results = [];
             // The display message from the API is used when present. Otherwise the "no customer"
             // text is shown, and _Results is emptied so a later export writes only the header.
-            _Error = ApiMessages.ForDisplay(vResult.ErrorMessage) ?? L["NoCustomer"];
+            _Error = ApiMessages.ForDisplay(vResult?.ErrorMessage) ?? L["NoCustomer"];
         }
         else
             _Results = (_Item.CustomerAccountResults ?? [])
