@@ -62,7 +62,7 @@ public partial class CustomerBills : ComponentBase
 		{
 			// An empty string still marks an error, because the view tests only that _Error is not
 			// null.
-			_Error = result.ErrorMessage.ForDisplay() ?? string.Empty;
+			_Error = result?.ErrorMessage.ForDisplay() ?? string.Empty;
 		}
 	}
 
