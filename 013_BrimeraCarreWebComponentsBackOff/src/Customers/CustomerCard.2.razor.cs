@@ -133,7 +133,7 @@ public partial class CustomerCard : ComponentBase
         }
         else
         {
-            _Error = ApiMessages.ForDisplay(result.ErrorMessage) ?? L["CustomerReadFailed"];
+            _Error = ApiMessages.ForDisplay(result?.ErrorMessage) ?? L["CustomerReadFailed"];
         }
 
         _Loading = false;

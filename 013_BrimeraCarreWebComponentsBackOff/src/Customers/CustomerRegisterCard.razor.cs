@@ -256,7 +256,7 @@ public partial class CustomerRegisterCard : ComponentBase
         }
         else
         {
-            _Error = ApiMessages.ForDisplay(result.ErrorMessage) ?? L["CustomerReadFailed"];
+            _Error = ApiMessages.ForDisplay(result?.ErrorMessage) ?? L["CustomerReadFailed"];
         }
 
         _Loading = false;
