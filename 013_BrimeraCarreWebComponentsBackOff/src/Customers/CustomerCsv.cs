@@ -80,7 +80,7 @@ public static class CustomerCsv
 	/// <summary>En-tetes des colonnes.</summary>
 	private static readonly string[] S_Headers =
 	[
-		"COMPTE", "DATE NAISSANCE", "LOGIN", "MAIL1", "MAIL2", "NOM", "PRENOM", "SEXE",
+		"COMPTE", "DATE CREATION", "LOGIN", "MAIL1", "MAIL2", "NOM", "PRENOM", "SEXE",
 		"TEL1", "TEL2", "ADRESSE", "COMPLEMENT", "CODE POSTAL", "VILLE", "AUTRES INFO"
 	];
 }

@@ -21,7 +21,7 @@ public class CustomerCsvTests
         Assert.Equal(Encoding.UTF8.GetPreamble(), file[..3]);
         string[] rows = Encoding.UTF8.GetString(file, 3, file.Length - 3).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
         Assert.Equal(2, rows.Length);
-        Assert.StartsWith("COMPTE;DATE NAISSANCE;LOGIN;", rows[0]);
+        Assert.StartsWith("COMPTE;DATE CREATION;LOGIN;", rows[0]);
         Assert.Equal("\"0042\";25/12/2024 14:30:00;DUPONT;;;\"Dupont; fils\";Jean;;\"0612\";\"\";;;\"\";;'=SUM(A1)", rows[1]);
     }
 }
