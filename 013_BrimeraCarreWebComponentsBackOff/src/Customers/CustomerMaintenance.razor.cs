@@ -72,6 +72,8 @@ public class CustomerSearch : ComponentBase, IAsyncDisposable
     private bool _Loading;   // chargement d'une page, affiché sous la liste ou dans la boîte de sélection
     private bool _Searching;
     private bool _ReloadPending;
+    // Incremented on each reload pass, so a page requested for an older list is not appended.
+    private int _Generation;
     private string? _Error;
     private bool _CreateVisible;
     private bool _CompanyVisible;
@@ -378,6 +380,7 @@ public class CustomerSearch : ComponentBase, IAsyncDisposable
             _Lines.Clear();
             _RowRefs.Clear();
             _Selected = -1;
+            _Generation++;
 
             try
             {
@@ -462,7 +465,9 @@ public class CustomerSearch : ComponentBase, IAsyncDisposable
         _Loading = true;
         // Renders now, so the loading indicator shows during the API call and not only after it.
         StateHasChanged();
-        ApiResult<CustomerLineResult?> result = await CustomerApi.GetCustomerLinesApiAsync(Filters, S_ByLogin, PageSize, _Lines.Count);
+        int generation = _Generation;
+        int offset = _Lines.Count;
+        ApiResult<CustomerLineResult?> result = await CustomerApi.GetCustomerLinesApiAsync(Filters, S_ByLogin, PageSize, offset);
 
         if (result?.IsSuccess == true && result.Data?.CustomerLines is { } lines)
         {
@@ -474,6 +479,12 @@ public class CustomerSearch : ComponentBase, IAsyncDisposable
         // Loading is cleared before the disposal check, so the flag never stays set.
         _Loading = false;
         if (_Disposed)
+        {
+            return;
+        }
+
+        // A page asked for an older list, or for an offset already filled, is dropped.
+        if (generation != _Generation || offset != _Lines.Count)
         {
             return;
         }
@@ -698,9 +709,9 @@ public class CustomerSearch : ComponentBase, IAsyncDisposable
     private async Task MoveAsync(int step)
     {
         // The target can go one row past the loaded lines. In that case the next page is loaded
-        // first, if the server has more and no search is running.
+        // first, if the server has more and no search or page load is running.
         int target = _Selected + step;
-        if (target >= _Lines.Count && _Lines.Count < _Total && !_Searching)
+        if (target >= _Lines.Count && _Lines.Count < _Total && !_Searching && !_Loading)
         {
             await LoadPageAsync();
         }
