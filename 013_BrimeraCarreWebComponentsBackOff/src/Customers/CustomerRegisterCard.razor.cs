@@ -277,7 +277,7 @@ public partial class CustomerRegisterCard : ComponentBase
         (_Gender, _LastName, _FirstName) = (Clean(Line.Gender), Line.LastName, Line.FirstName);
         // Years before 1900 mean the birth date is unset. This is the same bound TryParseBirthDate
         // and PersonChanged use, so an unset date shows as empty and does not mark the card dirty.
-        _BirthDate = Line.BirdthDate.Year < 1900 ? string.Empty : Line.BirdthDate.ToString("dd/MM/yyyy");
+        _BirthDate = Line.BirdthDate.Year < 1900 ? string.Empty : Line.BirdthDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
         (_Siret, _Ape, _Vat) = (customer.AltId1, customer.AltId2, customer.AltId3);
         (_Description, _Notes) = (customer.Description, customer.AdditionnalInformation);
         (_Phone, _Mobile, _Email, _Email2) = (Line.Phone, Line.Mobile, customer.Email, customer.Email2);
@@ -507,7 +507,7 @@ public partial class CustomerRegisterCard : ComponentBase
             || Clean(_FirstName) != Clean(Line.FirstName)
             || Clean(_Phone) != Clean(Line.Phone)
             || Clean(_Mobile) != Clean(Line.Mobile)
-            || Clean(_BirthDate) != Clean(Line.BirdthDate.Year >= 1900 ? Line.BirdthDate.ToString("dd/MM/yyyy") : string.Empty);
+            || Clean(_BirthDate) != Clean(Line.BirdthDate.Year >= 1900 ? Line.BirdthDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : string.Empty);
     }
 
     private AddressEdit AddressChange()
@@ -594,10 +594,7 @@ public partial class CustomerRegisterCard : ComponentBase
 
                 contactName = saved.ContactName;
                 (Line.Gender, Line.LastName, Line.FirstName, Line.Phone, Line.Mobile) = (Clean(_Gender), Clean(_LastName), Clean(_FirstName), Clean(_Phone), Clean(_Mobile));
-                if (birthDate.HasValue)
-                {
-                    Line.BirdthDate = birthDate.Value;
-                }
+                Line.BirdthDate = birthDate ?? DateTime.MinValue;
             }
 
             // If this call throws, the finally block still clears _Saving and tells the catalogue.
