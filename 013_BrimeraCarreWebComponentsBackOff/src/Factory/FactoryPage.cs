@@ -136,6 +136,8 @@ public partial class FactoryPage : ComponentBase, IDisposable
             if (_Stores.Count == 0)
             {
                 BoundedLoadResult<ApiResult<UserStore[]>> result = await BoundedLoad.RunAsync(_Host!.GetStoresAsync);
+                if (cancel.IsCancellationRequested)
+                    return;
                 if (result.TimedOut || result.Error is not null || result.Value is not { IsSuccess: true })
                     _Error = L["StoresError"];
                 else
@@ -147,6 +149,8 @@ public partial class FactoryPage : ComponentBase, IDisposable
             if (_Error is null)
             {
                 ApiResult<SystemConfigurationState> state = await ConfigApi.GetBusinessEntitySystemConfigurationStateApiAsync(SystemConfigurationItem.MilaNorServer.Code);
+                if (cancel.IsCancellationRequested)
+                    return;
                 if (state is not { IsSuccess: true, Data: { } data })
                     _Error = L["ConfigError", ApiMessages.ForDisplay(state.ErrorMessage) ?? string.Empty];
                 else
