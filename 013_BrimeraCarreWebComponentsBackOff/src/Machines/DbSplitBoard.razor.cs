@@ -67,6 +67,7 @@ public partial class DbSplitBoard : IDisposable
     private bool _Loading = true;
     private string? _Error;
     private PeriodicTimer? _Poll;
+    private bool _Disposed;
     private BackupSystemConfigurationStateManager? _Backup;
     private bool _IsAdmin;
     private bool _Busy;
@@ -256,6 +257,10 @@ public partial class DbSplitBoard : IDisposable
     /// <summary>Rafraichit l'affichage tant qu'une demande est active.</summary>
     private async Task PollAsync()
     {
+        if (_Disposed)
+        {
+            return;
+        }
         _Poll = new PeriodicTimer(S_PollInterval);
         // WaitForNextTickAsync returns false once the timer is disposed, which ends this loop.
         while (await _Poll.WaitForNextTickAsync())
@@ -325,5 +330,9 @@ public partial class DbSplitBoard : IDisposable
         };
     }
 
-    public void Dispose() => _Poll?.Dispose();
+    public void Dispose()
+    {
+        _Disposed = true;
+        _Poll?.Dispose();
+    }
 }
