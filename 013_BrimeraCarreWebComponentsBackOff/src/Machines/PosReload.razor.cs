@@ -88,7 +88,7 @@ public class PosReload : ComponentBase
         {
             // Any failed result, including a null result, lands here. The page then shows the
             // error panel with a Retry button that calls LoadAsync again.
-            _LoadError = result.ErrorMessage;
+            _LoadError = result?.ErrorMessage ?? string.Empty;
         }
         _Loading = false;
     }
