@@ -344,6 +344,11 @@ public partial class AdjectiveList : ComponentBase
         {
             return;
         }
+        if (!string.Equals(newName, oldName, StringComparison.CurrentCultureIgnoreCase)
+            && await IsTakenAsync(newName, null, Guid.Empty))
+        {
+            return;
+        }
 
         _Busy = true;
         try
