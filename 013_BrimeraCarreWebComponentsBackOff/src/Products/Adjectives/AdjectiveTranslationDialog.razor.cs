@@ -243,13 +243,15 @@ public class AdjectiveTranslationDialog : ComponentBase
         // The French adjective lives in the Adjectives table and must be re-saved through the API.
         if (!string.IsNullOrWhiteSpace(row.Names["FR"]) && row.Adjective.Name != row.Names["FR"])
         {
-          // Assigned before the API call, so the in-memory adjective keeps the new name even if
-          // the save fails.
+          // Assigned before the API call and restored if the save fails, so a retry saves it again.
+          string? previousName = row.Adjective.Name;
           row.Adjective.Name = row.Names["FR"];
           ApiResult<Adjective> result = await AdjectiveApiService.SaveProductAdjectiveApiAsync(row.Adjective);
           if (!result.IsSuccess)
           {
             Snackbar.Add($"{row.Adjective.Name} : {ApiMessages.ForDisplay(result.ErrorMessage)}", Severity.Error);
+            row.Adjective.Name = previousName;
+            trad.SetName("FR", previousName ?? string.Empty);
             // A failed adjective save is reported and skipped; the blob is still written with the
             // remaining changes.
             continue;
