@@ -139,7 +139,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Brands
 						MudDialog.Cancel();
 				}
 				while (RetryResult == true);
-				if (Result != null && !Result.IsSuccess)
+				if (Result == null || !Result.IsSuccess)
 					return;
 				// Naming data changed, so flag it for the back-office change tracking.
 				Changes.Mark(ETransferConfigDataFlag.NamingInformation);
