@@ -67,7 +67,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Brands
             if (res != null && res.IsSuccess && res.Data != null)
                 _Brands = [.. res.Data];
             else
-                _LoadError = ApiMessages.ForDisplay(res.ErrorMessage);
+                _LoadError = ApiMessages.ForDisplay(res?.ErrorMessage) ?? string.Empty;
             _Loading = false;
         }
 
