@@ -83,8 +83,8 @@ public partial class CategoryList
         {
             // Reached when either call failed or returned no data; the first displayable message
             // wins, and a non-null _LoadError switches the page to the Retry view.
-            _LoadError = ApiMessages.ForDisplay(categories.Result.ErrorMessage)
-                         ?? ApiMessages.ForDisplay(subs.Result.ErrorMessage);
+            _LoadError = ApiMessages.ForDisplay(categoryResult?.ErrorMessage)
+                         ?? ApiMessages.ForDisplay(subResult?.ErrorMessage);
         }
 
         _Loading = false;
