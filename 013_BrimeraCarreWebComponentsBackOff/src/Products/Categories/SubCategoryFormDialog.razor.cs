@@ -267,9 +267,10 @@ namespace Brimera.CarreWebComponents.BackOffice.Products.Categories
                     Snackbar.Add($"{L["Error"]} : {ApiMessages.ForDisplay(productLinesResult.ErrorMessage)}", Severity.Error);
                     return;
                 }
-                // The check uses the parameter's name, not the edited copy, so an unsaved rename
-                // in the form does not hide products that still use the stored name.
-                if ((productLinesResult.Data?.ProductLines ?? []).Any(p => p.ProductCategoryName == CategoryName && p.ProductSubCategoryName == SubCategory.Name))
+                // The check uses the last stored name from the baseline snapshot, not the edited copy,
+                // so an unsaved rename in the form does not hide products that still use the stored name.
+                var storedName = ObjectHelper.DeserializeObject<ProductSubCategory>(_Original)!.Name;
+                if ((productLinesResult.Data?.ProductLines ?? []).Any(p => p.ProductCategoryName == CategoryName && p.ProductSubCategoryName == storedName))
                 {
                     await DialogService.ShowMessageBoxAsync(L["Error"], L["SubCategoryHasProducts"]);
                     return;
