@@ -75,7 +75,7 @@ public static class ImageFormatService
             var height = Math.Max(1, (int)(source.Height * scale));
 
             // When no downscale is needed the bitmap is still copied so it can be re-encoded as
-            // JPEG, which may shrink a heavy PNG.
+            // JPEG, which may shrink a heavy PNG; an image with transparency is re-encoded as PNG.
             using var normalized = scale < 1.0
                 ? source.Resize(new SKImageInfo(width, height), new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.Linear))
                 : source.Copy();
@@ -86,7 +86,7 @@ public static class ImageFormatService
             }
 
             using var image = SKImage.FromBitmap(normalized);
-            using var encoded = image.Encode(SKEncodedImageFormat.Jpeg, quality);
+            using var encoded = image.Encode(source.AlphaType == SKAlphaType.Opaque ? SKEncodedImageFormat.Jpeg : SKEncodedImageFormat.Png, quality);
             if (encoded == null || encoded.Size == 0)
             {
                 return imageData;

@@ -77,14 +77,15 @@ public sealed class SkiaImageResizer : IImageResizer
 				return image;
 
 			using var snapshot = SKImage.FromBitmap(reducing);
-			using var encoded = snapshot.Encode(SKEncodedImageFormat.Jpeg, quality);
+			using var encoded = snapshot.Encode(source.AlphaType == SKAlphaType.Opaque ? SKEncodedImageFormat.Jpeg : SKEncodedImageFormat.Png, quality);
 
 			if (encoded is null || encoded.Size == 0)
 				return image;
 
 			var jpeg = encoded.ToArray();
 
-			// Small PNG stays PNG, only the ones losing to JPEG switch over.
+			// Small PNG stays PNG, only the ones losing to the re-encoding switch over; an image with
+			// transparency is re-encoded as PNG, never as JPEG.
 			return jpeg.Length < image.Length ? jpeg : image;
 		}
 		catch (Exception)
