@@ -605,10 +605,11 @@ public partial class ProductMenuImportViewModel : BaseBusinessPageViewModel
                 return null;
             }
             category = categoryResult.Data;
-            // The new category is stored on the section and in the cached list so that a later
-            // section with the same target, or a second write, reuses it instead of creating it
-            // again.
-            section.TargetCategory = category;
+            // The new category is stored on every section of the same name still without a target
+            // and in the cached list so that a later section with the same target or name, or a
+            // second write, reuses it instead of creating it again.
+            foreach (var same in Sections.Where(s => s.TargetCategory == null && string.Equals(s.Name, section.Name, StringComparison.OrdinalIgnoreCase)))
+                same.TargetCategory = category;
             _Categories.Add(category);
         }
 

@@ -541,9 +541,15 @@ public sealed class MenuImportWriter
             }
 
             category = created.Data;
-            // The new category is stored on the section and added to the live category list, so a
-            // later section that maps to the same name finds it.
-            section.TargetCategory = category;
+            // The new category is stored on every section of the same name still without a target,
+            // and added to the live category list, so a later section that maps to the same name
+            // reuses it.
+            foreach (MenuImportSection same in plan.Sections.Where(other => other.TargetCategory is null
+                && string.Equals(other.Name, section.Name, StringComparison.OrdinalIgnoreCase)))
+            {
+                same.TargetCategory = category;
+            }
+
             plan.Categories.Add(category);
         }
 
