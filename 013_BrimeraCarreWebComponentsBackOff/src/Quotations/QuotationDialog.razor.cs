@@ -136,7 +136,7 @@ public partial class QuotationDialog : ComponentBase
 			{
 				// A failed lines call replaces the lines table with a warning; the header and
 				// actions still render.
-				_Error = L.ApiErrorText(content.Result.ErrorMessage);
+				_Error = L.ApiErrorText(content.Result?.ErrorMessage);
 			}
 
 			if (terms.Result?.IsSuccess == true && terms.Result.Data is not null)
@@ -146,7 +146,7 @@ public partial class QuotationDialog : ComponentBase
 			else
 			{
 				// Without terms, editing terms stays disabled and a warning is shown.
-				_TermsError = L.ApiErrorText(terms.Result.ErrorMessage);
+				_TermsError = L.ApiErrorText(terms.Result?.ErrorMessage);
 			}
 
 			// History failures are silent: an empty history is shown instead.
