@@ -353,6 +353,7 @@ public class QuotationEditor : ComponentBase
         // The flag is set before the awaits. A second change that arrives while the settings are
         // still loading will not start another read.
         _DiscountReasonLoaded = true;
+        _DiscountReasonRequired = true;
 
         var options = await SecurityApi.GetBusinessEntitySystemConfigurationStateApiAsync(SystemConfigurationItem.FunctionSecurityManager.Code);
         if (options != null && options.IsSuccess && options.Data != null)
