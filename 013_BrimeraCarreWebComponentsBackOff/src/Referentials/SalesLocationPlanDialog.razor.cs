@@ -176,10 +176,10 @@ public class SalesLocationPlanDialog : ComponentBase, IAsyncDisposable
         // Working lists are separate copies, so adds and deletes never touch the caller's lists.
         _AllItems       = Items.ToList();      // le paramètre ne doit pas être muté
         _AllDecorations = Decorations.ToList();
-        // Before the reload, the displayed lists hold every item passed in, not only those of the
-        // opened room. SelectRoom filters them once the reload succeeds.
-        _Items          = Items.ToList();      // copie de travail de la salle affichée
-        _Decorations    = Decorations.ToList();
+        // Before the reload, the displayed lists hold only the items of the opened room.
+        // SelectRoom filters them again once the reload succeeds.
+        _Items          = Items.Where(i => i.SalesLocationId == Location.SalesLocationId).ToList();      // copie de travail de la salle affichée
+        _Decorations    = Decorations.Where(d => d.SalesLocationId == Location.SalesLocationId).ToList();
 
         await ReloadRoomsAsync();
     }
