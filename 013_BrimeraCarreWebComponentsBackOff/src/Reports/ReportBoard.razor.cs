@@ -334,11 +334,14 @@ public class ReportBoard : ComponentBase, IDisposable
         if (_Runner is null) return;
         // A retry reuses the current run's token, so a later full run cancels it too. A token is
         // created only if no run ever started.
-        _Cancellation ??= new CancellationTokenSource();
+        var cancellation = _Cancellation ??= new CancellationTokenSource();
 
-        // Publish is called directly, without the ownership check in RunAsync. A retry answering
-        // after the period changed can therefore still write into _Reports.
-        await _Runner.RetryAsync(site, Period, _Sections, report => Publish(report), _Cancellation.Token);
+        // Publish is called only while the retry's token source still owns _Cancellation, as in
+        // RunAsync. A retry answering after the period changed does not write into _Reports.
+        await _Runner.RetryAsync(site, Period, _Sections, report =>
+        {
+            if (ReferenceEquals(_Cancellation, cancellation)) Publish(report);
+        }, cancellation.Token);
         Consolidate();
         await InvokeAsync(StateHasChanged);
     }
@@ -363,9 +366,9 @@ public class ReportBoard : ComponentBase, IDisposable
 
     async Task SelectModeAsync(Brimera.Blazor.Core.Period.PeriodSelector.PeriodMode mode)
     {
-        // Leaving the current view needs an explicit run. Other mode switches run only once the
-        // selector reports a new range through SelectPeriodAsync.
-        var current = _Kind == ReportPeriodKind.Current;
+        // Leaving the current or day view needs an explicit run. Other mode switches run only once
+        // the selector reports a new range through SelectPeriodAsync.
+        var current = _Kind is ReportPeriodKind.Current or ReportPeriodKind.Day;
         _Kind = mode switch
         {
             Brimera.Blazor.Core.Period.PeriodSelector.PeriodMode.Custom => ReportPeriodKind.Dates,
