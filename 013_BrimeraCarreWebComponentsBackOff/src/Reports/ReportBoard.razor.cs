@@ -203,7 +203,7 @@ public class ReportBoard : ComponentBase, IDisposable
 
         // Stores are sorted by display name without regard to case in the user's culture. This
         // order drives both the selection dialog and the table rows.
-        _All = (current.Data ?? Array.Empty<UserStore>()).OrderBy(s => s.Info.DisplayName, StringComparer.CurrentCultureIgnoreCase).ToArray();
+        _All = (current.Data ?? Array.Empty<UserStore>()).OrderBy(s => s.Info?.DisplayName, StringComparer.CurrentCultureIgnoreCase).ToArray();
 
         _Names = StoreNames.Distinctive(_All);
         var saved = _Preferences == null ? Array.Empty<string>() : await _Preferences.GetSelectionAsync();

@@ -144,12 +144,12 @@ public static class ReportSelection
     public static bool Matches(UserStore store, string text)
         => new[]
         {
-            store.Info.DisplayName,
-            store.Info.Name,
-            store.Info.AddressLine1,
-            store.Info.City,
-            store.Info.PostalCode,
-            store.Info.GroupName,
+            store.Info?.DisplayName,
+            store.Info?.Name,
+            store.Info?.AddressLine1,
+            store.Info?.City,
+            store.Info?.PostalCode,
+            store.Info?.GroupName,
         }.Any(value => value?.Contains(text, StringComparison.CurrentCultureIgnoreCase) == true);
 
     /// <summary>

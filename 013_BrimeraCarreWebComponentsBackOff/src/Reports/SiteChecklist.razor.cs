@@ -203,18 +203,18 @@ public class SiteChecklist : ComponentBase
                     content.CloseElement();
                     content.OpenElement(56, "span");
                     content.AddAttribute(57, "class", "mud-text-secondary rs-city");
-                    content.AddContent(58, store.Info.AddressLine1);
+                    content.AddContent(58, store.Info?.AddressLine1);
                     content.AddContent(59, " ");
-                    content.AddContent(60, store.Info.PostalCode);
+                    content.AddContent(60, store.Info?.PostalCode);
                     content.AddContent(61, " ");
-                    content.AddContent(62, store.Info.City);
+                    content.AddContent(62, store.Info?.City);
                     content.CloseElement();
                 }));
                 builder.CloseComponent();
 
                 builder.OpenElement(64, "span");
                 builder.AddAttribute(65, "class", "rs-state");
-                if (store.Info.IsRef)
+                if (store.Info?.IsRef == true)
                 {
                     builder.OpenComponent<MudChip<string>>(66);
                     builder.AddComponentParameter(67, "Size", Size.Small);
