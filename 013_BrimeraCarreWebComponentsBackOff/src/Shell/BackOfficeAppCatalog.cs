@@ -91,7 +91,9 @@ public sealed partial class BackOfficeAppCatalog
     {
         // Drops the query and fragment, then normalises the slashes: "stock/items/?x=1#top"
         // becomes "/stock/items".
-        var Owner = Match("/" + (url ?? string.Empty).Split('?', '#')[0].Trim('/'));
+        // A complete address keeps only its path; scheme and host are dropped.
+        var Target = Uri.TryCreate(url, UriKind.Absolute, out var Absolute) && !Absolute.IsFile ? Absolute.AbsolutePath : url;
+        var Owner = Match("/" + (Target ?? string.Empty).Split('?', '#')[0].Trim('/'));
         if (Owner is null) return "backoffice";
         return CatalogueCodeOf(Owner);
     }
