@@ -95,7 +95,17 @@ public static class BackOfficeApps
     {
         // Refused apps stay in the result with their reasons, so callers can show why an app is
         // unavailable instead of just dropping it.
-        return Default.Evaluate( services, posOnline, role, catalogueRefusals, profileApplications, includeMachine, rights );
+        return Default.Evaluate( services, posOnline, RoleName( role ), catalogueRefusals, profileApplications, includeMachine, rights );
+    }
+
+    /// <summary>Turns a role given as a number into its enumeration name, for <see cref="Reaches"/>.</summary>
+    /// <param name="role">The role, as a number or as its enumeration name.</param>
+    /// <returns>The name of a defined role number, such as <c>Manager</c> for <c>1</c>; otherwise the role as given.</returns>
+    private static string? RoleName( string? role )
+    {
+        return int.TryParse( role, out int roleNumber ) && Enum.IsDefined( (Brimera.Objects.ENormalizedRole)roleNumber )
+            ? ( (Brimera.Objects.ENormalizedRole)roleNumber ).ToString()
+            : role;
     }
 
     /// <summary>Lets a worn tile site open the read-only agent app.</summary>
@@ -117,7 +127,7 @@ public static class BackOfficeApps
 
         // The rank check comes after the lift, so a role below Manager always ends with a Role
         // refusal, even when the agent app had no refusal before.
-        if ( !Reaches( role, "Manager" ) )
+        if ( !Reaches( RoleName( role ), "Manager" ) )
         {
             // The indexer either adds or overwrites the entry, so an earlier reason for the agent
             // app is replaced by Role.
