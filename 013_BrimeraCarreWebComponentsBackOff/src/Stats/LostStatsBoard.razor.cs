@@ -56,6 +56,9 @@ namespace Brimera.CarreWebComponents.BackOffice.Stats
         private string? _Detail;
         private LostSalesOrderDetailLine[]? _Lines;
 
+        /// <summary>Numéro du dernier chargement lancé ; seule sa réponse est appliquée.</summary>
+        private int _LoadSeq;
+
         /// <summary>Mode courant de la période (hérité du lien direct puis choisi par l'utilisateur).</summary>
         private PeriodMode _Mode;
 
@@ -126,6 +129,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Stats
         {
             // Error and detail are cleared on every load, so a retry never shows the previous
             // failure next to fresh results.
+            var seq = ++_LoadSeq;
             _Loading = true;
             _Error = null;
             _Detail = null;
@@ -145,6 +149,10 @@ namespace Brimera.CarreWebComponents.BackOffice.Stats
                 // WaitAsync stops waiting after two minutes, but it does not cancel the underlying
                 // request.
                 var result = await StatApi.GetStatDataAsync(dataFilter).WaitAsync(S_ReadTimeout);
+                if (seq != _LoadSeq)
+                {
+                    return;
+                }
                 if (result.IsSuccess)
                 {
                     // A successful call with no data, or with no lost stats, shows the empty
@@ -160,6 +168,10 @@ namespace Brimera.CarreWebComponents.BackOffice.Stats
             {
                 // A timeout from WaitAsync and a cancellation are both reported with the same
                 // "timeout" reason. HTTP failures pass their own message through.
+                if (seq != _LoadSeq)
+                {
+                    return;
+                }
                 Fail(ex is TimeoutException or OperationCanceledException ? "timeout" : ex.Message);
             }
 
