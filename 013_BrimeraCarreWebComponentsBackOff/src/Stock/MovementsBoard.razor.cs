@@ -121,8 +121,9 @@ public class MovementsBoard : ComponentBase
         }
         else
         {
-            // On failure the previous rows stay in _Movements, but they are hidden because the
-            // error alert takes the place of the table.
+            // On failure the previous rows are dropped, so the export never offers data that does
+            // not match the chosen dates. The error alert takes the place of the table.
+            _Movements = new List<ProductStockMovementLine>();
             _Error = ApiMessages.ForDisplay(result.ErrorMessage);
         }
         _Loading = false;

@@ -16,11 +16,12 @@ namespace Brimera.Tests.BackOffice;
 
 public class StockMovementsTests
 {
-    /// <summary>Answers the movements read with the given lines.</summary>
-    private sealed class Server(ProductStockMovementLine[] lines) : IUniversalApiService
+    /// <summary>Answers the movements read with the given lines, and fails once it has answered <paramref name="successes"/> times.</summary>
+    private sealed class Server(ProductStockMovementLine[] lines, int successes = int.MaxValue) : IUniversalApiService
     {
+        private int _Calls;
         public DateTime ServerDateTimeNow => DateTime.Now;
-        private Task<ApiResult<T>> Answer<T>() => Task.FromResult(ApiResult<T>.Success((T)(object)lines));
+        private Task<ApiResult<T>> Answer<T>() => Task.FromResult(++_Calls <= successes ? ApiResult<T>.Success((T)(object)lines) : ApiResult<T>.Failure("500: unavailable"));
         public Task<ApiResult<T>> ExecutePut<T>(string route, object obj, EHttpClientConfiguration c = EHttpClientConfiguration.Medium) => Answer<T>();
         public Task<ApiResult<T>> ExecutePost<T>(string route, object obj, string contentType = "app/json", string responseContentType = "", string payloadContentType = "", EHttpClientConfiguration c = EHttpClientConfiguration.Medium, CancellationToken t = default) => Answer<T>();
         public Task<ApiResult<T>> ExecuteGetWithObject<T>(string route, object obj, string responseContentType = "app/json", EHttpClientConfiguration c = EHttpClientConfiguration.Medium) => Answer<T>();
@@ -73,5 +74,27 @@ public class StockMovementsTests
         board.WaitForAssertion(() => Assert.NotNull(delivery.Text));
         Assert.Contains("Coffee", delivery.Text);
         Assert.DoesNotContain("Tea", delivery.Text);
+    }
+
+    [Fact]
+    public void AFailedReadOfAnotherMonthLeavesNothingToExport()
+    {
+        using var context = new BunitContext();
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        context.Services.AddMudServices();
+        context.Services.AddLocalization();
+        context.Services.AddSingleton<IFileDelivery>(new Delivery());
+        context.Services.AddSingleton(new StockApiService(new Server([new() { CreateDate = DateTime.Today, ProductName = "Coffee", Type = "IN", Qty = 3 }], successes: 1)));
+        context.Services.AddSingleton<EstablishmentCurrency>();
+        context.Services.AddScoped<NavigationOrchestratorService>();
+
+        var board = context.Render<MovementsBoard>();
+        board.WaitForAssertion(() => Assert.Contains("Coffee", board.Markup));
+        // January of last year, whose read fails.
+        board.FindAll(".nav-btn-mobile").First().Click();
+        board.FindAll(".month-btn-mobile").First().Click();
+
+        board.WaitForAssertion(() => Assert.NotEmpty(board.FindAll(".mud-alert")));
+        Assert.True(board.FindAll("button").First(button => button.TextContent.Contains("ExportCsv")).HasAttribute("disabled"));
     }
 }
