@@ -48,6 +48,24 @@ public sealed partial class Handlers
         Map("/Config/ConfigObject", ConfigObject);
         Map("/System/CatalogVersion", call => call.Ok(JToken.FromObject(CatalogVersion())));
         Map("/PaymentType/Selection", PaymentTypeSelection);
+        Map("/ProductConfiguration/Matrix", ConfigurationMatrix);
+    }
+
+    /// <summary>A product's variants: its kept configurations, with the sizes and colours they use.</summary>
+    private ApiResponse ConfigurationMatrix(Call call)
+    {
+        string productId = call.Id("Product");
+        var cells = _Store.All("ProductConfiguration").Where(it => Is(Text(it, "ProductId"), productId)).ToList();
+        JArray Used(string collection) => new(_Store.All(collection)
+            .Where(it => cells.Any(cell => Is(Text(cell, collection + "Id"), Text(it, collection + "Id")))));
+        return call.Ok(new JObject
+        {
+            ["ProductId"] = productId,
+            ["IsConfigurable"] = cells.Count > 0,
+            ["Sizes"] = Used("ProductSize"),
+            ["Colors"] = Used("ProductColor"),
+            ["Cells"] = new JArray(cells),
+        });
     }
 
     /// <summary>

@@ -60,7 +60,7 @@ public partial class ProductStockPanel
         if (r is not null && r.IsSuccess && r.Data is { } d)
             _Stock = d;
         else
-            _Error = ApiMessages.ForDisplay(r.ErrorMessage);
+            _Error = ApiMessages.ForDisplay(r?.ErrorMessage);
         // Movements are loaded even when the stock load failed.
         await LoadMovementsAsync();
     }
@@ -75,6 +75,11 @@ public partial class ProductStockPanel
         // movement at product level.
         Guid? cellId = null;
         var matrix = await ConfigurationApi.GetMatrixApiAsync(ProductId);
+        if (matrix is null || !matrix.IsSuccess)
+        {
+            Snackbar.Add(ApiMessages.ForDisplay(matrix?.ErrorMessage) ?? L["Error", string.Empty], Severity.Error);
+            return;
+        }
         if (matrix is not null && matrix.IsSuccess && matrix.Data is { IsConfigurable: true } data)
         {
             var cells = data.Cells.Where(c => c.IsCreated)
