@@ -370,9 +370,9 @@ public partial class ManagerDashboardViewModel: BaseBusinessPageViewModel
 
     private async void RefreshUserTasks()
     {
+        // No lower bound, so tasks begun on earlier days and still open are fetched too.
         var filter = new Brimera.Objects.UserTaskFilter
         {
-            BeginDateMin = BusinessContext.Current.ServerDateTimeNow.Date,
             BeginDateMax = BusinessContext.Current.ServerDateTimeNow.Date.AddDays(1)
         };
         

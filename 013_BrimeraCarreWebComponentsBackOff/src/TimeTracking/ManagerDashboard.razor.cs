@@ -103,10 +103,11 @@ public class ManagerDashboard : ComponentBase, IAsyncDisposable
         _Loading = true;
         _LoadError = null;
         var today = DateTime.Today;
-        // The range is [today, today + 1 day], in local server time from DateTime.Today. For
-        // example, on the 14th it is 14th 00:00 to 15th 00:00.
+        // The range has no lower bound and ends at today + 1 day, in local server time from
+        // DateTime.Today, so open tasks from earlier days are fetched too. For example, on the
+        // 14th it ends at 15th 00:00.
         ApiResult<UserTask[]> tasksResult = await UserTaskApiService.GetUserTasksApiAsync(
-            new UserTaskFilter { BeginDateMin = today, BeginDateMax = today.AddDays(1) });
+            new UserTaskFilter { BeginDateMax = today.AddDays(1) });
 
         // On failure the previous _Summaries and _TaskCount are kept, but they stay hidden because
         // the error branch replaces the indicators.
