@@ -159,12 +159,12 @@ public class ZReportLines : ComponentBase
 		string alignment = line.TextAlignment == ETextAlignment.Center ? " zr-center"
 									 : line.TextAlignment == ETextAlignment.Right ? " zr-right"
 									 : string.Empty;
-		// Default, Big and Huge all share the header style, Rather gets the title style, and any
+		// Big and Huge share the header style, Rather gets the title style, and any
 		// other size adds no size class, so the row keeps the base 0.85rem.
 		string fontSize = size switch
 		{
 			EFontSize.Small or EFontSize.ExtraSmall => " zr-small",
-			EFontSize.Default or EFontSize.Big or EFontSize.Huge => " zr-header",
+			EFontSize.Big or EFontSize.Huge => " zr-header",
 			EFontSize.Rather => " zr-title",
 			_ => string.Empty
 		};
