@@ -418,7 +418,12 @@ public class ZReportList : ComponentBase
             content.AddComponentParameter(51, "Value", _Machine);
             // Clearing the selector sets _Machine to null, which shows every machine. MonthReports
             // and the day and month requests read it on their next use.
-            content.AddComponentParameter(52, "ValueChanged", EventCallback.Factory.Create<string>(this, value => { _Machine = value; }));
+            content.AddComponentParameter(52, "ValueChanged", EventCallback.Factory.Create<string>(this, value =>
+            {
+                _Machine = value;
+                List<CashDrawerReport> shown = MonthReports;
+                _Selected = shown.Contains(_Selected) ? _Selected : shown.FirstOrDefault();
+            }));
             content.AddAttribute(53, "ChildContent", (RenderFragment)(items =>
             {
                 // Machines come from _Reports, so before the year search lands they hold only the
