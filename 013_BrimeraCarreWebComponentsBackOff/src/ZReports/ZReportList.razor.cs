@@ -321,7 +321,7 @@ public class ZReportList : ComponentBase
     private static DateTime ClosedOf(CashDrawerReport report) => report.ClosedDate ?? report.xModifiedDate;
 
     // The report's business day : its archived date, else its close day.
-    private static DateTime DayOf(CashDrawerReport report) => report.ArchivedDate ?? ClosedOf(report).Date;
+    private static DateTime DayOf(CashDrawerReport report) => report.ArchivedDate?.Date ?? ClosedOf(report).Date;
 
     // The POS machine name ; the cash drawer code when absent.
     private static string MachineOf(CashDrawerReport report) => !string.IsNullOrWhiteSpace(report.PosMachineName)

@@ -24,7 +24,7 @@ namespace Brimera.CarreWebComponents.BackOffice.ZReports
 			// next day. Otherwise the whole month of year and month is used.
 			if (selected?.ArchivedDate is DateTime archivedDate)
 			{
-				return new ZReportRequest { ZReportType = EZReportType.ZRepeatEndDateZReport, BeginDate = archivedDate, EndDate = archivedDate.AddDays(1), CashDrawerPosMachineName = posMachineName };
+				return new ZReportRequest { ZReportType = EZReportType.ZRepeatEndDateZReport, BeginDate = archivedDate.Date, EndDate = archivedDate.Date.AddDays(1), CashDrawerPosMachineName = posMachineName };
 			}
 			var start = new DateTime(year, month, 1);
 			return new ZReportRequest { ZReportType = EZReportType.MonthlyZReport, BeginDate = start, EndDate = start.AddMonths(1), CashDrawerPosMachineName = posMachineName };

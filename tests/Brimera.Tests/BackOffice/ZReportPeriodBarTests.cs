@@ -23,4 +23,15 @@ public class ZReportPeriodBarTests
         var march = bar.FindAll(".month-btn").Single(button => button.TextContent.Contains("2026") && button.ClassList.Contains("month-btn-selected"));
         Assert.Contains("(7)", march.TextContent);
     }
+
+    [Fact]
+    public void TheZPerMachineOfAnArchivedReportCoversItsCalendarDay()
+    {
+        var report = new Brimera.Objects.CashDrawerReport { ArchivedDate = new DateTime(2026, 3, 14, 15, 30, 0) };
+
+        var request = Brimera.CarreWebComponents.BackOffice.ZReports.ZReportPeriod.MachineReport(report, null, 2026, 3);
+
+        Assert.Equal(new DateTime(2026, 3, 14), request.BeginDate);
+        Assert.Equal(new DateTime(2026, 3, 15), request.EndDate);
+    }
 }
