@@ -95,7 +95,12 @@ public class ZTicketPanel : Microsoft.AspNetCore.Components.ComponentBase
         // Order may have changed while this method awaited. Comparing keys, not instances, keeps
         // the result when the page passes a new object for the same ticket.
         if (Key(Order) != key)
+        {
+            // Back on the ticket already shown: no read is pending for it, so the bar goes.
+            if (Key(Order) == ShownKey)
+                loading = false;
             return; // The page moved on while the ticket was read.
+        }
 
         ShownReading = current;
         ShownOrder = Order;
