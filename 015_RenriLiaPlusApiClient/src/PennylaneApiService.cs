@@ -35,9 +35,9 @@ public sealed class PennylaneApiService : IPennylaneApiService
             return null;
         }
 
-        // A body is read only when Content-Length is known and positive. An empty or chunked
-        // response yields null.
-        PennylanePrefillDto? prefill = response.Content.Headers.ContentLength is > 0
+        // A body is read unless Content-Length is known to be zero. A response declared empty
+        // yields null.
+        PennylanePrefillDto? prefill = response.Content.Headers.ContentLength is null or > 0
             ? await response.Content.ReadFromJsonAsync<PennylanePrefillDto>(cancellationToken)
             : null;
         return prefill;
