@@ -86,6 +86,7 @@ public class NumberInputDialog : ComponentBase
         builder.AddComponentParameter(40, "Style", "font-family: monospace; font-size: 32px; font-weight: 700; text-align: center; letter-spacing: 2px;");
         builder.AddComponentParameter(41, "Placeholder", "0");
         builder.AddComponentParameter(42, "OnKeyDown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
+        builder.AddComponentParameter(88, "Immediate", true);
         builder.CloseComponent();
 
         if (ViewModel.WithMinusChar)
