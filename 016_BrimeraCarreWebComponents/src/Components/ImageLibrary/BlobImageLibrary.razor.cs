@@ -51,6 +51,7 @@ namespace Brimera.CarreWebComponents.Components.ImageLibrary
         private string _Error;
         private bool _IsLoading;
         private string _LoadedCategory;
+        private int _LoadVersion;
 
         protected override Task OnParametersSetAsync()
         {
@@ -72,11 +73,16 @@ namespace Brimera.CarreWebComponents.Components.ImageLibrary
         /// </summary>
         private async Task RefreshAsync()
         {
+            var version = ++_LoadVersion;
             _IsLoading = true;
             _Error = null;
             try
             {
                 var result = await BlobDataApiService.SearchBlobDataApiAsync(new BlobDataFilter { Category = Category });
+                if (version != _LoadVersion)
+                {
+                    return;
+                }
                 // A failed call or a missing line array both leave an empty array, so Filter and
                 // rendering never see a null list.
                 _Items = result.IsSuccess && result.Data?.BlobDataLines != null ? result.Data.BlobDataLines : Array.Empty<BlobDataLine>();
@@ -87,6 +93,10 @@ namespace Brimera.CarreWebComponents.Components.ImageLibrary
             }
             catch (Exception ex)
             {
+                if (version != _LoadVersion)
+                {
+                    return;
+                }
                 _Error = ex.Message;
                 _Items = Array.Empty<BlobDataLine>();
             }
