@@ -623,9 +623,9 @@ namespace Brimera.Objects.Accounting
                 return string.Empty;
             }
             string account = VatAccount(rate, row, mapping);
-            // The key names the account only when the category account differs from the common
-            // one. Otherwise the rows share a group.
-            return normal != null && account != normal ? "\u001F" + account : string.Empty;
+            // The key names the account when there is no common account for the rate, or when the
+            // category account differs from the common one. Otherwise the rows share a group.
+            return normal == null || account != normal ? "\u001F" + account : string.Empty;
         }
 
         /// <summary>
@@ -720,11 +720,11 @@ namespace Brimera.Objects.Accounting
                 return "C:" + type;
             }
             decimal rate = RateOf(row);
-            // Category 4 lines with a margin account form one unsplit group, matching
+            // Category 4 lines with a margin account form their own unsplit group, matching
             // SalesAccount, which sends them to that account.
             if (CategoryOf(row) == 4 && CategoryAccount(mapping, "produitMarge" + RateCompact(rate), row) != null)
             {
-                return string.Empty;
+                return "M:";
             }
             string goods = GoodsSplitCode(row, mapping, rate);
             if (goods != null)

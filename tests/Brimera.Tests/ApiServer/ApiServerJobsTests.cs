@@ -144,4 +144,26 @@ public sealed class ApiServerJobsTests : IAsyncLifetime
         Assert.Equal(new[] { "530000", "706000" }, preview.Data.Entries.Select(entry => entry.Compte));
         Assert.Equal(2, preview.Data.FecRows.Count);
     }
+
+    [Fact]
+    public void TheVatOfEachCategoryGoesToItsOwnAccountWhenTheRateHasNoCommonOne()
+    {
+        var mapping = new ExportMapping { Meta = { Profil = "VENTES", Version = 1 }, Journaux = { new ExportJournal { Code = "VE" } } };
+        mapping.Comptes.AddRange([new ExportAccount { Code = "tvaBiens20", Numero = "445711", Nature = "tva" }, new ExportAccount { Code = "tvaServices20", Numero = "445712", Nature = "tva" }]);
+        mapping.Regles.Add(new ExportRule { Id = "TVA", Famille = "LigneVente", Regrouper = { "jour" }, Ecritures =
+        {
+            new ExportEntryTemplate { Journal = "VE", Compte = "{tva@taux}", Sens = "credit", Montant = "sum(TotalTaxAmount)" },
+        } });
+        var closed = new DateTime(2024, 3, 1, 12, 0, 0);
+        var data = new ExportLineDataResult { SalesDetailLines =
+        [
+            new SalesDetailLine { ClosedDate = closed, TaxRate = 20, OperationCategory = 1, TotalDue = 12m, TotalDueTaxExcluding = 10m, TotalTaxAmount = 2m },
+            new SalesDetailLine { ClosedDate = closed, TaxRate = 20, OperationCategory = 2, TotalDue = 6m, TotalDueTaxExcluding = 5m, TotalTaxAmount = 1m },
+        ] };
+
+        AccountingRunResult run = AccountingMappingEngine.Run(mapping, data, null);
+
+        Assert.Empty(run.Errors);
+        Assert.Equal(new[] { ("445711", 2m), ("445712", 1m) }, run.Entries.Select(entry => (entry.Compte, entry.Credit)).OrderBy(entry => entry.Compte));
+    }
 }
