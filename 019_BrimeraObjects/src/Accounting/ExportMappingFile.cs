@@ -211,7 +211,7 @@ public static class ExportMappingFile
                 // Removes the 5 characters of "@taux": "tva@taux" gives the stem "tva".
                 var stem = token.Substring(0, token.Length - 5);
                 // A code such as "tva20" matches "tva@taux"; "tva" alone or "tvaX" does not.
-                if (!codes.Any(c => c.StartsWith(stem, StringComparison.Ordinal)
+                if (!codes.Any(c => c != null && c.StartsWith(stem, StringComparison.Ordinal)
                     && c.Length > stem.Length && c.Skip(stem.Length).All(char.IsDigit)))
                     r.Errors.Add(where + "« {" + token + "} » : aucun paramètre « " + stem
                         + " » suivi d'un taux (" + stem + "10, " + stem + "20…)");
