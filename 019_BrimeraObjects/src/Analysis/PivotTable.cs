@@ -149,6 +149,19 @@ namespace Brimera.Objects.Analysis
         {
             PivotColumn column = Split(dimensionKey, out string columnKey, out string part);
 
+            if (column != null && column.Kind == PivotColumnKind.Number)
+            {
+                // Number labels are compared by value; a label that does not parse, such as N/A,
+                // sorts after every number.
+                return Comparer<string>.Create((x, y) =>
+                {
+                    bool hasX = decimal.TryParse(x, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out decimal a);
+                    bool hasY = decimal.TryParse(y, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out decimal b);
+                    int rank = hasX && hasY ? a.CompareTo(b) : hasY.CompareTo(hasX);
+                    return rank != 0 ? rank : string.Compare(x, y, StringComparison.CurrentCultureIgnoreCase);
+                });
+            }
+
             if (column == null || column.Kind != PivotColumnKind.Date)
             {
                 return StringComparer.CurrentCultureIgnoreCase;
