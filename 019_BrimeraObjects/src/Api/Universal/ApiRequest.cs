@@ -112,13 +112,23 @@ namespace Brimera.Objects.Api.Universal
 
 
         /// <summary>
-        /// Reading this property runs GetStringContentType, which overwrites Content with its
-        /// decoded text.
+        /// The first read runs GetStringContentType, which overwrites Content with its decoded
+        /// text; later reads return that text as long as Content still holds it.
         /// </summary>
         public string StringContent
         {
-            get { return GetStringContentType(this); }
+            get
+            {
+                if (decodedContent != null && ReferenceEquals(Content, decodedContent))
+                {
+                    return Content;
+                }
+                decodedContent = GetStringContentType(this);
+                return decodedContent;
+            }
         }
+
+        private string decodedContent;
 
         /// <summary>
         /// Encodes Content in place for POST and PUT only; other verbs, and payload types other
