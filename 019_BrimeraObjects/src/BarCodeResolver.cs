@@ -39,8 +39,8 @@ namespace Brimera.Objects
 
       options = options ?? new BarCodeReaderOptions();
       string barCode = rawBarCode;
-      // The prefix is read from the raw code before any padding. A 12-digit code is therefore
-      // classified by its own first two digits, not by the leading "0" added later.
+      // The prefix is read from the code as scanned. The price and weight tests of a 12-digit code
+      // read it again once padded, so that it is classified on the same offsets as its fields.
       string prefix = barCode.Substring(0, 2);
 
       // 1. correspondance sur le CODE BARRE ou le code UPC de la fiche produit
@@ -67,19 +67,20 @@ namespace Brimera.Objects
         // for both lengths.
         if (barCode.Length == 12)
           barCode = "0" + barCode;
+        string paddedPrefix = barCode.Substring(0, 2);
 
         // Order decides when several rules match: price first, then press, then weight, then
         // customer, then customer option.
-        if (Contains(options.CodePrice_Prefixes, prefix))
+        if (Contains(options.CodePrice_Prefixes, paddedPrefix))
           return ResolvePrice(barCode, options, catalog);
 
-        // The press test is given the padded code, unlike the prefix tests, which use the raw
-        // prefix.
+        // The press test is given the padded code, like the price and weight tests, which use the
+        // padded prefix.
         if (options.IsCodePresse(barCode))
           return ResolvePress(barCode, options, catalog);
 
         // Weight labels are used only when no price or press rule matched.
-        if (Contains(options.CodeWeight_Prefixes, prefix))
+        if (Contains(options.CodeWeight_Prefixes, paddedPrefix))
           return ResolveWeight(barCode, catalog);
 
         // 3. code barre d'une carte de fidélité client : ce n'est pas un produit
