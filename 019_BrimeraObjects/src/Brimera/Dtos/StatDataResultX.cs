@@ -82,8 +82,9 @@ namespace Brimera.Dtos
         public List<SalesDetailLine> DiscountStats { get; set; } = new List<SalesDetailLine>();
 
         /// <summary>
-        /// This list carries no DataMember, so it is not serialized. Its name maps to LostStats.
+        /// This list is serialized like the others. Its name maps to LostStats.
         /// </summary>
+        [DataMember]
         public List<LostSalesOrderDetailLine> LostsStats { get; set; } = new List<LostSalesOrderDetailLine>();
 
     }
