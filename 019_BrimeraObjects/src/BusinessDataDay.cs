@@ -217,6 +217,13 @@ namespace Brimera.Objects
                                 items[pair.Key] = items.ContainsKey(pair.Key) ? items[pair.Key] + pair.Value : pair.Value;
                             }
                         }
+                        else if (BusinessData.InitValues != null)
+                        {
+                            foreach (var pair in BusinessData.InitValues)
+                            {
+                                items[pair.Name] = items.ContainsKey(pair.Name) ? items[pair.Name] + pair.Value : pair.Value;
+                            }
+                        }
 
                         _Cache.BalancesByTypeWithCashInSalesOrder = items;
                     }
