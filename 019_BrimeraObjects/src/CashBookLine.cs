@@ -42,9 +42,10 @@ namespace Brimera.Objects
 		[System.Runtime.Serialization.DataMember]
 		public decimal InOutValue { get; set; }
 		/// <summary>
-		/// Not a data member, so it is lost on serialization and reads zero after deserialization,
-		/// which lowers CashDrawerValue.
+		/// A data member, so it survives serialization and keeps CashDrawerValue whole after
+		/// deserialization.
 		/// </summary>
+		[System.Runtime.Serialization.DataMember]
 		public decimal ReportValue { get; set; }
 
 		public decimal CashDrawerValue
