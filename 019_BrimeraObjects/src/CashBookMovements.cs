@@ -38,9 +38,23 @@ namespace Brimera.Objects
             // Transferts vers/depuis le coffre
             var vaultTransfers = bookItems
                 .Where(item => item.Type == "ESP" && item.ExtraS1 == "COFFRE")
-                .Select(item => { item.Category = "COFFRE : " + item.Category; return item; });
+                .Select(item => { var copy = CopyOf(item); copy.Category = "COFFRE : " + item.Category; return copy; });
             // Closing withdrawals come before vault transfers. Nothing else sorts them here.
             return cashoutTransfers.Concat(vaultTransfers);
+        }
+
+        // Copie superficielle des propriétés publiques d'une entrée du journal
+        private static CashBookItem CopyOf(CashBookItem item)
+        {
+            var copy = new CashBookItem();
+            foreach (var property in typeof(CashBookItem).GetProperties())
+            {
+                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
+                {
+                    property.SetValue(copy, property.GetValue(item, null), null);
+                }
+            }
+            return copy;
         }
     }
 }
