@@ -133,6 +133,9 @@ namespace Brimera.Objects
                     _UserTipValue = value;
                     NotifyPropertyChanged("UserTipValue");
                     NotifyPropertyChanged("UserTipResult");
+                    NotifyPropertyChanged("UserSalesAndTipInfo");
+                    NotifyPropertyChanged("UserSalesResult");
+                    NotifyPropertyChanged("HasUserSalesAndTipGap");
                 }
             }
         }
@@ -429,6 +432,10 @@ namespace Brimera.Objects
                     NotifyPropertyChanged("UserResult");
                     NotifyPropertyChanged("UserCashDrawerValue");
                     NotifyPropertyChanged("UserCashDrawerValueInfo");
+                    NotifyPropertyChanged("UserValueInfo");
+                    NotifyPropertyChanged("UserSalesResult");
+                    NotifyPropertyChanged("UserSalesAndTipInfo");
+                    NotifyPropertyChanged("HasUserSalesAndTipGap");
                 }
             }
         }
