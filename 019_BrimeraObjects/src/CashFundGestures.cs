@@ -171,8 +171,7 @@ namespace Brimera.Objects
         public static void SetWithdrawalGuides(CashFundItemTransactionItem item, decimal total, decimal cashFloat)
         {
             // Example: total 500, float 150 gives MaxValue 500, AdvisedValue 350, DefaultMinValue
-            // 150. When total is at or under the float, AdvisedValue keeps whatever it held
-            // before.
+            // 150. When total is at or under the float, AdvisedValue is 0 (nothing to withdraw).
             item.MaxValue = total;
             // "ESP" is compared case-sensitively here, unlike the lookup in CheckMovement.
             if (item.ValueType == "ESP")
@@ -180,6 +179,10 @@ namespace Brimera.Objects
                 if (item.MaxValue > cashFloat)
                 {
                     item.AdvisedValue = item.MaxValue - cashFloat;
+                }
+                else
+                {
+                    item.AdvisedValue = 0;
                 }
                 item.DefaultMinValue = cashFloat;
                 return;

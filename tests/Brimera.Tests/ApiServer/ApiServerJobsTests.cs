@@ -89,6 +89,17 @@ public sealed class ApiServerJobsTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task AWithdrawalFromACashFundHoldingJustItsFloatSuggestsNothingToWithdraw()
+    {
+        ApiResult<CashFund> fund = await new CashFundApiService(_Transport).OpenApiAsync(100m);
+        var line = new CashFundItemTransactionItem { ValueType = "ESP" };
+
+        CashFundGestures.SetWithdrawalGuides(line, Assert.Single(fund.Data.TotalItems).TotalValue, 100m);
+
+        Assert.Equal(0m, CashFundGestures.SuggestedWithdrawal(line));
+    }
+
+    [Fact]
     public async Task ALostOrderIsLeftOutOfTheZReportAndCountedAsLostInTheAnomalies()
     {
         var orders = new SalesOrderApiService(_Transport);
