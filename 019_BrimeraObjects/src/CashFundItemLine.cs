@@ -11,11 +11,12 @@ namespace Brimera.Objects
     public class CashFundItemLine : CashFundItem
     {
         /// <summary>
-        /// TotalAfterCashFundItem has no [DataMember] while the class is a [DataContract], so
-        /// DataContractSerializer leaves it out.
+        /// TotalAfterCashFundItem carries [DataMember] since the class is a [DataContract], so
+        /// DataContractSerializer includes it.
         /// </summary>
         private decimal? _TotalAfterCashFundItem;
 
+        [DataMember]
         public decimal? TotalAfterCashFundItem
         {
             get { return _TotalAfterCashFundItem; }
