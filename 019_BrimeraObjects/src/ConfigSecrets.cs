@@ -290,6 +290,9 @@ public static class ConfigSecrets
 
     private static string RestoreJson(string incoming, string existing, HashSet<string> keys)
     {
+        // A non-JSON column withheld by Mask (sent as null) keeps its stored value.
+        if (incoming == null && existing != null && MaskJson(existing, keys) == null)
+            return existing;
         if (string.IsNullOrWhiteSpace(incoming))
             return incoming;
         // Nothing to restore: no stored secret and no mask present.
