@@ -45,8 +45,8 @@ public class Card
 }
 
 /// <summary>
-/// No JsonProperty names here, so JSON keys must match the property names under the default
-/// resolver rules.
+/// Only FirstName has a JsonProperty name here; other JSON keys must match the property names
+/// under the default resolver rules.
 /// </summary>
 public class Contact
 {
@@ -55,6 +55,7 @@ public class Contact
     /// <example>0612345678</example>
     public string Mobile { get; set; }
 
+    [JsonProperty("first_name")]
     public string FirstName { get; set; }
 
     public string EMail { get; set; }
