@@ -9,7 +9,7 @@ namespace Brimera.Objects
         [DataMember()]
         public decimal TotalDue { get; set; }
         [DataMember()]
-        public decimal TotalInAccount { get { return -TotalDue; } }
+        public decimal TotalInAccount { get { return -TotalDue; } private set { } }
         [DataMember()]
         public string CustomerLogin { get; set; }
         [DataMember()]
