@@ -8,6 +8,7 @@ namespace Brimera.Objects
         /// <summary>
         /// Defaults the filter to closed sales.
         /// </summary>
+        [DataMember]
         public ESalesStatus Status { get; set; } = ESalesStatus.Closed;
     }
 }
