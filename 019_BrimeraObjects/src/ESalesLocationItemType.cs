@@ -8,5 +8,5 @@ public enum ESalesLocationItemType
     /// <summary>
     /// Equals ESalesOrderItemType.SalesOrderDetail, which is 0.
     /// </summary>
-    [EnumMember] SalesLocationItem = ESalesOrderItemType.SalesOrderDetail
+    [EnumMember] SalesLocationItem = (int)ESalesOrderItemType.SalesOrderDetail
 }
