@@ -256,6 +256,7 @@ namespace Brimera.Objects
                     NotifyPropertyChanged(nameof(IsVisitCountFidelityProgramType));
                     NotifyPropertyChanged(nameof(IsTotalPointFidelityProgramType));
                     NotifyPropertyChanged(nameof(IsTotalDueFidelityProgramType));
+                    NotifyPropertyChanged(nameof(IsTotalDueVisitCountFidelityProgramType));
                     NotifyPropertyChanged(nameof(IsActivationFidelityProgramType));
                 }
             }
