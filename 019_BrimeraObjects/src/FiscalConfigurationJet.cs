@@ -49,8 +49,10 @@ namespace Brimera.Objects
 			builder.Append(" SIRET ").Append(digits.Length > 0 ? digits : "0");
 			builder.Append(" TVA ").Append(taxRegime);
 			builder.Append(" DEBITS ").Append(vatOnDebits ? 1 : 0);
-			// Only ASCII letters are kept, then upper-cased, so " eur1" becomes "EUR".
-			builder.Append(" DEVISE ").Append(Clean(currencyCode, IsAsciiLetter).ToUpperInvariant());
+			// Only ASCII letters are kept, then upper-cased, so " eur1" becomes "EUR". A code
+			// without letters is written as "0"; Parse turns "0" back into an empty string.
+			var currency = Clean(currencyCode, IsAsciiLetter).ToUpperInvariant();
+			builder.Append(" DEVISE ").Append(currency.Length > 0 ? currency : "0");
 			builder.Append(" CATEGORIE ").Append(transactionCategory);
 			builder.Append(" SURPLACE");
 			// Ordinal key order makes the output independent of the input order and of the
@@ -101,7 +103,7 @@ namespace Brimera.Objects
 			var fields = new Fields
 			{
 				Siret = tokens[3] == "0" ? string.Empty : tokens[3],
-				CurrencyCode = tokens[9]
+				CurrencyCode = tokens[9] == "0" ? string.Empty : tokens[9]
 			};
 			// Both integers must parse, and DEBITS must be exactly "0" or "1"; any other value
 			// makes the whole file unusable.
