@@ -176,6 +176,7 @@ public class KioskAppConfig : KioskConfigBase
         IsTranslationEnabled = kioskAppConfig.IsTranslationEnabled;
         IsInactivityDialogEnabled = kioskAppConfig.IsInactivityDialogEnabled;
         WebKioskEnabled = kioskAppConfig.WebKioskEnabled;
+        AppKioskEnabled = kioskAppConfig.AppKioskEnabled;
         // Both payment routes are copied, even though a reset does not restore them.
         IsPosPaymentActive = kioskAppConfig.IsPosPaymentActive;
         IsKioskPaymentActive = kioskAppConfig.IsKioskPaymentActive;
