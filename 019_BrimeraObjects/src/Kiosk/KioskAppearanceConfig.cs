@@ -506,6 +506,7 @@ namespace Brimera.Objects.Kiosk
          KioskAppearanceConfig config = new KioskAppearanceConfig
          {
             General = KioskGeneralAppearanceConfig.CreateDefault(appearanceMode, false),
+            Welcome = KioskWelcomeConfig.CreateDefault(appearanceMode),
             Loyalty = KioskLoyaltyConfig.CreateDefault(appearanceMode),
             LoyaltyOffers = KioskLoyaltyOffersConfig.CreateDefault(appearanceMode),
             Order = KioskOrderConfig.CreateDefault(appearanceMode),
@@ -611,7 +612,7 @@ namespace Brimera.Objects.Kiosk
          // MarginScale 1 then yields sizeFactor 1.5 / 1.2 = 1.25 and marginFactor 1.5 / 0.6 = 2.5.
          double previousMarginScale = previousTheme != null && previousTheme.MarginScale > 0 ? previousSizeFactor * previousTheme.MarginScale : previousSizeFactor;
          double sizeFactor = theme.SizeFactor / previousSizeFactor;
-         double marginFactor = theme.SizeFactor * theme.MarginScale / previousMarginScale;
+         double marginFactor = theme.SizeFactor * (theme.MarginScale > 0 ? theme.MarginScale : 1.0) / previousMarginScale;
          // Reference equality makes an object reachable through several properties get scaled once
          // per ApplyTheme call, not once per path. Two distinct but value-equal objects are still
          // each scaled.
