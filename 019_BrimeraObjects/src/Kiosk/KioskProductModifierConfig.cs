@@ -405,6 +405,7 @@ public class KioskProductModifierConfig : KioskConfigBase, IKioskAppearanceSecti
 			{
 				_ProductColumns = value;
 				NotifyPropertyChanged();
+				NotifyPropertyChanged(nameof(ProductColumnsOrDefault));
 			}
 		}
 	}

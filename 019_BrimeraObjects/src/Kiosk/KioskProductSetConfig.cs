@@ -1033,7 +1033,7 @@ public class KioskProductSetConfig : KioskConfigBase, IKioskAppearanceSection
     public int? ProductColumns
     {
         get => _ProductColumns;
-        set { if (_ProductColumns != value) { _ProductColumns = value; NotifyPropertyChanged(nameof(ProductColumns)); } }
+        set { if (_ProductColumns != value) { _ProductColumns = value; NotifyPropertyChanged(nameof(ProductColumns)); NotifyPropertyChanged(nameof(ProductColumnsOrDefault)); } }
     }
 
     [DataMember]
