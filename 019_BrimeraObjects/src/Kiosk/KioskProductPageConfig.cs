@@ -19,7 +19,7 @@ namespace Brimera.Objects.Kiosk
         [DataMember]
         public UITextConfig Label
         {
-            get { return _Label; }
+            get { return _Label ??= new(); }
             set
             {
                 if (_Label != value)
@@ -33,7 +33,7 @@ namespace Brimera.Objects.Kiosk
         [DataMember]
         public UIBorderConfig PageBorder
         {
-            get { return _PageBorder; }
+            get { return _PageBorder ??= new(); }
             set
             {
                 if (_PageBorder != value)
@@ -47,7 +47,7 @@ namespace Brimera.Objects.Kiosk
         [DataMember]
         public UIImageConfig PageImage
         {
-            get { return _PageImage; }
+            get { return _PageImage ??= new(); }
             set
             {
                 if (_PageImage != value)
