@@ -69,8 +69,7 @@ namespace Brimera.Objects.Kiosk
         }
 
         /// <summary>
-        /// The appearance mode is not used. OverlayBorder is not set, so it stays null even though
-        /// CreateDefaultOverlayBorder exists.
+        /// The appearance mode is not used. OverlayBorder is set from CreateDefaultOverlayBorder.
         /// </summary>
         public static KioskUpSellGlobalConfig CreateDefault(EKioskAppearanceMode appearanceMode = EKioskAppearanceMode.Layout1)
         {
@@ -87,6 +86,7 @@ namespace Brimera.Objects.Kiosk
                 HeaderPanel = CreateDefaultHeaderPanel(),
                 BodyPanel = CreateDefaultBodyPanel(),
                 CenterPanel = CreateDefaultCenterPanel(),
+                OverlayBorder = CreateDefaultOverlayBorder(),
                 OverrideInfoButton = CreateDefaultOverrideInfoButton()
             };
         }
