@@ -146,6 +146,8 @@ namespace Brimera.Objects.Kiosk
             if (kioskWarningPopupConfig.OKButton != null)
                 OKButton = kioskWarningPopupConfig.OKButton;
 
+            if (kioskWarningPopupConfig.BodyColor != null)
+                BodyColor = kioskWarningPopupConfig.BodyColor;
         }
     }
 }
