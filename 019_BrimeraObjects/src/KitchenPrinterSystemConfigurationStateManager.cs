@@ -131,7 +131,7 @@ namespace Brimera.Objects
         {
             get
             {
-                return SystemConfigurationItem.GetByCode(this.SystemConfigurationState.SystemConfigurationItemCode).Name;
+                return this.SystemConfigurationState.SystemConfigurationItemCode;
             }
         }
 
