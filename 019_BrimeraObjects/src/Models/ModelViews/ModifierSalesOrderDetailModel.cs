@@ -161,9 +161,9 @@ public class ModifierSalesOrderDetailModel : BaseObject
                 _QtyInStock = value;
 
                 NotifyPropertyChanged(nameof(QtyInStock));
-                // StockLevel is not raised here, even though RemainingQty, which it reads,
-                // changes.
+                // StockLevel reads RemainingQty, so it must be raised with it.
                 NotifyPropertyChanged(nameof(RemainingQty));
+                NotifyPropertyChanged(nameof(StockLevel));
             }
         }
     }
