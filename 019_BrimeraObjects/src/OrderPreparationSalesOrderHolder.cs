@@ -149,9 +149,8 @@ namespace Brimera.Objects
         public ObservableCollection<OrderPreparationSalesOrder> OrderPreparationSalesOrders => this._OrderPreparationSalesOrders;
 
         /// <summary>
-        /// Lowest level status above Possible, but the first level seen is taken even if it is
-        /// Possible or lower. Example: levels 1, 3, 2 with Possible = 1 give 1; levels 3, 1, 2 give
-        /// 2. Empty input gives Requested.
+        /// Lowest level status above Possible. Example: levels 1, 3, 2 with Possible = 1 give 2;
+        /// levels 3, 1, 2 give 2. Empty input gives Requested.
         /// </summary>
         public ESendStatus GetOverallSendStatusGreaterOrEqualRequested()
         {
@@ -160,12 +159,12 @@ namespace Brimera.Objects
             {
                 foreach (var level in salesOrder.OrderPreparationSalesOrderLevels)
                 {
-                    if (status == null || 
-                        ((int)level.OverallSendStatus < status && (int)level.OverallSendStatus > (int)ESendStatus.Possible))
+                    if ((int)level.OverallSendStatus > (int)ESendStatus.Possible &&
+                        (status == null || (int)level.OverallSendStatus < status))
                         status = (int)level.OverallSendStatus;
                 }
-                // Checked per preparation, so Requested is only the fallback while no level has
-                // been seen yet.
+                // Checked per preparation, so Requested is only the fallback while no level above
+                // Possible has been seen yet.
                 if (status == null)
                     status = (int)ESendStatus.Requested;
             }
