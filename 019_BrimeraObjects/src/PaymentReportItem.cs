@@ -81,7 +81,7 @@ namespace Brimera.Objects
                 // Only the first line with the code is used; later duplicates are ignored. The
                 // same holds for the two lookups below.
                 PaymentLine result = null;
-                foreach (PaymentLine paymentLine in PaymentLines)
+                foreach (PaymentLine paymentLine in PaymentLines ?? new PaymentLine[0])
                 {
                     if (paymentLine.Code == "AJUST CL")
                     {
@@ -99,7 +99,7 @@ namespace Brimera.Objects
             {
                 PaymentLine result = null;
 
-                foreach (PaymentLine paymentLine in PaymentLines)
+                foreach (PaymentLine paymentLine in PaymentLines ?? new PaymentLine[0])
                 {
                     if (paymentLine.Code == "CL")
                     {
@@ -116,7 +116,7 @@ namespace Brimera.Objects
             get
             {
                 PaymentLine result = null;
-                foreach (PaymentLine paymentLine in PaymentLines)
+                foreach (PaymentLine paymentLine in PaymentLines ?? new PaymentLine[0])
                 {
                     if (paymentLine.Code == "A FACTURER")
                     {
