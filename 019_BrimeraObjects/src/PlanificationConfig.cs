@@ -631,9 +631,8 @@ namespace Brimera.Objects
             {
                 result += MaxCountPerSlot;
             }
-            // IsTime2Active is not checked here, so range 2 adds capacity whenever its end is
-            // after its start.
-            for (TimeSpan slotTime = BeginTime2; slotTime < EndTime2; slotTime = slotTime.Add(new TimeSpan(0, SlotValueInMin, 0)))
+            // Range 2 adds capacity only when IsTime2Active is set and its end is after its start.
+            for (TimeSpan slotTime = BeginTime2; IsTime2Active && slotTime < EndTime2; slotTime = slotTime.Add(new TimeSpan(0, SlotValueInMin, 0)))
             {
                 result += MaxCountPerSlot;
             }
@@ -651,7 +650,7 @@ namespace Brimera.Objects
             {
                 result += MaxItemCountPerSlot;
             }
-            for (TimeSpan slotTime = BeginTime2; slotTime < EndTime2; slotTime = slotTime.Add(new TimeSpan(0, SlotValueInMin, 0)))
+            for (TimeSpan slotTime = BeginTime2; IsTime2Active && slotTime < EndTime2; slotTime = slotTime.Add(new TimeSpan(0, SlotValueInMin, 0)))
             {
                 result += MaxItemCountPerSlot;
             }
