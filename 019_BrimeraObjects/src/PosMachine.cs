@@ -618,7 +618,7 @@ namespace Brimera.Objects
                 }
                 else
                 {
-                    this.SystemConfiguration ^= ESystemConfiguration.StockManagement;
+                    this.SystemConfiguration &= ~ESystemConfiguration.StockManagement;
                 }
 
                 // The SystemConfiguration assignment above has already raised its own
@@ -641,7 +641,7 @@ namespace Brimera.Objects
                 }
                 else
                 {
-                    this.SystemConfiguration ^= ESystemConfiguration.BackOffice;
+                    this.SystemConfiguration &= ~ESystemConfiguration.BackOffice;
                 }
 
                 this.NotifyPropertyChanged("BackOffice");
@@ -948,7 +948,7 @@ namespace Brimera.Objects
                 }
                 else
                 {
-                    this.SystemConfiguration ^= ESystemConfiguration.Log;
+                    this.SystemConfiguration &= ~ESystemConfiguration.Log;
                 }
 
                 this.NotifyPropertyChanged("Log");
@@ -1111,7 +1111,7 @@ namespace Brimera.Objects
                 }
                 else
                 {
-                    this.SystemConfiguration ^= ESystemConfiguration.GiftCard;
+                    this.SystemConfiguration &= ~ESystemConfiguration.GiftCard;
                 }
 
                 this.NotifyPropertyChanged("GiftCard");
@@ -1156,7 +1156,7 @@ namespace Brimera.Objects
                 }
                 else
                 {
-                    this.SystemConfiguration ^= ESystemConfiguration.Cloud;
+                    this.SystemConfiguration &= ~ESystemConfiguration.Cloud;
                 }
 
                 this.NotifyPropertyChanged("Cloud");
@@ -1240,7 +1240,7 @@ namespace Brimera.Objects
                 }
                 else
                 {
-                    this.SystemConfiguration ^= ESystemConfiguration.WebApi;
+                    this.SystemConfiguration &= ~ESystemConfiguration.WebApi;
                 }
 
                 this.NotifyPropertyChanged("WebApi");
