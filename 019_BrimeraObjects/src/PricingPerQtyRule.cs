@@ -40,7 +40,7 @@ namespace Brimera.Objects
             //Rule padding
             if (listRules.Count < 5)
             {
-                for (int i = 0; i < 5; i ++)
+                for (int i = listRules.Count; i < 5; i ++)
                 {
                     listRules.Add(new PricingPerQtyRule() { IsOn = false, MaxQty = 0, MinQty = 0, Mode = 0, Pos = i, UnitPrice = 0 });
                 }
