@@ -159,7 +159,7 @@ namespace Brimera.Objects
         public double? FidCoeff
         {
             get => FidValue == null ? null : FidValue.Value / 100.0;
-            set => FidValue = value == null ? null : (int)(value.Value * 100);
+            set => FidValue = value == null ? null : (int)((decimal)value.Value * 100);
         }
 
         public bool UseFidCoeff

@@ -354,7 +354,7 @@ namespace Brimera.Objects
                 }
                 else 
                 {
-                    this.FidValue = (int)(value.Value * 100);
+                    this.FidValue = (int)((decimal)value.Value * 100);
                 }
             }
         }

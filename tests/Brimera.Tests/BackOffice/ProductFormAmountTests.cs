@@ -1,3 +1,4 @@
+using Brimera.ApplicationObjects;
 using Brimera.CarreWebComponents.BackOffice.Products.Form;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
@@ -22,5 +23,21 @@ public class ProductFormAmountTests
         fields.FindAll("input")[0].Change("2");
 
         fields.WaitForAssertion(() => Assert.Equal(2m, model.Product.ExtraD1), TimeSpan.FromSeconds(5));
+    }
+
+    [Fact]
+    public async Task ALoyaltyCoefficientTypedInTheFormKeepsItsHundredths()
+    {
+        await using var context = new BunitContext();
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        context.Services.AddMudServices();
+        context.Services.AddLocalization();
+        context.Services.AddSingleton(new EstablishmentCurrency());
+        var model = new ProductFormModel(null!);
+
+        var tab = context.Render<ProductFormFidelityTab>(parameters => parameters.Add(p => p.Model, model));
+        tab.FindAll("input").First(input => input.GetAttribute("type") != "checkbox").Change("1,15");
+
+        tab.WaitForAssertion(() => Assert.Equal(115, model.Product.FidValue), TimeSpan.FromSeconds(5));
     }
 }
