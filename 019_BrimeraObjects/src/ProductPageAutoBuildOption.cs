@@ -10,14 +10,14 @@ namespace Brimera.Objects
     [DataContract]
     public class ProductPageAutoBuildOption : BaseObject
     {
-        public string?[] ProductCategoryNames;
-        public Guid[] ProductSubCategoryId;
-        public bool UseSubCategory;
-        public EProductPageType ProductPageType;
+        [DataMember] public string?[] ProductCategoryNames;
+        [DataMember] public Guid[] ProductSubCategoryId;
+        [DataMember] public bool UseSubCategory;
+        [DataMember] public EProductPageType ProductPageType;
         /// <summary>
         /// When true, existing pages are deleted before the build.
         /// </summary>
-        public bool DeleteAllExistingPagesBeforeBuild;
+        [DataMember] public bool DeleteAllExistingPagesBeforeBuild;
 
         public ProductPageAutoBuildOption() 
         {
