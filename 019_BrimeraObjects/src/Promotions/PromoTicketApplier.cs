@@ -755,9 +755,9 @@ namespace Brimera.Objects.Promotions
             {
                 return false;
             }
-            // Fields are compared only when the flag values differ or the second line's value is
-            // 1. Lines with the same value other than 1 never merge.
-            if (a.ItemsCount != b.ItemsCount || b.ItemsCount == 1)
+            // Fields are compared only when both lines have the same flag value and it is 1. Lines
+            // of differing kinds, or with a value other than 1, never merge.
+            if (a.ItemsCount == b.ItemsCount && b.ItemsCount == 1)
             {
                 return a.Name == b.Name && a.UnitPrice == b.UnitPrice && a.DiscountValue == b.DiscountValue
                     && a.PriceType == b.PriceType && a.Level == b.Level
