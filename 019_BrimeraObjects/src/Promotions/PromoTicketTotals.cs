@@ -30,7 +30,7 @@ public static class PromoTicketTotals
 
         // Lookup enfants par parent pour matérialiser la structure Set/Compo.
         var lineByParent = lines
-            .Where(l => l.ParentSalesOrderDetailId != null)
+            .Where(l => l.ParentSalesOrderDetailId != null && !l.IsCancelled)
             .ToLookup(l => l.ParentSalesOrderDetailId!.Value);
 
         // Réinitialisation des compteurs et totaux globaux.
@@ -134,8 +134,8 @@ public static class PromoTicketTotals
                     || SalesOrderDetail.ItemsCountHasSPSetFlag(d.ItemsCount)
                     || SalesOrderDetail.ItemsCountHasPackageFlag(d.ItemsCount))
                 {
-                    // A container counts its children instead of itself. The lookup was built from
-                    // every line, so cancelled children are counted here too.
+                    // A container counts its children instead of itself. The lookup holds only
+                    // child lines that are not cancelled, so cancelled children are not counted.
                     foreach (var subD in lineByParent[d.SalesOrderDetailId])
                     {
                         if (!SalesOrderDetail.ItemsCountHasCompoElementDetailFlag(subD.ItemsCount)

@@ -1,4 +1,5 @@
 using Brimera.Objects;
+using Brimera.Objects.Promotions;
 using Xunit;
 
 namespace Brimera.Tests.Objects;
@@ -25,5 +26,18 @@ public class SalesOrderTotalsTests
         order.TotalPaymentReceived = 20m;
         Assert.Equal(-1.50m, order.TotalRemainDue);
         Assert.Equal(1.50m, order.TotalExcessPayment);
+    }
+
+    [Fact]
+    public void ACancelledChoiceOfASetLeavesTheOrdersItemCount()
+    {
+        var set = new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), Name = "MENU", Qty = 1, ItemsCount = SalesOrderDetail.FlagItemsCountHasSetFlag };
+        var choice = new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), ParentSalesOrderDetailId = set.SalesOrderDetailId, Name = "PIZZA", Qty = 1, ItemsCount = SalesOrderDetail.FlagItemsCountHasSetElementDetailFlag };
+        var cancelled = new SalesOrderDetail { SalesOrderDetailId = Guid.NewGuid(), ParentSalesOrderDetailId = set.SalesOrderDetailId, Name = "SALADE", Qty = 1, ItemsCount = SalesOrderDetail.FlagItemsCountHasSetElementDetailFlag, IsCancelled = true };
+        var order = new SalesOrder();
+
+        PromoTicketTotals.Refresh(order, new List<SalesOrderDetail> { set, choice, cancelled });
+
+        Assert.Equal(1d, order.SalesOrderDetailCount);
     }
 }
