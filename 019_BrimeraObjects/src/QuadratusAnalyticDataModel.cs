@@ -22,13 +22,14 @@ public class QuadratusAnalyticDataModel : BaseObject
     [DataMember]
     public string BusinessEntityNumber
     {
-        // Changing the centre raises a notification for Resumee, which is built from it.
+        // Changing the centre raises a notification for itself and for Resumee, which is built from it.
         get => _BusinessEntityNumber;
         set
         {
             if (_BusinessEntityNumber != value)
             {
                 _BusinessEntityNumber = value;
+                NotifyPropertyChanged(nameof(BusinessEntityNumber));
                 NotifyPropertyChanged(nameof(Resumee));
             }
         }
