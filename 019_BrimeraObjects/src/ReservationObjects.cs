@@ -180,15 +180,15 @@ namespace Brimera.Objects
                     if (!map.TryGetValue(booking.Infos.LocationName, out var group))
                         map.Add(booking.Infos.LocationName, group = new TableReservations());
                     // On equal dates the booking seen first stays as Next.
-                    if (!earliest.TryGetValue(group, out var first) || date < first)
+                    if (IsInCurrentService(booking, business, now)
+                        && (!earliest.TryGetValue(group, out var first) || date < first))
                     {
                         group.Next = booking;
                         earliest[group] = date;
                     }
-                    // The count covers only bookings in the current service, but Next is picked
-                    // over all days first and then cleared below. A table whose earliest waiting
-                    // booking is yesterday or a later service shows no Next even if it has one in
-                    // the current service.
+                    // The count covers only bookings in the current service, and Next is picked
+                    // among those same bookings, so a waiting booking from another day or service
+                    // never hides one in the current service.
                     if (IsInCurrentService(booking, business, now))
                         group.WaitingInService++;
                 }
