@@ -136,6 +136,7 @@ namespace Brimera.Objects
             set {
                 if (_xFlags2 != value) {
                     _xFlags2 = value;
+                    if (_SP_Role != null) _SP_Role.xSalesTypeFlags = value;
                     NotifyPropertyChanged();
                 }
             }
@@ -143,7 +144,7 @@ namespace Brimera.Objects
 
         /// <summary>
         /// The wrapper is built once, from xFlags2 at first access. Assigning xFlags2 afterwards
-        /// does not update an existing wrapper, so reads through SP_Role keep the old bits.
+        /// also updates an existing wrapper, so reads through SP_Role see the new bits.
         /// </summary>
         private SalesTypeRole _SP_Role;
         public SalesTypeRole SP_Role {
@@ -168,6 +169,7 @@ namespace Brimera.Objects
             set {
                 if (_xFlags3 != value) {
                     _xFlags3 = value;
+                    if (_Other_Role != null) _Other_Role.xSalesTypeFlags = value;
                     NotifyPropertyChanged();
                 }
             }
@@ -198,6 +200,7 @@ namespace Brimera.Objects
             set {
                 if (_xFlags4 != value) {
                     _xFlags4 = value;
+                    if (_UserApplicationRole != null) _UserApplicationRole.UserApplications = (EUserApplication)value;
                     NotifyPropertyChanged();
                 }
             }
@@ -229,6 +232,7 @@ namespace Brimera.Objects
             set {
                 if (_xFlags5 != value) {
                     _xFlags5 = value;
+                    if (_Role1 != null) _Role1.RoleFlag1 = (ERoleFlag1)value;
                     NotifyPropertyChanged();
                 }
             }
@@ -518,7 +522,7 @@ namespace Brimera.Objects
             set {
                 if (value)
                     UserApplications |= EUserApplication.Quit;
-                else UserApplications ^= EUserApplication.Quit;
+                else UserApplications &= ~EUserApplication.Quit;
             }
         }
 
@@ -527,7 +531,7 @@ namespace Brimera.Objects
             set {
                 if (value)
                     UserApplications |= EUserApplication.SalesManagement;
-                else UserApplications ^= EUserApplication.SalesManagement;
+                else UserApplications &= ~EUserApplication.SalesManagement;
             }
         }
 
@@ -601,7 +605,7 @@ namespace Brimera.Objects
             set {
                 if (value)
                     UserApplications |= EUserApplication.IgnoreOutOfStockAction;
-                else UserApplications ^= EUserApplication.IgnoreOutOfStockAction;
+                else UserApplications &= ~EUserApplication.IgnoreOutOfStockAction;
                 // Raised on every assignment, including when the value does not change.
                 NotifyPropertyChanged();
             }
@@ -630,7 +634,7 @@ namespace Brimera.Objects
             set {
                 if (value)
                     UserApplications |= EUserApplication.TechAdmin;
-                else UserApplications ^= EUserApplication.TechAdmin;
+                else UserApplications &= ~EUserApplication.TechAdmin;
             }
         }
 
