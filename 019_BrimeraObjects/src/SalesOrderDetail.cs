@@ -2312,7 +2312,7 @@ namespace Brimera.Objects
             {
                 foreach (var detail in SalesOrderDetails)
                 {
-                    if (!ItemsCountHasTaxPartElementDetailFlag(detail.ItemsCount))
+                    if (!ItemsCountHasTaxPartElementDetailFlag(detail.ItemsCount) || detail.HasSeparatorElementFlag)
                     {
                         if (detail.HasAdjectiveElementFlag)
                         {
@@ -2553,7 +2553,7 @@ namespace Brimera.Objects
 				// A quantity of exactly 1 shows the name alone.
 				if (Qty < 0)
 					return string.Format("-{0}{1}",
-						Qty == 1 ? "" : Qty.ToString(qtyFormat) + " ",
+						Math.Abs(Qty) == 1 ? "" : Math.Abs(Qty).ToString(qtyFormat) + " ",
 						Name);
 				else
 					return string.Format("{0}{1}",
