@@ -82,6 +82,7 @@ namespace Brimera.Objects
                         {
                             if (printLocation != null)
                             {
+                                printLocation.LevelSendStatus = currentPrintLocationOverallSendStatus;
                                 _Locations.Add(printLocation);
                             }
 
@@ -93,9 +94,9 @@ namespace Brimera.Objects
                             if (((ESendStatus)detail.SendStatus).IsLessThan(currentPrintLocationOverallSendStatus))
                                 currentPrintLocationOverallSendStatus = (ESendStatus)detail.SendStatus;
 
-                            // The status is copied into the new group when it is created. A closed
-                            // group keeps this first-line value, and only the last group receives
-                            // the final minimum after the loop.
+                            // The status is copied into the new group when it is created. Each
+                            // group receives its final minimum when it is closed, and the last
+                            // group after the loop.
                             printLocation = new PrintLocationSalesOrderDetailLevelForPreparation() { SalesOrderDetailLevelForPreparation = this, PrintLocationName = lastPrintLocationName, LevelSendStatus = currentPrintLocationOverallSendStatus };
                             printLocation.SalesOrderDetails.Add(detail);
                         }
