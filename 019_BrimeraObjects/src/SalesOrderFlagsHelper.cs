@@ -78,7 +78,7 @@ public class SalesOrderFlagsHelper
 
     public static bool GetIsPmsOK(ESalesOrderFlags xFlags)
     {
-        return (xFlags & ESalesOrderFlags.IsPmsOK) == ESalesOrderFlags.Pms;
+        return (xFlags & ESalesOrderFlags.IsPmsOK) == ESalesOrderFlags.IsPmsOK;
     }
 
     public static ESalesOrderFlags SetIsPmsOK(ESalesOrderFlags xFlags)
