@@ -39,7 +39,7 @@ namespace Brimera.Objects
                 NotifyPropertyChanged("SalesOrder");
 
                 //updates RequestDate 
-                if (_Levels != null)
+                if (_Levels != null && _SalesOrder != null)
                     foreach (var level in _Levels)
                         level.RequestDate = _SalesOrder.GetRequestDate(level.Level);
             }
@@ -124,12 +124,12 @@ namespace Brimera.Objects
                 {
                     // A longer list selects the last line. A list that still reaches the old index
                     // keeps the selection. Otherwise the selection is clamped to the last line.
-                    // When the old index equals the new count, the selection is left unchanged.
+                    // An old index equal to the new count is clamped as well.
                     if (_SalesOrderDetails.Count > lastCount)
                         this.SelectedIndex = _SalesOrderDetails.Count - 1;
                     else if (_SalesOrderDetails.Count > lastSelectedIndex)
                         this.SelectedIndex = lastSelectedIndex;
-                    else if(lastSelectedIndex > _SalesOrderDetails.Count)
+                    else if(lastSelectedIndex >= _SalesOrderDetails.Count)
                         this.SelectedIndex = _SalesOrderDetails.Count - 1;
                 }
                     
@@ -296,12 +296,15 @@ namespace Brimera.Objects
                                         if (((ESendStatus)item.SendStatus).IsLessThan(overAllSalesStatus))
                                         overAllSalesStatus = (ESendStatus)item.SendStatus;
 
-                                    // For a set with components, the components' result replaces
-                                    // the running status instead of being merged with it. Anything
-                                    // lowered by earlier lines is therefore overwritten.
+                                    // For a set with components, the components' result is merged
+                                    // with the running status, keeping the lower one.
                                     if (detail.HasSetFlag && detail.SalesOrderDetails != null && detail.SalesOrderDetails.Length > 0)
+                                    {
                                         // Check status sur les composants
-                                        overAllSalesStatus = (ESendStatus)InternalComputeOverallStatus(printLocationToAccept, printLocationToIgnore1, printLocationToIgnore2, levels, detail.SalesOrderDetails);
+                                        var componentsStatus = (ESendStatus)InternalComputeOverallStatus(printLocationToAccept, printLocationToIgnore1, printLocationToIgnore2, levels, detail.SalesOrderDetails);
+                                        if (componentsStatus.IsLessThan(overAllSalesStatus))
+                                            overAllSalesStatus = componentsStatus;
+                                    }
 
                                 }
                             }
