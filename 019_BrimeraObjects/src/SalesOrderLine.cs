@@ -47,6 +47,7 @@ namespace Brimera.Objects
             this.SendStatus = salesOrderDetail.SendStatus;
             this.SubTotal = salesOrderDetail.SubTotal;
             this.TaxAmount = salesOrderDetail.TaxAmount;
+            this.TotalDueWoTax = salesOrderDetail.TotalDueWoTax;
             this.TaxRate = salesOrderDetail.TaxRate;
             this.TotalDue = salesOrderDetail.TotalDue;
             this.UnitPrice = salesOrderDetail.UnitPrice;
@@ -90,6 +91,7 @@ namespace Brimera.Objects
                         this.TotalDue += it.TotalDue;
                         this.TotalDueWoTax += it.TotalDueWoTax;
                         this.SubTotal += it.SubTotal;
+                        this.TaxAmount += it.TaxAmount;
                         if (it.SalesOrderDetails != null && it.SalesOrderDetails.Length > 0)
                         {
                             foreach (var exit in it.SalesOrderDetails)
@@ -120,11 +122,12 @@ namespace Brimera.Objects
         /// </summary>
         public void Append(SalesOrderDetail sod)
         {
-            Qty += sod.Qty;
-            TotalDue += sod.TotalDue;
-            SubTotal += sod.SubTotal;
-            TaxAmount += sod.TaxAmount;
-            TotalDueWoTax += sod.TotalDueWoTax;
+            var line = new SalesOrderLine(sod);
+            Qty += line.Qty;
+            TotalDue += line.TotalDue;
+            SubTotal += line.SubTotal;
+            TaxAmount += line.TaxAmount;
+            TotalDueWoTax += line.TotalDueWoTax;
         }
 
         /// <summary>
