@@ -97,9 +97,10 @@ namespace Brimera.Objects
 			if (string.IsNullOrEmpty(dataInJson))
 				return new SendToPreparationContent();
             var content = ObjectHelper.DeserializeObject<SendToPreparationContent>(dataInJson, true);
-            // Print locations are always reset to All after reading, so a stored restriction to
-            // some locations is never kept.
-            content.PrintLocations = EPrintLocation.All;
+            // Print locations fall back to All only when none were stored, so a stored
+            // restriction to some locations is kept.
+            if (content != null && content.PrintLocations == default(EPrintLocation))
+                content.PrintLocations = EPrintLocation.All;
             return content;
         }
 
