@@ -160,9 +160,9 @@ namespace Brimera.Objects.Services
                 escPos.WritePadLeft(escPos.CharCountPerLine-19, cps.Options.Name).CrLf(); 
             }
             escPos.Normal();
-            // The barcode and the name under it both use the order name. This path reads
-            // SalesOrder without the null check the user column above makes.
-            if (cps.Options.PrintNameBarCode)
+            // The barcode and the name under it both use the order name. This path is skipped
+            // when SalesOrder is null, like the user column above.
+            if (cps.Options.PrintNameBarCode && cps.SalesOrder != null)
             {
                 escPos.CrLf();
                 escPos.Center().WriteCode93Barcode(cps.SalesOrder.Name);
