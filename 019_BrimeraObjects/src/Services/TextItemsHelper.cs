@@ -266,9 +266,6 @@ public class TextItemsHelper
                 textLineItem.Underline,
                 inverseWhiteBlack: false,
                 ETextItemSection.Body);
-            // This overwrites the margin-padded text built just above, so the stored text is the
-            // wrapped line without margins.
-            f.Text = line;
             textItems.Add(f);
         }
 
