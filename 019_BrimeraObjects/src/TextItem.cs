@@ -74,12 +74,12 @@ public class TextItem
     [DataMember] public ETextItemSection Section { get; set; }
 
     /// <summary>
-    /// These read-only members are derived from Section. They are marked DataMember but have no
-    /// setter, so values read back during deserialization have no place to go.
+    /// These read-only members are derived from Section. They are marked DataMember and have an
+    /// empty private setter, so values read back during deserialization are discarded.
     /// </summary>
-    [DataMember] public bool IsBodySection => Section == ETextItemSection.Body;
-    [DataMember] public bool IsHeaderSection => Section == ETextItemSection.Header;
-    [DataMember] public bool IsFooterSection => Section == ETextItemSection.Footer;
+    [DataMember] public bool IsBodySection { get => Section == ETextItemSection.Body; private set { } }
+    [DataMember] public bool IsHeaderSection { get => Section == ETextItemSection.Header; private set { } }
+    [DataMember] public bool IsFooterSection { get => Section == ETextItemSection.Footer; private set { } }
 
 
     [DataMember] public bool Underline { get; set; }
