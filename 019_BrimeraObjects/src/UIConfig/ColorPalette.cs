@@ -340,6 +340,7 @@ public class ColorPalette : BaseObject
         "Pink Light", "Pink Dark",
         "Purple Light", "Purple Dark",
         "Indigo Light", "Indigo Dark",
+        "Gray Light", "Gray Dark",
         "Gold Light", "Gold Dark",
         "Yellow Light", "Yellow Dark",
         "White", "Black", "Custom", "Teal Mockup"
