@@ -148,6 +148,7 @@ namespace Brimera.Objects.UIConfig
                 {
                     _HeightPercent = value;
                     NotifyPropertyChanged( $"{nameof( HeightPercent )}" );
+                    NotifyPropertyChanged( $"{nameof( HeightPercentOrDefault )}" );
                 }
             }
         }
@@ -183,6 +184,7 @@ namespace Brimera.Objects.UIConfig
                 {
                     _WidthPercent = value;
                     NotifyPropertyChanged( $"{nameof( WidthPercent )}" );
+                    NotifyPropertyChanged( $"{nameof( WidthPercentOrDefault )}" );
                 }
             }
         }
