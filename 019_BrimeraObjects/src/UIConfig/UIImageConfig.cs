@@ -152,6 +152,7 @@ namespace Brimera.Objects.UIConfig
                 {
                     _Height = value;
                     NotifyPropertyChanged(nameof(Height));
+                    NotifyPropertyChanged(nameof(HeightOrDefault));
                 }
             }
         }
@@ -181,6 +182,7 @@ namespace Brimera.Objects.UIConfig
                 {
                     _Width = value;
                     NotifyPropertyChanged(nameof(Width));
+                    NotifyPropertyChanged(nameof(WidthOrDefault));
                 }
             }
         }
