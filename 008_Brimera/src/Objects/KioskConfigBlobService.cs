@@ -406,14 +406,16 @@ public class KioskConfigBlobService
         await GetKioskAppearancesConfigAsync(forceReload);
     }
 
-    public async Task SaveAllAsync()
+    public async Task<ApiResult<bool>> SaveAllAsync()
     {
         // Only cached configs are saved; fallbacks from a failed load are never in these fields,
-        // so they are never written here.
-        if (_KioskAppConfig is not null)
-            await SaveKioskAppConfigAsync(_KioskAppConfig);
-        if (_KioskAppearancesConfig is not null)
-            await SaveKioskAppearancesConfigAsync(_KioskAppearancesConfig);
+        // so they are never written here. Both are saved before a failed save is reported.
+        var appResult = _KioskAppConfig is not null ? await SaveKioskAppConfigAsync(_KioskAppConfig) : null;
+        var appearancesResult = _KioskAppearancesConfig is not null ? await SaveKioskAppearancesConfigAsync(_KioskAppearancesConfig) : null;
+        var failed = appResult is { IsSuccess: false } ? appResult : appearancesResult is { IsSuccess: false } ? appearancesResult : null;
+        return failed is null
+            ? ApiResult<bool>.Success(true)
+            : ApiResult<bool>.Failure(failed.ErrorMessage ?? "Échec de l'enregistrement de la configuration.");
     }
 
     public async Task<ApiResult<bool>> ResetAllConfigsAsync()
@@ -425,13 +427,8 @@ public class KioskConfigBlobService
             // Resetting sets the state to NotFound before saving, so the save guards let the
             // defaults overwrite the stored blobs even after an earlier failed load.
             ResetAllConfigs();
-            // Both configs are saved and their results checked, so a failed config write is
-            // returned as Failure, as are thrown exceptions.
-            var appResult = await SaveKioskAppConfigAsync(_KioskAppConfig!);
-            var appearancesResult = await SaveKioskAppearancesConfigAsync(_KioskAppearancesConfig!);
-            if (appResult?.IsSuccess != true || appearancesResult?.IsSuccess != true)
-                return ApiResult<bool>.Failure((appResult?.IsSuccess != true ? appResult?.ErrorMessage : appearancesResult?.ErrorMessage) ?? "Échec de l'enregistrement de la configuration.");
-            return ApiResult<bool>.Success(true);
+            // A failed config write is returned as Failure, as are thrown exceptions.
+            return await SaveAllAsync();
         }
         catch (Exception ex)
         {

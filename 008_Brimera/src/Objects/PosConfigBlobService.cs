@@ -336,20 +336,23 @@ namespace Brimera.Objects
 		/// <summary>
 		/// Saves all loaded configurations to blob data
 		/// </summary>
-		public async Task SaveAllAsync(bool canOverride = false)
+		public async Task<ApiResult<bool>> SaveAllAsync(bool canOverride = false)
 		{
-			// Save App config first
-			if (_PosAppConfig != null)
-			{
-				// Only live caches are saved. A memory-only fallback is never written back, which
-				// keeps transport-failure defaults off the server.
-				await SavePosAppConfigAsync(_PosAppConfig, canOverride);
-			}
+			// Save App config first. Only live caches are saved. A memory-only fallback is never
+			// written back, which keeps transport-failure defaults off the server.
+			var appResult = _PosAppConfig != null ? await SavePosAppConfigAsync(_PosAppConfig, canOverride) : null;
+			var appearancesResult = _PosAppearancesConfig != null ? await SavePosAppearancesConfigAsync(_PosAppearancesConfig, canOverride) : null;
 
-			if (_PosAppearancesConfig != null)
+			// Both are saved before a failed save is reported.
+			if (appResult is { IsSuccess: false })
 			{
-				await SavePosAppearancesConfigAsync(_PosAppearancesConfig, canOverride);
+				return ApiResult<bool>.Failure(appResult.ErrorMessage ?? "Failed to save App config", null);
 			}
+			if (appearancesResult is { IsSuccess: false })
+			{
+				return ApiResult<bool>.Failure(appearancesResult.ErrorMessage ?? "Failed to save Appearances config", null);
+			}
+			return ApiResult<bool>.Success(true);
 		}
 
 		/// <summary>
@@ -363,17 +366,7 @@ namespace Brimera.Objects
 				// The caches are replaced with defaults before saving, so the save always writes
 				// full defaults even if nothing was loaded.
 				ResetAllConfigs();
-				var appResult = await SavePosAppConfigAsync(_PosAppConfig!, true);
-				var appearancesResult = await SavePosAppearancesConfigAsync(_PosAppearancesConfig!, true);
-				if (!appResult.IsSuccess)
-				{
-					return ApiResult<bool>.Failure(appResult.ErrorMessage ?? "Failed to save App config", null);
-				}
-				if (!appearancesResult.IsSuccess)
-				{
-					return ApiResult<bool>.Failure(appearancesResult.ErrorMessage ?? "Failed to save Appearances config", null);
-				}
-				return ApiResult<bool>.Success(true);
+				return await SaveAllAsync(true);
 			}
 			catch (Exception ex)
 			{

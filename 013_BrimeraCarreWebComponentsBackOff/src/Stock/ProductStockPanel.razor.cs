@@ -80,7 +80,7 @@ public partial class ProductStockPanel
             Snackbar.Add(ApiMessages.ForDisplay(matrix?.ErrorMessage) ?? L["Error", string.Empty], Severity.Error);
             return;
         }
-        if (matrix is not null && matrix.IsSuccess && matrix.Data is { IsConfigurable: true } data)
+        if (matrix.Data is { IsConfigurable: true } data)
         {
             var cells = data.Cells.Where(c => c.IsCreated)
                 .Select(c => new ChoiceDialog.Choice(
