@@ -376,7 +376,6 @@ namespace Brimera.Objects.UIConfig
         public EHorizontalAlignment HorizontalAlignmentOrDefault => HorizontalTextAlignment ?? EHorizontalAlignment.Center;
         public EVerticalAlignment VerticalAlignmentOrDefault => VerticalTextAlignment ?? EVerticalAlignment.Center;
 
-        [DataMember]
         public string FontFamily
         {
             // ?? skips only null, so an empty-string override still hides the base font.
@@ -739,6 +738,7 @@ namespace Brimera.Objects.UIConfig
         private string _TextDE = string.Empty;
         private string _TextFR = string.Empty;
         private UITextRole _Role;
+        [DataMember(Name = "FontFamily")]
         private string _FontFamily;
         private string _OverrideFontFamily;
         [DataMember(Name = "FontSize")]

@@ -1,5 +1,7 @@
 using Brimera.CarreWebComponents.KioskManager.Services;
+using Brimera.Objects;
 using Brimera.Objects.Kiosk;
+using Brimera.Objects.UIConfig;
 using Xunit;
 
 namespace Brimera.Tests.KioskAgent;
@@ -45,5 +47,17 @@ public class KioskConfigStateTests
         state.InvalidateImageCache();
 
         Assert.Equal("blob:local/1", state.ResolveImageUrl("global-logo"));
+    }
+
+    [Fact]
+    public void A_text_keeps_its_own_font_under_a_chosen_one_after_a_save()
+    {
+        var text = new UITextConfig { FontFamily = "Roboto", OverrideFontFamily = "Lobster" };
+
+        var saved = ObjectHelper.DeserializeObject<UITextConfig>(ObjectHelper.SerializeObject(text));
+        Assert.Equal("Lobster", saved.FontFamily);
+        saved.OverrideFontFamily = null;
+
+        Assert.Equal("Roboto", saved.FontFamily);
     }
 }
