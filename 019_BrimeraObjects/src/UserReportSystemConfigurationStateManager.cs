@@ -38,10 +38,10 @@ namespace Brimera.Objects
             get
             {
                 return _Config ??
-                       (_Config = !string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
+                       (_Config = (!string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
                            ? UserReportConfig.Deserialize(SystemConfigurationState.OpeConfig)
                            : null) ??
-                       new UserReportConfig();
+                       new UserReportConfig());
             }
         }
 
