@@ -312,6 +312,7 @@ namespace Brimera.Objects
 					_TipValue = value;
 					NotifyPropertyChanged("TipValue");
                     NotifyPropertyChanged("FinalExcessValue");
+                    NotifyPropertyChanged("InitialExcessValue");
 				}
 			}
 		}

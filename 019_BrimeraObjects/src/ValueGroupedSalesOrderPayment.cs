@@ -151,6 +151,7 @@ namespace Brimera.Objects
                     NotifyPropertyChanged("TipValue");
                     // Raised so that bindings on the excess values refresh when the tip changes.
                     NotifyPropertyChanged("FinalExcessValue");
+                    NotifyPropertyChanged("InitialExcessValue");
                 }
             }
         }
