@@ -39,10 +39,10 @@ namespace Brimera.Objects
             get
             {
                 return _Config ??
-                       (_Config = !string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
+                       (_Config = (!string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
                            ? WebAppButtonConfig.Deserialize(SystemConfigurationState.OpeConfig)
                            : null) ??
-                       new WebAppButtonConfig();
+                       new WebAppButtonConfig());
             }
         }
 
