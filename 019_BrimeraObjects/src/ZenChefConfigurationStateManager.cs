@@ -39,7 +39,7 @@ namespace Brimera.Objects
                        (_Config = !string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
                            ? ZenChefConfig.Deserialize(SystemConfigurationState.OpeConfig)
                            : null) ??
-                       new ZenChefConfig();
+                       (_Config = new ZenChefConfig());
             }
         }
 
