@@ -308,6 +308,8 @@ public sealed class AgentTransport
                 // the build function.
                 request.Headers.Authorization = new AuthenticationHeaderValue(AgentAccess.Scheme, access.Token);
                 response = await _Http.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cancellationToken);
+                if (!response.IsSuccessStatusCode)
+                    throw new AgentUnavailableException("Le serveur de l'assistant a répondu par une erreur (" + (int)response.StatusCode + ").");
                 // A body that reads as JSON null is also reported as an empty reply.
                 AgentEnvelope? envelope = await response.Content.ReadFromJsonAsync<AgentEnvelope>(S_Json, cancellationToken);
                 if (envelope == null)
