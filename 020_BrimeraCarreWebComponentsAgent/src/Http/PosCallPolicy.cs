@@ -135,9 +135,10 @@ public static class PosCallPolicy
 
       try
          {
-         // Body must be a JSON object. A non-object root makes EnumerateObject throw
-         // InvalidOperationException, which this catch does not handle.
+         // Body must be a JSON object. A non-object root is refused like unreadable JSON.
          using var document = JsonDocument.Parse(call.Body);
+         if (document.RootElement.ValueKind != JsonValueKind.Object)
+            return PosCallDecision.No("Écriture de blob illisible.");
          // Property names match case-insensitively and the first match is used. A missing property
          // or a non-string value yields null, which fails the check.
          string? Get(string name) =>
