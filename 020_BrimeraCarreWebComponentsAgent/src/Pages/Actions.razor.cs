@@ -208,6 +208,7 @@ public class Actions : ComponentBase, IDisposable
         _Machines = [];
         _MachinesError = null;
         _Targets.Clear();
+        _Inputs.Remove(MachinesParameter);
         if (_Open != null && action.Entity == ActionEntity.Machine && _Pos is { } pos)
         {
             try
