@@ -754,7 +754,7 @@ public partial class Agent : ComponentBase, IAsyncDisposable
     private async Task ApplyAction()
     {
         // _ActionRunning blocks a second click or a spoken "oui" while an action is being sent.
-        if (_Action is null || _Pos is null || _ActionRunning) return;
+        if (_Action is not { } action || _Pos is null || _ActionRunning) return;
         // The till is checked again just before applying, with a short 5-second limit. A till that
         // was online when the proposal was made may have gone offline since.
         if (await Safe(() => Presence.CheckAsync(_Pos, TimeSpan.FromSeconds(5)), PosStatus.Down) == PosStatus.Down)
@@ -769,14 +769,14 @@ public partial class Agent : ComponentBase, IAsyncDisposable
             // If the service cannot be reached, a failure result is built locally. The message is
             // then added to the conversation like any real answer.
             var (ok, message) = await Safe(
-                () => Actions.ConfirmAsync(_Action.Id, _Pos),
+                () => Actions.ConfirmAsync(action.Id, _Pos),
                 new ActionResult(false, "Le serveur de l'agent ne répond pas : l'action n'a pas été appliquée. Réessayez."));
             _Turns.Add(new ChatTurn(false, message));
             _SpeakPending = _AutoRead || _VoiceMode;
             if (ok)
             {
                 // Un geste en plusieurs temps propose la suite ; sinon il se ferme.
-                var next = ActionCatalog.Find(_Catalog, _Action.Type)?.Next ?? [];
+                var next = ActionCatalog.Find(_Catalog, action.Type)?.Next ?? [];
                 _Action = null;
                 // A multi-step guided action stays open and offers its next choices. Otherwise it
                 // closes and the next question is an ordinary one.
