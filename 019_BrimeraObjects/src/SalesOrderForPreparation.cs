@@ -124,12 +124,11 @@ namespace Brimera.Objects
                 {
                     // A longer list selects the last line. A list that still reaches the old index
                     // keeps the selection. Otherwise the selection is clamped to the last line.
-                    // An old index equal to the new count is clamped as well.
                     if (_SalesOrderDetails.Count > lastCount)
                         this.SelectedIndex = _SalesOrderDetails.Count - 1;
                     else if (_SalesOrderDetails.Count > lastSelectedIndex)
                         this.SelectedIndex = lastSelectedIndex;
-                    else if(lastSelectedIndex >= _SalesOrderDetails.Count)
+                    else
                         this.SelectedIndex = _SalesOrderDetails.Count - 1;
                 }
                     
