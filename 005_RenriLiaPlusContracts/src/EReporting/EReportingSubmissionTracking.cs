@@ -22,6 +22,5 @@ public static class EReportingSubmissionTracking
                 && MatchesTerminal(s, machineName))
             .OrderByDescending(s => s.CreatedAt)
             .ThenByDescending(s => s.AttemptNumber)
-            .FirstOrDefault() is { Status: "Submitted" or "Accepted" } latest
-        && MatchesTerminal(latest, machineName);
+            .FirstOrDefault() is { Status: "Submitted" or "Accepted" };
 }
