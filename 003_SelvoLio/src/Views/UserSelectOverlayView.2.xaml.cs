@@ -118,21 +118,7 @@ namespace SelvoLio.Views
             // single tile.
             var persons = PeoplePageControl?.Persons ?? 0;
 
-            // Determine content dimensions based on landscape or portrait orientation.
-            // In landscape, content is wider than it is tall; in portrait, taller than wide.
-            double contentWidth, contentHeight;
-            // The measured width always becomes contentWidth, so a portrait screen keeps its
-            // measured width as the width.
-            if (measuredWidth > measuredHeight)
-            {
-                contentWidth = measuredWidth;
-                contentHeight = measuredHeight;
-            }
-            else
-            {
-                contentWidth = measuredWidth;
-                contentHeight = measuredHeight;
-            }
+            double contentWidth = measuredWidth, contentHeight = measuredHeight;
 
             //Position tiles to fill the top 70% of available vertical space, with horizontal wrapping as needed.
             // Pagination bar takes the remaining 30% at the bottom.
