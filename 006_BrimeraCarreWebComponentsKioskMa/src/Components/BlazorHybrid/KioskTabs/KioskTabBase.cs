@@ -182,6 +182,13 @@ public abstract class KioskTabBase : ComponentBase, IDisposable
         CssThickness.CornerRadiusToCqw(cornerRadius) ?? CssThickness.CornerRadiusToCqw(fallbackPx.ToString(CultureInfo.InvariantCulture));
 
     /// <summary>
+    /// Invariant culture with one decimal keeps a dot separator in CSS under any UI culture. For
+    /// example, 16.0cqw never becomes 16,0cqw.
+    /// </summary>
+    protected static string ToCqw(double value) =>
+        value.ToString("0.0", CultureInfo.InvariantCulture) + "cqw";
+
+    /// <summary>
     /// The debounce source is static, so all tabs and component instances share one 250 ms window:
     /// a Save from any tab cancels the pending save of another. Only the last call within the
     /// window reaches SaveAsync.

@@ -65,13 +65,6 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskT
 
     [Inject] private EstablishmentCurrency StoreCurrency { get; set; }
 
-    /// <summary>
-    /// Invariant culture with one decimal keeps a dot separator in CSS under any UI culture. For
-    /// example, 16.0cqw never becomes 16,0cqw.
-    /// </summary>
-    private static string ToCqw(double value) =>
-      value.ToString("0.0", CultureInfo.InvariantCulture) + "cqw";
-
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
       var general = ConfigService.AppearanceConfig?.General;

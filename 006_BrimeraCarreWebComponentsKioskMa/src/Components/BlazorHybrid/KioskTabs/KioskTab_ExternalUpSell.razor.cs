@@ -116,12 +116,12 @@ public class KioskTab_ExternalUpSell : KioskTabBase
         var previewInfoColor = info?.Color ?? generalConfig?.Palette?.OnPrimary ?? "#FFFFFF";
         // The icon size is expressed against a 1080-unit width, then turned into cqw of the
         // preview. Example: the default 80 gives 80 × 100 / 1080 ≈ "7.4cqw".
-        var previewInfoSize = ((info?.Size ?? 80) * 100.0 / 1080).ToString("F1", CultureInfo.InvariantCulture) + "cqw";
+        var previewInfoSize = ToCqw((info?.Size ?? 80) * 100.0 / 1080);
         var previewInfoGlyph = info?.Glyph ?? "";
         // Only the first comma-separated part of Margin is used, and it applies to all four sides.
         // A null margin, an empty one or a non-numeric first part falls back to 4. Example:
         // "4,2,4,2" gives 4 × 100 / 1080 ≈ "0.4cqw".
-        var previewInfoMargin = ((int.TryParse(info?.Margin?.Split(',')[0].Trim(), out var mt) ? mt : 4) * 100.0 / 1080).ToString("F1", CultureInfo.InvariantCulture) + "cqw";
+        var previewInfoMargin = ToCqw((int.TryParse(info?.Margin?.Split(',')[0].Trim(), out var mt) ? mt : 4) * 100.0 / 1080);
 
         __builder.OpenElement(6, "div");
         __builder.AddAttribute(7, "class", "kiosk");

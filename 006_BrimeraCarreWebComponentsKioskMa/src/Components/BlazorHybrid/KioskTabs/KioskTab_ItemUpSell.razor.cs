@@ -136,7 +136,7 @@ public class KioskTab_ItemUpSell : KioskTabBase
                     var badgeColor = infoBtn?.Color ?? general?.Palette?.OnPrimary ?? "#FFFFFF";
                     // Sizes are scaled against a 1080-wide reference. The default 80 gives 80 ×
                     // 100 / 1080 ≈ 7.4cqw.
-                    var badgeSize = ((infoBtn?.Size ?? 80) * 100.0 / 1080).ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + "cqw";
+                    var badgeSize = ToCqw((infoBtn?.Size ?? 80) * 100.0 / 1080);
                     // An empty glyph suppresses the badge entirely (see the check inside the tile
                     // loop).
                     var badgeGlyph = infoBtn?.Glyph ?? "";
@@ -144,7 +144,7 @@ public class KioskTab_ItemUpSell : KioskTabBase
                     var mgParts = (infoBtn?.Margin ?? "4").Split(',');
                     // The first margin entry, trimmed, is parsed as an integer; a non-numeric
                     // entry falls back to 4. "4" gives 0.4cqw, and "12,8" uses 12, giving 1.1cqw.
-                    var badgeMg = ((int.TryParse(mgParts[0].Trim(), out var _mm) ? _mm : 4) * 100.0 / 1080).ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + "cqw";
+                    var badgeMg = ToCqw((int.TryParse(mgParts[0].Trim(), out var _mm) ? _mm : 4) * 100.0 / 1080);
                     __builder.OpenElement(6, "div");
                     __builder.AddAttribute(7, "class", "kiosk");
                     // container-type:inline-size makes every cqw inside the preview relative to
