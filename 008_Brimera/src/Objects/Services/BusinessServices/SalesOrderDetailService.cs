@@ -1739,25 +1739,19 @@ namespace Brimera.Objects.Services.BusinessServices
                 parentSalesOrderDetail.SalesOrderDetails = parentDetails.ToArray();
                 SetContainsDetailsFlag(parentSalesOrderDetail);
                 salesOrderDetail.CancelledSalesOrderDetailId = negativeSalesOrderDetail.SalesOrderDetailId;
-                if (salesOrderDetail.SalesOrderDetails != null && salesOrderDetail.SalesOrderDetails.Length != 0)
-                {
-                    foreach (SalesOrderDetail childDetail in salesOrderDetail.SalesOrderDetails.ToArray())
-                    {
-                        InternalCreateAndAddNegativeSalesOrderDetailDetail(opSalesOrder, negativeSalesOrderDetail, childDetail, userLogin, posMachineName, null, isSalesOrderCancellation);
-                    }
-                }
-                RefreshProperties(negativeSalesOrderDetail);
-                return negativeSalesOrderDetail;
             }
+            var childParent = negativeSalesOrderDetail ?? salesOrderDetail;
             if (salesOrderDetail.SalesOrderDetails != null && salesOrderDetail.SalesOrderDetails.Length != 0)
             {
                 var sods = salesOrderDetail.SalesOrderDetails.ToArray();
                 foreach (SalesOrderDetail salesOrderDetailDetail in sods)
                 {
-                    InternalCreateAndAddNegativeSalesOrderDetailDetail(opSalesOrder, salesOrderDetail, salesOrderDetailDetail, userLogin, posMachineName, null, isSalesOrderCancellation);
+                    InternalCreateAndAddNegativeSalesOrderDetailDetail(opSalesOrder, childParent, salesOrderDetailDetail, userLogin, posMachineName, null, isSalesOrderCancellation);
                 }
             }
-            return null;
+            if (negativeSalesOrderDetail != null)
+                RefreshProperties(negativeSalesOrderDetail);
+            return negativeSalesOrderDetail;
         }
 
         /// <summary>
