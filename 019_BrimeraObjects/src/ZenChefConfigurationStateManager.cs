@@ -35,11 +35,11 @@ namespace Brimera.Objects
         {
             get
             {
-                return _Config ??
-                       (_Config = !string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
+                return _Config ??=
+                       (!string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
                            ? ZenChefConfig.Deserialize(SystemConfigurationState.OpeConfig)
                            : null) ??
-                       (_Config = new ZenChefConfig());
+                       new ZenChefConfig();
             }
         }
 
