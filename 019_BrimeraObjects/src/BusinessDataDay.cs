@@ -178,59 +178,41 @@ namespace Brimera.Objects
             {
                 if (BusinessData.DisplayCashInCashControl)
                 {
-                    if (_Cache.BalancesByTypeWithCashInCashControl == null)
-                    {
-                        var items = ComputeBalancesByType();
-
-                        if (PreviousBusinessDataDay != null)
-                        {
-                            foreach (var pair in PreviousBusinessDataDay.BalancesByType)
-                            {
-                                // Adds the previous day's running totals, so a type used only on
-                                // an earlier day still appears with its carried amount.
-                                items[pair.Key] = items.ContainsKey(pair.Key) ? items[pair.Key] + pair.Value : pair.Value;
-                            }
-                        }
-                        else if (BusinessData.InitValues != null)
-                        {
-                            foreach (var pair in BusinessData.InitValues)
-                            {
-                                items[pair.Name] = items.ContainsKey(pair.Name) ? items[pair.Name] + pair.Value : pair.Value;
-                            }
-                        }
-
-                        _Cache.BalancesByTypeWithCashInCashControl = items;
-                    }
-
-                    return _Cache.BalancesByTypeWithCashInCashControl;
+                    return _Cache.BalancesByTypeWithCashInCashControl ??= ComputeRunningBalances();
                 }
                 else
                 {
-                    if (_Cache.BalancesByTypeWithCashInSalesOrder == null)
-                    {
-                        var items = ComputeBalancesByType();
-
-                        if (PreviousBusinessDataDay != null)
-                        {
-                            foreach (var pair in PreviousBusinessDataDay.BalancesByType)
-                            {
-                                items[pair.Key] = items.ContainsKey(pair.Key) ? items[pair.Key] + pair.Value : pair.Value;
-                            }
-                        }
-                        else if (BusinessData.InitValues != null)
-                        {
-                            foreach (var pair in BusinessData.InitValues)
-                            {
-                                items[pair.Name] = items.ContainsKey(pair.Name) ? items[pair.Name] + pair.Value : pair.Value;
-                            }
-                        }
-
-                        _Cache.BalancesByTypeWithCashInSalesOrder = items;
-                    }
-
-                    return _Cache.BalancesByTypeWithCashInSalesOrder;
+                    return _Cache.BalancesByTypeWithCashInSalesOrder ??= ComputeRunningBalances();
                 }
             }
+        }
+
+        /// <summary>
+        /// This day's movement plus the previous day's running totals, or the initial values on
+        /// the first day.
+        /// </summary>
+        SortedDictionary<string, decimal> ComputeRunningBalances()
+        {
+            var items = ComputeBalancesByType();
+
+            if (PreviousBusinessDataDay != null)
+            {
+                foreach (var pair in PreviousBusinessDataDay.BalancesByType)
+                {
+                    // Adds the previous day's running totals, so a type used only on
+                    // an earlier day still appears with its carried amount.
+                    items[pair.Key] = items.ContainsKey(pair.Key) ? items[pair.Key] + pair.Value : pair.Value;
+                }
+            }
+            else
+            {
+                foreach (var pair in BusinessData.InitValues)
+                {
+                    items[pair.Name] = items.ContainsKey(pair.Name) ? items[pair.Name] + pair.Value : pair.Value;
+                }
+            }
+
+            return items;
         }
 
         /// <summary>
