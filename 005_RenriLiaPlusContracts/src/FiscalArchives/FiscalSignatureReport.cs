@@ -76,15 +76,9 @@ public sealed record FiscalSignatureReport(
     /// </summary>
     public string? NotVerifiableReason
     {
-        // Relies on Verdict, never the reverse, so there is no cycle. When the archive chain is
-        // valid but its content hash was not recomputed, the fixed legacy-format text is given;
-        // otherwise the verifier's own reason is passed on. ArchiveIntegrityReason gives the same
-        // legacy-format text without depending on the verdict.
-        get => Verdict == FiscalVerdict.NotVerifiable
-            ? Archive.Status == FiscalSignatureStatus.Valid
-                ? LegacyFormatReason
-                : Archive.Reason
-            : null;
+        // Relies on Verdict, never the reverse, so there is no cycle. A NotVerifiable verdict has
+        // no fault, so ArchiveIntegrity is NotVerifiable too and its reason is the one to give.
+        get => Verdict == FiscalVerdict.NotVerifiable ? ArchiveIntegrityReason : null;
     }
 
     /// <summary>
