@@ -91,20 +91,17 @@ namespace SelvoLio.ViewModels
 
             if (product.IsAdjectiveRequired && !string.IsNullOrWhiteSpace(product.AdjectiveCategory))
             {
-                AddCategories(steps, product.AdjectiveCategory, addInfo.Adjective1);
-                while (_StepFields.Count < steps.Count) _StepFields.Add(1);
+                AddCategories(steps, product.AdjectiveCategory, addInfo.Adjective1, 1);
             }
 
             if (product.IsAdjective2Required && !string.IsNullOrWhiteSpace(product.AdjectiveCategory2))
             {
-                AddCategories(steps, product.AdjectiveCategory2, addInfo.Adjective2);
-                while (_StepFields.Count < steps.Count) _StepFields.Add(2);
+                AddCategories(steps, product.AdjectiveCategory2, addInfo.Adjective2, 2);
             }
 
             if (product.IsAdjective3Required && !string.IsNullOrWhiteSpace(product.AdjectiveCategory3))
             {
-                AddCategories(steps, product.AdjectiveCategory3, addInfo.Adjective3);
-                while (_StepFields.Count < steps.Count) _StepFields.Add(3);
+                AddCategories(steps, product.AdjectiveCategory3, addInfo.Adjective3, 3);
             }
 
             // Si aucun adjectif requis, continuer directement
@@ -171,7 +168,7 @@ namespace SelvoLio.ViewModels
             }
         }
 
-        private static void AddCategories(List<(string category, string? preselected)> steps, string rawCategory, string? preselected)
+        private void AddCategories(List<(string category, string? preselected)> steps, string rawCategory, string? preselected, int field)
         {
             var normalizedCategories = SplitCategories(rawCategory).ToList();
 
@@ -180,6 +177,7 @@ namespace SelvoLio.ViewModels
                 // Only the first category split from one raw list gets the preselected value. With
                 // "Size,Colour" and "L", Size is preselected and Colour is not.
                 steps.Add((normalizedCategories[i], i == 0 ? preselected : null));
+                _StepFields.Add(field);
             }
         }
 
@@ -459,17 +457,15 @@ namespace SelvoLio.ViewModels
                 return;
 
             // Mettre a jour les valeurs d'adjectifs selectionnes
-            var step1 = _StepFields.IndexOf(1);
-            if (step1 >= 0 && step1 < AdjectiveSteps.Count)
-                _AddInfo.Adjective1 = AdjectiveSteps[step1].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective1;
+            string Picked(int field, string current)
+            {
+                var index = _StepFields.IndexOf(field);
+                return index < 0 ? current : AdjectiveSteps[index].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? current;
+            }
 
-            var step2 = _StepFields.IndexOf(2);
-            if (step2 >= 0 && step2 < AdjectiveSteps.Count)
-                _AddInfo.Adjective2 = AdjectiveSteps[step2].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective2;
-
-            var step3 = _StepFields.IndexOf(3);
-            if (step3 >= 0 && step3 < AdjectiveSteps.Count)
-                _AddInfo.Adjective3 = AdjectiveSteps[step3].Items.FirstOrDefault(i => i.IsSelected)?.Adjective.Name ?? _AddInfo.Adjective3;
+            _AddInfo.Adjective1 = Picked(1, _AddInfo.Adjective1);
+            _AddInfo.Adjective2 = Picked(2, _AddInfo.Adjective2);
+            _AddInfo.Adjective3 = Picked(3, _AddInfo.Adjective3);
 
             IsVisible = false;
             _IsFinished = true;
