@@ -345,10 +345,7 @@ namespace SelvoLio.ViewModels
 					{
 						if(value?.Tag is EProductPageType page)
 						{
-							CurrentPageType = page;
-							CurrentTypeIndex = PageTypes.IndexOf(page);
-							UpdateCurrentProductPageGroup();
-							SelectProductPage = ProductPagesOfCurrentType.FirstOrDefault();
+							ShowPageType(page);
 						}
 					}
 				});
@@ -459,6 +456,19 @@ namespace SelvoLio.ViewModels
 				ProductPagesOfCurrentType.Add(it);
         }
 
+		/// <summary>
+		/// Shows the pages of the given type and selects the first one.
+		/// </summary>
+		private void ShowPageType(EProductPageType type)
+		{
+			CurrentPageType = type;
+			// The index is re-synced so the next and previous commands continue from the
+			// chosen type.
+			CurrentTypeIndex = PageTypes.IndexOf(type);
+			UpdateCurrentProductPageGroup();
+			SelectProductPage = ProductPagesOfCurrentType.FirstOrDefault();
+		}
+
 		private void RefreshProductPages()
 		{
 			AllProductPages = ProductPageService.GetProductPages();
@@ -550,12 +560,7 @@ namespace SelvoLio.ViewModels
 			{
 				if (dialogResult == true && choice != null && choice.Value != null && choice.Tag != null)
 				{
-					CurrentPageType = (EProductPageType)choice.Tag;
-					// The index is re-synced so the next and previous commands continue from the
-					// chosen type.
-					CurrentTypeIndex = PageTypes.IndexOf(CurrentPageType); 
-					UpdateCurrentProductPageGroup(); 
-					SelectProductPage = ProductPagesOfCurrentType.FirstOrDefault(); 
+					ShowPageType((EProductPageType)choice.Tag);
                 }
 			});
         }

@@ -349,10 +349,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
              {
                  if (value?.Tag is EProductPageType type)
                  {
-                     CurrentPageType = type;
-                     CurrentTypeIndex = PageTypes.IndexOf(type);
-                     UpdateCurrentProductPageGroup();
-                     SelectProductPage = ProductPagesOfCurrentType.FirstOrDefault();
+                     ShowPageType(type);
                  }
              }
          });
@@ -478,6 +475,20 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
         {
             ProductPagesOfCurrentType.Add(page);
         }
+    }
+
+    /// <summary>
+    /// Shows the pages of the given type and selects the first one. The type index is re-synced
+    /// so Next and Previous continue from this type.
+    /// </summary>
+    private void ShowPageType(EProductPageType type)
+    {
+        CurrentPageType = type;
+        // IndexOf gives -1 if the chosen type is not among the standard types. In that
+        // case the next Next step gives (-1 + 1) % Count = 0.
+        CurrentTypeIndex = PageTypes.IndexOf(type);
+        UpdateCurrentProductPageGroup();
+        SelectProductPage = ProductPagesOfCurrentType.FirstOrDefault();
     }
 
     private void RefreshProductPages()
@@ -651,14 +662,7 @@ public partial class KeyboardSettingsViewModel : BaseBusinessPageViewModel
         {
             if (dialogResult == true && choice != null && choice.Value != null && choice.Tag != null)
             {
-                CurrentPageType = (EProductPageType)choice.Tag;
-                // IndexOf gives -1 if the chosen type is not among the standard types. In that
-                // case the next Next step gives (-1 + 1) % Count = 0.
-                CurrentTypeIndex = PageTypes.IndexOf(this.CurrentPageType);
-                UpdateCurrentProductPageGroup();
-
-                SelectProductPage = this.ProductPagesOfCurrentType?.FirstOrDefault();
-
+                ShowPageType((EProductPageType)choice.Tag);
             }
         });
     }
