@@ -101,11 +101,7 @@ public partial class PosHostView
         if (_Session.IsSaleShown)
             ViewModel.OnNavigateTo();
         else
-        {
-            if (!_MainViewModel.IsLoaded)
-                _MainViewModel.Loaded();
-            _MainViewModel.OnNavigateTo();
-        }
+            HomeNavigateTo();
     }
     protected override void OnDisappearing()
     {
@@ -156,15 +152,19 @@ public partial class PosHostView
         {
             _ViewModel?.OnDisappearing();
             HomeAppearing();
-            if (!_MainViewModel.IsLoaded)
-                _MainViewModel.Loaded();
-            _MainViewModel.OnNavigateTo();
+            HomeNavigateTo();
         }
     }
     private void HomeAppearing()
     {
         StartupTrace.Mark("PosHostView OnAppearing (accueil)");
         _MainViewModel.OnAppearing();
+    }
+    private void HomeNavigateTo()
+    {
+        if (!_MainViewModel.IsLoaded)
+            _MainViewModel.Loaded();
+        _MainViewModel.OnNavigateTo();
     }
     private void LauncherAppearing()
     {
