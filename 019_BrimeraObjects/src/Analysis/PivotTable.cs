@@ -153,13 +153,7 @@ namespace Brimera.Objects.Analysis
             {
                 // Number labels are compared by value; a label that does not parse, such as N/A,
                 // sorts after every number.
-                return Comparer<string>.Create((x, y) =>
-                {
-                    bool hasX = decimal.TryParse(x, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out decimal a);
-                    bool hasY = decimal.TryParse(y, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out decimal b);
-                    int rank = hasX && hasY ? a.CompareTo(b) : hasY.CompareTo(hasX);
-                    return rank != 0 ? rank : string.Compare(x, y, StringComparison.CurrentCultureIgnoreCase);
-                });
+                return new KeyComparer<(int, decimal)>(label => decimal.TryParse(label, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out decimal number) ? (0, number) : (1, 0m));
             }
 
             if (column == null || column.Kind != PivotColumnKind.Date)
@@ -169,19 +163,19 @@ namespace Brimera.Objects.Analysis
 
             if (part == WeekdaySuffix)
             {
-                return new KeyComparer(label => WeekdayRank(label));
+                return new KeyComparer<long>(label => WeekdayRank(label));
             }
 
             string format = part == MonthSuffix ? "MM/yyyy" : "dd/MM/yyyy";
             // A label that does not parse, such as N/A, ranks as long.MaxValue and sorts after
             // every date.
-            return new KeyComparer(label => DateTime.TryParseExact(label, format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date) ? date.Ticks : long.MaxValue);
+            return new KeyComparer<long>(label => DateTime.TryParseExact(label, format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date) ? date.Ticks : long.MaxValue);
         }
 
-        private sealed class KeyComparer : IComparer<string>  // Rang puis libellé : départage deux libellés de même rang
+        private sealed class KeyComparer<TKey> : IComparer<string> where TKey : IComparable<TKey>  // Rang puis libellé : départage deux libellés de même rang
         {
-            private readonly Func<string, long> _Rank;
-            public KeyComparer(Func<string, long> rank) { _Rank = rank; }
+            private readonly Func<string, TKey> _Rank;
+            public KeyComparer(Func<string, TKey> rank) { _Rank = rank; }
 
             public int Compare(string x, string y)
             {
