@@ -91,9 +91,7 @@ public class ConfigAutoSaveHandler<T> where T : INotifyPropertyChanged
         npc.PropertyChanged += OnPropertyChanged;
 
         // Recursively subscribe to nested properties that implement INotifyPropertyChanged
-        var properties = obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-            .Where(p => p.GetIndexParameters().Length == 0);
-        foreach (var prop in properties)
+        foreach (var prop in PlainProperties(obj))
         {
             var value = prop.GetValue(obj);
             if (value != null && value is INotifyPropertyChanged)
@@ -113,9 +111,7 @@ public class ConfigAutoSaveHandler<T> where T : INotifyPropertyChanged
 
         npc.PropertyChanged -= OnPropertyChanged;
 
-        var properties = obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-            .Where(p => p.GetIndexParameters().Length == 0);
-        foreach (var prop in properties)
+        foreach (var prop in PlainProperties(obj))
         {
             var value = prop.GetValue(obj);
             if (value != null && value is INotifyPropertyChanged)
@@ -126,12 +122,17 @@ public class ConfigAutoSaveHandler<T> where T : INotifyPropertyChanged
     }
 
     /// <summary>
+    /// The public instance properties of the object, without indexers.
+    /// </summary>
+    private static IEnumerable<PropertyInfo> PlainProperties(object o) =>
+        o.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0);
+
+    /// <summary>
     /// Handles property changed events and triggers the auto-save timer.
     /// </summary>
     private void OnPropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
-        var changedProp = sender?.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-            .FirstOrDefault(p => p.Name == e.PropertyName && p.GetIndexParameters().Length == 0);
+        var changedProp = sender is null ? null : PlainProperties(sender).FirstOrDefault(p => p.Name == e.PropertyName);
         if (changedProp?.GetValue(sender) is INotifyPropertyChanged nested)
         {
             SubscribeToNestedChanges(nested);
