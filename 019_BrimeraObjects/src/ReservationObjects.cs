@@ -179,22 +179,20 @@ namespace Brimera.Objects
                     var date = GetDate(booking);
                     if (!map.TryGetValue(booking.Infos.LocationName, out var group))
                         map.Add(booking.Infos.LocationName, group = new TableReservations());
-                    // On equal dates the booking seen first stays as Next.
-                    if (IsInCurrentService(booking, business, now)
-                        && (!earliest.TryGetValue(group, out var first) || date < first))
-                    {
-                        group.Next = booking;
-                        earliest[group] = date;
-                    }
                     // The count covers only bookings in the current service, and Next is picked
                     // among those same bookings, so a waiting booking from another day or service
                     // never hides one in the current service.
                     if (IsInCurrentService(booking, business, now))
+                    {
+                        // On equal dates the booking seen first stays as Next.
+                        if (!earliest.TryGetValue(group, out var first) || date < first)
+                        {
+                            group.Next = booking;
+                            earliest[group] = date;
+                        }
                         group.WaitingInService++;
+                    }
                 }
-            foreach (var group in map.Values)
-                if (!IsInCurrentService(group.Next, business, now))
-                    group.Next = null;
             return map;
         }
 
