@@ -70,21 +70,8 @@ namespace SelvoLio.ViewModels
         {
             VerticalOptions = AppDialogPreferences.DialogVerticalOptions;
             UserTask = userTask;
-            var originalComment = userTask.Comment;
-            var originalLogin = userTask.AffectedUserLogin;
-            var originalHourlyRate = userTask.HourlyRate;
-            var originalBeginDate = userTask.BeginDate;
-            var originalEndDate = userTask.EndDate;
-            var originalStatus = userTask.TaskStatus;
-            _restoreUserTask = () =>
-            {
-                userTask.Comment = originalComment;
-                userTask.AffectedUserLogin = originalLogin;
-                userTask.HourlyRate = originalHourlyRate;
-                userTask.BeginDate = originalBeginDate;
-                userTask.EndDate = originalEndDate;
-                userTask.TaskStatus = originalStatus;
-            };
+            var original = (userTask.Comment, userTask.AffectedUserLogin, userTask.HourlyRate, userTask.BeginDate, userTask.EndDate, userTask.TaskStatus);
+            _restoreUserTask = () => (userTask.Comment, userTask.AffectedUserLogin, userTask.HourlyRate, userTask.BeginDate, userTask.EndDate, userTask.TaskStatus) = original;
             ArrivalTime = userTask.BeginDate.TimeOfDay;
             // A task with no EndDate yields a null DepartureTime, and the departure time picker
             // then opens at midnight.
