@@ -572,7 +572,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                 .Sum(p => p.TotalKeptValue);
 
             // ── Mise à jour TotalReceived + reset AmountEntryText ──
-            TotalReceived = order1.SalesOrderPayments.Where(p => !p.IsCancelled).Sum(p => p.TotalKeptValue);
+            TotalReceived = order1.SalesOrder.TotalPaymentReceived;
             _DefaultAmountText = AmountText(order1.SalesOrder.TotalRemainDue);
             AmountEntryText = _DefaultAmountText;
             IsFirstAmountInput = true;
