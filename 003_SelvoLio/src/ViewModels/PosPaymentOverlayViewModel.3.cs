@@ -325,7 +325,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         ViewModelService.SalesOrderService.RefreshPropertiesOffline(opSalesOrder);
         // The order's TotalPaymentReceived and TotalReceived both leave out cancelled payments.
         opSalesOrder.SalesOrder.TotalPaymentReceived = opSalesOrder.SalesOrderPayments.Where(p => !p.IsCancelled).Sum(p => p.TotalKeptValue);
-        TotalReceived = opSalesOrder.SalesOrderPayments.Where(p => !p.IsCancelled).Sum(p => p.TotalKeptValue);
+        TotalReceived = opSalesOrder.SalesOrder.TotalPaymentReceived;
 
         RefreshSalesOrderPayments();
         // The grand total paymentValue * qty is passed, not the unit value, so that change is
@@ -377,7 +377,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         // the new lines, or the totals on screen would leave out the credit note and the deposit.
         ViewModelService.SalesOrderService.RefreshPropertiesOffline(opSalesOrder);
         opSalesOrder.SalesOrder.TotalPaymentReceived = opSalesOrder.SalesOrderPayments.Where(p => !p.IsCancelled).Sum(p => p.TotalKeptValue);
-        TotalReceived = opSalesOrder.SalesOrderPayments.Where(p => !p.IsCancelled).Sum(p => p.TotalKeptValue);
+        TotalReceived = opSalesOrder.SalesOrder.TotalPaymentReceived;
         RefreshSalesOrderPayments();
     }
 
