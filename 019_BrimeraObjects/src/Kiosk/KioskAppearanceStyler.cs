@@ -111,7 +111,7 @@ namespace Brimera.Objects.Kiosk
                         if (bc.Border.Width.HasValue) bc.Border.Width = (int)Math.Round((double)bc.Border.Width.Value * multiplier);
                     }
                 }
-                else if (val.GetType().Assembly == typeof(KioskAppearanceConfig).Assembly || val.GetType().Assembly == typeof(UITextConfig).Assembly)
+                else if (val.GetType().Assembly == typeof(KioskAppearanceConfig).Assembly)
                 {
                     AdjustFontSizesRecursive(val, multiplier, visited);
                 }
@@ -154,7 +154,7 @@ namespace Brimera.Objects.Kiosk
                     if (mMult != 1.0 && !string.IsNullOrEmpty(bdc.Margin))
                         bdc.Margin = ScaleMargin(bdc.Margin, mMult);
                 }
-                else if (val.GetType().Assembly == typeof(KioskAppearanceConfig).Assembly || val.GetType().Assembly == typeof(UITextConfig).Assembly)
+                else if (val.GetType().Assembly == typeof(KioskAppearanceConfig).Assembly)
                 {
                     AdjustBordersRecursive(val, buttonShape, marginOption, visited);
                 }
