@@ -45,7 +45,7 @@ public class MessageProcessor
       }
 
       IsRunning = true;
-      var failedMessages = new List<Message>();
+      var failedIds = new HashSet<Guid>();
       var executingMessages = MessageService.GetExecutingMessages()
           .OrderBy(it => it.CreateDate)
           .ToArray();
@@ -67,13 +67,13 @@ public class MessageProcessor
             }
             else
             {
-               failedMessages.Add(message);
+               failedIds.Add(message.MessageId);
                Logger.LogWarning("Message {MessageId} could not be processed at this time.", message.MessageId);
             }
          }
 
          executingMessages = MessageService.GetExecutingMessages()
-             .Where(it => !failedMessages.Any(f => Equals(f.MessageId, it.MessageId)))
+             .Where(it => !failedIds.Contains(it.MessageId))
              .OrderBy(it => it.CreateDate)
              .ToArray();
       }
