@@ -67,8 +67,6 @@ namespace SelvoLio.ViewModels
         /// save.
         /// </summary>
         public Action<bool?> Callback { get; set; }
-
-        private bool _SaveFailed;
         #endregion
         #region Valid
 
@@ -86,8 +84,7 @@ namespace SelvoLio.ViewModels
             }
 
             // A snapshot list is saved rather than the bound collection itself.
-            await SaveAllProductPage(ProductPages.ToList());
-            if (_SaveFailed)
+            if (!await SaveAllProductPage(ProductPages.ToList()))
             {
                 IsBusy = false;
                 return;
@@ -134,9 +131,9 @@ namespace SelvoLio.ViewModels
         #endregion
         #region SaveAllProductPage
 
-        private async Task SaveAllProductPage(List<ProductPage> productPages)
+        private async Task<bool> SaveAllProductPage(List<ProductPage> productPages)
         {
-            _SaveFailed = false;
+            bool failed = false;
             foreach (var productPage in productPages)
             {
                 await CallApiAsync(() => ViewModelService.ProductPageService.SaveProductPageApiAsync(productPage),
@@ -153,14 +150,13 @@ namespace SelvoLio.ViewModels
                                                                                // including pages that already saved. A null result
                                                                                // neither retries nor closes, so the dialog stays
                                                                                // open.
-                                                                               _SaveFailed = true;
+                                                                               failed = true;
                                                                                ConfirmRetryAbord(AppRes.ConfirmRetry, errorMessage, error, async (result) =>
                                                                                {
                                                                                    if (result == true)
                                                                                    {
                                                                                        // retry
-                                                                                       await SaveAllProductPage(ProductPages.ToList());
-                                                                                       if (!_SaveFailed)
+                                                                                       if (await SaveAllProductPage(ProductPages.ToList()))
                                                                                        {
                                                                                            await ViewModelService.CloseDialogAsync();
                                                                                            Callback?.Invoke(true);
@@ -178,11 +174,12 @@ namespace SelvoLio.ViewModels
 
                                                                               true,
                                                                               AppRes.Processing);
-                if (_SaveFailed)
+                if (failed)
                 {
-                    return;
+                    return false;
                 }
             }
+            return true;
         }
         #endregion
 
