@@ -57,15 +57,14 @@ public partial class PosPaymentOverlayViewModel: BaseBusinessPageViewModel
 			: (_SalesOrder.Information?.StartsWith("GEHO") == true && _SalesOrder.Information.Split(':', StringSplitOptions.RemoveEmptyEntries).Length == 3);
 
 		// 3. Choix du client parmi les comptes ouverts de l'hôtel, sauf s'il est déjà choisi
-		if (isApaleoStatus && hasPmsChoice == false)
-			_SalesOrder.RefData = null;
-		if (hasPmsChoice == false)
-			_SalesOrder.Information = null;
 		string reservationId = null;
 		string reservationTag = null;
 		GeHoInvoiceLine geHoChoice = null; // facture GeHo choisie (numéro de chambre + clé de facture)
 		if (hasPmsChoice == false)
 		{
+			if (isApaleoStatus)
+				_SalesOrder.RefData = null;
+			_SalesOrder.Information = null;
 			var items = new List<ChoiceItem>();
 			string reason;
 			if (isApaleoStatus)
