@@ -298,7 +298,7 @@ namespace Brimera.Objects.Services.BusinessServices
         /// <param name="totalDue"></param>
         /// <param name="totalDueWoTax"></param>
         /// <param name="taxAmount"></param>
-        private static void ComputeSumOffline(IEnumerable<SalesOrderDetail> salesOrderDetails, ref decimal subTotal, ref decimal totalDue, ref decimal totalDueWoTax, ref decimal taxAmount, ref double salesOrderDetailCount, ref double salesOrderDetailCountToSend, ref double productGuestCount, ref int nextLevelToRequest, ref int maxLevel, ref int setCompletedCount, ref int setCount, ref decimal totalOffSales)
+        private static void ComputeSumOffline(IEnumerable<SalesOrderDetail> salesOrderDetails, ref decimal subTotal, ref decimal totalDue, ref decimal totalDueWoTax, ref decimal taxAmount, ref double salesOrderDetailCount, ref double salesOrderDetailCountToSend, ref double productGuestCount, ref int nextLevelToRequest, ref int maxLevel, ref decimal totalOffSales)
         {
             // A null child collection leaves every accumulator unchanged. Leaf details can
             // therefore be passed to the recursion without a guard.
@@ -394,7 +394,7 @@ namespace Brimera.Objects.Services.BusinessServices
                         }
 
                         ComputeSumOffline(salesOrderDetail.SalesOrderDetails, ref subTotal, ref totalDue, ref totalDueWoTax, ref taxAmount, ref salesOrderDetailCount, ref salesOrderDetailCountToSend
-                            , ref productGuestCount, ref nextLevelToRequest, ref maxLevel, ref setCompletedCount, ref setCount, ref totalOffSales);
+                            , ref productGuestCount, ref nextLevelToRequest, ref maxLevel, ref totalOffSales);
                     }
                     else if (SalesOrderDetail.ItemsCountHasPackageElementDetailFlag(salesOrderDetail.ItemsCount))
                     {
@@ -418,9 +418,6 @@ namespace Brimera.Objects.Services.BusinessServices
 
         public void RefreshPropertiesOffline(OpSalesOrder opSalesOrder)
         {
-            // Set counts are not recomputed offline, so they start from the order's current values.
-            int setCompletedCount = Convert.ToInt32(opSalesOrder.SalesOrder.SetCompletedCount);
-            int setCount = Convert.ToInt32(opSalesOrder.SalesOrder.SetCount);
             decimal subTotal = 0m;
             decimal totalDue = 0m;
             decimal totalDueWoTax = 0m;
@@ -440,7 +437,7 @@ namespace Brimera.Objects.Services.BusinessServices
             // One recursive pass fills every accumulator. Each must start at zero, or at its
             // sentinel or current value as above, because ComputeSumOffline only adds to them or
             // lowers or raises them.
-            ComputeSumOffline(opSalesOrder.SalesOrderDetails.Values, ref subTotal, ref totalDue, ref totalDueWoTax, ref taxAmount, ref salesOrderDetailCount, ref salesOrderDetailCountToSend, ref productGuestCount, ref nextLevelToRequest, ref maxLevel, ref setCompletedCount, ref setCount, ref totalOffSales);
+            ComputeSumOffline(opSalesOrder.SalesOrderDetails.Values, ref subTotal, ref totalDue, ref totalDueWoTax, ref taxAmount, ref salesOrderDetailCount, ref salesOrderDetailCountToSend, ref productGuestCount, ref nextLevelToRequest, ref maxLevel, ref totalOffSales);
             if (maxLevel > opSalesOrder.SalesOrder.LevelCount)
             {
                 opSalesOrder.SalesOrder.LevelCount = maxLevel;
@@ -462,8 +459,10 @@ namespace Brimera.Objects.Services.BusinessServices
             opSalesOrder.SalesOrder.TaxAmount = taxAmount;
             opSalesOrder.SalesOrder.SalesOrderDetailCount = salesOrderDetailCount;
             opSalesOrder.SalesOrder.SalesOrderDetailCountToSend = salesOrderDetailCountToSend;
-            opSalesOrder.SalesOrder.SetCompletedCount = setCompletedCount;
-            opSalesOrder.SalesOrder.SetCount = setCount;
+            // Set counts are not recomputed offline: they keep the order's current values, and a
+            // missing one becomes 0.
+            opSalesOrder.SalesOrder.SetCompletedCount ??= 0;
+            opSalesOrder.SalesOrder.SetCount ??= 0;
             opSalesOrder.SalesOrder.TotalOffSales = totalOffSales;
             opSalesOrder.SalesOrder.NextLevelToSend = nextLevelToRequest;
             // Turns the 99 sentinel back into "nothing to send". Any level actually found, even 0,
