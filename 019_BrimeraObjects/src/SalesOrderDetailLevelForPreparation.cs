@@ -94,10 +94,9 @@ namespace Brimera.Objects
                             if (((ESendStatus)detail.SendStatus).IsLessThan(currentPrintLocationOverallSendStatus))
                                 currentPrintLocationOverallSendStatus = (ESendStatus)detail.SendStatus;
 
-                            // The status is copied into the new group when it is created. Each
-                            // group receives its final minimum when it is closed, and the last
+                            // Each group receives its final minimum when it is closed, and the last
                             // group after the loop.
-                            printLocation = new PrintLocationSalesOrderDetailLevelForPreparation() { SalesOrderDetailLevelForPreparation = this, PrintLocationName = lastPrintLocationName, LevelSendStatus = currentPrintLocationOverallSendStatus };
+                            printLocation = new PrintLocationSalesOrderDetailLevelForPreparation() { SalesOrderDetailLevelForPreparation = this, PrintLocationName = lastPrintLocationName };
                             printLocation.SalesOrderDetails.Add(detail);
                         }
                         else
