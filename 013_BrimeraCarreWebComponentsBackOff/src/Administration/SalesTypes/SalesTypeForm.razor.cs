@@ -259,26 +259,30 @@ namespace Brimera.CarreWebComponents.BackOffice.Administration.SalesTypes
         // Options live on the shared SalesTypeOptions aggregate, not on SalesType —
         // same read→patch→PUT, single-writer pattern, against its own endpoint.
         private async Task SetOptionAsync(Action<SalesTypeOptions> apply) =>
-            await WriteAsync(async () =>
-            {
-                // Like SaveAsync, this re-reads the shared options state inside the gate, so edits
-                // made by other sales types or users since load are kept.
-                var fetch = await SystemConfigurationStateApiService.GetBusinessEntitySystemConfigurationStateApiAsync(SystemConfigurationItem.SalesTypeOptions.Code);
-                if (fetch is not { IsSuccess: true, Data: { } state })
-                    return fetch.ErrorMessage ?? L["SalesTypeReadFailed"];
+            await WriteAsync(() => PatchOptionsAsync(apply));
 
-                var manager = new SalesTypeOptionsConfigurationStateManager(state);
-                apply(manager.SalesTypeOptions);
-                // Flush the edited options into the configuration state before saving.
-                manager.Synchronize();
-                var write = await SystemConfigurationStateApiService.SaveSystemConfigurationStateApiAsync(manager.SystemConfigurationState);
-                if (!write.IsSuccess) return write.ErrorMessage;
+        // The read→patch→PUT of the shared options, run inside WriteAsync. A write error is
+        // prefixed with the localized writePrefixKey text when one is given.
+        private async Task<string?> PatchOptionsAsync(Action<SalesTypeOptions> apply, string? writePrefixKey = null)
+        {
+            // Like SaveAsync, this re-reads the shared options state inside the gate, so edits
+            // made by other sales types or users since load are kept.
+            var fetch = await SystemConfigurationStateApiService.GetBusinessEntitySystemConfigurationStateApiAsync(SystemConfigurationItem.SalesTypeOptions.Code);
+            if (fetch is not { IsSuccess: true, Data: { } state })
+                return fetch.ErrorMessage ?? L["SalesTypeReadFailed"];
 
-                // The cached manager is replaced only after a successful save, so the switches
-                // keep showing the stored state until then.
-                _SalesTypeOptions = manager;
-                return null;
-            });
+            var manager = new SalesTypeOptionsConfigurationStateManager(state);
+            apply(manager.SalesTypeOptions);
+            // Flush the edited options into the configuration state before saving.
+            manager.Synchronize();
+            var write = await SystemConfigurationStateApiService.SaveSystemConfigurationStateApiAsync(manager.SystemConfigurationState);
+            if (!write.IsSuccess) return writePrefixKey is null ? write.ErrorMessage : $"{L[writePrefixKey]} : {write.ErrorMessage}";
+
+            // The cached manager is replaced only after a successful save, so the switches
+            // keep showing the stored state until then.
+            _SalesTypeOptions = manager;
+            return null;
+        }
 
         // The product-page keyboard is stored in SalesTypeOptions; an override
         // already set on the sales type itself is updated as well.
@@ -302,21 +306,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Administration.SalesTypes
                     if (saved != null) return saved;
                 }
 
-                // Like SetOptionAsync, this re-reads the shared options state first, so edits
-                // made by other sales types or users since load are kept.
-                var fetch = await SystemConfigurationStateApiService.GetBusinessEntitySystemConfigurationStateApiAsync(SystemConfigurationItem.SalesTypeOptions.Code);
-                if (fetch is not { IsSuccess: true, Data: { } state })
-                    return fetch.ErrorMessage ?? L["SalesTypeReadFailed"];
-
-                var manager = new SalesTypeOptionsConfigurationStateManager(state);
-                manager.SalesTypeOptions.SetProductPagesType(SalesType.Code, typed);
-                manager.Synchronize();
-                var write = await SystemConfigurationStateApiService.SaveSystemConfigurationStateApiAsync(manager.SystemConfigurationState);
-                if (!write.IsSuccess) return $"{L["ProductKeyboard"]} : {write.ErrorMessage}";
-
-                // The cached manager is replaced only after a successful save.
-                _SalesTypeOptions = manager;
-                return null;
+                return await PatchOptionsAsync(o => o.SetProductPagesType(SalesType.Code, typed), "ProductKeyboard");
             });
         }
 
