@@ -69,11 +69,10 @@ public partial class UIBorderView : ContentView
         {
             UnsubscribeFromConfig(BorderConfig);
         }
-        else if (BorderConfig != null && IsSet(BorderConfigProperty))
+        else if (IsSet(BorderConfigProperty))
         {
             // Restore subscription when view is attached again; remove first so it is never doubled
-            UnsubscribeFromConfig(BorderConfig);
-            BorderConfig.PropertyChanged += OnBorderConfigPropertyChanged;
+            OnBorderConfigChanged(this, BorderConfig, BorderConfig);
         }
     }
 
