@@ -399,7 +399,6 @@ public partial class MainTimeTrackingViewModel : BaseBusinessPageViewModel
 
 		Guid posMachineId = Guid.Parse(ViewModelService.SettingsService.PosMachineId);
 
-		bool success = false;
 		TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
 		await CallApiAsync(
 		() => ViewModelService.PosMachineService.RegisterPosMachineApiAsync(posMachineId,
@@ -408,7 +407,6 @@ public partial class MainTimeTrackingViewModel : BaseBusinessPageViewModel
 		nameof(EnsureRegister),
 		data =>
 		{
-			success = true;
 			CurrentPosMachine = data;
 			// The name returned by the server replaces the local machine name and is saved to
 			// settings.
@@ -435,7 +433,6 @@ public partial class MainTimeTrackingViewModel : BaseBusinessPageViewModel
 		false,
 		Resources.Languages.AppRes.Processing);
 		// Waits for the outcome, including that of a confirmed retry.
-		success = await tcs.Task;
-		return success;
+		return await tcs.Task;
 	}
 }
