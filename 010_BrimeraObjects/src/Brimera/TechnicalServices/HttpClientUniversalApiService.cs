@@ -167,18 +167,18 @@ namespace Brimera.TechnicalServices
                 request,
                 httpClientConfiguration
                 );
+            if (!result.IsSuccess)
+            {
+                return ApiResult<bool>.Failure(result.ErrorMessage ?? UnknownError, result.Exception);
+            }
+
             // As in ExecuteTypedRequest, only an inner StatusCode of exactly "200" counts as success.
-            if (result.IsSuccess && result.Data?.StatusCode == "200")
+            if (result.Data?.StatusCode == "200")
             {
                 return ApiResult<bool>.Success(true);
             }
-            if (result.IsSuccess)
-            {
-                string error = result.Data?.StatusCode ?? UnknownError;
-                return ApiResult<bool>.Failure(string.IsNullOrEmpty(result.Data?.StatusDescription) ? error : $"{error}: {result.Data.StatusDescription}");
-            }
 
-            return ApiResult<bool>.Failure(result.ErrorMessage ?? UnknownError, result.Exception);
+            return ApiResult<bool>.Failure(StatusError(result.Data));
         }
 
         /// <summary>
@@ -287,15 +287,22 @@ namespace Brimera.TechnicalServices
                 return ApiResult<TResult>.Success(value);
             }
 
-            // With StatusCode "404" and StatusDescription "Not found" the message is "404: Not
-            // found". With no response it is "Unknown error".
+            return ApiResult<TResult>.Failure(StatusError(response), apiResult.Exception);
+        }
+
+        /// <summary>
+        /// With StatusCode "404" and StatusDescription "Not found" the message is "404: Not
+        /// found". With no response it is "Unknown error".
+        /// </summary>
+        private static string StatusError(ApiResponse? response)
+        {
             string error = response?.StatusCode ?? UnknownError;
             if (!string.IsNullOrEmpty(response?.StatusDescription))
             {
                 error = $"{error}: {response.StatusDescription}";
             }
 
-            return ApiResult<TResult>.Failure(error, apiResult.Exception);
+            return error;
         }
 
         /// <summary>
