@@ -89,14 +89,15 @@ namespace SelvoLio.Views.PosHost.Components.Closed
         {
             get
             {
+                var login = UserLogin;
+                bool IsMine(SalesOrder order) =>
+                    string.Equals(order.CreateUserLogin, login, StringComparison.OrdinalIgnoreCase);
+
                 // An active search shows its results without the "This terminal" and "My sales"
                 // toggles; a user who cannot see all sales still sees only their own tickets.
                 if (_SearchTerm != null)
                 {
-                    return _CanSeeAllSales
-                        ? _Results
-                        : _Results.Where(order =>
-                            string.Equals(order.CreateUserLogin, UserLogin, StringComparison.OrdinalIgnoreCase)).ToList();
+                    return _CanSeeAllSales ? _Results : _Results.Where(IsMine).ToList();
                 }
                 var orders = (IEnumerable<SalesOrder>)_Orders;
                 if (_ThisMachine)
@@ -106,8 +107,7 @@ namespace SelvoLio.Views.PosHost.Components.Closed
                 }
                 if (_MySales)
                 {
-                    orders = orders.Where(order =>
-                        string.Equals(order.CreateUserLogin, UserLogin, StringComparison.OrdinalIgnoreCase));
+                    orders = orders.Where(IsMine);
                 }
                 return orders.ToList();
             }
