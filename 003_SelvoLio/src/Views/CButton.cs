@@ -116,7 +116,9 @@ namespace SelvoLio.Views
             _Border = new Border
             {
                 Content = _Layout,
-                StrokeThickness = 0
+                StrokeThickness = 0,
+                Padding = 0,
+                Margin = 0
             };
 
             base.Content = _Border;
@@ -206,8 +208,6 @@ namespace SelvoLio.Views
                 _Border.Stroke = BackgroundColor;
             }
             _Border.StrokeThickness = BorderWidth;
-            _Border.Padding = 0;
-            _Border.Margin = 0;
             
             // A new shape is built each time because the corner radius is set on the shape, not on
             // the border.
