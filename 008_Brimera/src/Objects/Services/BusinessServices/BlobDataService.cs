@@ -112,8 +112,7 @@ public class BlobDataService
             return null;
         }
 
-        var path = Path.Combine(_ConfigDataStore.Context.GetDataDirPath(), blobDataCategory);
-        return path;
+        return Path.Combine(_ConfigDataStore.Context.GetDataDirPath(), blobDataCategory);
     }
 
     public string? GetBlobDataPath(string code)
