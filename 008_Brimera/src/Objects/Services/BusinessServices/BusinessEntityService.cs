@@ -41,8 +41,7 @@ namespace Brimera.Objects.Services.BusinessServices
             try
             {
                 var url = "/BusinessEntity/CurrentBusinessEntityHeader";
-                var result = await _UniversalApiService.ExecuteGet<BusinessEntityHeader>(url);
-                return result;
+                return await _UniversalApiService.ExecuteGet<BusinessEntityHeader>(url);
             }
             catch (Exception ex)
             {
@@ -63,8 +62,7 @@ namespace Brimera.Objects.Services.BusinessServices
             {
                 // The path is spelled "Profil" and must stay so to match the API route.
                 var url = "/BusinessEntity/BusinessEntityProfil";
-                var result = await _UniversalApiService.ExecuteGet<string>(url);
-                return result;
+                return await _UniversalApiService.ExecuteGet<string>(url);
             }
             catch (Exception ex)
             {
