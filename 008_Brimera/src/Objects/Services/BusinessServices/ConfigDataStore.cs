@@ -373,12 +373,11 @@ public class ConfigDataStore
         {
             // A missing code yields a transient default state for this terminal, which is not
             // stored in the cache. Guid.Parse throws if the terminal id is not a GUID.
-            SystemConfigurationState systemConfigurationState = new SystemConfigurationState
+            return new SystemConfigurationState
             {
                 SystemConfigurationItemCode = code,
                 PosMachineId = Guid.Parse(_PosMachineContext.PosMachineId)
             };
-            return systemConfigurationState;
         }
     }
 
