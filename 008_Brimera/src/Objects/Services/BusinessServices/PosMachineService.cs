@@ -107,8 +107,7 @@ public class PosMachineService
         {
             if (!string.IsNullOrEmpty(_ConfigDataStore.Context.ServerMachineName))
             {
-                var posMachine = _ConfigDataStore.GetConfigObject().PosMachines.AsQueryable().Where(it => it.Name == _ConfigDataStore.Context.ServerMachineName).FirstOrDefault();
-                return posMachine;
+                return _ConfigDataStore.GetConfigObject().PosMachines.AsQueryable().Where(it => it.Name == _ConfigDataStore.Context.ServerMachineName).FirstOrDefault();
             }
             else
             {
