@@ -23,8 +23,7 @@ namespace Brimera.Objects.Services.BusinessServices
         /// </summary>
         public ProductSet GetProductSet( Guid productId)
         {
-            var  productSet = _ConfigDataStore.GetConfigObject().ProductSets.Where( it => it.ProductId == productId).FirstOrDefault();
-            return productSet;
+            return _ConfigDataStore.GetConfigObject().ProductSets.Where( it => it.ProductId == productId).FirstOrDefault();
         }
 
     }
