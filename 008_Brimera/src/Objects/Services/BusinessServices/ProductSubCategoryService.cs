@@ -25,8 +25,7 @@ namespace Brimera.Objects.Services.BusinessServices
 
         public List<ProductSubCategory> GetProductSubCategories( Guid productCategoryId)
         {
-            var  subCategories = _ConfigDataStore.GetConfigObject().ProductSubCategories.Where( it => it.ProductCategoryId == productCategoryId ).ToList();
-            return subCategories;
+            return _ConfigDataStore.GetConfigObject().ProductSubCategories.Where( it => it.ProductCategoryId == productCategoryId ).ToList();
         }
 
         /// <summary>
@@ -34,8 +33,7 @@ namespace Brimera.Objects.Services.BusinessServices
         /// </summary>
         public ProductSubCategory? GetProductSubCategorie( Guid productSubCategoryId)
         {
-            var  subCategorie = _ConfigDataStore.GetConfigObject().ProductSubCategories.Where( it => it.ProductSubCategoryId == productSubCategoryId ).FirstOrDefault();
-            return subCategorie;
+            return _ConfigDataStore.GetConfigObject().ProductSubCategories.Where( it => it.ProductSubCategoryId == productSubCategoryId ).FirstOrDefault();
         }
 
         public async Task<ApiResult<ProductSubCategory>> SaveProductSubCategoryApiAsync(ProductSubCategory productSubCategory)
