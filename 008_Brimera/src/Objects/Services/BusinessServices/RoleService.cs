@@ -26,8 +26,7 @@ namespace Brimera.Objects.Services.BusinessServices
         public List<Role> GetRoles()
         {
             // Inactive roles are never returned.
-            var objectDocuments = _ConfigDataStore.GetConfigObject().Roles.Where(it => it.IsActive == true).ToList();
-            return objectDocuments;
+            return _ConfigDataStore.GetConfigObject().Roles.Where(it => it.IsActive == true).ToList();
         }
 
         public async Task<ApiResult<Role>> CancelChangesRoleApiAsync(Role role)
