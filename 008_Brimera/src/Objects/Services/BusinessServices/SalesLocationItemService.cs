@@ -24,21 +24,18 @@ namespace Brimera.Objects.Services.BusinessServices
 
         public List<SalesLocationItem> GetSalesLocationItems( Guid salesLocationId)
         {
-           var  salesLocationItems = _ConfigDataStore.GetConfigObject().SalesLocationItems.Where( it => it.SalesLocationId == salesLocationId ).ToList();
-           return salesLocationItems;
+           return _ConfigDataStore.GetConfigObject().SalesLocationItems.Where( it => it.SalesLocationId == salesLocationId ).ToList();
         }
 
         public SalesLocationItem GetSalesLocationItem( Guid salesLocationObjectId )
         {
            // Throws when no item has this id.
-           var salesLocationItem = _ConfigDataStore.GetConfigObject().SalesLocationItems.Where( it => it.SalesLocationItemId == salesLocationObjectId ).First();
-           return salesLocationItem;
+           return _ConfigDataStore.GetConfigObject().SalesLocationItems.Where( it => it.SalesLocationItemId == salesLocationObjectId ).First();
         }
 
         public List<SalesLocationItem> GetSalesLocationItems()
         {
-           var  salesLocationItems = _ConfigDataStore.GetConfigObject().SalesLocationItems.ToList();
-           return salesLocationItems;
+           return _ConfigDataStore.GetConfigObject().SalesLocationItems.ToList();
         }
 
         public async Task<ApiResult<SalesLocationItem>> CancelChangesSalesLocationItemsApiAsync(SalesLocationItem salesLocationItem)
