@@ -296,8 +296,7 @@ namespace Brimera.Common
                     sb.Append(c);
                 }
             }
-            var result = sb.ToString().Normalize(NormalizationForm.FormC);
-            return result;
+            return sb.ToString().Normalize(NormalizationForm.FormC);
         }
     }
 }
