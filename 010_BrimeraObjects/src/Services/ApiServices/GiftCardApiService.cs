@@ -16,10 +16,9 @@ public class GiftCardApiService
     /// </summary>
     public async Task<ApiResult<GiftCardSalesOrderDetail[]>> GetGiftCardSalesOrderDetails(GiftCardSalesOrderDetailFilter request)
     {
-        var rt = await _UniversalApiRequestService.ExecutePost<GiftCardSalesOrderDetail[]>("/GiftCard/GiftCardSalesOrderDetail",
+        return await _UniversalApiRequestService.ExecutePost<GiftCardSalesOrderDetail[]>("/GiftCard/GiftCardSalesOrderDetail",
                                                                                            request,
                                                                                            "app/json");
-        return rt;
     }
 
     /// <summary>
