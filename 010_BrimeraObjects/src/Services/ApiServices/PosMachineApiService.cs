@@ -88,7 +88,7 @@ namespace Brimera.Objects.Services.ApiServices
             bool isActive = true;
             bool isActivated = false;
             // ServiceId stays null here. GetServiceId exists to compute it separately when needed.
-            var posMachine = new PosMachine()
+            return new PosMachine()
             {
                 CashDrawerCode = "1",
                 ServiceId = null,
@@ -108,7 +108,6 @@ namespace Brimera.Objects.Services.ApiServices
                 IsActivated = isActivated,
                 xModifiedDate = _UniversalApiRequestService.ServerDateTimeNow,
             };
-            return posMachine;
         }
 
         /// <summary>
