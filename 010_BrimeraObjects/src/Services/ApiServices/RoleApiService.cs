@@ -20,14 +20,12 @@ public class RoleApiService
     {
         // RoleId is passed as it stands with no ToString, unlike the Guid ids elsewhere; only that
         // field of the role is used.
-        var apiResult = await _UniversalApiRequestService.ExecuteGetWithId<Role>("/Role/Role", role.RoleId, "app/json", EHttpClientConfiguration.Medium);
-        return apiResult;
+        return await _UniversalApiRequestService.ExecuteGetWithId<Role>("/Role/Role", role.RoleId, "app/json", EHttpClientConfiguration.Medium);
     }
 
     public async Task<ApiResult<Role>> SaveRoleApiAsync(Role role)
     {
-        var apiResult = await _UniversalApiRequestService.ExecutePost<Role>("/Role/Role", role, "app/json");
-        return apiResult;
+        return await _UniversalApiRequestService.ExecutePost<Role>("/Role/Role", role, "app/json");
     }
 
     /// <summary>
@@ -35,7 +33,6 @@ public class RoleApiService
     /// </summary>
     public async Task<ApiResult<List<Role>>> GetAllRolesAsync()
     {
-        var apiResult = await _UniversalApiRequestService.ExecuteGet<List<Role>>("/Role/Roles", "app/json", EHttpClientConfiguration.Medium);
-        return apiResult;
+        return await _UniversalApiRequestService.ExecuteGet<List<Role>>("/Role/Roles", "app/json", EHttpClientConfiguration.Medium);
     }
 }
