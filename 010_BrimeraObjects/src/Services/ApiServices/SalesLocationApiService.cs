@@ -18,8 +18,7 @@ public class SalesLocationApiService
     public async Task<ApiResult<SalesLocation>> GetSalesLocationApiAsync(SalesLocation salesLocation)
     {
         // Only SalesLocationId is read from the argument; the rest of the object is ignored.
-        ApiResult<SalesLocation> apiResult = await _UniversalApiRequestService.ExecuteGetWithId<SalesLocation>("/SalesLocation/SalesLocation", salesLocation.SalesLocationId.ToString(), "app/json", EHttpClientConfiguration.Medium);
-        return apiResult;
+        return await _UniversalApiRequestService.ExecuteGetWithId<SalesLocation>("/SalesLocation/SalesLocation", salesLocation.SalesLocationId.ToString(), "app/json", EHttpClientConfiguration.Medium);
     }
 
     /// <summary>
@@ -32,8 +31,7 @@ public class SalesLocationApiService
 
     public async Task<ApiResult<SalesLocation>> SaveSalesLocationApiAsync(SalesLocation salesLocation)
     {
-        ApiResult<SalesLocation> apiResult = await _UniversalApiRequestService.ExecutePost<SalesLocation>("/SalesLocation/SalesLocation", salesLocation, "app/json");
-        return apiResult;
+        return await _UniversalApiRequestService.ExecutePost<SalesLocation>("/SalesLocation/SalesLocation", salesLocation, "app/json");
 
     }
 
@@ -43,8 +41,7 @@ public class SalesLocationApiService
     public async Task<ApiResult<bool>> DeleteSalesLocationApiAsync(SalesLocation salesLocation)
 
     {
-        ApiResult<bool> apiResult = await _UniversalApiRequestService.ExecuteDelete("/SalesLocation/SalesLocation", salesLocation.SalesLocationId.ToString());
-        return apiResult;
+        return await _UniversalApiRequestService.ExecuteDelete("/SalesLocation/SalesLocation", salesLocation.SalesLocationId.ToString());
     }
 
 }
