@@ -21,8 +21,7 @@ public class SalesLocationItemApiService
     public async Task<ApiResult<SalesLocationItem>> GetSalesLocationItemApiAsync(SalesLocationItem salesLocationItem)
     {
         // Only SalesLocationItemId is read from the argument.
-        ApiResult<SalesLocationItem> apiResult = await _UniversalApiRequestService.ExecuteGetWithId<SalesLocationItem>("/SalesLocationItem/SalesLocationItem", salesLocationItem.SalesLocationItemId.ToString(), "app/json", EHttpClientConfiguration.Medium);
-        return apiResult;
+        return await _UniversalApiRequestService.ExecuteGetWithId<SalesLocationItem>("/SalesLocationItem/SalesLocationItem", salesLocationItem.SalesLocationItemId.ToString(), "app/json", EHttpClientConfiguration.Medium);
     }
 
     public Task<ApiResult<SalesLocationItem[]>> GetSalesLocationItemsApiAsync()
@@ -33,8 +32,7 @@ public class SalesLocationItemApiService
     public async Task<ApiResult<SalesLocationItem>> SaveSalesLocationItemApiAsync(SalesLocationItem salesLocationItem)
     {
         // Same POST as the create call below; both return the saved item.
-        ApiResult<SalesLocationItem> apiResult = await _UniversalApiRequestService.ExecutePost<SalesLocationItem>("/SalesLocationItem/SalesLocationItem", salesLocationItem, "app/json");
-        return apiResult;
+        return await _UniversalApiRequestService.ExecutePost<SalesLocationItem>("/SalesLocationItem/SalesLocationItem", salesLocationItem, "app/json");
     }
 
     public Task<ApiResult<SalesLocationItem>> UpdateSalesLocationItemApiAsync(SalesLocationItem salesLocationItem)
@@ -110,7 +108,6 @@ public class SalesLocationItemApiService
     public async Task<ApiResult<bool>> DeleteSalesLocationItemApiAsync(SalesLocationItem salesLocationItem)
     {
         // Deletes by SalesLocationItemId only.
-        ApiResult<bool> apiResult = await _UniversalApiRequestService.ExecuteDelete("/SalesLocationItem/SalesLocationItem", salesLocationItem.SalesLocationItemId.ToString());
-        return apiResult;
+        return await _UniversalApiRequestService.ExecuteDelete("/SalesLocationItem/SalesLocationItem", salesLocationItem.SalesLocationItemId.ToString());
     }
 }
