@@ -161,8 +161,7 @@ namespace SelvoLio.TechnicalServices
             await HandleResponse(response);
             var serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
-            return result;
+            return await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
         }
 
         private HttpClient CreateHttpClient(EHttpClientConfiguration httpClientConfiguration)
