@@ -75,8 +75,7 @@ namespace SelvoLio.TechnicalServices
             await HandleResponse(response);
             var serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
-            return result;
+            return await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
         }
 
         public async Task<TResult> PostAsync<TResult>(string uri, object data)
@@ -91,8 +90,7 @@ namespace SelvoLio.TechnicalServices
             await HandleResponse(response);
             var serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
-            return result;
+            return await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
         }
 
         /// <summary>
@@ -109,8 +107,7 @@ namespace SelvoLio.TechnicalServices
             await HandleResponse(response);
             var serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
-            return result;
+            return await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
         }
 
         public async Task<TResult> PutAsync<TResult>(string uri, object data)
@@ -124,8 +121,7 @@ namespace SelvoLio.TechnicalServices
             await HandleResponse(response);
             var serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
-            return result;
+            return await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
         }
 
         public async Task<TResult> PatchAsync<TResult>(string uri, object data)
@@ -139,8 +135,7 @@ namespace SelvoLio.TechnicalServices
             await HandleResponse(response);
             var serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
-            return result;
+            return await Task.Run(() => ObjectHelper.DeserializeObject<TResult>(serialized));
         }
 
         /// <summary>
@@ -180,8 +175,7 @@ namespace SelvoLio.TechnicalServices
             await HandleResponse(response);
             var serialized = await response.Content.ReadAsStringAsync();
 
-            LoginResponse result = await Task.Run(() => ObjectHelper.DeserializeObject<LoginResponse>(serialized));
-            return result;
+            return await Task.Run(() => ObjectHelper.DeserializeObject<LoginResponse>(serialized));
         }
 
         /// <summary>
@@ -200,8 +194,7 @@ namespace SelvoLio.TechnicalServices
             await HandleResponse(response);
             var serialized = await response.Content.ReadAsStringAsync();
 
-            LoginResponse result = await Task.Run(() => ObjectHelper.DeserializeObject<LoginResponse>(serialized));
-            return result;
+            return await Task.Run(() => ObjectHelper.DeserializeObject<LoginResponse>(serialized));
         }
 
         private static void AddBearerAuthenticationHeader(HttpClient httpClient, string token)
