@@ -457,9 +457,8 @@ public sealed class ProductFormModel
     {
         // Short-circuits: an unchanged name, e.g. "Café " against a saved "café", makes no backend
         // call.
-        var taken = !string.Equals(Product.Name?.Trim(), _SavedName, StringComparison.CurrentCultureIgnoreCase)
+        return !string.Equals(Product.Name?.Trim(), _SavedName, StringComparison.CurrentCultureIgnoreCase)
                     && await _Source.IsNameTakenAsync(Product.ProductId, Product.Name ?? string.Empty);
-        return taken;
     }
 
     /// <summary>
