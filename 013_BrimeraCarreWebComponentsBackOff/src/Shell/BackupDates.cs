@@ -28,8 +28,7 @@ public interface IBackOfficeBackupStores
 	{
 		// The result is never null here, even though the nullable return type would allow it; a
 		// missing backup comes back as Exists false rather than as null.
-		var backup = await GetBackupAsync(store, cancellationToken);
-		return backup;
+		return await GetBackupAsync(store, cancellationToken);
 	}
 
 	/// <summary>Ouvre la sauvegarde de l'établissement.</summary>
