@@ -175,10 +175,9 @@ public sealed class PivotLoader(ExportApiService export, GroupDataApiService gro
 
         // A data set with origins reads one table per origin from the same response and chains
         // them; each row carries the localized label, or the raw key when no text is available.
-        var rows = dataSet.Raw.Arrays
+        return dataSet.Raw.Arrays
             .SelectMany(origin => Rows(result.Data, origin?.Array ?? dataSet.Raw.Array, origin != null ? text?[origin.LabelKey].Value ?? origin.LabelKey : null))
             .ToList();
-        return rows;
     }
 
     /// <summary>
