@@ -99,8 +99,7 @@ namespace Brimera.Objects.Analysis
 
             if (kept.Count > 0)
             {
-                IReadOnlyList<PivotField> result = kept;
-                return result;
+                return kept;
             }
 
             return all;  // Vue mémorisée d'un autre fichier : aucune correspondance, on se retrouve face à l'ensemble des colonnes plutôt qu'un tableau vide !
