@@ -272,8 +272,7 @@ namespace Brimera.Objects
          {
             if (date >= InitDate)
             {
-                BusinessDataDay businessDataDay = this.BusinessDataDays.Where(it => it.Date == date).FirstOrDefault();
-                return businessDataDay;
+                return this.BusinessDataDays.Where(it => it.Date == date).FirstOrDefault();
             }
             else
                 return null;
