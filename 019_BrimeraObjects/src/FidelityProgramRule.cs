@@ -760,8 +760,7 @@ namespace Brimera.Objects
         {
             get
             {
-                string reward = DisplayedReward;
-                return reward;
+                return DisplayedReward;
             }
         }
     }
