@@ -175,7 +175,7 @@ public class KioskNumberInputConfig : KioskConfigBase, IKioskAppearanceSection
     /// </summary>
     public static KioskNumberInputConfig CreateDefault(EKioskAppearanceMode appearanceMode = EKioskAppearanceMode.Layout1)
     {
-        var kioskPosConfig = new KioskNumberInputConfig {
+        return new KioskNumberInputConfig {
                                                             Title = CreateDefaultTitle( appearanceMode ), 
                                                             Display = CreateDefaultDisplay( appearanceMode ),
                                                             Border = CreateDefaultBorder( appearanceMode ),
@@ -184,7 +184,6 @@ public class KioskNumberInputConfig : KioskConfigBase, IKioskAppearanceSection
                                                             KeyButton = CreateDefaultKeyButton( appearanceMode ),
                                                             DeleteButton = CreateDefaultDeleteButton( appearanceMode )
                                                         };
-        return kioskPosConfig;
     }
 
     /// <summary>
