@@ -53,8 +53,7 @@ namespace Brimera.Objects.Pad
 
 		public static PadAppearanceConfig CreateDefault()
 		{
-			var padAppearanceConfig = new PadAppearanceConfig();
-			return padAppearanceConfig;
+			return new PadAppearanceConfig();
 		}
 
 		/// <summary>
