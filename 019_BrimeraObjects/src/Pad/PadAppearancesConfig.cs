@@ -21,8 +21,7 @@ namespace Brimera.Objects.Pad
 
 		public static PadAppearancesConfig CreateDefault()
 		{
-			var padAppearanceConfig = new PadAppearancesConfig();
-			return padAppearanceConfig;
+			return new PadAppearancesConfig();
 		}
 
         [DataMember]
