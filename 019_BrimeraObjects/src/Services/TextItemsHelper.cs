@@ -66,14 +66,13 @@ public class TextItemsHelper
         // character.
         string formattedSeparator = (string.IsNullOrEmpty(separator) ? " " : separator).Substring(0, totalNbChar);
         string formattedValue = theValue.PadLeft(maxValueWidth).Substring(0, maxValueWidth);
-        var item = new TextItem
+        return new TextItem
         {
             TextAlignment = ETextAlignment.Left,
             FontSize = fontSizeIn2,
             FontWeight = fontWeight,
             Text = formattedName + formattedSeparator + formattedValue
         };
-        return item;
     }
 
     public List<TextItem> GetTextItemsForNameQtyValue(
@@ -313,7 +312,7 @@ public class TextItemsHelper
     {
         int marginLeftNbChar = this.MarginLeftToNbChar(nameValueTextItem.MarginLeft);
         int marginRightNbChar = this.MarginRightToNbChar(nameValueTextItem.MarginRight);
-        var textItems = new List<TextItem>
+        return new List<TextItem>
         {
             this.GetTextItemForNameValue(
                 nameValueTextItem.Name.PadLeft(nameValueTextItem.Name.Length + marginLeftNbChar, ' '),
@@ -323,7 +322,6 @@ public class TextItemsHelper
                 nameValueTextItem.FontSize,
                 nameValueTextItem.FontWeight)
         };
-        return textItems;
     }
 
     public List<TextItem> GetTextItemsForQtyNameValueTextLineItem(QtyNameValueTextLineItem qtyNameValueTextItem, bool compactMode)
