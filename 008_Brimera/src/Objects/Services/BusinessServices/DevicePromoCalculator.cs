@@ -26,16 +26,16 @@ public static class DevicePromoCalculator
     public static void Compute(OpSalesOrder order, ConfigObjectPromoCatalog catalog,
         bool taxProrata, string userLogin, string posMachineName)
     {
-        var order2 = ObjectHelper.DeserializeObject<SalesOrder>(
+        var salesOrderCopy = ObjectHelper.DeserializeObject<SalesOrder>(
             ObjectHelper.SerializeObject(order.SalesOrder));
         var details = ObjectHelper.DeserializeObject<SalesOrderDetail[]>(
             ObjectHelper.SerializeObject(order.SalesOrderDetails.Values.ToArray()));
 
         // Writes the order's sales type onto the shared catalog, so the catalog is changed for
         // later callers too.
-        catalog.SalesTypeCode = order2.SalesTypeCode;
+        catalog.SalesTypeCode = salesOrderCopy.SalesTypeCode;
 
-        var ticket = new PromoTicket(order2, details, catalog, userLogin, posMachineName);
+        var ticket = new PromoTicket(salesOrderCopy, details, catalog, userLogin, posMachineName);
         PromoTicketApplier.Compute(ticket, taxProrata);
 
         order.SalesOrder = ticket.Order;
