@@ -197,7 +197,7 @@ namespace Brimera.Objects
             
             
             // Computed in double, so the decimal precision of TotalDue is not kept.
-            get { return (double)(double)TotalDue - this.TotalExcludingTax; }
+            get { return (double)TotalDue - this.TotalExcludingTax; }
             
         }
 
@@ -284,7 +284,7 @@ namespace Brimera.Objects
 
         public double TotalTaxAmount
         {
-            get { return (double)(double)TotalDue - this.TotalExcludingTax; }
+            get { return (double)TotalDue - this.TotalExcludingTax; }
         }
 
         [DataMember]
