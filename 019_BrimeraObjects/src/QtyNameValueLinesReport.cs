@@ -146,7 +146,7 @@ namespace Brimera.Objects
         /// </summary>
         public double SubTotalTaxExcluding
         {
-            get { return (double)UnitPriceExcludingTax*Qty; }
+            get { return UnitPriceExcludingTax*Qty; }
         }
 
         public double TotalDiscountValueTaxExcluding
@@ -156,7 +156,7 @@ namespace Brimera.Objects
                 
                 // Takes the tax out of a tax-inclusive discount. TaxRate is a fraction here, so a
                 // discount of 12 at a rate of 0.2 gives 10.
-                return (double)this.TotalDiscountValue / ( 1 + this.TaxRate );}
+                return this.TotalDiscountValue / ( 1 + this.TaxRate );}
 
         }
 
@@ -166,7 +166,7 @@ namespace Brimera.Objects
             {
 
 
-                return (double)this.TotalDiscountValue - TotalDiscountValueTaxExcluding;
+                return this.TotalDiscountValue - TotalDiscountValueTaxExcluding;
             }
 
         }
@@ -184,7 +184,7 @@ namespace Brimera.Objects
         {
             // Tax inside SubTotal, taken against unit price times quantity, unlike the by-name
             // item, which divides SubTotal by the rate.
-            get { return (double)SubTotal - SubTotalTaxExcluding; }
+            get { return SubTotal - SubTotalTaxExcluding; }
             
         }
 
@@ -247,14 +247,14 @@ namespace Brimera.Objects
         /// </summary>
         public double TotalDiscountValueTaxExcluding
         {
-            get { return (double)TotalDiscountValue / (1 + TaxRate); }
+            get { return TotalDiscountValue / (1 + TaxRate); }
         }
 
         public double TotalDiscountValueTaxAmount
         {
             get
             {
-                return (double)TotalDiscountValue - TotalDiscountValueTaxExcluding;
+                return TotalDiscountValue - TotalDiscountValueTaxExcluding;
             }
         }
 
@@ -262,12 +262,12 @@ namespace Brimera.Objects
         {
             // Here the tax-exclusive subtotal comes from dividing SubTotal by 1 + TaxRate, not
             // from a unit price.
-            get { return (double)SubTotal / (1 + TaxRate); }
+            get { return SubTotal / (1 + TaxRate); }
         }
 
         public double SubTotalTaxAmount
         {
-            get { return (double)SubTotal - SubTotalTaxExcluding; }
+            get { return SubTotal - SubTotalTaxExcluding; }
         }
 
         [DataMember]
