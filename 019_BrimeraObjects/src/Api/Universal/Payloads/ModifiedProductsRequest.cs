@@ -59,11 +59,11 @@ namespace Brimera.Objects.Api.Universal.Payloads
 				return true;
 			};
 
-			DateTime bibo;
-			if (!TryParseDate (content, out bibo)) {
+			DateTime timestamp;
+			if (!TryParseDate (content, out timestamp)) {
 				return false;
 			};
-			request = new ModifiedProductsRequest { IsJournal = false, Since = bibo };
+			request = new ModifiedProductsRequest { IsJournal = false, Since = timestamp };
 			return true;
 		}
 
