@@ -129,13 +129,13 @@ namespace Brimera.Objects
         /// </summary>
         public static EPrintLocation GetPrintLocationEnums(EPrintLocation[] printLocations)
         {
-            EPrintLocation otls = EPrintLocation.None;
-            foreach (var olt in printLocations)
+            EPrintLocation combined = EPrintLocation.None;
+            foreach (var printLocation in printLocations)
             {
-                otls = otls | olt;
+                combined = combined | printLocation;
             }
 
-            return otls;
+            return combined;
         }
         #endregion
 
