@@ -372,15 +372,15 @@ namespace Brimera.Objects
             // Seconds are dropped so a moment such as 11:59:45 compares as 11:59.
             TimeSpan testSpan = new TimeSpan(dateTime.Hour, dateTime.Minute, 0);
 
-            TimeSpan sE = EndTimeSpan;
+            TimeSpan endSpan = EndTimeSpan;
             // An End of 00:00 is read as end of day, so a rule set to 08:00-00:00 covers up to
             // 23:59; the end bound is exclusive otherwise, e.g. 08:00-12:00 matches 11:59 but not
             // 12:00.
-            if (sE == TimeSpan.Zero)
-                sE = new TimeSpan(23, 59, 59);
+            if (endSpan == TimeSpan.Zero)
+                endSpan = new TimeSpan(23, 59, 59);
             // Begin must not be after End: a range that crosses midnight, such as 22:00-02:00,
             // never matches because no time is both at or after 22:00 and before 02:00.
-            return testSpan >= BeginTimeSpan && testSpan < sE;
+            return testSpan >= BeginTimeSpan && testSpan < endSpan;
         }
 
         /// <summary>
