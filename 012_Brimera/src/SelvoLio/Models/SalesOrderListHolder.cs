@@ -207,9 +207,9 @@ namespace SelvoLio.Models
                 {
                     if (so.SalesLocationItemId != null)
                     {
-                        var slI = SalesLocationItemService.GetSalesLocationItems().Where(it => it.SalesLocationItemId == so.SalesLocationItemId!.Value).FirstOrDefault();
-                        if (slI != null)
-                            so.Group = slI.Group;
+                        var salesLocationItem = SalesLocationItemService.GetSalesLocationItems().Where(it => it.SalesLocationItemId == so.SalesLocationItemId!.Value).FirstOrDefault();
+                        if (salesLocationItem != null)
+                            so.Group = salesLocationItem.Group;
                     }
                 }
             }
