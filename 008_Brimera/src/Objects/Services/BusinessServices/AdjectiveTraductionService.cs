@@ -136,13 +136,13 @@ namespace Brimera.Objects.Services.BusinessServices
 
                 foreach (var kvp in _CachedStore.Traductions)
                 {
-                    var traduo = kvp.Value;
-                    var frName = traduo.GetName("FR");
+                    var traduction = kvp.Value;
+                    var frName = traduction.GetName("FR");
 
                     if (string.Equals(frName, originalName, StringComparison.OrdinalIgnoreCase) ||
                         (frName == null && string.Equals(kvp.Key, originalName, StringComparison.OrdinalIgnoreCase)))
                     {
-                        var translatedName = traduo.GetName(languageCode);
+                        var translatedName = traduction.GetName(languageCode);
                         if (!string.IsNullOrEmpty(translatedName))
                             return translatedName;
                     }
@@ -486,15 +486,15 @@ namespace Brimera.Objects.Services.BusinessServices
                 if (item == null || string.IsNullOrEmpty(item.AdjectiveId))
                     continue;
 
-                var traduo = store.GetOrCreate(item.AdjectiveId);
+                var traduction = store.GetOrCreate(item.AdjectiveId);
                 bool any = false;
 
                 // Covers NameOnly and NameAndCategory.
                 if (mode != EAdjectiveBatchTranslationMode.CategoryOnly)
                 {
-                    if (!string.IsNullOrEmpty(result.NameEN)) { traduo.SetName("EN", result.NameEN); any = true; }
-                    if (!string.IsNullOrEmpty(result.NameES)) { traduo.SetName("ES", result.NameES); any = true; }
-                    if (!string.IsNullOrEmpty(result.NameDE)) { traduo.SetName("DE", result.NameDE); any = true; }
+                    if (!string.IsNullOrEmpty(result.NameEN)) { traduction.SetName("EN", result.NameEN); any = true; }
+                    if (!string.IsNullOrEmpty(result.NameES)) { traduction.SetName("ES", result.NameES); any = true; }
+                    if (!string.IsNullOrEmpty(result.NameDE)) { traduction.SetName("DE", result.NameDE); any = true; }
                 }
 
                 // Category translations are stored under the item's French category and shared by
