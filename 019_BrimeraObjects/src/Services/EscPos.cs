@@ -148,9 +148,9 @@ namespace Brimera.Objects.Services
             return this;
         }
 
-        public EscPos WriteEan13Barcode(string barcode, string witdh, string height)
+        public EscPos WriteEan13Barcode(string barcode, string width, string height)
         {
-            sb.Append(height).Append(witdh).Append(PRINT_EAN13_BARCODE)
+            sb.Append(height).Append(width).Append(PRINT_EAN13_BARCODE)
                 .Append(barcode.Substring(0, 12))
                 .Append("\0");
 
@@ -164,9 +164,9 @@ namespace Brimera.Objects.Services
             return this;
         }
 
-        public EscPos WriteEan8Barcode(string barcode, string witdh, string height)
+        public EscPos WriteEan8Barcode(string barcode, string width, string height)
         {
-            sb.Append(height).Append(witdh).Append(PRINT_EAN8_BARCODE)
+            sb.Append(height).Append(width).Append(PRINT_EAN8_BARCODE)
                 .Append(barcode.Substring(0, 7))
                 .Append("\0");
 
