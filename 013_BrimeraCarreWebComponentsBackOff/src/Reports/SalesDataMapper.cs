@@ -136,7 +136,7 @@ public static class SalesDataMapper
     private static IReadOnlyList<VatLine> VatOf(IReadOnlyList<SalesDetailLine> lines)
     {
         var codes = lines
-            .GroupBy(line => Ems(line.TaxRate))
+            .GroupBy(line => RateKey(line.TaxRate))
             .ToDictionary(
                 group => group.Key,
                 group => group.GroupBy(line => line.TaxCode ?? string.Empty)
@@ -144,12 +144,12 @@ public static class SalesDataMapper
                     .First().Key);
 
         // Each VAT line takes the tax code that carries the most TTC among lines at that rate, so
-        // a rate mixing two codes shows one. The lookup goes through Ems so a rate with float
+        // a rate mixing two codes shows one. The lookup goes through RateKey so a rate with float
         // noise still finds its code, and it falls back to an empty code.
         return [.. SumOfDays(lines)
             .Select(line => new VatLine((decimal)line.TaxRate, codes.GetValueOrDefault(line.TaxRate, string.Empty), line.AmountExcludingTax, line.TaxAmount, line.AmountTtc))];
     }
 
     // Raw double keys would leak float noise (20.000000000000004 vs 20.) that defeats key dictionaries.
-    internal static double Ems(double rate) => (double)Math.Round((decimal)rate, 9);
+    internal static double RateKey(double rate) => (double)Math.Round((decimal)rate, 9);
 }
