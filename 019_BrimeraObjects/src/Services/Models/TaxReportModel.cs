@@ -20,7 +20,7 @@ public class TaxReportModel : ReportModelBase
         Title = "DETAIL PAR TVA";
         // Lines flagged 32 (gift card) or 64 (off-sales) are kept out of the per-rate detail and
         // the goods/services split; they are summed separately below from the unfiltered input.
-        List<SalesDetailLine> lines = salesDetailLines.Where(sdl => (sdl.xFlags & 32) == 0 && (sdl.xFlags & 64) == 0).ToList();
+        List<SalesDetailLine> lines = salesDetailLines.Where(sdl => (sdl.xFlags & (int)ESalesOrderDetailFlags.GiftCard) == 0 && (sdl.xFlags & (int)ESalesOrderDetailFlags.OffSales) == 0).ToList();
         TaxReportItem.TaxLines = BuildTaxLines(lines);
         // Both dictionaries are keyed by the same double TaxRate as TaxLines, so PartsOf finds its
         // amounts by exact key equality.
@@ -28,8 +28,8 @@ public class TaxReportModel : ReportModelBase
         GoodsByRate = lines.Where(sdl => !IsService(sdl)).GroupBy(sdl => sdl.TaxRate).ToDictionary(g => g.Key, g => g.Sum(sdl => sdl.TotalDue));
         // Off-sales get their own tax lines and are reported only as an all-taxes-included total
         // under "HORS TVA".
-        TaxReportItem.OffSalesTaxLines = BuildTaxLines(salesDetailLines.Where(sdl => (sdl.xFlags & 64) == 64));
-        TaxReportItem.TotalGiftCard = salesDetailLines.Where(sdl => (sdl.xFlags & 32) == 32).Sum(it => it.TotalDue);
+        TaxReportItem.OffSalesTaxLines = BuildTaxLines(salesDetailLines.Where(sdl => (sdl.xFlags & (int)ESalesOrderDetailFlags.OffSales) == (int)ESalesOrderDetailFlags.OffSales));
+        TaxReportItem.TotalGiftCard = salesDetailLines.Where(sdl => (sdl.xFlags & (int)ESalesOrderDetailFlags.GiftCard) == (int)ESalesOrderDetailFlags.GiftCard).Sum(it => it.TotalDue);
         BuildLineItems();
     }
 
