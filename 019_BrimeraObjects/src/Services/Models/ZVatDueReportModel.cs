@@ -45,7 +45,7 @@ namespace Brimera.Objects.Services.Models
         public static IEnumerable<ZVatDueRow> FromSales(IEnumerable<SalesDetailLine> lines, bool onDebits)
         {
             // Lines with flag bit 32 or 64 set are excluded from the VAT due.
-            foreach (var line in lines.Where(l => (l.xFlags & 32) == 0 && (l.xFlags & 64) == 0))
+            foreach (var line in lines.Where(l => (l.xFlags & (int)ESalesOrderDetailFlags.GiftCard) == 0 && (l.xFlags & (int)ESalesOrderDetailFlags.OffSales) == 0))
             {
                 // Services sold are due only under the debits option; on cash basis they are
                 // skipped here.
