@@ -891,12 +891,12 @@ namespace Brimera.Objects.Accounting
                         // A row whose source is not a sales detail line is kept as a deposit move.
                         return true;
                     }
-                    return (deposit.xFlags & 0x800000) != 0;
+                    return (deposit.xFlags & (int)ESalesOrderDetailFlags.IsDepositDeduction) != 0;
                 })
                 .Select(r =>
                 {
                     SalesDetailLine deposit = r.Source as SalesDetailLine;
-                    bool consumed = deposit != null && (deposit.xFlags & 0x800000) != 0;
+                    bool consumed = deposit != null && (deposit.xFlags & (int)ESalesOrderDetailFlags.IsDepositDeduction) != 0;
                     // These casts throw if a deposit row lacks jour, categorie or taux.
                     System.DateTime day = ((System.DateTime)r.Virtuals["jour"]).Date;
                     return new DepositMove()
@@ -1048,7 +1048,7 @@ namespace Brimera.Objects.Accounting
                         .Where(r =>
                         {
                             SalesDetailLine line = r.Source as SalesDetailLine;
-                            return line != null && (line.xFlags & 0x800000) != 0
+                            return line != null && (line.xFlags & (int)ESalesOrderDetailFlags.IsDepositDeduction) != 0
                                 && !string.IsNullOrEmpty(line.DepositTicketNumber)
                                 && !reader.IsPeriodTicket(line.DepositTicketNumber);
                         })
