@@ -840,7 +840,7 @@ namespace Brimera.Objects
             get
             {
                 // True only when every bit of the mask is set in xFlags.
-                return (xFlags & 0x1000000) == 0x1000000;
+                return (xFlags & (int)ESalesOrderFlags.IsSaleOnAccountWithoutPayment) == (int)ESalesOrderFlags.IsSaleOnAccountWithoutPayment;
             }
         }
 
