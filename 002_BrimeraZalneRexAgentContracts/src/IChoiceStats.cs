@@ -1,7 +1,7 @@
 namespace Brimera.ZalneRex.Agent.Contracts;
 
 /// <summary>
-/// La mémoire locale des choix (Plan 93 P3) : quels libellés de recherche un
+/// La mémoire locale des choix : quels libellés de recherche un
 /// marchand choisit, à la vente ou au catalogue. Mêmes parcours que
 /// <see cref="IPosPresence"/> ; aucun serveur dans la boucle d'une interaction.
 /// </summary>

@@ -1,7 +1,7 @@
 namespace Brimera.ZalneRex.Agent.Contracts;
 
 /// <summary>
-/// L'identité du marchand dans la caisse, projetée dans l'assistance IA (plan 93 volet 2).
+/// L'identité du marchand dans la caisse, projetée dans l'assistance IA.
 /// Même forme que <see cref="IChoiceStats"/>.
 /// </summary>
 public interface IMerchantIdentity

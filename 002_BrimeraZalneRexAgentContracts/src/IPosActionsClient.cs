@@ -1,7 +1,7 @@
 namespace Brimera.ZalneRex.Agent.Contracts;
 
 /// <summary>
-/// Le relais d'actions de la caisse (Plan 93) : l'outil IA pose des PROPOSITIONS
+/// Le relais d'actions de la caisse : l'outil IA pose des PROPOSITIONS
 /// pour le marchand — vendre (sans paiement), compter, préremplir une désignation —
 /// et n'agit qu'après sa confirmation.
 ///

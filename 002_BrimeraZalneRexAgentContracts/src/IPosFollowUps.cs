@@ -1,7 +1,7 @@
 namespace Brimera.ZalneRex.Agent.Contracts;
 
 /// <summary>
-/// Les relances conservées de cette caisse (plan 96).
+/// Les relances conservées de cette caisse.
 /// </summary>
 public interface IPosFollowUps
 {

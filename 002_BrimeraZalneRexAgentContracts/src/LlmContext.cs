@@ -1,7 +1,7 @@
 namespace Brimera.ZalneRex.Agent.Contracts;
 
 /// <summary>
-/// La clé LLM envoyée par la caisse avec chaque demande (Plan 94, clé locale).
+/// La clé LLM envoyée par la caisse avec chaque demande (clé locale).
 /// Repris tel qu'il vient en body de l'API serveur — mêmes clés wire que le client :
 /// <c>apiKey</c>, <c>provider</c>, <c>model</c>, <c>included</c>.
 ///

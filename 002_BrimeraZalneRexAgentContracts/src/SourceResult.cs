@@ -3,7 +3,7 @@ using System.Text.Json.Serialization;
 namespace Brimera.ZalneRex.Agent.Contracts;
 
 /// <summary>
-/// Le sort d'une source de lecture (Plan 93). Trois états : « vide » et « je n'ai
+/// Le sort d'une source de lecture. Trois états : « vide » et « je n'ai
 /// pas pu lire » sont deux issues opposées, que le modèle ne doit pas confondre.
 /// </summary>
 public enum SourceStatus

@@ -1,7 +1,6 @@
 namespace Brimera.Objects
 {
     // Mode d'occurrence d'un produit avec Product.IsVoucher = true.
-    // Detaillé dans DT_12669 § 2.3.
     // - OneVoucher : 1 cheque cadeau par 1 produit commande
     // - NVouchers  : N cheques (1 par unite commande)
     // - FromProduct: nombre de cheques par unite lu sur le produit (valeur 1 = OneVoucher)

@@ -1,6 +1,6 @@
 namespace Brimera.Objects
 {
-    // DT_11555 j3.4 : bloc optionnel de PrintingSettings.ZReportContent (jsonb)
+    // Bloc optionnel de PrintingSettings.ZReportContent (jsonb)
     // qui pilote la selection des sections optionnelles du rapport Z/X.
     [System.Flags]
     public enum EZReportSection
@@ -24,7 +24,7 @@ namespace Brimera.Objects
         WithAbortReport = 0x4000,
         WithServiceRateReport = 0x8000,
 
-        // DT_12766 j6.3 : bloc e-reporting (optionnel, par defaut masque).
+        // Bloc e-reporting (optionnel, par defaut masque).
         HideEReportingSales = 0x10000,              // rapport ventes
         HideEReportingCollections = 0x20000,        // rapport encaissements (Z)
         HideEReportingServiceCollections = 0x40000, // rapport encaissements de prestations
@@ -33,16 +33,16 @@ namespace Brimera.Objects
         HideEReportingOrderBook = 0x200000,         // rapport carnet de commandes TVA
         HideEReportingReconciliation = 0x400000,    // rapprochement
         HideEReportingFlows = 0x800000,             // flux facturation
-        HideDepositList = 0x1000000,               // liste des acomptes (DT_12538 DT-DT/3a)
-        HideSalesPerSalesType = 0x2000000,         // ventes par type de vente (DT_12538 DT-DT/3c)
-        HideOthersReport = 0x4000000,              // DT_12889 : masque Rapport autres
+        HideDepositList = 0x1000000,               // liste des acomptes
+        HideSalesPerSalesType = 0x2000000,         // ventes par type de vente
+        HideOthersReport = 0x4000000,              // masque Rapport autres
         /// <summary>
         /// ShowOthersReport and HideOthersReport are separate bits, so both can be set at once.
         /// </summary>
-        ShowOthersReport = 0x8000000,              // DT_12889 DT-DT/3 : force l'affichage Rapport autres meme a 0
+        ShowOthersReport = 0x8000000,              // force l'affichage Rapport autres meme a 0
         /// <summary>
         /// Distinct from WithAbortReport (0x4000); the two bits are read independently.
         /// </summary>
-        HideAbortReport = 0x10000000,              // DT-12889-3 : masque l'encart des anomalies
+        HideAbortReport = 0x10000000,              // masque l'encart des anomalies
     }
 }

@@ -1,7 +1,7 @@
 namespace Brimera.Objects
 {
     // Miroir cote la POS de PrintEnums.EZReportType (Brimera.ServiceFactory.Print).
-    // DT_11555 j3.2 : permet au Plus (via MesureParamsDto.TypeRapportZ) de
+    // Permet au Plus (via MesureParamsDto.TypeRapportZ) de
     // regler une Mesure sur X / Z / Jour / Mois / Date ; le POS convertit
     // cet int en PrintEnums.EZReportType cote rendu (MeasureReportPrinter.Z).
     // Les valeurs sont gardees identiques aux valeurs PrintEnums pour eviter

@@ -1,6 +1,6 @@
 namespace Brimera.Objects
 {
-    // Familles fonctionnelles standard du dispositif d'interfaçage (DT_12669 § 7.1).
+    // Familles fonctionnelles standard du dispositif d'interfaçage.
     // Le code d'exécution (NomFamille override) doit rester sous 16 caractères pour tenir dans le
     // champ ImputationComptable.Token (CHAR(16)). Les noms longs des formats XML de transfert
     // (PaiementFacture, ReglementTicket, LigneVenteControleCaisse) sont remappés aux noms courts
@@ -18,7 +18,7 @@ namespace Brimera.Objects
         public const string Facture = "Facture";
         public const string FactureRegroupement = "FactureRegroupement";
         public const string OperationCompte = "OperationCompte";
-        public const string Imputation = "Imputation";          // Imputation comptable riche (DT_12669 § 6.2bis)
+        public const string Imputation = "Imputation";          // Imputation comptable riche
         public const string ReglementFacture = "ReglementFacture"; // remap de PaiementFacture
         public const string Encours = "Encours";
         public const string MouvementCaisse = "MouvementCaisse";

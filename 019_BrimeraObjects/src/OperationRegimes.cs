@@ -1,7 +1,7 @@
 namespace Brimera.Objects
 {
     /// <summary>Code étiquette TVA métier d'une commande (Order.OperationRegime / SalesOrder.OperationRegime),
-    /// en cohérence avec le code de catégorie de taxe (DT_12343).</summary>
+    /// en cohérence avec le code de catégorie de taxe.</summary>
     public static class OperationRegimes
     {
         /// <summary>0 : hérite du paramétrage de rattachement du terminal (∅ côté wire).</summary>

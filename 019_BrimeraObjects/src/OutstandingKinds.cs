@@ -1,6 +1,6 @@
 namespace Brimera.Objects
 {
-    /// <summary>Nature d'un solde d'encours restant (DT_15068). Chaque encours restant appartient à
+    /// <summary>Nature d'un solde d'encours restant. Chaque encours restant appartient à
     /// exactement une nature ; la part des natures non nulles restitue le TTC de l'encours.</summary>
     public static class OutstandingKinds
     {

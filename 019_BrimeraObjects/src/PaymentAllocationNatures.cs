@@ -1,7 +1,7 @@
 namespace Brimera.Objects
 {
     /// <summary>
-    /// Nature d'une part d'un règlement, posée par un encaissement POS (DT_14076 j1) :
+    /// Nature d'une part d'un règlement, posée par un encaissement POS :
     /// SIMPLE = règlement courant ; DIFFERE = reste dû mis au différé ; ACOMPTE = montant conservé pour
     /// l'avance ; IMPUTATION_ACOMPTE = montant conservé reversé sur un reste dû à la solder.
     /// Reflet en constantes des valeurs du répartiteur Service.Processing.GeHo.AllocationNatures (ne

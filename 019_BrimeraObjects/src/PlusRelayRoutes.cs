@@ -1,9 +1,9 @@
 namespace Brimera.Objects
 {
     /// <summary>
-    /// Constantes du relais bilatéral Plus↔POS sur le tunnel du hub (DT_14834 §6.2).
+    /// Constantes du relais bilatéral Plus↔POS sur le tunnel du hub.
     /// Le relais livre la charge utile opaque d'une requête entrante (appel HTTP logique reçu sur
-    /// le tunnel, §6.3) au dispatcheur déjà choisi.
+    /// le tunnel) au dispatcheur déjà choisi.
     /// </summary>
     public static class PlusRelayRoutes
     {

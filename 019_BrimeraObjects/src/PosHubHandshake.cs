@@ -1,11 +1,11 @@
 namespace Brimera.Objects
 {
     /// <summary>
-    /// Mécanique d'autorisation de connexion au tunnel Plus↔POS (plan j2). La clé ne voyage jamais
+    /// Mécanique d'autorisation de connexion au tunnel Plus↔POS. La clé ne voyage jamais
     /// dans l'URL du hub : le POS en-tête déjà son hub, prouve sa possession du jeton par HMAC,
     /// reçoit les clés en clair après un `PosKey` du hub, les applique, confirme par `ConfirmPosKey`.
     /// Les valeurs des chaînes de raison et l'ordre du canonique de preuve (POST, chemin, (date ; nonce ;
-    /// clé)) sont figés par l'Annexe E de DT_14834.
+    /// clé)) sont figés.
     /// </summary>
     public static class PosHubHandshake
     {

@@ -1,6 +1,6 @@
 namespace Brimera.Objects
 {
-    /// <summary>Nature métier d'un ticket de caisse, déduite de la source de la vente (DT_13624).</summary>
+    /// <summary>Nature métier d'un ticket de caisse, déduite de la source de la vente.</summary>
     public static class TicketNatures
     {
         /// <summary>

@@ -1,6 +1,6 @@
 namespace Brimera.Objects
 {
-    /// <summary>Flux d'e-facturation et de transmission fiscale par facture (DT_13584).</summary>
+    /// <summary>Flux d'e-facturation et de transmission fiscale par facture.</summary>
     public static class TransmissionChannels
     {
         /// <summary>TVA e-reporting.</summary>

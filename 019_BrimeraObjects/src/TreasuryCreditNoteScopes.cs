@@ -1,6 +1,6 @@
 namespace Brimera.Objects
 {
-    /// <summary>Portée de lecture de la consommation d'avoirs sur la trésorerie (DT_12774). Contrat au fil.</summary>
+    /// <summary>Portée de lecture de la consommation d'avoirs sur la trésorerie. Contrat au fil.</summary>
     public static class TreasuryCreditNoteScopes
     {
         /// <summary>Avoirs valides : échéance non dépassée, portefeuille courant.</summary>

@@ -2,7 +2,7 @@ namespace Brimera.Objects
 {
     /// <summary>
     /// Codes de refus du contrôle d'autorisation de clôture Z/X confinant le couple utilisateur ×
-    /// point de vente (DT_14127, DT_14305).
+    /// point de vente.
     /// </summary>
     public static class ZValidationCodes
     {
@@ -24,19 +24,19 @@ namespace Brimera.Objects
         /// <summary>Défaillance tolérante : écart de clôture absent.</summary>
         public const string ClosingGap = "ClosingGap";
 
-        /// <summary>Aucun point de vente à restreindre (DT_14305).</summary>
+        /// <summary>Aucun point de vente à restreindre.</summary>
         public const string NotFound = "NotFound";
 
-        /// <summary>La fenêtre n'est plus l'état courant (DT_14305).</summary>
+        /// <summary>La fenêtre n'est plus l'état courant.</summary>
         public const string NotCurrent = "NotCurrent";
 
-        /// <summary>Rejet par le verrou de sécurité de clôture (DT_14305).</summary>
+        /// <summary>Rejet par le verrou de sécurité de clôture.</summary>
         public const string SecurityRefused = "SecurityRefused";
 
-        /// <summary>Rejet du reversement de fonds (DT_14305).</summary>
+        /// <summary>Rejet du reversement de fonds.</summary>
         public const string FundWithdrawal = "FundWithdrawal";
 
-        /// <summary>Caisse non enregistrée (DT_14305).</summary>
+        /// <summary>Caisse non enregistrée.</summary>
         public const string PosMachineNotRegistered = "PosMachineNotRegistered";
     }
 }

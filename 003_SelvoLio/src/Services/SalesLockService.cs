@@ -12,7 +12,7 @@ namespace SelvoLio.Services;
 /// que le refus soit compris où il tombe plutôt qu'à son entrée. Temps réel par poll léger, sans
 /// canal dédié.
 ///
-/// □ #16 : serveur injoignable = le dernier verrou connu est conservé et marqué injoignable.
+/// Serveur injoignable = le dernier verrou connu est conservé et marqué injoignable.
 /// Le serveur reste autoritaire à l'encaissement.
 /// </summary>
 public sealed class SalesLockService
@@ -46,7 +46,7 @@ public sealed class SalesLockService
     /// <summary>Motif du refus de vente nouvelle — le texte du verrou. Nul = permis ici.</summary>
     public string? NewSaleRefusal => Current?.Text;
 
-    /// <summary>□ #16 : vrai quand le verrou est un rattrapage de Z et que le serveur est injoignable.</summary>
+    /// <summary>Vrai quand le verrou est un rattrapage de Z et que le serveur est injoignable.</summary>
     public bool IsZCatchUp => Current is { Kind: ESalesLockKind.LateZ } && _Unreachable;
 
     /// <summary>Démarre la boucle de temps réel — idempotent, appelé au démarrage de l'application.</summary>
@@ -104,7 +104,7 @@ public sealed class SalesLockService
             }
             else
             {
-                // □ #16 : serveur injoignable — le dernier verrou connu reste en place.
+                // Serveur injoignable — le dernier verrou connu reste en place.
                 unreachable = true;
             }
 

@@ -417,7 +417,7 @@ namespace SelvoLio.ViewModels
             // Tracking is paused while the form is open, so a slow entry does not log the user out
             // mid-dialog.
             ViewModelService.InactivityTimeoutService.Stop();
-            // Show start shift dialog — Phase 1: dedicated 3-mode form
+            // Show start shift dialog — dedicated 3-mode form
             await ShowTaskFormOrResumeAsync(TimeTrackingRes.ClockInTitle, newTask, UserTaskFormDialogModel.EUserTaskMode.Summary, async (dialogResult, taskFromDialog) =>
             {
                 if (dialogResult == true && taskFromDialog != null)
@@ -452,7 +452,7 @@ namespace SelvoLio.ViewModels
 
             ViewModelService.InactivityTimeoutService.Stop();
 
-            // Phase 1: dedicated Finish mode
+            // Dedicated Finish mode
             await ShowTaskFormOrResumeAsync(TimeTrackingRes.EndDayConfirmTitle, UserTask, UserTaskFormDialogModel.EUserTaskMode.Finish, async (dialogResult, taskFromDialog) =>
             {
                 if (dialogResult == true && taskFromDialog != null)
@@ -745,7 +745,7 @@ namespace SelvoLio.ViewModels
 
         #endregion
 
-        #region Pure MVVM Commands (Phase 4.5)
+        #region Pure MVVM Commands
 
         [ObservableProperty]
         private bool isTimeEventsVisible;

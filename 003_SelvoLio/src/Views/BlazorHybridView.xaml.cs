@@ -57,7 +57,7 @@ namespace SelvoLio.Views
         {
             // Back Browser : d'abord l'historique de Navigation Manager de
             // l'ap. Remonter celui de Shell (Appl/Base/boot → login) bypasserait
-            // ce que l'ap a voulu empêcher (DDE-353, DDE-356). AppWebView renvoie
+            // ce que l'ap a voulu empêcher. AppWebView renvoie
             // true quand il a consommé le retour — y compris quand il n'y a rien
             // à remonter — pour faire taire le bouton Android (un « retour vers
             // Base » silencieux, sans effet, serait incompréhensible sinon).

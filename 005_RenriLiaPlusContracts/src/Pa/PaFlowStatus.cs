@@ -5,7 +5,7 @@ public sealed record PaFlowStatusView(string Label, PaFlowStatusTone Tone, bool 
 
 /// <summary>
 /// Translation of Chorus Pro invoice/engagement state codes to user-facing label
-/// and color tone (FR-102). Unknown codes pass through as-is so an unrecognized
+/// and color tone. Unknown codes pass through as-is so an unrecognized
 /// value never crashes the UI.
 /// </summary>
 public static class PaFlowStatusMap

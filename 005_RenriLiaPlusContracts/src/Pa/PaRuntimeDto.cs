@@ -12,7 +12,7 @@ public sealed record PaRuntimeStatusDto(
 /// <summary>A capability the local hub currently resolves (depends on runtime modules).</summary>
 public sealed record PaCapabilityDto(string Label, bool Available, string Detail);
 
-/// <summary>Full runtime overview surfaced in the local web UI (FR-100).</summary>
+/// <summary>Full runtime overview surfaced in the local web UI.</summary>
 public sealed record PaRuntimeOverviewDto(
     bool Connected,
     DateTime? ConnectedAtUtc,

@@ -58,7 +58,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Customers
                 .OfType<Brimera.Objects.SingleReportItem>()
                 .FirstOrDefault(item => item.Title?.StartsWith("SOLDE AU") == true)?.Value : null;
         }
-        // Autonome (AB#605) : chaque période, qu'elle vienne du composant ou du code, relit les opérations, invalide les demandes antérieures (_Version) et purge l'historique de la période précédente.
+        // Autonome : chaque période, qu'elle vienne du composant ou du code, relit les opérations, invalide les demandes antérieures (_Version) et purge l'historique de la période précédente.
         private async System.Threading.Tasks.Task ReadMonthAsync()
         {
             int version = ++this._Version;

@@ -1754,7 +1754,7 @@ public class CustomerSearch : ComponentBase, IAsyncDisposable
         .cm-pair > span { overflow: hidden; text-overflow: ellipsis; }
     }
 
-    /* Disposition de la caisse (AB#318) : en-tête RETOUR / titre / GESTION / CLIENT PRO / NOUVEAU, trois colonnes comme SearchCustomerView, CHOISIR par ligne. Pas de gap flexbox (Chromium 80). */
+    /* Disposition de la caisse : en-tête RETOUR / titre / GESTION / CLIENT PRO / NOUVEAU, trois colonnes comme SearchCustomerView, CHOISIR par ligne. Pas de gap flexbox (Chromium 80). */
     .cm-page.cm-register > div:first-child { height: 56px !important; }
     .cm-reg-head { display: flex; align-items: stretch; flex-shrink: 0; padding: 4px 6px; box-sizing: border-box; border-bottom: 1px solid var(--mud-palette-lines-default, #ddd); background: var(--mud-palette-background-gray, #f5f5f5); }
     .cm-reg-head > button { flex: 0 0 auto; min-width: 104px; min-height: 48px; margin-left: 6px; padding: 0 14px; font: inherit; font-weight: 700; border: 1px solid var(--mud-palette-lines-default, #bbb); border-radius: 8px; background: var(--mud-palette-surface, #fff); color: var(--mud-palette-text-primary, #111); cursor: pointer; touch-action: manipulation; }

@@ -142,7 +142,7 @@ public class AppTiles : ComponentBase, IDisposable
         "<style>\r\n" +
         "    .bo-sim { flex: 0 0 auto; padding: 2px 8px; text-align: center; font-size: 12px; font-weight: bold;\r\n" +
         "              background: var(--mud-palette-warning); color: var(--mud-palette-warning-text); }\r\n" +
-        "    /* Grille alignée (choix de Lemaire, AB#609) : colonnes de 168 px (tuile de 160 et ses marges), centrées en bloc ; une dernière rangée incomplète\r\n" +
+        "    /* Grille alignée (choix de Lemaire) : colonnes de 168 px (tuile de 160 et ses marges), centrées en bloc ; une dernière rangée incomplète\r\n" +
         "       commence sous la première colonne au lieu de se centrer entre les colonnes du dessus. Grille sans gap : plancher Chromium 80. */\r\n" +
         "    .bo-tiles { display: grid; grid-template-columns: repeat(auto-fill, 168px); justify-content: center; align-content: start; padding: 30px 0 40px; }\r\n" +
         "    .bo-tile { width: 160px; height: 100px; margin: 4px 4px 14px; display: flex; flex-direction: column; align-items: center;\r\n" +

@@ -8,7 +8,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Stats;
 
 /// <summary>
 /// The board's series, derived from the windows — daily averages, day-of-week, month frame and
-/// the rankings — pure and deterministic so the tests cover them (HT-3140 · G6, G8, G9, G27).
+/// the rankings — pure and deterministic so the tests cover them.
 /// </summary>
 public static class StatsBoardSeries
 {
@@ -21,7 +21,7 @@ public static class StatsBoardSeries
 
     /// <summary>
     /// The day's curve by the hour, averaged over the window's open days — the current window
-    /// and opposite series (G8) — or none without open days.
+    /// and opposite series — or none without open days.
     /// </summary>
     public static (IReadOnlyList<StatPoint> Current, IReadOnlyList<StatPoint>? LastYear) Hours(WindowSummary current, WindowSummary? lastYear)
     {
@@ -40,7 +40,7 @@ public static class StatsBoardSeries
     }
 
     /// <summary>
-    /// A partial day's end-of-day estimate (G9): the current amount plus the reference window's,
+    /// A partial day's end-of-day estimate: the current amount plus the reference window's,
     /// in HT only when both windows carry it. Null when there is no reference or it is empty.
     /// </summary>
     public static decimal? Forecast(WindowSummary current, WindowSummary? reference, bool ht)
@@ -63,7 +63,7 @@ public static class StatsBoardSeries
     public static IReadOnlyList<DayOfWeek> Week { get; } = [.. Enumerable.Range(1, 7).Select(offset => (DayOfWeek)(offset % 7))];
 
     /// <summary>
-    /// The day-of-week frame for the day's amount (G6) — three cuts inside the window. Empty
+    /// The day-of-week frame for the day's amount — three cuts inside the window. Empty
     /// when the window carries no day-of-week summary; missing TVA keeps days of money as absent.
     /// </summary>
     public static IReadOnlyList<StatPoint> Weekdays(WindowSummary w, bool ht, CultureInfo? culture = null)
@@ -98,7 +98,7 @@ public static class StatsBoardSeries
             .FirstOrDefault();
 
     /// <summary>
-    /// The day-of-week × hour grid (G6): the window's average tickets per open day of that
+    /// The day-of-week × hour grid: the window's average tickets per open day of that
     /// weekday, by cell — the same cut by the hour. Weekdays the window did not open stay void,
     /// so the grid does not compare a closed day against an open one.
     ///
@@ -197,7 +197,7 @@ public static class StatsBoardSeries
     public static string Label(DateTime month, CultureInfo culture, bool withYear) =>
         month.ToString(withYear ? "MMM yy" : "MMM", culture);
 
-    /// <summary>The amount a window sold for one product — zero when absent (G27).</summary>
+    /// <summary>The amount a window sold for one product — zero when absent.</summary>
     public static decimal Sold(WindowSummary w, string key) => w.Products.Where(p => p.Key() == key).Sum(p => p.Ttc);
 
     /// <summary>The units a window moved of one product — zero when absent.</summary>
@@ -235,7 +235,7 @@ public static class StatsBoardSeries
 
     /// <summary>
     /// The customer-facing flop — the active products the window's top left out, the least
-    /// sold first, the worst outstanding when nothing of the window's moving sold (G27). In
+    /// sold first, the worst outstanding when nothing of the window's moving sold. In
     /// HT mode the flop is re-ranked by the HT amount, from a summary that carries the HT the
     /// product list does not.
     /// </summary>

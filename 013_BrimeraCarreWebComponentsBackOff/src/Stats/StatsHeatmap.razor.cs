@@ -6,7 +6,7 @@ using S = Brimera.CarreWebComponents.BackOffice.Stats.Resources.StatsText;
 
 namespace Brimera.CarreWebComponents.BackOffice.Stats;
 
-/// <summary>Tableau jour × heure (AB#722) : une cellule par jour de la semaine et par heure, teintée sur sept paliers proportionnels au maximum de la fenêtre.
+/// <summary>Tableau jour × heure : une cellule par jour de la semaine et par heure, teintée sur sept paliers proportionnels au maximum de la fenêtre.
 /// Un clic sur une cellule affiche son libellé (jour, heure, valeur, et la valeur de l'an passé s'il y en a une) au-dessus de la grille ; un second clic l'efface.</summary>
 [Authorize]
 public partial class StatsHeatmap : ComponentBase

@@ -5,7 +5,7 @@ using S = Brimera.CarreWebComponents.BackOffice.Stats.Resources.StatsText;
 
 namespace Brimera.CarreWebComponents.BackOffice.Stats;
 
-/// <summary>Chiffre clé des tableaux de bord (AB#722) : la valeur et son unité, mises en regard de la période précédente et de l'an passé ; une valeur absente estompe la tuile.</summary>
+/// <summary>Chiffre clé des tableaux de bord : la valeur et son unité, mises en regard de la période précédente et de l'an passé ; une valeur absente estompe la tuile.</summary>
 [Authorize]
 public partial class StatsKeyFigure : ComponentBase
 {

@@ -5,7 +5,7 @@ using S = Brimera.CarreWebComponents.BackOffice.Stats.Resources.StatsText;
 
 namespace Brimera.CarreWebComponents.BackOffice.Stats;
 
-/// <summary>Styles des tableaux de bord (StatsBoard*, AB#722), rendus en un seul bloc style.</summary>
+/// <summary>Styles des tableaux de bord (StatsBoard*), rendus en un seul bloc style.</summary>
 [Authorize]
 public partial class StatsStyles : ComponentBase
 {

@@ -5,7 +5,7 @@ using S = Brimera.CarreWebComponents.BackOffice.Stats.Resources.StatsText;
 
 namespace Brimera.CarreWebComponents.BackOffice.Stats;
 
-/// <summary>Variation d'une figure contre une valeur de référence : libellé puis pilule colorée (AB#722, R15). Montant (Amount) : l'écart en valeur absolue, fléché par son signe ; pourcentage : l'écart en points ;
+/// <summary>Variation d'une figure contre une valeur de référence : libellé puis pilule colorée. Montant (Amount) : l'écart en valeur absolue, fléché par son signe ; pourcentage : l'écart en points ;
 /// sinon la variation relative. Valeur absente : N/A grisé.</summary>
 [Authorize]
 public partial class StatsVariation : ComponentBase

@@ -30,7 +30,7 @@ public class ZBreakdownTable : ComponentBase
 		"<style>\r\n" +
 		"    .zb-table td, .zb-table th { font-size: 13px; padding: 2px 8px; }\r\n" +
 		"    .zb-table th { font-weight: 700; }\r\n" +
-		"    /* Les colonnes de chiffres à la même place d'une ventilation à l'autre (AB#683) : le libellé prend le reste de la largeur */\r\n" +
+		"    /* Les colonnes de chiffres à la même place d'une ventilation à l'autre : le libellé prend le reste de la largeur */\r\n" +
 		"    .zb-table table { table-layout: fixed; width: 100%; }\r\n" +
 		"    .zb-table td:first-child, .zb-table th:first-child { overflow-wrap: anywhere; }\r\n" +
 		"    .zb-table .zb-num { width: 120px; text-align: right; white-space: nowrap; font-variant-numeric: tabular-nums; }\r\n" +

@@ -5,7 +5,7 @@ using System;
 namespace Brimera.Objects.Permissions
 {
     /// <summary>
-    /// JOB-14252 j2 : observation passive de la décision des portes aval : aucune modification de
+    /// Observation passive de la décision des portes aval : aucune modification de
     /// <see cref="IUserPermissions"/>, aucun effet métier.
     /// </summary>
     public interface IUserPermissionObserver

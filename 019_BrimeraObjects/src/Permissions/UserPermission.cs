@@ -14,7 +14,7 @@ namespace Brimera.Objects.Permissions
         CanCashIn = 0,
         CanDiscount = 1,
         CanVoidOrder = 2,
-        /// <summary>DT_14252 j5 : blocage de la réduction de quantité après envoi en préparation.
+        /// <summary>Blocage de la réduction de quantité après envoi en préparation.
         /// Distincte du geste métier <see cref="Gesture.ReduceQuantityAfterSend"/>.</summary>
         CanReduceQuantityAfterSend = 3,
         CanReprintReceipt = 4,

@@ -1,7 +1,7 @@
 namespace Brimera.Objects.Updates
 {
     /// <summary>
-    /// Contrat partagé de l'onglet Postes (Goal 14523, étape 8) : l'état de la mise à jour
+    /// Contrat partagé de l'onglet Postes : l'état de la mise à jour
     /// et les opérations du bouton.
     /// </summary>
     public interface IRenriLiaUpdateHost

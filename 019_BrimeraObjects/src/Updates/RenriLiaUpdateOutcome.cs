@@ -1,8 +1,7 @@
 namespace Brimera.Objects.Updates
 {
     /// <summary>
-    /// Verdict du contrôle de compatibilité avec le contexte de la petite caisse
-    /// (Goal 14523, étape 4).
+    /// Verdict du contrôle de compatibilité avec le contexte de la petite caisse.
     /// </summary>
     public enum RenriLiaUpdateOutcome
     {

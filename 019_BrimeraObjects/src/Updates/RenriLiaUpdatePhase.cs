@@ -1,7 +1,7 @@
 namespace Brimera.Objects.Updates
 {
     /// <summary>
-    /// Phase de la mise à jour RenriLia dans l'onglet Postes (Goal 14523, étape 8).
+    /// Phase de la mise à jour RenriLia dans l'onglet Postes.
     /// </summary>
     public enum RenriLiaUpdatePhase
     {

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace Brimera.Objects.Updates
 {
     /// <summary>
-    /// États de la mise à jour RenriLia sur la petite machine (Goal 14523).
+    /// États de la mise à jour RenriLia sur la petite machine.
     /// </summary>
     [DataContract]
     public enum UpdateNodeState

@@ -2,7 +2,7 @@ using SelvoLio.ViewModels;
 
 namespace SelvoLio.Views.PosHost;
 
-/// <summary>L'heure du pad (AB#534), sous l'entête en vue <b>Menus</b> : une ligne d'état discrète, sans cadre, sur toute la largeur — date en toutes lettres et heure qui défile au centre.</summary>
+/// <summary>L'heure du pad, sous l'entête en vue <b>Menus</b> : une ligne d'état discrète, sans cadre, sur toute la largeur — date en toutes lettres et heure qui défile au centre.</summary>
 public partial class PadClock : IDisposable
 {
     /// <summary>

@@ -377,7 +377,7 @@ public class PadConnectionForm : ComponentBase, IDisposable
     font-size: 16px;
 }
 
-/* Un seul cadre par champ (R84) : celui du bloc ; la saisie et ses boutons n'en ont pas. */
+/* Un seul cadre par champ : celui du bloc ; la saisie et ses boutons n'en ont pas. */
 .pcn-field .ki-input, .pcn-field .ki-button { border: 0; background: transparent; box-shadow: none; outline: 0; }
 
 /* Croix et clavier centrés dans le cadre entier (libellé compris), pas seulement sur la ligne de saisie : la place leur est réservée à droite.

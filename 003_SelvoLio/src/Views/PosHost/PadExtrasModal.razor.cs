@@ -7,7 +7,7 @@ public partial class PadExtrasModal : IDisposable
 {
     [Parameter, EditorRequired] public PosExtrasModel Vm { get; set; } = default!;
 
-    // L'icône des boutons du panneau (« −1 », commentaire) prend la couleur du rail comme dans le panneau commentaires (charte d'accent, AB#392) : seulement sur Pad, le POS n'a pas de rail.
+    // L'icône des boutons du panneau (« −1 », commentaire) prend la couleur du rail comme dans le panneau commentaires (charte d'accent) : seulement sur Pad, le POS n'a pas de rail.
     private static readonly bool IsPad;
 
     /// <summary>

@@ -77,7 +77,7 @@ public class PadFunctionsMenu : ComponentBase, IDisposable
     position: relative;
 }
 
-/*  Tablette (lmn-tab, AB#477) : la fenêtre FONCTIONS de CarréPOS, centrée, 600 px au plus, de la hauteur de son contenu : RETOUR, le titre, OPTIONS, puis les touches en cinq colonnes,
+/*  Tablette (lmn-tab) : la fenêtre FONCTIONS de CarréPOS, centrée, 600 px au plus, de la hauteur de son contenu : RETOUR, le titre, OPTIONS, puis les touches en cinq colonnes,
     l'icône au-dessus du libellé. Les touches sont celles de la feuille plein écran, dans le même ordre, avec les mêmes couleurs réglées ; rien n'est ajouté. Le Pad garde sa feuille.  */
 .lmn-tab.lmn-full {
     top: 50%;

@@ -109,7 +109,7 @@ public class PadModal : ComponentBase
         }
 
         @media (max-width: 600px) {
-            /* Zone de sécurité haute (R84) : la fenêtre ne passe plus sous la barre d'état quand le clavier réduit la page. */
+            /* Zone de sécurité haute : la fenêtre ne passe plus sous la barre d'état quand le clavier réduit la page. */
             .pmo-card { padding-top: max(env(safe-area-inset-top, 0px), 24px); box-sizing: border-box; }
 
             .pmo-card > .pmo-panel {

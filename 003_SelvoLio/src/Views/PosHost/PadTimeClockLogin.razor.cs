@@ -4,7 +4,7 @@ using SelvoLio.Views.TimeTracking;
 
 namespace SelvoLio.Views.PosHost;
 
-/// <summary>L'écran d'accueil de la pointeuse sur le Pad (AB#395) : le logo et l'établissement, l'heure et la date, et le bouton de connexion qui lance le choix de l'utilisateur.</summary>
+/// <summary>L'écran d'accueil de la pointeuse sur le Pad : le logo et l'établissement, l'heure et la date, et le bouton de connexion qui lance le choix de l'utilisateur.</summary>
 public partial class PadTimeClockLogin : IDisposable
 {
     [Parameter, EditorRequired] public TimeTrackingUserLoginViewModel Vm { get; set; } = default!;

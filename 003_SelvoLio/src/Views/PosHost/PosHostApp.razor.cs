@@ -15,7 +15,7 @@ namespace SelvoLio.Views.PosHost;
  */
 public partial class PosHostApp : IDisposable
 {
-    /* HOSTS.md §8 (recadré 11) : le shell PUBLIE le nom du viseur (l'ÉTAT) ;
+    /* HOSTS.md §8 : le shell PUBLIE le nom du viseur (l'ÉTAT) ;
      * le viseur le compose et l'affiche (PadAppFrame). L'hôte ne fait que
      * déclarer ce qu'il sait (accueil · l'appli caisse monte le sien). */
     private string PageName() => Session.IsSaleShown

@@ -11,8 +11,8 @@ using MudBlazor;
 namespace Brimera.CarreWebComponents.BackOffice.Products.Dialogs;
 
 /// <summary>
-/// Generic "pick one of N" option list dialog, used by both the new-file wizard (AB#629) and
-/// the sort dialog (AB#630). <br/>
+/// Generic "pick one of N" option list dialog, used by both the new-file wizard and
+/// the sort dialog. <br/>
 /// Renders one full-width <see cref="MudButton"/> per <see cref="Choice"/>; closes with
 /// <see cref="DialogResult.Ok{T}(T)"/> carrying the chosen <see cref="Choice"/>,
 /// or cancels if dismissed without choosing.
@@ -92,14 +92,14 @@ public partial class ChoiceDialog
     /// When true, each <see cref="Choice"/> is shown with a check box instead of closing
     /// the dialog on a single click, and the dialog closes on a "Save" button with all
     /// checked <see cref="Choice"/>s (<see cref="DialogResult.Data"/> is a <see cref="List{Choice}"/>)
-    /// or cancels without (e.g. colours and seasonality, AB#631).
+    /// or cancels without (e.g. colours and seasonality).
     /// </summary>
     [Parameter]
     public bool Multiple { get; set; }
 
     /// <summary>
     /// The <see cref="Choice.Value"/> of an already-selected <see cref="Choice"/>,
-    /// shown highlighted (e.g. the currently-toggled colour or season, AB#631).
+    /// shown highlighted (e.g. the currently-toggled colour or season).
     /// </summary>
     [Parameter]
     public string? SelectedValue { get; set; }

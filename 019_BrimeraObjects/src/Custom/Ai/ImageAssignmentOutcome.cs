@@ -1,7 +1,7 @@
 namespace Brimera.Objects.Custom.Ai
 {
     /// <summary>
-    /// Resultat d'un preview d'attribution d'image IA (DT_14446 j4 sec.8) :
+    /// Resultat d'un preview d'attribution d'image IA :
     /// distingue un badge no-match de l'absence de reponse transport, sans valeur sentinelle.
     /// </summary>
     public enum ImageAssignmentOutcome

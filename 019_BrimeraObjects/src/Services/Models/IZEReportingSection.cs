@@ -1,7 +1,7 @@
 namespace Brimera.Objects.Services.Models
 {
     /// <summary>
-    /// Marker contract for the composable sections of a DT_12632 statistic
+    /// Marker contract for the composable sections of a statistic
     /// output file (Header, FiscalRow, CollectionRow, DepositRow, RefundRow,
     /// TransferRow, commercial meter rows).
     /// </summary>

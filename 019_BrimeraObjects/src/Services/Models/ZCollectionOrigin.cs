@@ -1,6 +1,6 @@
 namespace Brimera.Objects.Services.Models
 {
-    // DT-DT/3b (DT_12538) : origine du libelle d'une ligne de la ventilation 1.1.1.2 du bloc e-reporting des
+    // Origine du libelle d'une ligne de la ventilation 1.1.1.2 du bloc e-reporting des
     // encaissements.
     [System.Runtime.Serialization.DataContract]
     public enum ZCollectionOrigin

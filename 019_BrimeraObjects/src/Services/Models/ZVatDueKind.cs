@@ -1,7 +1,7 @@
 namespace Brimera.Objects.Services.Models
 {
     // Nature d'une ligne de la section IDENTIFICATION DETAILLEE DES OPERATIONS
-    // TVA CONCERNEES de l'etat X e-reporting. DT-DT/3b (DT_12538).
+    // TVA CONCERNEES de l'etat X e-reporting.
     public enum ZVatDueKind
     {
         /// <summary>

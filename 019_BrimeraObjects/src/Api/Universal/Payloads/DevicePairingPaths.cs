@@ -1,7 +1,7 @@
 namespace Brimera.Objects.Api.Universal.Payloads
 {
     /// <summary>
-    /// Catégories de chemin de pairing device (DT_14830), posées par le client device sur
+    /// Catégories de chemin de pairing device, posées par le client device sur
     /// chaque envoi de pairing (request + confirm).
     /// </summary>
     public static class DevicePairingPaths

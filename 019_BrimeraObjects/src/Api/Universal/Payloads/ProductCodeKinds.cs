@@ -1,6 +1,6 @@
 namespace Brimera.Objects.Api.Universal.Payloads
 {
-    // Action « Rectification en masse des codes produits » (DT_12833).
+    // Action « Rectification en masse des codes produits ».
     //
     // Le discriminant de la portée est un Int32 (la donnee du payload reste un blob Base64 opaque).
     public static class ProductCodeKinds

@@ -1,8 +1,8 @@
 namespace Brimera.Objects.Messaging.Commands.Core
 {
     /// <summary>
-    /// Commandes du bus local et du hub distant de réponse asynchrone
-    /// (DT_14431 ; Goal 14433 j3). Les valeurs numériques sont stables sur fil.
+    /// Commandes du bus local et du hub distant de réponse asynchrone.
+    /// Les valeurs numériques sont stables sur fil.
     /// </summary>
     public enum ECommandName
     {
@@ -14,9 +14,9 @@ namespace Brimera.Objects.Messaging.Commands.Core
         GET_STATUS = 3,
         API_REQUEST = 4,
         MESSAGE = 5,
-        /// <summary>Sauvegarde/restauration du référentiel de sauvegarde du wrapper maintenance (Goal 13623).</summary>
+        /// <summary>Sauvegarde/restauration du référentiel de sauvegarde du wrapper maintenance.</summary>
         MAINTENANCE_SQL = 6,
-        /// <summary>Application de la mise à jour RenriLia sur la petite machine (Goal 14523), déclenchée depuis le Plus.</summary>
+        /// <summary>Application de la mise à jour RenriLia sur la petite machine, déclenchée depuis le Plus.</summary>
         UPDATE_RENRILIA = 7
     }
 }

@@ -8,7 +8,7 @@ using SelvoLio.Views.PosHost.Theming;
 namespace SelvoLio.Views.PosHost.Components.Pending;
 
 /// <summary>
-///     Couleurs des tuiles ventes en cours (PH-I614 v.2026.08.11). Les tuiles (PendingSalesOrdersView.xaml)
+///     Couleurs des tuiles ventes en cours. Les tuiles (PendingSalesOrdersView.xaml)
 ///     colorent le fond selon l'état via SalesOrderToStatusColorConverter et la pastille d'envoi via
 ///     SendStatusToColorConverter. Le pad ne peut pas réutiliser ces convertisseurs : ce sont des DataTriggers
 ///     XAML, pas des méthodes, et leur résultat est un nom CSS, pas une Color MAUI. Délégation pure, aucune règle

@@ -11,7 +11,7 @@ using Microsoft.Extensions.Logging;
 namespace SelvoLio.Views.PosHost.Components.Picker;
 
 /// <summary>
-///     Sélecteur de vente en page entière (R44-R45, R63.1 D2.A/D2.D) : liste + recherche + pavé, validation sur
+///     Sélecteur de vente en page entière : liste + recherche + pavé, validation sur
 ///     l'unique vente restante. Recharge les ventes en cours à l'ouverture.
 /// </summary>
 public partial class PadOrderPicker : ComponentBase, IDisposable
@@ -39,7 +39,7 @@ public partial class PadOrderPicker : ComponentBase, IDisposable
 
         .pop-bar { position: relative; }
 
-        /* Titre centré sur la barre entière (R79) : les zones des boutons sont réservées de part et d'autre. */
+        /* Titre centré sur la barre entière : les zones des boutons sont réservées de part et d'autre. */
         .pop-bar h1 {
             position: absolute;
             top: 0;
@@ -112,8 +112,8 @@ public partial class PadOrderPicker : ComponentBase, IDisposable
     /// </summary>
     private bool _PreviousMe;
 
-    // ASC-R-15 / PH-DET-TICKET-19-23 : vue plan des tables, UNIQUEMENT si l'utilisateur a choisi le mode Plan de
-    // tables et une salle à plan existe (R63.1) ; sinon la liste usuelle, sans plan.
+    // Vue plan des tables, UNIQUEMENT si l'utilisateur a choisi le mode Plan de
+    // tables et une salle à plan existe ; sinon la liste usuelle, sans plan.
     private bool _IsPlan;
 
     /// <summary>ViewModel principal (panier actif).</summary>
@@ -150,13 +150,13 @@ public partial class PadOrderPicker : ComponentBase, IDisposable
         // Pending is injected and shared, so the picker saves its state before changing it and
         // restores it in Dispose.
         _PreviousMe = Pending.Me;
-        // R63.1 : un dialogue modal — on ignore le filtre garçon, comme le récap de l'addition.
+        // Un dialogue modal — on ignore le filtre garçon, comme le récap de l'addition.
         Pending.Me = false;
         // Clears any search left by a previous view so the list starts unfiltered.
         Pending.Value = string.Empty;
         Pending.PropertyChanged += OnPendingChanged;
 
-        // ASC-R-15 / PH-DET-TICKET-19-21 : mode plan choisi + données de plan présentes → grille de tables ouvrant les
+        // Mode plan choisi + données de plan présentes → grille de tables ouvrant les
         // commandes sans les lister, comme en table (PosOrderCompositeHost.RenderSalesLocationModeAsync) ; sinon liste.
         _IsPlan = PosSaleSettings.IsMapFirst(Vm.ViewModelService) && PadTablePlan.IsOffered(Pending, PadConfig);
 
@@ -178,8 +178,8 @@ public partial class PadOrderPicker : ComponentBase, IDisposable
     }
 
     /// <summary>
-    ///     PH-DET-TICKET-19-23 (ASC-R-15) : passe sur la VUE LISTE filtrée sur les commandes de la table. En vente
-    ///     comptoir la table se choisit par sa vente existante (PadLocationPanel.OnSelectAsync, R17 ; ASC-R-10) :
+    ///     Passe sur la VUE LISTE filtrée sur les commandes de la table. En vente
+    ///     comptoir la table se choisit par sa vente existante (PadLocationPanel.OnSelectAsync) :
     ///     une seule vente on enchaîne comme cliquer la ligne (OnPick), sinon on bascule sur la liste.
     /// </summary>
     private async Task PickTableAsync(SalesLocationItem table)

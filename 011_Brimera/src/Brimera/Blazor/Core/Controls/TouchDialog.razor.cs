@@ -35,7 +35,7 @@ public class TouchDialog : ComponentBase
 
     /// <summary>
     /// Centre verticalement sans reprendre la largeur fixe du modal centré : le panneau prend une largeur proche du plein écran.
-    /// Destiné aux claviers virtuels, qui ont besoin de toute la largeur mais pas d'être collés au bas de l'écran (AB#114).
+    /// Destiné aux claviers virtuels, qui ont besoin de toute la largeur mais pas d'être collés au bas de l'écran.
     /// Sans effet quand <see cref="Centered"/> est renseigné.
     /// </summary>
     [Parameter]
@@ -423,7 +423,7 @@ public class TouchDialog : ComponentBase
                 color: var(--td-fg);
             }
 
-            /* AB#156 : l'appui estompe le bouton comme sur les boutons XAML du Pad (PressTouchBehavior, opacité 0,4) ; prendre la couleur du texte
+            /* L'appui estompe le bouton comme sur les boutons XAML du Pad (PressTouchBehavior, opacité 0,4) ; prendre la couleur du texte
                (--td-fg) le rendait noir sous un libellé noir avec une Primary claire. */
             .td-btn-primary:not([disabled]):active {
                 opacity: 0.4;
