@@ -1,6 +1,6 @@
 namespace SelvoLio.Controls;
 
-// XamlCompilation is declared on the other part (ProductPageHolderGridView.2.xaml.cs).
+// XamlCompilation is declared on the other part (ProductPageHolderGridView.CommandProperties.xaml.cs).
 public partial class ProductPageHolderGridView : ContentView
 {
     /// <summary>
