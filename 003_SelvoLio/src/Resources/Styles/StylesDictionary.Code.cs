@@ -5,7 +5,7 @@ namespace SelvoLio.Resources.Styles;
 public partial class StylesDictionary
 {
     /// <summary>
-    /// What the styles converted to C# (the numbered Styles.N pieces) read: the dictionary they
+    /// What the styles converted to C# (the Styles.*.xaml.cs pieces) read: the dictionary they
     /// belong to, under both names they use for it.
     /// </summary>
     private sealed partial class gr
@@ -21,7 +21,7 @@ public partial class StylesDictionary
     }
 
     /// <summary>
-    /// Adds the styles built in C# (the numbered Styles.N pieces) after the ones Styles.xaml
+    /// Adds the styles built in C# (the Styles.*.xaml.cs pieces) after the ones Styles.xaml
     /// holds: the implicit style of each control, then the keyed styles under the keys the
     /// pages name. A base style is added before the styles built on it.
     /// </summary>
