@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles
 	{
 		private sealed partial class gr
 		{
-			internal object jsq()
+			internal object CreateFormBorderStyle()
 			{
 				var borderStyle = new Style(typeof(Border));
 

@@ -31,7 +31,7 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 			return style;
 		}
 
-		internal object jtl()
+		internal object CreateBackSpaceButtonStyle()
 		{
 			// Setters below override any with the same property in the TransparentButton base
 			// style.
@@ -58,7 +58,7 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 			return style;
 		}
 
-		internal object jtm()
+		internal object CreateOkButtonStyle()
 		{
 			Style style = new Style(typeof(Button));
 			style.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = FindResource("FontSizeMedium") });

@@ -17,7 +17,7 @@ namespace SelvoLio.Resources.Styles
       /// that has already been built. A key that cannot be found makes the StaticResource lookup
       /// throw, so the whole style fails to build.
       /// </summary>
-      internal object jvr()
+      internal object CreateBorderlessEditorStyle()
       {
         Microsoft.Maui.Controls.Xaml.StaticResourceExtension fontFamilyResource = new Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
         // The numbers record the line and column of the declaration in Styles.xaml. They are used

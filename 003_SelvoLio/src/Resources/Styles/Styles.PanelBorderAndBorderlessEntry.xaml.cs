@@ -136,7 +136,7 @@ namespace SelvoLio.Resources.Styles
             /// Builds the borderless input style on top of the shared input field style, adding no
             /// setters of its own.
             /// </summary>
-            internal object jvq()
+            internal object CreateBorderlessEntryStyle()
             {
                 var source = new Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", UriKind.Relative);
 

@@ -9,7 +9,7 @@ namespace SelvoLio.Resources.Styles
     {
         private sealed partial class gr
         {
-            internal Microsoft.Maui.Controls.Style juk()
+            internal Microsoft.Maui.Controls.Style CreateProgressBarStyle()
             {
                 object FindResource(string key)
                 {

@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles
 		private sealed partial class gr
 		{
 			// Style for RadioButton from [Styles.xaml<776:6:790:6>]
-			internal Style jul()
+			internal Style CreateRadioButtonStyle()
 			{
 				Style radioButtonStyle = new Style(typeof(global::Microsoft.Maui.Controls.RadioButton));
 

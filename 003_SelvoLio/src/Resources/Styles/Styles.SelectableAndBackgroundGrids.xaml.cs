@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles {
             /// in light and Gray600 in dark. Each call returns a new Style with its own state
             /// objects, so two callers never share one group list.
             /// </summary>
-            internal object juy() {
+            internal object CreateSelectableGridStyle() {
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension __esapi_4;
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension __esapi_7;
                 global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension __pico_IL1_1;

@@ -4,7 +4,7 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 {
 	private sealed partial class gr
 	{
-		internal global::Microsoft.Maui.Controls.Style jup()
+		internal global::Microsoft.Maui.Controls.Style CreateShadowStyle()
 		{
 			// Builds the kiosk's shared drop-shadow style; each call returns a new Style instance,
 			// so callers never share setters.

@@ -35,32 +35,32 @@ public partial class StylesDictionary
         Add(gr.CreateBoxViewStyle());
         Add((Style)new ButtonStyleBuilder { __root = this }.CreateButtonStyle());
         Add((Style)gr.BuildCheckBoxStyle());
-        Add(gr.jtt());
+        Add(gr.CreateDatePickerStyle());
         Add(CreateEditorStyle());
         Add(CreateImageButtonStyle());
         Add(CreateLabelStyle());
-        Add(gr.juk());
-        Add(gr.jul());
+        Add(gr.CreateProgressBarStyle());
+        Add(gr.CreateRadioButtonStyle());
         Add(CreateRefreshViewStyle());
         Add(CreateSearchBarStyle());
         Add(CreateSearchHandlerStyle());
-        Add(gr.jup());
+        Add(gr.CreateShadowStyle());
         Add(new StyleFactory().CreateSliderStyle());
         Add(gr.CreateSwipeItemStyle());
         Add(CreateSwitchStyle());
         Add(gr.CreateTimePickerStyle());
         Add(gr.CreatePageStyle());
-        Add(gr.juv());
+        Add(gr.CreateShellStyle());
         Add(CreateNavigationPageStyle());
         Add(gr.CreateTabbedPageStyle());
         Add(new ThemedStyleFactory { Owner = this }.CreateActivityIndicatorStyle());
 
         // Keyed styles.
-        Add("FormBorderStyle", gr.jsq());
+        Add("FormBorderStyle", gr.CreateFormBorderStyle());
         Add("TransparentButton", CreateTransparentButtonStyle());
         Add("InnerSelectButtonStyle", gr.CreateDropDownButtonStyle());
         Add("OutlinedButtonStyle", new ButtonStyleFactory().CreateOutlineButtonStyle());
-        Add("OkButtonStyle", gr.jtm());
+        Add("OkButtonStyle", gr.CreateOkButtonStyle());
         Add("TransparentImageButton", gr.CreateImageButtonStyle());
         Add("HeaderCloseButtonStyle", gr.CreateCloseButtonStyle());
         Add("HeaderGoBackwardButtonStyle", gr.CreateBackButtonStyle());
@@ -70,19 +70,19 @@ public partial class StylesDictionary
         Add("LabelMessageStyle", gr.CreateMessageLabelStyle());
         Add("LabelDialogTitleStyle", gr.CreateTitleLabelStyle());
         Add("PageHeaderGridStyle", CreateSafeAreaHeaderGridStyle());
-        Add("SelectableGrid", gr.juy());
+        Add("SelectableGrid", gr.CreateSelectableGridStyle());
         Add("SelectableBorder", CreateSelectableBorderStyle());
         Add("EntryFieldStyle", gr.CreateEntryStyle());
         Add("IsReadOnlyEntryFieldStyle", CreateReadOnlyEntryStyle());
         Add("EntryKeywordFilterStyle", CreateKeywordEntryStyle());
         Add("LabelRequiredFieldStyle", new Style(typeof(Label)) { BasedOn = (Style)this["LabelFieldStyle"] });
-        Add("BackSpaceButtonStyle", (Style)gr.jtl());
+        Add("BackSpaceButtonStyle", (Style)gr.CreateBackSpaceButtonStyle());
         Add("CardBorder", CreateCardBorderStyle());
         Add("ActionButtonStyle", new ButtonStyleFactory().CreateSideButtonStyle());
         Add("ActionButtonStyleWithIcon", new Style(typeof(Button)) { BasedOn = (Style)this["ActionButtonStyle"] });
 
         // The borderless entry and editor take the field look (the entry on EntryFieldStyle).
-        Add((Style)gr.jvq());
-        Add((Style)gr.jvr());
+        Add((Style)gr.CreateBorderlessEntryStyle());
+        Add((Style)gr.CreateBorderlessEditorStyle());
     }
 }

@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles
 	{
 		private sealed partial class gr
 		{
-			internal Style jtt()
+			internal Style CreateDatePickerStyle()
 			{
 				Style style = new Style(typeof(DatePicker));
 

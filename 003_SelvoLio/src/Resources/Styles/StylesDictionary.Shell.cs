@@ -4,7 +4,7 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 {
     private sealed partial class gr
     {
-        internal global::Microsoft.Maui.Controls.Style juv()
+        internal global::Microsoft.Maui.Controls.Style CreateShellStyle()
         {
             object StaticResource(string key)
             {
