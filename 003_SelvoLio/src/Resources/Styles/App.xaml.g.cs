@@ -5,7 +5,7 @@ namespace SelvoLio.Resources.Styles
 {
 	public partial class StylesDictionary
 	{
-		private sealed partial class gr
+		private sealed partial class StyleBuilder
 		{
 			internal object CreateFormBorderStyle()
 			{
@@ -34,7 +34,7 @@ namespace SelvoLio.Resources.Styles
 
 			private object FindStaticResource(string key)
 			{
-				if (jsk.TryGetValue(key, out var value))
+				if (dictionary.TryGetValue(key, out var value))
 					return value;
 				if (Application.Current?.Resources.TryGetValue(key, out value) == true)
 					return value;

@@ -8,7 +8,7 @@ namespace SelvoLio.Resources.Styles;
 
 public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
 {
-	private sealed partial class gr
+	private sealed partial class StyleBuilder
 	{
 		internal object jtk()
 		{
@@ -67,13 +67,13 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 		}
 
 		/// <summary>
-		/// Looks the key up in jsk first and only then in the application-wide resources, so an
-		/// entry in jsk wins over one with the same key app-wide. Throws KeyNotFoundException when
+		/// Looks the key up in dictionary first and only then in the application-wide resources, so an
+		/// entry in dictionary wins over one with the same key app-wide. Throws KeyNotFoundException when
 		/// neither has the key, which means a missing key fails while the style is being built.
 		/// </summary>
 		private object FindResource(string key)
 		{
-			if (jsk.TryGetValue(key, out object value))
+			if (dictionary.TryGetValue(key, out object value))
 				return value;
 			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
 				return value;

@@ -8,7 +8,7 @@ namespace SelvoLio.Resources.Styles
 #endif
   public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
   {
-    private sealed partial class gr
+    private sealed partial class StyleBuilder
     {
       /// <summary>
       /// Builds the style for BorderlessEditor: font family, a font size that depends on the device
@@ -53,7 +53,7 @@ namespace SelvoLio.Resources.Styles
         // The key is looked up in the resource dictionaries reachable from the parent chain below,
         // up to the root.
         fontFamilyResource.Key = "DefaultFontFamily";
-        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider fontFamilyServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.jsk);
+        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider fontFamilyServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.dictionary);
         // The chain runs Setter, then Style, then root. The target property reported to the
         // extension is Setter.Value.
         global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider fontFamilyTarget = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(
@@ -67,7 +67,7 @@ namespace SelvoLio.Resources.Styles
             fontFamilyScope,
             this.iNameScope
         },
-        this.jsk);
+        this.dictionary);
         // The same target provider serves both reference lookup and value-target queries, so both
         // see one consistent parent chain.
         fontFamilyServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), fontFamilyTarget);
@@ -95,7 +95,7 @@ namespace SelvoLio.Resources.Styles
         editorStyle.Setters.Add(fontFamilyStyleSetter);
         fontSizeSetter.Property = global::Microsoft.Maui.Controls.Editor.FontSizeProperty;
         defaultFontSizeResource.Key = "FontSizeMedium";
-        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider defaultServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.jsk);
+        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider defaultServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.dictionary);
         // The parent chain runs from the innermost object out to the dictionary root: OnIdiom,
         // then the Setter, then the Style, then the root. StaticResource walks this chain to find
         // resource dictionaries. Dropping the root entry would hide the app-level resources from
@@ -112,7 +112,7 @@ namespace SelvoLio.Resources.Styles
             fontSizeScope,
             this.iNameScope
         },
-        this.jsk);
+        this.dictionary);
         defaultServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), defaultTarget);
         defaultServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), defaultTarget);
         defaultServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1261, 37)));
@@ -124,7 +124,7 @@ namespace SelvoLio.Resources.Styles
         fontSizeOnIdiom.Default = defaultFontSize;
         // Phones are the only idiom that gets the smaller FontSizeNormal key.
         phoneFontSizeResource.Key = "FontSizeNormal";
-        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider phoneServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.jsk);
+        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider phoneServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.dictionary);
         global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider phoneTarget = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(
         new object[] {
             fontSizeOnIdiom,
@@ -137,7 +137,7 @@ namespace SelvoLio.Resources.Styles
             fontSizeScope,
             this.iNameScope
         },
-        this.jsk);
+        this.dictionary);
         phoneServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), phoneTarget);
         phoneServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), phoneTarget);
         phoneServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1261, 37)));
@@ -148,7 +148,7 @@ namespace SelvoLio.Resources.Styles
         // The tablet size uses the same key as Default. Changing one of them without the other
         // makes tablets differ from desktop and the other idioms.
         tabletFontSizeResource.Key = "FontSizeMedium";
-        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider tabletServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.jsk);
+        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider tabletServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.dictionary);
         global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider tabletTarget = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(
         new object[] {
             fontSizeOnIdiom,
@@ -161,7 +161,7 @@ namespace SelvoLio.Resources.Styles
             fontSizeScope,
             this.iNameScope
         },
-        this.jsk);
+        this.dictionary);
         tabletServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), tabletTarget);
         tabletServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), tabletTarget);
         tabletServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1261, 37)));
@@ -171,7 +171,7 @@ namespace SelvoLio.Resources.Styles
         fontSizeOnIdiom.Tablet = tabletFontSize;
         // This provider targets Setter.Value, because the OnIdiom result, not a single resource,
         // becomes the setter's value.
-        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider fontSizeServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.jsk);
+        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider fontSizeServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.dictionary);
         global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider fontSizeTarget = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(
         new object[] {
             fontSizeSetter,
@@ -183,7 +183,7 @@ namespace SelvoLio.Resources.Styles
             fontSizeScope,
             this.iNameScope
         },
-        this.jsk);
+        this.dictionary);
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), fontSizeTarget);
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), fontSizeTarget);
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1261, 37)));
@@ -262,7 +262,7 @@ namespace SelvoLio.Resources.Styles
         // The label size uses the same key the editor style uses on phones. Changing
         // FontSizeNormal affects both.
         fontSizeResource.Key = "FontSizeNormal";
-        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider fontSizeServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.jsk);
+        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider fontSizeServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.dictionary);
         // The chain is Setter, then Style, then root. The target property is Setter.Value.
         global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider fontSizeTarget = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(
         new object[] {
@@ -275,7 +275,7 @@ namespace SelvoLio.Resources.Styles
             fontSizeScope,
             this.iNameScope
         },
-        this.jsk);
+        this.dictionary);
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), fontSizeTarget);
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), fontSizeTarget);
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1269, 37)));
@@ -295,7 +295,7 @@ namespace SelvoLio.Resources.Styles
         labelStyle.Setters.Add(fontSizeStyleSetter);
         textColorSetter.Property = global::Microsoft.Maui.Controls.Label.TextColorProperty;
         lightColorResource.Key = "Gray500";
-        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider lightServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.jsk);
+        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider lightServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.dictionary);
         // The parent chain is AppThemeBinding, then Setter, then Style, then root, so the resource
         // lookup can reach the app dictionaries through the root. The target property is reported
         // as Light.
@@ -311,7 +311,7 @@ namespace SelvoLio.Resources.Styles
             textColorScope,
             this.iNameScope
         },
-        this.jsk);
+        this.dictionary);
         lightServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), lightTarget);
         lightServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), lightTarget);
         lightServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1270, 38)));
@@ -322,7 +322,7 @@ namespace SelvoLio.Resources.Styles
         // is not what ends up in the style.
         textColorTheme.Light = lightColor;
         darkColorResource.Key = "Gray300";
-        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider darkServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.jsk);
+        global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider darkServiceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(this.dictionary);
         global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider darkTarget = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(
         new object[] {
             textColorTheme,
@@ -335,7 +335,7 @@ namespace SelvoLio.Resources.Styles
             textColorScope,
             this.iNameScope
         },
-        this.jsk);
+        this.dictionary);
         darkServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), darkTarget);
         darkServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), darkTarget);
         darkServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1270, 38)));

@@ -3,7 +3,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             internal global::Microsoft.Maui.Controls.Style BuildCheckBoxStyle()
             {

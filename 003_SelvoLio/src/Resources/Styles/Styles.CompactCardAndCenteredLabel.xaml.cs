@@ -10,7 +10,7 @@ using WinRT;
 
 namespace SelvoLio.Resources.Styles {
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary {
-		private sealed partial class gr
+		private sealed partial class StyleBuilder
 		{
 			internal object BuildCardBorderStyle()
 			{

@@ -5,7 +5,7 @@ using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
 namespace SelvoLio.Resources.Styles {
     public partial class StylesDictionary: global::Microsoft.Maui.Controls.ResourceDictionary {
-        private sealed partial class gr {
+        private sealed partial class StyleBuilder {
             internal object CreateDropDownButtonStyle() {
                 var style = new Style(typeof(Button));
                 // The cast throws if the resource under this key exists but is not a Style.

@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             /// <summary>
             /// Each lookup throws when its key is missing, so every resource this style reads must

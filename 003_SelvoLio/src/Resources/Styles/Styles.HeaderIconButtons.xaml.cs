@@ -3,7 +3,7 @@ using Microsoft.Maui.Controls;
 
 namespace SelvoLio.Resources.Styles {
     public partial class StylesDictionary : ResourceDictionary {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             internal object CreateCloseButtonStyle() {
                 return CreateHeaderIconButtonStyle("IconClose");

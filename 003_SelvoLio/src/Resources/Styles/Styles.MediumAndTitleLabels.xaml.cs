@@ -10,7 +10,7 @@ namespace SelvoLio.Resources.Styles;
 
 public partial class StylesDictionary : ResourceDictionary
 {
-    private sealed partial class gr
+    private sealed partial class StyleBuilder
     {
         internal object BuildMediumLabelStyle()
         {

@@ -6,7 +6,7 @@ namespace SelvoLio.Resources.Styles
 #endif
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             /// <summary>
             /// Builds and returns the shared Label style. Every setter resolves its value here
@@ -52,11 +52,11 @@ namespace SelvoLio.Resources.Styles
                 // a label is drawn.
                 s_1_10_35.Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty;
                 s_1_25_34.Key = "DefaultFontFamily";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp1 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp1 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
                 // The target path lists the setter, the style and the root, so the static resource
                 // lookup walks outward from this style to the dictionary and its scopes to find
                 // the key.
-                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp1 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_10_35, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope1, iNameScope }, jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp1 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_10_35, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope1, iNameScope }, dictionary);
                 s_sp1.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp1);
                 s_sp1.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp1);
                 s_sp1.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1147, 39)));
@@ -151,8 +151,8 @@ namespace SelvoLio.Resources.Styles
                 // The target path records the Dark property of the theme extension, so the lookup
                 // for "White" reports the correct target if the key is missing.
                 s_1_69_36.Key = "White";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
-                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_64_38, s_1_41_39, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope2, iNameScope }, jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_64_38, s_1_41_39, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope2, iNameScope }, dictionary);
                 s_sp2.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp2);
                 s_sp2.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp2);
                 s_sp2.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1152, 38)));
@@ -169,8 +169,8 @@ namespace SelvoLio.Resources.Styles
                 s_1_64_38.Dark = s_1_1;
                 // The resource keyed "Black" is the light-mode value and fills Light below.
                 s_1_72_37.Key = "Black";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp3 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
-                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp3 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_64_38, s_1_41_39, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope2, iNameScope }, jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp3 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp3 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_64_38, s_1_41_39, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope2, iNameScope }, dictionary);
                 s_sp3.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp3);
                 s_sp3.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp3);
                 s_sp3.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1152, 38)));
@@ -215,8 +215,8 @@ namespace SelvoLio.Resources.Styles
                 s_1_9_44.Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty;
                 // The Default value is looked up first, under "FontSizeMedium".
                 s_1_46_40.Key = "FontSizeMedium";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp4 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
-                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp4 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_59_43, s_1_9_44, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Default"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope3, iNameScope }, jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp4 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp4 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_59_43, s_1_9_44, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Default"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope3, iNameScope }, dictionary);
                 s_sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp4);
                 s_sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp4);
                 s_sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1156, 21)));
@@ -232,8 +232,8 @@ namespace SelvoLio.Resources.Styles
                 s_1_59_43.Default = s_1_5;
                 // Phones get "FontSizeNormal", the only idiom with a size of its own.
                 s_1_50_41.Key = "FontSizeNormal";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp5 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
-                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp5 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_59_43, s_1_9_44, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Phone"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope3, iNameScope }, jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp5 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp5 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_59_43, s_1_9_44, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Phone"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope3, iNameScope }, dictionary);
                 s_sp5.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp5);
                 s_sp5.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp5);
                 s_sp5.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1157, 21)));
@@ -248,8 +248,8 @@ namespace SelvoLio.Resources.Styles
                 // Tablet reuses the "FontSizeMedium" key that Default uses, so tablets and
                 // unlisted idioms share one size, and only phones get a different one.
                 s_1_54_42.Key = "FontSizeMedium";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp6 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
-                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp6 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_59_43, s_1_9_44, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Tablet"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope3, iNameScope }, jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp6 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp6 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_59_43, s_1_9_44, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Tablet"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope3, iNameScope }, dictionary);
                 s_sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp6);
                 s_sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp6);
                 s_sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1158, 21)));
@@ -263,8 +263,8 @@ namespace SelvoLio.Resources.Styles
                 s_1_59_43.Tablet = s_1_7;
                 // The idiom extension is resolved only after Default, Phone and Tablet are all
                 // assigned. Providing the value earlier would pick from incomplete idiom values.
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp7 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
-                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp7 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_9_44, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope3, iNameScope }, jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider s_sp7 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider s_svtp7 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] { s_1_9_44, s_1_3, __root }, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] { s_nameScope3, iNameScope }, dictionary);
                 s_sp7.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp7);
                 s_sp7.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp7);
                 s_sp7.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1155, 18)));

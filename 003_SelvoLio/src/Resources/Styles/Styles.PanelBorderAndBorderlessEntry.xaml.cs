@@ -11,7 +11,7 @@ namespace SelvoLio.Resources.Styles
 
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             /// <summary>
             /// Builds the style for bordered panels: padding, a 1-unit outline, rounded corners,
@@ -36,8 +36,8 @@ namespace SelvoLio.Resources.Styles
                 {
                     var extension = new StaticResourceExtension { Key = key };
                     Register(extension, line, position);
-                    var services = new XamlServiceProvider(jsk);
-                    var target = new SimpleValueTargetProvider(parents, typeof(AppThemeBindingExtension).GetProperty(targetProperty), new INameScope[] { scope, iNameScope }, jsk);
+                    var services = new XamlServiceProvider(dictionary);
+                    var target = new SimpleValueTargetProvider(parents, typeof(AppThemeBindingExtension).GetProperty(targetProperty), new INameScope[] { scope, iNameScope }, dictionary);
                     services.Add(typeof(IReferenceProvider), target);
                     services.Add(typeof(IProvideValueTarget), target);
                     services.Add(typeof(IXmlLineInfoProvider), new XmlLineInfoProvider(new XmlLineInfo(line, position)));
@@ -146,8 +146,8 @@ namespace SelvoLio.Resources.Styles
                 VisualDiagnostics.RegisterSourceInfo(style, source, 1253, 6);
 
                 INameScope scope = new NameScope();
-                var services = new XamlServiceProvider(jsk);
-                var target = new SimpleValueTargetProvider(new object[] { style, __root }, typeof(Style).GetProperty("BasedOn"), new INameScope[] { scope, iNameScope }, jsk);
+                var services = new XamlServiceProvider(dictionary);
+                var target = new SimpleValueTargetProvider(new object[] { style, __root }, typeof(Style).GetProperty("BasedOn"), new INameScope[] { scope, iNameScope }, dictionary);
                 services.Add(typeof(IReferenceProvider), target);
                 services.Add(typeof(IProvideValueTarget), target);
                 services.Add(typeof(IXmlLineInfoProvider), new XmlLineInfoProvider(new XmlLineInfo(1255, 9)));

@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             internal Microsoft.Maui.Controls.Style CreateProgressBarStyle()
             {
@@ -15,7 +15,7 @@ namespace SelvoLio.Resources.Styles
                 {
                     // The dictionary's own resources are searched before the application's, so a
                     // local key hides an app-level key of the same name.
-                    if (this.jsk.TryGetValue(key, out var value))
+                    if (this.dictionary.TryGetValue(key, out var value))
                         return value;
                     var application = global::Microsoft.Maui.Controls.Application.Current;
                     if (application != null && application.Resources.TryGetValue(key, out value))

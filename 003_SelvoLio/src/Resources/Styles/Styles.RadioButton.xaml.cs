@@ -4,7 +4,7 @@ namespace SelvoLio.Resources.Styles
 {
 	public partial class StylesDictionary : ResourceDictionary
 	{
-		private sealed partial class gr
+		private sealed partial class StyleBuilder
 		{
 			// Style for RadioButton from [Styles.xaml<776:6:790:6>]
 			internal Style CreateRadioButtonStyle()

@@ -2,7 +2,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             internal global::Microsoft.Maui.Controls.Style CreateButtonStyle()
             {

@@ -12,7 +12,7 @@ namespace SelvoLio.Resources.Styles
 {
 	public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
 	{
-		private sealed partial class gr
+		private sealed partial class StyleBuilder
 		{
 			/// <summary>
 			/// Builds the card style: rounded, one-pixel outline on a theme-dependent background.

@@ -1,6 +1,6 @@
 namespace SelvoLio.Resources.Styles {
     public partial class StylesDictionary : Microsoft.Maui.Controls.ResourceDictionary {
-        private sealed partial class gr {
+        private sealed partial class StyleBuilder {
             /// <summary>
             /// Builds a Grid style whose only setter attaches the "CommonStates" visual state
             /// group. "Normal" uses White in light theme and Black in dark. "Selected" uses Gray200
@@ -68,7 +68,7 @@ namespace SelvoLio.Resources.Styles {
                 __esapi_4.Key = "Black";
                 // Each resource lookup gets its own service provider, because the target property
                 // differs per lookup (Dark here, Light next).
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_61 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_61 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
                 // The parent chain runs from the innermost object out to the root: theme
                 // extension, setter, state, group, group list, outer setter, style, root. The
                 // lookup can then walk the same path the markup nesting describes.
@@ -82,7 +82,7 @@ namespace SelvoLio.Resources.Styles {
                         __esapi_56,
                         __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {
                         __esapi_57,
-                        iNameScope}, jsk);
+                        iNameScope}, dictionary);
                 __esapi_61.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_63);
                 __esapi_61.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_63);
                 // Line info lets a failed lookup report where in the markup the key was written.
@@ -101,7 +101,7 @@ namespace SelvoLio.Resources.Styles {
                 // before the binding below is assembled from them.
                 __pico_IL1_1.Dark = __esapi_65;
                 __esapi_7.Key = "White";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_68 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_68 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
                 global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider __esapi_69 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] {
                         __pico_IL1_1,
                         __esapi_21,
@@ -112,7 +112,7 @@ namespace SelvoLio.Resources.Styles {
                         __esapi_56,
                         __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {
                         __esapi_57,
-                        iNameScope}, jsk);
+                        iNameScope}, dictionary);
                 __esapi_68.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_69);
                 __esapi_68.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_69);
                 __esapi_68.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(973, 64)));
@@ -148,7 +148,7 @@ namespace SelvoLio.Resources.Styles {
                 // Gray600 is the dark-theme selected colour, and Gray200 the light-theme one,
                 // resolved the same way as Black and White above.
                 __esapi_23.Key = "Gray600";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_74 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_74 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
                 global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider __esapi_76 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] {
                         __pico_IL1_39,
                         __esapi_49,
@@ -159,7 +159,7 @@ namespace SelvoLio.Resources.Styles {
                         __esapi_56,
                         __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {
                         __esapi_57,
-                        iNameScope}, jsk);
+                        iNameScope}, dictionary);
                 __esapi_74.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_76);
                 __esapi_74.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_76);
                 __esapi_74.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(978, 64)));
@@ -169,7 +169,7 @@ namespace SelvoLio.Resources.Styles {
                 }
                 __pico_IL1_39.Dark = __esapi_77;
                 __esapi_26.Key = "Gray200";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_78 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_78 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
                 global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider __esapi_79 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] {
                         __pico_IL1_39,
                         __esapi_49,
@@ -180,7 +180,7 @@ namespace SelvoLio.Resources.Styles {
                         __esapi_56,
                         __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {
                         __esapi_57,
-                        iNameScope}, jsk);
+                        iNameScope}, dictionary);
                 __esapi_78.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_79);
                 __esapi_78.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_79);
                 __esapi_78.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(978, 64)));
@@ -253,7 +253,7 @@ namespace SelvoLio.Resources.Styles {
                 // Light is resolved before Dark in this style, the reverse of the other one. Order
                 // does not matter as long as both slots are set before the binding is made.
                 __esapi_11.Key = "Gray050";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_31 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_31 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
                 // The parent chain here is short, just the theme extension, setter, style and
                 // root, because this background sits directly on the style and not inside a visual
                 // state.
@@ -263,7 +263,7 @@ namespace SelvoLio.Resources.Styles {
                         __esapi_28,
                         __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {
                         __esapi_29,
-                        iNameScope}, jsk);
+                        iNameScope}, dictionary);
                 __esapi_31.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_32);
                 __esapi_31.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_32);
                 __esapi_31.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(989, 44)));
@@ -274,14 +274,14 @@ namespace SelvoLio.Resources.Styles {
                 }
                 __pico_IL1_8.Light = __esapi_33;
                 __esapi_13.Key = "Gray750";
-                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_35 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(jsk);
+                global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __esapi_35 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
                 global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider __esapi_37 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[] {
                         __pico_IL1_8,
                         __esapi_27,
                         __esapi_28,
                         __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {
                         __esapi_29,
-                        iNameScope}, jsk);
+                        iNameScope}, dictionary);
                 __esapi_35.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_37);
                 __esapi_35.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_37);
                 __esapi_35.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(989, 44)));

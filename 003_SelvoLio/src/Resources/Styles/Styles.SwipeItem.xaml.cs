@@ -5,7 +5,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary : ResourceDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             /// <summary>
             /// Builds the implicit SwipeItem style whose background follows the app theme: "White"

@@ -4,7 +4,7 @@ namespace SelvoLio.Resources.Styles
     {
         private
             #nullable disable
-            sealed partial class gr
+            sealed partial class StyleBuilder
             {
 
                 internal object CreateImageButtonStyle()

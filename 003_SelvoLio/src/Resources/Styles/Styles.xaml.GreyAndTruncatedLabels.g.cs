@@ -6,7 +6,7 @@ using Microsoft.Maui.Devices;
 namespace SelvoLio.Resources.Styles {
     public partial class StylesDictionary {
 
-        private sealed partial class gr {
+        private sealed partial class StyleBuilder {
 
             internal object CreateGreyLabelStyle() {
                 var style = new Style(typeof(Label));

@@ -4,7 +4,7 @@ namespace SelvoLio.Resources.Styles {
 
     public partial class StylesDictionary : Microsoft.Maui.Controls.ResourceDictionary {
 
-        private sealed partial class gr {
+        private sealed partial class StyleBuilder {
 
             internal Microsoft.Maui.Controls.Style CreateTabbedPageStyle() {
                 Microsoft.Maui.Controls.Style style = new Microsoft.Maui.Controls.Style(typeof(Microsoft.Maui.Controls.TabbedPage));

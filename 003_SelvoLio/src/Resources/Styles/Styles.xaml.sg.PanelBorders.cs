@@ -9,7 +9,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class StylesDictionary : ResourceDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             internal object CreatePanelBorderStyle()
             {
@@ -96,8 +96,8 @@ namespace SelvoLio.Resources.Styles
             XamlServiceProvider CreateServiceProvider(object[] parents, object targetProperty)
             {
                 // Each call builds a fresh provider, so the lookups do not share target state.
-                var valueTarget = new SimpleValueTargetProvider(parents, targetProperty, new INameScope[] { iNameScope }, jsk);
-                var serviceProvider = new XamlServiceProvider(jsk);
+                var valueTarget = new SimpleValueTargetProvider(parents, targetProperty, new INameScope[] { iNameScope }, dictionary);
+                var serviceProvider = new XamlServiceProvider(dictionary);
                 serviceProvider.Add(typeof(IReferenceProvider), valueTarget);
                 serviceProvider.Add(typeof(IProvideValueTarget), valueTarget);
                 return serviceProvider;

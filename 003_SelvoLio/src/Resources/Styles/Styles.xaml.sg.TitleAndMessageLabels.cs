@@ -1,7 +1,7 @@
 namespace SelvoLio.Resources.Styles {
 	public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
 	{
-		private sealed partial class gr
+		private sealed partial class StyleBuilder
 		{
 			/// <summary>
 			/// Builds the Label style used for titles: title font family, a text colour that
@@ -36,8 +36,8 @@ namespace SelvoLio.Resources.Styles {
 				// The parent chain runs from the setter to the style to the root. A markup
 				// extension that walks its parents to find where its value goes depends on this
 				// order.
-				var __valueProvider1_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { __Setter_0, __Style_0 , __root }, typeof (global::Microsoft.Maui.Controls.Setter).GetProperty ("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},jsk);
-				var __valueProvider1_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider1_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { __Setter_0, __Style_0 , __root }, typeof (global::Microsoft.Maui.Controls.Setter).GetProperty ("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},dictionary);
+				var __valueProvider1_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider1_node);
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider1_node);
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (708, 39)));
@@ -80,8 +80,8 @@ namespace SelvoLio.Resources.Styles {
 #line default
 				// The parent chain starts with the theme extension, and the target property is
 				// named as "Light" so the lookup knows which slot it fills.
-				var __valueProvider2_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { apptheme, __Setter_1 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty ("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},jsk);
-				var __valueProvider2_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider2_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { apptheme, __Setter_1 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty ("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},dictionary);
+				var __valueProvider2_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider2_node);
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider2_node);
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (709, 38)));
@@ -97,8 +97,8 @@ namespace SelvoLio.Resources.Styles {
 #line default
 				// The same chain is used with "Dark" as the target property for the dark-theme
 				// colour.
-				var __valueProvider3_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { apptheme, __Setter_1 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty ("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},jsk);
-				var __valueProvider3_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider3_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { apptheme, __Setter_1 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty ("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},dictionary);
+				var __valueProvider3_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider3_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider3_node);
 				__valueProvider3_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider3_node);
 				__valueProvider3_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (709, 38)));
@@ -170,8 +170,8 @@ namespace SelvoLio.Resources.Styles {
 #line default
 				// Default maps to FontSizeLarge. For example, a desktop kiosk, which is neither
 				// phone nor tablet here, gets the large size.
-				var __valueProvider4_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { on, __Setter_17 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty ("Default"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},jsk);
-				var __valueProvider4_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider4_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { on, __Setter_17 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty ("Default"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},dictionary);
+				var __valueProvider4_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider4_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider4_node);
 				__valueProvider4_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider4_node);
 				__valueProvider4_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (716, 21)));
@@ -185,8 +185,8 @@ namespace SelvoLio.Resources.Styles {
 				global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__FontSizeMedium, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),717,21);
 #line default
 				// Phone maps to FontSizeMedium, so titles are one step smaller on phones.
-				var __valueProvider5_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { on, __Setter_17 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty ("Phone"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},jsk);
-				var __valueProvider5_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider5_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { on, __Setter_17 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty ("Phone"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},dictionary);
+				var __valueProvider5_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider5_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider5_node);
 				__valueProvider5_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider5_node);
 				__valueProvider5_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (717, 21)));
@@ -201,8 +201,8 @@ namespace SelvoLio.Resources.Styles {
 #line default
 				// Tablet maps to FontSizeLarge, which is the same as Default. It is resolved
 				// through its own lookup object.
-				var __valueProvider6_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { on, __Setter_17 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty ("Tablet"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},jsk);
-				var __valueProvider6_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider6_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { on, __Setter_17 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty ("Tablet"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},dictionary);
+				var __valueProvider6_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider6_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider6_node);
 				__valueProvider6_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider6_node);
 				__valueProvider6_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (718, 21)));
@@ -214,8 +214,8 @@ namespace SelvoLio.Resources.Styles {
 				// The idiom extension is evaluated last, once all three of its slots are filled.
 				// The target property is Setter.Value, so the chosen size can be converted to the
 				// type FontSize expects.
-				var __valueProvider7_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { __Setter_17 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Setter).GetProperty ("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},jsk);
-				var __valueProvider7_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider7_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { __Setter_17 , __Style_0, __root }, typeof (global::Microsoft.Maui.Controls.Setter).GetProperty ("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},dictionary);
+				var __valueProvider7_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider7_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider7_node);
 				__valueProvider7_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider7_node);
 				__valueProvider7_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (715, 18)));
@@ -260,8 +260,8 @@ namespace SelvoLio.Resources.Styles {
 #line default
 				var __scope_1 = new global::Microsoft.Maui.Controls.Internals.NameScope ();
 				__Setter_0.Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty;
-				var __valueProvider1_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { __Setter_0, __Style_0 , __root }, typeof (global::Microsoft.Maui.Controls.Setter).GetProperty ("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},jsk);
-				var __valueProvider1_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider1_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { __Setter_0, __Style_0 , __root }, typeof (global::Microsoft.Maui.Controls.Setter).GetProperty ("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_1, iNameScope},dictionary);
+				var __valueProvider1_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider1_node);
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider1_node);
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (725, 39)));
@@ -289,8 +289,8 @@ namespace SelvoLio.Resources.Styles {
 				// A separate scope is used for the font-size lookup, as in the title style.
 				var __scope_2 = new global::Microsoft.Maui.Controls.Internals.NameScope ();
 				__Setter_1.Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty;
-				var __valueProvider2_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { __Setter_1, __Style_0 , __root }, typeof (global::Microsoft.Maui.Controls.Setter).GetProperty ("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_2, iNameScope},jsk);
-				var __valueProvider2_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (jsk);
+				var __valueProvider2_node = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider (new object[] { __Setter_1, __Style_0 , __root }, typeof (global::Microsoft.Maui.Controls.Setter).GetProperty ("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[] {__scope_2, iNameScope},dictionary);
+				var __valueProvider2_service_provider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider (dictionary);
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider2_node);
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider2_node);
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (726, 37)));

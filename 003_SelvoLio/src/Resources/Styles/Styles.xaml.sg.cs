@@ -5,7 +5,7 @@ namespace SelvoLio.Resources.Styles
 {
 	public partial class StylesDictionary
 	{
-		private sealed partial class gr
+		private sealed partial class StyleBuilder
 		{
 			internal object juf()
 			{

@@ -6,7 +6,7 @@ namespace SelvoLio.Resources.Styles
 #endif
     public partial class StylesDictionary : Microsoft.Maui.Controls.ResourceDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             internal object jud()
             {
@@ -32,8 +32,8 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Internals.INameScope nameScope6 = new global::Microsoft.Maui.Controls.Internals.NameScope();
                 e2.Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty;
                 e1.Key = "DefaultFontFamily";
-                var sp0 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)jsk);
-                var vtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e2, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope, iNameScope}, (object)jsk);
+                var sp0 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
+                var vtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e2, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope, iNameScope}, (object)dictionary);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp2);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp2);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(669, 39)));
@@ -73,8 +73,8 @@ namespace SelvoLio.Resources.Styles
                 e8.Setters.Add(s5);
                 e7.Property = global::Microsoft.Maui.Controls.Label.TextColorProperty;
                 e3.Key = "Gray900";
-                var sp8 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)jsk);
-                var vtp9 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope6, iNameScope}, (object)jsk);
+                var sp8 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
+                var vtp9 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope6, iNameScope}, (object)dictionary);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp9);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp9);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(673, 38)));
@@ -85,8 +85,8 @@ namespace SelvoLio.Resources.Styles
                 }
                 e6.Light = rgr1;
                 e4.Key = "White";
-                var sp10 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)jsk);
-                var vtp11 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope6, iNameScope}, (object)jsk);
+                var sp10 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
+                var vtp11 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope6, iNameScope}, (object)dictionary);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp11);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp11);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(673, 38)));
@@ -135,8 +135,8 @@ namespace SelvoLio.Resources.Styles
                 new global::Microsoft.Maui.Controls.Internals.NameScope();
                 e2.Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty;
                 e1.Key = "TitleFontFamily";
-                var sp0 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)jsk);
-                var vtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e2, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope, iNameScope}, (object)jsk);
+                var sp0 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
+                var vtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e2, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope, iNameScope}, (object)dictionary);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp2);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp2);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(678, 39)));
@@ -155,8 +155,8 @@ namespace SelvoLio.Resources.Styles
                 e8.Setters.Add(s2);
                 e7.Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty;
                 e3.Key = "FontSizeLarge";
-                var sp4 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)jsk);
-                var vtp5 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Default"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)jsk);
+                var sp4 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
+                var vtp5 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Default"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)dictionary);
                 sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp5);
                 sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp5);
                 sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(682, 21)));
@@ -167,8 +167,8 @@ namespace SelvoLio.Resources.Styles
                 }
                 e6.Default = rgr3;
                 e4.Key = "FontSizeMedium";
-                var sp6 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)jsk);
-                var vtp7 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Phone"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)jsk);
+                var sp6 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
+                var vtp7 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Phone"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)dictionary);
                 sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp7);
                 sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp7);
                 sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(683, 21)));
@@ -179,8 +179,8 @@ namespace SelvoLio.Resources.Styles
                 }
                 e6.Phone = rgr4;
                 e5.Key = "FontSizeLarge";
-                var sp8 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)jsk);
-                var vtp9 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Tablet"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)jsk);
+                var sp8 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
+                var vtp9 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Tablet"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)dictionary);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp9);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp9);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(684, 21)));
@@ -190,8 +190,8 @@ namespace SelvoLio.Resources.Styles
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(rgr5, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 684, 21);
                 }
                 e6.Tablet = rgr5;
-                var sp10 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)jsk);
-                var vtp11 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)jsk);
+                var sp10 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
+                var vtp11 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)dictionary);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp11);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp11);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(681, 18)));

@@ -8,9 +8,9 @@ public partial class StylesDictionary
     /// What the styles converted to C# (the Styles.*.xaml.cs pieces) read: the dictionary they
     /// belong to, under both names they use for it.
     /// </summary>
-    private sealed partial class gr
+    private sealed partial class StyleBuilder
     {
-        public StylesDictionary jsk;
+        public StylesDictionary dictionary;
         public StylesDictionary __root;
         public global::Microsoft.Maui.Controls.Internals.INameScope iNameScope;
     }
@@ -27,62 +27,62 @@ public partial class StylesDictionary
     /// </summary>
     private void AddStylesBuiltInCode()
     {
-        var gr = new gr { jsk = this, __root = this };
+        var builder = new StyleBuilder { dictionary = this, __root = this };
 
         // Implicit styles, one per control type.
         Add(CreateIndicatorViewStyle());
         Add(CreateBorderStyle());
-        Add(gr.CreateBoxViewStyle());
+        Add(builder.CreateBoxViewStyle());
         Add((Style)new ButtonStyleBuilder { __root = this }.CreateButtonStyle());
-        Add((Style)gr.BuildCheckBoxStyle());
-        Add(gr.CreateDatePickerStyle());
+        Add((Style)builder.BuildCheckBoxStyle());
+        Add(builder.CreateDatePickerStyle());
         Add(CreateEditorStyle());
         Add(CreateImageButtonStyle());
         Add(CreateLabelStyle());
-        Add(gr.CreateProgressBarStyle());
-        Add(gr.CreateRadioButtonStyle());
+        Add(builder.CreateProgressBarStyle());
+        Add(builder.CreateRadioButtonStyle());
         Add(CreateRefreshViewStyle());
         Add(CreateSearchBarStyle());
         Add(CreateSearchHandlerStyle());
-        Add(gr.CreateShadowStyle());
+        Add(builder.CreateShadowStyle());
         Add(new StyleFactory().CreateSliderStyle());
-        Add(gr.CreateSwipeItemStyle());
+        Add(builder.CreateSwipeItemStyle());
         Add(CreateSwitchStyle());
-        Add(gr.CreateTimePickerStyle());
-        Add(gr.CreatePageStyle());
-        Add(gr.CreateShellStyle());
+        Add(builder.CreateTimePickerStyle());
+        Add(builder.CreatePageStyle());
+        Add(builder.CreateShellStyle());
         Add(CreateNavigationPageStyle());
-        Add(gr.CreateTabbedPageStyle());
+        Add(builder.CreateTabbedPageStyle());
         Add(new ThemedStyleFactory { Owner = this }.CreateActivityIndicatorStyle());
 
         // Keyed styles.
-        Add("FormBorderStyle", gr.CreateFormBorderStyle());
+        Add("FormBorderStyle", builder.CreateFormBorderStyle());
         Add("TransparentButton", CreateTransparentButtonStyle());
-        Add("InnerSelectButtonStyle", gr.CreateDropDownButtonStyle());
+        Add("InnerSelectButtonStyle", builder.CreateDropDownButtonStyle());
         Add("OutlinedButtonStyle", new ButtonStyleFactory().CreateOutlineButtonStyle());
-        Add("OkButtonStyle", gr.CreateOkButtonStyle());
-        Add("TransparentImageButton", gr.CreateImageButtonStyle());
-        Add("HeaderCloseButtonStyle", gr.CreateCloseButtonStyle());
-        Add("HeaderGoBackwardButtonStyle", gr.CreateBackButtonStyle());
-        Add("HeaderOptionsButtonStyle", gr.CreateMenuButtonStyle());
+        Add("OkButtonStyle", builder.CreateOkButtonStyle());
+        Add("TransparentImageButton", builder.CreateImageButtonStyle());
+        Add("HeaderCloseButtonStyle", builder.CreateCloseButtonStyle());
+        Add("HeaderGoBackwardButtonStyle", builder.CreateBackButtonStyle());
+        Add("HeaderOptionsButtonStyle", builder.CreateMenuButtonStyle());
         Add("LabelFieldStyle", CreateFieldLabelStyle());
         Add("LabelSmallFieldStyle", CreateSmallFieldLabelStyle());
-        Add("LabelMessageStyle", gr.CreateMessageLabelStyle());
-        Add("LabelDialogTitleStyle", gr.CreateTitleLabelStyle());
+        Add("LabelMessageStyle", builder.CreateMessageLabelStyle());
+        Add("LabelDialogTitleStyle", builder.CreateTitleLabelStyle());
         Add("PageHeaderGridStyle", CreateSafeAreaHeaderGridStyle());
-        Add("SelectableGrid", gr.CreateSelectableGridStyle());
+        Add("SelectableGrid", builder.CreateSelectableGridStyle());
         Add("SelectableBorder", CreateSelectableBorderStyle());
-        Add("EntryFieldStyle", gr.CreateEntryStyle());
+        Add("EntryFieldStyle", builder.CreateEntryStyle());
         Add("IsReadOnlyEntryFieldStyle", CreateReadOnlyEntryStyle());
         Add("EntryKeywordFilterStyle", CreateKeywordEntryStyle());
         Add("LabelRequiredFieldStyle", new Style(typeof(Label)) { BasedOn = (Style)this["LabelFieldStyle"] });
-        Add("BackSpaceButtonStyle", (Style)gr.CreateBackSpaceButtonStyle());
+        Add("BackSpaceButtonStyle", (Style)builder.CreateBackSpaceButtonStyle());
         Add("CardBorder", CreateCardBorderStyle());
         Add("ActionButtonStyle", new ButtonStyleFactory().CreateSideButtonStyle());
         Add("ActionButtonStyleWithIcon", new Style(typeof(Button)) { BasedOn = (Style)this["ActionButtonStyle"] });
 
         // The borderless entry and editor take the field look (the entry on EntryFieldStyle).
-        Add((Style)gr.CreateBorderlessEntryStyle());
-        Add((Style)gr.CreateBorderlessEditorStyle());
+        Add((Style)builder.CreateBorderlessEntryStyle());
+        Add((Style)builder.CreateBorderlessEditorStyle());
     }
 }

@@ -5,7 +5,7 @@ namespace SelvoLio.Resources.Styles
 {
 	public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
 	{
-		private sealed partial class gr
+		private sealed partial class StyleBuilder
 		{
 			internal Style CreateDatePickerStyle()
 			{
@@ -61,7 +61,7 @@ namespace SelvoLio.Resources.Styles
 			{
 				// Local lookup wins over Application.Current.Resources, so a key defined here
 				// shadows the app-wide one of the same name.
-				if (jsk != null && jsk.TryGetValue(key, out object value))
+				if (dictionary != null && dictionary.TryGetValue(key, out object value))
 				{
 					return value;
 				}

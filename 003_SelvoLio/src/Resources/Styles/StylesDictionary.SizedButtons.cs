@@ -8,7 +8,7 @@ namespace SelvoLio.Resources.Styles
 
     public partial class StylesDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             // Button style using the medium font size
             internal object CreateMediumButtonStyle()

@@ -12,7 +12,7 @@ namespace SelvoLio.Resources.Styles
 #endif
     public partial class StylesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
     {
-        private sealed partial class gr
+        private sealed partial class StyleBuilder
         {
             internal Style CreateTimePickerStyle()
             {
