@@ -15,7 +15,7 @@ public partial class BlobDataSelectDialog : ContentPage
 
         var phoneTemplate = new DataTemplate(new BlobDataLineTemplate(this).LoadDataTemplate);
         Resources.Add("BlobDataListPhoneTemplate", phoneTemplate);
-        var tabletTemplate = new DataTemplate(new bqf(this).LoadDataTemplate);
+        var tabletTemplate = new DataTemplate(new BlobDataTabletTemplate(this).LoadDataTemplate);
         Resources.Add("BlobDataListTabletTemplate", tabletTemplate);
 
         var rootGrid = new Grid

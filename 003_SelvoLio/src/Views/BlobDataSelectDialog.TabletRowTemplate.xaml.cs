@@ -6,7 +6,7 @@ namespace SelvoLio.Views;
 
 public partial class BlobDataSelectDialog : ContentPage
 {
-    private sealed partial class bqf(BlobDataSelectDialog root)
+    private sealed partial class BlobDataTabletTemplate(BlobDataSelectDialog root)
     {
         internal object LoadDataTemplate()
         {
