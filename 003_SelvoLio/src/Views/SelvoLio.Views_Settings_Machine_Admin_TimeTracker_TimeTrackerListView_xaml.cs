@@ -9,7 +9,7 @@ namespace SelvoLio.Views
 {
     public partial class TimeTrackerListView : ContentPage
     {
-        private sealed partial class btl(TimeTrackerListView root)
+        private sealed partial class MachineCardTemplate(TimeTrackerListView root)
         {
             /// <summary>
             /// Builds one card per terminal; a new tree is created on every call, so nothing is

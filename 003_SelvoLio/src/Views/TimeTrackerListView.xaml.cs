@@ -7,7 +7,7 @@ public partial class TimeTrackerListView : ContentPage
 	public TimeTrackerListView( TimeTrackerListViewModel viewModel)
 	{
 		InitializeComponent();
-		MachineList.ItemTemplate = new DataTemplate(new btl(this).LoadDataTemplate);
+		MachineList.ItemTemplate = new DataTemplate(new MachineCardTemplate(this).LoadDataTemplate);
 		// Bindings resolve against this model; the XAML must be built first.
 		BindingContext = viewModel;
 		// Runs once per page instance, not on each appearance.
