@@ -154,7 +154,7 @@ public partial class PadListView : ContentPage
         var machinesView = new CollectionView
         {
             SelectionMode = SelectionMode.None,
-            ItemTemplate = new DataTemplate(new btk(this).LoadDataTemplate)
+            ItemTemplate = new DataTemplate(new MachineCardTemplate(this).LoadDataTemplate)
         };
         machinesView.SetBinding(ItemsView.ItemsSourceProperty, nameof(PadListViewModel.PosMachines));
         listGrid.Children.Add(machinesView);

@@ -10,7 +10,7 @@ namespace SelvoLio.Views;
 public partial class PadListView :
     global::Microsoft.Maui.Controls.ContentPage
 {
-    private sealed partial class btk(PadListView root)
+    private sealed partial class MachineCardTemplate(PadListView root)
     {
         internal object LoadDataTemplate()
         {
