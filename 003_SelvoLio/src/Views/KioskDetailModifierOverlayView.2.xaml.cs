@@ -106,7 +106,7 @@ public partial class KioskDetailModifierOverlayView : ContentView
 		Grid.SetRow(stepsLayout, 2);
 		stepsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("ProductModifierList"));
 		stepsLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("TotalSteps", converter: Converter("IntToPluralBoolConverter")));
-		BindableLayout.SetItemTemplate(stepsLayout, new DataTemplate(new bsa { parentValues = new object[] { this } }.LoadDataTemplate));
+		BindableLayout.SetItemTemplate(stepsLayout, new DataTemplate(new StepIndicatorTemplate { parentValues = new object[] { this } }.LoadDataTemplate));
 		panelGrid.Children.Add(stepsLayout);
 
 		// Current step

@@ -6,7 +6,7 @@ namespace SelvoLio.Views
 {
     public partial class KioskDetailModifierOverlayView : ContentView
     {
-        private sealed partial class bsa
+        private sealed partial class StepIndicatorTemplate
         {
             // The elements whose resources are searched before the application's.
             internal object[] parentValues;
