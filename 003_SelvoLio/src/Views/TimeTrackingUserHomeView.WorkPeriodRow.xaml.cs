@@ -10,13 +10,13 @@ namespace SelvoLio.Views;
 
 public partial class TimeTrackingUserHomeView : ContentPage
 {
-	private sealed partial class btk(TimeTrackingUserHomeView __root)
+	private sealed partial class WorkPeriodRowTemplate(TimeTrackingUserHomeView __root)
 	{
 		/// <summary>
 		/// Builds one row of the work-period list: status dot, start time, arrow, end time and
 		/// print button in a five-column grid, wrapped in a rounded transparent border.
 		/// </summary>
-		internal object ajdx()
+		internal object LoadDataTemplate()
 		{
 			// Black is looked up in the page resources, so the row needs that key and the
 			// converter key present before it is built; a missing key throws.
