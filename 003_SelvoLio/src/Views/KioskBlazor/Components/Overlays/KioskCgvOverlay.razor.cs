@@ -67,7 +67,7 @@ public class KioskCgvOverlay : KioskOverlayComponentBase<KioskCgvModel>
         builder.OpenComponent<KioskIconButton>(19);
         // No border config is passed here, so the close button and frame fall back to whatever the
         // base builds from null.
-        builder.AddComponentParameter(20, "Config", (UIImageButtonConfig)CloseButton(null));
+        builder.AddComponentParameter(20, "Config", CloseButton(null));
         builder.AddComponentParameter(21, "Fallback", "×");
         builder.AddComponentParameter(22, "Class", "k-close");
         builder.AddComponentParameter(23, "OnClick", EventCallback.Factory.Create(this, Model.Cancel));
