@@ -23,24 +23,24 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
             __builder.OpenElement(0, "div");
             __builder.AddAttribute(1, "class", "k-screen k-loyalty");
             __builder.OpenComponent<KioskImage>(2);
-            __builder.AddComponentParameter(3, "Config", (UIImageConfig)Config?.WallPaper);
+            __builder.AddComponentParameter(3, "Config", Config?.WallPaper);
             __builder.AddComponentParameter(4, "Class", "k-screen-bg");
             __builder.CloseComponent();
             __builder.AddMarkupContent(5, "\r\n\r\n    ");
             __builder.OpenComponent<KioskText>(6);
-            __builder.AddComponentParameter(7, "Config", (UITextConfig)Config?.Title);
+            __builder.AddComponentParameter(7, "Config", Config?.Title);
             __builder.AddComponentParameter(8, "Class", "k-screen-title");
             __builder.CloseComponent();
             __builder.AddMarkupContent(9, "\r\n\r\n    ");
             __builder.OpenElement(10, "div");
             __builder.AddAttribute(11, "class", "k-loyalty-choices");
             __builder.OpenComponent<KioskButton>(12);
-            __builder.AddComponentParameter(13, "Config", (UIButtonConfig)Config?.LogButton);
+            __builder.AddComponentParameter(13, "Config", Config?.LogButton);
             __builder.AddComponentParameter(14, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, Session.LogLoyaltyAsync));
             __builder.CloseComponent();
             __builder.AddMarkupContent(15, "\r\n        ");
             __builder.OpenComponent<KioskButton>(16);
-            __builder.AddComponentParameter(17, "Config", (UIButtonConfig)Config?.SkipButton);
+            __builder.AddComponentParameter(17, "Config", Config?.SkipButton);
             __builder.AddComponentParameter(18, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, Session.GoToOrderModeAsync));
             __builder.CloseComponent();
             // The QR hint appears only when the kiosk config marks the scanner as compatible. A
@@ -65,7 +65,7 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
             __builder.CloseElement();
             __builder.AddMarkupContent(28, "\r\n        ");
             __builder.OpenComponent<KioskButton>(29);
-            __builder.AddComponentParameter(30, "Config", (UIButtonConfig)Config?.BackButton);
+            __builder.AddComponentParameter(30, "Config", Config?.BackButton);
             __builder.AddComponentParameter(31, "Class", "k-btn");
             __builder.AddComponentParameter(32, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, Session.ReturnToWelcome));
             __builder.CloseComponent();
