@@ -17,12 +17,12 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
             __builder.OpenElement(0, "div");
             __builder.AddAttribute(1, "class", "k-screen k-ordermode");
             __builder.OpenComponent<KioskImage>(2);
-            __builder.AddComponentParameter(3, "Config", (UIImageConfig)Config?.WallPaper);
+            __builder.AddComponentParameter(3, "Config", Config?.WallPaper);
             __builder.AddComponentParameter(4, "Class", "k-screen-bg");
             __builder.CloseComponent();
             __builder.AddMarkupContent(5, "\r\n\r\n    ");
             __builder.OpenComponent<KioskText>(6);
-            __builder.AddComponentParameter(7, "Config", (UITextConfig)Config?.Title);
+            __builder.AddComponentParameter(7, "Config", Config?.Title);
             __builder.AddComponentParameter(8, "Class", "k-screen-title");
             __builder.CloseComponent();
             __builder.AddMarkupContent(9, "\r\n\r\n    ");
@@ -32,7 +32,7 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
             // except back.
             if (Session.KioskAppConfig?.IsEatInActive ?? false) {
                 __builder.OpenComponent<KioskButton>(12);
-                __builder.AddComponentParameter(13, "Config", (UIButtonConfig)Config?.EatInButton);
+                __builder.AddComponentParameter(13, "Config", Config?.EatInButton);
                 __builder.AddComponentParameter(14, "Class", "k-mode-choice");
                 // "SP" and "EMP" are the mode codes passed to the session. They must match the
                 // values SelectOrderModeAsync expects.
@@ -41,7 +41,7 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
             }
             if (Session.KioskAppConfig?.IsTakeAwayActive ?? false) {
                 __builder.OpenComponent<KioskButton>(16);
-                __builder.AddComponentParameter(17, "Config", (UIButtonConfig)Config?.TakeAwayButton);
+                __builder.AddComponentParameter(17, "Config", Config?.TakeAwayButton);
                 __builder.AddComponentParameter(18, "Class", "k-mode-choice");
                 __builder.AddComponentParameter(19, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, () => Session.SelectOrderModeAsync("EMP")));
                 __builder.CloseComponent();
@@ -59,7 +59,7 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
             __builder.CloseElement();
             __builder.AddMarkupContent(26, "\r\n        ");
             __builder.OpenComponent<KioskButton>(27);
-            __builder.AddComponentParameter(28, "Config", (UIButtonConfig)Config?.BackButton);
+            __builder.AddComponentParameter(28, "Config", Config?.BackButton);
             __builder.AddComponentParameter(29, "Class", "k-btn");
             __builder.AddComponentParameter(30, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, Session.ReturnToWelcome));
             __builder.CloseComponent();
