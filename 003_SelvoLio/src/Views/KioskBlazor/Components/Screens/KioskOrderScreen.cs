@@ -40,14 +40,14 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
             __builder.AddAttribute(1, "class", "k-screen k-order " + (IsVerticalLayout ? "k-order-v" : "k-order-h"));
             __builder.AddAttribute(2, "style", LayoutStyle);
             __builder.OpenComponent<KioskImage>(3);
-            __builder.AddComponentParameter(4, "Config", (UIImageConfig)General?.WallPaper);
+            __builder.AddComponentParameter(4, "Config", General?.WallPaper);
             __builder.AddComponentParameter(5, "Class", "k-order-bg");
             __builder.CloseComponent();
             // The banner is left out in accessibility mode, which leaves more of the
             // reduced-height layout for products.
             if (!Session.IsAccessibilityMode) {
                 __builder.OpenComponent<KioskImage>(6);
-                __builder.AddComponentParameter(7, "Config", (UIImageConfig)General?.Banner);
+                __builder.AddComponentParameter(7, "Config", General?.Banner);
                 __builder.AddComponentParameter(8, "Class", "k-order-banner");
                 __builder.CloseComponent();
             }
