@@ -34,44 +34,44 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
             __builder.OpenElement(0, "div");
             __builder.AddAttribute(1, "class", "k-screen k-payment");
             __builder.OpenComponent<KioskImage>(2);
-            __builder.AddComponentParameter(3, "Config", (UIImageConfig)General?.WallPaper);
+            __builder.AddComponentParameter(3, "Config", General?.WallPaper);
             __builder.AddComponentParameter(4, "Class", "k-screen-bg");
             __builder.CloseComponent();
             __builder.AddMarkupContent(5, "\r\n\r\n    ");
             __builder.OpenComponent<KioskText>(6);
-            __builder.AddComponentParameter(7, "Config", (UITextConfig)Config?.Title);
+            __builder.AddComponentParameter(7, "Config", Config?.Title);
             __builder.CloseComponent();
             __builder.AddMarkupContent(8, "\r\n    ");
             __builder.OpenComponent<KioskText>(9);
-            __builder.AddComponentParameter(10, "Config", (UITextConfig)Config?.Total);
-            __builder.AddComponentParameter(11, "Text", (string)Session.TotalWithMessage);
+            __builder.AddComponentParameter(10, "Config", Config?.Total);
+            __builder.AddComponentParameter(11, "Text", Session.TotalWithMessage);
             __builder.AddComponentParameter(12, "Class", "k-pay-total");
             __builder.CloseComponent();
             __builder.AddMarkupContent(13, "\r\n    ");
             __builder.OpenComponent<KioskText>(14);
-            __builder.AddComponentParameter(15, "Config", (UITextConfig)Config?.TpeMessage);
-            __builder.AddComponentParameter(16, "Text", (string)Session.TransactionStatus);
+            __builder.AddComponentParameter(15, "Config", Config?.TpeMessage);
+            __builder.AddComponentParameter(16, "Text", Session.TransactionStatus);
             __builder.CloseComponent();
             __builder.AddMarkupContent(17, "\r\n    ");
             __builder.OpenComponent<KioskImage>(18);
-            __builder.AddComponentParameter(19, "Config", (UIImageConfig)Config?.Logo);
-            __builder.AddComponentParameter(20, "Url", (string)GifUrl);
+            __builder.AddComponentParameter(19, "Config", Config?.Logo);
+            __builder.AddComponentParameter(20, "Url", GifUrl);
             __builder.CloseComponent();
             __builder.AddMarkupContent(21, "\r\n    ");
             __builder.OpenComponent<KioskText>(22);
-            __builder.AddComponentParameter(23, "Config", (UITextConfig)Config?.Message);
+            __builder.AddComponentParameter(23, "Config", Config?.Message);
             __builder.CloseComponent();
             // The cancel button uses the back button style from payment mode selection and the
             // cancel label from number input, so both configs must be present for it to look
             // right.
             if (Session.CanCancelPayment) {
                 __builder.OpenComponent<KioskButton>(24);
-                __builder.AddComponentParameter(25, "Config", (UIButtonConfig)Session.KioskAppearanceConfig?.PaymentModeSelection?.BackButton);
-                __builder.AddComponentParameter(26, "Text", (string)Session.KioskAppearanceConfig?.NumberInput?.CancelButton?.Text?.Text);
+                __builder.AddComponentParameter(25, "Config", Session.KioskAppearanceConfig?.PaymentModeSelection?.BackButton);
+                __builder.AddComponentParameter(26, "Text", Session.KioskAppearanceConfig?.NumberInput?.CancelButton?.Text?.Text);
                 __builder.AddComponentParameter(27, "Class", "k-btn");
                 // Disabled once a cancel is requested, so repeated taps cannot queue more cancel
                 // requests while the first is pending.
-                __builder.AddComponentParameter(28, "Disabled", (bool)Session.IsPaymentCancelRequested);
+                __builder.AddComponentParameter(28, "Disabled", Session.IsPaymentCancelRequested);
                 __builder.AddComponentParameter(29, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, Session.CancelKioskPayment));
                 __builder.CloseComponent();
             }
