@@ -45,12 +45,12 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
                 __builder.CloseElement();
             } else if ((Welcome?.IsCarousel ?? false) && Session.CurrentCarouselImage is { } _current) {
                 __builder.OpenComponent<KioskImage>(8);
-                __builder.AddComponentParameter(9, "Config", (UIImageConfig)_current);
+                __builder.AddComponentParameter(9, "Config", _current);
                 __builder.AddComponentParameter(10, "Class", "k-welcome-media");
                 __builder.CloseComponent();
             } else {
                 __builder.OpenComponent<KioskImage>(11);
-                __builder.AddComponentParameter(12, "Config", (UIImageConfig)Welcome?.WallPaper);
+                __builder.AddComponentParameter(12, "Config", Welcome?.WallPaper);
                 __builder.AddComponentParameter(13, "Class", "k-welcome-media");
                 __builder.CloseComponent();
             }
@@ -60,23 +60,23 @@ namespace SelvoLio.Views.KioskBlazor.Components.Screens {
                 __builder.OpenElement(14, "div");
                 __builder.AddAttribute(15, "class", "k-welcome-overlay");
                 __builder.OpenComponent<KioskText>(16);
-                __builder.AddComponentParameter(17, "Config", (UITextConfig)Welcome?.Title);
-                __builder.AddComponentParameter(18, "Text", (string)Session.WelcomeTitle);
+                __builder.AddComponentParameter(17, "Config", Welcome?.Title);
+                __builder.AddComponentParameter(18, "Text", Session.WelcomeTitle);
                 __builder.AddComponentParameter(19, "Class", "k-welcome-title");
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(20, "\r\n            ");
                 __builder.OpenComponent<KioskImage>(21);
-                __builder.AddComponentParameter(22, "Config", (UIImageConfig)Welcome?.Logo);
+                __builder.AddComponentParameter(22, "Config", Welcome?.Logo);
                 __builder.AddComponentParameter(23, "Class", "k-welcome-logo");
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(24, "\r\n            ");
                 __builder.OpenComponent<KioskButton>(25);
-                __builder.AddComponentParameter(26, "Config", (UIButtonConfig)Welcome?.OrderButton);
+                __builder.AddComponentParameter(26, "Config", Welcome?.OrderButton);
                 __builder.AddComponentParameter(27, "Class", "k-btn k-welcome-cta");
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(28, "\r\n            ");
                 __builder.OpenComponent<KioskText>(29);
-                __builder.AddComponentParameter(30, "Config", (UITextConfig)Welcome?.Message);
+                __builder.AddComponentParameter(30, "Config", Welcome?.Message);
                 __builder.AddComponentParameter(31, "Class", "k-welcome-message");
                 __builder.CloseComponent();
                 __builder.CloseElement();
