@@ -474,14 +474,12 @@ public abstract partial class BaseKioskPageViewModel : BaseBusinessPageViewModel
             return KioskAppearanceConfig.CreateDefault(EKioskAppearanceMode.Layout1);
         }
 
-        var appearance = await ViewModelService.KioskConfigBlobService.GetKioskAppearanceConfigAsync(KioskLaunchContext.AppearanceMode);
-        return appearance;
+        return await ViewModelService.KioskConfigBlobService.GetKioskAppearanceConfigAsync(KioskLaunchContext.AppearanceMode);
     }
 
     public async Task<KioskAppConfig> GetKioskAppConfigAsync()
     {
-        var appConfig = await ViewModelService.KioskConfigBlobService.GetKioskAppConfigAsync();
-        return appConfig;
+        return await ViewModelService.KioskConfigBlobService.GetKioskAppConfigAsync();
     }
 
     /// <summary>
