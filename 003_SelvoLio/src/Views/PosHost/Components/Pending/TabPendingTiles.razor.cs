@@ -55,8 +55,7 @@ public class TabPendingTiles : ComponentBase, IDisposable
             // the current culture; orders with no name never match.
             if (!string.IsNullOrWhiteSpace(Search))
                 return Vm.FilteredItems.Where(item => item.SalesOrder?.DisplayName?.Contains(Search.Trim(), StringComparison.CurrentCultureIgnoreCase) ?? false);
-            var items = Vm.FilteredItems;
-            return items;
+            return Vm.FilteredItems;
         }
     }
 
