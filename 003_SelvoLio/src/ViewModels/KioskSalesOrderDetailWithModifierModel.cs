@@ -44,8 +44,7 @@ namespace SelvoLio.ViewModels
                 // 2 places away from zero, then the discount is added unrounded. Example: Qty 3,
                 // unit 2.335, no modifiers gives 7.005, which rounds to 7.01. A discount of -1
                 // then gives 6.01. A free line keeps its modifier prices.
-                var total = Math.Round((decimal)AddInfo.Qty * (unitPrice + ProductModifierModels.Sum(it => it.TotalPrice)), 2, MidpointRounding.AwayFromZero) + AddInfo.DiscountValue;
-                return total;
+                return Math.Round((decimal)AddInfo.Qty * (unitPrice + ProductModifierModels.Sum(it => it.TotalPrice)), 2, MidpointRounding.AwayFromZero) + AddInfo.DiscountValue;
             }
         }
     }
