@@ -35,31 +35,31 @@ namespace SelvoLio.ViewModels
                 // are at level 0 are kept; e.g. 5 lines, 3 listed, 2 of those at level 0 sends 2.
                 if (salesOrderDetailsToSend is not null)
                 {
-                    List<SalesOrderDetail> tmp = new();
+                    List<SalesOrderDetail> detailsToSend = new();
 
                     foreach (var salesOrderDetail in LocalSalesOrderMobileObject.SalesOrderDetails)
                     {
                         var it = SalesOrderDetailsToSend.Where(it => it.SalesOrderDetailId == salesOrderDetail.SalesOrderDetailId).FirstOrDefault();
 
                         if (it is not null && it.CanSendAloneToPreparation && it.Level == 0)
-                            tmp.Add(salesOrderDetail);
+                            detailsToSend.Add(salesOrderDetail);
                     }
 
-                    LocalSalesOrderMobileObject.SalesOrderDetails = tmp.ToArray();
+                    LocalSalesOrderMobileObject.SalesOrderDetails = detailsToSend.ToArray();
                 }
                 else
                 {
                     // Without a list, every level-0 line that can be sent alone is sent, and that
                     // set becomes SalesOrderDetailsToSend so the reply updates the same lines.
-                    List<SalesOrderDetail> tmp = new();
+                    List<SalesOrderDetail> detailsToSend = new();
                     foreach (var salesOrderDetail in LocalSalesOrderMobileObject.SalesOrderDetails)
                     {
                         if (salesOrderDetail.CanSendAloneToPreparation && salesOrderDetail.Level == 0)
-                            tmp.Add(salesOrderDetail);
+                            detailsToSend.Add(salesOrderDetail);
                     }
 
-                    SalesOrderDetailsToSend = tmp;
-                    LocalSalesOrderMobileObject.SalesOrderDetails = tmp.ToArray();
+                    SalesOrderDetailsToSend = detailsToSend;
+                    LocalSalesOrderMobileObject.SalesOrderDetails = detailsToSend.ToArray();
                 }
 
                 LocalSalesOrderMobileObject.SendToPreparation = true;
