@@ -158,7 +158,7 @@ public partial class BOGroupHomeViewModel : BaseBusinessPageViewModel
                 }
                 else
                 {                   
-                    var tmp = userStores
+                    var groups = userStores
                     .OrderBy(it => it.Info.DisplayName)
                     .GroupBy(it => it.Info.GroupName)
                     .Select(g => new UserStoreGroupModel(g.Key, g))
@@ -166,7 +166,7 @@ public partial class BOGroupHomeViewModel : BaseBusinessPageViewModel
 
                     // Groups are matched by name. Existing groups get the new stores in place, and
                     // new groups are appended at the end, not in sorted position.
-                    foreach (var userStoreGroup in tmp)
+                    foreach (var userStoreGroup in groups)
                     {
                         var exists = Items.FirstOrDefault(it => it.GroupName == userStoreGroup.GroupName);
                         if (exists is not null)
@@ -180,7 +180,7 @@ public partial class BOGroupHomeViewModel : BaseBusinessPageViewModel
                     }
 
                     // Drops groups that no longer appear in the response.
-                    Items.RemoveAll(it => !tmp.Any(us => us.GroupName == it.GroupName));
+                    Items.RemoveAll(it => !groups.Any(us => us.GroupName == it.GroupName));
                 }
 
                 RefreshTotals();
