@@ -1,5 +1,5 @@
 // Stand-in for the BarcodeScanning.Native.Maui package, which no registry here serves. The app
-// imports these two namespaces (DevelopperView.7, UserListView.PageLayout) and calls nothing from them, so
+// imports these two namespaces (DevelopperView.FamilyTabAndTouchTemplates, UserListView.PageLayout) and calls nothing from them, so
 // they hold no public member.
 namespace BarcodeScanning.Native.Maui
 {
