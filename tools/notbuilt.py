@@ -16,26 +16,26 @@ import os, re, subprocess, sys
 
 ROOT = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 ORDER = [
-    '009_BrimeraCommon/Brimera.Common.csproj',
-    '007_BrimeraFiscal/Brimera.Fiscal.csproj',
-    '018_RenriLiaHubObjectsContracts/RenriLia.Hub.Objects.Contracts.csproj',
-    '002_BrimeraZalneRexAgentContracts/Brimera.ZalneRex.Agent.Contracts.csproj',
-    '005_RenriLiaPlusContracts/RenriLia.Plus.Contracts.csproj',
-    '019_BrimeraObjects/Brimera.Objects.csproj',
-    '001_BrimeraInfrastructure/Brimera.Infrastructure.csproj',
-    '014_BrimeraInfrastructurePersistence/Brimera.Infrastructure.Persistence.csproj',
-    '015_RenriLiaPlusApiClient/RenriLia.Plus.ApiClient.csproj',
-    '004_BrimeraInfrastructure/Brimera.Infrastructure.Web.csproj',
-    '011_Brimera/Brimera.Blazor.Core.csproj',
-    '016_BrimeraCarreWebComponents/Brimera.CarreWebComponents.csproj',
-    '013_BrimeraCarreWebComponentsBackOff/Brimera.CarreWebComponents.BackOffice.csproj',
-    '006_BrimeraCarreWebComponentsKioskMa/Brimera.CarreWebComponents.KioskManager.csproj',
-    '020_BrimeraCarreWebComponentsAgent/Brimera.CarreWebComponents.Agent.csproj',
-    '003_SelvoLio/SelvoLio.csproj',
+    'Brimera.Common/Brimera.Common.csproj',
+    'Brimera.Fiscal/Brimera.Fiscal.csproj',
+    'RenriLia.Hub.Objects.Contracts/RenriLia.Hub.Objects.Contracts.csproj',
+    'Brimera.ZalneRex.Agent.Contracts/Brimera.ZalneRex.Agent.Contracts.csproj',
+    'RenriLia.Plus.Contracts/RenriLia.Plus.Contracts.csproj',
+    'Brimera.Objects/Brimera.Objects.csproj',
+    'Brimera.Infrastructure/Brimera.Infrastructure.csproj',
+    'Brimera.Infrastructure.Persistence/Brimera.Infrastructure.Persistence.csproj',
+    'RenriLia.Plus.ApiClient/RenriLia.Plus.ApiClient.csproj',
+    'Brimera.Infrastructure.Web/Brimera.Infrastructure.Web.csproj',
+    'Brimera.Blazor.Core/Brimera.Blazor.Core.csproj',
+    'Brimera.CarreWebComponents/Brimera.CarreWebComponents.csproj',
+    'Brimera.CarreWebComponents.BackOffice/Brimera.CarreWebComponents.BackOffice.csproj',
+    'Brimera.CarreWebComponents.KioskManager/Brimera.CarreWebComponents.KioskManager.csproj',
+    'Brimera.CarreWebComponents.Agent/Brimera.CarreWebComponents.Agent.csproj',
+    'SelvoLio/SelvoLio.csproj',
 ]
 # Parts whose files a project compiles besides its own folder.
-EXTRA = {'019_BrimeraObjects': ['017_BrimeraApplicationObjects', '010_BrimeraObjects', '008_Brimera'],
-         '003_SelvoLio': ['012_Brimera']}
+EXTRA = {'Brimera.Objects': ['Brimera.ApplicationObjects', 'Brimera'],
+         'SelvoLio': ['Brimera.SuperApp']}
 PLATFORM = re.compile(r'(^|/)Platforms/|\.(android|ios|windows|maccatalyst|tizen)\.cs$')
 ERROR = re.compile(r'^(?:\s*\d+>)?(.+?)\((\d+),\d+(?:,\d+,\d+)?\): (?:XamlC )?error (\w+): (.*?)(?: \[[^\]]*\])?$')
 

@@ -7,7 +7,7 @@ using Server = Brimera.ApiServer.ApiServer;
 namespace Brimera.Tests.Start;
 
 /// <summary>
-/// The start as the README gives it: the API server stand-in, then `dotnet run --project 003_SelvoLio` (Program →
+/// The start as the README gives it: the API server stand-in, then `dotnet run --project SelvoLio` (Program →
 /// the MAUI host stand-in → MauiProgram.CreateMauiApp → App → AppShell), pointed at the server by its
 /// server-address setting in a fresh app-data folder; the till's address it prints serves the till's page.
 /// </summary>
@@ -25,7 +25,7 @@ public sealed class AppStartTests : IAsyncLifetime
         File.WriteAllText(Path.Combine(appData, "preferences.json"), JsonSerializer.Serialize(
             new Dictionary<string, Dictionary<string, string>> { [""] = new() { ["RenriLiaIp"] = Server.Address(_Server) } }));
 
-        var start = new ProcessStartInfo("dotnet", $"run --no-build --project \"{Path.Combine(RepositoryRoot(), "003_SelvoLio")}\"")
+        var start = new ProcessStartInfo("dotnet", $"run --no-build --project \"{Path.Combine(RepositoryRoot(), "SelvoLio")}\"")
         {
             RedirectStandardOutput = true,
             RedirectStandardError = true,
