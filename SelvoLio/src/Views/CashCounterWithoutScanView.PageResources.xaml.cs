@@ -15,39 +15,33 @@ namespace SelvoLio.Views
             {
                 // Colour channels run from 0 to 1, so 0x91 becomes 145/255 = 0.5686275; the other
                 // greys follow the same rule.
-                var color = new Color(0.5686275f, 0.5686275f, 0.5686275f, 1f);
-                return color;
+                return new Color(0.5686275f, 0.5686275f, 0.5686275f, 1f);
             }
 
             internal static object CreateAmountConverter()
             {
-                var converter = new global::SelvoLio.Converters.AmountConverter();
-                return converter;
+                return new global::SelvoLio.Converters.AmountConverter();
             }
 
             internal static object CreateBoolToSelectedBackgroundColorConverter()
             {
-                var converter = new global::SelvoLio.Converters.BoolToSelectedBackgroundColorConverter();
-                return converter;
+                return new global::SelvoLio.Converters.BoolToSelectedBackgroundColorConverter();
             }
 
             internal static object CreateGray404040()
             {
-                var color = new Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
-                return color;
+                return new Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
             }
 
             internal static object CreateBlackAlpha88()
             {
                 // Alpha 0x88 is 136/255 = 0.53333336, so black shows at about 53% opacity.
-                var color = new Color(0f, 0f, 0f, 0.53333336f);
-                return color;
+                return new Color(0f, 0f, 0f, 0.53333336f);
             }
 
             internal static object CreateBlackAlpha99()
             {
-                var color = new Color(0f, 0f, 0f, 0.6f);
-                return color;
+                return new Color(0f, 0f, 0f, 0.6f);
             }
 
             internal static object CreateIconImageStyle()
@@ -68,74 +62,62 @@ namespace SelvoLio.Views
 
             internal static object CreateGrayACACAC()
             {
-                var color = new Color(0.6745098f, 0.6745098f, 0.6745098f, 1f);
-                return color;
+                return new Color(0.6745098f, 0.6745098f, 0.6745098f, 1f);
             }
 
             internal static object CreateGray212121()
             {
-                var color = new Color(0.12941177f, 0.12941177f, 0.12941177f, 1f);
-                return color;
+                return new Color(0.12941177f, 0.12941177f, 0.12941177f, 1f);
             }
 
             internal static object CreateWhite()
             {
-                var color = Colors.White;
-                return color;
+                return Colors.White;
             }
 
             internal static object CreateBlack()
             {
-                var color = Colors.Black;
-                return color;
+                return Colors.Black;
             }
 
             internal static object CreateGrayC8C8C8()
             {
-                var color = new Color(0.78431374f, 0.78431374f, 0.78431374f, 1f);
-                return color;
+                return new Color(0.78431374f, 0.78431374f, 0.78431374f, 1f);
             }
 
             internal static object CreateGray6E6E6E()
             {
-                var color = new Color(0.43137255f, 0.43137255f, 0.43137255f, 1f);
-                return color;
+                return new Color(0.43137255f, 0.43137255f, 0.43137255f, 1f);
             }
 
             internal static object CreateGrayE1E1E1()
             {
-                var color = new Color(0.88235295f, 0.88235295f, 0.88235295f, 1f);
-                return color;
+                return new Color(0.88235295f, 0.88235295f, 0.88235295f, 1f);
             }
 
             internal static object CreateGray141414()
             {
-                var color = new Color(0.078431375f, 0.078431375f, 0.078431375f, 1f);
-                return color;
+                return new Color(0.078431375f, 0.078431375f, 0.078431375f, 1f);
             }
 
             internal static object CreateBlackAlpha40()
             {
-                var color = new Color(0f, 0f, 0f, 0.2509804f);
-                return color;
+                return new Color(0f, 0f, 0f, 0.2509804f);
             }
 
             internal static object CreateGrayF1F1F1()
             {
-                var color = new Color(0.94509804f, 0.94509804f, 0.94509804f, 1f);
-                return color;
+                return new Color(0.94509804f, 0.94509804f, 0.94509804f, 1f);
             }
 
             internal static object CreateGray303030()
             {
-                var color = new Color(0.1882353f, 0.1882353f, 0.1882353f, 1f);
-                return color;
+                return new Color(0.1882353f, 0.1882353f, 0.1882353f, 1f);
             }
 
             internal static object CreateGrayF8F8F8()
             {
-                var color = new Color(0.972549f, 0.972549f, 0.972549f, 1f);
-                return color;
+                return new Color(0.972549f, 0.972549f, 0.972549f, 1f);
             }
 
             internal static object CreateBackButtonStyle()
