@@ -125,33 +125,28 @@ private sealed partial class ResourceFactories
 /// </summary>
 internal object CreateAmountConverter()
 {
-var amountConverter = new global::SelvoLio.Converters.AmountConverter();
-return amountConverter;
+return new global::SelvoLio.Converters.AmountConverter();
 }
 internal object CreateShadowColor()
 {
 // Alpha 0.53333336 is 136/255, so this is black at about 53% opacity. It is slightly lighter than
 // the 60% overlay below.
-var black533 = new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.53333336f);
-return black533;
+return new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.53333336f);
 }
 internal object CreateOverlayColor()
 {
 // Alpha 0.6 is 153/255, which makes this overlay darker than the shadow color above.
-var black = new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.6f);
-return black;
+return new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.6f);
 }
 internal object CreateBlackColor()
 {
 // Returns the shared static Colors.Black instance rather than a new Color, so callers should not
 // expect a distinct object.
-var black = global::Microsoft.Maui.Graphics.Colors.Black;
-return black;
+return global::Microsoft.Maui.Graphics.Colors.Black;
 }
 internal object CreateWhiteColor()
 {
-var white = global::Microsoft.Maui.Graphics.Colors.White;
-return white;
+return global::Microsoft.Maui.Graphics.Colors.White;
 }
 internal object CreateIconStyle()
 {
@@ -189,62 +184,51 @@ internal object CreateGray172Color()
 {
 // Each channel is 172/255 = 0.6745098, which matches the number in the method name. The other grey
 // factories follow the same rule, for example 64/255 = 0.2509804.
-var color = new global::Microsoft.Maui.Graphics.Color(0.6745098f, 0.6745098f, 0.6745098f, 1f);
-return color;
+return new global::Microsoft.Maui.Graphics.Color(0.6745098f, 0.6745098f, 0.6745098f, 1f);
 }
 internal object CreateGray64Color()
 {
-var color1 = new global::Microsoft.Maui.Graphics.Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
-return color1;
+return new global::Microsoft.Maui.Graphics.Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
 }
 internal object CreateGray33Color()
 {
-var color2 = new global::Microsoft.Maui.Graphics.Color(0.12941177f, 0.12941177f, 0.12941177f, 1f);
-return color2;
+return new global::Microsoft.Maui.Graphics.Color(0.12941177f, 0.12941177f, 0.12941177f, 1f);
 }
 internal object CreateGray200Color()
 {
-var color3 = new global::Microsoft.Maui.Graphics.Color(0.78431374f, 0.78431374f, 0.78431374f, 1f);
-return color3;
+return new global::Microsoft.Maui.Graphics.Color(0.78431374f, 0.78431374f, 0.78431374f, 1f);
 }
 internal object CreateGray110Color()
 {
-var color4 = new global::Microsoft.Maui.Graphics.Color(0.43137255f, 0.43137255f, 0.43137255f, 1f);
-return color4;
+return new global::Microsoft.Maui.Graphics.Color(0.43137255f, 0.43137255f, 0.43137255f, 1f);
 }
 internal object CreateGray225Color()
 {
-var color5 = new global::Microsoft.Maui.Graphics.Color(0.88235295f, 0.88235295f, 0.88235295f, 1f);
-return color5;
+return new global::Microsoft.Maui.Graphics.Color(0.88235295f, 0.88235295f, 0.88235295f, 1f);
 }
 internal object CreateGray145Color()
 {
-var color6 = new global::Microsoft.Maui.Graphics.Color(0.5686275f, 0.5686275f, 0.5686275f, 1f);
-return color6;
+return new global::Microsoft.Maui.Graphics.Color(0.5686275f, 0.5686275f, 0.5686275f, 1f);
 }
 internal object CreateGray20Color()
 {
 // 20/255 = 0.078431375. This is the darkest grey in the palette.
-var color7 = new global::Microsoft.Maui.Graphics.Color(0.078431375f, 0.078431375f, 0.078431375f, 1f);
-return color7;
+return new global::Microsoft.Maui.Graphics.Color(0.078431375f, 0.078431375f, 0.078431375f, 1f);
 }
 internal object CreateTranslucentBlackColor()
 {
 // Alpha 0.2509804 is 64/255, so this is black at about 25% opacity. It uses the same fraction as
 // the Gray64 channel value.
-var color8 = new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.2509804f);
-return color8;
+return new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.2509804f);
 }
 internal object CreateGray241Color()
 {
 // 241/255 = 0.94509804. This is the lightest grey in the palette.
-var color9 = new global::Microsoft.Maui.Graphics.Color(0.94509804f, 0.94509804f, 0.94509804f, 1f);
-return color9;
+return new global::Microsoft.Maui.Graphics.Color(0.94509804f, 0.94509804f, 0.94509804f, 1f);
 }
 internal object CreateGray48Color()
 {
-var color10 = new global::Microsoft.Maui.Graphics.Color(0.1882353f, 0.1882353f, 0.1882353f, 1f);
-return color10;
+return new global::Microsoft.Maui.Graphics.Color(0.1882353f, 0.1882353f, 0.1882353f, 1f);
 }
 }
 }
