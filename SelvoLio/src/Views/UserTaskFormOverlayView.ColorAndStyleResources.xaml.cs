@@ -19,43 +19,37 @@ namespace SelvoLio.Views
 			{
 				// Channels are normalized floats: 0.78431374 is 200/255, giving a gray of 200 on
 				// the 0–255 scale; the other grays follow the same rule.
-				var color = new Color (0.78431374f, 0.78431374f, 0.78431374f, 1f);
-				return color;
+				return new Color (0.78431374f, 0.78431374f, 0.78431374f, 1f);
 			}
 
 
 			internal object CreateGray6E ()
 			{
-				var color = new Color (0.43137255f, 0.43137255f, 0.43137255f, 1f);
-				return color;
+				return new Color (0.43137255f, 0.43137255f, 0.43137255f, 1f);
 			}
 
 
 			internal object CreateGray14 ()
 			{
-				var color = new Color (0.078431375f, 0.078431375f, 0.078431375f, 1f);
-				return color;
+				return new Color (0.078431375f, 0.078431375f, 0.078431375f, 1f);
 			}
 
 
 			internal object CreateBlack ()
 			{
-				var color = Colors.Black;
-				return color;
+				return Colors.Black;
 			}
 
 
 			internal object CreateGrayE1 ()
 			{
-				var color = new Color (0.88235295f, 0.88235295f, 0.88235295f, 1f);
-				return color;
+				return new Color (0.88235295f, 0.88235295f, 0.88235295f, 1f);
 			}
 
 
 			internal object CreateGray91 ()
 			{
-				var color = new Color (0.5686275f, 0.5686275f, 0.5686275f, 1f);
-				return color;
+				return new Color (0.5686275f, 0.5686275f, 0.5686275f, 1f);
 			}
 
 
@@ -63,15 +57,13 @@ namespace SelvoLio.Views
 			{
 				// Alpha 0.2509804 is 64/255, so black at about 25% opacity for an overlay that
 				// lets the form behind show through.
-				var color = new Color (0f, 0f, 0f, 0.2509804f);
-				return color;
+				return new Color (0f, 0f, 0f, 0.2509804f);
 			}
 
 
 			internal object CreateGrayF8 ()
 			{
-				var color = new Color (0.972549f, 0.972549f, 0.972549f, 1f);
-				return color;
+				return new Color (0.972549f, 0.972549f, 0.972549f, 1f);
 			}
 
 
