@@ -27,7 +27,7 @@ namespace SelvoLio.Views {
             return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => (source, true), null, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>[0]);
         }
         
-        internal static global::Microsoft.Maui.Controls.BindingBase gpf(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
+        internal static global::Microsoft.Maui.Controls.BindingBase IsPauseModeEnabledBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
             // This binding can write back. A TwoWay target updates IsPauseModeEnabled on the view
             // model.
             return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, bool>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => (source.IsPauseModeEnabled, true), (global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source, bool value) => source.IsPauseModeEnabled = value, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>[] {
@@ -35,13 +35,13 @@ namespace SelvoLio.Views {
                     });
         }
         
-        internal static global::Microsoft.Maui.Controls.BindingBase gpg(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
+        internal static global::Microsoft.Maui.Controls.BindingBase IsTogglePauseConvertedBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
             global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, bool> binding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, bool>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => (source.IsTogglePause, true), (global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source, bool value) => source.IsTogglePause = value, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>[] {
                         new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => source, "IsTogglePause")
                     });
-            // Of the two IsTogglePause bindings, only this one copies a converter. The other, gpj,
-            // passes the bool through unchanged, so the two targets may see different values for
-            // the same state.
+            // Of the two IsTogglePause bindings, only this one copies a converter. The other,
+            // IsTogglePauseBinding, passes the bool through unchanged, so the two targets may see
+            // different values for the same state.
             binding.Converter = extension.Converter;
             return binding;
         }
@@ -62,9 +62,9 @@ namespace SelvoLio.Views {
             return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => (source, true), null, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>[0]);
         }
         
-        internal static global::Microsoft.Maui.Controls.BindingBase gpj(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
+        internal static global::Microsoft.Maui.Controls.BindingBase IsTogglePauseBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
             // This binding can write back. A two-way target sets IsTogglePause directly, bypassing
-            // the converter used by gpg.
+            // the converter used by IsTogglePauseConvertedBinding.
             return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, bool>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => (source.IsTogglePause, true), (global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source, bool value) => source.IsTogglePause = value, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>[] {
                         new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => source, "IsTogglePause")
                     });
@@ -102,7 +102,7 @@ namespace SelvoLio.Views {
             return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => (source, true), null, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>[0]);
         }
         
-        internal static global::Microsoft.Maui.Controls.BindingBase gpo(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
+        internal static global::Microsoft.Maui.Controls.BindingBase ToggleTimeEventsCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
             // ToggleTimeEventsCommand is a synchronous IRelayCommand, unlike the pause and
             // end-service commands, which are IAsyncRelayCommand.
             global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> binding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>((global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel source) => (source.ToggleTimeEventsCommand, true), null, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackingUserHomeViewModel, object>, string>[] {
@@ -121,7 +121,7 @@ namespace SelvoLio.Views {
                     });
         }
         
-        internal static global::Microsoft.Maui.Controls.BindingBase gpq(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
+        internal static global::Microsoft.Maui.Controls.BindingBase UserTasksBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
             // The getter uses a null-conditional, so it yields null while UserTaskModel is unset
             // instead of throwing. The setter mirrors this and drops the value rather than
             // creating a UserTaskModel. The two handlers listen first on the view model for
@@ -153,7 +153,7 @@ namespace SelvoLio.Views {
         /// The source type here is UserTask, not the view model, so this binding is resolved
         /// against each item of the task list rather than the page context.
         /// </summary>
-        internal static global::Microsoft.Maui.Controls.BindingBase gps(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
+        internal static global::Microsoft.Maui.Controls.BindingBase TaskStatusBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
             global::Microsoft.Maui.Controls.Internals.TypedBinding<global::Brimera.Objects.UserTask, global::Brimera.Objects.EUserTaskStatus> binding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::Brimera.Objects.UserTask, global::Brimera.Objects.EUserTaskStatus>((global::Brimera.Objects.UserTask source) => (source.TaskStatus, true), (global::Brimera.Objects.UserTask source, global::Brimera.Objects.EUserTaskStatus value) => source.TaskStatus = value, new global::System.Tuple<global::System.Func<global::Brimera.Objects.UserTask, object>, string>[] {
                         new global::System.Tuple<global::System.Func<global::Brimera.Objects.UserTask, object>, string>((global::Brimera.Objects.UserTask source) => source, "TaskStatus")
                     });
@@ -163,7 +163,7 @@ namespace SelvoLio.Views {
             return binding;
         }
         
-        internal static global::Microsoft.Maui.Controls.BindingBase gpt(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
+        internal static global::Microsoft.Maui.Controls.BindingBase BeginDateBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
             // The handler subscribes on the task item. A UserTask must raise change notification
             // for BeginDate for the shown time to refresh.
             global::Microsoft.Maui.Controls.Internals.TypedBinding<global::Brimera.Objects.UserTask, global::System.DateTime> binding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::Brimera.Objects.UserTask, global::System.DateTime>((global::Brimera.Objects.UserTask source) => (source.BeginDate, true), (global::Brimera.Objects.UserTask source, global::System.DateTime value) => source.BeginDate = value, new global::System.Tuple<global::System.Func<global::Brimera.Objects.UserTask, object>, string>[] {
@@ -175,7 +175,7 @@ namespace SelvoLio.Views {
             return binding;
         }
         
-        internal static global::Microsoft.Maui.Controls.BindingBase gpu(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
+        internal static global::Microsoft.Maui.Controls.BindingBase EndDateBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension) {
             // EndDate is nullable, unlike BeginDate. It is the only binding here that takes
             // TargetNullValue, so a null EndDate shows that value instead of an empty formatted
             // string.
