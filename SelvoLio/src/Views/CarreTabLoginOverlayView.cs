@@ -46,7 +46,7 @@ namespace SelvoLio.Views
 		/// This method scans the assembly's XamlResourceId attributes and returns the resource path
 		/// recorded for the given type, stopping at the first match.
 		/// </summary>
-		internal static string evn(global::System.Type type)
+		internal static string GetXamlResourcePath(global::System.Type type)
 		{
 			foreach (global::Microsoft.Maui.Controls.Xaml.XamlResourceIdAttribute attr in global::System.Reflection.CustomAttributeExtensions.GetCustomAttributes<global::Microsoft.Maui.Controls.Xaml.XamlResourceIdAttribute>(type.Assembly))
 				if (attr.Type == type)
@@ -61,7 +61,7 @@ namespace SelvoLio.Views
 			/// source type is fixed as CarreTabLoginOverlayViewModel, so the BindingContext must be
 			/// that view model or the getters will not match.
 			/// </summary>
-			internal static global::Microsoft.Maui.Controls.BindingBase evo(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase PrimaryColorConvertedBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// The getter returns a tuple whose true flag reports the value as found. When
@@ -115,7 +115,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase evr(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase PrimaryColorBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				var result = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.CarreTabLoginOverlayViewModel, global::System.String>(
@@ -128,7 +128,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase evs(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase OptionsCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// The options command binding copies neither mode nor converter, so it keeps the
@@ -143,7 +143,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase evt(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase IsLocalConnexionAvailableBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// This drives the local-connection toggle, which appears only when the view model
@@ -185,12 +185,12 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase evw(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase CancelCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
-				// The cancel command binding has the same shape as evs: it gives no mode and uses
-				// the default. A CancelCommand that is null leaves the button without a command
-				// rather than failing.
+				// The cancel command binding has the same shape as OptionsCommandBinding: it gives
+				// no mode and uses the default. A CancelCommand that is null leaves the button
+				// without a command rather than failing.
 				var result = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.CarreTabLoginOverlayViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(
 					static source => (source.CancelCommand, true),null,
 					new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.CarreTabLoginOverlayViewModel, object>, global::System.String>[] {
@@ -212,7 +212,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase evy(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase OnSurfaceColorBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// OnSurface colours the text that sits on the overlay's surface, as opposed to the
@@ -227,7 +227,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase evz(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase IsLocalModeBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// IsLocalMode holds the toggle's current state, separate from
@@ -241,7 +241,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase ewa(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase ScanButtonPrimaryColorBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				var result = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.CarreTabLoginOverlayViewModel, global::System.String>(
@@ -254,7 +254,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase ewb(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase ScanCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// ScanCommand is typed as ICommand, while the other commands use IRelayCommand. A
@@ -268,7 +268,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase ewc(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase IsScanAvailableBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// IsScanAvailable sets whether the badge-scan button can be used. Because it is a
@@ -282,7 +282,7 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase ewd(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase ScanButtonTextBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// The scan caption is bound directly as a string with no converter, so any
@@ -295,12 +295,12 @@ namespace SelvoLio.Views
 				#pragma warning restore CS8622
 			}
 		
-			internal static global::Microsoft.Maui.Controls.BindingBase ewe(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
+			internal static global::Microsoft.Maui.Controls.BindingBase ScanButtonOnPrimaryColorBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension @extension)
 			{
 				#pragma warning disable CS8622
 				// This binding is again the OnPrimary colour, used for the scan button's
-				// foreground next to the Primary binding in ewa. A null palette leaves both unset
-				// together.
+				// foreground next to the Primary binding in ScanButtonPrimaryColorBinding. A null
+				// palette leaves both unset together.
 				var result = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.CarreTabLoginOverlayViewModel, global::System.String>(
 					static source => (source.ColorPalette?.OnPrimary, true),null,
 					new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.CarreTabLoginOverlayViewModel, object>, global::System.String>[] {
