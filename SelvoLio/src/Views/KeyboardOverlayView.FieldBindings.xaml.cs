@@ -54,7 +54,7 @@ public partial class KeyboardOverlayView : ContentView
         return val;
     }
 
-    internal static BindingBase fbu(BindingExtension @extension)
+    internal static BindingBase IsMultiLineBinding(BindingExtension @extension)
     {
         static (bool, bool) bindingFunc(KeyboardOverlayViewModel source)
         {
@@ -95,7 +95,7 @@ public partial class KeyboardOverlayView : ContentView
         return val;
     }
 
-    internal static BindingBase fbx(BindingExtension @extension)
+    internal static BindingBase IsPasswordFieldBinding(BindingExtension @extension)
     {
         static (bool, bool) bindingFunc(KeyboardOverlayViewModel source)
         {
@@ -118,7 +118,7 @@ public partial class KeyboardOverlayView : ContentView
         return new TypedBinding<KeyboardOverlayViewModel, IRelayCommand>(bindingFunc, null, new Tuple<Func<KeyboardOverlayViewModel, object>, string>[1] { new Tuple<Func<KeyboardOverlayViewModel, object>, string>(source => source, "ToggleShowPasswordCommand") });
     }
 
-    internal static BindingBase fbz(BindingExtension @extension)
+    internal static BindingBase IsPasswordBinding(BindingExtension @extension)
     {
         // Writing IsPassword back lets the target's own toggle update the view model, which keeps
         // it in step with ToggleShowPasswordCommand.
@@ -157,7 +157,7 @@ public partial class KeyboardOverlayView : ContentView
         return new TypedBinding<KeyboardOverlayViewModel, IRelayCommand>(bindingFunc, null, new Tuple<Func<KeyboardOverlayViewModel, object>, string>[1] { new Tuple<Func<KeyboardOverlayViewModel, object>, string>(source => source, "ToggleShowPasswordCommand") });
     }
 
-    internal static BindingBase fcc(BindingExtension @extension)
+    internal static BindingBase IsPasswordConvertedBinding(BindingExtension @extension)
     {
         static void set(KeyboardOverlayViewModel source, bool value)
         {
@@ -190,7 +190,7 @@ public partial class KeyboardOverlayView : ContentView
         return val;
     }
 
-    internal static BindingBase fce(BindingExtension @extension)
+    internal static BindingBase BackSpaceCharCommandBinding(BindingExtension @extension)
     {
         // Backspace has its own command, separate from CharCommand, so removing text never goes
         // through the character path.
