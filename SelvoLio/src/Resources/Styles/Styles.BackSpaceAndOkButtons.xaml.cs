@@ -10,7 +10,7 @@ public partial class StylesDictionary : global::Microsoft.Maui.Controls.Resource
 {
 	private sealed partial class StyleBuilder
 	{
-		internal object jtk()
+		internal object CreateMenuOptionLabelStyle()
 		{
 			Style style = new Style(typeof(Label));
 			style.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = FindResource("DefaultFontFamily") });

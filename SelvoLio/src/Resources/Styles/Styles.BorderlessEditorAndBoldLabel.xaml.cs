@@ -227,7 +227,7 @@ namespace SelvoLio.Resources.Styles
       /// follows the app theme. The same rules apply as in the editor style. Each key is resolved
       /// once at build time, and a missing key throws.
       /// </summary>
-      internal object jvs()
+      internal object CreateBoldGreyLabelStyle()
       {
         Microsoft.Maui.Controls.Xaml.StaticResourceExtension fontSizeResource = new Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
         Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1269, 37);

@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles
     {
         private sealed partial class StyleBuilder
         {
-            internal object jvw()
+            internal object CreateInvertedBoldButtonStyle()
             {
                 // Lookup order: this dictionary's own root first, then application-wide resources,
                 // so a local key shadows an app key of the same name. A key found in neither

@@ -8,7 +8,7 @@ namespace SelvoLio.Resources.Styles
     {
         private sealed partial class StyleBuilder
         {
-            internal object jvv()
+            internal object CreateLightBorderedButtonStyle()
             {
                 var buttonStyle = new Style(typeof(Button));
                 // Phones get 44 and every other idiom 48.

@@ -13,7 +13,7 @@ namespace SelvoLio.Resources.Styles
             /// once, so all labels using this style share the same font, colour binding and size
             /// objects.
             /// </summary>
-            internal object jvj()
+            internal object CreateMiddleTruncatedLabelStyle()
             {
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension s_1_25_34 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_25_34, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1147, 39);

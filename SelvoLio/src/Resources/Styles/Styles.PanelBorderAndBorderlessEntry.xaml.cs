@@ -17,7 +17,7 @@ namespace SelvoLio.Resources.Styles
             /// Builds the style for bordered panels: padding, a 1-unit outline, rounded corners,
             /// and theme-dependent stroke and background colours.
             /// </summary>
-            internal object jvp()
+            internal object CreatePaddedPanelBorderStyle()
             {
                 var source = new Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", UriKind.Relative);
 

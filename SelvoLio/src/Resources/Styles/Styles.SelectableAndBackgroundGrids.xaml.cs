@@ -227,7 +227,7 @@ namespace SelvoLio.Resources.Styles {
             /// and zero margin and padding. Unlike the other style, the background is a direct
             /// setter, so it applies with no visual state involved.
             /// </summary>
-            internal object juz() {
+            internal object CreateBackgroundGridStyle() {
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension __esapi_11;
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension __esapi_13;
                 global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension __pico_IL1_8;

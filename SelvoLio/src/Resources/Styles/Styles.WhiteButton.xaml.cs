@@ -4,7 +4,7 @@ namespace SelvoLio.Resources.Styles
     {
         private sealed partial class StyleBuilder
         {
-            internal object jsv()
+            internal object CreateWhiteButtonStyle()
             {
                 // Values are resolved once, when the style is built, so later changes to the
                 // resources do not reach this style.

@@ -7,7 +7,7 @@ namespace SelvoLio.Resources.Styles
 	{
 		private sealed partial class StyleBuilder
 		{
-			internal object juf()
+			internal object CreateLargeLabelStyle()
 			{
 				global::Microsoft.Maui.Controls.Style __st = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Label));
 				__st.Setters.Add(new global::Microsoft.Maui.Controls.Setter

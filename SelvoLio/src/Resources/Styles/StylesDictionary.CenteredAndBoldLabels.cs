@@ -8,7 +8,7 @@ namespace SelvoLio.Resources.Styles
     {
         private sealed partial class StyleBuilder
         {
-            internal object jud()
+            internal object CreateTopCenteredLabelStyle()
             {
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension e1;
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(e1 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension(), new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 669, 39);
@@ -109,7 +109,7 @@ namespace SelvoLio.Resources.Styles
                 return e8;
             }
 
-            internal object jue()
+            internal object CreateUncoloredTitleLabelStyle()
             {
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension e1;
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(e1 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension(), new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 678, 39);
