@@ -13,7 +13,7 @@ using CommunityToolkit.Maui.Views;
 
 public partial class KioskOrderMainVerticalView : global::Microsoft.Maui.Controls.ContentPage
 {
-	private sealed partial class brm
+	private sealed partial class ProductItemTemplate
 	{
 		// The page whose handlers and resources the tile uses.
 		internal KioskOrderMainVerticalView root;
