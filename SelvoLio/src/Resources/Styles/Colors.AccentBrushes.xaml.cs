@@ -2,7 +2,7 @@ namespace SelvoLio.Resources.Styles
 {
     public partial class ColorsDictionary
     {
-        private sealed partial class go
+        private sealed partial class BrushFactory
         {
             /// <summary>
             /// Gray900

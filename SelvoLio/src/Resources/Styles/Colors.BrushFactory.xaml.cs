@@ -4,7 +4,7 @@ namespace SelvoLio.Resources.Styles {
     /// </summary>
     public partial class ColorsDictionary : global::Microsoft.Maui.Controls.ResourceDictionary {
 
-        private sealed partial class go {
+        private sealed partial class BrushFactory {
 
             internal object CreatePrimaryBrush() {
                 return CreateBrush("Primary");

@@ -3,7 +3,7 @@ namespace SelvoLio.Resources.Styles {
     
     
     public partial class ColorsDictionary : global::Microsoft.Maui.Controls.ResourceDictionary {
-        private sealed partial class go {
+        private sealed partial class BrushFactory {
             // GlassDefault
             internal object CreateGlassDefaultBrush() {
                 SolidColorBrush brush = new SolidColorBrush();

@@ -2,7 +2,7 @@ using Microsoft.Maui.Controls.Xaml;
 using global::System;
 namespace SelvoLio.Resources.Styles {
 	public partial class ColorsDictionary : global::Microsoft.Maui.Controls.ResourceDictionary {
-		private sealed partial class gn {
+		private sealed partial class ColorFactory {
 			/// <summary>
 			/// Returns an opaque grey at 0.2 per channel, which is 51 of 255 on an 8-bit scale.
 			/// Alpha 1f means fully opaque.
@@ -392,8 +392,8 @@ namespace SelvoLio.Resources.Styles {
 				return target;
 			}
 		}
-		private sealed partial class go {
-			public SelvoLio.Resources.Styles.ColorsDictionary jpv;
+		private sealed partial class BrushFactory {
+			public SelvoLio.Resources.Styles.ColorsDictionary dictionary;
 			public SelvoLio.Resources.Styles.ColorsDictionary __root;
 			public global::Microsoft.Maui.Controls.Internals.INameScope iNameScope;
 		}
