@@ -60,13 +60,13 @@ public class Actions : ComponentBase, IDisposable
         // Without the session the caisse, the merchant and the currency stay unknown ;
         // the screen still loads so the failure reads as "not started from CarréPOS"
         // rather than a blank page.
-        _Pos = await Safe(() => Session.ReadAsync(), (PosContext?)null);
+        _Pos = await Safe(() => Session.ReadAsync(), null);
 
         if (_Pos != null)
         {
             // A missing merchant leaves the currency code null; how the price is then formatted
             // depends on EstablishmentCurrency.
-            var merchant = await Safe(() => Merchant.ReadAsync(_Pos), (MerchantCard?)null);
+            var merchant = await Safe(() => Merchant.ReadAsync(_Pos), null);
             StoreCurrency.Code = merchant?.CurrencyCode;
         }
 
