@@ -577,7 +577,7 @@ public class AccountingChart : ComponentBase, IDisposable
                 State.OpenComponent<MudTable<PlanRow>>(84);
                 // Rows are rebuilt on every render from the current plan. Pending edits show
                 // through NumberText rather than through the rows themselves.
-                State.AddComponentParameter(85, "Items", (IEnumerable<PlanRow>)Rows(Plan));
+                State.AddComponentParameter(85, "Items", Rows(Plan));
                 State.AddComponentParameter(86, "Dense", true);
                 State.AddComponentParameter(87, "Elevation", 0);
                 State.AddComponentParameter(88, "RowsPerPage", 0);
@@ -621,7 +621,7 @@ public class AccountingChart : ComponentBase, IDisposable
                 State.CloseComponent();
 
                 State.OpenComponent<MudTable<ExportModeAccount>>(125);
-                State.AddComponentParameter(126, "Items", (IEnumerable<ExportModeAccount>)Plan.Mapping.Modes);
+                State.AddComponentParameter(126, "Items", Plan.Mapping.Modes);
                 State.AddComponentParameter(127, "Dense", true);
                 State.AddComponentParameter(128, "Elevation", 0);
                 State.AddComponentParameter(129, "RowsPerPage", 0);
