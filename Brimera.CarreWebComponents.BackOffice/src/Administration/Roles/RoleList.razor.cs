@@ -155,10 +155,10 @@ namespace Brimera.CarreWebComponents.BackOffice.Administration.Roles
             builder.AddComponentParameter(6, "Title", L["ChooseActiveRoles"].Value);
             builder.AddComponentParameter(7, "Multiple", true);
             builder.AddComponentParameter(8, "RequireSelection", false);
-            builder.AddComponentParameter(9, "Options", (IReadOnlyList<ChoiceOption>)_Choices);
+            builder.AddComponentParameter(9, "Options", _Choices);
             // Pre-selects the roles that are active now, so opening the dialog and confirming
             // without changes saves nothing.
-            builder.AddComponentParameter(10, "InitialSelection", (IReadOnlyList<ChoiceOption>)_Choices.Where(c => ((Role)c.Value!).IsActive).ToList());
+            builder.AddComponentParameter(10, "InitialSelection", _Choices.Where(c => ((Role)c.Value!).IsActive).ToList());
             builder.AddComponentParameter(11, "ConfirmText", L["Valid"].Value);
             builder.AddComponentParameter(12, "CancelText", L["Cancel"].Value);
             // Cancelling only hides the dialog and sends nothing.
