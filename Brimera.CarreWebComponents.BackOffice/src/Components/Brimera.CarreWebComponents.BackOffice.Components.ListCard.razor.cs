@@ -47,7 +47,7 @@ public class ListCard : ComponentBase
         // role and tabindex are null without a click handler, and Blazor then leaves the attribute
         // out, so a passive card is not announced or focusable as a button.
         builder.AddAttribute(2, "role", OnClick.HasDelegate ? "button" : null);
-        builder.AddAttribute(3, "tabindex", OnClick.HasDelegate ? (object)0 : null);
+        builder.AddAttribute(3, "tabindex", OnClick.HasDelegate ? 0 : null);
         // The handler is always attached; an unbound OnClick simply does nothing.
         builder.AddAttribute(4, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick));
 
