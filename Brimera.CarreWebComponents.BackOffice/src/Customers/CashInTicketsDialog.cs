@@ -224,7 +224,7 @@ public class CashInTicketsDialog : ComponentBase
         }
 
         builder.OpenComponent<MudTable<SalesOrder>>(8);
-        builder.AddComponentParameter(9, "Items", (IEnumerable<SalesOrder>)_Orders);
+        builder.AddComponentParameter(9, "Items", _Orders);
         builder.AddComponentParameter(10, "Dense", true);
         builder.AddComponentParameter(11, "Elevation", 0);
         builder.AddComponentParameter(12, "Breakpoint", Breakpoint.None);
