@@ -146,7 +146,7 @@ public class CustomerAccountsToDate : ComponentBase
         else
         {
             pBuilder.OpenComponent<MudTable<CustomerAccountResult>>(25);
-            pBuilder.AddComponentParameter(26, "Items", (IEnumerable<CustomerAccountResult>)_Results);
+            pBuilder.AddComponentParameter(26, "Items", _Results);
             pBuilder.AddComponentParameter(27, "Dense", true);
             pBuilder.AddComponentParameter(28, "Hover", true);
             pBuilder.AddComponentParameter(29, "Elevation", 0);
