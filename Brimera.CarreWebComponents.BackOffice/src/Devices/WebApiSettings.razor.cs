@@ -114,15 +114,15 @@ namespace Brimera.CarreWebComponents.BackOffice.Devices
          __builder.AddComponentParameter(2, "Item", SystemConfigurationItem.WebApiManager);
          // The frame calls this for each loaded state, so the form edits manager.Config.
          __builder.AddComponentParameter(3, "Create", (Func<SystemConfigurationState, WebApiSystemConfigurationStateManager>)((SystemConfigurationState state) => new WebApiSystemConfigurationStateManager(state)));
-         __builder.AddComponentParameter(4, "BeforeSave", (Action<WebApiSystemConfigurationStateManager>)((WebApiSystemConfigurationStateManager manager) =>
+         __builder.AddComponentParameter(4, "BeforeSave", (WebApiSystemConfigurationStateManager manager) =>
          {
             // Every save through this page marks the config as initialized, whatever the switch
             // and server values are.
             manager.Config.IsInitialized = true;
-         }));
+         });
          // context is the manager built by the Create factory above. Both form fields edit its
          // Config directly.
-         __builder.AddAttribute(5, "ChildContent", (RenderFragment<WebApiSystemConfigurationStateManager>)((WebApiSystemConfigurationStateManager context) => (RenderFragment)delegate (RenderTreeBuilder __builder2)
+         __builder.AddAttribute(5, "ChildContent", (RenderFragment<WebApiSystemConfigurationStateManager>)((WebApiSystemConfigurationStateManager context) => delegate (RenderTreeBuilder __builder2)
          {
             __builder2.OpenComponent<FormSection>(6);
             __builder2.AddComponentParameter(7, "Title", (string?)L["Activation"]);
