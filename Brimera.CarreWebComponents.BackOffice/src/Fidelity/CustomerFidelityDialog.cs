@@ -360,7 +360,7 @@ namespace Brimera.CarreWebComponents.BackOffice.Fidelity
             }
 
             content.OpenComponent<MudTable<CustomerOption>>(24);
-            content.AddComponentParameter(25, "Items", (IEnumerable<CustomerOption>)_Options);
+            content.AddComponentParameter(25, "Items", _Options);
             content.AddComponentParameter(26, "Dense", true);
             content.AddComponentParameter(27, "Elevation", 0);
             content.AddComponentParameter(28, "RowsPerPage", 0);
