@@ -25,7 +25,7 @@ public class KioskList:ComponentBase
         __builder.OpenComponent<DeviceManager>(0);
         // The name must match a DeviceManager parameter exactly, or rendering throws; this passes
         // the kiosk device type code to it.
-        __builder.AddComponentParameter(1, "DeviceTypeCode", (object?)DeviceType.Kiosk.Code);
+        __builder.AddComponentParameter(1, "DeviceTypeCode", DeviceType.Kiosk.Code);
         __builder.CloseComponent();
     }
 }
