@@ -248,7 +248,7 @@ public class PosReload : ComponentBase
     private void BuildMachineTable(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudTable<PosMachine>>(80);
-        builder.AddComponentParameter(81, "Items", (IEnumerable<PosMachine>)_Machines);
+        builder.AddComponentParameter(81, "Items", _Machines);
         builder.AddComponentParameter(82, "Dense", true);
         builder.AddComponentParameter(83, "MultiSelection", true);
         // A RowsPerPage of 0 is passed so the table is not paged. All filtered machines stay
