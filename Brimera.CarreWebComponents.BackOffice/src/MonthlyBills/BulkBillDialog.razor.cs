@@ -469,7 +469,7 @@ public class BulkBillDialog : ComponentBase
                     return;
                 }
                 content.OpenComponent<MudTable<BillableAccount>>(62);
-                content.AddComponentParameter(63, "Items", (IEnumerable<BillableAccount>)_Accounts);
+                content.AddComponentParameter(63, "Items", _Accounts);
                 content.AddComponentParameter(64, "Dense", true);
                 content.AddComponentParameter(65, "Elevation", 0);
                 content.AddComponentParameter(66, "Breakpoint", Breakpoint.None);
