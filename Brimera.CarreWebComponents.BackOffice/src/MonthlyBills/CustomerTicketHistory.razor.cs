@@ -115,7 +115,7 @@ public class CustomerTicketHistory : ComponentBase
 		// and no pager are passed.
 		var paged = _Orders.Length >= 100;
 		__builder.OpenComponent<MudTable<SalesOrder>>(21);
-		__builder.AddComponentParameter(22, "Items", (IEnumerable<SalesOrder>)_Orders);
+		__builder.AddComponentParameter(22, "Items", _Orders);
 		__builder.AddComponentParameter(23, "Dense", true);
 		__builder.AddComponentParameter(24, "Hover", true);
 		__builder.AddComponentParameter(25, "Elevation", 0);
