@@ -124,7 +124,7 @@ public class MonthlyBillDialog : ComponentBase
             }
 
             content.OpenComponent<MudTable<SalesOrder>>(32);
-            content.AddComponentParameter(33, "Items", (IEnumerable<SalesOrder>)_Shown);
+            content.AddComponentParameter(33, "Items", _Shown);
             content.AddComponentParameter(34, "Dense", true);
             content.AddComponentParameter(35, "Elevation", 0);
             content.AddComponentParameter(36, "Breakpoint", Breakpoint.None);
