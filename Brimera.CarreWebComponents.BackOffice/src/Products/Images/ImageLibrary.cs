@@ -219,7 +219,7 @@ public class ImageLibrary : ComponentBase, IDisposable
             // the switch both return every line, including free ones, so a search also finds empty
             // slots.
             List<BlobDataLine> lines = _ShowFree || !string.IsNullOrEmpty(_Keyword)
-                                           ? (List<BlobDataLine>)_Lines
+                                           ? _Lines
                                            : _Lines.Where(l => !IsFree(l)).ToList();
 
             if (!string.IsNullOrEmpty(_Keyword))
