@@ -205,7 +205,7 @@ public partial class QuotationDialog : ComponentBase
 			{
 				{ DepositAmount: > 0 } => (DepositMode.Amount, _Terms.DepositAmount),
 				{ DepositPercent: > 0 } => (DepositMode.Percent, _Terms.DepositPercent * 100),
-				_ => (DepositMode.None, (decimal?)null)
+				_ => (DepositMode.None, null)
 			};
 		}
 	}
