@@ -174,7 +174,7 @@ __builder.AddAttribute(7, "DialogContent", (Microsoft.AspNetCore.Components.Rend
     {
     __builder2.OpenComponent<global::MudBlazor.MudSwitch<System.Boolean>>(50);
     __builder2.AddComponentParameter(51, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>((string)((global::Microsoft.Extensions.Localization.IStringLocalizer<global::Brimera.CarreWebComponents.BackOffice.Referentials.Resources.ReferentialsText>)this.L)["OpensDrawer"]));
-    __builder2.AddComponentParameter(52, "Color", (global::MudBlazor.Color)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
+    __builder2.AddComponentParameter(52, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
     __builder2.AddComponentParameter(53, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(_OpenCashDrawer));
     __builder2.AddComponentParameter(54, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<System.Boolean>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Boolean>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, (global::System.Boolean __value) => _OpenCashDrawer = __value, _OpenCashDrawer))));
     __builder2.CloseComponent();
