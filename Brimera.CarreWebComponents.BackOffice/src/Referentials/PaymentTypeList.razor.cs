@@ -104,7 +104,7 @@ public class PaymentTypeList : ComponentBase
             new DialogParameters<PaymentTypeSelectionDialog>
             {
                 { x => x.PaymentTypes, (IReadOnlyList<PaymentType>)_All },
-                { x => x.Selected, (IReadOnlyList<Guid>)(read.Data ?? new List<Guid>()) },
+                { x => x.Selected, read.Data ?? new List<Guid>() },
                 {
                     x => x.Save, async (IReadOnlyList<Guid> ids) =>
                         ApiMessages.ForDisplay(ReferenceEditDialog.Refusal(await PaymentTypeApi.SavePaymentTypeSelectionApiAsync(ids)))
@@ -138,30 +138,30 @@ public class PaymentTypeList : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Brimera.CarreWebComponents.BackOffice.Referentials.ConfigList<Brimera.Objects.PaymentType>>(0);
-        builder.AddComponentParameter(1, "Title", (object?)(RuntimeHelpers.TypeCheck<string>(L["PaymentTypesTitle"])));
-        builder.AddComponentParameter(2, "Flags", (object?)(RuntimeHelpers.TypeCheck<ETransferConfigDataFlag>(ETransferConfigDataFlag.PaymentTypes)));
+        builder.AddComponentParameter(1, "Title", RuntimeHelpers.TypeCheck<string>(L["PaymentTypesTitle"]));
+        builder.AddComponentParameter(2, "Flags", RuntimeHelpers.TypeCheck<ETransferConfigDataFlag>(ETransferConfigDataFlag.PaymentTypes));
         builder.AddComponentParameter(3, "TotalKey", "TotalPaymentTypes");
         // Select also refreshes _All as a side effect, so the selection dialog only sees what the
         // list last loaded; before the first load it gets an empty list. A null PaymentTypes gives
         // an empty list rather than an error.
-        builder.AddComponentParameter(4, "Select", (object?)(RuntimeHelpers.TypeCheck<Func<ConfigObject, IEnumerable<PaymentType>>>((ConfigObject config) => _All = config.PaymentTypes?.Where(IsListed)?.ToList() ?? new List<PaymentType>())));
-        builder.AddComponentParameter(5, "EmptyText", (object?)(RuntimeHelpers.TypeCheck<string>(L["NoPaymentType"])));
-        builder.AddComponentParameter(6, "EmptyIcon", (object?)(RuntimeHelpers.TypeCheck<string>("<g><rect fill=\"none\" height=\"24\" width=\"24\"/><path d=\"M19 14V6c0-1.1-.9-2-2-2H3c-1.1 0-2 .9-2 2v8c0 1.1.9 2 2 2h14c1.1 0 2-.9 2-2zm-2 0H3V6h14v8zm-7-7c-1.66 0-3 1.34-3 3s1.34 3 3 3 3-1.34 3-3-1.34-3-3-3zm13 0v11c0 1.1-.9 2-2 2H4v-2h17V7h2z\"/></g>")));
+        builder.AddComponentParameter(4, "Select", RuntimeHelpers.TypeCheck<Func<ConfigObject, IEnumerable<PaymentType>>>((ConfigObject config) => _All = config.PaymentTypes?.Where(IsListed)?.ToList() ?? new List<PaymentType>()));
+        builder.AddComponentParameter(5, "EmptyText", RuntimeHelpers.TypeCheck<string>(L["NoPaymentType"]));
+        builder.AddComponentParameter(6, "EmptyIcon", RuntimeHelpers.TypeCheck<string>("<g><rect fill=\"none\" height=\"24\" width=\"24\"/><path d=\"M19 14V6c0-1.1-.9-2-2-2H3c-1.1 0-2 .9-2 2v8c0 1.1.9 2 2 2h14c1.1 0 2-.9 2-2zm-2 0H3V6h14v8zm-7-7c-1.66 0-3 1.34-3 3s1.34 3 3 3 3-1.34 3-3-1.34-3-3-3zm13 0v11c0 1.1-.9 2-2 2H4v-2h17V7h2z\"/></g>"));
         // Search matches either the label or the code, e.g. "Card CB" for label "Card" and type
         // "CB".
-        builder.AddComponentParameter(7, "SearchText", (object?)(RuntimeHelpers.TypeCheck<Func<PaymentType, string?>>((PaymentType p) => $"{p.Label} {p.Type}")));
+        builder.AddComponentParameter(7, "SearchText", RuntimeHelpers.TypeCheck<Func<PaymentType, string?>>((PaymentType p) => $"{p.Label} {p.Type}"));
         // Active types come first (true sorts above false when descending), then by Index; e.g. an
         // inactive type with Index 1 is shown after an active one with Index 5.
-        builder.AddComponentParameter(8, "Sort", (object?)(RuntimeHelpers.TypeCheck<Func<IEnumerable<PaymentType>, IEnumerable<PaymentType>>>(items => items.OrderByDescending(p => p.IsActive).ThenBy(p => p.Index))));
-        builder.AddComponentParameter(9, "OnNew", (object?)(RuntimeHelpers.TypeCheck<EventCallback>(EventCallback.Factory.Create(this, new Func<Task>(SelectAsync)))));
-        builder.AddComponentParameter(10, "NewLabel", (object?)(RuntimeHelpers.TypeCheck<string>(L["SelectPaymentTypes"])));
-        builder.AddComponentParameter(11, "NewIcon", (object?)(RuntimeHelpers.TypeCheck<string>("<rect fill=\"none\" height=\"24\" width=\"24\"/><path d=\"M22,7h-9v2h9V7z M22,15h-9v2h9V15z M5.54,11L2,7.46l1.41-1.41l2.12,2.12l4.24-4.24l1.41,1.41L5.54,11z M5.54,19L2,15.46 l1.41-1.41l2.12,2.12l4.24-4.24l1.41,1.41L5.54,19z\"/>")));
+        builder.AddComponentParameter(8, "Sort", RuntimeHelpers.TypeCheck<Func<IEnumerable<PaymentType>, IEnumerable<PaymentType>>>(items => items.OrderByDescending(p => p.IsActive).ThenBy(p => p.Index)));
+        builder.AddComponentParameter(9, "OnNew", RuntimeHelpers.TypeCheck<EventCallback>(EventCallback.Factory.Create(this, new Func<Task>(SelectAsync))));
+        builder.AddComponentParameter(10, "NewLabel", RuntimeHelpers.TypeCheck<string>(L["SelectPaymentTypes"]));
+        builder.AddComponentParameter(11, "NewIcon", RuntimeHelpers.TypeCheck<string>("<rect fill=\"none\" height=\"24\" width=\"24\"/><path d=\"M22,7h-9v2h9V7z M22,15h-9v2h9V15z M5.54,11L2,7.46l1.41-1.41l2.12,2.12l4.24-4.24l1.41,1.41L5.54,11z M5.54,19L2,15.46 l1.41-1.41l2.12,2.12l4.24-4.24l1.41,1.41L5.54,19z\"/>"));
         builder.AddAttribute(12, "Card", (RenderFragment<PaymentType>)((PaymentType payment) => (cardBuilder) =>
         {
             cardBuilder.OpenComponent<Brimera.CarreWebComponents.BackOffice.Components.ListCard>(13);
-            cardBuilder.AddComponentParameter(14, "Title", (object?)(RuntimeHelpers.TypeCheck<string>(payment.Label)));
-            cardBuilder.AddComponentParameter(15, "Subtitle", (object?)(RuntimeHelpers.TypeCheck<string>(payment.Type)));
-            cardBuilder.AddComponentParameter(16, "OnClick", (object?)(RuntimeHelpers.TypeCheck<EventCallback>(EventCallback.Factory.Create(this, () => OpenAsync(payment)))));
+            cardBuilder.AddComponentParameter(14, "Title", RuntimeHelpers.TypeCheck<string>(payment.Label));
+            cardBuilder.AddComponentParameter(15, "Subtitle", RuntimeHelpers.TypeCheck<string>(payment.Type));
+            cardBuilder.AddComponentParameter(16, "OnClick", RuntimeHelpers.TypeCheck<EventCallback>(EventCallback.Factory.Create(this, () => OpenAsync(payment))));
             cardBuilder.AddAttribute(17, "Info", (RenderFragment)((infoBuilder) =>
             {
                 infoBuilder.OpenElement(18, "div");
