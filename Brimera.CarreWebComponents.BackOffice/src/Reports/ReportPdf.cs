@@ -215,11 +215,11 @@ public static class ReportPdf
         {
             (line.Rate * 100m).ToString("0.##", CultureInfo.CurrentCulture) + " % " + line.Code,
             Money(line.BaseHt, currency), Money(line.Vat, currency), Money(line.Ttc, currency),
-        }), (IReadOnlyList<string>)new[]
+        }), (new[]
         {
             text("Total"), Money(lines.Sum(line => line.BaseHt), currency),
             Money(lines.Sum(line => line.Vat), currency), Money(lines.Sum(line => line.Ttc), currency),
-        }];
+        })];
 
         return Table(new[] { text("VatRate"), text("BaseHt"), text("VatAmount"), text("Revenue") },
             new[] { 8.0, 6, 6, 6 }, rows);
