@@ -265,7 +265,7 @@ public partial class StatsBoard : ComponentBase, IDisposable
         // previous period when the switch is on.
         StatsPeriodUnit? comparison = _Mode switch
             {
-                PeriodSelector.PeriodMode.Custom => _CompareChoice is StatsComparison.None ? null : (StatsPeriodUnit?)unit,
+                PeriodSelector.PeriodMode.Custom => _CompareChoice is StatsComparison.None ? null : unit,
                 _ => _ComparisonOn ? unit : null,
             };
         // User figures are requested only when the role check allowed them.
