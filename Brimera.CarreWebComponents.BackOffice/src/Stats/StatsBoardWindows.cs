@@ -68,8 +68,8 @@ public sealed record StatsBoardWindows(WindowSummary? Current, WindowSummary? Pr
   public StatsFigure Figure(string label, Func<WindowSummary, decimal?> read,
     StatsFigureKind kind = StatsFigureKind.Money, bool upIsGood = true, string? icon = null) =>
     new(label, read(Current),
-    Previous is null ? (decimal?)null : read(Previous),
-    LastYear is null ? (decimal?)null : read(LastYear),
+    Previous is null ? null : read(Previous),
+    LastYear is null ? null : read(LastYear),
     kind, upIsGood, icon);
 
   /// <summary>
