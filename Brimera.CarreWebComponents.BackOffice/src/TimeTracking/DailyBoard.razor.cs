@@ -523,7 +523,7 @@ namespace Brimera.CarreWebComponents.BackOffice.TimeTracking
                     content.CloseElement();
 
                     content.OpenComponent<SummaryTable>(105);
-                    content.AddComponentParameter(106, "Items", (IEnumerable<UserTaskSummary>)_Summaries);
+                    content.AddComponentParameter(106, "Items", _Summaries);
                     content.AddComponentParameter(107, "OnOpen", EventCallback.Factory.Create<UserTaskSummary>(this, OpenSummaryAsync));
                     content.AddComponentParameter(108, "EmptyText", L["NoTaskForDay"].Value);
                     content.AddComponentParameter(109, "Class", "mt-2");
