@@ -162,7 +162,7 @@ public class ZReportTicketsDialog : ComponentBase
         // Sequence numbers restart per RenderTreeBuilder; here they continue after the branches
         // above so no two frames in this builder share one.
         content.OpenComponent<MudTable<SalesOrder>>(8);
-        content.AddComponentParameter(9, "Items", (IEnumerable<SalesOrder>)_Orders);
+        content.AddComponentParameter(9, "Items", _Orders);
         content.AddComponentParameter(10, "Dense", true);
         content.AddComponentParameter(11, "Hover", true);
         content.AddComponentParameter(12, "Elevation", 0);
