@@ -587,7 +587,7 @@ public class ZTicketSearchDialog : ComponentBase
                     content.OpenComponent<ZTicketPanel>(220);
                     content.AddComponentParameter(221, "Order", selected);
                     // The panel receives the full result list, not only the visible page.
-                    content.AddComponentParameter(222, "Orders", (IReadOnlyList<SalesOrder>)_Orders);
+                    content.AddComponentParameter(222, "Orders", _Orders);
                     content.AddComponentParameter(223, "Archived", true);
                     // When the panel reports a change, the search is rerun. That rebuilds the
                     // list, clears the selection and returns to the first page.
@@ -637,7 +637,7 @@ public class ZTicketSearchDialog : ComponentBase
             row.AddAttribute(241, "ChildContent", (RenderFragment)(items =>
             {
                 items.OpenComponent<MudSelectItem<bool?>>(242);
-                items.AddComponentParameter(243, "Value", (bool?)null);
+                items.AddComponentParameter(243, "Value", null);
                 items.AddAttribute(244, "ChildContent", (RenderFragment)(item => item.AddContent(245, (string)L["All"])));
                 items.CloseComponent();
 
