@@ -222,7 +222,7 @@ namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid
             builder.AddComponentParameter(2, "Kicker", "Configuration");
             builder.AddComponentParameter(3, "MaxWidth", "min(700px, 97vw)");
             // Closing the shell calls Cancel, which is given none of the edited values.
-            builder.AddComponentParameter(4, "OnClose", EventCallback.Factory.Create(this, (Action)ViewModel.Cancel));
+            builder.AddComponentParameter(4, "OnClose", EventCallback.Factory.Create(this, ViewModel.Cancel));
             builder.AddComponentParameter(5, "ChildContent", (RenderFragment)RenderBody);
             // Footer content starts at 241 and the style markup uses 249, above the body's highest
             // number, 239 (the last key button at 235 takes 235 to 239).
