@@ -348,7 +348,7 @@ public class UITextDialog : ComponentBase
         // InvokeAsync moves the call onto the renderer whichever thread raised the event. The
         // BaseObject cast is what exposes PropertyChanged on TextConfig.
         ViewModel.PropertyChanged += (_, _) => InvokeAsync(StateHasChanged);
-        ((BaseObject)ViewModel.TextConfig).PropertyChanged += (_, _) => InvokeAsync(StateHasChanged);
+        ViewModel.TextConfig.PropertyChanged += (_, _) => InvokeAsync(StateHasChanged);
         // This is not awaited, so initialisation does not wait on the service. Until it completes,
         // _AiQualifier is empty and the advanced AI button reads "Aide IA – Traduire " with
         // nothing after it.
