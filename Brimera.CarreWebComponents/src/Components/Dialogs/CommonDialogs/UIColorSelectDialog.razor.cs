@@ -26,50 +26,50 @@ namespace Brimera.CarreWebComponents.Components.Dialogs.CommonDialogs
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
       __builder.OpenComponent<MudBlazor.MudOverlay>(0);
-      __builder.AddComponentParameter(1, "Visible", (object)true);
-      __builder.AddComponentParameter(2, "DarkBackground", (object)true);
+      __builder.AddComponentParameter(1, "Visible", true);
+      __builder.AddComponentParameter(2, "DarkBackground", true);
       // Clicks on the backdrop do not close the dialog. The close button, through
       // ViewModel.Cancel, is the only exit shown here.
-      __builder.AddComponentParameter(3, "AutoClose", (object)false);
+      __builder.AddComponentParameter(3, "AutoClose", false);
       // Kept very high so the overlay sits above other MudBlazor layers such as app bars and
       // drawers.
-      __builder.AddComponentParameter(4, "ZIndex", (object)9999);
-      __builder.AddComponentParameter(5, "Class", (object)"d-flex align-center justify-center pa-4");
-      __builder.AddComponentParameter(6, "Style", (object)"backdrop-filter: blur(4px);");
+      __builder.AddComponentParameter(4, "ZIndex", 9999);
+      __builder.AddComponentParameter(5, "Class", "d-flex align-center justify-center pa-4");
+      __builder.AddComponentParameter(6, "Style", "backdrop-filter: blur(4px);");
       __builder.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder2) => {
         __builder2.OpenComponent<MudBlazor.MudPaper>(8);
-        __builder2.AddComponentParameter(9, "Class", (object)"pa-5 d-flex flex-column gap-4");
-        __builder2.AddComponentParameter(10, "Width", (object)"480px");
-        __builder2.AddComponentParameter(11, "MaxWidth", (object)"95vw");
-        __builder2.AddComponentParameter(12, "Style", (object)"max-height: 90vh; border-radius: 16px;");
+        __builder2.AddComponentParameter(9, "Class", "pa-5 d-flex flex-column gap-4");
+        __builder2.AddComponentParameter(10, "Width", "480px");
+        __builder2.AddComponentParameter(11, "MaxWidth", "95vw");
+        __builder2.AddComponentParameter(12, "Style", "max-height: 90vh; border-radius: 16px;");
         __builder2.AddAttribute(13, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder3) => {
           __builder3.OpenElement(14, "div");
           __builder3.AddAttribute(15, "class", "d-flex align-center justify-space-between w-100 flex-shrink-0");
           __builder3.AddAttribute(16, "style", "width: 100%;");
           __builder3.OpenComponent<MudBlazor.MudIconButton>(17);
-          __builder3.AddComponentParameter(18, "Icon", (object)"<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 6.41L17.59 5 12 10.59 6.41 5 5 6.41 10.59 12 5 17.59 6.41 19 12 13.41 17.59 19 19 17.59 13.41 12z\"/>");
-          __builder3.AddComponentParameter(19, "Size", (object)MudBlazor.Size.Medium);
+          __builder3.AddComponentParameter(18, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 6.41L17.59 5 12 10.59 6.41 5 5 6.41 10.59 12 5 17.59 6.41 19 12 13.41 17.59 19 19 17.59 13.41 12z\"/>");
+          __builder3.AddComponentParameter(19, "Size", MudBlazor.Size.Medium);
           // Closing cancels rather than confirming, so a typed but unconfirmed colour is not
           // committed here.
-          __builder3.AddComponentParameter(20, "OnClick", (object)Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, (Action)(() => ViewModel.Cancel())));
-          __builder3.AddComponentParameter(21, "title", (object)"Fermer");
+          __builder3.AddComponentParameter(20, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => ViewModel.Cancel()));
+          __builder3.AddComponentParameter(21, "title", "Fermer");
           __builder3.CloseComponent();
           __builder3.AddMarkupContent(22, "\r\n            ");
           __builder3.OpenElement(23, "div");
           __builder3.AddAttribute(24, "class", "flex-grow-1 text-center mr-8");
           __builder3.OpenComponent<MudBlazor.MudText>(25);
-          __builder3.AddComponentParameter(26, "Typo", (object)MudBlazor.Typo.caption);
-          __builder3.AddComponentParameter(27, "Color", (object)MudBlazor.Color.Secondary);
-          __builder3.AddComponentParameter(28, "Class", (object)"text-uppercase font-weight-bold");
-          __builder3.AddComponentParameter(29, "Style", (object)"letter-spacing: .1em;");
+          __builder3.AddComponentParameter(26, "Typo", MudBlazor.Typo.caption);
+          __builder3.AddComponentParameter(27, "Color", MudBlazor.Color.Secondary);
+          __builder3.AddComponentParameter(28, "Class", "text-uppercase font-weight-bold");
+          __builder3.AddComponentParameter(29, "Style", "letter-spacing: .1em;");
           __builder3.AddAttribute(30, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder4) => {
             __builder4.AddContent(31, "Couleur");
           }));
           __builder3.CloseComponent();
           __builder3.AddMarkupContent(32, "\r\n                ");
           __builder3.OpenComponent<MudBlazor.MudText>(33);
-          __builder3.AddComponentParameter(34, "Typo", (object)MudBlazor.Typo.subtitle1);
-          __builder3.AddComponentParameter(35, "Class", (object)"font-weight-bold");
+          __builder3.AddComponentParameter(34, "Typo", MudBlazor.Typo.subtitle1);
+          __builder3.AddComponentParameter(35, "Class", "font-weight-bold");
           __builder3.AddAttribute(36, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder4) => {
             __builder4.AddContent(37, ViewModel.Title);
           }));
@@ -85,9 +85,9 @@ namespace Brimera.CarreWebComponents.Components.Dialogs.CommonDialogs
           __builder3.OpenElement(42, "div");
           __builder3.AddAttribute(43, "class", "d-flex flex-column gap-2");
           __builder3.OpenComponent<MudBlazor.MudText>(44);
-          __builder3.AddComponentParameter(45, "Typo", (object)MudBlazor.Typo.caption);
-          __builder3.AddComponentParameter(46, "Color", (object)MudBlazor.Color.Secondary);
-          __builder3.AddComponentParameter(47, "Class", (object)"font-weight-bold");
+          __builder3.AddComponentParameter(45, "Typo", MudBlazor.Typo.caption);
+          __builder3.AddComponentParameter(46, "Color", MudBlazor.Color.Secondary);
+          __builder3.AddComponentParameter(47, "Class", "font-weight-bold");
           __builder3.AddAttribute(48, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder4) => {
             __builder4.AddMarkupContent(49, "Couleur personnalis\u00E9e");
           }));
@@ -102,22 +102,22 @@ namespace Brimera.CarreWebComponents.Components.Dialogs.CommonDialogs
           __builder3.CloseElement();
           __builder3.AddMarkupContent(55, "\r\n                    ");
           __builder3.OpenComponent<MudBlazor.MudTextField<string>>(56);
-          __builder3.AddComponentParameter(57, "Placeholder", (object)"#RRGGBB");
-          __builder3.AddComponentParameter(58, "Variant", (object)MudBlazor.Variant.Outlined);
-          __builder3.AddComponentParameter(59, "Margin", (object)MudBlazor.Margin.Dense);
-          __builder3.AddComponentParameter(60, "Style", (object)"font-family:monospace;");
-          __builder3.AddComponentParameter(61, "Value", (object)ViewModel.SelectedColor);
+          __builder3.AddComponentParameter(57, "Placeholder", "#RRGGBB");
+          __builder3.AddComponentParameter(58, "Variant", MudBlazor.Variant.Outlined);
+          __builder3.AddComponentParameter(59, "Margin", MudBlazor.Margin.Dense);
+          __builder3.AddComponentParameter(60, "Style", "font-family:monospace;");
+          __builder3.AddComponentParameter(61, "Value", ViewModel.SelectedColor);
           // Each edit only updates SelectedColor for the preview. The colour is passed to
           // SelectColor only when Valider is clicked.
-          __builder3.AddComponentParameter(62, "ValueChanged", (object)Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, value => ViewModel.SelectedColor = value, ViewModel.SelectedColor)));
+          __builder3.AddComponentParameter(62, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, value => ViewModel.SelectedColor = value, ViewModel.SelectedColor)));
           __builder3.CloseComponent();
           __builder3.AddMarkupContent(63, "\r\n                    ");
           __builder3.OpenComponent<MudBlazor.MudButton>(64);
-          __builder3.AddComponentParameter(65, "Variant", (object)MudBlazor.Variant.Filled);
-          __builder3.AddComponentParameter(66, "Color", (object)MudBlazor.Color.Primary);
+          __builder3.AddComponentParameter(65, "Variant", MudBlazor.Variant.Filled);
+          __builder3.AddComponentParameter(66, "Color", MudBlazor.Color.Primary);
           // A null SelectedColor is sent as an empty string, so SelectColor never receives null
           // from this button.
-          __builder3.AddComponentParameter(67, "OnClick", (object)Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, (Action)(() => ViewModel.SelectColor(ViewModel.SelectedColor ?? string.Empty))));
+          __builder3.AddComponentParameter(67, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => ViewModel.SelectColor(ViewModel.SelectedColor ?? string.Empty)));
           __builder3.AddAttribute(68, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder4) => {
             __builder4.AddContent(69, "Valider");
           }));
@@ -128,9 +128,9 @@ namespace Brimera.CarreWebComponents.Components.Dialogs.CommonDialogs
           __builder3.OpenElement(71, "div");
           __builder3.AddAttribute(72, "class", "d-flex flex-column gap-2");
           __builder3.OpenComponent<MudBlazor.MudText>(73);
-          __builder3.AddComponentParameter(74, "Typo", (object)MudBlazor.Typo.caption);
-          __builder3.AddComponentParameter(75, "Color", (object)MudBlazor.Color.Secondary);
-          __builder3.AddComponentParameter(76, "Class", (object)"font-weight-bold");
+          __builder3.AddComponentParameter(74, "Typo", MudBlazor.Typo.caption);
+          __builder3.AddComponentParameter(75, "Color", MudBlazor.Color.Secondary);
+          __builder3.AddComponentParameter(76, "Class", "font-weight-bold");
           __builder3.AddAttribute(77, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder4) => {
             __builder4.AddContent(78, "Palette de l'application");
           }));
@@ -155,9 +155,9 @@ namespace Brimera.CarreWebComponents.Components.Dialogs.CommonDialogs
             __builder3.CloseElement();
             __builder3.AddMarkupContent(89, "\r\n                            ");
             __builder3.OpenComponent<MudBlazor.MudText>(90);
-            __builder3.AddComponentParameter(91, "Typo", (object)MudBlazor.Typo.caption);
-            __builder3.AddComponentParameter(92, "Class", (object)"mud-text-secondary text-center");
-            __builder3.AddComponentParameter(93, "Style", (object)"line-height:1.1;");
+            __builder3.AddComponentParameter(91, "Typo", MudBlazor.Typo.caption);
+            __builder3.AddComponentParameter(92, "Class", "mud-text-secondary text-center");
+            __builder3.AddComponentParameter(93, "Style", "line-height:1.1;");
             __builder3.AddAttribute(94, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder4) => {
               __builder4.AddContent(95, color.Name);
             }));
@@ -170,9 +170,9 @@ namespace Brimera.CarreWebComponents.Components.Dialogs.CommonDialogs
           __builder3.OpenElement(97, "div");
           __builder3.AddAttribute(98, "class", "d-flex flex-column gap-2");
           __builder3.OpenComponent<MudBlazor.MudText>(99);
-          __builder3.AddComponentParameter(100, "Typo", (object)MudBlazor.Typo.caption);
-          __builder3.AddComponentParameter(101, "Color", (object)MudBlazor.Color.Secondary);
-          __builder3.AddComponentParameter(102, "Class", (object)"font-weight-bold");
+          __builder3.AddComponentParameter(100, "Typo", MudBlazor.Typo.caption);
+          __builder3.AddComponentParameter(101, "Color", MudBlazor.Color.Secondary);
+          __builder3.AddComponentParameter(102, "Class", "font-weight-bold");
           __builder3.AddAttribute(103, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder4) => {
             __builder4.AddContent(104, "Autres couleurs");
           }));
