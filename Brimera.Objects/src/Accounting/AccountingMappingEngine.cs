@@ -266,7 +266,7 @@ namespace Brimera.Objects.Accounting
                     string due = template.Montant;
                     decimal allocated;
                     decimal amount = Amount(due, rows,
-                        allocated_ht != null && allocated_ht.TryGetValue(key, out allocated) ? allocated : (decimal?)null);
+                        allocated_ht != null && allocated_ht.TryGetValue(key, out allocated) ? allocated : null);
                     // The amount is rounded before the zero test, so a group that rounds to zero
                     // writes no line.
                     amount = ExportFamilyReader.Round(amount);
@@ -327,12 +327,12 @@ namespace Brimera.Objects.Accounting
                         RuleId = rule.Id,
                         Categorie = CategoryOf(detail),
                         ActivityDay = detail.Virtuals.TryGetValue("jourActivite", out object activity)
-                            && activity is DateTime a && a.Date != date.Date ? (DateTime?)a.Date : null,
+                            && activity is DateTime a && a.Date != date.Date ? a.Date : null,
                         Taux = detail.Virtuals.TryGetValue("taux", out object taux) ? taux as decimal? : null,
                         Canal = (detail.Ticket ?? detail).Source is TicketFact tf ? tf.TransmissionChannel : null,
                         ModeleCompte = template.Compte,
                         Lettrage = letter,
-                        DateLettrage = letter == null ? (DateTime?)null : detail.Virtuals["dateLettre"] as DateTime?
+                        DateLettrage = letter == null ? null : detail.Virtuals["dateLettre"] as DateTime?
                     });
                 }
             }
