@@ -278,11 +278,11 @@ namespace Brimera.Objects.Accounting
                 {
                     // A zero-valued enum member never counts as set; otherwise (value & 0) == 0
                     // would always be true.
-                    return (value & (int)commande) == (int)commande && (int)commande != 0;
+                    return (value & (int)commande) == (int)commande && commande != 0;
                 }
                 if (Enum.TryParse<ESalesOrderDetailFlags>(name, true, out ESalesOrderDetailFlags detail))
                 {
-                    return (value & (int)detail) == (int)detail && (int)detail != 0;
+                    return (value & (int)detail) == (int)detail && detail != 0;
                 }
                 throw new ExportMappingException("drapeau inconnu : " + name);
             }
