@@ -47,7 +47,7 @@ namespace Brimera.Objects.Accounting.Pennylane
                 string piece = PieceKey(entry);
                 // The entry rate is a fraction. For example 0.2 becomes 20 so it can be compared
                 // with the percentages from PennylaneVatRates.
-                decimal? rate = entry.Taux.HasValue ? entry.Taux.Value * 100M : (decimal?)null;
+                decimal? rate = entry.Taux.HasValue ? entry.Taux.Value * 100M : null;
                 string journalCode = (entry.Journal ?? string.Empty).Trim();
                 string accountNumber = (entry.Compte ?? string.Empty).Trim();
                 bool generic = false;
@@ -177,7 +177,7 @@ namespace Brimera.Objects.Accounting.Pennylane
             string id = kind + "|" + key + "|" + (percent.HasValue ? percent.Value.ToString("0.####", CultureInfo.InvariantCulture) : string.Empty) + "|" + reason;
             if (!missing.TryGetValue(id, out var note))
             {
-                missing[id] = note = new PennylaneMissing { Kind = kind, Key = key, Percent = percent.HasValue ? decimal.Round(percent.Value, 4) : (decimal?)null, Reason = reason };
+                missing[id] = note = new PennylaneMissing { Kind = kind, Key = key, Percent = percent.HasValue ? decimal.Round(percent.Value, 4) : null, Reason = reason };
                 pieces[id] = new HashSet<string>(StringComparer.Ordinal);
             }
             note.LineCount++;
