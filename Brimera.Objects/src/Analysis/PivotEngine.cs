@@ -265,7 +265,7 @@ namespace Brimera.Objects.Analysis
             {
                 foreach (string column in pivot.Columns)
                 {
-                    cells.Add(values.TryGetValue(column, out decimal value) ? value : (decimal?)null);
+                    cells.Add(values.TryGetValue(column, out decimal value) ? value : null);
                 }
             }
 
