@@ -159,7 +159,7 @@ public sealed class PivotTree {
 	/// A missing cell gives null, not zero, so combinations never seen in the data stay blank.
 	/// </summary>
 	public decimal? Value(PivotNode row, PivotNode column, int measure) =>
-		!row.Cells.TryGetValue(column, out var values) ? (decimal?) null : values[measure];
+		!row.Cells.TryGetValue(column, out var values) ? null : values[measure];
 
 	public decimal Total(int measure) => Value(Rows, Columns, measure) ?? 0m;
 

@@ -353,9 +353,9 @@ namespace Brimera.Objects.Analysis
             switch (kind)
             {
                 case PivotColumnKind.Number:
-                    return TryNumber(value, out decimal number) ? number : (object)null;
+                    return TryNumber(value, out decimal number) ? number : null;
                 case PivotColumnKind.Date:
-                    return TryDate(value, out DateTime date) ? date : (object)null;
+                    return TryDate(value, out DateTime date) ? date : null;
                 default:
                     // Booleans become OUI/NON. Other values go through the current culture's
                     // string form.
