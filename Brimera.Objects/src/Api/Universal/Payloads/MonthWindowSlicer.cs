@@ -66,8 +66,8 @@ namespace Brimera.Objects.Api.Universal.Payloads
 
          decimal discountHt = 0;
          // Offered totals start at zero only when asked for; null means not requested or unknown.
-         decimal? offeredHt = filter.WithOffered ? (decimal?)0 : null;
-         decimal? offered = filter.WithOffered ? (decimal?)0 : null;
+         decimal? offeredHt = filter.WithOffered ? 0 : null;
+         decimal? offered = filter.WithOffered ? 0 : null;
          decimal[] hoursTtc = new decimal[24];
          int[] hoursCount = new int[24];
          decimal[] hoursHt = new decimal[24];
@@ -500,7 +500,7 @@ namespace Brimera.Objects.Api.Universal.Payloads
                totals[row.Name] = total = new NamedSummary
                {
                   Name = row.Name,
-                  Ht = withHt ? (decimal?)0 : null
+                  Ht = withHt ? 0 : null
                };
             total.Ttc += row.Ttc[day];
             total.Count += row.Count[day];
