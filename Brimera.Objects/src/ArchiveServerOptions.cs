@@ -204,7 +204,7 @@ namespace Brimera.Objects
                 // This is a reference comparison, so it relies on GetById returning the same
                 // instance for a given id; a separate but equal instance would still trigger an
                 // update.
-                if ((object)Recurrence != (object)value)
+                if (Recurrence != value)
                 {
                     // Assigning null is stored as the id of Recurrence.None rather than rejected,
                     // so the persisted value always names a defined recurrence.
