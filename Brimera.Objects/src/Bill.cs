@@ -228,7 +228,7 @@ namespace Brimera.Objects
         /// <summary>
         /// Date d'échéance telle qu'imprimée, selon que le document est payé ou non. Null si pas d'échéance.
         /// </summary>
-        public DateTime? PrintedDueDate => DueDate.HasValue ? PaymentTerms.PrintedDueDate(State == EBillDocumentState.Paid, BillDate, DueDate.Value) : (DateTime?)null;
+        public DateTime? PrintedDueDate => DueDate.HasValue ? PaymentTerms.PrintedDueDate(State == EBillDocumentState.Paid, BillDate, DueDate.Value) : null;
 
         /// <summary>Client bien identifié de la fiche, null sinon.</summary>
         [DataMember]
