@@ -26,6 +26,6 @@ public class CanalTransmission
 	{
 		// Keeps the first nine digits and drops all other characters; null gives an empty string.
 		// Example: "FR 123 456 789 00012" becomes "123456789".
-		return new(((IEnumerable<char>)(identifier ?? string.Empty)).Where(char.IsDigit).Take<char>(9).ToArray());
+		return new((identifier ?? string.Empty).Where(char.IsDigit).Take<char>(9).ToArray());
 	}
 }
