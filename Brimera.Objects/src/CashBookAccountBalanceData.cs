@@ -14,7 +14,7 @@ namespace Brimera.Objects
 		{
 			if (!string.IsNullOrEmpty(dataInJson))
 			{
-				return (CashBookAccountBalanceData)Brimera.Objects.ObjectHelper.DeserializeObject<CashBookAccountBalanceData>(dataInJson, true);
+				return Brimera.Objects.ObjectHelper.DeserializeObject<CashBookAccountBalanceData>(dataInJson, true);
 			}
 			else
 			{
