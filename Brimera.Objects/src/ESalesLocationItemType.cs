@@ -8,5 +8,5 @@ public enum ESalesLocationItemType
     /// <summary>
     /// Equals ESalesOrderItemType.SalesOrderDetail, which is 0.
     /// </summary>
-    [EnumMember] SalesLocationItem = (int)ESalesOrderItemType.SalesOrderDetail
+    [EnumMember] SalesLocationItem = ESalesOrderItemType.SalesOrderDetail
 }
