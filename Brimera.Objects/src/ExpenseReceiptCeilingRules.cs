@@ -15,7 +15,7 @@ namespace Brimera.Objects
         public static decimal? FromSetting(decimal setting)
         {
             // Example: a setting of 150 gives a ceiling of 150; a setting of 0 or -5 gives null.
-            return setting > 0m ? (decimal?)setting : null;
+            return setting > 0m ? setting : null;
         }
 
         public static bool IsOverLimit(decimal totalWoTax, decimal? ceiling)
