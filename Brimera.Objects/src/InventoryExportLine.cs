@@ -385,7 +385,7 @@ namespace Brimera.Objects
         {
             get
             {
-                return (decimal)((Int32)Qty - OriginalQty) * StandardUnitSellPrice;
+                return ((Int32)Qty - OriginalQty) * StandardUnitSellPrice;
             }
         }
         
@@ -400,7 +400,7 @@ namespace Brimera.Objects
         {
             get
             {
-                return (decimal)((Int32)Qty - OriginalQty) * UnitCostPriceTaxExcluding;
+                return ((Int32)Qty - OriginalQty) * UnitCostPriceTaxExcluding;
             }
         }
         
