@@ -53,7 +53,7 @@ namespace Brimera.Objects.Kiosk
                     : ReferencePortraitWidth;
                 // Example: a 1280x1024 screen counts as landscape, so 1280 / 1920 gives about
                 // 0.667; a 1080x1920 screen is portrait and gives exactly 1.0.
-                return (double)ScreenWidth / referenceWidth;
+                return ScreenWidth / referenceWidth;
             }
         }
 
