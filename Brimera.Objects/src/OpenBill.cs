@@ -58,7 +58,7 @@ namespace Brimera.Objects
 		{
 			DateTime value;
 			return DateTime.TryParseExact(text, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture,
-				System.Globalization.DateTimeStyles.None, out value) ? value : (DateTime?)null;
+				System.Globalization.DateTimeStyles.None, out value) ? value : null;
 		}
 
 		private static string Line(OpenBill bill)
