@@ -343,7 +343,7 @@ namespace Brimera.Objects
                 }
                 else
                 {
-                    return (Double)this.FidValue.Value / 100.0;
+                    return FidValue.Value / 100.0;
                 }
             }
             set
