@@ -87,7 +87,7 @@ public static class RewardPlanRules
 	public static bool IsBeyondPoints(int? sellValue, decimal points)
 	{
 		// A missing sell value counts as 0 points, so it is never beyond the balance.
-		return (decimal)(sellValue ?? 0) > points;
+		return (sellValue ?? 0) > points;
 	}
 
 	public static string GetUnavailableMessage(string unavailableReason)
@@ -368,6 +368,6 @@ public static class RewardPlanRules
 				}
 			}
 		}
-		return items.Where(it => (decimal)it.Points <= points).ToList();
+		return items.Where(it => it.Points <= points).ToList();
 	}
 }
