@@ -341,7 +341,7 @@ namespace Brimera.Objects
         /// </summary>
         public decimal? InitialExcessValue
         {
-            get { return FinalExcessValue.HasValue ? FinalExcessValue.Value - TipValue.GetValueOrDefault() : (decimal?)null; }
+            get { return FinalExcessValue.HasValue ? FinalExcessValue.Value - TipValue.GetValueOrDefault() : null; }
         }
 
         private string _OwnerUserLogin;
@@ -365,7 +365,7 @@ namespace Brimera.Objects
         /// </summary>
         public decimal? GetNegativeTipValue()
         {
-            return TipValue.HasValue ? (decimal?)-TipValue.Value : (decimal?)null;
+            return TipValue.HasValue ? -TipValue.Value : null;
         }
 
         [DataMemberAttribute()]
