@@ -75,7 +75,7 @@ namespace Brimera.Objects
                     UserLogin = detail.OrderUserLogin,
                     PosMachineName = detail.OrderPosMachineName,
                     Detail = detail.Qty.ToString("0.###") + " x " + detail.Name + (state == null ? string.Empty : " · " + state),
-                    Amount = detail.IsCancelled ? (decimal?)null : detail.TotalDue,
+                    Amount = detail.IsCancelled ? null : detail.TotalDue,
                 });
             }
 
@@ -97,7 +97,7 @@ namespace Brimera.Objects
 
                 // Event types without a title fall back to a generic label. A zero value is shown
                 // as no amount.
-                items.Add(new SalesOrderTimelineItem { Category = EventCategory(log.Type), Type = EventTitle(log.Type) ?? "Événement", Date = log.Date, UserLogin = log.UserLogin, PosMachineName = log.PosMachineName, Detail = log.Message, Amount = log.Value == 0 ? (decimal?)null : log.Value });
+                items.Add(new SalesOrderTimelineItem { Category = EventCategory(log.Type), Type = EventTitle(log.Type) ?? "Événement", Date = log.Date, UserLogin = log.UserLogin, PosMachineName = log.PosMachineName, Detail = log.Message, Amount = log.Value == 0 ? null : log.Value });
             }
 
             foreach (var payment in sources.Payments ?? Enumerable.Empty<SalesOrderPayment>())
