@@ -76,7 +76,7 @@ namespace Brimera.Objects
 				.Where(line => line.Value < ESendStatus.Sent)
 				.Select(line => line.Key)
 				.ToList();
-			return pending.Count == 0 ? (int?)null : pending.Min();
+			return pending.Count == 0 ? null : pending.Min();
 		}
 
 		/// <summary>
@@ -93,7 +93,7 @@ namespace Brimera.Objects
 		public static int? NextEntryLevel(int currentLevel)
 		{
 			// At 9 or above there is no next level, so entry stops instead of staying at 9.
-			return currentLevel >= LastLevel ? (int?)null : Clamp(currentLevel + 1);
+			return currentLevel >= LastLevel ? null : Clamp(currentLevel + 1);
 		}
 
 		// ===== Niveau affiché =====
