@@ -21,7 +21,7 @@ public abstract class ReportModelBase : BaseObject
         return new ()
         {
             Title = this.Title,
-            LineItems = [.. LineItems.Select(item => item is ColumnsTextLineItem col ? (BaseLineItem)col.ToTextLineItem() : item)]
+            LineItems = [.. LineItems.Select(item => item is ColumnsTextLineItem col ? col.ToTextLineItem() : item)]
         };
     }
 }
