@@ -253,7 +253,7 @@ public class ZLine
 			foreach (KeyValuePair<string, string> row in this.TicketRows)
 				yield return row.Value == null
 					? new TextLineItem(row.Key.TrimEnd(), ETextAlignment.Left, EFontSize.Normal, columnsWeight)
-					: (BaseLineItem) new NameValueTextLineItem(row.Key, " ", row.Value, ETextAlignment.Left, EFontSize.Normal, columnsWeight);
+					: new NameValueTextLineItem(row.Key, " ", row.Value, ETextAlignment.Left, EFontSize.Normal, columnsWeight);
 			yield break;
 		}
 		if (this.Kind != ZLineKind.Row && this.Kind != ZLineKind.Group)
