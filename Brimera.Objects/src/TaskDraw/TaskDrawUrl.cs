@@ -90,7 +90,7 @@ namespace Brimera.Objects.TaskDraw
                 ?? tasks.FirstOrDefault() ?? string.Empty;
             // Keeps entries from the last settings.Days days plus one extra day, in minutes; with
             // Days = 14, that is 15 × 1440 = 21600 minutes before now.
-            long since = TaskDrawHistory.MinutesOf(now) - (long)settings.Days * 1440L - 1440L;
+            long since = TaskDrawHistory.MinutesOf(now) - settings.Days * 1440L - 1440L;
             var kept = history.Where(h => h.Minutes >= since).OrderBy(h => h.Minutes).ToList();
 
             // L'historique est ce qui pèse : on le raccourcit seulement s'il faut.
