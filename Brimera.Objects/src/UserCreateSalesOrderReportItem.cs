@@ -9,7 +9,7 @@ public class UserCreateSalesOrderReportItem : ReportItem
     /// <summary>
     /// Constructeur sans parametre paur le deserializer
     /// </summary>
-    public UserCreateSalesOrderReportItem() : this((string)null) { }
+    public UserCreateSalesOrderReportItem() : this(null) { }
 
     /// <summary>
     /// Constructeur en specifiant uniquement le titre
