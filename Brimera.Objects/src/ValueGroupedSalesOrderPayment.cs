@@ -176,7 +176,7 @@ namespace Brimera.Objects
         {
             // Here the tip is added to the final excess, for example final 5 and tip 2 give 7.
             // Null when no final excess is set.
-            get { return FinalExcessValue.HasValue ? FinalExcessValue.Value + TipValue.GetValueOrDefault() : (decimal?)null; }
+            get { return FinalExcessValue.HasValue ? FinalExcessValue.Value + TipValue.GetValueOrDefault() : null; }
         }
 
         /// <summary>
