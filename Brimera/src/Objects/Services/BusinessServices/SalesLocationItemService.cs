@@ -71,7 +71,7 @@ namespace Brimera.Objects.Services.BusinessServices
             {
                 var configObject = _ConfigDataStore.GetConfigObject();
                 // Replacing with null removes the item from the cache; no change flag is set here.
-                configObject.SalesLocationItems = ListHelper.AddOrReplace( configObject.SalesLocationItems , salesLocationItem , (SalesLocationItem?)null );
+                configObject.SalesLocationItems = ListHelper.AddOrReplace( configObject.SalesLocationItems , salesLocationItem , null);
             }
             return apiResult;         
         }
