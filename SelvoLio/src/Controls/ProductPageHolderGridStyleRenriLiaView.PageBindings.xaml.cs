@@ -19,7 +19,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : global::Microsoft.
     {
         var __temp_tuple_003_40_9_2 = source;
         if(source != null)
-        return (((global::SelvoLio.Models.ProductItemHolder?)__temp_tuple_003_40_9_2.ProductItemHolder_9_2), (true));
+        return (__temp_tuple_003_40_9_2.ProductItemHolder_9_2, (true));
         return (null, false);
     }
     /// <summary>
@@ -32,7 +32,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : global::Microsoft.
             global::SelvoLio.Models.ProductPageHolder? ____target = target;
             if(target!=null)
             {
-                ____target.ProductItemHolder_9_2 = ((global::SelvoLio.Models.ProductItemHolder?)value);
+                ____target.ProductItemHolder_9_2 = value;
             }
         }
     }
@@ -52,7 +52,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : global::Microsoft.
     {
         var __temp_tuple_003_40_10_2 = source;
         if(source != null)
-        return (((global::SelvoLio.Models.ProductItemHolder?)__temp_tuple_003_40_10_2.ProductItemHolder_9_3), (true));
+        return (__temp_tuple_003_40_10_2.ProductItemHolder_9_3, (true));
         return (null, false);
     }
     private static void ____bindingSetter_003_40_10_2(global::SelvoLio.Models.ProductPageHolder? target, global::SelvoLio.Models.ProductItemHolder? value)
@@ -61,7 +61,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : global::Microsoft.
             global::SelvoLio.Models.ProductPageHolder? ____target = target;
             if(target!=null)
             {
-                ____target.ProductItemHolder_9_3 = ((global::SelvoLio.Models.ProductItemHolder?)value);
+                ____target.ProductItemHolder_9_3 = value;
             }
         }
     }
@@ -77,7 +77,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : global::Microsoft.
     {
         var __temp_tuple_003_40_11_2 = source;
         if(source != null)
-        return (((global::SelvoLio.Models.ProductItemHolder?)__temp_tuple_003_40_11_2.ProductItemHolder_9_4), (true));
+        return (__temp_tuple_003_40_11_2.ProductItemHolder_9_4, (true));
         return (null, false);
     }
     private static void ____bindingSetter_003_40_11_2(global::SelvoLio.Models.ProductPageHolder? target, global::SelvoLio.Models.ProductItemHolder? value)
@@ -86,7 +86,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : global::Microsoft.
             global::SelvoLio.Models.ProductPageHolder? ____target = target;
             if(target!=null)
             {
-                ____target.ProductItemHolder_9_4 = ((global::SelvoLio.Models.ProductItemHolder?)value);
+                ____target.ProductItemHolder_9_4 = value;
             }
         }
     }
@@ -102,7 +102,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : global::Microsoft.
     {
         var __temp_tuple_003_40_26_2 = source;
         if(source != null)
-        return (((global::CommunityToolkit.Mvvm.Input.IRelayCommand?)__temp_tuple_003_40_26_2.DownPageCommand), (true));
+        return (__temp_tuple_003_40_26_2.DownPageCommand, (true));
         return (null, false);
     }
     private static object ____bindingRoot_003_40_26_2(global::SelvoLio.Models.ProductPageHolder? source)
@@ -113,7 +113,7 @@ public partial class ProductPageHolderGridStyleRenriLiaView : global::Microsoft.
     {
         var __temp_tuple_003_40_30_2 = source;
         if(source != null)
-        return (((global::CommunityToolkit.Mvvm.Input.IRelayCommand?)__temp_tuple_003_40_30_2.UpPageCommand), (true));
+        return (__temp_tuple_003_40_30_2.UpPageCommand, (true));
         return (null, false);
     }
     private static object ____bindingRoot_003_40_30_2(global::SelvoLio.Models.ProductPageHolder? source)
