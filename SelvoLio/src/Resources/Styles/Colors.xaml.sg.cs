@@ -307,8 +307,8 @@ namespace SelvoLio.Resources.Styles {
 				global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(target, new global::System.Uri("Resources\\Styles\\Colors.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 194, 6);
 				global::Microsoft.Maui.Controls.Internals.INameScope iNameScope = new global::Microsoft.Maui.Controls.Internals.NameScope();
 				// The brush gets its own name scope before its colour is set.
-				global::Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(((global::Microsoft.Maui.Controls.BindableObject)target), iNameScope);
-				((global::Microsoft.Maui.Controls.BindableObject)target).SetValue(global::Microsoft.Maui.Controls.SolidColorBrush.ColorProperty, new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.2f));
+				global::Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(target, iNameScope);
+				target.SetValue(global::Microsoft.Maui.Controls.SolidColorBrush.ColorProperty, new global::Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.2f));
 				// Returns black at alpha 0.2, a 20% shadow over the content underneath.
 				return target;
 			}
@@ -318,8 +318,8 @@ namespace SelvoLio.Resources.Styles {
 				global::Microsoft.Maui.Controls.Internals.INameScope iNameScope = new global::Microsoft.Maui.Controls.Internals.NameScope();
 				// Same layout as jpj. This brush is tinted with jou's dark teal at alpha 20 of 255
 				// instead of black, which gives a softer shadow.
-				global::Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(((global::Microsoft.Maui.Controls.BindableObject)target), iNameScope);
-				((global::Microsoft.Maui.Controls.BindableObject)target).SetValue(global::Microsoft.Maui.Controls.SolidColorBrush.ColorProperty, new global::Microsoft.Maui.Graphics.Color(0.050980393f, 0.11764706f, 0.21176471f, 0.078431375f));
+				global::Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(target, iNameScope);
+				target.SetValue(global::Microsoft.Maui.Controls.SolidColorBrush.ColorProperty, new global::Microsoft.Maui.Graphics.Color(0.050980393f, 0.11764706f, 0.21176471f, 0.078431375f));
 				return target;
 			}
 			internal object jpl() {
