@@ -23,25 +23,25 @@ namespace SelvoLio.Resources.Styles
         // The numbers record the line and column of the declaration in Styles.xaml. They are used
         // only by visual diagnostics to map runtime objects back to markup, and do not affect
         // layout.
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontFamilyResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1260, 39);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontFamilyResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1260, 39);
         Microsoft.Maui.Controls.Setter fontFamilySetter = new Microsoft.Maui.Controls.Setter();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontFamilySetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1260, 10);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontFamilySetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1260, 10);
         Microsoft.Maui.Controls.Xaml.StaticResourceExtension tabletFontSizeResource = new Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)tabletFontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(tabletFontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
         Microsoft.Maui.Controls.Xaml.StaticResourceExtension defaultFontSizeResource = new Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)defaultFontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(defaultFontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
         Microsoft.Maui.Controls.Xaml.StaticResourceExtension phoneFontSizeResource = new Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)phoneFontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(phoneFontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
         Microsoft.Maui.Controls.Xaml.OnIdiomExtension fontSizeOnIdiom = new Microsoft.Maui.Controls.Xaml.OnIdiomExtension();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontSizeOnIdiom, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontSizeOnIdiom, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
         Microsoft.Maui.Controls.Setter fontSizeSetter = new Microsoft.Maui.Controls.Setter();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontSizeSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 10);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontSizeSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 10);
         // The setters below use Editor's bindable properties on a style targeting
         // BorderlessEditor.
         Microsoft.Maui.Controls.Style editorStyle = new Microsoft.Maui.Controls.Style(typeof(global::SelvoLio.Controls.BorderlessEditor));
         // The style's own source position points at the Style element, which is separate from the
         // positions of its setters.
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)editorStyle, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1259, 6);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(editorStyle, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1259, 6);
 
         new global::Microsoft.Maui.Controls.Internals.NameScope();
         global::Microsoft.Maui.Controls.Internals.INameScope fontFamilyScope = new global::Microsoft.Maui.Controls.Internals.NameScope();
@@ -75,7 +75,7 @@ namespace SelvoLio.Resources.Styles
         // The line info is given to the extension so that a failed lookup can report where it was
         // declared.
         fontFamilyServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1260, 39)));
-        object fontFamilyValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)fontFamilyResource).ProvideValue(fontFamilyServiceProvider);
+        object fontFamilyValue = fontFamilyResource.ProvideValue(fontFamilyServiceProvider);
         // The source position is recorded only when none is present. Resolved resources are shared
         // instances, so without this check every style that uses them would overwrite where the
         // value was first declared.
@@ -88,8 +88,8 @@ namespace SelvoLio.Resources.Styles
           Property = global::Microsoft.Maui.Controls.Editor.FontFamilyProperty, 
           Value = fontFamilyValue
         };
-        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo((object)fontFamilyStyleSetter) == null)
-          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontFamilyStyleSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1260, 10);
+        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(fontFamilyStyleSetter) == null)
+          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontFamilyStyleSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1260, 10);
         // Setters are applied in the order they are added, so font family comes before font size
         // and height.
         editorStyle.Setters.Add(fontFamilyStyleSetter);
@@ -118,7 +118,7 @@ namespace SelvoLio.Resources.Styles
         defaultServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1261, 37)));
         // The default size is resolved first. It is what every idiom without its own entry falls
         // back to.
-        object defaultFontSize = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)defaultFontSizeResource).ProvideValue(defaultServiceProvider);
+        object defaultFontSize = defaultFontSizeResource.ProvideValue(defaultServiceProvider);
         if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(defaultFontSize) == null)
           global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(defaultFontSize, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
         fontSizeOnIdiom.Default = defaultFontSize;
@@ -141,7 +141,7 @@ namespace SelvoLio.Resources.Styles
         phoneServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), phoneTarget);
         phoneServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), phoneTarget);
         phoneServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1261, 37)));
-        object phoneFontSize = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)phoneFontSizeResource).ProvideValue(phoneServiceProvider);
+        object phoneFontSize = phoneFontSizeResource.ProvideValue(phoneServiceProvider);
         if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(phoneFontSize) == null)
           global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(phoneFontSize, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
         fontSizeOnIdiom.Phone = phoneFontSize;
@@ -165,7 +165,7 @@ namespace SelvoLio.Resources.Styles
         tabletServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), tabletTarget);
         tabletServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), tabletTarget);
         tabletServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1261, 37)));
-        object tabletFontSize = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)tabletFontSizeResource).ProvideValue(tabletServiceProvider);
+        object tabletFontSize = tabletFontSizeResource.ProvideValue(tabletServiceProvider);
         if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(tabletFontSize) == null)
           global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(tabletFontSize, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 37);
         fontSizeOnIdiom.Tablet = tabletFontSize;
@@ -202,8 +202,8 @@ namespace SelvoLio.Resources.Styles
           Property = global::Microsoft.Maui.Controls.Editor.FontSizeProperty, 
           Value = fontSizeValue
         };
-        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo((object)fontSizeStyleSetter) == null)
-          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontSizeStyleSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 10);
+        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(fontSizeStyleSetter) == null)
+          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontSizeStyleSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1261, 10);
         // The font size setter is added after font family. Both are needed before the height
         // setter.
         editorStyle.Setters.Add(fontSizeStyleSetter);
@@ -212,10 +212,10 @@ namespace SelvoLio.Resources.Styles
         // units.
         global::Microsoft.Maui.Controls.Setter minimumHeightSetter = new global::Microsoft.Maui.Controls.Setter() {
           Property = global::Microsoft.Maui.Controls.VisualElement.MinimumHeightRequestProperty, 
-          Value = (object)80D
+          Value = 80D
         };
-        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo((object)minimumHeightSetter) == null)
-          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)minimumHeightSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1262, 10);
+        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(minimumHeightSetter) == null)
+          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(minimumHeightSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1262, 10);
         editorStyle.Setters.Add(minimumHeightSetter);
         // The style is returned as object. Callers receive a fully populated Style whose setters
         // hold already-resolved values.
@@ -230,20 +230,20 @@ namespace SelvoLio.Resources.Styles
       internal object CreateBoldGreyLabelStyle()
       {
         Microsoft.Maui.Controls.Xaml.StaticResourceExtension fontSizeResource = new Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1269, 37);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontSizeResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1269, 37);
         Microsoft.Maui.Controls.Setter fontSizeSetter = new Microsoft.Maui.Controls.Setter();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontSizeSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1269, 10);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontSizeSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1269, 10);
         Microsoft.Maui.Controls.Xaml.StaticResourceExtension lightColorResource = new Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)lightColorResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(lightColorResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
         Microsoft.Maui.Controls.Xaml.StaticResourceExtension darkColorResource = new Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)darkColorResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(darkColorResource, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
         Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension textColorTheme = new Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)textColorTheme, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(textColorTheme, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
         Microsoft.Maui.Controls.Setter textColorSetter = new Microsoft.Maui.Controls.Setter();
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)textColorSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 10);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(textColorSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 10);
         // Only Label gets this style. It uses Label's own bindable properties for every setter.
         Microsoft.Maui.Controls.Style labelStyle = new Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Label));
-        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)labelStyle, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1267, 6);
+        Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(labelStyle, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1267, 6);
 
         new global::Microsoft.Maui.Controls.Internals.NameScope();
         new global::Microsoft.Maui.Controls.Internals.NameScope();
@@ -253,10 +253,10 @@ namespace SelvoLio.Resources.Styles
         // and colour, following the order in which the setters are applied.
         global::Microsoft.Maui.Controls.Setter fontAttributesSetter = new global::Microsoft.Maui.Controls.Setter() {
           Property = global::Microsoft.Maui.Controls.Label.FontAttributesProperty, 
-          Value = (object)global::Microsoft.Maui.Controls.FontAttributes.Bold
+          Value = FontAttributes.Bold
         };
-        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo((object)fontAttributesSetter) == null)
-          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontAttributesSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1268, 10);
+        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(fontAttributesSetter) == null)
+          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontAttributesSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1268, 10);
         labelStyle.Setters.Add(fontAttributesSetter);
         fontSizeSetter.Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty;
         // The label size uses the same key the editor style uses on phones. Changing
@@ -279,7 +279,7 @@ namespace SelvoLio.Resources.Styles
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), fontSizeTarget);
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), fontSizeTarget);
         fontSizeServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1269, 37)));
-        object fontSizeValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)fontSizeResource).ProvideValue(fontSizeServiceProvider);
+        object fontSizeValue = fontSizeResource.ProvideValue(fontSizeServiceProvider);
         // As with the editor values, an existing source position on a shared resource is left
         // untouched.
         if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(fontSizeValue) == null)
@@ -290,8 +290,8 @@ namespace SelvoLio.Resources.Styles
           Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty, 
           Value = fontSizeValue
         };
-        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo((object)fontSizeStyleSetter) == null)
-          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)fontSizeStyleSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1269, 10);
+        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(fontSizeStyleSetter) == null)
+          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(fontSizeStyleSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1269, 10);
         labelStyle.Setters.Add(fontSizeStyleSetter);
         textColorSetter.Property = global::Microsoft.Maui.Controls.Label.TextColorProperty;
         lightColorResource.Key = "Gray500";
@@ -315,7 +315,7 @@ namespace SelvoLio.Resources.Styles
         lightServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), lightTarget);
         lightServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), lightTarget);
         lightServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1270, 38)));
-        object lightColor = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)lightColorResource).ProvideValue(lightServiceProvider);
+        object lightColor = lightColorResource.ProvideValue(lightServiceProvider);
         if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(lightColor) == null)
           global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(lightColor, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
         // This light value is copied into the AppThemeBinding below. The extension object itself
@@ -339,7 +339,7 @@ namespace SelvoLio.Resources.Styles
         darkServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), darkTarget);
         darkServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), darkTarget);
         darkServiceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1270, 38)));
-        object darkColor = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)darkColorResource).ProvideValue(darkServiceProvider);
+        object darkColor = darkColorResource.ProvideValue(darkServiceProvider);
         if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(darkColor) == null)
           global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(darkColor, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
         // As with Light, this dark value is read only through the AppThemeBinding built next.
@@ -349,18 +349,18 @@ namespace SelvoLio.Resources.Styles
         // being rebuilt. Both Light and Dark must already be resolved before this object is
         // created.
         BindingBase textColorBinding = AppThemeValue.Binding(lightColor, darkColor);
-        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo((object)textColorBinding) == null)
-          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)textColorBinding, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
+        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(textColorBinding) == null)
+          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(textColorBinding, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 38);
         // The one binding instance is shared by both setters.
-        textColorSetter.Value = (object)textColorBinding;
+        textColorSetter.Value = textColorBinding;
         // The setter that goes into the style holds the binding object itself, not a resolved
         // colour. The theme is chosen when the style is applied, not here.
         global::Microsoft.Maui.Controls.Setter textColorStyleSetter = new global::Microsoft.Maui.Controls.Setter() {
           Property = global::Microsoft.Maui.Controls.Label.TextColorProperty, 
-          Value = (object)textColorBinding
+          Value = textColorBinding
         };
-        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo((object)textColorStyleSetter) == null)
-          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)textColorStyleSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 10);
+        if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(textColorStyleSetter) == null)
+          global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(textColorStyleSetter, new global::System.Uri(@"Resources\Styles\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1270, 10);
         labelStyle.Setters.Add(textColorStyleSetter);
         // The style is returned with three setters in fixed order: attributes, then size, then
         // colour.

@@ -16,29 +16,29 @@ namespace SelvoLio.Resources.Styles
             internal object CreateMiddleTruncatedLabelStyle()
             {
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension s_1_25_34 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_25_34, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1147, 39);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_25_34, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1147, 39);
                 global::Microsoft.Maui.Controls.Setter s_1_10_35 = new global::Microsoft.Maui.Controls.Setter();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_10_35, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1147, 10);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_10_35, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1147, 10);
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension s_1_69_36 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_69_36, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1152, 38);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_69_36, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1152, 38);
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension s_1_72_37 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_72_37, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1152, 38);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_72_37, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1152, 38);
                 global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension s_1_64_38 = new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_64_38, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1152, 38);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_64_38, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1152, 38);
                 global::Microsoft.Maui.Controls.Setter s_1_41_39 = new global::Microsoft.Maui.Controls.Setter();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_41_39, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1152, 10);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_41_39, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1152, 10);
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension s_1_46_40 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_46_40, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1156, 21);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_46_40, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1156, 21);
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension s_1_50_41 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_50_41, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1157, 21);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_50_41, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1157, 21);
                 global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension s_1_54_42 = new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_54_42, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1158, 21);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_54_42, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1158, 21);
                 global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension s_1_59_43 = new global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_59_43, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1155, 18);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_59_43, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1155, 18);
                 global::Microsoft.Maui.Controls.Setter s_1_9_44 = new global::Microsoft.Maui.Controls.Setter();
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_9_44, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1153, 10);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_9_44, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1153, 10);
                 global::Microsoft.Maui.Controls.Style s_1_3 = new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.Label));
-                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo((object)s_1_3, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1146, 6);
+                global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_3, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1146, 6);
                 new global::Microsoft.Maui.Controls.Internals.NameScope();
                 global::Microsoft.Maui.Controls.Internals.INameScope s_nameScope1 = new global::Microsoft.Maui.Controls.Internals.NameScope();
                 new global::Microsoft.Maui.Controls.Internals.NameScope();
@@ -62,7 +62,7 @@ namespace SelvoLio.Resources.Styles
                 s_sp1.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1147, 39)));
                 // The resolved font value is reused below for the setter that is actually added to
                 // the style.
-                object s_1_0 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)s_1_25_34).ProvideValue(serviceProvider: s_sp1);
+                object s_1_0 = s_1_25_34.ProvideValue(serviceProvider: s_sp1);
                 {
                     // Source info is attached only when none exists. Resource values are shared
                     // objects, and a second registration would overwrite the location of their
@@ -72,11 +72,11 @@ namespace SelvoLio.Resources.Styles
                         global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s_1_0, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 1147, 39);
                     }
                 }
-                s_1_10_35.Value = (object)s_1_0;
+                s_1_10_35.Value = s_1_0;
                 global::Microsoft.Maui.Controls.Setter s_1_12 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty,
-                    Value = (object)s_1_0
+                    Value = s_1_0
                 };
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_12) is null)
@@ -95,7 +95,7 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Setter s_1_15 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty,
-                    Value = (object)global::Microsoft.Maui.Controls.LayoutOptions.Center
+                    Value = LayoutOptions.Center
                 };
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_15) is null)
@@ -107,7 +107,7 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Setter s_1_18 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.HorizontalTextAlignmentProperty,
-                    Value = (object)global::Microsoft.Maui.TextAlignment.Center
+                    Value = TextAlignment.Center
                 };
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_18) is null)
@@ -122,7 +122,7 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Setter s_1_21 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.LineBreakModeProperty,
-                    Value = (object)global::Microsoft.Maui.LineBreakMode.MiddleTruncation
+                    Value = LineBreakMode.MiddleTruncation
                 };
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_21) is null)
@@ -136,7 +136,7 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Setter s_1_24 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.VerticalTextAlignmentProperty,
-                    Value = (object)global::Microsoft.Maui.TextAlignment.Center
+                    Value = TextAlignment.Center
                 };
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_24) is null)
@@ -156,7 +156,7 @@ namespace SelvoLio.Resources.Styles
                 s_sp2.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp2);
                 s_sp2.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp2);
                 s_sp2.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1152, 38)));
-                object s_1_1 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)s_1_69_36).ProvideValue(serviceProvider: s_sp2);
+                object s_1_1 = s_1_69_36.ProvideValue(serviceProvider: s_sp2);
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_1) is null)
                     {
@@ -174,7 +174,7 @@ namespace SelvoLio.Resources.Styles
                 s_sp3.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp3);
                 s_sp3.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp3);
                 s_sp3.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1152, 38)));
-                object s_1_2 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)s_1_72_37).ProvideValue(serviceProvider: s_sp3);
+                object s_1_2 = s_1_72_37.ProvideValue(serviceProvider: s_sp3);
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_2) is null)
                     {
@@ -196,11 +196,11 @@ namespace SelvoLio.Resources.Styles
                 }
                 // This setter and the one added to the style below share the same binding
                 // instance. Only the one added to Setters takes effect on labels.
-                s_1_41_39.Value = (object)s_1_66;
+                s_1_41_39.Value = s_1_66;
                 global::Microsoft.Maui.Controls.Setter s_1_42 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                    Value = (object)s_1_66
+                    Value = s_1_66
                 };
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_42) is null)
@@ -220,7 +220,7 @@ namespace SelvoLio.Resources.Styles
                 s_sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp4);
                 s_sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp4);
                 s_sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1156, 21)));
-                object s_1_5 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)s_1_46_40).ProvideValue(serviceProvider: s_sp4);
+                object s_1_5 = s_1_46_40.ProvideValue(serviceProvider: s_sp4);
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_5) is null)
                     {
@@ -237,7 +237,7 @@ namespace SelvoLio.Resources.Styles
                 s_sp5.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp5);
                 s_sp5.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp5);
                 s_sp5.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1157, 21)));
-                object s_1_6 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)s_1_50_41).ProvideValue(serviceProvider: s_sp5);
+                object s_1_6 = s_1_50_41.ProvideValue(serviceProvider: s_sp5);
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_6) is null)
                     {
@@ -253,7 +253,7 @@ namespace SelvoLio.Resources.Styles
                 s_sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), s_svtp6);
                 s_sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), s_svtp6);
                 s_sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1158, 21)));
-                object s_1_7 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)s_1_54_42).ProvideValue(serviceProvider: s_sp6);
+                object s_1_7 = s_1_54_42.ProvideValue(serviceProvider: s_sp6);
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_7) is null)
                     {
@@ -279,11 +279,11 @@ namespace SelvoLio.Resources.Styles
                 }
                 // This setter and the one added to the style below share the same chosen size
                 // value. Only the one added to Setters applies to labels.
-                s_1_9_44.Value = (object)s_1_8;
+                s_1_9_44.Value = s_1_8;
                 global::Microsoft.Maui.Controls.Setter s_1_16 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty,
-                    Value = (object)s_1_8
+                    Value = s_1_8
                 };
                 {
                     if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(s_1_16) is null)

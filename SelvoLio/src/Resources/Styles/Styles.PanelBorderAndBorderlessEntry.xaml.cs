@@ -41,7 +41,7 @@ namespace SelvoLio.Resources.Styles
                     services.Add(typeof(IReferenceProvider), target);
                     services.Add(typeof(IProvideValueTarget), target);
                     services.Add(typeof(IXmlLineInfoProvider), new XmlLineInfoProvider(new XmlLineInfo(line, position)));
-                    object value = ((IMarkupExtension)extension).ProvideValue(services);
+                    object value = extension.ProvideValue(services);
                     Register(value, line, position);
                     return value;
                 }
@@ -154,7 +154,7 @@ namespace SelvoLio.Resources.Styles
 
                 // Resolved when this method runs, so "EntryFieldStyle" has to be reachable by then
                 // from this dictionary or the app's.
-                object basedOn = ((IMarkupExtension)basedOnExtension).ProvideValue(services);
+                object basedOn = basedOnExtension.ProvideValue(services);
                 if (VisualDiagnostics.GetSourceInfo(basedOn) == null)
                 {
                     VisualDiagnostics.RegisterSourceInfo(basedOn, source, 1255, 9);

@@ -90,7 +90,7 @@ namespace SelvoLio.Resources.Styles {
                 // Resolves the "Black" key at build time. If the key is absent from every
                 // dictionary in reach, the failure surfaces here while the style is being built,
                 // not later when a Grid applies it.
-                object __esapi_65 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)__esapi_4).ProvideValue(__esapi_61);
+                object __esapi_65 = __esapi_4.ProvideValue(__esapi_61);
                 // A resolved resource may be a shared object already tagged from its own
                 // definition, so source info is attached only when none exists yet. That keeps the
                 // first registration intact.
@@ -116,7 +116,7 @@ namespace SelvoLio.Resources.Styles {
                 __esapi_68.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_69);
                 __esapi_68.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_69);
                 __esapi_68.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(973, 64)));
-                object __esapi_70 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)__esapi_7).ProvideValue(__esapi_68);
+                object __esapi_70 = __esapi_7.ProvideValue(__esapi_68);
                 if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(__esapi_70) == null) {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__esapi_70, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 973, 64);
                 }
@@ -163,7 +163,7 @@ namespace SelvoLio.Resources.Styles {
                 __esapi_74.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_76);
                 __esapi_74.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_76);
                 __esapi_74.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(978, 64)));
-                object __esapi_77 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)__esapi_23).ProvideValue(__esapi_74);
+                object __esapi_77 = __esapi_23.ProvideValue(__esapi_74);
                 if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(__esapi_77) == null) {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__esapi_77, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 978, 64);
                 }
@@ -184,7 +184,7 @@ namespace SelvoLio.Resources.Styles {
                 __esapi_78.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_79);
                 __esapi_78.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_79);
                 __esapi_78.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(978, 64)));
-                object __esapi_80 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)__esapi_26).ProvideValue(__esapi_78);
+                object __esapi_80 = __esapi_26.ProvideValue(__esapi_78);
                 if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(__esapi_80) == null) {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__esapi_80, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 978, 64);
                 }
@@ -268,7 +268,7 @@ namespace SelvoLio.Resources.Styles {
                 __esapi_31.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_32);
                 __esapi_31.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(989, 44)));
                 // An unresolvable "Gray050" key fails here while the style is built.
-                object __esapi_33 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)__esapi_11).ProvideValue(__esapi_31);
+                object __esapi_33 = __esapi_11.ProvideValue(__esapi_31);
                 if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(__esapi_33) == null) {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__esapi_33, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 989, 44);
                 }
@@ -285,7 +285,7 @@ namespace SelvoLio.Resources.Styles {
                 __esapi_35.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __esapi_37);
                 __esapi_35.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __esapi_37);
                 __esapi_35.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(989, 44)));
-                object __esapi_38 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)__esapi_13).ProvideValue(__esapi_35);
+                object __esapi_38 = __esapi_13.ProvideValue(__esapi_35);
                 if (global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo(__esapi_38) == null) {
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(__esapi_38, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 989, 44);
                 }

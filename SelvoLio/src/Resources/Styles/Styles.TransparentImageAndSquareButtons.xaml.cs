@@ -11,10 +11,10 @@ namespace SelvoLio.Resources.Styles
                 {
                     var style=new global::Microsoft.Maui.Controls.Style(typeof(global::Microsoft.Maui.Controls.ImageButton));
                     style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty,Value = global::Microsoft.Maui.Graphics.Colors.Transparent});
-                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.ImageButton.CornerRadiusProperty,Value = (int)8});
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.ImageButton.CornerRadiusProperty,Value = 8 });
                     style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.ImageButton.BorderWidthProperty,Value = (double)0});
-                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.ImageButton.PaddingProperty,Value = new global::Microsoft.Maui.Thickness((double)0)});
-                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.View.MarginProperty,Value = new global::Microsoft.Maui.Thickness((double)0)});
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.ImageButton.PaddingProperty,Value = new global::Microsoft.Maui.Thickness(0) });
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.View.MarginProperty,Value = new global::Microsoft.Maui.Thickness(0) });
 
                     var commonStates=new global::Microsoft.Maui.Controls.VisualStateGroup{Name = "CommonStates"};
 
@@ -45,7 +45,7 @@ namespace SelvoLio.Resources.Styles
                     // style gets its own Disabled and Pressed behaviour with no per-control
                     // markup.
                     style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualStateManager.VisualStateGroupsProperty,Value = stateGroups});
-                    return (object)style;
+                    return style;
                 }
 
                 internal object CreateSquareLabelButtonStyle()
@@ -59,8 +59,8 @@ namespace SelvoLio.Resources.Styles
                     // replace any size or margin coming from LabelButtonStyle.
                     style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.WidthRequestProperty,Value = (double)45});
                     style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.VisualElement.HeightRequestProperty,Value = (double)45});
-                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.View.MarginProperty,Value = new global::Microsoft.Maui.Thickness((double)0,(double)0,(double)0,(double)0)});
-                    return (object)style;
+                    style.Setters.Add(new global::Microsoft.Maui.Controls.Setter{Property = global::Microsoft.Maui.Controls.View.MarginProperty,Value = new global::Microsoft.Maui.Thickness(0, 0, 0, 0) });
+                    return style;
                 }
             }
     }

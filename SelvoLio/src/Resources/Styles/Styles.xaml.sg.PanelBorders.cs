@@ -90,7 +90,7 @@ namespace SelvoLio.Resources.Styles
                 var resource = new StaticResourceExtension { Key = key };
                 // A static resource is resolved once, here, when the style is built, not each time
                 // a border uses it.
-                return ((IMarkupExtension)resource).ProvideValue(CreateServiceProvider(parents, targetProperty));
+                return resource.ProvideValue(CreateServiceProvider(parents, targetProperty));
             }
 
             XamlServiceProvider CreateServiceProvider(object[] parents, object targetProperty)

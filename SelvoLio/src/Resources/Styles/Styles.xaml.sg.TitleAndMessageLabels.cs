@@ -43,7 +43,7 @@ namespace SelvoLio.Resources.Styles {
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (708, 39)));
 				// The static lookup runs now, at style creation. Changing the resource afterwards
 				// does not reach this style.
-				var __valueProvider1_provideValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension )staticresource).ProvideValue (__valueProvider1_service_provider);
+				var __valueProvider1_provideValue = staticresource.ProvideValue (__valueProvider1_service_provider);
 				// Source info is attached only when the value has none yet. A shared resource
 				// object keeps the location where it was first registered.
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__valueProvider1_provideValue)) == null) {
@@ -86,7 +86,7 @@ namespace SelvoLio.Resources.Styles {
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider2_node);
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (709, 38)));
 				// Gray900 is the light-theme text colour and is resolved once at this point.
-				var __valueProvider2_provideValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension )__Gray900).ProvideValue (__valueProvider2_service_provider);
+				var __valueProvider2_provideValue = __Gray900.ProvideValue (__valueProvider2_service_provider);
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__valueProvider2_provideValue)) == null) {
 					global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__valueProvider2_provideValue, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),709,38);
 				}
@@ -103,7 +103,7 @@ namespace SelvoLio.Resources.Styles {
 				__valueProvider3_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider3_node);
 				__valueProvider3_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (709, 38)));
 				// White is the dark-theme text colour.
-				var __valueProvider3_provideValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension )__White).ProvideValue (__valueProvider3_service_provider);
+				var __valueProvider3_provideValue = __White.ProvideValue (__valueProvider3_service_provider);
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__valueProvider3_provideValue)) == null) {
 					global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__valueProvider3_provideValue, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),709,38);
 				}
@@ -175,7 +175,7 @@ namespace SelvoLio.Resources.Styles {
 				__valueProvider4_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider4_node);
 				__valueProvider4_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider4_node);
 				__valueProvider4_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (716, 21)));
-				var __valueProvider4_provideValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension )__FontSizeLarge_).ProvideValue (__valueProvider4_service_provider);
+				var __valueProvider4_provideValue = __FontSizeLarge_.ProvideValue (__valueProvider4_service_provider);
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__valueProvider4_provideValue)) == null) {
 					global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__valueProvider4_provideValue, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),716,21);
 				}
@@ -190,7 +190,7 @@ namespace SelvoLio.Resources.Styles {
 				__valueProvider5_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider5_node);
 				__valueProvider5_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider5_node);
 				__valueProvider5_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (717, 21)));
-				var __valueProvider5_provideValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension )__FontSizeMedium).ProvideValue (__valueProvider5_service_provider);
+				var __valueProvider5_provideValue = __FontSizeMedium.ProvideValue (__valueProvider5_service_provider);
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__valueProvider5_provideValue)) == null) {
 					global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__valueProvider5_provideValue, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),717,21);
 				}
@@ -206,7 +206,7 @@ namespace SelvoLio.Resources.Styles {
 				__valueProvider6_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider6_node);
 				__valueProvider6_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider6_node);
 				__valueProvider6_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (718, 21)));
-				var __valueProvider6_provideValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension )__FontSizeLarge_1).ProvideValue (__valueProvider6_service_provider);
+				var __valueProvider6_provideValue = __FontSizeLarge_1.ProvideValue (__valueProvider6_service_provider);
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__valueProvider6_provideValue)) == null) {
 					global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__valueProvider6_provideValue, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),718,21);
 				}
@@ -265,7 +265,7 @@ namespace SelvoLio.Resources.Styles {
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __valueProvider1_node);
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __valueProvider1_node);
 				__valueProvider1_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (725, 39)));
-				var __valueProvider1_provideValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension )staticresource).ProvideValue (__valueProvider1_service_provider);
+				var __valueProvider1_provideValue = staticresource.ProvideValue (__valueProvider1_service_provider);
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__valueProvider1_provideValue)) == null) {
 					global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__valueProvider1_provideValue, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),725,39);
 				}
@@ -296,7 +296,7 @@ namespace SelvoLio.Resources.Styles {
 				__valueProvider2_service_provider.Add (typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider (new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo (726, 37)));
 				// FontSizeMedium is resolved once, so both phone and tablet get the same size
 				// here. Unlike the title, this size does not depend on the idiom.
-				var __valueProvider2_provideValue = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension )staticresource1).ProvideValue (__valueProvider2_service_provider);
+				var __valueProvider2_provideValue = staticresource1.ProvideValue (__valueProvider2_service_provider);
 				if ((global::Microsoft.Maui.VisualDiagnostics.GetSourceInfo (__valueProvider2_provideValue)) == null) {
 					global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo (__valueProvider2_provideValue, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative),726,37);
 				}
