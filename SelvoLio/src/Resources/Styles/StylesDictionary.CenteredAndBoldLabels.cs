@@ -32,8 +32,8 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Internals.INameScope nameScope6 = new global::Microsoft.Maui.Controls.Internals.NameScope();
                 e2.Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty;
                 e1.Key = "DefaultFontFamily";
-                var sp0 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
-                var vtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e2, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope, iNameScope}, (object)dictionary);
+                var sp0 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                var vtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e2, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope, iNameScope}, dictionary);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp2);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp2);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(669, 39)));
@@ -46,35 +46,35 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Setter s2 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty,
-                    Value = (object)rgr0
+                    Value = rgr0
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s2, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 669, 10);
                 e8.Setters.Add(s2);
                 global::Microsoft.Maui.Controls.Setter s3 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.View.HorizontalOptionsProperty,
-                    Value = (object)global::Microsoft.Maui.Controls.LayoutOptions.Center
+                    Value = LayoutOptions.Center
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s3, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 670, 10);
                 e8.Setters.Add(s3);
                 global::Microsoft.Maui.Controls.Setter s4 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.HorizontalTextAlignmentProperty,
-                    Value = (object)global::Microsoft.Maui.TextAlignment.Center
+                    Value = TextAlignment.Center
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s4, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 671, 10);
                 e8.Setters.Add(s4);
                 global::Microsoft.Maui.Controls.Setter s5 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.VerticalTextAlignmentProperty,
-                    Value = (object)global::Microsoft.Maui.TextAlignment.Start
+                    Value = TextAlignment.Start
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s5, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 672, 10);
                 e8.Setters.Add(s5);
                 e7.Property = global::Microsoft.Maui.Controls.Label.TextColorProperty;
                 e3.Key = "Gray900";
-                var sp8 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
-                var vtp9 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope6, iNameScope}, (object)dictionary);
+                var sp8 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                var vtp9 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Light"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope6, iNameScope}, dictionary);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp9);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp9);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(673, 38)));
@@ -85,8 +85,8 @@ namespace SelvoLio.Resources.Styles
                 }
                 e6.Light = rgr1;
                 e4.Key = "White";
-                var sp10 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
-                var vtp11 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope6, iNameScope}, (object)dictionary);
+                var sp10 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                var vtp11 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension).GetProperty("Dark"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope6, iNameScope}, dictionary);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp11);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp11);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(673, 38)));
@@ -102,7 +102,7 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Setter s9 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.TextColorProperty,
-                    Value = (object)b0
+                    Value = b0
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s9, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 673, 10);
                 e8.Setters.Add(s9);
@@ -135,8 +135,8 @@ namespace SelvoLio.Resources.Styles
                 new global::Microsoft.Maui.Controls.Internals.NameScope();
                 e2.Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty;
                 e1.Key = "TitleFontFamily";
-                var sp0 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
-                var vtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e2, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope, iNameScope}, (object)dictionary);
+                var sp0 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                var vtp2 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e2, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope, iNameScope}, dictionary);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp2);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp2);
                 sp0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(678, 39)));
@@ -149,14 +149,14 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Setter s2 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.FontFamilyProperty,
-                    Value = (object)rgr0
+                    Value = rgr0
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s2, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 678, 10);
                 e8.Setters.Add(s2);
                 e7.Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty;
                 e3.Key = "FontSizeLarge";
-                var sp4 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
-                var vtp5 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Default"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)dictionary);
+                var sp4 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                var vtp5 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Default"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, dictionary);
                 sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp5);
                 sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp5);
                 sp4.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(682, 21)));
@@ -167,8 +167,8 @@ namespace SelvoLio.Resources.Styles
                 }
                 e6.Default = rgr3;
                 e4.Key = "FontSizeMedium";
-                var sp6 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
-                var vtp7 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Phone"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)dictionary);
+                var sp6 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                var vtp7 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Phone"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, dictionary);
                 sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp7);
                 sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp7);
                 sp6.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(683, 21)));
@@ -179,8 +179,8 @@ namespace SelvoLio.Resources.Styles
                 }
                 e6.Phone = rgr4;
                 e5.Key = "FontSizeLarge";
-                var sp8 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
-                var vtp9 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Tablet"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)dictionary);
+                var sp8 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                var vtp9 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e6, e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension).GetProperty("Tablet"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, dictionary);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp9);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp9);
                 sp8.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(684, 21)));
@@ -190,8 +190,8 @@ namespace SelvoLio.Resources.Styles
                     global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(rgr5, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 684, 21);
                 }
                 e6.Tablet = rgr5;
-                var sp10 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider((object)dictionary);
-                var vtp11 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, (object)dictionary);
+                var sp10 = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider(dictionary);
+                var vtp11 = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(new object[]{e7, e8, __root}, typeof(global::Microsoft.Maui.Controls.Setter).GetProperty("Value"), new global::Microsoft.Maui.Controls.Internals.INameScope[]{nameScope7, iNameScope}, dictionary);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), vtp11);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), vtp11);
                 sp10.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(681, 18)));
@@ -204,28 +204,28 @@ namespace SelvoLio.Resources.Styles
                 global::Microsoft.Maui.Controls.Setter s6 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty,
-                    Value = (object)rgr6
+                    Value = rgr6
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s6, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 679, 10);
                 e8.Setters.Add(s6);
                 global::Microsoft.Maui.Controls.Setter s7 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.FontAttributesProperty,
-                    Value = (object)global::Microsoft.Maui.Controls.FontAttributes.Bold
+                    Value = FontAttributes.Bold
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s7, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 688, 10);
                 e8.Setters.Add(s7);
                 global::Microsoft.Maui.Controls.Setter s8 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.HorizontalTextAlignmentProperty,
-                    Value = (object)global::Microsoft.Maui.TextAlignment.Center
+                    Value = TextAlignment.Center
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s8, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 689, 10);
                 e8.Setters.Add(s8);
                 global::Microsoft.Maui.Controls.Setter s9 = new global::Microsoft.Maui.Controls.Setter()
                 {
                     Property = global::Microsoft.Maui.Controls.Label.VerticalTextAlignmentProperty,
-                    Value = (object)global::Microsoft.Maui.TextAlignment.Center
+                    Value = TextAlignment.Center
                 };
                 global::Microsoft.Maui.VisualDiagnostics.RegisterSourceInfo(s9, new global::System.Uri("Resources\\Styles\\Styles.xaml;assembly=RenriLia.Kiosk", global::System.UriKind.Relative), 690, 10);
                 e8.Setters.Add(s9);

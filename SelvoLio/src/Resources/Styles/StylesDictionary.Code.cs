@@ -34,7 +34,7 @@ public partial class StylesDictionary
         Add(CreateBorderStyle());
         Add(builder.CreateBoxViewStyle());
         Add((Style)new ButtonStyleBuilder { __root = this }.CreateButtonStyle());
-        Add((Style)builder.BuildCheckBoxStyle());
+        Add(builder.BuildCheckBoxStyle());
         Add(builder.CreateDatePickerStyle());
         Add(CreateEditorStyle());
         Add(CreateImageButtonStyle());
