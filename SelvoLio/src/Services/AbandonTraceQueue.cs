@@ -202,7 +202,7 @@ namespace SelvoLio.Services
 					// Unreadable or partly written files are dropped from the list but stay on
 					// disk.
 					try { return (Path: path, Item: ObjectHelper.DeserializeObject<AbandonTraceItem>(File.ReadAllText(path), false)!); }
-					catch { return (Path: path, Item: (AbandonTraceItem)null!); }
+					catch { return (Path: path, Item: null!); }
 				})
 				.Where(it => it.Item is not null)
 				.OrderBy(it => it.Item.CreatedAt)];
