@@ -254,7 +254,7 @@ public sealed class KioskPackageService( BlobDataService blobDataService,
                                              ? (Entry: e, Parts: e.FullName[SiteFolder.Length..].Split( '/', 2 ), IsSitePrefix: true)
                                              : e.FullName.StartsWith( LegacySiteFolder, StringComparison.Ordinal )
                                                ? (Entry: e, Parts: e.FullName[LegacySiteFolder.Length..].Split( '/', 2 ), IsSitePrefix: false)
-                                               : (Entry: null, Parts: (string[])null, IsSitePrefix: false) )
+                                               : (Entry: null, Parts: null, IsSitePrefix: false) )
                                .Where( e => e.Entry != null && e.Parts.Length == 2 )
                                .GroupBy( e => e.Parts[0] ))
         {
