@@ -61,7 +61,7 @@ public class NetworkInfoService : INetworkInfoService
     {
         try
         {
-            var ip = ((Brimera.Objects.Services.BusinessServices.ISuperSettingsService)_SettingsService).RenriLiaIp;
+            var ip = _SettingsService.RenriLiaIp;
             if (string.IsNullOrWhiteSpace(ip) || !Uri.TryCreate("http://" + ip, UriKind.Absolute, out var uri) || uri.Host.Length == 0)
                 return false;
             using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(2));
