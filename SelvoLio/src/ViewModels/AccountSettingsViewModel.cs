@@ -152,12 +152,12 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
     {
         _WebApiUser = _ViewModelService.SecureSettingsService.WebApiUser;
         _WebApiPassword = _ViewModelService.SecureSettingsService.WebApiPassword;
-        _WebApiSvrIndex = ((ISuperSettingsService)_ViewModelService.SettingsService).WebApiSvrIndex;
-        _WebApiPosId = ((ISuperSettingsService)_ViewModelService.SettingsService).WebApiPosId;
-        _ApiConnectionMode = (EApiConnectionMode)((ISuperSettingsService)_ViewModelService.SettingsService).ApiConnectionMode;
+        _WebApiSvrIndex = _ViewModelService.SettingsService.WebApiSvrIndex;
+        _WebApiPosId = _ViewModelService.SettingsService.WebApiPosId;
+        _ApiConnectionMode = (EApiConnectionMode)_ViewModelService.SettingsService.ApiConnectionMode;
         // The checkbox starts checked only when the stored mode is HTTPServer.
         _UseWebApiForLocalServer = _ApiConnectionMode == EApiConnectionMode.HTTPServer;
-        _RenriLiaIp = ((ISuperSettingsService)_ViewModelService.SettingsService).RenriLiaIp;
+        _RenriLiaIp = _ViewModelService.SettingsService.RenriLiaIp;
         _CustomKeyboardHeight = _ViewModelService.SettingsService.CustomKeyboardHeight;
         _IsKioskMode = false;
         _RequestProvider = requestProvider;
@@ -266,7 +266,7 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
         {
             if (dialogResult == true)
             {
-                ((ISuperSettingsService)_ViewModelService.SettingsService).ColorPaletteName = paletteClone.Name;
+                _ViewModelService.SettingsService.ColorPaletteName = paletteClone.Name;
                 ColorPaletteName = paletteClone.Name;
                 ColorPalette.DefaultPalette = paletteClone;
             }
@@ -289,8 +289,8 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
         // BusinessContext, so both agree without a restart.
         BusinessContext.Current.WebApiUserName = _ViewModelService.SecureSettingsService.WebApiUser = WebApiUser;
         BusinessContext.Current.WebApiPassword = _ViewModelService.SecureSettingsService.WebApiPassword = WebApiPassword;
-        BusinessContext.Current.WebApiSvrIndex = ((ISuperSettingsService)_ViewModelService.SettingsService).WebApiSvrIndex = WebApiSvrIndex;
-        BusinessContext.Current.WebApiPosId = ((ISuperSettingsService)_ViewModelService.SettingsService).WebApiPosId = WebApiPosId;
+        BusinessContext.Current.WebApiSvrIndex = _ViewModelService.SettingsService.WebApiSvrIndex = WebApiSvrIndex;
+        BusinessContext.Current.WebApiPosId = _ViewModelService.SettingsService.WebApiPosId = WebApiPosId;
         // When a local connection is available and the stored mode is not Local, the checkbox
         // decides the mode: checked gives HTTPServer, unchecked gives HTTPClient. Local is always
         // kept as it is.
@@ -302,8 +302,8 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
                 ApiConnectionMode = EApiConnectionMode.HTTPClient;
         }
         BusinessContext.Current.ApiConnectionMode = ApiConnectionMode;
-        ((ISuperSettingsService)_ViewModelService.SettingsService).ApiConnectionMode = (int)ApiConnectionMode;
-        ((ISuperSettingsService)_ViewModelService.SettingsService).RenriLiaIp = RenriLiaIp;
+        _ViewModelService.SettingsService.ApiConnectionMode = (int)ApiConnectionMode;
+        _ViewModelService.SettingsService.RenriLiaIp = RenriLiaIp;
         // Running image jobs are cancelled because the connection settings they use have just been
         // replaced.
         if (_ViewModelService.ImageJobService.HasRunningJob)
@@ -327,7 +327,7 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
         _ViewModelService.SettingsService.TimeToReloadKiosk = TimeToReloadKiosk;
         _ViewModelService.SettingsService.SelectedCulture = SelectedCulture;
         _ViewModelService.SettingsService.CustomKeyboardHeight = CustomKeyboardHeight;
-        ((ISuperSettingsService)_ViewModelService.SettingsService).RenriLiaIp = RenriLiaIp ?? string.Empty;
+        _ViewModelService.SettingsService.RenriLiaIp = RenriLiaIp ?? string.Empty;
         // If no theme is selected, the stored ThemeId is left unchanged.
         if (SelectedTheme != null)
         {
@@ -396,9 +396,9 @@ public partial class AccountSettingsViewModel : BaseBusinessPageViewModel
             WebApiUser = String.Empty;
             WebApiPassword = String.Empty;
             WebApiPosId = String.Empty;
-            ((ISuperSettingsService)_ViewModelService.SettingsService).RenriLiaIp = RenriLiaIp = String.Empty;
-            ((ISuperSettingsService)_ViewModelService.SettingsService).PosMachineId = String.Empty;
-            ((ISuperSettingsService)_ViewModelService.SettingsService).PosMachineName = String.Empty;
+            _ViewModelService.SettingsService.RenriLiaIp = RenriLiaIp = String.Empty;
+            _ViewModelService.SettingsService.PosMachineId = String.Empty;
+            _ViewModelService.SettingsService.PosMachineName = String.Empty;
             SaveCredentialsAsync();
             // Restart only after SaveCredentialsAsync has persisted the empty values.
             await _ViewModelService.RestartApplicationAsync();
