@@ -58,7 +58,7 @@ namespace SelvoLio.ViewModels
             if (!string.IsNullOrEmpty(additionnalMessage))
             {
                 // Cancellation is reported only after the user closes the message.
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", additionnalMessage, null, confirmButtonText: "OK");
+                await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", additionnalMessage, null, confirmButtonText: "OK");
                 callback?.Invoke(false);
             }
             else
