@@ -39,7 +39,7 @@ public partial class CarreBOLoginDialogModel : BaseBusinessDialogViewModel
         this._Message = message;
         this._WebApiUser = ViewModelService.SecureSettingsService.WebApiUser;
         this._WebApiPassword = ViewModelService.SecureSettingsService.WebApiPassword;
-        this._WebApiSvrIndex = ((ISuperSettingsService)ViewModelService.SettingsService).WebApiSvrIndex;
+        this._WebApiSvrIndex = ViewModelService.SettingsService.WebApiSvrIndex;
     }
 
     public override void Loaded()
@@ -56,7 +56,7 @@ public partial class CarreBOLoginDialogModel : BaseBusinessDialogViewModel
         // context.
         BusinessContext.Current.WebApiUserName = ViewModelService.SecureSettingsService.WebApiUser = WebApiUser;
         BusinessContext.Current.WebApiPassword = ViewModelService.SecureSettingsService.WebApiPassword = WebApiPassword;
-        BusinessContext.Current.WebApiSvrIndex = ((ISuperSettingsService)ViewModelService.SettingsService).WebApiSvrIndex = WebApiSvrIndex;
+        BusinessContext.Current.WebApiSvrIndex = ViewModelService.SettingsService.WebApiSvrIndex = WebApiSvrIndex;
         // The token is reset after the credentials change, so the next request authenticates with
         // the new account.
         ViewModelService.ApiRequestProvider.ResetToken();
