@@ -71,8 +71,8 @@ public partial class CarreTabLoginDialogModel : BaseBusinessDialogViewModel
         this._Message = message;
         this._WebApiUser = ViewModelService.SecureSettingsService.WebApiUser;
         this._WebApiPassword = ViewModelService.SecureSettingsService.WebApiPassword;
-        this._WebApiSvrIndex = ((ISuperSettingsService)ViewModelService.SettingsService).WebApiSvrIndex;
-        this._WebApiPosId = ((ISuperSettingsService)ViewModelService.SettingsService).WebApiPosId;
+        this._WebApiSvrIndex = ViewModelService.SettingsService.WebApiSvrIndex;
+        this._WebApiPosId = ViewModelService.SettingsService.WebApiPosId;
         this._CloudUserName = ViewModelService.SecureSettingsService.CloudUserName;
         this._CloudPassword = ViewModelService.SecureSettingsService.CloudPassword;
         this._CloudSvrIndex = ViewModelService.SecureSettingsService.CloudSvrIndex;
@@ -83,9 +83,9 @@ public partial class CarreTabLoginDialogModel : BaseBusinessDialogViewModel
             this._ApiConnectionMode = apiConnectionMode.Value;
         }
         else
-            this._ApiConnectionMode = (EApiConnectionMode)((ISuperSettingsService)viewModelService.SettingsService).ApiConnectionMode;
+            this._ApiConnectionMode = (EApiConnectionMode)viewModelService.SettingsService.ApiConnectionMode;
         // Chargement des valeurs persistées
-        this._RenriLiaIp = ((ISuperSettingsService)ViewModelService.SettingsService).RenriLiaIp;
+        this._RenriLiaIp = ViewModelService.SettingsService.RenriLiaIp;
         this._ServerSecretKey = ViewModelService.SecureSettingsService.ServerSecretKey;
     }
 
@@ -183,24 +183,24 @@ public partial class CarreTabLoginDialogModel : BaseBusinessDialogViewModel
     private void Valid()
     {
         // Sauvegarde des valeurs modifiées
-        ((ISuperSettingsService)ViewModelService.SettingsService).RenriLiaIp = RenriLiaIp ?? string.Empty;
+        ViewModelService.SettingsService.RenriLiaIp = RenriLiaIp ?? string.Empty;
         // Each chained assignment stores the value in the settings store, then puts the same value
         // in the live business context.
         BusinessContext.Current.WebApiUserName = ViewModelService.SecureSettingsService.WebApiUser = WebApiUser;
         BusinessContext.Current.WebApiPassword = ViewModelService.SecureSettingsService.WebApiPassword = WebApiPassword;
-        BusinessContext.Current.WebApiSvrIndex = ((ISuperSettingsService)ViewModelService.SettingsService).WebApiSvrIndex = WebApiSvrIndex;
-        BusinessContext.Current.WebApiPosId = ((ISuperSettingsService)ViewModelService.SettingsService).WebApiPosId = WebApiPosId;
+        BusinessContext.Current.WebApiSvrIndex = ViewModelService.SettingsService.WebApiSvrIndex = WebApiSvrIndex;
+        BusinessContext.Current.WebApiPosId = ViewModelService.SettingsService.WebApiPosId = WebApiPosId;
         BusinessContext.Current.ApiConnectionMode = ApiConnectionMode;
-        ((ISuperSettingsService)ViewModelService.SettingsService).ApiConnectionMode = (int)ApiConnectionMode;
+        ViewModelService.SettingsService.ApiConnectionMode = (int)ApiConnectionMode;
         BusinessContext.Current.ServerSecretKey = ViewModelService.SecureSettingsService.ServerSecretKey = ServerSecretKey;
         BusinessContext.Current.CloudUserName = ViewModelService.SecureSettingsService.CloudUserName = CloudUserName;
         BusinessContext.Current.CloudPassword = ViewModelService.SecureSettingsService.CloudPassword = CloudPassword;
         BusinessContext.Current.CloudSvrIndex = ViewModelService.SecureSettingsService.CloudSvrIndex = CloudSvrIndex;
-        ((ISuperSettingsService)ViewModelService.SettingsService).RenriLiaIp = RenriLiaIp ?? string.Empty;
+        ViewModelService.SettingsService.RenriLiaIp = RenriLiaIp ?? string.Empty;
         // The token reset and the connection refreshes come after every value has been written, so
         // the providers rebuild their connections from the new settings rather than the old ones.
         ViewModelService.ApiRequestProvider.ResetToken();
-        SelvoLio.TechnicalServices.PosRequestProvider.BaseApiUrl = ((ISuperSettingsService)ViewModelService.SettingsService).RenriLiaEndpoint;
+        SelvoLio.TechnicalServices.PosRequestProvider.BaseApiUrl = ViewModelService.SettingsService.RenriLiaEndpoint;
         ViewModelService.PosRequestProvider.RefreshConnection();
         ViewModelService.CloudRequestProvider.RefreshConnection();
         // The close is not awaited, so Callback may run before the dialog has finished closing.
