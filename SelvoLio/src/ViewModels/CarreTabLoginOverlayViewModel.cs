@@ -378,7 +378,7 @@ public partial class CarreTabLoginOverlayViewModel : BaseViewModel, IQrScanSourc
         // "Caisse 2"; an empty or missing name adds nothing.
         var machine = target.Machine is { Length: > 0 } ? " · " + target.Machine : string.Empty;
         var incoming = target.Mode.GetDisplayName() + " · " + target.Host + machine;
-        var confirmed = await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+        var confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(
             MessageBoxType.Confirm,
             IsFrench ? "Changer d'établissement ?" : "Switch establishment?",
             IsFrench
