@@ -74,7 +74,7 @@ public class CashInSalesOrderWorkflow : BaseBusinessWorkFlow {
 
 	private async Task PayStep( Action<bool?> callback ) {
 		// A missing order or total shows as zero due rather than failing.
-		decimal total = (decimal?)PosContext?.OpSalesOrder?.SalesOrder?.TotalDue ?? 0m;
+		decimal total = (PosContext?.OpSalesOrder?.SalesOrder?.TotalDue) ?? 0m;
 		bool paid = await ViewModelService.ShowPosPaymentOverlayAsync(
 			"ENCAISSEMENT", total, this.PosContext!, PosAppearanceConfig, true, null );
 		if( paid ) {
