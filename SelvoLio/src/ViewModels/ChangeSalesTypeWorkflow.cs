@@ -207,7 +207,7 @@ namespace SelvoLio.ViewModels
 			// Either way the callback gets false; the message only adds a dialog before it.
 			if (!string.IsNullOrEmpty(additionnalMessage))
 			{
-				await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", additionnalMessage, colorPalette: ColorPalette);
+				await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", additionnalMessage, colorPalette: ColorPalette);
 				callback.Invoke(false);
 			}
 			else
