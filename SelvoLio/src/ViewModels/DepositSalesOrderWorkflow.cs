@@ -166,7 +166,7 @@ public sealed class DepositSalesOrderWorkflow : BaseBusinessWorkFlow
         // repeats a message, print or handover already done.
         if (!_Acknowledged)
         {
-            await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, French ? "ACOMPTE ENREGISTRÉ" : "DEPOSIT RECORDED", (French ? "Ticket" : "Receipt") + " : " + ticket.ReceiptNumber);
+            await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, French ? "ACOMPTE ENREGISTRÉ" : "DEPOSIT RECORDED", (French ? "Ticket" : "Receipt") + " : " + ticket.ReceiptNumber);
             _Acknowledged = true;
         }
         if (!_ReceiptHandled)
@@ -183,7 +183,7 @@ public sealed class DepositSalesOrderWorkflow : BaseBusinessWorkFlow
             // own print outcome is checked.
             if (texts is { Count: > 0 })
             {
-                bool usable = ((ISuperSettingsService)ViewModelService.SettingsService).UseEmbeddedPrinter || (ViewModelService.SystemConfigurationStateService.GetReceiptPrinterSystemConfigurationStateManager() as Brimera.Objects.SystemConfigurationStateManager)!.IsActive;
+                bool usable = ViewModelService.SettingsService.UseEmbeddedPrinter || (ViewModelService.SystemConfigurationStateService.GetReceiptPrinterSystemConfigurationStateManager() as Brimera.Objects.SystemConfigurationStateManager)!.IsActive;
                 if (!usable)
                     await ShowErrorAsync(French ? "Acompte enregistré. Aucune imprimante de ticket configurée sur cet appareil." : "Deposit recorded. No receipt printer configured on this device.");
                 else if (!await new ReceiptPrintWorkflow(texts, _Page, true).RunTask())
@@ -301,6 +301,6 @@ public sealed class DepositSalesOrderWorkflow : BaseBusinessWorkFlow
     /// <summary>Modal error centered on the dialog service itself.</summary>
     private Task ShowErrorAsync(string message)
     {
-        return ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Error, Title, message ?? (French ? "La caisse n'a pas fourni de motif." : "The register did not provide a reason."));
+        return ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, Title, message ?? (French ? "La caisse n'a pas fourni de motif." : "The register did not provide a reason."));
     }
 }
