@@ -40,7 +40,7 @@ public class EmbeddedPrintWorkflow : BaseBusinessWorkFlow
 
         // An active receipt-printer configuration takes precedence; otherwise the Bluetooth
         // embedded printer is used.
-        if (((SystemConfigurationStateManager)stateManager).IsActive)
+        if (stateManager.IsActive)
         {
             await StandardPrint(TextItems, stateManager.Peripheric);
         }
@@ -96,7 +96,7 @@ public class EmbeddedPrintWorkflow : BaseBusinessWorkFlow
     async Task EmbeddedPrint(List<TextItem> textItems)
     {
         // Embedded printing is skipped silently unless the setting enables it.
-        if (textItems == null || textItems.Count == 0 || !((ISuperSettingsService)ViewModelService.SettingsService).UseEmbeddedPrinter) return;
+        if (textItems == null || textItems.Count == 0 || !ViewModelService.SettingsService.UseEmbeddedPrinter) return;
 
         IsBusy = true;
 
@@ -175,7 +175,7 @@ public class EmbeddedPrintWorkflow : BaseBusinessWorkFlow
     {
         ReceiptPrinterSystemConfigurationStateManager stateManager = ViewModelService.SystemConfigurationStateService.GetReceiptPrinterSystemConfigurationStateManager();
          
-        if (((SystemConfigurationStateManager)stateManager).IsActive)
+        if (stateManager.IsActive)
         {
             return StandardPrint(TextItems, stateManager.Peripheric);
         }
