@@ -87,8 +87,8 @@ namespace SelvoLio.ViewModels
         /// on ProductItem. A different instance with equal content still replaces the value and
         /// raises the change notification.
         /// </summary>
-        public ProductItem ProductItem { get { return _ProductItem; } set { if ((object)_ProductItem == (object)value) { return; } _ProductItem = value; NotifyPropertyChanged(); } }
-        public Product Product { get { return _Product; } set { if ((object)_Product == (object)value) { return; } _Product = value; NotifyPropertyChanged(); } }
+        public ProductItem ProductItem { get { return _ProductItem; } set { if (_ProductItem == value) { return; } _ProductItem = value; NotifyPropertyChanged(); } }
+        public Product Product { get { return _Product; } set { if (_Product == value) { return; } _Product = value; NotifyPropertyChanged(); } }
         /// <summary>
         /// Strings compare by value here, so assigning an equal string raises no change
         /// notification.
@@ -100,7 +100,7 @@ namespace SelvoLio.ViewModels
         public int AddButtonHeight { get { return _AddButtonHeight; } set { if (_AddButtonHeight == value) { return; } _AddButtonHeight = value; NotifyPropertyChanged(); } }
         public string AddButtonCornerRadius { get { return _AddButtonCornerRadius; } set { if (_AddButtonCornerRadius == value) { return; } _AddButtonCornerRadius = value; NotifyPropertyChanged(); } }
         public int AddButtonBorderWidth { get { return _AddButtonBorderWidth; } set { if (_AddButtonBorderWidth == value) { return; } _AddButtonBorderWidth = value; NotifyPropertyChanged(); } }
-        public ICommand AddToCartCommand { get { return _AddToCartCommand; } set { if ((object)_AddToCartCommand == (object)value) { return; } _AddToCartCommand = value; NotifyPropertyChanged(); } }
+        public ICommand AddToCartCommand { get { return _AddToCartCommand; } set { if (_AddToCartCommand == value) { return; } _AddToCartCommand = value; NotifyPropertyChanged(); } }
         /// <summary>
         /// Read-only; nothing in this class assigns the backing field.
         /// </summary>
@@ -113,8 +113,8 @@ namespace SelvoLio.ViewModels
         public bool IsUnavailable { get { return _IsUnavailable; } set { if (_IsUnavailable == value) { return; } _IsUnavailable = value; NotifyPropertyChanged(); } }
         public string ProductInfoLogoColor { get { return _ProductInfoLogoColor; } set { if (_ProductInfoLogoColor == value) { return; } _ProductInfoLogoColor = value; NotifyPropertyChanged(); } }
         public string ProductImageName { get { return _ProductImageName; } set { if (_ProductImageName == value) { return; } _ProductImageName = value; NotifyPropertyChanged(); } }
-        public Brimera.Objects.UIConfig.UITextConfig ProductItemTextConfig { get { return _ProductItemTextConfig; } set { if ((object)_ProductItemTextConfig == (object)value) { return; } _ProductItemTextConfig = value; NotifyPropertyChanged(); } }
-        public Brimera.Objects.UIConfig.UIImageConfig ProductItemImageConfig { get { return _ProductItemImageConfig; } set { if ((object)_ProductItemImageConfig == (object)value) { return; } _ProductItemImageConfig = value; NotifyPropertyChanged(); } }
+        public Brimera.Objects.UIConfig.UITextConfig ProductItemTextConfig { get { return _ProductItemTextConfig; } set { if (_ProductItemTextConfig == value) { return; } _ProductItemTextConfig = value; NotifyPropertyChanged(); } }
+        public Brimera.Objects.UIConfig.UIImageConfig ProductItemImageConfig { get { return _ProductItemImageConfig; } set { if (_ProductItemImageConfig == value) { return; } _ProductItemImageConfig = value; NotifyPropertyChanged(); } }
         public int ProductFontSize { get { return _ProductFontSize; } set { if (_ProductFontSize == value) { return; } _ProductFontSize = value; NotifyPropertyChanged(); } }
         public Brimera.Objects.UIConfig.EUIFontAttributes ProductFontAttributes { get { return _ProductFontAttributes; } set { if (_ProductFontAttributes == value) { return; } _ProductFontAttributes = value; NotifyPropertyChanged(); } }
         public int PriceFontSize { get { return _PriceFontSize; } set { if (_PriceFontSize == value) { return; } _PriceFontSize = value; NotifyPropertyChanged(); } }
