@@ -159,7 +159,7 @@ public partial class KioskOrderCompletedViewModel : BaseKioskPageViewModel
         // With no receipt items the command does nothing, so no empty overlay is opened.
         if (HasReceiptTextItems)
         {
-            await ViewModelService.ShowReceptOverlayAsync(KioskAppearanceConfig, ReceiptTextItems, (ColorPalette)null);
+            await ViewModelService.ShowReceptOverlayAsync(KioskAppearanceConfig, ReceiptTextItems, null);
         }
     }
 
