@@ -1069,7 +1069,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 									LevelInSet = detail.LevelInSet,
 									UnitPrice = detail.UnitPrice,
 									ForceNewSalesOrderDetail = true,
-									DetailType = (short)DetailTypeFlags.SetElement
+									DetailType = DetailTypeFlags.SetElement
 								});
 							}
 						}
@@ -1100,7 +1100,7 @@ public partial class KioskOrderMainViewModel : BaseKioskPageViewModel
 										Qty = detail.Qty,
 										LevelInSet = detail.LevelInSet,
 										ForceNewSalesOrderDetail = true,
-										DetailType = (short)DetailTypeFlags.CompoElement // 12288, the type KioskModifierHelper gives modifier details
+										DetailType = DetailTypeFlags.CompoElement // 12288, the type KioskModifierHelper gives modifier details
 									});
 								}
 							}
