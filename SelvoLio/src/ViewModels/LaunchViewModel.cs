@@ -79,7 +79,7 @@ namespace SelvoLio.ViewModels
             {
                 // The cast assumes the view model service is a CommonDialogService. If it is not,
                 // the cast throws when the calculator is opened.
-                await ((CommonDialogService)ViewModelService).ShowCalculatorDialog(CarreAppRes.CalcApp, "", "0");
+                await ViewModelService.ShowCalculatorDialog(CarreAppRes.CalcApp, "", "0");
             }));
 
             lst.Add(new ApplicationObject(CarreAppRes.CounterApp, false, "compteurapp.png", "compteurapp.png", async () =>
@@ -111,7 +111,7 @@ namespace SelvoLio.ViewModels
             var lst = new List<ApplicationObject>();
             lst.Add(new ApplicationObject(CarreAppRes.CalcApp, false, "calcapp.png", "calcapp.png", async () =>
             {
-                await ((CommonDialogService)ViewModelService).ShowCalculatorDialog(CarreAppRes.CalcApp, "", "0");
+                await ViewModelService.ShowCalculatorDialog(CarreAppRes.CalcApp, "", "0");
             }));
 
             lst.Add(new ApplicationObject(CarreAppRes.CustomerDisplayApp, false, "ecranclientapp.png", "ecranclientapp.png", async () =>
@@ -251,7 +251,7 @@ namespace SelvoLio.ViewModels
 
             lst.Add(new ApplicationObject(CarreAppRes.CalcApp, false, "calcapp.png", "calcapp.png", async () =>
             {
-                await ((CommonDialogService)ViewModelService).ShowCalculatorDialog(CarreAppRes.CalcApp, "", "0");
+                await ViewModelService.ShowCalculatorDialog(CarreAppRes.CalcApp, "", "0");
             }));
 
             if (IsDevMode)
