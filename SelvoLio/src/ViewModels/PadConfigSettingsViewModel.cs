@@ -131,7 +131,7 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 		// Toujours vérifié en dehors du try.
 		if (_Appearances is null)
 		{
-			await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+			await ViewModelService.ShowMessageBoxOverlayAsync(
 				MessageBoxType.Warning,
 				Views.PosHost.PadRes.GeneralSettingsTitle,
 				Views.PosHost.PadRes.ProfilesNotLoaded,
@@ -203,7 +203,7 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 				// Declining the retry restores the last mode confirmed by the server and reloads
 				// that profile.
 				Manager.ConfigGeneral.AppearanceMode = _SavedMode;
-				((SystemConfigurationStateManager)Manager).Synchronize();
+				Manager.Synchronize();
 				OnPropertyChanged(nameof(SelectedMode));
 				LoadProfile();
 			}
@@ -235,7 +235,7 @@ public partial class PadConfigSettingsViewModel : BaseBusinessPageViewModel
 		if (!Rows.Any(row => row.IsVisible))
 		{
 			if (then is not null)
-				await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+				await ViewModelService.ShowMessageBoxOverlayAsync(
 					MessageBoxType.Warning,
 					Views.PosHost.PadRes.ActionButtons,
 					Views.PosHost.PadRes.AtLeastOneFunction,
