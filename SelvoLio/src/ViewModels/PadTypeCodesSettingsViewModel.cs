@@ -78,7 +78,7 @@ namespace SelvoLio.ViewModels
                 if (AppearanceConfig == null)
                 {
                     IsBusy = false;
-                    await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Warning, Title,
+                    await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, Title,
                         Views.PosHost.PadRes.ProfilesNotLoaded, null, SelvoLio.Resources.Languages.AppRes.Ok);
                     await ViewModelService.GoBackwardAsync();
                     return;
@@ -139,7 +139,7 @@ namespace SelvoLio.ViewModels
             // exits earlier.
             if (Selected.Count == 0)
             {
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Warning, Title,
+                await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, Title,
                     Views.PosHost.PadRes.AtLeastOneType, null, SelvoLio.Resources.Languages.AppRes.Ok);
                 return;
             }
