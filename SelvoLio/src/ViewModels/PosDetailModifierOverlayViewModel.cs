@@ -799,7 +799,7 @@ namespace SelvoLio.ViewModels
                 if (!string.IsNullOrEmpty(config.ProductModifier.ProductItemButton.Border.BorderColor))
                     model.BorderColor = config.ProductModifier.ProductItemButton.Border.BorderColor;
                 if (config.ProductModifier.ProductItemButton.Border.BorderWidth != null)
-                    model.BorderWidth = (double?)config.ProductModifier.ProductItemButton.Border.BorderWidth.Value;
+                    model.BorderWidth = config.ProductModifier.ProductItemButton.Border.BorderWidth.Value;
                 if (!string.IsNullOrEmpty(config.ProductModifier.ProductItemButton.Border.CornerRadius))
                     model.CornerRadius = config.ProductModifier.ProductItemButton.Border.CornerRadius;
                 if (!string.IsNullOrEmpty(config.ProductModifier.ProductItemButton.Border.Margin))
