@@ -338,7 +338,7 @@ public partial class PosOrderSplitOverlayViewModel : BaseBusinessPageViewModel
             // Moyen de paiement refuse : rien n'est enregistre (golden rule), message explicite.
             if (targetContext.PaymentRefusal != null)
             {
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Error,
+                await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error,
                     french ? "VENTE NON ENREGISTRÉE" : "SALE NOT RECORDED", targetContext.PaymentRefusal);
             }
             // Success is judged by the target's remaining due after posting, not by the overlay
@@ -377,7 +377,7 @@ public partial class PosOrderSplitOverlayViewModel : BaseBusinessPageViewModel
         bool french = BusinessContext.Current.CurrentLanguage == EAppLanguage.French;
         string title = french ? "NOUVELLE COMMANDE NON ENCAISSÉE" : "NEW ORDER NOT PAID";
 
-        bool? correct = await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, title,
+        bool? correct = await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, title,
             french
                 ? "La nouvelle commande n'a pas été encaissée. Choisir une option."
                 : "The new order has not been paid. Choose an option.",
@@ -396,7 +396,7 @@ public partial class PosOrderSplitOverlayViewModel : BaseBusinessPageViewModel
         // elle reste a sa place.
         if (detached.SalesOrder.CustomerId != null || detached.SalesOrder.PlanificationDate != null)
         {
-            await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Warning, title,
+            await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, title,
                 french ? "La commande ne peut pas être fusionnée (commande client) : elle reste en attente."
                        : "The order cannot be merged (customer order): it stays on hold.",
                 null, "OK");
