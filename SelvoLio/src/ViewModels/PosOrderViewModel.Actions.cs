@@ -29,7 +29,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
         if (!CurrentLicence.IsInvoiceSystemDeblocked)
         {
-            await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+            await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Info,
                 FreeLineTitle,
                 Tr("LIGNE LIBRE : OPTION DE LICENCE FACTURATION NON ACTIVÉE", "FREE LINE: INVOICING LICENCE OPTION NOT ENABLED"),
@@ -43,7 +43,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         var order = PosContext?.OpSalesOrder;
         if (order is null || divers is null)
         {
-            await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+            await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Error,
                 FreeLineTitle,
                 divers is null ? Tr("PRODUIT DIVERS ABSENT : LIGNE LIBRE IMPOSSIBLE", "MISCELLANEOUS PRODUCT MISSING: FREE LINE IMPOSSIBLE") : Tr("LIGNE LIBRE IMPOSSIBLE ICI", "FREE LINE IMPOSSIBLE HERE"),
@@ -138,7 +138,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
     [RelayCommand]
     private async Task FreeSalesLocationItems()
     {
-        var question = await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+        var question = await ViewModelService.ShowMessageBoxOverlayAsync(
             MessageBoxType.Warning,
             FreeSalesLocationItemsTitle,
             Tr("LIBÉRER TOUTES LES TABLES VERTES ?", "FREE ALL THE GREEN TABLES?"),
@@ -155,12 +155,12 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // shows the generic refusal text.
         if (!result.IsSuccess || !result.Data)
         {
-            await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+            await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Error, FreeSalesLocationItemsTitle,
                 result.ErrorMessage ?? Tr("Libération refusée par la caisse.", "Release refused by the till."), null, "OK");
             return;
         }
-        await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+        await ViewModelService.ShowMessageBoxOverlayAsync(
             MessageBoxType.Info,
             FreeSalesLocationItemsTitle,
             Tr("TABLES LIBÉRÉES", "TABLES FREED"),

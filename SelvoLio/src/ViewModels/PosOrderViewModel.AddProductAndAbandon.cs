@@ -55,7 +55,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // Return action, not to a sale line.
         if (enteredQty is { } qty && (!double.IsFinite(qty) || qty <= 0))
         {
-            await ((SelvoLio.Views.CommonDialogService)this.ViewModelService).ShowMessageBoxOverlayAsync(
+            await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Warning,
                 BusinessContext.Current.CurrentLanguage == EAppLanguage.fr ? "Quantité" : "Quantity",
                 BusinessContext.Current.CurrentLanguage == EAppLanguage.fr ? "Quantité de vente invalide. Utiliser l'action Retour pour une quantité négative." : "Invalid sale quantity. Use the Return action for a negative quantity.");
@@ -249,7 +249,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // asked.
         if (cancelSecurity != null && !await cancelSecurity.RunAsync())
             return;
-        if (await ((SelvoLio.Views.CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Warning,"ABANDONNER LA SAISIE ?"
+        if (await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning,"ABANDONNER LA SAISIE ?"
             , CartDisplayItems.Count > 0 ? "LES ARTICLES SAISIS NE SERONT PAS ENVOYÉS" : "LA COMMANDE EN COURS SERA ABANDONNÉE",null
             ,AppRes.Yes, AppRes.No,PosAppearanceConfig.General.Palette,0,true) is not true) return;
         // The trace records who authorised the cancel. The text is empty when no authorisation was

@@ -328,7 +328,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         foreach (var group in taxDetails)
         {
             var rate = (double)group.Key;
-            var taxableSubTotal = group.Sum(d => (decimal)d.TaxAmount);
+            var taxableSubTotal = group.Sum(d => d.TaxAmount);
             if (taxableSubTotal == 0) continue;
             TaxLines.Add(new TaxLine
             {

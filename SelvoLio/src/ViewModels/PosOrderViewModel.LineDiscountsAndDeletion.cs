@@ -81,7 +81,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                 // reason prompt.
                 if (!double.IsFinite(given.Value) || given.Value <= 0)
                 {
-                    await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+                    await ViewModelService.ShowMessageBoxOverlayAsync(
                         MessageBoxType.Info, title,
                         isFrench ? "Saisir une quantité positive."
                                  : "Enter a positive quantity.");
@@ -251,7 +251,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         if (!await CheckReturnLineEditableAsync(model.SalesOrderDetail)) return false;
         if (!model.IsSetDetailElement) return true;
         bool isFrench = BusinessContext.Current.CurrentLanguage == EAppLanguage.French;
-        await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info,
+        await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info,
             isFrench ? "Remise / Offert" : "Discount / Complimentary item",
             isFrench ? "Modifier la formule entière, pas un de ses composants."
                      : "Change the whole set, not one of its components.");
@@ -332,7 +332,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             // Zero is accepted and becomes a removal; negatives and non-finite input are refused.
             if (!double.IsFinite(value.Value) || value < 0)
             {
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+                await ViewModelService.ShowMessageBoxOverlayAsync(
                     MessageBoxType.Info, title,
                     french ? "Saisir un montant positif." : "Enter a positive amount.");
                 return null;
@@ -387,7 +387,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                 || !ReferenceEquals(current, detail) || detail.IsCancelled
                 || order.IsReadMode || (int)order.SalesOrder.Status > (int)ESalesStatus.PartiallyDelivered)
             {
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+                await ViewModelService.ShowMessageBoxOverlayAsync(
                     MessageBoxType.Warning, title,
                     fr ? "Annuler la ligne principale du retour encore ouvert." : "Cancel the main line of the open return.");
                 return;
@@ -506,7 +506,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             if (reason == null) return null;
             if (string.IsNullOrWhiteSpace(reason))
             {
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Warning,
+                await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning,
                     title, french ? "Action refusée : saisir un motif." : "Action refused: enter a reason.");
                 return null;
             }

@@ -59,7 +59,7 @@ namespace SelvoLio.ViewModels
                 var entry = new TaskCompletionSource<double?>(TaskCreationOptions.RunContinuationsAsynchronously);
                 await ViewModelService.ShowSalesOrderGuestInputOverlayAsync(title,
                     order.SalesOrder.GuestCount.GetValueOrDefault(), null,
-                    (result, value, _) => entry.TrySetResult(result == true ? value : (double?)null), null);
+                    (result, value, _) => entry.TrySetResult(result == true ? value : null), null);
                 count = await entry.Task;
                 // A null result means the overlay was cancelled. The command ends silently and the
                 // current guest count is kept.

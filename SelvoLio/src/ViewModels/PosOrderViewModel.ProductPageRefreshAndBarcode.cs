@@ -108,7 +108,7 @@ namespace SelvoLio.ViewModels
 					PosContext?.OpSalesOrder?.SalesOrderPayments.Select(it => it.BarCode));
 				if (!ticketResto.IsValid)
 				{
-					await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+					await ViewModelService.ShowMessageBoxOverlayAsync(
 						MessageBoxType.Info,
 						ScanTitle,
 						ticketResto.Refusal
@@ -150,7 +150,7 @@ namespace SelvoLio.ViewModels
 					if (string.IsNullOrWhiteSpace(validation.ErrorMessage) || validation.ErrorMessage.Contains("NON RECONNU"))
 						return false;
 
-					await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+					await ViewModelService.ShowMessageBoxOverlayAsync(
 						MessageBoxType.Info,
 						ScanTitle,
 						validation.ErrorMessage

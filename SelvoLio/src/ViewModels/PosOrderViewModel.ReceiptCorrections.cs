@@ -260,7 +260,7 @@ using Microsoft.Extensions.Logging;
             // up. A failed lookup leaves customer null and keeps the message for display.
             if (customer is null)
                 await CallApiAsync(() => _CustomerService.GetCustomerByLoginAsync(login), nameof(IssueBillAsync),
-                    data => customer = (Brimera.Objects.Customer)data, (message, _) => error = message);
+                    data => customer = data, (message, _) => error = message);
             if (customer is null || string.IsNullOrWhiteSpace(customer.Login))
             {
                 await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, "Facture",
@@ -427,7 +427,7 @@ using Microsoft.Extensions.Logging;
             {
                 string? error = null;
                 await CallApiAsync(() => _CustomerService.GetCustomerByLoginAsync(login), nameof(SelectCustomer),
-                    data => customer = (Brimera.Objects.Customer)data, (message, _) => error = message);
+                    data => customer = data, (message, _) => error = message);
                 if (customer is null || string.IsNullOrWhiteSpace(customer.Login))
                 {
                     await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, title,

@@ -164,7 +164,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 		_ScannedPaymentCode = null;
 		if (CartItems.Count <= 0)
 		{
-			await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", "LA COMMANDE EST VIDE", null, "OK", null, PosAppearanceConfig.General.Palette, 0, true);
+			await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, "INFORMATION", "LA COMMANDE EST VIDE", null, "OK", null, PosAppearanceConfig.General.Palette, 0, true);
 			return;
 		}
 		if (!await SecurityCheckWorkflow.ForCashIn(this, OpSalesOrder?.SalesOrder).RunAsync())
@@ -199,7 +199,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 		// payment screen.
 		if (prepared != null && prepared.Net == 0m)
 		{
-			bool? confirmed = await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, title, isFrench ? "Acomptes égaux au total : solder la commande" : "Deposits equal the total: settle the order", null, isFrench ? "Solder" : "Settle", isFrench ? "Annuler" : "Cancel", PosAppearanceConfig?.General?.Palette, 0, true);
+			bool? confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, title, isFrench ? "Acomptes égaux au total : solder la commande" : "Deposits equal the total: settle the order", null, isFrench ? "Solder" : "Settle", isFrench ? "Annuler" : "Cancel", PosAppearanceConfig?.General?.Palette, 0, true);
 			if (!confirmed.GetValueOrDefault())
 			{
 				return;

@@ -120,7 +120,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         if (PosContext.OpSalesOrder == null)
         {
             var refusal = ViewModelService.ServiceProvider.GetService<SalesLockService>()?.NewSaleRefusal;
-            await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+            await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Info,
                 "INFORMATION",
                 !string.IsNullOrEmpty(refusal) ? refusal : "Aucune note ouverte : ouvrez une note avant d'ajouter un article.",
@@ -178,7 +178,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
 
         // Shown after the finally block, so the lock is released before waiting for the user and
         // other checks are not held up by the open dialog.
-        await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+        await ViewModelService.ShowMessageBoxOverlayAsync(
             MessageBoxType.Warning,
             "STOCK INSUFFISANT",
             detail.Name + " : plus assez de stock, " + (isCumulated ? "l'ajout est retiré" : "la ligne est retirée") + " du panier.",
@@ -202,7 +202,7 @@ public partial class PosOrderViewModel : BasePosPageViewModel
         // With no choices the user gets a notice and null is returned instead of an empty overlay.
         if (choices.Count == 0)
         {
-            await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+            await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Info, title, isFrench ? "AUCUN CHOIX DISPONIBLE" : "NO CHOICE AVAILABLE",
                 null, "OK", null, palette, 0, true);
             return null;
