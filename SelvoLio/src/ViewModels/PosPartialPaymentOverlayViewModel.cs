@@ -187,7 +187,7 @@ namespace SelvoLio.ViewModels
         {
             if (_OtherPaymentTypes.Count == 0)
             {
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, "AUTRE", AppRes.NoOtherPaymentType, null, confirmButtonText: "OK", colorPalette: ColorPalette);
+                await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, "AUTRE", AppRes.NoOtherPaymentType, null, confirmButtonText: "OK", colorPalette: ColorPalette);
                 return;
             }
 
@@ -267,7 +267,7 @@ namespace SelvoLio.ViewModels
             {
                 // Only French gets the French message; every other language falls back to English.
                 bool fr = BusinessContext.Current.CurrentLanguage == EAppLanguage.fr_FR;
-                await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+                await ViewModelService.ShowMessageBoxOverlayAsync(
                     MessageBoxType.Warning,
                     fr ? "Montant inférieur à la part" : "Amount below the part",
                     fr
