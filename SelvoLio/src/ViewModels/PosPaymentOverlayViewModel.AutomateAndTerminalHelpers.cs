@@ -56,9 +56,9 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
                 null, "CONFIRMER", "ANNULER", this.ColorPalette) is true;
 
             return overpayConfirmed is false
-                ? (true, (decimal?)null)
+                ? (true, null)
                 : (true, discount);
         }
-        return (false, (decimal?)null);
+        return (false, null);
     }
 }

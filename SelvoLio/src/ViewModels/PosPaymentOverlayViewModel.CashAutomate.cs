@@ -31,7 +31,7 @@ namespace SelvoLio.ViewModels
 			// opened for it.
 			if (paymentValue == 0)
 			{
-				await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, title, "MONTANT 0.00 NON ACCEPTÉ", null, "OK", null, ColorPalette);
+				await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, title, "MONTANT 0.00 NON ACCEPTÉ", null, "OK", null, ColorPalette);
 				EndPayment();
 				return;
 			}
@@ -42,7 +42,7 @@ namespace SelvoLio.ViewModels
 			// through to the message as unavailable.
 			if (!statusResult.IsSuccess || statusResult.Data == null || available != true)
 			{
-				await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, title,
+				await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, title,
 					statusResult.IsSuccess ? statusResult.Data?.Message ?? $"{title} NON PARAMÉTRÉ" : $"AUTOMATE INDISPONIBLE : {statusResult.ErrorMessage}", null, "OK", null, ColorPalette);
 				EndPayment();
 				return;
@@ -65,7 +65,7 @@ namespace SelvoLio.ViewModels
 			});
 			if (!startResult.IsSuccess || startResult.Data == null)
 			{
-				await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Error, title, startResult.ErrorMessage ?? "L'AUTOMATE N'A PAS RÉPONDU", null, "OK", null, ColorPalette);
+				await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Error, title, startResult.ErrorMessage ?? "L'AUTOMATE N'A PAS RÉPONDU", null, "OK", null, ColorPalette);
 				EndPayment();
 				return;
 			}
@@ -78,7 +78,7 @@ namespace SelvoLio.ViewModels
 			if (!ViewModelService.TryShowCashAutomateOverlay(session, ColorPalette))
 			{
 				await ViewModelService.SalesOrderService.CancelCashAutomateAsync(startResult.Data.OperationId);
-				await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Info, title,
+				await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Info, title,
 					"LE SUIVI DE L'AUTOMATE N'EST PAS DISPONIBLE SUR CET ÉCRAN", null, "OK", null, ColorPalette);
 				EndPayment();
 				return;

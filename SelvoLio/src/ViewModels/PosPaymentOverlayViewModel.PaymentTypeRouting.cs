@@ -37,7 +37,7 @@ public partial class PosPaymentOverlayViewModel : BaseBusinessPageViewModel
         if(!this.OnAccountAllowed && (paymentType == "CL" || paymentType == "A FACTURER"))
         {
             bool isFr = BusinessContext.Current.CurrentLanguage == EAppLanguage.FrenchLanguage;
-            await ((CommonDialogService)this.ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Warning, this.Title, isFr ? "La caisse n'autorise pas la mise en compte de cette commande." : "The register does not allow this order to be put on account.", null, "OK", null, this.ColorPalette);
+            await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Warning, this.Title, isFr ? "La caisse n'autorise pas la mise en compte de cette commande." : "The register does not allow this order to be put on account.", null, "OK", null, this.ColorPalette);
             return;
         }
 

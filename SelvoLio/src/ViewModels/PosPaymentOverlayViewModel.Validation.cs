@@ -309,7 +309,7 @@ namespace SelvoLio.ViewModels
                 return false;
             }
 
-            bool confirmed = await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+            bool confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Confirm,
                 frenchLanguage ? "ATTENTION" : "WARNING",
                 frenchLanguage
