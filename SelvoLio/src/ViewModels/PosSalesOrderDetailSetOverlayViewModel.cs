@@ -749,7 +749,7 @@ namespace SelvoLio.ViewModels
         [RelayCommand]
         private async Task Cancel()
         {
-            bool? result = await ((CommonDialogService)this.ViewModelService)
+            bool? result = await ViewModelService
                        .ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, "Attention", $"Vous allez annuler la saisie en cours"
                        , null, "Confirmer", "Annuler", PosAppearanceConfig?.General.Palette);
 
@@ -763,7 +763,7 @@ namespace SelvoLio.ViewModels
         private async Task DeleteFormula()
         {
             var fr = Brimera.ApplicationObjects.BusinessContext.Current.CurrentLanguage == EAppLanguage.Fr;
-            var confirmed = await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+            var confirmed = await ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Confirm, fr ? "CONFIRMATION" : "CONFIRM",
                 $"{(fr ? "Supprimer" : "Delete")} {_MainQty:0.##} {ProductName} ?",
                 null, fr ? "Oui" : "Yes", fr ? "Non" : "No", PosAppearanceConfig?.General.Palette);
@@ -946,10 +946,10 @@ namespace SelvoLio.ViewModels
             // and modifiers on top of it.
             var setTotal = setUnitWork * (decimal)_MainQty;
 
-            var optionsTotal = Steps.Sum(s => s.Items.Sum(i => (decimal)i.Qty * i.SetUnitSellPrice));
+            var optionsTotal = Steps.Sum(s => s.Items.Sum(i => i.Qty * i.SetUnitSellPrice));
             // In multi-choice GetItemModifiersTotal already weights each configured unit by its
             // own quantity, so the item quantity must not multiply it again.
-            var modifiersTotal = Steps.Sum(s => s.Items.Sum(i => (decimal)(IsMultiChoice ? 1 : i.Qty) * GetItemModifiersTotal(i)));
+            var modifiersTotal = Steps.Sum(s => s.Items.Sum(i => (IsMultiChoice ? 1 : i.Qty) * GetItemModifiersTotal(i)));
             // In multi-choice the options and modifiers are already counted per selected unit, so
             // they are added once; otherwise they describe one unit and are multiplied by the main
             // quantity. Example: set price 8, main quantity 2, one option at 1.5 with no modifiers
