@@ -66,7 +66,7 @@ public class PrintOnReceiptPrinterWorkflow : BaseBusinessWorkFlow
             PosComPeripheric printer = ViewModelService.SystemConfigurationStateService
                 .GetReceiptPrinterSystemConfigurationStateManager().Peripheric;
                 
-            bool useEmbedded = ((Brimera.Objects.Services.BusinessServices.ISuperSettingsService)ViewModelService.SettingsService).UseEmbeddedPrinter;
+            bool useEmbedded = ViewModelService.SettingsService.UseEmbeddedPrinter;
 
             // Sur l'imprimante intégrée on vise un ruban 48 colonnes : on recoupe la police grand
             // corps et les lignes les plus larges, sinon elles débordent et coupent.
@@ -231,7 +231,7 @@ public class PrintOnReceiptPrinterWorkflow : BaseBusinessWorkFlow
     private async System.Threading.Tasks.Task RetryStep(Action<bool?> callback, string errorMessage)
     {
         ViewModelService.Logger.LogError("PrintWorkflow - PrintStep error: " + errorMessage);
-        if (await ((Views.CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+        if (await ViewModelService.ShowMessageBoxOverlayAsync(
             MessageBoxType.Error,
             "Erreur d'impression",
             "Une erreur est survenue lors de l'impression.\nVoulez-vous réessayer ?",
