@@ -73,7 +73,7 @@ public sealed class RewardSalesOrderWorkflow : BaseBusinessWorkFlow
     }
 
     private Task InfoAsync(string message)
-        => ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+        => ViewModelService.ShowMessageBoxOverlayAsync(
             MessageBoxType.Info, Title, message);
 
     private string OfflineMessage => Tr("RÉCOMPENSE INDISPONIBLE HORS CONNEXION. LA VENTE CONTINUE.",
@@ -268,7 +268,7 @@ public sealed class RewardSalesOrderWorkflow : BaseBusinessWorkFlow
         // différence tombe sans explication.
         decimal exceeded = plan.Items.Sum(item => item.VoucherLostAmount);
 
-        if (exceeded > 0 && await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, Title,
+        if (exceeded > 0 && await ViewModelService.ShowMessageBoxOverlayAsync(MessageBoxType.Confirm, Title,
                 Tr($"LA RÉDUCTION DÉPASSE LE TICKET : {exceeded:0.00} NE SERA PAS DÉDUIT",
                    $"THE REDUCTION EXCEEDS THE TICKET: {exceeded:0.00} WILL NOT BE DEDUCTED"),
                 confirmButtonText: Tr("CONTINUER", "CONTINUE"), cancelButtonText: Tr("ANNULER", "CANCEL")) != true)
@@ -490,7 +490,7 @@ public sealed class RewardSalesOrderWorkflow : BaseBusinessWorkFlow
                 {
                     if (result.Refusal.StartsWith("OPERATION INTERROMPUE, VERIFIER LE TICKET", StringComparison.Ordinal))
                     {
-                        bool? resume = await ((CommonDialogService)ViewModelService).ShowMessageBoxOverlayAsync(
+                        bool? resume = await ViewModelService.ShowMessageBoxOverlayAsync(
                             MessageBoxType.Warning, Title, Translate(result.Refusal),
                             confirmButtonText: Tr("Garder la reprise", "Keep the retry"),
                             cancelButtonText: Tr("Abandonner la reprise", "Drop the retry"));
