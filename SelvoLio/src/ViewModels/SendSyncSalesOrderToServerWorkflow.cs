@@ -120,7 +120,7 @@ namespace SelvoLio.ViewModels
 
                         // A level request passes no retry text; other sends show the
                         // cash-register-unreachable message.
-                        if (await AskRetryAsync(What, errorMessage, LevelToRequest is > 0 ? (string?)null : RetryText))
+                        if (await AskRetryAsync(What, errorMessage, LevelToRequest is > 0 ? null : RetryText))
                             PostStepAsync(callback).Forget(callback);
                         else
                             FinalStep(callback);
