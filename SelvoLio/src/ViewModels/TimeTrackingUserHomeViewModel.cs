@@ -141,7 +141,7 @@ namespace SelvoLio.ViewModels
         {
             base.Loaded();
             this.StoreName = ViewModelService.GetStoreName();
-            this.PosMachineName = ((ISuperSettingsService)ViewModelService.SettingsService).PosMachineName;
+            this.PosMachineName = ViewModelService.SettingsService.PosMachineName;
             this.IsPauseModeEnabled = Preferences.Get("IsPauseModeEnabled", false);
             StartTimer();
             // Show buttons immediately with fallback UI (no active task)
