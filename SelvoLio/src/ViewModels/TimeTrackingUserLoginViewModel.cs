@@ -65,7 +65,7 @@ namespace SelvoLio.ViewModels
         {
             base.Loaded();
             StoreName = ViewModelService.GetStoreName();
-            PosMachineName = ((ISuperSettingsService)ViewModelService.SettingsService).PosMachineName;
+            PosMachineName = ViewModelService.SettingsService.PosMachineName;
             StartTimer();
         }
 
