@@ -499,7 +499,7 @@ namespace SelvoLio.ViewModels
         /// </summary>
         public bool IsNeptingPeripheric
         {
-            get => Manager.Options.UseLocalNepting && !((ISuperSettingsService)ViewModelService.SettingsService).UseAppToAppNepting;
+            get => Manager.Options.UseLocalNepting && !ViewModelService.SettingsService.UseAppToAppNepting;
 
             set
             {
@@ -510,7 +510,7 @@ namespace SelvoLio.ViewModels
                     Manager.Options.UseLocalBelorder = false;
                     Manager.Peripheric.IsTcpIpPeripheric = false;
 
-                    ((ISuperSettingsService)ViewModelService.SettingsService).UseAppToAppNepting= false;
+                    ViewModelService.SettingsService.UseAppToAppNepting= false;
 
                     this.OnPropertyChanged(nameof(IsTcpIpPeripheric));
                     this.OnPropertyChanged(nameof(IsComPeripheric));
@@ -525,7 +525,7 @@ namespace SelvoLio.ViewModels
 
         public bool IsNeptingAppToApp
         {
-            get => Manager.Options.UseLocalNepting && ((ISuperSettingsService)ViewModelService.SettingsService).UseAppToAppNepting;
+            get => Manager.Options.UseLocalNepting && ViewModelService.SettingsService.UseAppToAppNepting;
 
             set
             {
@@ -536,7 +536,7 @@ namespace SelvoLio.ViewModels
                     Manager.Options.UseLocalBelorder = false;
                     Manager.Peripheric.IsTcpIpPeripheric = false;
 
-                    ((ISuperSettingsService)ViewModelService.SettingsService).UseAppToAppNepting = true;
+                    ViewModelService.SettingsService.UseAppToAppNepting = true;
 
                     this.OnPropertyChanged(nameof(IsTcpIpPeripheric));
                     this.OnPropertyChanged(nameof(IsComPeripheric));
