@@ -345,7 +345,7 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
                 if (IsUserLockedOut(userLogin))
                 {
                     TimeSpan remaining = GetRemainingLockoutTime(userLogin);
-                    await ((CommonDialogService) _ViewModelService).ShowMessageBoxOverlayAsync(
+                    await _ViewModelService.ShowMessageBoxOverlayAsync(
                         MessageBoxType.Warning,
                         "MOT DE PASSE INCORRECT",
                         $"Compte temporairement verrouillé. Réessayez dans {remaining.Seconds} secondes",
@@ -383,7 +383,7 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
 
                         if (remaining > 0)
                         {
-                            await ((CommonDialogService) _ViewModelService).ShowMessageBoxOverlayAsync(
+                            await _ViewModelService.ShowMessageBoxOverlayAsync(
                                 MessageBoxType.Warning,
                                 "MOT DE PASSE INCORRECT",
                                 $"{remaining} tentative(s) restante(s)",
@@ -393,7 +393,7 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
                         }
                         else
                         {
-                            await ((CommonDialogService) _ViewModelService).ShowMessageBoxOverlayAsync(
+                            await _ViewModelService.ShowMessageBoxOverlayAsync(
                                 MessageBoxType.Warning,
                                 "MOT DE PASSE INCORRECT",
                                 $"Trop de tentatives. Compte verrouillé pendant {LockoutDurationSeconds} secondes.",
@@ -407,7 +407,7 @@ public partial class UserSelectOverlayViewModel : BaseViewModel
                 }
                 else if (dialogResult == true)
                 {
-                    await ((CommonDialogService) _ViewModelService).ShowMessageBoxOverlayAsync(
+                    await _ViewModelService.ShowMessageBoxOverlayAsync(
                         MessageBoxType.Warning,
                         "MOT DE PASSE VIDE",
                         "Veuillez saisir votre mot de passe",
