@@ -219,7 +219,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
 
     private void UpdateTotalCost()
     {
-        TotalCost = (decimal)UserTaskModels.Sum(item => item.TotalCurrentAmount);
+        TotalCost = UserTaskModels.Sum(item => item.TotalCurrentAmount);
     }
 
     private void UpdateTotalHours()
@@ -380,7 +380,7 @@ public partial class UserTaskDailyBoardViewModel : BaseBusinessPageViewModel
             filePath = Path.Combine(filePath, fileName);
 
             int totalCheck = UserTaskModels.Count;
-            decimal totalCost = (decimal)UserTaskModels.Sum(item => item.TotalCurrentAmount);
+            decimal totalCost = UserTaskModels.Sum(item => item.TotalCurrentAmount);
 
             
             _PdfService.CreatePdfForManagerDashboard(DashboardRows(UserTaskModels), CurrentDateTime, filePath, totalCheck, totalCost);
