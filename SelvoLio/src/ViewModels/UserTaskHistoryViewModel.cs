@@ -227,7 +227,7 @@ namespace SelvoLio.ViewModels
         {
             // Value holds the enum member name so that Enum.Parse in the dialog callbacks converts
             // it back to the same status.
-            return ((System.Collections.IEnumerable)Enum.GetValues(typeof(EUserTaskValidationStatus))).Cast<EUserTaskValidationStatus>().Select(e => new ChoiceItem
+            return Enum.GetValues(typeof(EUserTaskValidationStatus)).Cast<EUserTaskValidationStatus>().Select(e => new ChoiceItem
             {
                 Name = e.GetDisplayName(),
                 Value = e.ToString(),
