@@ -180,8 +180,8 @@ namespace SelvoLio.ViewModels
 
             // TimeSpan.Hours is only the 0-23 part, so whole days are folded back in; e.g. 1 day
             // 3h 5min gives "27h05". Totals past 99 hours simply print more digits.
-            int totalHours = (int)(totalDuration.Days * 24 + totalDuration.Hours);
-            int totalMinutes = (int)totalDuration.Minutes;
+            int totalHours = totalDuration.Days * 24 + totalDuration.Hours;
+            int totalMinutes = totalDuration.Minutes;
 
             Totalhours = $"{totalHours:D2}h{totalMinutes:D2}";
         }
