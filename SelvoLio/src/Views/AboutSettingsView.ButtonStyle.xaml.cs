@@ -10,28 +10,28 @@ public partial class AboutSettingsView : ContentPage
   private Style CreateButtonStyle()
   {
     Style style = new Style(typeof (Button));
-    style.Setters.Add(new Setter() { Property = Button.TextColorProperty, Value = (object) this.ThemeColor("Black", "White") });
-    style.Setters.Add(new Setter() { Property = VisualElement.BackgroundColorProperty, Value = (object) this.ThemeColor("Gray100", "Gray600") });
-    style.Setters.Add(new Setter() { Property = Button.FontFamilyProperty, Value = (object) "OpenSansRegular" });
+    style.Setters.Add(new Setter() { Property = Button.TextColorProperty, Value = this.ThemeColor("Black", "White") });
+    style.Setters.Add(new Setter() { Property = VisualElement.BackgroundColorProperty, Value = this.ThemeColor("Gray100", "Gray600") });
+    style.Setters.Add(new Setter() { Property = Button.FontFamilyProperty, Value = "OpenSansRegular" });
     // This value is passed through uncast, so the resource must already hold a double.
     style.Setters.Add(new Setter() { Property = Button.FontSizeProperty, Value = this.Resources["FontSizeNormal"] });
     // CornerRadius is an int property, so this must stay an int literal and not 8.0.
-    style.Setters.Add(new Setter() { Property = Button.CornerRadiusProperty, Value = (object) 8 });
-    style.Setters.Add(new Setter() { Property = Button.PaddingProperty, Value = (object) new Thickness(10.0) });
-    style.Setters.Add(new Setter() { Property = View.MarginProperty, Value = (object) new Thickness(0.0) });
+    style.Setters.Add(new Setter() { Property = Button.CornerRadiusProperty, Value = 8 });
+    style.Setters.Add(new Setter() { Property = Button.PaddingProperty, Value = new Thickness(10.0) });
+    style.Setters.Add(new Setter() { Property = View.MarginProperty, Value = new Thickness(0.0) });
 
     // This state is empty on purpose. Returning to Normal removes the Disabled or Pressed setters,
     // so the style's base colours show again.
     VisualState normal = new VisualState() { Name = "Normal" };
 
     VisualState disabled = new VisualState() { Name = "Disabled" };
-    disabled.Setters.Add(new Setter() { Property = Button.TextColorProperty, Value = (object) this.ThemeColor("Gray400", "Gray200") });
-    disabled.Setters.Add(new Setter() { Property = VisualElement.BackgroundColorProperty, Value = (object) this.ThemeColor("Gray200", "Gray600") });
+    disabled.Setters.Add(new Setter() { Property = Button.TextColorProperty, Value = this.ThemeColor("Gray400", "Gray200") });
+    disabled.Setters.Add(new Setter() { Property = VisualElement.BackgroundColorProperty, Value = this.ThemeColor("Gray200", "Gray600") });
 
     VisualState pressed = new VisualState() { Name = "Pressed" };
-    pressed.Setters.Add(new Setter() { Property = Button.TextColorProperty, Value = (object) this.ThemeColor("Gray950", "Gray200") });
+    pressed.Setters.Add(new Setter() { Property = Button.TextColorProperty, Value = this.ThemeColor("Gray950", "Gray200") });
     // Both themes use the same Ripple colour, so pressing looks alike in light and dark.
-    pressed.Setters.Add(new Setter() { Property = VisualElement.BackgroundColorProperty, Value = (object) this.ThemeColor("Ripple", "Ripple") });
+    pressed.Setters.Add(new Setter() { Property = VisualElement.BackgroundColorProperty, Value = this.ThemeColor("Ripple", "Ripple") });
 
     VisualStateGroup commonStates = new VisualStateGroup() { Name = "CommonStates" };
     commonStates.States.Add(normal);
@@ -40,7 +40,7 @@ public partial class AboutSettingsView : ContentPage
 
     VisualStateGroupList groups = new VisualStateGroupList();
     groups.Add(commonStates);
-    style.Setters.Add(new Setter() { Property = VisualStateManager.VisualStateGroupsProperty, Value = (object) groups });
+    style.Setters.Add(new Setter() { Property = VisualStateManager.VisualStateGroupsProperty, Value = groups });
     return style;
   }
 
@@ -51,8 +51,8 @@ public partial class AboutSettingsView : ContentPage
   private global::Microsoft.Maui.Controls.BindingBase ThemeColor(string lightKey, string darkKey)
   {
     return AppThemeBindings.Create(new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension {
-      Light = (object) (Color) this.Resources[lightKey],
-      Dark = (object) (Color) this.Resources[darkKey]
+      Light = (Color)this.Resources[lightKey],
+      Dark = (Color)this.Resources[darkKey]
     });
   }
 }
