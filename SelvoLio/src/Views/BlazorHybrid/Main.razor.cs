@@ -204,7 +204,7 @@ public class Main : ComponentBase, IDisposable
     {
         __builder.OpenComponent<Router>(0);
         __builder.AddComponentParameter(1, "AppAssembly", typeof(Main).Assembly);
-        __builder.AddComponentParameter(2, "AdditionalAssemblies", (IEnumerable<Assembly>)S_AdditionalAssemblies);
+        __builder.AddComponentParameter(2, "AdditionalAssemblies", S_AdditionalAssemblies);
         __builder.AddAttribute(3, "Found", (RenderFragment<RouteData>)(routeData => __builder2 =>
         {
             __builder2.OpenComponent<CascadingValue<RouteData>>(4);
