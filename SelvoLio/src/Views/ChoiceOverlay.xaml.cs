@@ -84,7 +84,7 @@ public partial class ChoiceOverlayView : ContentView
 			global::System.Action<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> setter = null;
 			// The explicit cast throws InvalidCastException if SelectedCommand holds a command
 			// that does not implement IRelayCommand. A null command passes through as null.
-			global::System.Func<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceOverlayViewModel  source) => new ((global::CommunityToolkit.Mvvm.Input.IRelayCommand) source.SelectedCommand, true);
+			global::System.Func<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceOverlayViewModel  source) => new (source.SelectedCommand, true);
 			// Only the SelectedCommand property of the source is watched. Replacing the command
 			// object updates the target, but state inside the command does not re-run this getter.
 			var iBinding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(
@@ -105,7 +105,7 @@ public partial class ChoiceOverlayView : ContentView
 		internal static Microsoft.Maui.Controls.BindingBase CreateChoiceItemBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension)
 		{
 			global::System.Action<global::SelvoLio.ViewModels.ChoiceItem, global::SelvoLio.ViewModels.ChoiceItem> setter = null;
-			global::System.Func<global::SelvoLio.ViewModels.ChoiceItem, (global::SelvoLio.ViewModels.ChoiceItem value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceItem  source) => new ((global::SelvoLio.ViewModels.ChoiceItem) source, true);
+			global::System.Func<global::SelvoLio.ViewModels.ChoiceItem, (global::SelvoLio.ViewModels.ChoiceItem value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceItem  source) => new (source, true);
 			// The handler list is empty, so this binding is evaluated when the binding context is
 			// set and is never refreshed by property changes on the item.
 			var iBinding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.ChoiceItem, global::SelvoLio.ViewModels.ChoiceItem>(
@@ -302,7 +302,7 @@ public partial class ChoiceOverlayView : ContentView
 		internal static Microsoft.Maui.Controls.BindingBase CreateSecondSelectedCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension)
 		{
 			global::System.Action<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> setter = null;
-			global::System.Func<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceOverlayViewModel  source) => new ((global::CommunityToolkit.Mvvm.Input.IRelayCommand) source.SelectedCommand, true);
+			global::System.Func<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceOverlayViewModel  source) => new (source.SelectedCommand, true);
 			var iBinding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(
 				getter,
 				setter,
@@ -321,7 +321,7 @@ public partial class ChoiceOverlayView : ContentView
 		internal static Microsoft.Maui.Controls.BindingBase CreateSecondChoiceItemBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension)
 		{
 			global::System.Action<global::SelvoLio.ViewModels.ChoiceItem, global::SelvoLio.ViewModels.ChoiceItem> setter = null;
-			global::System.Func<global::SelvoLio.ViewModels.ChoiceItem, (global::SelvoLio.ViewModels.ChoiceItem value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceItem  source) => new ((global::SelvoLio.ViewModels.ChoiceItem) source, true);
+			global::System.Func<global::SelvoLio.ViewModels.ChoiceItem, (global::SelvoLio.ViewModels.ChoiceItem value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceItem  source) => new (source, true);
 			var iBinding = new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.ChoiceItem, global::SelvoLio.ViewModels.ChoiceItem>(
 				getter,
 				setter,
