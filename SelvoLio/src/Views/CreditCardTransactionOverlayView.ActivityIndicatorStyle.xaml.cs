@@ -14,9 +14,9 @@ namespace SelvoLio.Views
 					// spinner recolours on a theme switch without rebuilding the style; both keys
 					// must exist in Resources or the lookup throws.
 					Light = (global::Microsoft.Maui.Graphics.Color)(
-					((global::Microsoft.Maui.Controls.ResourceDictionary)this.Resources)["Primary"]
+					Resources["Primary"]
 					), Dark = (global::Microsoft.Maui.Graphics.Color)(
-					((global::Microsoft.Maui.Controls.ResourceDictionary)this.Resources)["White"]
+					Resources["White"]
 					)
 				})
 			};
