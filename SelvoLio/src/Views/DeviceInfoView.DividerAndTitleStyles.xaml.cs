@@ -39,14 +39,14 @@ namespace SelvoLio.Views
             __n.Property = global::Microsoft.Maui.Controls.BoxView.ColorProperty;
             // The extension is run immediately through ProvideValue, so Setter.Value holds what
             // the extension returns rather than the extension object itself.
-            __n.Value = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension
+            __n.Value = new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension
             {
                 // Both themes use Gray200, so the divider colour does not change between light and
                 // dark. The cast throws if the resource is missing or is not a Color.
                 Light = (global::Microsoft.Maui.Graphics.Color)(this.Resources["Gray200"]),
                 Dark = (global::Microsoft.Maui.Graphics.Color)(this.Resources["Gray200"])
             }
-            ).ProvideValue(new SetterValueTarget(__n));
+            .ProvideValue(new SetterValueTarget(__n));
             return __n;
         }
 
@@ -77,14 +77,14 @@ namespace SelvoLio.Views
         {
             var __n = new global::Microsoft.Maui.Controls.Setter();
             __n.Property = global::Microsoft.Maui.Controls.Label.TextColorProperty;
-            __n.Value = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension
+            __n.Value = new global::Microsoft.Maui.Controls.Xaml.AppThemeBindingExtension
             {
                 // Light theme uses Gray900 and dark theme uses White; each cast throws if its
                 // resource is missing or is not a Color.
                 Light = (global::Microsoft.Maui.Graphics.Color)(this.Resources["Gray900"]),
                 Dark = (global::Microsoft.Maui.Graphics.Color)(this.Resources["White"])
             }
-            ).ProvideValue(new SetterValueTarget(__n));
+            .ProvideValue(new SetterValueTarget(__n));
             return __n;
         }
 
@@ -116,7 +116,7 @@ namespace SelvoLio.Views
         {
             var __n = new global::Microsoft.Maui.Controls.Setter();
             __n.Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty;
-            __n.Value = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)new global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension
+            __n.Value = new global::Microsoft.Maui.Controls.Xaml.OnIdiomExtension
             {
                 // Phones get FontSizeMedium, while tablets and every other idiom get
                 // FontSizeLarge. The resources must hold doubles, or the casts throw.
@@ -124,7 +124,7 @@ namespace SelvoLio.Views
                 Phone = (double)(this.Resources["FontSizeMedium"]),
                 Tablet = (double)(this.Resources["FontSizeLarge"])
             }
-            ).ProvideValue(new SetterValueTarget(__n));
+            .ProvideValue(new SetterValueTarget(__n));
             return __n;
         }
 
