@@ -19,7 +19,7 @@ public class KioskModifierOverlay : KioskOverlayComponentBase<KioskModifierFlow>
     /// Every style below then falls back to its default.
     /// </summary>
     KioskProductModifierConfig? Config
-        => Session.KioskAppearanceConfig?.ProductModifier as KioskProductModifierConfig;
+        => Session.KioskAppearanceConfig?.ProductModifier;
 
     UIButtonConfig? ItemLine => Config?.EffectiveItemLineButton;
 
