@@ -1938,7 +1938,7 @@ public sealed class KioskBlazorSession
 
     public async Task UnlockAndExitAsync()
     {
-        var tpeMachineInfo = $"{RequireHost().MachineName}/{((ISuperSettingsService)_ViewModelService.SettingsService).RenriLiaIp}/{AppInfo.Current.Version}";
+        var tpeMachineInfo = $"{RequireHost().MachineName}/{_ViewModelService.SettingsService.RenriLiaIp}/{AppInfo.Current.Version}";
         var answer = await _ViewModelService.UnlockKioskConfigCodeAsync(tpeMachineInfo);
         if (!answer)
         {
