@@ -68,7 +68,7 @@ public partial class KioskConfigBlazorDialog : ContentPage
             EKioskAppearanceMode.Mode1Expert => "Configuration 1",
             EKioskAppearanceMode.Mode2Traditional => "Configuration 2",
             EKioskAppearanceMode.Mode3Retro => "Configuration 3",
-            _ => (string?)null
+            _ => null
         };
         stateService.Setup(
             appConfig: ViewModel.KioskAppConfig,
