@@ -19,7 +19,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<string, bool> GetMargin(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				string item = kioskProductPageModel.Margin;
 				return new(item, true);
@@ -30,7 +30,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<string, bool> GetActiveBackColor(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				string item = kioskProductPageModel.ActiveBackColor;
 				return new(item, true);
@@ -54,7 +54,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<int, bool> GetHeight(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				int item = kioskProductPageModel.Height;
 				return new(item, true);
@@ -65,7 +65,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<int, bool> GetWidth(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				int item = kioskProductPageModel.Width;
 				return new(item, true);
@@ -76,7 +76,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<string, bool> GetBorderColor(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				string item = kioskProductPageModel.BorderColor;
 				return new(item, true);
@@ -91,7 +91,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static void SetBorderColor(SelvoLio.ViewModels.KioskProductPageModel m, string v)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				kioskProductPageModel.BorderColor = v;
 			}
@@ -105,7 +105,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<int, bool> GetBorderWidth(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				int item = kioskProductPageModel.BorderWidth;
 				return new(item, true);
@@ -116,7 +116,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<string, bool> GetBorderCornerRadius(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				string item = kioskProductPageModel.BorderCornerRadius;
 				return new(item, true);
@@ -131,7 +131,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<System.Windows.Input.ICommand, bool> GetItemTouchCommand(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				System.Windows.Input.ICommand item = kioskProductPageModel.ItemTouchCommand;
 				return new(item, true);
@@ -151,7 +151,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<Brimera.Objects.UIConfig.UIImageConfig, bool> GetImageConfig(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				UIImageConfig item = kioskProductPageModel.ImageConfig;
 				return new(item, true);
@@ -166,7 +166,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static void SetImageConfig(SelvoLio.ViewModels.KioskProductPageModel m, Brimera.Objects.UIConfig.UIImageConfig v)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				kioskProductPageModel.ImageConfig = v;
 			}
@@ -197,7 +197,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<string, bool> GetName(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				string item = kioskProductPageModel.Name;
 				return new(item, true);
@@ -208,7 +208,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static void SetName(SelvoLio.ViewModels.KioskProductPageModel m, string v)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				kioskProductPageModel.Name = v;
 			}
@@ -222,7 +222,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static System.ValueTuple<Brimera.Objects.UIConfig.UITextConfig, bool> GetTextConfig(SelvoLio.ViewModels.KioskProductPageModel m)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				UITextConfig item = kioskProductPageModel.TextConfig;
 				return new(item, true);
@@ -233,7 +233,7 @@ public partial class KioskOrderMainVerticalView : ContentPage
 		private static void SetTextConfig(SelvoLio.ViewModels.KioskProductPageModel m, Brimera.Objects.UIConfig.UITextConfig v)
 		{
 			SelvoLio.ViewModels.KioskProductPageModel kioskProductPageModel = m;
-			if ((object)m != null)
+			if (m != null)
 			{
 				kioskProductPageModel.TextConfig = v;
 			}
