@@ -50,31 +50,31 @@ public partial class MultiTextItemsDialog : ContentPage
          Microsoft.Maui.Controls.Setter a = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.Grid.RowProperty, 
-            Value = (object)0
+            Value = 0
          };
          f.Setters.Add(a);
          Microsoft.Maui.Controls.Setter b = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.Grid.RowSpanProperty, 
-            Value = (object)2
+            Value = 2
          };
          f.Setters.Add(b);
          Microsoft.Maui.Controls.Setter c = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.Grid.ColumnProperty, 
-            Value = (object)0
+            Value = 0
          };
          f.Setters.Add(c);
          Microsoft.Maui.Controls.Setter d = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.VisualElement.HeightRequestProperty, 
-            Value = (object)36d
+            Value = 36d
          };
          f.Setters.Add(d);
          Microsoft.Maui.Controls.Setter e = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.VisualElement.WidthRequestProperty, 
-            Value = (object)36d
+            Value = 36d
          };
          f.Setters.Add(e);
          return f;
@@ -155,18 +155,18 @@ public partial class MultiTextItemsDialog : ContentPage
          // a "HeaderButtonStyle" resource must be reachable from this page or the header button
          // gets none of the shared look.
          d.BaseResourceKey = "HeaderButtonStyle";
-         b.SetValue(Microsoft.Maui.Controls.FontImageSource.FontFamilyProperty, (object)"MaterialIcons");
+         b.SetValue(Microsoft.Maui.Controls.FontImageSource.FontFamilyProperty, "MaterialIcons");
          // IconMenu
          string f = "\uE5D2";
-         b.SetValue(Microsoft.Maui.Controls.FontImageSource.GlyphProperty, (object)f);
-         b.SetValue(Microsoft.Maui.Controls.FontImageSource.SizeProperty, (object)36d);
+         b.SetValue(Microsoft.Maui.Controls.FontImageSource.GlyphProperty, f);
+         b.SetValue(Microsoft.Maui.Controls.FontImageSource.SizeProperty, 36d);
          // Light mode gets a black icon and dark mode a white one, so the icon keeps its contrast
          // when the system theme changes while the page is open.
          b.SetAppThemeColor(Microsoft.Maui.Controls.FontImageSource.ColorProperty, Microsoft.Maui.Graphics.Colors.Black, Microsoft.Maui.Graphics.Colors.White);
          Microsoft.Maui.Controls.Setter h = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.Button.ImageSourceProperty, 
-            Value = (object)b
+            Value = b
          };
          d.Setters.Add(h);
          return d;
@@ -177,16 +177,16 @@ public partial class MultiTextItemsDialog : ContentPage
          Microsoft.Maui.Controls.FontImageSource b = new Microsoft.Maui.Controls.FontImageSource();
          Microsoft.Maui.Controls.Style d = new Microsoft.Maui.Controls.Style(typeof(Microsoft.Maui.Controls.Button));
          d.BaseResourceKey = "HeaderButtonStyle";
-         b.SetValue(Microsoft.Maui.Controls.FontImageSource.FontFamilyProperty, (object)"MaterialIcons");
+         b.SetValue(Microsoft.Maui.Controls.FontImageSource.FontFamilyProperty, "MaterialIcons");
          // IconClose
          string f = "\uE5CD";
-         b.SetValue(Microsoft.Maui.Controls.FontImageSource.GlyphProperty, (object)f);
-         b.SetValue(Microsoft.Maui.Controls.FontImageSource.SizeProperty, (object)36d);
+         b.SetValue(Microsoft.Maui.Controls.FontImageSource.GlyphProperty, f);
+         b.SetValue(Microsoft.Maui.Controls.FontImageSource.SizeProperty, 36d);
          b.SetAppThemeColor(Microsoft.Maui.Controls.FontImageSource.ColorProperty, Microsoft.Maui.Graphics.Colors.Black, Microsoft.Maui.Graphics.Colors.White);
          Microsoft.Maui.Controls.Setter h = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.Button.ImageSourceProperty, 
-            Value = (object)b
+            Value = b
          };
          d.Setters.Add(h);
          return d;
@@ -201,25 +201,25 @@ public partial class MultiTextItemsDialog : ContentPage
          Microsoft.Maui.Controls.Setter a = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.View.MarginProperty, 
-            Value = (object)new Microsoft.Maui.Thickness(0d)
+            Value = new Microsoft.Maui.Thickness(0d)
          };
          e.Setters.Add(a);
          Microsoft.Maui.Controls.Setter b = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.Layout.PaddingProperty, 
-            Value = (object)new Microsoft.Maui.Thickness(0d)
+            Value = new Microsoft.Maui.Thickness(0d)
          };
          e.Setters.Add(b);
          Microsoft.Maui.Controls.Setter c = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.Grid.ColumnSpacingProperty, 
-            Value = (object)0d
+            Value = 0d
          };
          e.Setters.Add(c);
          Microsoft.Maui.Controls.Setter d = new Microsoft.Maui.Controls.Setter()
          {
             Property = Microsoft.Maui.Controls.Grid.RowSpacingProperty, 
-            Value = (object)0d
+            Value = 0d
          };
          e.Setters.Add(d);
          return e;

@@ -72,7 +72,7 @@ namespace SelvoLio.Views
             // The cast lets PrintCommand be read as an IRelayCommand whatever its declared type.
             // The source comes from the extension, so this binding can point at an object other
             // than the element's binding context.
-            var binding = ModelBinding<IRelayCommand>(source => (IRelayCommand)source.PrintCommand, "PrintCommand");
+            var binding = ModelBinding<IRelayCommand>(source => source.PrintCommand, "PrintCommand");
             binding.Source = extension.Source;
             return binding;
         }
