@@ -106,7 +106,7 @@ namespace SelvoLio.Views.PosHost.Components.CartRequests
             builder.AddAttribute(16, "class", "pcro-close");
             // The command is cast to ICommand and run with a null parameter.
             builder.AddAttribute(17, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
-                ((ICommand)Vm.GoBackwardToActionsCommand).Execute(null)));
+                Vm.GoBackwardToActionsCommand.Execute(null)));
             builder.AddContent(18, "FERMER");
             builder.CloseElement();
 
