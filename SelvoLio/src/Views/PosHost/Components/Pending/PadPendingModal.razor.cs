@@ -257,7 +257,7 @@ public class PadPendingModal : ComponentBase, IDisposable
         if (OnPick.HasDelegate)
         {
             if (orders.Count == 1) await OnPick.InvokeAsync(orders[0]);
-            else await ((CommonDialogService)Vm.ViewModelService).ShowMessageBoxOverlayAsync(
+            else await Vm.ViewModelService.ShowMessageBoxOverlayAsync(
                      MessageBoxType.Info, "INFORMATION", "Aucune commande ouverte sur " + table.Name + ".", null, "OK", null, null, 0, true);
             return;
         }
@@ -348,7 +348,7 @@ public class PadPendingModal : ComponentBase, IDisposable
             var known = Vm.Items?.Any(order => order.Name == name) == true;
             var message = known ? "La commande " + name + " ne peut pas être choisie ici."
                                 : "Aucune commande ouverte sur " + name + ".";
-            await ((CommonDialogService)Vm.ViewModelService).ShowMessageBoxOverlayAsync(
+            await Vm.ViewModelService.ShowMessageBoxOverlayAsync(
                 MessageBoxType.Info, "INFORMATION", message, null, "OK", null, null, 0, true);
         }
     }
