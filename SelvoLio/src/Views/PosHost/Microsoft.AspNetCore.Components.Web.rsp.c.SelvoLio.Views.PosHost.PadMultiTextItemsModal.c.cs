@@ -572,7 +572,7 @@ namespace SelvoLio.Views.PosHost
         // Only one slip goes through PrintCommand with that slip. Zero or several slips go to
         // PrintAllCommand, so an empty list still sends PrintAll rather than indexing [0].
         if (Vm.TextItemsModels.Count == 1) Vm.PrintCommand.Execute(Vm.TextItemsModels[0]);
-        else ((System.Windows.Input.ICommand)Vm.PrintAllCommand).Execute(null);
+        else Vm.PrintAllCommand.Execute(null);
     }
 
     // Ligne de séparation : au moins 8 caractères, tous - ou =.
