@@ -131,7 +131,7 @@ public class PadCalculatorModal : ComponentBase, IDisposable
         // calculator layout.
         panel.OpenComponent<PadKeypad>(23);
         panel.AddComponentParameter(24, "Class", "clc-pad");
-        panel.AddComponentParameter(25, "Keys", (IReadOnlyList<PadKey>)_Keys);
+        panel.AddComponentParameter(25, "Keys", _Keys);
         panel.AddComponentParameter(26, "OnKey", EventCallback.Factory.Create<PadKey>(this, Press));
         panel.CloseComponent();
     }
