@@ -113,7 +113,7 @@ public class PadFontSizeModal : ComponentBase, IDisposable
 			content.AddAttribute(11, "aria-label", PadRes.Back);
 			// The command properties are cast to ICommand so they can run through its
 			// parameterless Execute(null), whatever their concrete type.
-			content.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ((ICommand)Vm.CancelCommand).Execute(null)));
+			content.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Vm.CancelCommand.Execute(null)));
 			content.AddMarkupContent(13, "✕");
 			content.CloseElement();
 			content.CloseElement();
@@ -132,7 +132,7 @@ public class PadFontSizeModal : ComponentBase, IDisposable
 			content.OpenElement(27, "button");
 			content.AddAttribute(28, "type", "button");
 			content.AddAttribute(29, "class", "fsz-print");
-			content.AddAttribute(30, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ((ICommand)Vm.PrintCommand).Execute(null)));
+			content.AddAttribute(30, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Vm.PrintCommand.Execute(null)));
 			content.AddContent(31, AppRes.Print);
 			content.CloseElement();
 			// The preview draws each displayed text item with its own inline style, so it follows
@@ -151,7 +151,7 @@ public class PadFontSizeModal : ComponentBase, IDisposable
 			content.AddAttribute(37, "class", "fsz-foot");
 			content.OpenElement(38, "button");
 			content.AddAttribute(39, "type", "button");
-			content.AddAttribute(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ((ICommand)Vm.ValidCommand).Execute(null)));
+			content.AddAttribute(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Vm.ValidCommand.Execute(null)));
 			content.AddContent(41, PadRes.Confirm);
 			content.CloseElement();
 			content.CloseElement();
