@@ -536,7 +536,7 @@ public class PadFunctionsMenu : ComponentBase, IDisposable
     {
         get
         {
-            string address = Or(((ISuperSettingsService)Vm.ViewModelService.SettingsService).RenriLiaIp);
+            string address = Or(Vm.ViewModelService.SettingsService.RenriLiaIp);
             if (NetworkInfo.LastServerContactUtc is not { } lastContact)
             {
                 return string.Format(PadRes.ServerNoReply, address);
