@@ -64,7 +64,7 @@ public class PadHomePreview : ComponentBase
         // and flips it through OnToggle.
         __builder.AddAttribute(6, "aria-label", IsSettingsVisible ? "Masquer" : "Afficher");
         __builder.AddAttribute(7, "onclick",
-Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, OnToggle)
+Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnToggle)
 );
         __builder.AddContent(8, IsSettingsVisible ? "◉" : "○");
         __builder.CloseElement();
@@ -85,7 +85,7 @@ Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCor
             __builder.AddAttribute(16, "type", "button");
             __builder.AddAttribute(17, "class", "phv-pick");
             __builder.AddAttribute(18, "onclick",
-Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, OnPick)
+Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnPick)
 );
             __builder.AddMarkupContent(19, "Choisir un fond d'écran : ");
             __builder.AddContent(20, Code);
