@@ -301,7 +301,7 @@ public class PadLauncherTool : ComponentBase, IDisposable
             else
             {
                 builder.OpenComponent<PadKeypad>(88);
-                builder.AddComponentParameter(89, "Keys", (IReadOnlyList<PadKey>)_Keys);
+                builder.AddComponentParameter(89, "Keys", _Keys);
                 builder.AddComponentParameter(90, "OnKey", EventCallback.Factory.Create<PadKey>(this, Press));
                 builder.AddComponentParameter(91, "Class", "plt-keypad");
                 builder.CloseComponent();
