@@ -159,12 +159,12 @@ public class PadPartialPaymentModal : ComponentBase, IDisposable
 
         // Keypad and payment methods.
         panel.OpenComponent<PadPaymentBody>(33);
-        panel.AddComponentParameter(34, "Keys", (IReadOnlyList<PadKey>)S_Keys);
+        panel.AddComponentParameter(34, "Keys", S_Keys);
         panel.AddComponentParameter(35, "OnKey", EventCallback.Factory.Create<PadKey>(this, Press));
         panel.AddComponentParameter(36, "Display", Vm.AmountEntryText);
         // Slots builds a fresh array on each render, so PadPaymentBody always sees a changed
         // parameter and re-renders with it.
-        panel.AddComponentParameter(37, "Slots", (IReadOnlyList<PaymentType>)Slots);
+        panel.AddComponentParameter(37, "Slots", Slots);
         panel.AddComponentParameter(38, "CashLabel", IsFrench ? "ESPÈCES" : "CASH");
         // The payment method code chosen in the body is passed through unchanged to the selection
         // command.
