@@ -273,7 +273,7 @@ public partial class PadSetModal
         // Le tracé d'un geste vient du catalogue des gestes embarqués ; un geste inconnu s'affiche en texte.
         var action = RailCatalog.Find(gesture);
         // Gestures missing from the catalogue show their name as text instead of an icon.
-        return action == null ? (RenderFragment)(__builder => __builder.AddContent(0, gesture)) : (__builder =>
+        return action == null ? (__builder => __builder.AddContent(0, gesture)) : (__builder =>
         {
             __builder.OpenElement(1, "svg");
             __builder.AddAttribute(2, "viewBox", "0 0 24 24");
