@@ -27,7 +27,7 @@ public class PadTpeSettings : ComponentBase, IDisposable
         __builder2.AddAttribute(67, "class", (row.Command == null ? "ps-row" : "ps-row ps-tap") + " " + (row.Stacked ? "ps-stack" : null));
         __builder2.AddAttribute(68, "role", row.Command == null ? null : "button");
         __builder2.AddAttribute(69, "onclick",
-    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, () => { row.Command?.Execute(null); })
+    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => { row.Command?.Execute(null); })
     );
         __builder2.OpenElement(70, "span");
         __builder2.AddContent(71, row.Label);
@@ -246,7 +246,7 @@ public class PadTpeSettings : ComponentBase, IDisposable
         __builder2.AddAttribute(85, "checked", value);
         __builder2.AddAttribute(86, "disabled", readOnly);
         __builder2.AddAttribute(87, "onchange",
-    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>((object)this, (Microsoft.AspNetCore.Components.ChangeEventArgs e) => set?.Invoke(e.Value is bool on && on))
+    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, (Microsoft.AspNetCore.Components.ChangeEventArgs e) => set?.Invoke(e.Value is bool on && on))
     );
         __builder2.CloseElement();
         __builder2.CloseElement();
@@ -263,7 +263,7 @@ public class PadTpeSettings : ComponentBase, IDisposable
         __builder2.AddAttribute(90, "role", "radio");
         __builder2.AddAttribute(91, "aria-checked", selected ? "true" : "false");
         __builder2.AddAttribute(92, "onclick",
-    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, () => { command.Execute(null); })
+    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => { command.Execute(null); })
     );
         __builder2.AddContent(93, label);
         __builder2.CloseElement();
@@ -274,7 +274,7 @@ public class PadTpeSettings : ComponentBase, IDisposable
         __builder2.OpenElement(94, "button");
         __builder2.AddAttribute(95, "class", "ps-btn ps-primary");
         __builder2.AddAttribute(96, "onclick",
-    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, () => { Vm.TestCommand.Execute(null); })
+    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => { Vm.TestCommand.Execute(null); })
     );
         __builder2.AddContent(97, PadRes.Test);
         __builder2.CloseElement();
@@ -312,7 +312,7 @@ public class PadTpeSettings : ComponentBase, IDisposable
         __builder2.OpenElement(107, "button");
         __builder2.AddAttribute(108, "class", "ps-btn");
         __builder2.AddAttribute(109, "onclick",
-    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, () => { Vm.NeptingPingCommand.Execute(null); })
+    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => { Vm.NeptingPingCommand.Execute(null); })
     );
         __builder2.AddContent(110, PadRes.NeptingPing);
         __builder2.CloseElement();
@@ -320,7 +320,7 @@ public class PadTpeSettings : ComponentBase, IDisposable
         __builder2.OpenElement(112, "button");
         __builder2.AddAttribute(113, "class", "ps-btn");
         __builder2.AddAttribute(114, "onclick",
-    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, () => { Vm.NeptingInitCommand.Execute(null); })
+    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => { Vm.NeptingInitCommand.Execute(null); })
     );
         __builder2.AddContent(115, PadRes.NeptingLogin);
         __builder2.CloseElement();
@@ -328,7 +328,7 @@ public class PadTpeSettings : ComponentBase, IDisposable
         __builder2.OpenElement(117, "button");
         __builder2.AddAttribute(118, "class", "ps-btn ps-primary");
         __builder2.AddAttribute(119, "onclick",
-    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, () => { Vm.NeptingPayTestCommand.Execute(null); })
+    Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => { Vm.NeptingPayTestCommand.Execute(null); })
     );
         __builder2.AddContent(120, PadRes.NeptingPayment);
         __builder2.CloseElement();
