@@ -50,7 +50,7 @@ public partial class PrintersSettingsView :  global::Microsoft.Maui.Controls.Con
 					 {
 						 
 						 Property = global::Microsoft.Maui.Controls.Border.StrokeThicknessProperty, 
-						 Value = (double)1D
+						 Value = 1D
 					 }
 				 }
 			 };
