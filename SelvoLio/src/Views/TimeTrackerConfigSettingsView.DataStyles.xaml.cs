@@ -13,7 +13,7 @@ namespace SelvoLio.Views
 	{
 		private void InitializeDataStyles()
 		{
-			var resources = (global::Microsoft.Maui.Controls.ResourceDictionary)this.Resources;
+			var resources = Resources;
 			// These lookups also search merged dictionaries and throw if the key is missing. The
 			// casts require stored doubles, and the colour casts below require stored Colors.
 			double fontSizeNormal = (double)this.Resources["FontSizeNormal"];

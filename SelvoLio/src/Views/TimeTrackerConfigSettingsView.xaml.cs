@@ -19,7 +19,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 		// The getter always reports Success as true, so a null command is passed to the target as
 		// null and no fallback value is used.
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.ValidCommand, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "ValidCommand")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "ValidCommand")});
 	}
 	/// <summary>
 	/// IsViewModelNameVisible is the only flag here besides IsBusy with a setter, so a two-way
@@ -29,7 +29,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool> setter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source, bool value) => source.IsViewModelNameVisible = value;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsViewModelNameVisible, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsViewModelNameVisible")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsViewModelNameVisible")});
 	}
 	/// <summary>
 	/// ViewModelName has no setter, so it only flows from the view model to the page and nothing
@@ -39,7 +39,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, string> setter = null;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (string Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.ViewModelName, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, string>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "ViewModelName")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, string>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "ViewModelName")});
 	}
 	/// <summary>
 	/// One-way binding to DisplayViewModelNameCommand. It is a plain IRelayCommand, unlike the save
@@ -49,7 +49,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> setter = null;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.DisplayViewModelNameCommand, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "DisplayViewModelNameCommand")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "DisplayViewModelNameCommand")});
 	}
 	/// <summary>
 	/// The tab header styling depends on IsGeneralTabSelected passed through whatever converter the
@@ -62,7 +62,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsGeneralTabSelected, true);
 		// Only the Converter is taken from the extension; ConverterParameter, StringFormat and
 		// Mode from the markup are not copied onto this binding.
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsGeneralTabSelected")}) { Converter = extension.Converter };
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsGeneralTabSelected")}) { Converter = extension.Converter };
 	}
 	/// <summary>
 	/// The three tab buttons all bind to the same SelectTabCommand. Which tab is chosen must come
@@ -73,8 +73,8 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> setter = null;
 		// The cast to IRelayCommand lets a generic relay command be handed to a Command property
 		// of that type; the parameter type is not checked at this point.
-		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => ((global::CommunityToolkit.Mvvm.Input.IRelayCommand)source.SelectTabCommand, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "SelectTabCommand")});
+		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.SelectTabCommand, true);
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "SelectTabCommand")});
 	}
 	/// <summary>
 	/// Converted form of IsAppearanceTabSelected for the appearance tab header, following the same
@@ -84,7 +84,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool> setter = null;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsAppearanceTabSelected, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsAppearanceTabSelected")}) { Converter = extension.Converter };
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsAppearanceTabSelected")}) { Converter = extension.Converter };
 	}
 	/// <summary>
 	/// Same SelectTabCommand as the other tabs; only the parameter in the markup tells them apart.
@@ -92,8 +92,8 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	internal static BindingBase SelectAppearanceTabCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension)
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> setter = null;
-		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => ((global::CommunityToolkit.Mvvm.Input.IRelayCommand)source.SelectTabCommand, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "SelectTabCommand")});
+		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.SelectTabCommand, true);
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "SelectTabCommand")});
 	}
 	/// <summary>
 	/// Converted form of IsOtherTabSelected for the third tab header.
@@ -102,7 +102,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool> setter = null;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsOtherTabSelected, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsOtherTabSelected")}) { Converter = extension.Converter };
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsOtherTabSelected")}) { Converter = extension.Converter };
 	}
 	/// <summary>
 	/// Same SelectTabCommand as the other tabs; only the parameter in the markup tells them apart.
@@ -110,8 +110,8 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	internal static BindingBase SelectOtherTabCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension)
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> setter = null;
-		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => ((global::CommunityToolkit.Mvvm.Input.IRelayCommand)source.SelectTabCommand, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "SelectTabCommand")});
+		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.SelectTabCommand, true);
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "SelectTabCommand")});
 	}
 	/// <summary>
 	/// Unconverted IsGeneralTabSelected, used where the raw bool is needed, such as showing the
@@ -122,7 +122,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool> setter = null;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsGeneralTabSelected, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsGeneralTabSelected")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsGeneralTabSelected")});
 	}
 	/// <summary>
 	/// One-way binding to the async theme command. While it runs, IAsyncRelayCommand may report
@@ -132,7 +132,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand> setter = null;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.SelectThemeCommand, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "SelectThemeCommand")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "SelectThemeCommand")});
 	}
 	/// <summary>
 	/// Unconverted IsAppearanceTabSelected, for showing or hiding the appearance tab's content.
@@ -141,7 +141,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool> setter = null;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsAppearanceTabSelected, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsAppearanceTabSelected")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsAppearanceTabSelected")});
 	}
 	/// <summary>
 	/// Async command that goes back to the time-clock home settings; one-way like the other
@@ -151,7 +151,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand> setter = null;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.GoToTimeTrackerHomeConfigCommand, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "GoToTimeTrackerHomeConfigCommand")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IAsyncRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "GoToTimeTrackerHomeConfigCommand")});
 	}
 	/// <summary>
 	/// IsBusy has a setter, so a two-way target can clear or set the busy state. The three IsBusy
@@ -162,14 +162,14 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool> setter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source, bool value) => source.IsBusy = value;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsBusy, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsBusy")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsBusy")});
 	}
 	internal static BindingBase BusyMessageBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension)
 	{
 		// BusyMessage can be written back from the target, although a label only reads it.
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, string> setter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source, string value) => source.BusyMessage = value;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (string Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.BusyMessage, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, string>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "BusyMessage")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, string>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "BusyMessage")});
 	}
 	/// <summary>
 	/// Drives the running state of the busy indicator from IsBusy. Its setter lets a target that
@@ -179,7 +179,7 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool> setter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source, bool value) => source.IsBusy = value;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsBusy, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsBusy")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsBusy")});
 	}
 	/// <summary>
 	/// Drives the busy indicator's visibility from the same IsBusy value, so it is shown exactly
@@ -189,6 +189,6 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool> setter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source, bool value) => source.IsBusy = value;
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (bool Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.IsBusy, true);
-		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (object)source, "IsBusy")});
+		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, bool>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "IsBusy")});
 	}
 }
