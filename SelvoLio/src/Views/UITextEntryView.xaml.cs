@@ -323,7 +323,7 @@ public partial class UITextEntryView : ContentView
     }
     public object ResetCommandParameter
     {
-        get => (object)GetValue(ResetCommandParameterProperty);
+        get => GetValue(ResetCommandParameterProperty);
         set => SetValue(ResetCommandParameterProperty, value);
     }
     public bool ShouldShowResetButton
@@ -340,7 +340,7 @@ public partial class UITextEntryView : ContentView
 
     public object KeyboardCommandParameter
     {
-        get => (object)GetValue(KeyboardCommandParameterProperty);
+        get => GetValue(KeyboardCommandParameterProperty);
         set => SetValue(KeyboardCommandParameterProperty, value);
     }
 
