@@ -35,7 +35,7 @@ public static class HostEssentials
         Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, HostFontNamedSizes>();
 #pragma warning restore CS0612, CS0618
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
-            .Invoke(null, new object[] { (Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(a => dispatcher.Dispatch(a)) });
+            .Invoke(null, new object[] { () => !dispatcher.IsDispatchRequired, (Action<Action>)(a => dispatcher.Dispatch(a)) });
     }
 
 #pragma warning disable CS0612, CS0618
