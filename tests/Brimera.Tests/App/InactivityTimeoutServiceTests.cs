@@ -16,7 +16,7 @@ public class InactivityTimeoutServiceTests
     {
         // Every thread is the main thread here, as the host stand-in makes it.
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
-            .Invoke(null, new object[] { (Func<bool>)(() => true), (Action<Action>)(a => a()) });
+            .Invoke(null, new object[] { () => true, (Action<Action>)(a => a()) });
         // Not disposed here: the elapsed handler still releases its semaphore after the navigation completes.
         var service = new InactivityTimeoutService(NullLogger<InactivityTimeoutService>.Instance);
         service.UpdateConfiguration(new InactivityTimeoutConfiguration { IsEnabled = true, InactivityDurationSeconds = 1, TargetRoute = "//Home" });
