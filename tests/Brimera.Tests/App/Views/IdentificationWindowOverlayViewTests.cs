@@ -54,7 +54,7 @@ public class IdentificationWindowOverlayViewTests
         timer.Fire();
 
         Assert.Equal(0, vm.CloseCounter);
-        Assert.Equal((false, (User)null), Assert.Single(calls));
+        Assert.Equal((false, null), Assert.Single(calls));
     }
 
     [Fact]
