@@ -54,7 +54,7 @@ public class DialogServiceTests
         service.ShowNumberDialog("Hauteur", null, 10, 0, 100, 1, 0, false, "px", (ok, value) => result = (ok, value));
         ((NumberInputDialogModel)service.CurrentDialogModel!).Cancel();
 
-        Assert.Equal((false, (double?)null), result);
+        Assert.Equal((false, null), result);
         Assert.Null(service.CurrentDialogModel);
     }
 
