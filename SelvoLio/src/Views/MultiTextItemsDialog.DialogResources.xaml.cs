@@ -18,26 +18,22 @@ public partial class MultiTextItemsDialog : ContentPage
       {
          // Channels are 0-1 floats, so 0x21 becomes 33 / 255 = 0.12941177; the other greys follow
          // the same rule from the hex in their names.
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.12941177f, 0.12941177f, 0.12941177f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.12941177f, 0.12941177f, 0.12941177f, 1f);
       }
 
       internal object CreateWhiteColor()
       {
-         Microsoft.Maui.Graphics.Color a = Microsoft.Maui.Graphics.Colors.White;
-         return a;
+         return Microsoft.Maui.Graphics.Colors.White;
       }
 
       internal object CreateGrayACACACColor()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.6745098f, 0.6745098f, 0.6745098f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.6745098f, 0.6745098f, 0.6745098f, 1f);
       }
 
       internal object CreateGray404040Color()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
       }
 
       /// <summary>
@@ -82,46 +78,39 @@ public partial class MultiTextItemsDialog : ContentPage
 
       internal object CreateBlackColor()
       {
-         Microsoft.Maui.Graphics.Color a = Microsoft.Maui.Graphics.Colors.Black;
-         return a;
+         return Microsoft.Maui.Graphics.Colors.Black;
       }
 
       internal object CreateGrayC8C8C8Color()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.78431374f, 0.78431374f, 0.78431374f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.78431374f, 0.78431374f, 0.78431374f, 1f);
       }
 
       internal object CreateGray6E6E6EColor()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.43137255f, 0.43137255f, 0.43137255f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.43137255f, 0.43137255f, 0.43137255f, 1f);
       }
 
       internal object CreateGrayE1E1E1Color()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.88235295f, 0.88235295f, 0.88235295f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.88235295f, 0.88235295f, 0.88235295f, 1f);
       }
 
       internal object CreateGray919191Color()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.5686275f, 0.5686275f, 0.5686275f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.5686275f, 0.5686275f, 0.5686275f, 1f);
       }
 
       internal object CreateGray141414Color()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.078431375f, 0.078431375f, 0.078431375f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.078431375f, 0.078431375f, 0.078431375f, 1f);
       }
 
       internal object CreateShadowColor()
       {
          // Black with alpha 64 / 255 = 0.2509804, that is a quarter-opaque shadow; only the alpha
          // channel differs from plain black.
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.2509804f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0f, 0f, 0f, 0.2509804f);
       }
 
       /// <summary>
@@ -129,20 +118,17 @@ public partial class MultiTextItemsDialog : ContentPage
       /// </summary>
       internal object CreateSecondGray404040Color()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.2509804f, 0.2509804f, 0.2509804f, 1f);
       }
 
       internal object CreateGrayF1F1F1Color()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.94509804f, 0.94509804f, 0.94509804f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.94509804f, 0.94509804f, 0.94509804f, 1f);
       }
 
       internal object CreateGray303030Color()
       {
-         Microsoft.Maui.Graphics.Color a = new Microsoft.Maui.Graphics.Color(0.1882353f, 0.1882353f, 0.1882353f, 1f);
-         return a;
+         return new Microsoft.Maui.Graphics.Color(0.1882353f, 0.1882353f, 0.1882353f, 1f);
       }
 
       internal object CreateMenuButtonStyle()
