@@ -71,8 +71,7 @@ namespace SelvoLio.ViewModels
 
         private bool HasChanges()
         {
-            bool hasChanges = BusinessContext.Current.TransferConfigDataFlagValue != 0;
-            return hasChanges;
+            return BusinessContext.Current.TransferConfigDataFlagValue != 0;
         }
 
         private void CheckStep(Action<bool?> callback)
