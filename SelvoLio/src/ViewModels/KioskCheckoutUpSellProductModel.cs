@@ -83,9 +83,8 @@ namespace SelvoLio.ViewModels
 
         public int PriceType { get { return _PriceType; } set { if (_PriceType == value) { return; } _PriceType = value; NotifyPropertyChanged(); } }
         /// <summary>
-        /// Casting both sides to object forces a reference comparison that bypasses any == overload
-        /// on ProductItem. A different instance with equal content still replaces the value and
-        /// raises the change notification.
+        /// ProductItem has no == overload, so this is a reference comparison. A different instance
+        /// with equal content still replaces the value and raises the change notification.
         /// </summary>
         public ProductItem ProductItem { get { return _ProductItem; } set { if (_ProductItem == value) { return; } _ProductItem = value; NotifyPropertyChanged(); } }
         public Product Product { get { return _Product; } set { if (_Product == value) { return; } _Product = value; NotifyPropertyChanged(); } }

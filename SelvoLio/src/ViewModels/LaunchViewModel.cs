@@ -77,8 +77,6 @@ namespace SelvoLio.ViewModels
 
             lst.Add(new ApplicationObject(CarreAppRes.CalcApp, false, "calcapp.png", "calcapp.png", async () =>
             {
-                // The cast assumes the view model service is a CommonDialogService. If it is not,
-                // the cast throws when the calculator is opened.
                 await ViewModelService.ShowCalculatorDialog(CarreAppRes.CalcApp, "", "0");
             }));
 

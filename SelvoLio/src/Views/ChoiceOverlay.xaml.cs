@@ -82,8 +82,6 @@ public partial class ChoiceOverlayView : ContentView
 		internal static Microsoft.Maui.Controls.BindingBase CreateSelectedCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension)
 		{
 			global::System.Action<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> setter = null;
-			// The explicit cast throws InvalidCastException if SelectedCommand holds a command
-			// that does not implement IRelayCommand. A null command passes through as null.
 			global::System.Func<global::SelvoLio.ViewModels.ChoiceOverlayViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand value, bool success)> getter = (global::SelvoLio.ViewModels.ChoiceOverlayViewModel  source) => new (source.SelectedCommand, true);
 			// Only the SelectedCommand property of the source is watched. Replacing the command
 			// object updates the target, but state inside the command does not re-run this getter.

@@ -69,7 +69,6 @@ namespace SelvoLio.Views
 
         internal static BindingBase PrintCommandBinding(BindingExtension extension)
         {
-            // The cast lets PrintCommand be read as an IRelayCommand whatever its declared type.
             // The source comes from the extension, so this binding can point at an object other
             // than the element's binding context.
             var binding = ModelBinding<IRelayCommand>(source => source.PrintCommand, "PrintCommand");

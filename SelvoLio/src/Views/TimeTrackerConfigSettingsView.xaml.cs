@@ -71,8 +71,6 @@ public partial class TimeTrackerConfigSettingsView : ContentPage
 	internal static BindingBase SelectGeneralTabCommandBinding(global::Microsoft.Maui.Controls.Xaml.BindingExtension extension)
 	{
 		global::System.Action<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand> setter = null;
-		// The cast to IRelayCommand lets a generic relay command be handed to a Command property
-		// of that type; the parameter type is not checked at this point.
 		global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, (global::CommunityToolkit.Mvvm.Input.IRelayCommand Value, bool Success)> getter = static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => (source.SelectTabCommand, true);
 		return new global::Microsoft.Maui.Controls.Internals.TypedBinding<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, global::CommunityToolkit.Mvvm.Input.IRelayCommand>(getter, setter, new global::System.Tuple<global::System.Func<global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel, object>, string>[]{new (static (global::SelvoLio.ViewModels.TimeTrackerConfigSettingsViewModel source) => source, "SelectTabCommand")});
 	}

@@ -345,8 +345,7 @@ public class UITextDialog : ComponentBase
         // this field.
         _IsAdvancedMode = ViewModel.IsAdvancedMode;
         // Any property change raised on the ViewModel or on its TextConfig re-renders this dialog.
-        // InvokeAsync moves the call onto the renderer whichever thread raised the event. The
-        // BaseObject cast is what exposes PropertyChanged on TextConfig.
+        // InvokeAsync moves the call onto the renderer whichever thread raised the event.
         ViewModel.PropertyChanged += (_, _) => InvokeAsync(StateHasChanged);
         ViewModel.TextConfig.PropertyChanged += (_, _) => InvokeAsync(StateHasChanged);
         // This is not awaited, so initialisation does not wait on the service. Until it completes,

@@ -111,8 +111,6 @@ public class PadFontSizeModal : ComponentBase, IDisposable
 			content.OpenElement(9, "button");
 			content.AddAttribute(10, "type", "button");
 			content.AddAttribute(11, "aria-label", PadRes.Back);
-			// The command properties are cast to ICommand so they can run through its
-			// parameterless Execute(null), whatever their concrete type.
 			content.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Vm.CancelCommand.Execute(null)));
 			content.AddMarkupContent(13, "✕");
 			content.CloseElement();

@@ -269,8 +269,6 @@ namespace SelvoLio.Views.PosHost
 				}
 
 				builder.OpenComponent<PadProductKeyboard>(84);
-				// The cast hands the keyboard a read-only view of the list. It assumes
-				// ProductItemModels implements IReadOnlyList.
 				builder.AddComponentParameter(85, "Items", Vm.ProductItemModels);
 				builder.AddComponentParameter(86, "SwipeKinds", PadGestures.Kinds);
 				builder.AddComponentParameter(87, "Style", GridStyle);

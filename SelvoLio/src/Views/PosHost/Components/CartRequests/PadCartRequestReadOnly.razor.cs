@@ -104,7 +104,7 @@ namespace SelvoLio.Views.PosHost.Components.CartRequests
             builder.OpenElement(14, "button");
             builder.AddAttribute(15, "type", "button");
             builder.AddAttribute(16, "class", "pcro-close");
-            // The command is cast to ICommand and run with a null parameter.
+            // The command is run with a null parameter.
             builder.AddAttribute(17, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
                 Vm.GoBackwardToActionsCommand.Execute(null)));
             builder.AddContent(18, "FERMER");
