@@ -37,11 +37,11 @@ namespace Brimera.Objects
         {
             get
             {
-                return _Config ??
-                       (_Config = (!string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
+                return _Config ??=
+                       (!string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
                            ? UserReportConfig.Deserialize(SystemConfigurationState.OpeConfig)
                            : null) ??
-                       new UserReportConfig());
+                       new UserReportConfig();
             }
         }
 

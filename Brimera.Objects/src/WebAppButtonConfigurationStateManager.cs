@@ -38,11 +38,11 @@ namespace Brimera.Objects
         {
             get
             {
-                return _Config ??
-                       (_Config = (!string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
+                return _Config ??=
+                       (!string.IsNullOrEmpty(SystemConfigurationState.OpeConfig)
                            ? WebAppButtonConfig.Deserialize(SystemConfigurationState.OpeConfig)
                            : null) ??
-                       new WebAppButtonConfig());
+                       new WebAppButtonConfig();
             }
         }
 
