@@ -4,7 +4,6 @@ using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
-using System.Globalization;
 
 namespace Brimera.CarreWebComponents.KioskManager.Components.BlazorHybrid.KioskTabs;
 
@@ -104,13 +103,13 @@ public class KioskTab_ExternalUpSell : KioskTabBase
         // Spacing is scaled by the same r as the overlay, so gaps keep their ratio to the window.
         // Example: spacing 10 with r ≈ 0.1067 gives "1.1cqw". Invariant culture keeps a dot as the
         // decimal separator, which CSS requires.
-        var gap = (ItemSpacingValue * r).ToString("0.0", CultureInfo.InvariantCulture) + "cqw";
+        var gap = ToCqw(ItemSpacingValue * r);
         // Image height defaults to 150 when unset, including 0. Example: 150 × 0.1067 gives
         // "16.0cqw".
-        var imgH = ((ProductItemButtonConfig?.Image?.Height ?? 150) * r).ToString("0.0", CultureInfo.InvariantCulture) + "cqw";
+        var imgH = ToCqw((ProductItemButtonConfig?.Image?.Height ?? 150) * r);
         // A width of zero or less is treated as unset and replaced by 150, so a tile never gets a
         // zero-width image box. Height has no such guard.
-        var imgW = (((ProductItemButtonConfig?.Image?.Width is int w && w > 0) ? w : 150) * r).ToString("0.0", CultureInfo.InvariantCulture) + "cqw";
+        var imgW = ToCqw(((ProductItemButtonConfig?.Image?.Width is int w && w > 0) ? w : 150) * r);
 
         var info = InfoButtonConfig;
         var previewInfoColor = info?.Color ?? generalConfig?.Palette?.OnPrimary ?? "#FFFFFF";

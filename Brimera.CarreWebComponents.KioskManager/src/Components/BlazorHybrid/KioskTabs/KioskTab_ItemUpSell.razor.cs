@@ -122,14 +122,14 @@ public class KioskTab_ItemUpSell : KioskTabBase
                     var spacing = ItemSpacingValue * _sc;
                     // The invariant culture keeps the decimal point a dot. A French culture would
                     // write "1,1cqw", which CSS rejects.
-                    var pgap = spacing.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "cqw";
+                    var pgap = ToCqw(spacing);
                     // Image height defaults to 150. At base 900 that is 150 × 0.1067 = 16.0cqw.
                     var imgH = (ProductItemButtonConfig?.Image?.Height ?? 150) * _sc;
-                    var imgHs = imgH.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "cqw";
+                    var imgHs = ToCqw(imgH);
                     // A width of zero or less counts as unset and falls back to 150, unlike the
                     // height, which takes any stored value.
                     var imgWv = ProductItemButtonConfig?.Image?.Width is > 0 and var _iw ? _iw : 150;
-                    var imgWs = (imgWv * _sc).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "cqw";
+                    var imgWs = ToCqw(imgWv * _sc);
                     var infoBtn = InfoButtonConfig;
                     // Badge colour: the badge's own colour, then the palette OnPrimary colour,
                     // then white.
