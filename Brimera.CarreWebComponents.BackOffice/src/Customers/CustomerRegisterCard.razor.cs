@@ -221,6 +221,9 @@ public partial class CustomerRegisterCard : ComponentBase
         return digits.Length < 9 ? string.Empty : digits.Substring(0, 9);
     }
 
+    // The stored birth date as the card shows it: empty for a year before 1900 (unset).
+    private string StoredBirthDate => Line.BirdthDate.Year < 1900 ? string.Empty : Line.BirdthDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+
     private static string Clean(string? value)
     {
         return value?.Trim() ?? string.Empty;
@@ -277,7 +280,7 @@ public partial class CustomerRegisterCard : ComponentBase
         (_Gender, _LastName, _FirstName) = (Clean(Line.Gender), Line.LastName, Line.FirstName);
         // Years before 1900 mean the birth date is unset. This is the same bound TryParseBirthDate
         // and PersonChanged use, so an unset date shows as empty and does not mark the card dirty.
-        _BirthDate = Line.BirdthDate.Year < 1900 ? string.Empty : Line.BirdthDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+        _BirthDate = StoredBirthDate;
         (_Siret, _Ape, _Vat) = (customer.AltId1, customer.AltId2, customer.AltId3);
         (_Description, _Notes) = (customer.Description, customer.AdditionnalInformation);
         (_Phone, _Mobile, _Email, _Email2) = (Line.Phone, Line.Mobile, customer.Email, customer.Email2);
@@ -507,7 +510,7 @@ public partial class CustomerRegisterCard : ComponentBase
             || Clean(_FirstName) != Clean(Line.FirstName)
             || Clean(_Phone) != Clean(Line.Phone)
             || Clean(_Mobile) != Clean(Line.Mobile)
-            || Clean(_BirthDate) != Clean(Line.BirdthDate.Year >= 1900 ? Line.BirdthDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : string.Empty);
+            || Clean(_BirthDate) != Clean(StoredBirthDate);
     }
 
     private AddressEdit AddressChange()
