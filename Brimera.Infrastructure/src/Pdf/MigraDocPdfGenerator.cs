@@ -414,18 +414,22 @@ public class MigraDocPdfGenerator : IPdfGenerator
 
     private void AddList(Section section, PdfList listModel)
     {
-        // These are MigraDoc's built-in list style names; any unknown style falls back to bullets.
-        string listStyle = listModel.ListStyle switch
+        // These are MigraDoc's list types ("1.", "a)" and bullets); any other style falls back to bullets.
+        ListType listType = listModel.ListStyle switch
         {
-            PdfListStyle.Number => "NumberList1",
-            PdfListStyle.LetterLower => "LetterList1",
-            _ => "BulletList1"
+            PdfListStyle.Number => ListType.NumberList1,
+            PdfListStyle.LetterLower => ListType.NumberList3,
+            _ => ListType.BulletList1
         };
 
+        bool continueList = false;
         foreach (string item in listModel.Items)
         {
             Paragraph paragraph = section.AddParagraph(item);
-            paragraph.Style = listStyle;
+            paragraph.Format.ListInfo.ListType = listType;
+            // The first item starts the list's numbering again; MigraDoc would otherwise go on from the list before.
+            paragraph.Format.ListInfo.ContinuePreviousList = continueList;
+            continueList = true;
             ApplyTextStyle(paragraph, listModel.TextStyle);
 
             if (listModel.IndentLevel > 0)

@@ -1,6 +1,8 @@
 using System.Text;
 using Brimera.Infrastructure.Pdf;
 using Brimera.TechnicalServices;
+using PdfSharpCore.Pdf.Content;
+using PdfSharpCore.Pdf.Content.Objects;
 using PdfSharpCore.Pdf.IO;
 using Xunit;
 
@@ -53,5 +55,32 @@ public class MigraDocPdfGeneratorTests
         Assert.Equal("Rapport", read.Info.Title);
         // The text is drawn with the fonts embedded in Brimera.Infrastructure.
         Assert.Matches(@"/BaseFont /[A-Z]{6}\+Open#20Sans", Encoding.Latin1.GetString(bytes.ToArray()));
+    }
+
+    [Fact]
+    public void GeneratePdf_NumbersEachListFromOne()
+    {
+        var document = new PdfDocumentModel
+        {
+            Sections =
+            [
+                new PdfSection
+                {
+                    Elements =
+                    [
+                        new PdfList { Items = ["Café", "Thé"], ListStyle = PdfListStyle.Number },
+                        new PdfParagraph { Text = "Suite" },
+                        new PdfList { Items = ["Eau"], ListStyle = PdfListStyle.Number },
+                    ],
+                },
+            ],
+        };
+
+        using Stream pdf = new MigraDocPdfGenerator().GeneratePdf(document);
+        var read = PdfReader.Open(pdf, PdfDocumentOpenMode.ReadOnly);
+        var shown = ContentReader.ReadContent(read.Pages[0])
+            .OfType<COperator>().Where(op => op.OpCode.OpCodeName == OpCodeName.Tj)
+            .Select(op => ((CString)op.Operands[0]).Value);
+        Assert.Equal(["1.", "Café", "2.", "Thé", "Suite", "1.", "Eau"], shown);
     }
 }
