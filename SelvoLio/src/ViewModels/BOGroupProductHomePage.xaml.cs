@@ -145,10 +145,10 @@ namespace SelvoLio.ViewModels
                 {
                     if (result == true)
                     {
-                        // The refresh screen is pushed and then one page is popped, so the same
-                        // dialog callback handles both branches with one backward step each.
-                        await ViewModelService.GotoAsync("PosMachinesRefreshControlView", true);
+                        // The hub is left first and the refresh screen pushed after, so both
+                        // branches take one backward step each and the refresh screen stays shown.
                         await ViewModelService.GoBackwardAsync();
+                        await ViewModelService.GotoAsync("PosMachinesRefreshControlView", true);
                     }
                     else
                     {
