@@ -182,11 +182,10 @@ public partial class BOMyBusinessEntitiesViewModel : BaseBusinessPageViewModel
             catch { }
             finally
             {
-                // Resetting the store tick after each real-time refresh keeps the full store
-                // reload from firing while live data is still arriving. Because this runs every
-                // 120 ticks and the store target is 180, the timed store reload never fires while
-                // this loop keeps running.
-                TickCountForUserStore = 0;
+                // Resetting the live tick after each store's refresh keeps the next real-time
+                // refresh from firing while live data is still arriving; the store tick runs on,
+                // so the three-minute store reload still fires.
+                TickCountForRealTimeData = 0;
             }
         }
 
