@@ -99,13 +99,20 @@ namespace SelvoLio.ViewModels
                     BlobData blobData = new BlobData() { Data = imageBytes };
                     if (selectedImageType == "wallpaper")
                     {
-                        // Only the wallpaper branch sets the stored code, name and category; for
-                        // any other type the blob keeps them unset, and the category passed to
-                        // SyncCategory afterwards is unset too.
+                        // The wallpaper's code is also kept in the configuration, which Valid
+                        // saves.
                         Manager.ConfigGeneral.PadBlobCode = "KioskImage\\HomeWallpaper.png";
                         SelectedWallpaperPath = sourcePath;
                         blobData.Code = "KioskImage\\HomeWallpaper.png";
                         blobData.Name = "HomeWallpaper.png";
+                        blobData.Category = "KioskImage";
+                    }
+                    else
+                    {
+                        // Any other type is the logo, kept under its own code beside the wallpaper.
+                        SelectedLogoPath = sourcePath;
+                        blobData.Code = "KioskImage\\HomeLogo.png";
+                        blobData.Name = "HomeLogo.png";
                         blobData.Category = "KioskImage";
                     }
                     await CallApiAsync(

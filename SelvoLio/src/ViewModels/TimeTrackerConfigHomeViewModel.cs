@@ -22,8 +22,7 @@ namespace SelvoLio.ViewModels
         TimeTrackerSystemConfigurationManager _Manager;
 
         /// <summary>
-        /// Empty until a logo is picked, but no code here ever sets it, because the picker branch
-        /// below only handles "wallpaper".
+        /// Empty until a logo is picked through SelectImg.
         /// </summary>
         [ObservableProperty]
         string _SelectedLogoPath = string.Empty;
@@ -119,8 +118,7 @@ namespace SelvoLio.ViewModels
                 {
                     var bytes = File.ReadAllBytes(selectedImgPath);
 
-                    // For any type other than "wallpaper", Code, Name and Category stay unset, yet
-                    // the blob is still sent and synced.
+                    // Code, Name and Category are set below by the branch of the image type.
                     var blobData = new BlobData
                     {
                         Data = bytes
@@ -135,6 +133,15 @@ namespace SelvoLio.ViewModels
 
                         blobData.Code = "KioskImage\\HomeWallpaper.png";
                         blobData.Name = "HomeWallpaper.png";
+                        blobData.Category = "KioskImage";
+                    }
+                    else
+                    {
+                        // Any other type is the logo, kept under its own code beside the wallpaper.
+                        SelectedLogoPath = selectedImgPath;
+
+                        blobData.Code = "KioskImage\\HomeLogo.png";
+                        blobData.Name = "HomeLogo.png";
                         blobData.Category = "KioskImage";
                     }
 
