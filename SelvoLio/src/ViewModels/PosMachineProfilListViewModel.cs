@@ -56,18 +56,16 @@ public partial class PosMachineProfilListViewModel : BaseBusinessPageViewModel
     [RelayCommand]
     private async Task EditPosMachineProfil(PosMachineProfil? selectedPosMachineProfil)
     {
-        // The page is disabled before the null check, so a null selection leaves it disabled.
-        IsEnabled = false;
+        // The page is disabled only once a profile is selected, so a null selection leaves it
+        // enabled.
         if (selectedPosMachineProfil == null)
             return;
+        IsEnabled = false;
         await ViewModelService.ShowPosMachineProfilFormDialog($"Profil {selectedPosMachineProfil.Name}", selectedPosMachineProfil, (dialogResult, value) =>
         {
-            // Only a successful save re-enables the page; cancelling or discarding the changes
-            // leaves it disabled.
-            if (dialogResult == true)
-            {
-                IsEnabled = true;
-            }
+            // The page is enabled again however the dialog closes: saved, cancelled or with the
+            // changes discarded.
+            IsEnabled = true;
         });
     }
 }

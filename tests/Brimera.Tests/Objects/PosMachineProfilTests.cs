@@ -1,10 +1,15 @@
 using System.Runtime.Serialization;
 using Brimera.Objects;
+using Brimera.Tests.App.Jobs;
+using Microsoft.Extensions.DependencyInjection;
+using SelvoLio.ViewModels;
+using SelvoLio.Views;
 using Xunit;
 
 namespace Brimera.Tests.Objects;
 
-public class PosMachineProfilTests
+[Collection(AppCollection.Name)]
+public class PosMachineProfilTests(AppFixture app)
 {
     [Fact]
     public void ApplicationSwitchesWriteIntoTheStoredValueThatIsSerialized()
@@ -22,5 +27,15 @@ public class PosMachineProfilTests
         var copy = (PosMachineProfil)serializer.ReadObject(stream)!;
         Assert.True(copy.PosMachineApplication1.UserAdminApp);
         Assert.False(copy.PosMachineApplication1.PosApp);
+    }
+
+    [Fact]
+    public async Task TheProfileList_EditedWithNoProfileSelected_StaysEnabled()
+    {
+        var list = app.Run(s => new PosMachineProfilListViewModel(s.GetRequiredService<ViewModelService>()));
+
+        await app.Run(_ => list.EditPosMachineProfilCommand.ExecuteAsync(null));
+
+        Assert.True(list.IsEnabled);
     }
 }
