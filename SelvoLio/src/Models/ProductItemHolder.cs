@@ -357,7 +357,7 @@ public partial class ProductItemHolder : ObservableObject
 
     public bool IsAvailable
     {
-        get { return this.Inactive || this.StockLevel == EStockLevel.Normal; }
+        get { return !this.Inactive && this.StockLevel == EStockLevel.Normal; }
     }
 
     public ProductItem ProductItem
