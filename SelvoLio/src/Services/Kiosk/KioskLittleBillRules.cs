@@ -207,13 +207,6 @@ namespace SelvoLio.Services.Kiosk
             {
                 parts.Add("lbPct:" + wholeOrderPercentage.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
-            // lbName records the name of the product an offer applies to (a product-targeted discount).
-            if (!string.IsNullOrWhiteSpace(concernedProductName))
-            {
-                // ';' separates the tokens, so it is replaced in the name. Otherwise part of the
-                // name would read as a separate token.
-                parts.Add("lbName:" + concernedProductName.Replace(";", " "));
-            }
             // lbPct2 records the percentage for product-targeted percentage offers.
             // Unlike lbPct (whole-order), lbPct2 is used to compute the discount on a specific
             // product's price rather than the total order amount.
@@ -221,8 +214,15 @@ namespace SelvoLio.Services.Kiosk
             {
                 parts.Add("lbPct2:" + offerPercentValue.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
-            // The joined text is cut at MaxAdditionalInfoLength. Tokens after a long lbName, such
-            // as lbPct2, are the ones that can be cut short.
+            // lbName records the name of the product an offer applies to (a product-targeted discount).
+            if (!string.IsNullOrWhiteSpace(concernedProductName))
+            {
+                // ';' separates the tokens, so it is replaced in the name. Otherwise part of the
+                // name would read as a separate token.
+                parts.Add("lbName:" + concernedProductName.Replace(";", " "));
+            }
+            // The joined text is cut at MaxAdditionalInfoLength. lbName comes last, so a long name
+            // is the only token that can be cut short.
             return TruncateAdditionalInfo(string.Join(";", parts));
         }
 

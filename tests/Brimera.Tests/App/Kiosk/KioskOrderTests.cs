@@ -1,6 +1,8 @@
 using Brimera.Objects;
+using Brimera.Objects.Custom.LittleBill;
 using Brimera.Tests.App.Jobs;
 using Microsoft.Extensions.DependencyInjection;
+using SelvoLio.Services.Kiosk;
 using SelvoLio.ViewModels;
 using SelvoLio.Views;
 using SelvoLio.Views.KioskBlazor;
@@ -79,6 +81,42 @@ public class KioskOrderTests(AppFixture app)
         await edit.WaitAsync(S_Wait);
 
         Assert.Equal(10.00m, session.TotalDue);
+    }
+
+    [Fact]
+    public async Task PercentageOfferOnALongNamedProduct_KeepsItsPercentWhenItMovesToTheCheaperProduct()
+    {
+        var session = await OpenEatInOrderAsync();
+        await app.Run(_ => session.TouchTileAsync(session.Tiles.Single(tile => tile.Name == "Frites"))).WaitAsync(S_Wait);
+        var platter = new Product
+        {
+            ProductId = Guid.Parse("c0000000-0000-4000-8000-000000000014"), UnitPrice = 10m, IsActive = true,
+            Name = "Assiette du marché : légumes rôtis, fromage de chèvre frais et pain de campagne",
+        };
+        var halfPrice = new Offer
+        {
+            Id = "half-price", Type = "PERCENTAGE", Value = 50, ProductPriority = "Lower",
+            LoyaltyProducts = [new LoyaltyProduct { Id = platter.ProductId.ToString() }, new LoyaltyProduct { Id = "c0000000-0000-4000-8000-000000000011" }],
+        };
+
+        await app.Run(async s =>
+        {
+            var services = s.GetRequiredService<ViewModelService>();
+            // The discount product that the offer's line is made of, as a server holds it.
+            await services.ProductService.SaveProductApiAsync(new Product { ProductId = Product.DiscountProductId, Name = "Remise", IsActive = true });
+            await services.ProductService.SaveProductApiAsync(platter);
+            // The customer picks the platter, which goes to the cart as the kiosk's picker adds it.
+            await KioskLittleBillRules.ApplyLittleBillOfferAsync(halfPrice, services, session.KioskContext, session.KioskAppearanceConfig, () => Task.CompletedTask, async _ =>
+            {
+                await services.SalesOrderDetailService.AddProductsToSalesOrder([new AddSalesOrderDetailInfo { ProductId = platter.ProductId, Qty = 1, UnitPrice = 10m }], session.KioskContext.OpSalesOrder, null, null);
+                return platter;
+            });
+            // The offer moves to the cheaper eligible product in the cart, the fries (3.00).
+            await KioskLittleBillRules.RecalculateProductOfferDiscountsAsync(session.KioskContext.OpSalesOrder, services, session.KioskContext);
+        }).WaitAsync(S_Wait);
+
+        var discount = session.KioskContext.OpSalesOrder.GetLinearSalesOrderDetails().Single(line => line.ProductId == Product.DiscountProductId);
+        Assert.Equal(-1.50m, discount.DiscountValue);
     }
 
     /// <summary>The kiosk's page built and shown (what KioskBlazorView does), on its welcome screen.</summary>
