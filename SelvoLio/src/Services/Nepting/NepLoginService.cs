@@ -229,8 +229,9 @@ public sealed class NepLoginService : INepLoginService, IDisposable
         catch (Exception ex)
         {
             _Logger.LogError(ex, "Erreur inattendue lors du login NEP");
-            // State is left as it was (often Initializing or LoggingIn), so the next call may skip
-            // init; only the result code reports the error.
+            // As for a cancellation, LoginFailed makes the next call re-initialize the client
+            // before logging in, whichever step threw.
+            State = ENepLoginState.LoginFailed;
             return NepTransactionResult.Failure(NepGlobalStatus.Err_UnexpectedError);
         }
         finally
