@@ -11,7 +11,7 @@ public abstract partial class AbstractProductModel : BaseObservableModel, IJSONS
     /// <summary>
     /// Serialises add-to-cart so that repeated taps do not add the product twice at once.
     /// </summary>
-    protected object? executeAddToCartLock = new();
+    protected SemaphoreSlim executeAddToCartLock = new(1, 1);
 
     /// <summary>
     /// Command sur le click 
@@ -30,7 +30,7 @@ public abstract partial class AbstractProductModel : BaseObservableModel, IJSONS
     {
         // Waits at most 10 ms. If another add holds the lock, this tap is logged and dropped, and
         // the loading indicator is hidden.
-        if (Monitor.TryEnter(executeAddToCartLock, 10))
+        if (executeAddToCartLock.Wait(10))
         {
             try
             {
@@ -44,7 +44,7 @@ public abstract partial class AbstractProductModel : BaseObservableModel, IJSONS
             }
             finally
             {
-                Monitor.Exit(executeAddToCartLock);
+                executeAddToCartLock.Release();
             }
         }
         else
