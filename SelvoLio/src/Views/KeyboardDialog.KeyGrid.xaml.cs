@@ -141,10 +141,17 @@ public partial class KeyboardDialog : ContentPage
             .Bind(CardButton.IsVisibleProperty, getter: static (KeyboardDialogModel vm) => vm.IsUperCase, convert: static (bool isUpperCase) => !isUpperCase)
             .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.ShowLowercaseCommand),
 
-        // 🔁 Toggle symbols
+        // 🔁 Toggle symbols: two buttons share cell (2, 0) as the case buttons do, one shown while
+        // IsSymbol is false to switch to symbols, the other while it is true to switch back.
         new CardButton().Row(2).Column(0)
             .Bind(CardButton.ImageSourceProperty, getter: static (KeyboardDialogModel vm) => vm.IsSymbol, convert: static (bool isSymbol) => isSymbol ? "key_123_on.svg" : "key_123.svg")
-            .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.CharCommand),
+            .Bind(CardButton.IsVisibleProperty, getter: static (KeyboardDialogModel vm) => vm.IsSymbol, convert: static (bool isSymbol) => !isSymbol)
+            .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.ShowSymboleCommand),
+
+        new CardButton().Row(2).Column(0)
+            .Bind(CardButton.ImageSourceProperty, getter: static (KeyboardDialogModel vm) => vm.IsSymbol, convert: static (bool isSymbol) => isSymbol ? "key_123_on.svg" : "key_123.svg")
+            .Bind(CardButton.IsVisibleProperty, getter: static (KeyboardDialogModel vm) => vm.IsSymbol)
+            .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.HideSymbolCommand),
 
 
         new KeyPadButton().Row(2).Column(2)

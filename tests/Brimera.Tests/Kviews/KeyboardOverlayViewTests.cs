@@ -6,7 +6,10 @@ using Xunit;
 
 namespace Brimera.Tests.Kviews;
 
-/// <summary>The on-screen keyboard overlay: what is typed in its field goes to the caller when OK is pressed.</summary>
+/// <summary>
+/// The on-screen keyboards: what is typed in the overlay's field goes to the caller when OK is pressed, and the
+/// keyboard dialog's keys switch its layout.
+/// </summary>
 [Collection(Brimera.Tests.App.Views.DispatcherCollection.Name)]
 public class KeyboardOverlayViewTests
 {
@@ -31,5 +34,23 @@ public class KeyboardOverlayViewTests
         root.Children.OfType<Layout>().Single().Children.OfType<Button>().Single(b => b.Text == "OK").Command.Execute(null);
 
         Assert.Equal((true, "Table 4"), Assert.Single(calls));
+    }
+
+    [Fact]
+    public void KeyboardDialog_SymbolKey_SwitchesToSymbolsAndBack()
+    {
+        DispatcherProvider.SetCurrent(new InlineDispatcher());
+        var model = new KeyboardDialogModel(null, "Nom", "", "");
+        var keys = ((Grid)new KeyboardDialog(model).Content).Children.OfType<CardButton>();
+        void TapSymbolKey()
+        {
+            var key = keys.Single(k => Grid.GetRow(k) == 2 && k.IsVisible);
+            key.Command.Execute(key.CommandParameter);
+        }
+
+        TapSymbolKey();
+        Assert.Equal("$", model.R1C1.Value);
+        TapSymbolKey();
+        Assert.Equal("a", model.R1C1.Value);
     }
 }
