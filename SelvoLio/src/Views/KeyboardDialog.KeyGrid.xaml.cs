@@ -135,11 +135,11 @@ public partial class KeyboardDialog : ContentPage
 
         new CardButton().Row(0).Column(20)
             .Bind(CardButton.IsVisibleProperty, getter: static (KeyboardDialogModel vm) => vm.IsUperCase)
-            .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.ShowUpercaseCommand),
+            .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.ShowLowercaseCommand),
 
         new CardButton().Row(0).Column(20)
             .Bind(CardButton.IsVisibleProperty, getter: static (KeyboardDialogModel vm) => vm.IsUperCase, convert: static (bool isUpperCase) => !isUpperCase)
-            .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.ShowLowercaseCommand),
+            .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.ShowUpercaseCommand),
 
         // 🔁 Toggle symbols: two buttons share cell (2, 0) as the case buttons do, one shown while
         // IsSymbol is false to switch to symbols, the other while it is true to switch back.

@@ -53,4 +53,18 @@ public class KeyboardOverlayViewTests
         TapSymbolKey();
         Assert.Equal("a", model.R1C1.Value);
     }
+
+    [Fact]
+    public void KeyboardDialog_CaseKey_SwitchesToCapitalsAndBack()
+    {
+        DispatcherProvider.SetCurrent(new InlineDispatcher());
+        var model = new KeyboardDialogModel(null, "Nom", "", "");
+        var keys = ((Grid)new KeyboardDialog(model).Content).Children.OfType<CardButton>();
+        void TapCaseKey() => keys.Single(k => Grid.GetColumn(k) == 20 && k.IsVisible).Command.Execute(null);
+
+        TapCaseKey();
+        Assert.Equal("Z", model.R1C2.Value);
+        TapCaseKey();
+        Assert.Equal("z", model.R1C2.Value);
+    }
 }
