@@ -41,6 +41,11 @@ public partial class KioskSalesOrderDetailSetOverlayView : ContentView
 
         _SubscribedViewModel = newValue;
 
+        // Overlays built on the previous view model's sub-overlays are dropped, so the next show
+        // builds them on the new one.
+        if (_DetailModifierOverlay != null) { _MainGrid.Remove(_DetailModifierOverlay); _DetailModifierOverlay = null; }
+        if (_DetailAdjectiveOverlay != null) { _MainGrid.Remove(_DetailAdjectiveOverlay); _DetailAdjectiveOverlay = null; }
+
         Content.BindingContext = newValue;
 
         if (_SubscribedViewModel is not null)
@@ -102,8 +107,8 @@ public partial class KioskSalesOrderDetailSetOverlayView : ContentView
     }
     private void EnsureDetailAdjectiveOverlay()
     {
-        // Runs at most once per view; the first overlay is reused afterwards even if
-        // OverlayViewModel is later replaced.
+        // Runs at most once per OverlayViewModel; the overlay is reused until OverlayViewModel is
+        // replaced, which drops it.
         if (_DetailAdjectiveOverlay != null)
             return;
 

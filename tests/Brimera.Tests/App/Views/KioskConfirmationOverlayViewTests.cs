@@ -8,8 +8,9 @@ using Xunit;
 namespace Brimera.Tests.App.Views;
 
 /// <summary>
-/// The kiosk's confirmation overlay, built from its XAML with App.xaml's converters: its buttons and its countdown
-/// follow its view-model, and its buttons answer through it.
+/// The kiosk's overlays, built from their XAML with App.xaml's converters: the confirmation's buttons and countdown
+/// follow its view-model, and its buttons answer through it; the set overlay shows the sub-overlays of the view-model
+/// it is given.
 /// </summary>
 [Collection(DispatcherCollection.Name)]
 public class KioskConfirmationOverlayViewTests
@@ -46,5 +47,24 @@ public class KioskConfirmationOverlayViewTests
         Assert.Equal(vm.ScenarioConfig.PrimaryButton.Text.Text, _Ui.Run(() => ok.GetVisualTreeDescendants().OfType<Label>().Single().Text));
         _Ui.Run(() => { ok.GetVisualTreeDescendants().OfType<Border>().First().GestureRecognizers.OfType<TapGestureRecognizer>().Single().Command.Execute(null); return 0; });
         Assert.Equal(new bool?[] { true }, results);
+    }
+
+    [Fact]
+    public void SetOverlay_GivenAnotherViewModel_ShowsTheAdjectivesOfThatOne()
+    {
+        var (first, second, view) = _Ui.Run(() =>
+        {
+            var model = new KioskSalesOrderDetailSetOverlayViewModel(null);
+            return (model, new KioskSalesOrderDetailSetOverlayViewModel(null), new KioskSalesOrderDetailSetOverlayView { OverlayViewModel = model });
+        });
+        object ShownAdjectives() => _Ui.Run(() => view.GetVisualTreeDescendants().OfType<KioskDetailAdjectiveOverlayView>().SingleOrDefault(o => o.IsVisible)?.OverlayViewModel);
+
+        _Ui.Run(() => first.DetailAdjectiveOverlayViewModel.IsVisible = true);
+        Assert.Same(first.DetailAdjectiveOverlayViewModel, ShownAdjectives());
+
+        _Ui.Run(() => first.DetailAdjectiveOverlayViewModel.IsVisible = false);
+        _Ui.Run(() => view.OverlayViewModel = second);
+        _Ui.Run(() => second.DetailAdjectiveOverlayViewModel.IsVisible = true);
+        Assert.Same(second.DetailAdjectiveOverlayViewModel, ShownAdjectives());
     }
 }
