@@ -115,9 +115,11 @@ public partial class ChoiceOverlayView : ContentView
             // The caption sits in the Auto row. The image fills the remaining star row above it.
             Grid.SetRow(label, 1);
             label.SetBinding(Label.TextProperty, new Binding("Name"));
+            // A null ForeColor falls back to the palette's OnSurface colour, read once from this
+            // view's model as the tile is made; a model keeps its palette.
             label.SetBinding(Label.TextColorProperty, new Binding("ForeColor")
             {
-                TargetNullValue = new Binding("ColorPalette.OnSurface", BindingMode.OneTime, source: ViewModelSource())
+                TargetNullValue = (BindingContext as ChoiceOverlayViewModel)?.ColorPalette?.OnSurface
             });
             grid.Children.Add(label);
 
