@@ -66,6 +66,12 @@ public partial class KioskCartOverlayView : ContentView
                 "KioskAppearanceConfig.Cart.DeleteButton.Border.BorderWidthOrDefault");
             deleteBorder.SetBinding(VisualElement.WidthRequestProperty,
                 "KioskAppearanceConfig.Cart.DeleteButton.Border.WidthOrDefault");
+            // A tap on the delete border passes the whole order line to DeleteCommand, as edit does.
+            var deleteTap = new TapGestureRecognizer();
+            deleteTap.SetBinding(TapGestureRecognizer.CommandProperty,
+                nameof(KioskSalesOrderDetailModel.DeleteCommand));
+            deleteTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            deleteBorder.GestureRecognizers.Add(deleteTap);
 
             // The star column gives the name all remaining width; the edit and delete columns take
             // only their content size.
