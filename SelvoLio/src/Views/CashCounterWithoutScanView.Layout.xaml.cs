@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SelvoLio.Converters;
 using SelvoLio.ViewModels;
 using Microsoft.Maui.Controls;
 
@@ -91,6 +92,14 @@ public partial class CashCounterWithoutScanView : ContentPage
         var addOneButton = new Button { Text = "+" };
         BindItemCommand(addOneButton, Button.CommandProperty, Button.CommandParameterProperty, nameof(CashCounterWithoutScanViewModel.AddOneQuantityCommand));
 
+        // The line reads value, -, quantity, +, total, as the cash line template lays them out.
+        var valueLabel = new Label();
+        valueLabel.SetBinding(Label.TextProperty, new Binding(nameof(CashItemModel.Value), converter: new AmountConverter()));
+        var quantityLabel = new Label();
+        quantityLabel.SetBinding(Label.TextProperty, new Binding(nameof(CashItemModel.Quantity)));
+        var totalLabel = new Label();
+        totalLabel.SetBinding(Label.TextProperty, new Binding(nameof(CashItemModel.Total), converter: new AmountConverter()));
+
         var line = new Grid
         {
             ColumnDefinitions =
@@ -98,14 +107,19 @@ public partial class CashCounterWithoutScanView : ContentPage
                 new ColumnDefinition(GridLength.Star),
                 new ColumnDefinition(GridLength.Auto),
                 new ColumnDefinition(GridLength.Auto),
+                new ColumnDefinition(GridLength.Auto),
+                new ColumnDefinition(GridLength.Star),
                 new ColumnDefinition(GridLength.Auto)
             }
         };
         // Tapping anywhere on the line selects the item. The buttons handle their own taps.
         line.GestureRecognizers.Add(selectTap);
+        line.Add(valueLabel, 0, 0);
         line.Add(removeOneButton, 1, 0);
-        line.Add(addOneButton, 2, 0);
-        line.Add(removeLineButton, 3, 0);
+        line.Add(quantityLabel, 2, 0);
+        line.Add(addOneButton, 3, 0);
+        line.Add(totalLabel, 4, 0);
+        line.Add(removeLineButton, 5, 0);
         return line;
     }
 

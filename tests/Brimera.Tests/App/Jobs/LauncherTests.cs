@@ -1,11 +1,15 @@
 using Microsoft.Extensions.DependencyInjection;
 using SelvoLio;
 using SelvoLio.ViewModels;
+using SelvoLio.Views;
 using Xunit;
 
 namespace Brimera.Tests.App.Jobs;
 
-/// <summary>The launcher (ACCUEIL): its first tile, which opens the till, shows the app's name.</summary>
+/// <summary>
+/// The launcher (ACCUEIL): its first tile, which opens the till, shows the app's name; its cash counter page shows
+/// each counted line.
+/// </summary>
 [Collection(AppCollection.Name)]
 public class LauncherTests(AppFixture app)
 {
@@ -17,5 +21,21 @@ public class LauncherTests(AppFixture app)
         app.Run(_ => { launcher.OnAppearing(); return 0; });
 
         Assert.Equal(AppConstants.AppName, app.Run(_ => launcher.ApplicationObjects.Single(it => it.IsPrimary).Name));
+    }
+
+    [Fact]
+    public void CashCounterPage_ShowsEachLinesValueQuantityAndTotal()
+    {
+        var texts = app.Run(s =>
+        {
+            var model = s.GetRequiredService<CashCounterWithoutScanViewModel>();
+            var page = new CashCounterWithoutScanView(model);
+            model.CashItems.Add(new CashItemModel { Value = 2m, Quantity = 3, Total = 6m });
+            return page.GetVisualTreeDescendants().OfType<Label>().Select(label => label.Text).ToList();
+        });
+
+        Assert.Contains(2m.ToString("N2"), texts);
+        Assert.Contains("3", texts);
+        Assert.Contains(6m.ToString("N2"), texts);
     }
 }
