@@ -104,7 +104,7 @@ public partial class CashCounterWithoutScanView : ContentPage
         foreach (var view in new[] { CalculatorPane, _CashPane })
         {
             if (view == null) continue;
-            Grid.SetRow(view, isLandscape ? 0 : 1);
+            Grid.SetRow(view, isLandscape ? 1 : 2);
             Grid.SetColumn(view, isLandscape ? 1 : 0);
         }
     }

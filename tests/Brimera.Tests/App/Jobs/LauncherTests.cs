@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Controls;
 using SelvoLio;
 using SelvoLio.ViewModels;
 using SelvoLio.Views;
@@ -37,5 +38,19 @@ public class LauncherTests(AppFixture app)
         Assert.Contains(2m.ToString("N2"), texts);
         Assert.Contains("3", texts);
         Assert.Contains(6m.ToString("N2"), texts);
+    }
+
+    [Fact]
+    public void CashCounterPage_PutsItsKeypadBesideTheLines_OnALandscapeScreen()
+    {
+        var (keypadRow, linesRow) = app.Run(s =>
+        {
+            var page = new CashCounterWithoutScanView(s.GetRequiredService<CashCounterWithoutScanViewModel>());
+            var keypad = (View)page.GetVisualTreeDescendants().OfType<Button>().First(button => button.Text == "7").Parent;
+            var lines = (View)page.GetVisualTreeDescendants().OfType<ScrollView>().Single().Parent;
+            return (Grid.GetRow(keypad), Grid.GetRow(lines));
+        });
+
+        Assert.Equal(linesRow, keypadRow);
     }
 }
