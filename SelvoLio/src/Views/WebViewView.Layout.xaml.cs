@@ -32,6 +32,12 @@ public partial class WebViewView : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
+        // OnDisappearing unwires the navigation checks, so they are wired again on each return to
+        // the page; each is removed first, so the constructor's wiring is never doubled.
+        WebView.Navigating -= OnWebViewNavigating;
+        WebView.Navigating += OnWebViewNavigating;
+        WebView.Navigated -= OnWebViewNavigated;
+        WebView.Navigated += OnWebViewNavigated;
         Shell.Current.ForceLayout();
         // The constructor always sets a WebViewViewModel, so this cast holds unless BindingContext
         // is replaced elsewhere.
