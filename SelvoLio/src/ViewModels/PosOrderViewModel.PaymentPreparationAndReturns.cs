@@ -167,8 +167,8 @@ public partial class PosOrderViewModel : BasePosPageViewModel
             .GetSalesTypeOptionsSystemConfiguration()?.SalesTypeOptions;
         SalesType? salesType = config.SalesTypes?.FirstOrDefault(type => type.Code == sale.SalesTypeCode);
 
-        // With the optimal formula option on, the register is never asked, even when the device
-        // cannot compute this sales type; the order then stays as is.
+        // With the optimal formula option on, the device computes when it can; otherwise (version
+        // or sales type) the register is asked, as without the option.
         if (options != null && options.IsSpecialOfferSetOptimal)
         {
             // Calcul sur le terminal, si sa version sait calculer ce type de vente.
@@ -176,8 +176,8 @@ public partial class PosOrderViewModel : BasePosPageViewModel
                 && DevicePromoCalculator.Computes(options, salesType))
             {
                 ComputeOffersOnDevice(order, config, options);
+                return;
             }
-            return;
         }
 
         await ComputeOffersOnCashRegisterAsync(order);
