@@ -89,6 +89,7 @@ public partial class UserTaskListDialogModel : BaseBusinessDialogViewModel
 			string text = $"CarreTAB_PointageEnCours_{DateTime.Now:hhmmss}.pdf";
 			string path = FileSystem.Current.AppDataDirectory;
 			path = Path.Combine(path, text);
+			base.ViewModelService.PdfServiceForTimeTrackingManager.CreatePdfForUserTask(UserTaskModel.UserTasks.ToList(), UserTaskModel.Name, DateTime.Now, path, UserTaskModel.TotalCurrentAmount, isManager: true);
 			await OpenPdfAsync(path);
 			callback?.Invoke(obj: true);
 		}

@@ -1,10 +1,13 @@
+using Brimera.Objects;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Storage;
 using SelvoLio.ViewModels;
+using SelvoLio.Views;
 using Xunit;
 
 namespace Brimera.Tests.App.Jobs;
 
-/// <summary>The launcher's time clock: a user picks their name, then types their password.</summary>
+/// <summary>The launcher's time clock: a user picks their name, then types their password; a user's sessions export as a PDF.</summary>
 [Collection(AppCollection.Name)]
 public class TimeClockTests(AppFixture app)
 {
@@ -32,5 +35,24 @@ public class TimeClockTests(AppFixture app)
         await valid.WaitAsync(cancel.Token);
 
         Assert.Null(app.Run(_ => host.UserSelect));
+    }
+
+    [Fact]
+    public async Task SessionList_PdfExport_WritesThePdfItOpens()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        app.ShowTill();
+        var services = app.Run(s => s.GetRequiredService<ViewModelService>());
+        await app.Run(_ => services.ConfigDataStore.ReloadConfigObjectApiAsync()).WaitAsync(cancel.Token);
+        var session = new UserTask { AffectedUserLogin = "admin", BeginDate = DateTime.Today.AddHours(9), EndDate = DateTime.Today.AddHours(12) };
+        var list = app.Run(_ => new UserTaskListDialogModel(services, new UserTaskModel([session], null)));
+        string folder = app.Run(_ => FileSystem.Current.AppDataDirectory);
+        var before = Directory.GetFiles(folder, "CarreTAB_PointageEnCours_*.pdf");
+        bool? exported = null;
+
+        await app.Run(_ => list.ExportPDFCommand.ExecuteAsync(new Action<bool?>(result => exported = result))).WaitAsync(cancel.Token);
+
+        Assert.True(exported);
+        Assert.NotEmpty(Directory.GetFiles(folder, "CarreTAB_PointageEnCours_*.pdf").Except(before));
     }
 }
