@@ -142,14 +142,13 @@ public partial class KeyboardDialog : ContentPage
             .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.ShowUpercaseCommand),
 
         // 🔁 Toggle symbols: two buttons share cell (2, 0) as the case buttons do, one shown while
-        // IsSymbol is false to switch to symbols, the other while it is true to switch back.
-        new CardButton().Row(2).Column(0)
-            .Bind(CardButton.ImageSourceProperty, getter: static (KeyboardDialogModel vm) => vm.IsSymbol, convert: static (bool isSymbol) => isSymbol ? "key_123_on.svg" : "key_123.svg")
+        // IsSymbol is false to switch to symbols (key_123), the other while it is true to switch back
+        // (key_123_on).
+        new CardButton { ImageSource = "key_123.svg" }.Row(2).Column(0)
             .Bind(CardButton.IsVisibleProperty, getter: static (KeyboardDialogModel vm) => vm.IsSymbol, convert: static (bool isSymbol) => !isSymbol)
             .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.ShowSymboleCommand),
 
-        new CardButton().Row(2).Column(0)
-            .Bind(CardButton.ImageSourceProperty, getter: static (KeyboardDialogModel vm) => vm.IsSymbol, convert: static (bool isSymbol) => isSymbol ? "key_123_on.svg" : "key_123.svg")
+        new CardButton { ImageSource = "key_123_on.svg" }.Row(2).Column(0)
             .Bind(CardButton.IsVisibleProperty, getter: static (KeyboardDialogModel vm) => vm.IsSymbol)
             .Bind(CardButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.HideSymbolCommand),
 
