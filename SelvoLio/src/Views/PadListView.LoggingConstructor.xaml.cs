@@ -16,6 +16,7 @@ public partial class PadListView : ContentPage
         InitializeComponent();
         // Set after InitializeComponent so the XAML bindings resolve against the view model.
         BindingContext = viewModel;
+        viewModel.Loaded();
 
         logger.LogInformation($"PAD list loaded");
     }
