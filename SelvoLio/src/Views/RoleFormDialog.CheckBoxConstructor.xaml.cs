@@ -10,9 +10,10 @@ namespace SelvoLio.Views;
 public partial class RoleFormDialog : ContentPage
 {
     public RoleFormDialogModel RoleFormDialogModel;
-    public RoleFormDialog()
+    public RoleFormDialog(RoleFormDialogModel roleFormDialogModel)
 	{
         RoleFormDialog roleFormDialog = this;
+        roleFormDialog.RoleFormDialogModel = roleFormDialogModel;
 		InitializeComponent();
 
 		roleFormDialog.BindingContext = roleFormDialog.RoleFormDialogModel;
