@@ -1,8 +1,11 @@
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using Brimera.Blazor.Core.Build;
 using Brimera.CarreWebComponents.BackOffice.CashBook;
+using Brimera.Infrastructure.Web.Localization;
 using Brimera.Objects;
+using Microsoft.JSInterop;
 using Xunit;
 
 namespace Brimera.Tests.Web;
@@ -57,5 +60,34 @@ public class WebJobsTests
         Assert.StartsWith("DATE;COMPTAGE;MODE", lines[0]);
         Assert.Contains(";ESP;", lines[1]);
         Assert.Contains(";CB;", lines[2]);
+    }
+
+    /// <summary>A browser whose storage keeps nothing.</summary>
+    private sealed class NoStorage : IJSRuntime
+    {
+        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, object?[]? args) => default;
+        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, CancellationToken cancellationToken, object?[]? args) => default;
+    }
+
+    [Fact]
+    public void CultureProviderSetsTheFormattingCultureWhenItsLanguageIsAlreadyTheCurrentOne()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture, uiCulture = CultureInfo.CurrentUICulture;
+        try
+        {
+            new CultureProvider(new NoStorage()).SetCulture("es-ES");
+            // Another user's request, still in the server's culture, asks for the same language.
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+            new CultureProvider(new NoStorage()).SetCulture("es-ES");
+
+            Assert.Equal("es-ES", CultureInfo.CurrentCulture.Name);
+            Assert.Equal("es-ES", CultureInfo.CurrentUICulture.Name);
+        }
+        finally
+        {
+            new CultureProvider(new NoStorage()).SetCulture("fr-FR");
+            CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentUICulture = uiCulture;
+        }
     }
 }

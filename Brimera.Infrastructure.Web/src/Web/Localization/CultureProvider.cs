@@ -206,9 +206,9 @@ namespace Brimera.Infrastructure.Web.Localization
         {
             // "en-US" gives "en" and "FR" gives "fr". Only the part before the first '-' is kept.
             string lang = (culture.Contains('-') ? culture.Split('-')[0] : culture).ToLowerInvariant();
-            // Returning false lets callers skip CultureChanged when the language is unchanged.
-            if (S_CurrentCultureCode == lang)
-                return false; // Pas de changement
+            // Returning false lets callers skip CultureChanged when the language is unchanged; the
+            // formatting culture below is set either way.
+            bool changed = S_CurrentCultureCode != lang;
 
             S_CurrentCultureCode = lang;
             // An unrecognised code is still stored as the current code, but formatting falls back
@@ -225,7 +225,7 @@ namespace Brimera.Infrastructure.Web.Localization
             // follow the new language.
             CultureInfo.CurrentCulture = cultureInfo;
             CultureInfo.CurrentUICulture = cultureInfo;
-            return true;
+            return changed;
         }
         /// <summary>
         /// Cultures supportées
