@@ -10,11 +10,11 @@ using Xunit;
 
 namespace Brimera.Tests.Objects;
 
-/// <summary>Saving a machine through the business service replaces it in the cached configuration.</summary>
+/// <summary>Saving a machine or a sales-location item through the business service replaces it in the cached configuration.</summary>
 public class PosMachineSaveTests
 {
-    /// <summary>Answers every post with the server's copy of the machine.</summary>
-    private sealed class Server(PosMachine saved) : IUniversalApiService
+    /// <summary>Answers every post with the server's copy of the saved object.</summary>
+    private sealed class Server(object saved) : IUniversalApiService
     {
         public string? PostedRoute { get; private set; }
         public DateTime ServerDateTimeNow => DateTime.Now;
@@ -56,5 +56,22 @@ public class PosMachineSaveTests
         Assert.Equal("/PosMachine/PosMachine", server.PostedRoute);
         Assert.Equal([kept, saved], store.GetConfigObject().PosMachines);
         Assert.NotEqual(0, BusinessContext.Current.TransferConfigDataFlagValue & (int)ETransferConfigDataFlag.Devices);
+    }
+
+    [Fact]
+    public async Task SaveSalesLocationItemMarksSalesLocationsChanged()
+    {
+        var edited = new SalesLocationItem { SalesLocationItemId = Guid.NewGuid(), Name = "T1" };
+        var saved = new SalesLocationItem { SalesLocationItemId = edited.SalesLocationItemId, Name = "T1 BIS" };
+        var cache = new MemoryCache(new MemoryCacheOptions());
+        cache.Set(ConfigDataStoreCacheKeys.ConfigObject("P1"), new ConfigObject { SalesLocationItems = [edited] });
+        var store = new ConfigDataStore(null, null, cache, NullLogger<ConfigDataStore>.Instance, new Outlet());
+        var service = new SalesLocationItemService(store, new SalesLocationItemApiService(new Server(saved)), cache);
+
+        var result = await service.SaveSalesLocationItemApiAsync(edited);
+
+        Assert.True(result.IsSuccess);
+        Assert.Equal([saved], store.GetConfigObject().SalesLocationItems);
+        Assert.NotEqual(0, BusinessContext.Current.TransferConfigDataFlagValue & (int)ETransferConfigDataFlag.SalesLocations);
     }
 }

@@ -59,7 +59,7 @@ namespace Brimera.Objects.Services.BusinessServices
                 var configObject = _ConfigDataStore.GetConfigObject();
                 configObject.SalesLocationItems = ListHelper.AddOrReplace( configObject.SalesLocationItems , salesLocationItem , apiResult.Data );
                 // The change flag is set only once the cache holds the server's saved copy.
-                Helper.SetChanges(ETransferConfigDataFlag.Roles);
+                Helper.SetChanges(ETransferConfigDataFlag.SalesLocations);
             }
             return apiResult;        
         }
