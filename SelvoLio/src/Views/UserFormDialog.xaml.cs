@@ -121,7 +121,7 @@ public partial class UserFormDialog : ContentPage
         addServiceButton.SetBinding(Button.CommandProperty, nameof(UserFormDialogModel.AddServiceCommand));
         hourlyPanel.Add(addServiceButton, 0, 0);
 
-        var planningView = new CollectionView();
+        var planningView = new CollectionView { ItemTemplate = CreatePlanningEntryTemplate() };
         planningView.SetBinding(ItemsView.ItemsSourceProperty, nameof(UserFormDialogModel.PlanningEntries));
         hourlyPanel.Add(planningView, 0, 1);
 

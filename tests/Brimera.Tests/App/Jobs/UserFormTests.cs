@@ -6,7 +6,10 @@ using Xunit;
 
 namespace Brimera.Tests.App.Jobs;
 
-/// <summary>The user form of the configuration's Utilisateurs: a badge code typed for a user.</summary>
+/// <summary>
+/// The user form of the configuration's Utilisateurs: a badge code typed for a user, and the
+/// schedule entries of its hourly tab.
+/// </summary>
 [Collection(AppCollection.Name)]
 public class UserFormTests(AppFixture app)
 {
@@ -29,5 +32,26 @@ public class UserFormTests(AppFixture app)
 
         Assert.Equal("4711", user.AlternateId);
         Assert.Equal("1234", user.Password);
+    }
+
+    [Fact]
+    public void HourlyTab_ShowsEachScheduleEntryWithItsEditingControls()
+    {
+        var user = new User { Login = "SERVEUR" };
+        var row = app.Run(s =>
+        {
+            var service = s.GetRequiredService<ViewModelService>();
+            var form = new UserFormDialogModel(service, service.UserService, service.RoleService, service.ProductPageService, "Utilisateur", user);
+            form.PlanningEntries.Add(new PlanningEntry { Name = "Midi" });
+            var page = new UserFormDialog(form, (_, _) => { });
+            var list = page.GetVisualTreeDescendants().OfType<CollectionView>().Single();
+            var view = list.ItemTemplate?.CreateContent() as View;
+            if (view != null)
+                view.BindingContext = form.PlanningEntries[0];
+            return view?.GetVisualTreeDescendants().ToList() ?? [];
+        });
+
+        Assert.Contains(row.OfType<Entry>(), entry => entry.Text == "Midi");
+        Assert.Contains(row.OfType<Button>(), button => button.Text == "09:00");
     }
 }
