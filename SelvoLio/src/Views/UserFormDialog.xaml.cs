@@ -77,10 +77,10 @@ public partial class UserFormDialog : ContentPage
         // The text only changes through the bound command, so the password field shows masked text
         // it never edits.
         accountFields.Add(CreateSelectionField(nameof(UserFormDialogModel.SelectPasswordKeyboardCommand), "User.Password", true));
-        // The code and identifier fields both display User.AlternateId, so whatever either
-        // keyboard command writes appears in both.
+        // The code field displays User.AlternateId and the identifier field User.SystemId, the
+        // values their keyboard commands write.
         accountFields.Add(CreateSelectionField(nameof(UserFormDialogModel.SelectCodeKeyboardCommand), "User.AlternateId", false));
-        accountFields.Add(CreateSelectionField(nameof(UserFormDialogModel.SelectIdSystemKeyboardCommand), "User.AlternateId", false));
+        accountFields.Add(CreateSelectionField(nameof(UserFormDialogModel.SelectIdSystemKeyboardCommand), "User.SystemId", false));
 
         var activeSwitch = new Switch();
         activeSwitch.SetBinding(Switch.IsToggledProperty, "User.IsActive");

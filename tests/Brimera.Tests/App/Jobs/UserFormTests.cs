@@ -7,8 +7,8 @@ using Xunit;
 namespace Brimera.Tests.App.Jobs;
 
 /// <summary>
-/// The user form of the configuration's Utilisateurs: a badge code typed for a user, and the
-/// schedule entries of its hourly tab.
+/// The user form of the configuration's Utilisateurs: a badge code or a system identifier typed for a user, and
+/// the schedule entries of its hourly tab.
 /// </summary>
 [Collection(AppCollection.Name)]
 public class UserFormTests(AppFixture app)
@@ -32,6 +32,29 @@ public class UserFormTests(AppFixture app)
 
         Assert.Equal("4711", user.AlternateId);
         Assert.Equal("1234", user.Password);
+    }
+
+    [Fact]
+    public async Task SystemIdentifier_Typed_IsShownInItsField()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        var host = app.ShowTill();
+        var user = new User { Login = "SERVEUR", AlternateId = "4711" };
+        var (form, page) = app.Run(s =>
+        {
+            var service = s.GetRequiredService<ViewModelService>();
+            var model = new UserFormDialogModel(service, service.UserService, service.RoleService, service.ProductPageService, "Utilisateur", user);
+            return (model, new UserFormDialog(model, (_, _) => { }));
+        });
+
+        _ = app.Run(_ => form.SelectIdSystemKeyboardCommand.ExecuteAsync(null));
+        while (app.Run(_ => host.Keyboard) is null)
+            await Task.Delay(20, cancel.Token);
+        app.Run(_ => { host.CloseKeyboard(true, "42"); return 0; });
+
+        var texts = app.Run(_ => page.GetVisualTreeDescendants().OfType<Entry>().Select(entry => entry.Text).ToList());
+        Assert.Equal(42, user.SystemId);
+        Assert.Contains("42", texts);
     }
 
     [Fact]
