@@ -32,10 +32,15 @@ public partial class RoleFormDialog : ContentPage
 		var optionsButton = new Button { Text = "..." };
 		optionsButton.SetBinding(Button.CommandProperty, nameof(RoleFormDialogModel.ShowOptionsCommand));
 
+		// The options button shows the cancel button, which cancels the role's changes and closes the dialog.
+		var cancelButton = new Button { Text = "Cancel" };
+		cancelButton.SetBinding(Button.CommandProperty, nameof(RoleFormDialogModel.CancelCommand));
+		cancelButton.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.OptionsVisible));
+
 		var header = new HorizontalStackLayout
 		{
 			Spacing = 10,
-			Children = { validButton, titleLabel, optionsButton }
+			Children = { validButton, titleLabel, optionsButton, cancelButton }
 		};
 
 		var tabs = new HorizontalStackLayout
@@ -87,6 +92,77 @@ public partial class RoleFormDialog : ContentPage
 		};
 		saleSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsSaleSelected));
 
+		var stockSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children =
+			{
+				CreateSwitchRow("Stock management", "Role.UserApplicationRole.StockManagement"),
+				CreateSwitchRow("Ignore out of stock", "Role.UserApplicationRole.IgnoreOutOfStockAction")
+			}
+		};
+		stockSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsStockSelected));
+
+		var zSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children =
+			{
+				CreateSwitchRow("End of service management", "Role.UserApplicationRole.EndOfServiceManagement"),
+				CreateSwitchRow("Do end of service", "Role.Role1.CanDoEndOfService"),
+				CreateSwitchRow("Access to user report", "Role.Role1.CanAccessToUserReport"),
+				CreateSwitchRow("Cancel sales orders", "Role.Role1.CanCancelSalesOrder")
+			}
+		};
+		zSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsZSelected));
+
+		var businessManagementSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children =
+			{
+				CreateSwitchRow("Business management", "Role.UserApplicationRole.BusinessManagement"),
+				CreateSwitchRow("Access to statistics app", "Role.Role1.CanAccessToStatisticApp"),
+				CreateSwitchRow("Access to archive app", "Role.Role1.CanAccessToArchiveApp"),
+				CreateSwitchRow("Log management", "Role.UserApplicationRole.LogManagement")
+			}
+		};
+		businessManagementSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsBusinessManagementSelected));
+
+		var productsSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children = { CreateSwitchRow("Product management", "Role.UserApplicationRole.ProductManagement") }
+		};
+		productsSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsProductsSelected));
+
+		var usersSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children = { CreateSwitchRow("User management", "Role.UserApplicationRole.UserManagement") }
+		};
+		usersSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsUsersSelected));
+
+		var settingsSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children = { CreateSwitchRow("Technical administration", "Role.UserApplicationRole.TechAdmin") }
+		};
+		settingsSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsSettingsSelected));
+
+		var othersSection = new VerticalStackLayout
+		{
+			Spacing = 10,
+			Children =
+			{
+				CreateSwitchRow("Quit", "Role.UserApplicationRole.Quit"),
+				CreateSwitchRow("Cash drawer", "Role.UserApplicationRole.CashDrawer"),
+				CreateSwitchRow("Calculator", "Role.UserApplicationRole.Calc"),
+				CreateSwitchRow("Cash counter", "Role.UserApplicationRole.CashCounter")
+			}
+		};
+		othersSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsOthersSelected));
+
 		var root = new Border
 		{
 			Padding = 10,
@@ -101,7 +177,7 @@ public partial class RoleFormDialog : ContentPage
 					{
 						Content = new VerticalStackLayout
 						{
-							Children = { generalSection, saleSection }
+							Children = { generalSection, saleSection, stockSection, zSection, businessManagementSection, productsSection, usersSection, settingsSection, othersSection }
 						}
 					}
 				}

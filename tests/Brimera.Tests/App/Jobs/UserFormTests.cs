@@ -1,5 +1,6 @@
 using Brimera.Objects;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Controls;
 using SelvoLio.ViewModels;
 using SelvoLio.Views;
 using Xunit;
@@ -8,7 +9,7 @@ namespace Brimera.Tests.App.Jobs;
 
 /// <summary>
 /// The user form of the configuration's Utilisateurs: a badge code or a system identifier typed for a user, and
-/// the schedule entries of its hourly tab.
+/// the schedule entries of its hourly tab; the role form: a right granted on a tab other than General and Sale.
 /// </summary>
 [Collection(AppCollection.Name)]
 public class UserFormTests(AppFixture app)
@@ -76,5 +77,32 @@ public class UserFormTests(AppFixture app)
 
         Assert.Contains(row.OfType<Entry>(), entry => entry.Text == "Midi");
         Assert.Contains(row.OfType<Button>(), button => button.Text == "09:00");
+    }
+
+    [Fact]
+    public void RoleForm_ProductsTab_GrantsProductManagement()
+    {
+        var role = new Role();
+        var granted = app.Run(s =>
+        {
+            var service = s.GetRequiredService<ViewModelService>();
+            var model = new RoleFormDialogModel(service, service.RoleService, "Profil", role);
+            var dialog = new RoleFormDialog(model, (_, _) => { });
+            model.SelectTab("Products");
+            // The tab's switch is the one switch whose section and rows are all shown.
+            var toggle = dialog.GetVisualTreeDescendants().OfType<Switch>().Single(IsShown);
+            toggle.IsToggled = true;
+            return role.UserApplicationRole.ProductManagement;
+        });
+
+        Assert.True(granted);
+    }
+
+    private static bool IsShown(Element element)
+    {
+        for (var e = element; e != null; e = e.Parent)
+            if (e is VisualElement { IsVisible: false })
+                return false;
+        return true;
     }
 }
