@@ -161,10 +161,10 @@ namespace Brimera.Objects.Kiosk
                 },
                 Text = new UITextConfig
                 {
-                    TextFR = "Oui",
-                    TextEN = "Yes",
-                    TextES = "Sí",
-                    TextDE = "Ja",
+                    TextFR = "Non",
+                    TextEN = "No",
+                    TextES = "No",
+                    TextDE = "Nein",
                     FontSize = 18,
                     ForeColor = KioskAppearanceConfig.DefaultPalette.OnSurface,
                     HorizontalTextAlignment = EHorizontalAlignment.Center,
@@ -194,10 +194,10 @@ namespace Brimera.Objects.Kiosk
                 },
                 Text = new UITextConfig
                 {
-                    TextFR = "Non",
-                    TextEN = "No",
-                    TextES = "No",
-                    TextDE = "Nein",
+                    TextFR = "Oui",
+                    TextEN = "Yes",
+                    TextES = "Sí",
+                    TextDE = "Ja",
                     FontSize = 18,
                     ForeColor = KioskAppearanceConfig.DefaultPalette.OnPrimary,
                     HorizontalTextAlignment = EHorizontalAlignment.Center,

@@ -60,4 +60,14 @@ public class KioskConfigStateTests
 
         Assert.Equal("Roboto", saved.FontFamily);
     }
+
+    [Fact]
+    public void The_cancel_confirmations_cancel_button_says_no_and_its_confirm_button_yes()
+    {
+        var confirmation = KioskCancelConfirmationConfig.CreateDefault();
+
+        string[] Texts(UIButtonConfig button) => [button.Text.TextFR, button.Text.TextEN, button.Text.TextES, button.Text.TextDE];
+        Assert.Equal(["Non", "No", "No", "Nein"], Texts(confirmation.CancelButton));
+        Assert.Equal(["Oui", "Yes", "Sí", "Ja"], Texts(confirmation.ConfirmButton));
+    }
 }
