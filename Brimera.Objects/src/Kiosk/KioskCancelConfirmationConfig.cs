@@ -150,7 +150,7 @@ namespace Brimera.Objects.Kiosk
             {
                 ConfigName = "Bouton non",
                 Capacity = UIButtonCapacity.TextOnly,
-                Role = UIButtonRole.Primary,
+                Role = UIButtonRole.Secondary,
                 Border = new UIBorderConfig
                 {
                     Height = 50,
@@ -183,7 +183,7 @@ namespace Brimera.Objects.Kiosk
             {
                 ConfigName = "Bouton oui",
                 Capacity = UIButtonCapacity.TextOnly,
-                Role = UIButtonRole.Secondary,
+                Role = UIButtonRole.Primary,
                 Border = new UIBorderConfig
                 {
                     Height = 50,

@@ -71,7 +71,7 @@ namespace Brimera.Objects.Kiosk
 			new UIButtonConfig
 			{
 				ConfigName = "Bouton principal - Annuler commande",
-				Role = UIButtonRole.Secondary,
+				Role = UIButtonRole.Primary,
 				Border = new UIBorderConfig
 				{
 					Height = 50, CornerRadius = "10",
@@ -93,7 +93,7 @@ namespace Brimera.Objects.Kiosk
 			new UIButtonConfig
 			{
 				ConfigName = "Bouton secondaire - Annuler commande",
-				Role = UIButtonRole.Primary,
+				Role = UIButtonRole.Secondary,
 				Border = new UIBorderConfig
 				{
 					Height = 50, CornerRadius = "10",

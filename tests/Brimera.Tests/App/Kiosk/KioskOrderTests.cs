@@ -69,6 +69,22 @@ public class KioskOrderTests(AppFixture app)
     }
 
     [Fact]
+    public async Task CancellingTheOrder_AsksWithYesAsThePrimaryButton_AndNoKeepsTheOrder()
+    {
+        var session = await OpenEatInOrderAsync();
+        var palette = session.KioskAppearanceConfig.General.Palette;
+
+        Task cancel = app.Run(_ => session.CancelOrderAsync());
+        var question = await OverlayAsync<KioskConfirmationModel>(session);
+        Assert.Equal("Oui", question.PrimaryText);
+        Assert.Equal(palette.Primary, question.Config.PrimaryButton.Border.BackColor);
+        Assert.Equal(palette.Secondary, question.Config.SecondaryButton.Border.BackColor);
+        app.Run(_ => { question.Cancel(); return 0; });
+        await cancel.WaitAsync(S_Wait);
+        Assert.Equal(EKioskBlazorStep.Order, session.Step);
+    }
+
+    [Fact]
     public async Task EditingABurgerLine_KeepsTheSurchargeOfItsSide()
     {
         var session = await OpenEatInOrderAsync();
