@@ -13,14 +13,13 @@ namespace Brimera.Objects.Pos
         None = 0,
 
         /// <summary>
-        /// Not every value is a distinct bit; check for duplicate and non-power-of-two values
-        /// before testing with HasFlag.
+        /// Each section has its own bit, so selections can be combined with |.
         /// </summary>
         [EnumMember]
         GeneralAppearance = 1 << 0,
 
         [EnumMember]
-        Order = 1 << 0,
+        Order = 1 << 3,
 
         [EnumMember]
         ProductItem = 1 << 1,
@@ -29,10 +28,10 @@ namespace Brimera.Objects.Pos
         CancelConfirmation = 1 << 2,
 
         [EnumMember]
-        ProductPage = 10,
+        ProductPage = 1 << 4,
 
         /// <summary>
-        /// Bits 1 &lt;&lt; 3 and 1 &lt;&lt; 4 are skipped here.
+        /// Bits 1 &lt;&lt; 3 and 1 &lt;&lt; 4 are Order's and ProductPage's.
         /// </summary>
         [EnumMember]
         App = 1 << 5,

@@ -1,4 +1,5 @@
 using Brimera.Objects;
+using Brimera.Objects.Pos;
 using Xunit;
 
 namespace Brimera.Tests.Pos;
@@ -32,5 +33,12 @@ public class PosNamesTests
 
         product.AdjectiveCategory = "CUISSON";
         Assert.True(product.IsAdjectiveCompliant);
+    }
+
+    [Fact]
+    public void AppearanceSectionFlagsTellEachSectionApart()
+    {
+        Assert.False(EPosSection.Order.HasFlag(new PosOrderConfig().PosSection));
+        Assert.False(new PosProductPageConfig().PosSection.HasFlag(EPosSection.ProductItem));
     }
 }
