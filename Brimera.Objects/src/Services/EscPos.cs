@@ -682,7 +682,7 @@ namespace Brimera.Objects.Services
             contentToReverse = contentToReverse.Replace(INIT, string.Empty);
 
             //delete last cut
-            int lastIndexofPartialCut = contentToReverse.LastIndexOf(PRINT_FF1_PARTIALCUT);
+            int lastIndexofPartialCut = contentToReverse.LastIndexOf(PRINT_FF1_PARTIALCUT, StringComparison.Ordinal);
             if (lastIndexofPartialCut > 0 && contentToReverse.Length > lastIndexofPartialCut)
             {
                 contentToReverse = contentToReverse.Substring(0, lastIndexofPartialCut);
@@ -776,7 +776,7 @@ namespace Brimera.Objects.Services
 
 
         /// <summary>
-        /// Feed three lines, then the partial cut command (currently empty).
+        /// Feed three lines, then feed one line and partial cut.
         /// </summary>
         public EscPos FeedAndPartialCut()
         {
@@ -788,7 +788,7 @@ namespace Brimera.Objects.Services
         }
 
         /// <summary>
-        /// Partial cut command (currently empty).
+        /// Feed one line and partial cut.
         /// </summary>
         public EscPos PartialCut()
         {
@@ -911,7 +911,7 @@ namespace Brimera.Objects.Services
         public const string ENABLEINVERSEUPDOWN = "\x1b" + "{" + "\x01";
 
         private const string PRINT_FF1_FULLCUT = "" + "\x1B" + "d" + "\x01" + "\x1D" + "V" + "\0";
-        public const string PRINT_FF1_PARTIALCUT = "";
+        public const string PRINT_FF1_PARTIALCUT = "" + "\x1B" + "d" + "\x01" + "\x1D" + "V" + "\x01";
 
         public const string CRLF = "\x0a";
 

@@ -35,6 +35,16 @@ public class PreparationAndPermissionTests
     }
 
     [Fact]
+    public void AReversedTicketPrintsItsLinesBottomUpWithoutBlankLinesAndEndsWithAPartialCut()
+    {
+        var escPos = new EscPos().WriteRawText("TABLE 4").CrLf().WriteRawText("Pizza").CrLf().FeedAndPartialCut();
+
+        escPos.ReverseAllContent();
+
+        Assert.Equal(EscPos.INIT + EscPos.CHARSET_CP858 + EscPos.START_REVERSE_BLOCK + "Pizza\nTABLE 4\n\n\n\n" + EscPos.STOP_REVERSE_BLOCK + "\n\n\n\u001Bd\u0001\u001DV\u0001", escPos.ToString());
+    }
+
+    [Fact]
     public void APlannedDocumentBecomesOneOrderWithALevelPerLineLevel()
     {
         var document = new PlanifiedSalesOrderDocument
