@@ -21,7 +21,7 @@ namespace Brimera.Objects
         public TaxLine Add(double taxRate, decimal allTaxesIncluded)
         {
             if (!_TaxLines.ContainsKey(taxRate))
-                _TaxLines.Add(taxRate, new TaxLine());
+                _TaxLines.Add(taxRate, new TaxLine { TaxRate = taxRate });
             var taxLine = _TaxLines[taxRate];
             taxLine.AllTaxesIncluded += allTaxesIncluded; // On recompose les allTaxesIncluded fractionnes
             taxLine.RefreshValuesFromAllTaxesIncluded();

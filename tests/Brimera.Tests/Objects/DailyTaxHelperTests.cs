@@ -1,3 +1,4 @@
+using Brimera.Objects;
 using Brimera.Objects.Services;
 using Xunit;
 
@@ -11,6 +12,18 @@ public class DailyTaxHelperTests
         Assert.Equal(10.00m, DailyTaxHelper.ExcludingTax(12.00m, 0.2));
         Assert.Equal(9.38m, DailyTaxHelper.ExcludingTax(10.32m, 0.1));
         Assert.Equal(0.94m, DailyTaxHelper.TaxAmount(10.32m, 0.1));
+    }
+
+    [Fact]
+    public void TaxManagerSplitsTheTtcAddedAtARateIntoExcludingTaxAndTax()
+    {
+        var manager = new TaxManager();
+        manager.Add(0.2, 5.00m);
+
+        var line = manager.Add(0.2, 7.00m);
+        Assert.Equal(0.2, line.TaxRate);
+        Assert.Equal(10.00m, line.ExcludingTax);
+        Assert.Equal(2.00m, line.TaxAmount);
     }
 
     [Fact]
