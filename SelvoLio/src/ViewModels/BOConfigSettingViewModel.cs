@@ -61,9 +61,8 @@ public partial class BOConfigSettingViewModel : BaseBusinessPageViewModel
     [RelayCommand]
     async Task GoBackward()
     {
-        // Going back always saves first, and Valid itself navigates back on success, so this
-        // second call navigates back once more.
+        // Going back always saves first, and Valid itself navigates back on success or when a
+        // retry is declined.
         await Valid();
-        await ViewModelService.GoBackwardAsync();
     }
 }

@@ -3,11 +3,15 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Storage;
 using SelvoLio.ViewModels;
 using SelvoLio.Views;
+using SelvoLio.Views.BlazorShared;
 using Xunit;
 
 namespace Brimera.Tests.App.Jobs;
 
-/// <summary>The launcher's time clock: a user picks their name, then types their password; a user's sessions export as a PDF.</summary>
+/// <summary>
+/// The launcher's time clock: a user picks their name, then types their password; a user's sessions export as a PDF;
+/// the time tracking settings are saved on leaving them.
+/// </summary>
 [Collection(AppCollection.Name)]
 public class TimeClockTests(AppFixture app)
 {
@@ -54,5 +58,29 @@ public class TimeClockTests(AppFixture app)
 
         Assert.True(exported);
         Assert.NotEmpty(Directory.GetFiles(folder, "CarreTAB_PointageEnCours_*.pdf").Except(before));
+    }
+
+    [Fact]
+    public async Task TimeTrackingSettings_LeftAndSaved_GoBackOnce()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        app.ShowTill();
+        var services = app.Run(s => s.GetRequiredService<ViewModelService>());
+        await app.Run(_ => services.ConfigDataStore.ReloadConfigObjectApiAsync()).WaitAsync(cancel.Token);
+        var settings = app.Run(_ => new BOConfigSettingViewModel(services));
+        var session = app.Run(s => s.GetRequiredService<BlazorHostSession>());
+        int backs = 0;
+        // The settings opened as a back-office tool, whose close is what going back does.
+        app.Run(_ => { session.AttachBackOfficeTool(() => { backs++; return Task.CompletedTask; }, () => false); settings.Loaded(); return 0; });
+        try
+        {
+            await app.Run(_ => settings.GoBackwardCommand.ExecuteAsync(null)).WaitAsync(cancel.Token);
+        }
+        finally
+        {
+            app.Run(_ => { session.AttachBackOfficeTool(null, null); return 0; });
+        }
+
+        Assert.Equal(1, backs);
     }
 }
