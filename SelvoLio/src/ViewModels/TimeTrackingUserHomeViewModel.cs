@@ -516,12 +516,19 @@ namespace SelvoLio.ViewModels
             if (UserTask == null) return false;
             // The break is recorded by turning the running task into Pause, with EndDate marking
             // when the break began.
+            DateTime? endDate = UserTask.EndDate;
             UserTask.TaskStatus = EUserTaskStatus.Paused;
             UserTask.EndDate = BusinessContext.Current.ServerDateTimeNow;
             bool success = await SaveTaskAsync(UserTask);
             if (success)
             {
                 await ViewModelService.ShowToastAsync(string.Format(TimeTrackingRes.BreakStartedFormat, SelectedUser?.Login));
+            }
+            else
+            {
+                // A failed or cancelled save leaves the task started, as the server still has it.
+                UserTask.TaskStatus = EUserTaskStatus.Started;
+                UserTask.EndDate = endDate;
             }
             return success;
         }
@@ -536,12 +543,14 @@ namespace SelvoLio.ViewModels
             bool success = await SaveTaskAsync(UserTask);
             if (!success) return false;
 
-            // Update stopwatch to new task's begin date — start counting from break end
-            _ServiceStartTime = newTask.BeginDate;
-            UserTask = newTask; // Set the new task as current task
-            success = await SaveTaskAsync(UserTask);
+            // The new task becomes the current one only once saved, so a failed or cancelled save
+            // leaves the break on screen, as the server still has it.
+            success = await SaveTaskAsync(newTask);
             if (success)
             {
+                // Update stopwatch to new task's begin date — start counting from break end
+                _ServiceStartTime = newTask.BeginDate;
+                UserTask = newTask; // Set the new task as current task
                 await ViewModelService.ShowToastAsync(string.Format(TimeTrackingRes.BreakEndedFormat, SelectedUser?.Login));
             }
             return success;

@@ -1,6 +1,9 @@
+using Brimera.ApplicationObjects;
 using Brimera.Objects;
+using Brimera.TechnicalServices;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Storage;
+using SelvoLio.TechnicalServices;
 using SelvoLio.ViewModels;
 using SelvoLio.Views;
 using SelvoLio.Views.BlazorShared;
@@ -10,7 +13,7 @@ namespace Brimera.Tests.App.Jobs;
 
 /// <summary>
 /// The launcher's time clock: a user picks their name, then types their password; a user's sessions export as a PDF;
-/// the time tracking settings are saved on leaving them.
+/// a break is taken from the user's time sheet; the time tracking settings are saved on leaving them.
 /// </summary>
 [Collection(AppCollection.Name)]
 public class TimeClockTests(AppFixture app)
@@ -58,6 +61,43 @@ public class TimeClockTests(AppFixture app)
 
         Assert.True(exported);
         Assert.NotEmpty(Directory.GetFiles(folder, "CarreTAB_PointageEnCours_*.pdf").Except(before));
+    }
+
+    [Fact]
+    public async Task TimeSheet_BreakNotSavedAndNotRetried_LeavesTheTaskStarted()
+    {
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        var host = app.ShowTill();
+        var sheet = app.Run(s => s.GetRequiredService<TimeTrackingUserHomeViewModel>());
+        DateTime begin = BusinessContext.Current.ServerDateTimeNow.AddSeconds(-1);
+        var task = app.Run(_ => sheet.ViewModelService.UserTaskService.CreateNewUserTask("PAUSE", 0m, begin));
+        task.CreateDate = begin;
+        await app.Run(_ => sheet.ViewModelService.UserTaskService.SaveUserTaskApiAsync(task)).WaitAsync(cancel.Token);
+        app.Run(_ => sheet.SelectedUser = new User { Login = "PAUSE" });
+        await app.Run(_ => sheet.RefreshTaskStateCommand.ExecuteAsync(null)).WaitAsync(cancel.Token);
+        Assert.Equal(EUserTaskStatus.Started, app.Run(_ => sheet.UserTask!.TaskStatus));
+
+        // The server out of reach while the break is saved, and the retry declined.
+        var server = app.Run(s => s.GetRequiredService<IPosRequestProvider>());
+        string address = PosRequestProvider.BaseApiUrl;
+        PosRequestProvider.BaseApiUrl = "http://127.0.0.1:1/MobApi/";
+        server.RefreshConnection();
+        try
+        {
+            _ = app.Run(_ => sheet.TogglePauseCommand.ExecuteAsync(null));
+            await app.AnswerMessageAsync(host, true);
+            await app.AnswerMessageAsync(host, false);
+            for (int i = 0; i < 100 && app.Run(_ => sheet.UserTask!.TaskStatus) != EUserTaskStatus.Started; i++)
+                await Task.Delay(20, cancel.Token);
+        }
+        finally
+        {
+            PosRequestProvider.BaseApiUrl = address;
+            server.RefreshConnection();
+        }
+
+        Assert.Equal(EUserTaskStatus.Started, app.Run(_ => sheet.UserTask!.TaskStatus));
+        Assert.Null(app.Run(_ => sheet.UserTask!.EndDate));
     }
 
     [Fact]
