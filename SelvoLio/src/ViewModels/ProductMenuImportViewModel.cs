@@ -682,7 +682,10 @@ public partial class ProductMenuImportViewModel : BaseBusinessPageViewModel
     {
         // The full product is fetched again before saving so that fields not edited here keep
         // their stored values; only prices and, when present, the description are overwritten.
-        ApiResult<Product> existing = await _ProductApi.GetProductApiAsync(line.ExistingProduct!.ProductId);
+        // Like the catalogue, it is read through the API in the merchant context, locally otherwise.
+        ApiResult<Product> existing = _UsesApiCatalog
+            ? await _ProductApi.GetProductApiAsync(line.ExistingProduct!.ProductId)
+            : ApiResult<Product>.Success(ViewModelService.ProductService.GetProduct(line.ExistingProduct!.ProductId));
         if (!existing.IsSuccess || existing.Data == null)
         {
             ShowFailure(existing.ErrorMessage ?? "Produit indisponible / Product unavailable");
