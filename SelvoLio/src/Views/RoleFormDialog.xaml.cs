@@ -92,76 +92,36 @@ public partial class RoleFormDialog : ContentPage
 		};
 		saleSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsSaleSelected));
 
-		var stockSection = new VerticalStackLayout
-		{
-			Spacing = 10,
-			Children =
-			{
-				CreateSwitchRow("Stock management", "Role.UserApplicationRole.StockManagement"),
-				CreateSwitchRow("Ignore out of stock", "Role.UserApplicationRole.IgnoreOutOfStockAction")
-			}
-		};
-		stockSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsStockSelected));
+		var stockSection = CreateSection(nameof(RoleFormDialogModel.IsStockSelected),
+			CreateSwitchRow("Stock management", "Role.UserApplicationRole.StockManagement"),
+			CreateSwitchRow("Ignore out of stock", "Role.UserApplicationRole.IgnoreOutOfStockAction"));
 
-		var zSection = new VerticalStackLayout
-		{
-			Spacing = 10,
-			Children =
-			{
-				CreateSwitchRow("End of service management", "Role.UserApplicationRole.EndOfServiceManagement"),
-				CreateSwitchRow("Do end of service", "Role.Role1.CanDoEndOfService"),
-				CreateSwitchRow("Access to user report", "Role.Role1.CanAccessToUserReport"),
-				CreateSwitchRow("Cancel sales orders", "Role.Role1.CanCancelSalesOrder")
-			}
-		};
-		zSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsZSelected));
+		var zSection = CreateSection(nameof(RoleFormDialogModel.IsZSelected),
+			CreateSwitchRow("End of service management", "Role.UserApplicationRole.EndOfServiceManagement"),
+			CreateSwitchRow("Do end of service", "Role.Role1.CanDoEndOfService"),
+			CreateSwitchRow("Access to user report", "Role.Role1.CanAccessToUserReport"),
+			CreateSwitchRow("Cancel sales orders", "Role.Role1.CanCancelSalesOrder"));
 
-		var businessManagementSection = new VerticalStackLayout
-		{
-			Spacing = 10,
-			Children =
-			{
-				CreateSwitchRow("Business management", "Role.UserApplicationRole.BusinessManagement"),
-				CreateSwitchRow("Access to statistics app", "Role.Role1.CanAccessToStatisticApp"),
-				CreateSwitchRow("Access to archive app", "Role.Role1.CanAccessToArchiveApp"),
-				CreateSwitchRow("Log management", "Role.UserApplicationRole.LogManagement")
-			}
-		};
-		businessManagementSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsBusinessManagementSelected));
+		var businessManagementSection = CreateSection(nameof(RoleFormDialogModel.IsBusinessManagementSelected),
+			CreateSwitchRow("Business management", "Role.UserApplicationRole.BusinessManagement"),
+			CreateSwitchRow("Access to statistics app", "Role.Role1.CanAccessToStatisticApp"),
+			CreateSwitchRow("Access to archive app", "Role.Role1.CanAccessToArchiveApp"),
+			CreateSwitchRow("Log management", "Role.UserApplicationRole.LogManagement"));
 
-		var productsSection = new VerticalStackLayout
-		{
-			Spacing = 10,
-			Children = { CreateSwitchRow("Product management", "Role.UserApplicationRole.ProductManagement") }
-		};
-		productsSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsProductsSelected));
+		var productsSection = CreateSection(nameof(RoleFormDialogModel.IsProductsSelected),
+			CreateSwitchRow("Product management", "Role.UserApplicationRole.ProductManagement"));
 
-		var usersSection = new VerticalStackLayout
-		{
-			Spacing = 10,
-			Children = { CreateSwitchRow("User management", "Role.UserApplicationRole.UserManagement") }
-		};
-		usersSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsUsersSelected));
+		var usersSection = CreateSection(nameof(RoleFormDialogModel.IsUsersSelected),
+			CreateSwitchRow("User management", "Role.UserApplicationRole.UserManagement"));
 
-		var settingsSection = new VerticalStackLayout
-		{
-			Spacing = 10,
-			Children = { CreateSwitchRow("Technical administration", "Role.UserApplicationRole.TechAdmin") }
-		};
-		settingsSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsSettingsSelected));
+		var settingsSection = CreateSection(nameof(RoleFormDialogModel.IsSettingsSelected),
+			CreateSwitchRow("Technical administration", "Role.UserApplicationRole.TechAdmin"));
 
-		var othersSection = new VerticalStackLayout
-		{
-			Spacing = 10,
-			Children =
-			{
-				CreateSwitchRow("Quit", "Role.UserApplicationRole.Quit"),
-				CreateSwitchRow("Cash drawer", "Role.UserApplicationRole.CashDrawer"),
-				CreateSwitchRow("Calculator", "Role.UserApplicationRole.Calc"),
-				CreateSwitchRow("Cash counter", "Role.UserApplicationRole.CashCounter")
-			}
-		};
-		othersSection.SetBinding(IsVisibleProperty, nameof(RoleFormDialogModel.IsOthersSelected));
+		var othersSection = CreateSection(nameof(RoleFormDialogModel.IsOthersSelected),
+			CreateSwitchRow("Quit", "Role.UserApplicationRole.Quit"),
+			CreateSwitchRow("Cash drawer", "Role.UserApplicationRole.CashDrawer"),
+			CreateSwitchRow("Calculator", "Role.UserApplicationRole.Calc"),
+			CreateSwitchRow("Cash counter", "Role.UserApplicationRole.CashCounter"));
 
 		var root = new Border
 		{
@@ -210,6 +170,18 @@ public partial class RoleFormDialog : ContentPage
 
 		button.SetBinding(Button.CommandProperty, nameof(RoleFormDialogModel.SelectTabCommand));
 		return button;
+	}
+
+	/// <summary>
+	/// A tab's section: its rows, shown while the tab's flag is true.
+	/// </summary>
+	private static View CreateSection(string selectedPath, params View[] rows)
+	{
+		var section = new VerticalStackLayout { Spacing = 10 };
+		foreach (var row in rows)
+			section.Add(row);
+		section.SetBinding(IsVisibleProperty, selectedPath);
+		return section;
 	}
 
 	private static View CreateSwitchRow(string text, string path)
