@@ -1,6 +1,6 @@
 namespace SelvoLio.ViewModels;
 
-public partial class ProductModel : AbstractProductModel
+public partial class ProductModel
 {
     #region Commands
 
