@@ -26,7 +26,7 @@ public partial class KeyboardOverlayView : ContentView
         row.Add(lowerCaseKey);
 
         var symbolKey = new Button();
-        symbolKey.SetBinding(Button.CommandProperty, nameof(KeyboardOverlayViewModel.CharCommand));
+        symbolKey.SetBinding(Button.CommandProperty, nameof(KeyboardOverlayViewModel.HideSymbolCommand));
         symbolKey.SetBinding(IsVisibleProperty, nameof(KeyboardOverlayViewModel.IsSymbol));
         row.Add(symbolKey);
     }

@@ -55,7 +55,7 @@ public partial class PasscodeDialog : ContentPage
         row.Children.Add(lowerCaseButton);
 
         var symbolButton = new Button();
-        symbolButton.SetBinding(Button.CommandProperty, nameof(PasscodeDialogModel.CharCommand));
+        symbolButton.SetBinding(Button.CommandProperty, nameof(PasscodeDialogModel.HideSymbolCommand));
         symbolButton.SetBinding(VisualElement.IsVisibleProperty, nameof(PasscodeDialogModel.IsSymbol));
         row.Children.Add(symbolButton);
 
