@@ -82,7 +82,7 @@ public partial class NumericOverlayView : IAsyncDisposable
 		body.Children.Add(valueRow);
 
 		var keys = new HorizontalStackLayout { Spacing = 12, HorizontalOptions = LayoutOptions.Center };
-		foreach (var digit in new[] { "1", "2", "3", "4", "5" })
+		foreach (var digit in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0" })
 		{
 			var digitButton = new Button { Text = digit, FontSize = 24, CommandParameter = digit };
 			digitButton.SetBinding(Button.CommandProperty, "CharCommand");
