@@ -20,12 +20,16 @@ public partial class ProductFormDialog : ContentPage
         if (ProductCategoriesPicker.SelectedItem is SelvoLio.ViewModels.ProductGroupListItemModel group)
         {
             ViewModel.Product!.GroupName = group.Name;
-            // A blank or whitespace rate leaves the product's existing Tva unchanged, while the
-            // group name is still copied.
+            // A blank, whitespace or non-numeric rate leaves the product's existing Tva unchanged,
+            // while the group name is still copied.
             if (!string.IsNullOrWhiteSpace(group.TVA))
             {
-                // Parsed with the current culture.
-                ViewModel.Product!.Tva = Double.Parse(group.TVA);
+                // Commas become dots, so "5,5" and "5.5" both give 5.5 whatever the culture.
+                if (Double.TryParse(group.TVA.Replace(',', '.'), System.Globalization.NumberStyles.Any,
+                    System.Globalization.CultureInfo.InvariantCulture, out var tva))
+                {
+                    ViewModel.Product!.Tva = tva;
+                }
             }
         }
     }
