@@ -35,8 +35,11 @@ public partial class ProductFormDialog : ContentPage
     }
     private async void BarCodeEntry_Completed(object? sender, EventArgs e)
     {
-        // Completing the entry replaces whatever was typed with a generated code.
-        await GenerateBarCodeBtn_Clicked(null, null);
+        // Completing a blank entry fills it with a generated code; a typed or scanned one is kept.
+        if (string.IsNullOrWhiteSpace(BarCodeEntry.Text))
+        {
+            await GenerateBarCodeBtn_Clicked(null, null);
+        }
         return;
     }
 
