@@ -967,9 +967,9 @@ namespace Brimera.Objects.Services
 
         public const string DOUBLE_WIDE_QUADRUPLE_HIGH = "\x1d" + "!" + "\x31";
 
-        private const string ITALIC_ON = "\x1B" + "4" + "\x00";
+        private const string ITALIC_ON = "\x1B" + "4" + "\x01";
 
-        private const string ITALIC_OFF = "\x1B" + "4" + "\x01";
+        private const string ITALIC_OFF = "\x1B" + "4" + "\x00";
 
         private const string BOLD_ON = "\x1B" + "E" + "\x01";
 

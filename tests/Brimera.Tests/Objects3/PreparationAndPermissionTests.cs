@@ -35,6 +35,12 @@ public class PreparationAndPermissionTests
     }
 
     [Fact]
+    public void ItalicOnSendsEsc4WithOneAndItalicOffWithZeroAsBoldDoes()
+    {
+        Assert.Equal("\u001B4\u0001Note\u001B4\u0000", new EscPos().ItalicOn().WriteRawText("Note").ItalicOff().ToString());
+    }
+
+    [Fact]
     public void AReversedTicketPrintsItsLinesBottomUpWithoutBlankLinesAndEndsWithAPartialCut()
     {
         var escPos = new EscPos().WriteRawText("TABLE 4").CrLf().WriteRawText("Pizza").CrLf().FeedAndPartialCut();
