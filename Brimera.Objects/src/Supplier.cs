@@ -251,11 +251,11 @@ namespace Brimera.Objects
                 if (_MilaNorConfigString != value)
                 {
                     _MilaNorConfigString = value;
+                    // Clears the cached parsed config before notifying, so the next read of
+                    // MilaNorConfig, a listener's included, reparses the new string.
+                    this._MilaNorConfig = null;
                     NotifyPropertyChanged("MilaNorConfigString");
                     NotifyPropertyChanged("MilaNorConfig");
-                    // Clears the cached parsed config so the next read of MilaNorConfig
-                    // reparses the new string.
-                    this._MilaNorConfig = null;
                 }
             }
         }

@@ -20,6 +20,19 @@ public class JoinedMembersTests
     }
 
     [Fact]
+    public void ASupplierListenerReadsTheNewMilaNorConfigWhenItsStringChanges()
+    {
+        var supplier = new Supplier { MilaNorConfigString = MilaNorConfig.Serialize(new MilaNorConfig { Customer = "OLD" }) };
+        Assert.Equal("OLD", supplier.MilaNorConfig.Customer);
+        string seen = null;
+        supplier.PropertyChanged += (_, e) => { if (e.PropertyName == "MilaNorConfig") seen = supplier.MilaNorConfig.Customer; };
+
+        supplier.MilaNorConfigString = MilaNorConfig.Serialize(new MilaNorConfig { Customer = "NEW" });
+
+        Assert.Equal("NEW", seen);
+    }
+
+    [Fact]
     public void FreeLineNameIsTrimmedAndABlankOneRefused()
     {
         Assert.Equal("Café", AddSalesOrderDetailInfo.FreeLineName("  Café "));
