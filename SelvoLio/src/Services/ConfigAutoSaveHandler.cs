@@ -160,9 +160,17 @@ public class ConfigAutoSaveHandler<T> where T : INotifyPropertyChanged
                 // Stopped first so a slow save is not ticked again; a change during the save
                 // restarts the timer.
                 _Timer?.Stop();
-                await _SaveCallback();
-                // Cleared after the save, so a change made while it awaited is also marked saved.
-                HasChanges = false;
+                try
+                {
+                    await _SaveCallback();
+                    // Cleared after the save, so a change made while it awaited is also marked saved.
+                    HasChanges = false;
+                }
+                catch (Exception)
+                {
+                    // A failed save must not escape this async void handler; HasChanges stays set,
+                    // so the changes still count as unsaved and the next change or close saves again.
+                }
             };
         }
 
