@@ -10,8 +10,7 @@ public partial class KeyboardDialog : ContentPage
 
 
     /// <summary>
-    /// The whole keyboard layout is built in code. vm serves both as the binding source for the
-    /// bound keys and as the object read directly when the first key is created.
+    /// The whole keyboard layout is built in code. vm is the binding source for the bound keys.
     /// </summary>
     public KeyboardDialog(KeyboardDialogModel vm)
     {
@@ -36,17 +35,10 @@ public partial class KeyboardDialog : ContentPage
             RowSpacing = 5,
             Children =
 {
-    new KeyPadButton()
-    {
-        // This key's label is fixed, and its CommandParameter is read once from vm.R1C1 while the
-        // page is built. The other character keys are bound and follow layout changes, but this
-        // one keeps the value it had at construction. The null-conditional yields a null parameter
-        // if R1C1 is null at that moment.
-        Text = "ع",
-        CommandParameter = vm.R1C1?.Value,
-        Command = vm.CharCommand
-
-    }.Row(0).Column(0),
+    new KeyPadButton().Row(0).Column(0)
+        .Bind(KeyPadButton.TextProperty, getter: static (KeyboardDialogModel vm) => vm.R1C1.Value)
+        .Bind(KeyPadButton.CommandProperty, getter: static (KeyboardDialogModel vm) => vm.CharCommand)
+        .Bind(KeyPadButton.CommandParameterProperty, getter: static (KeyboardDialogModel vm) => vm.R1C1.Value),
 
 
     new KeyPadButton().Row(0).Column(2)

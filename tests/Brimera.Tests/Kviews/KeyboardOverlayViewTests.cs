@@ -55,6 +55,20 @@ public class KeyboardOverlayViewTests
     }
 
     [Fact]
+    public void KeyboardDialog_FirstKey_FollowsTheSymbolLayout()
+    {
+        DispatcherProvider.SetCurrent(new InlineDispatcher());
+        var model = new KeyboardDialogModel(null, "Nom", "", "");
+        var grid = (Grid)new KeyboardDialog(model).Content;
+        var firstKey = grid.Children.OfType<KeyPadButton>().Single(k => Grid.GetRow(k) == 0 && Grid.GetColumn(k) == 0);
+
+        model.ShowSymboleCommand.Execute(null);
+        firstKey.Command.Execute(firstKey.CommandParameter);
+
+        Assert.Equal(("$", "$"), (firstKey.Text, model.Value));
+    }
+
+    [Fact]
     public void KeyboardDialog_CaseKey_SwitchesToCapitalsAndBack()
     {
         DispatcherProvider.SetCurrent(new InlineDispatcher());
