@@ -277,9 +277,9 @@ public partial class UITextEntryView : ContentView
             }
             else
             {
-                // Reached when the new label value is not a string (for example null). Visibility
-                // then depends only on whether Text is empty.
-                uiTextEntryView.ShouldShowFloatingLabel = string.IsNullOrEmpty(uiTextEntryView.Text);
+                // Reached when the new label value is not a string (for example null): with no
+                // label text there is no floating label to show, whatever Text holds.
+                uiTextEntryView.ShouldShowFloatingLabel = false;
             }
         }
     }

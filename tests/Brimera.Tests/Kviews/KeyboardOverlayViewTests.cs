@@ -8,7 +8,7 @@ namespace Brimera.Tests.Kviews;
 
 /// <summary>
 /// The on-screen keyboards: what is typed in the overlay's field goes to the caller when OK is pressed, and the
-/// keyboard dialog's keys switch its layout.
+/// keyboard dialog's keys switch its layout; the text entry that opens a keyboard shows its floating label only with a label.
 /// </summary>
 [Collection(Brimera.Tests.App.Views.DispatcherCollection.Name)]
 public class KeyboardOverlayViewTests
@@ -34,6 +34,17 @@ public class KeyboardOverlayViewTests
         root.Children.OfType<Layout>().Single().Children.OfType<Button>().Single(b => b.Text == "OK").Command.Execute(null);
 
         Assert.Equal((true, "Table 4"), Assert.Single(calls));
+    }
+
+    [Fact]
+    public void TextEntry_LabelCleared_HidesTheFloatingLabel()
+    {
+        DispatcherProvider.SetCurrent(new InlineDispatcher());
+        var view = new UITextEntryView { LabelText = "Nom" };
+
+        view.LabelText = null;
+
+        Assert.False(view.ShouldShowFloatingLabel);
     }
 
     [Fact]
