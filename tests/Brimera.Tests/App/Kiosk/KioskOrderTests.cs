@@ -69,6 +69,26 @@ public class KioskOrderTests(AppFixture app)
     }
 
     [Fact]
+    public async Task SetOfTwo_CountsItsPricedSideForEachUnit()
+    {
+        var session = await OpenEatInOrderAsync();
+        // A menu (9.50) whose one step is the sides page; the salad costs 0.50 in a set.
+        var menu = new Product { ProductId = Guid.Parse("c0000000-0000-4000-8000-000000000015"), Name = "Menu", UnitPrice = 9.5m, IsActive = true };
+        var flow = await app.Run(s =>
+        {
+            var config = s.GetRequiredService<ViewModelService>().ConfigDataStore.GetConfigObject();
+            var set = new ProductSet { ProductSetId = Guid.Parse("c0000000-0000-4000-8000-000000000016"), ProductId = menu.ProductId };
+            config.ProductSets = [set];
+            config.ProductSetPages = [new ProductSetPage { ProductSetId = set.ProductSetId, ProductPageId = SidesPageId, MaxSelectionCount = 1 }];
+            config.ProductPagesFromSets = [new ProductPage { ProductPageId = SidesPageId, Name = "Accompagnement" }];
+            return KioskSetFlow.CreateAsync(session, menu, Guid.Empty, 2, 0, true, []);
+        }).WaitAsync(S_Wait);
+
+        await app.Run(_ => flow.ItemTouchAsync(flow.CurrentStep.Items.Single(item => item.Name == "Salade"))).WaitAsync(S_Wait);
+        Assert.Equal(20.00m, flow.TotalPrice);
+    }
+
+    [Fact]
     public async Task CancellingTheOrder_AsksWithYesAsThePrimaryButton_AndNoKeepsTheOrder()
     {
         var session = await OpenEatInOrderAsync();

@@ -430,8 +430,9 @@ public sealed class KioskSetFlow : KioskStepFlowBase<List<AddSalesOrderDetailInf
     {
         var baseUnitPrice = Product.GetUnitPrice(_PriceIndex);
         var selectionsTotal = Steps.Sum(step => step.Items.Sum(item => item.Qty * (item.SetUnitSellPrice + item.ModifiersTotal)));
-        // Base price scales with the main quantity, while the selections total is per unit and not
-        // multiplied; with base 5, main qty 2 and selections of 3 the total is 13.
-        TotalPrice = baseUnitPrice * (decimal)_MainQty + selectionsTotal;
+        // Base price and selections are per unit and both scale with the main quantity, as the
+        // order lines take each component quantity times the main quantity; with base 5, main
+        // qty 2 and selections of 3 the total is 16.
+        TotalPrice = (baseUnitPrice + selectionsTotal) * (decimal)_MainQty;
     }
 }
