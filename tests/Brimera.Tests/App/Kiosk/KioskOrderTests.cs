@@ -1,5 +1,7 @@
+using System.Reflection;
 using Brimera.Objects;
 using Brimera.Objects.Custom.LittleBill;
+using Brimera.TechnicalServices;
 using Brimera.Tests.App.Jobs;
 using Microsoft.Extensions.DependencyInjection;
 using SelvoLio.Services.Kiosk;
@@ -49,6 +51,30 @@ public class KioskOrderTests(AppFixture app)
         app.Run(_ => { refusal.Ok(); return 0; });
         await pay.WaitAsync(S_Wait);
         Assert.Equal(EKioskBlazorStep.PaymentMode, session.Step);
+    }
+
+    [Fact]
+    public async Task CardPaymentWithNoTerminalOnIp_FailsBackToThePaymentModes()
+    {
+        var session = await OpenEatInOrderAsync();
+        await app.Run(_ => session.TouchTileAsync(session.Tiles.Single(tile => tile.Name == "Frites"))).WaitAsync(S_Wait);
+        // A paired machine, whose terminal settings are read at the payment's start.
+        var paired = app.Services.GetRequiredService<IPosMachineContext>();
+        (string id, string name) = (paired.PosMachineId, paired.PosMachineName);
+        app.Run(_ => { paired.SetPosMachineId(Guid.NewGuid().ToString(), "CAISSE9"); return 0; });
+        try
+        {
+            // The start that paying at the kiosk makes past its licence check.
+            app.Run(_ => typeof(KioskBlazorSession).GetMethod("StartKioskPayment", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(session, null));
+            using var cancel = new CancellationTokenSource(S_Wait);
+            while (app.Run(_ => session.Step) == EKioskBlazorStep.Payment)
+                await Task.Delay(100, cancel.Token);
+            Assert.Equal(EKioskBlazorStep.PaymentMode, session.Step);
+        }
+        finally
+        {
+            app.Run(_ => { paired.SetPosMachineId(id, name); return 0; });
+        }
     }
 
     [Fact]

@@ -2462,6 +2462,9 @@ public sealed class KioskBlazorSession
             _ViewModelService.Logger.LogError(e, "[{ClassName}.{MethodName}]", nameof(KioskBlazorSession), nameof(RunTpePaymentAsync));
             SetTransactionStatus(TranslationService.GetPaymentStatusText(EPaymentStatus.Error, PaymentLanguageCode)
                                  + ": " + e.Message);
+            // The error stays on screen for 3 s before returning to the payment mode.
+            await Task.Delay(3000, cancellationToken);
+            ReturnToPaymentMode();
         }
     }
 
@@ -2582,9 +2585,14 @@ public sealed class KioskBlazorSession
             // The status is polled every 4 s. The delay comes first, so the first read is 4 s
             // after start.
             await Task.Delay(S_TpePollInterval, cancellationToken);
-            // When ReleasePayment has disposed and cleared the terminal, polling stops quietly.
+            // No terminal (none configured on IP, or its creation failed) fails the payment and
+            // returns to the payment mode. When ReleasePayment has cleared it, the cancelled
+            // token ends the delay and the loop.
             if (_ConcertV3TpeIp is not { } tpe)
             {
+                SetPaymentStatus(EPaymentStatus.Error);
+                await Task.Delay(3000, cancellationToken);
+                ReturnToPaymentMode();
                 return;
             }
 
