@@ -52,7 +52,7 @@ public class SalesTypeFormTests(AppFixture app)
         var form = context.Render<SalesTypeForm>(parameters => parameters.Add(x => x.SalesType, kept));
         form.WaitForAssertion(() => form.FindComponent<BoNumericField<double>>(), TimeSpan.FromSeconds(20));
         var rate = form.FindComponent<BoNumericField<double>>();
-        rate.Find("input").Change("abc");
+        await rate.Find("input").ChangeAsync(new() { Value = "abc" });
         Assert.Equal("abc", rate.Find("input").GetAttribute("value"));
 
         await rate.InvokeAsync(() => rate.Instance.Increment());
