@@ -2,8 +2,8 @@ using Brimera.CarreWebComponents.KioskManager.Services;
 using Brimera.Objects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
-using Microsoft.Maui.Dispatching;
 using SelvoLio.Services;
+using static Brimera.Tests.App.Views.IdentificationWindowOverlayViewTests;
 using Xunit;
 
 namespace Brimera.Tests.KioskAgent;
@@ -73,26 +73,6 @@ public class KioskConfigStateTests
         Assert.Equal(["Oui", "Yes", "Sí", "Ja"], Texts(confirmation.ConfirmButton));
     }
 
-    private sealed class ManualTimer : IDispatcherTimer
-    {
-        public TimeSpan Interval { get; set; }
-        public bool IsRepeating { get; set; } = true;
-        public bool IsRunning { get; private set; }
-        public event EventHandler Tick;
-        public void Start() => IsRunning = true;
-        public void Stop() => IsRunning = false;
-        public void Fire() => Tick?.Invoke(this, EventArgs.Empty);
-    }
-
-    private sealed class TimerDispatcher : IDispatcher
-    {
-        public ManualTimer Timer { get; private set; }
-        public bool IsDispatchRequired => false;
-        public bool Dispatch(Action action) { action(); return true; }
-        public bool DispatchDelayed(TimeSpan delay, Action action) { action(); return true; }
-        public IDispatcherTimer CreateTimer() => Timer = new ManualTimer();
-    }
-
     /// <summary>Runs what an async void handler posts to it and keeps the exception it throws.</summary>
     private sealed class CatchingContext : SynchronizationContext
     {
@@ -103,7 +83,7 @@ public class KioskConfigStateTests
     [Fact]
     public void A_failing_auto_save_stays_in_its_timer_and_leaves_the_changes_unsaved()
     {
-        var dispatcher = new TimerDispatcher();
+        var dispatcher = new ManualDispatcher();
         var autoSave = new ConfigAutoSaveHandler<KioskAppConfig>(dispatcher, () => Task.FromException(new IOException("disk full")));
         var config = new KioskAppConfig();
         autoSave.Attach(config);

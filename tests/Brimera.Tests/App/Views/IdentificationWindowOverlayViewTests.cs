@@ -10,7 +10,7 @@ namespace Brimera.Tests.App.Views;
 [Collection(DispatcherCollection.Name)]
 public class IdentificationWindowOverlayViewTests
 {
-    private sealed class ManualTimer : IDispatcherTimer
+    internal sealed class ManualTimer : IDispatcherTimer
     {
         public TimeSpan Interval { get; set; }
         public bool IsRepeating { get; set; } = true;
@@ -21,7 +21,7 @@ public class IdentificationWindowOverlayViewTests
         public void Fire() => Tick?.Invoke(this, EventArgs.Empty);
     }
 
-    private sealed class ManualDispatcher : IDispatcher, IDispatcherProvider
+    internal sealed class ManualDispatcher : IDispatcher, IDispatcherProvider
     {
         public ManualTimer Timer { get; private set; }
         public bool IsDispatchRequired => false;
