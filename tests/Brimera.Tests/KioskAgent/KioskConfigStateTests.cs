@@ -3,6 +3,8 @@ using Brimera.Objects;
 using Brimera.Objects.Kiosk;
 using Brimera.Objects.UIConfig;
 using SelvoLio.Services;
+using SelvoLio.Views.Kiosk.Admin.Config.Tabs;
+using Microsoft.Maui.Controls;
 using static Brimera.Tests.App.Views.IdentificationWindowOverlayViewTests;
 using Xunit;
 
@@ -97,5 +99,17 @@ public class KioskConfigStateTests
 
         Assert.Null(context.Escaped);
         Assert.True(autoSave.HasChanges);
+    }
+
+    [Fact]
+    public void The_product_modifier_tab_shows_the_configs_image_capacity()
+    {
+        var appearance = new KioskAppearanceConfig();
+        appearance.ProductModifier.Image.Capacity = UIImageCapacity.CanEditImage;
+
+        var tab = new ProductModifierTabContent { BindingContext = new { KioskAppearanceConfig = appearance } };
+
+        var picker = Assert.Single(tab.GetVisualTreeDescendants().OfType<Picker>());
+        Assert.Equal(UIImageCapacity.CanEditImage, picker.SelectedItem);
     }
 }
