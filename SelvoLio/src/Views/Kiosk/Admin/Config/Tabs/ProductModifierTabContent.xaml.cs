@@ -9,12 +9,12 @@ namespace SelvoLio.Views.Kiosk.Admin.Config.Tabs;
 public partial class ProductModifierTabContent : ScrollView
 {
     /// <summary>
-    /// Tab for configuring product modifiers; its layout is defined in the accompanying XAML, so
-    /// this class adds no behavior beyond loading it.
+    /// Tab for configuring product modifiers; its layout is built in code by InitializeComponent
+    /// below, so this class adds no behavior beyond building it.
     /// </summary>
     public ProductModifierTabContent()
     {
-        // Builds the controls declared in XAML; named elements stay null until this runs.
+        // Builds the tab's sections; the tab is empty until this runs.
         InitializeComponent();
     }
 
